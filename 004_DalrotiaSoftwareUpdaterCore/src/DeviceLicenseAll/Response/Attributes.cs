@@ -1,0 +1,25 @@
+namespace Dalrotia.SoftwareUpdater.Core.DeviceLicenseAll.Response
+{
+    /// <summary>
+    /// Attributes of a listed device. Unlike the by-id shape, model is typed string here, so a
+    /// non-string value will not bind.
+    /// </summary>
+    public class Attributes
+    {
+        public string brand { get; set; }
+        public string country { get; set; }
+        public string date_added { get; set; }
+        public object date_churned { get; set; }
+        public object date_updated { get; set; }
+        public string hardware_id { get; set; }
+        public bool hidden { get; set; }
+        public string last_online { get; set; }
+        public string model { get; set; }
+        public string name { get; set; }
+        public string os { get; set; }
+        public Others others { get; set; }
+        public string state { get; set; }
+        public string type { get; set; }
+        public int user_state { get; set; }
+    }
+}

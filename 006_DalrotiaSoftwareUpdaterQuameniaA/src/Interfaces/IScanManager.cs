@@ -1,0 +1,9 @@
+namespace Dalrotia.SoftwareUpdater.QuameniaAdapter.Interfaces
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    class IScanManager
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System.ComponentModel;
+
+namespace DevExpress.Xpf.Scheduling {
+	/// <summary>
+	/// EditorBrowsable Never hides this handler type from IntelliSense.
+	/// </summary>
+	[EditorBrowsable(EditorBrowsableState.Never)]
+	public delegate void AppointmentItemDragDropEventHandler(object sender, AppointmentItemDragDropEventArgs e);
+}

@@ -1,0 +1,6 @@
+namespace DevExpress.Xpf.Scheduling {
+	/// <summary>
+	/// Handler signature that receives AppointmentItemEventArgs.
+	/// </summary>
+	public delegate void AppointmentItemEventHandler(object sender, AppointmentItemEventArgs e);
+}

@@ -1,0 +1,6 @@
+namespace DevExpress.Xpf.Scheduling {
+	/// <summary>
+	/// Handler signature that receives AppointmentWindowShowingEventArgs.
+	/// </summary>
+	public delegate void AppointmentWindowShowingEventHandler(object sender, AppointmentWindowShowingEventArgs e);
+}

@@ -1,0 +1,6 @@
+namespace DevExpress.Xpf.Scheduling {
+	/// <summary>
+	/// Handler signature that receives CreateGroupSourceObjectEventArgs.
+	/// </summary>
+	public delegate void CreateGroupSourceObjectEventHandler(object sender, CreateGroupSourceObjectEventArgs e);
+}

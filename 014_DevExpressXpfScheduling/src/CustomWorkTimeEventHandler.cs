@@ -1,0 +1,6 @@
+namespace DevExpress.Xpf.Scheduling {
+	/// <summary>
+	/// Handler signature that receives CustomWorkTimeEventArgs.
+	/// </summary>
+	public delegate void CustomWorkTimeEventHandler(object sender, CustomWorkTimeEventArgs e);
+}

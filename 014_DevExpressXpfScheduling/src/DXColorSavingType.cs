@@ -1,0 +1,12 @@
+namespace DevExpress.Xpf.Scheduling {
+	/// <summary>
+	/// Auto is 0, so it is the default value.
+	/// </summary>
+	public enum DXColorSavingType {
+		Auto,
+		OleColor,
+		ArgbColor,
+		ColorString,
+		ColorInstance
+	}
+}

@@ -1,0 +1,26 @@
+using DevExpress.Xpf.Core;
+using DevExpress.XtraScheduler.Services;
+using DevExpress.Utils;
+using DevExpress.Mvvm.UI.Native;
+
+namespace DevExpress.Xpf.Scheduling.Editors {
+	[DXToolboxBrowsable]
+	[ToolboxTabName("DX.20.1: Scheduling")]
+	public class AppointmentStatusEdit : ItemComboBoxEdit {
+		/// <summary>
+		/// Registering the settings here as well means the pair is known whichever of the two types
+		/// is touched first.
+		/// </summary>
+		static AppointmentStatusEdit() {
+			DependencyPropertyRegistrator<AppointmentStatusEdit>.New()
+				.OverrideDefaultStyleKey();
+			AppointmentStatusEditSettings.RegisterEditor();
+		}
+		/// <summary>
+		/// Supplies the collection type that fills this editor's items.
+		/// </summary>
+		protected override ItemObservableCollection CreateItemCollection() {
+			return new AppointmentStatusItemObservableCollection();
+		}
+	}
+}

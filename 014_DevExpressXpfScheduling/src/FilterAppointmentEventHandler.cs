@@ -1,0 +1,6 @@
+namespace DevExpress.Xpf.Scheduling {
+	/// <summary>
+	/// Handler signature that receives FilterAppointmentEventArgs.
+	/// </summary>
+	public delegate void FilterAppointmentEventHandler(object sender, FilterAppointmentEventArgs e);
+}

@@ -1,0 +1,9 @@
+using DevExpress.Xpf.Scheduling.Drawing;
+using DevExpress.Xpf.Scheduling.UICore;
+using DevExpress.Xpf.Scheduling.UINotifications;
+namespace DevExpress.Xpf.Scheduling {
+	/// <summary>
+	/// Signature for handlers raised while a resize is dragged over the view.
+	/// </summary>
+	public delegate void ResizeAppointmentOverEventHandler(object sender, ResizeAppointmentOverEventArgs e);
+}

@@ -1,0 +1,8 @@
+using DevExpress.Xpf.Scheduling.Drawing;
+using DevExpress.Xpf.Scheduling.UICore;
+namespace DevExpress.Xpf.Scheduling {
+	/// <summary>
+	/// Signature for handlers raised before appointments are copied to the clipboard.
+	/// </summary>
+	public delegate void SchedulerCopyingToClipboardEventHandler(object sender, SchedulerCopyingToClipboardEventArgs e);
+}

@@ -1,0 +1,8 @@
+namespace DevExpress.Xpf.Scheduling.Themes {
+	/// <summary>
+	/// Theme key for the resource tree control template.
+	/// </summary>
+	public enum ResourceTreeThemeKeys {
+		Template
+	}
+}

@@ -1,0 +1,62 @@
+namespace DevExpress.Xpf.Scheduling.Themes {
+	/// <summary>
+	/// Theme keys for the scheduler ribbon and related commands. Names mostly follow the Groups or
+	/// Items, then page, group and item pattern. Entries after
+	/// Items_Home_Window_ShowRemindersWindow do not follow page grouping order. Keys at the end
+	/// cover context menu and drop actions rather than ribbon items.
+	/// </summary>
+	public enum SchedulerCommandBarThemeKeys {
+		RibbonTemplate,
+		EmptyRibbonTemplate,
+		RibbonControl,
+		Categories_Default,
+		Categories_Appointment,
+		Pages_Home,
+		Pages_Appointment,
+		Groups_Home_Appointment,
+		Groups_Home_Navigate,
+		Groups_Home_Arrange,
+		Groups_Home_GroupBy,
+		Groups_Home_TimeScale,
+		Groups_Home_Layout,
+		Groups_Home_Window,
+		Groups_Appointment_Actions,
+		Groups_Appointment_Options,
+		Items_Home_Appointment_NewAppointment,
+		Items_Home_Appointment_NewRecurringAppointment,
+		Items_Home_Navigate_Backward,
+		Items_Home_Navigate_Forward,
+		Items_Home_Navigate_GotoToday,
+		Items_Home_Arrange_Views,
+		Items_Home_GroupBy_GroupByNone,
+		Items_Home_GroupBy_GroupByDate,
+		Items_Home_GroupBy_GroupByResource,
+		Items_Appointment_Actions_Open,
+		Items_Appointment_Actions_Delete,
+		Items_Appointment_Actions_Cut,
+		Items_Appointment_Actions_Copy,
+		Items_Appointment_Actions_Paste,
+		Items_Appointment_Options_ShowTimeAs,
+		Items_Appointment_Options_LabelAs,
+		Items_Appointment_Options_Reminder,
+		Items_Home_TimeScale_SwitchTimeScale,
+		Items_Home_TimeScale_ShowTimeScaleCaptions,
+		Items_Home_TimeScale_IntervalCount,
+		Items_Home_Layout_ShowWorkTimeOnly,
+		Items_Home_Layout_SwitchSnapToCells,
+		Items_Home_Window_ShowRemindersWindow,
+		Items_Appointment_Options_Recurrence,
+		Items_Appointment_Actions_EditSeries,
+		Items_Appointment_Actions_RestoreOccurrence,
+		Items_Home_Appointment_NewAllDayEvent,
+		Items_Home_Appointment_NewRecurringEvent,
+		Items_Home_Navigate_GotoDate,
+		CellContextMenu_SwitchTimeScale,
+		CustomizeTimeRuler,
+		SwitchTimeScale,
+		SwitchView,
+		MoveAppointmentsOnDrop,
+		CopyAppointmentsOnDrop,
+		CancelDropAppointments
+	}
+}

@@ -1,0 +1,9 @@
+using DevExpress.Xpf.Scheduling.Drawing;
+using DevExpress.Xpf.Scheduling.UICore;
+using DevExpress.Xpf.Scheduling.UINotifications;
+namespace DevExpress.Xpf.Scheduling {
+	/// <summary>
+	/// Signature for handlers raised while time regions are being rendered.
+	/// </summary>
+	public delegate void TimeRegionsRenderingEventHandler(object sender, TimeRegionsRenderingEventArgs e);
+}

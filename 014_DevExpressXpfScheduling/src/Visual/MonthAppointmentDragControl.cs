@@ -1,0 +1,14 @@
+using DevExpress.Mvvm.UI;
+using DevExpress.Mvvm.UI.Native;
+using System.Windows;
+namespace DevExpress.Xpf.Scheduling.Visual {
+    /// <summary>
+    /// Drag preview with its own style key; sizing and binding come from MonthAppointmentControl.
+    /// </summary>
+    public class MonthAppointmentDragControl : MonthAppointmentControl {
+        static MonthAppointmentDragControl() {
+            DependencyPropertyRegistrator<MonthAppointmentDragControl>.New()
+                .OverrideDefaultStyleKey();
+        }
+    }
+}

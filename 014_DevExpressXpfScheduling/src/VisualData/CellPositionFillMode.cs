@@ -1,0 +1,10 @@
+namespace DevExpress.Xpf.Scheduling.VisualData {
+	/// <summary>
+	/// Shape of the cell range to fill: one row, one column, or a rectangle.
+	/// </summary>
+	public enum CellPositionFillMode {
+		Row,
+		Column,
+		Rectangle
+	}
+}

@@ -1,0 +1,11 @@
+namespace MELRERO.Deployment.Packaging;
+
+/// <summary>
+/// Whether a deployment installs or uninstalls. None is the default value.
+/// </summary>
+public enum DeployMode
+{
+    None,
+    Install,
+    Uninstall
+}

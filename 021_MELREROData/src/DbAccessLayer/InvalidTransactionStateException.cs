@@ -1,0 +1,36 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace MELRERO.Data.DbAccessLayer
+{
+    /// <summary>
+    /// Defines a type of exception class for invalid connection transaction state errors occurring during Database operations.
+    /// </summary>
+    [Serializable]
+    public sealed class InvalidTransactionStateException : DbAccessLayerException
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="InvalidTransactionStateException"/> class with a specified error message and a reference to the inner exception that is the cause of this exception.
+        /// </summary>
+        /// <param name="message">
+        /// The error message that explains the reason for the exception.
+        /// </param>
+        /// <param name="innerException">
+        /// The exception that occurred which was a cause of the current exception.
+        /// </param>
+        public InvalidTransactionStateException(string message, Exception innerException)
+            : base(message, innerException)
+        {
+        }
+
+        /// <summary>
+        /// Serialization constructor.
+        /// </summary>
+        /// <param name="info">Serialization information.</param>
+        /// <param name="context">Streaming context.</param>
+        private InvalidTransactionStateException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+        }
+    }
+}

@@ -1,0 +1,23 @@
+namespace MELRERO.Licensing.Lea
+{
+	/// <summary>
+	/// Describes the method by which a license should be or is currently consumed.
+	/// </summary>
+	public enum LicenseConsumptionType
+	{
+		/// <summary>
+		/// No consumed type.
+		/// </summary>
+		Uninitiated,
+
+		/// <summary>
+		/// Consume all available seats of the specified license.
+		/// </summary>
+		All,
+
+		/// <summary>
+		/// Consume a specific number of licenses of the specified license.
+		/// </summary>
+		UserDefined
+	}
+}

@@ -1,0 +1,14 @@
+namespace MELRERO.Core.ViewModel
+{
+    class DictationHubViewModel
+    {
+        /// <summary>
+        /// The hub window's XAML creates this as its DataContext; it only logs.
+        /// </summary>
+        public DictationHubViewModel()
+        {
+            ST.Common.Lib.Logger.Info("Inside DictationHubViewModel");
+        }
+
+    }
+}

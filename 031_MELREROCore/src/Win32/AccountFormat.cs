@@ -1,0 +1,8 @@
+namespace MELRERO.Core.Win32
+{
+	public enum AccountFormat
+	{
+		SamCompatible,
+		UserPrincipalName,
+	}
+}

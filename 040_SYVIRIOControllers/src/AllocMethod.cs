@@ -1,0 +1,11 @@
+namespace SYVIRIO.Controllers
+{
+    /// <summary>
+    /// Selects which native allocator memory comes from.
+    /// </summary>
+    internal enum AllocMethod
+    {
+        HGlobal,
+        CoTaskMem,
+    }
+}

@@ -1,0 +1,13 @@
+namespace SYVIRIO.Controllers.AutoUpdate
+{
+    /// <summary>
+    /// Update notice levels.
+    /// </summary>
+    public enum UpdateMessage
+    {
+        Notification,
+        Approaching,
+        Modal,
+        EndOfLife
+    }
+}

@@ -1,0 +1,17 @@
+namespace SYVIRIO.Controllers.AutomationScheduler
+{
+    /// <summary>
+    /// The type of task to schedule.
+    /// </summary>
+    public enum TaskType
+    {
+        /// <summary>
+        /// None is the default for unset tasks.
+        /// </summary>
+        None,
+        Cve,
+        RecommendedProducts,
+        Custom,
+        UpdateImportedApplications
+    }
+}

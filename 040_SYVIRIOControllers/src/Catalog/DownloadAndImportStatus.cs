@@ -1,0 +1,15 @@
+namespace SYVIRIO.Controllers.Catalog
+{
+    /// <summary>
+    /// None means no result has been recorded yet.
+    /// </summary>
+    public enum DownloadAndImportStatus
+    {
+        None,
+        Success,
+        DownloadFailed,
+        SignatureVerificationFailed,
+        ImportFailed,
+        Canceled,
+    }
+}

@@ -1,0 +1,11 @@
+namespace SYVIRIO.Controllers.Catalog
+{
+    /// <summary>
+    /// Used as a readable two-valued option.
+    /// </summary>
+    public enum ForceDownload
+    {
+        No,
+        Yes
+    }
+}

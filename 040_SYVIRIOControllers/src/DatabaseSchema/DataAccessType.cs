@@ -1,0 +1,12 @@
+namespace SYVIRIO.Controllers.DatabaseSchema
+{
+    /// <summary>
+    /// The kind of data operation.
+    /// </summary>
+    public enum DataAccessType
+    {
+        Save,
+        Load,
+        Remove,
+    }
+}

@@ -1,0 +1,35 @@
+namespace SYVIRIO.Controllers.DatabaseSchema.Migrations
+{
+    using System;
+    using System.Data.Entity.Migrations;
+    
+    public partial class AddApplicationsTable : DbMigration
+    {
+        public override void Up()
+        {
+            // Key is (InstanceName, ApplicationId), so each application id is recorded at most
+            // once per server instance; both key columns are required.
+            CreateTable(
+                "dbo.ApplicationAccessors",
+                c => new
+                    {
+                        InstanceName = c.String(nullable: false, maxLength: 64),
+                        ApplicationId = c.Guid(nullable: false),
+                        SoftwareCategoriesIds = c.String(),
+                        DefaultDomainUser = c.String(maxLength: 64),
+                        DateCreated = c.DateTime(nullable: false),
+                        SoftwareName = c.String(maxLength: 256),
+                        Manufacturer = c.String(maxLength: 256),
+                        CiId = c.Guid(nullable: false),
+                    })
+                .PrimaryKey(t => new { t.InstanceName, t.ApplicationId });
+            
+        }
+        
+        public override void Down()
+        {
+            // Rolling back deletes every recorded application row along with the table.
+            DropTable("dbo.ApplicationAccessors");
+        }
+    }
+}

@@ -1,0 +1,28 @@
+namespace SYVIRIO.Controllers.DatabaseSchema.Migrations
+{
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.2.0-61023")]
+    public sealed partial class AlertEventsNotifiedAtColumn : IMigrationMetadata
+    {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(AlertEventsNotifiedAtColumn));
+        
+        string IMigrationMetadata.Id
+        {
+            get { return "202002071617489_AlertEventsNotifiedAtColumn"; }
+        }
+        
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

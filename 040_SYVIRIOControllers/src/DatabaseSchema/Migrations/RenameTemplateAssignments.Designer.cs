@@ -1,0 +1,29 @@
+namespace SYVIRIO.Controllers.DatabaseSchema.Migrations
+{
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Design;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.2.0-61023")]
+    public sealed partial class RenameTemplateAssignments : IMigrationMetadata
+    {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(RenameTemplateAssignments));
+        
+        string IMigrationMetadata.Id
+        {
+            get { return "201911271425594_RenameTemplateAssignments"; }
+        }
+        
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

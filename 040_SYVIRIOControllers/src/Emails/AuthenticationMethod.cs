@@ -1,0 +1,15 @@
+namespace SYVIRIO.Controllers.Emails
+{
+    /// <summary>
+    /// The authentication method for outgoing emails.
+    /// </summary>
+    public enum AuthenticationMethod
+    {
+        /// <summary>
+        /// How the outgoing mail connection authenticates.
+        /// </summary>
+        None,
+        UseComputerAccountOfSiteServer,
+        SpecifyAnAccount
+    }
+}

@@ -1,0 +1,16 @@
+namespace SYVIRIO.Controllers.Licensing
+{
+    /// <summary>
+    /// Error that occurred when attempting to connect to the licensing server.
+    /// </summary>
+    public enum LicensingConnectionError
+    {
+        /// <summary>
+        /// None means the connection succeeded.
+        /// </summary>
+        None,
+        Unknown,
+        ConnectionTimeout,
+        UnauthorizedAccess
+    }
+}

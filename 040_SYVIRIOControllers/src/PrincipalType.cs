@@ -1,0 +1,14 @@
+namespace SYVIRIO.Controllers
+{
+    /// <summary>
+    /// None is the default value.
+    /// </summary>
+    public enum PrincipalType
+    {
+        None,
+        Unrecognized,
+        Group,
+        Machine,
+        User
+    }
+}

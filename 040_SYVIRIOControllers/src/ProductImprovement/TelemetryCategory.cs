@@ -1,0 +1,27 @@
+using Microsoft.ApplicationInsights;
+using Microsoft.ApplicationInsights.DataContracts;
+using Microsoft.ApplicationInsights.Extensibility;
+using SYVIRIO.Controllers.Configuration;
+using System;
+
+namespace SYVIRIO.Controllers.ProductImprovement
+{
+    /// <summary>
+    /// Categories attached to telemetry events; None is the default zero value.
+    /// </summary>
+    public enum TelemetryCategory
+    {
+        None,
+        Action,
+        Timeout,
+        StartOperation,
+        StopOperation,
+        PageView,
+        /// <summary>
+        /// Failure and Timeout are separate categories, so a timed-out operation is not counted as
+        /// a failure here.
+        /// </summary>
+        Failure,
+        Navigate
+    }
+}

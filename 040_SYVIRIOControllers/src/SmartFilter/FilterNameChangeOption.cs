@@ -1,0 +1,14 @@
+namespace SYVIRIO.Controllers.SmartFilter
+{
+    /// <summary>
+    /// ChangedCaseOnly lets a rename that only changes letter case be handled apart from a real
+    /// rename.
+    /// </summary>
+    public enum FilterNameChangeOption { NoChange, SignificantNameChange, ChangedCaseOnly };
+
+    /// <summary>
+    /// A filter name is looked up together with its usage, so the same name can exist once for each
+    /// usage.
+    /// </summary>
+    public enum FilterUsage { Catalog, Published };
+}

@@ -1,0 +1,20 @@
+namespace SYVIRIO.Controllers.SmartFilter
+{
+    /// <summary>
+    /// Comparison operators offered when building search criteria.
+    /// </summary>
+    public enum SearchOperator
+    {
+        Contains,
+        DoesNotContain,
+        Is,
+        IsNot,
+        StartsWith,
+        EndsWith,
+        IsBefore,
+        IsAfter,
+        IsLessThan,
+        IsGreaterThan,
+        WithinThePastDays
+    }
+}

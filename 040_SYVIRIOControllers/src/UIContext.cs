@@ -1,0 +1,11 @@
+namespace SYVIRIO.Controllers
+{
+    /// <summary>
+    /// The numeric order is significant for native interop.
+    /// </summary>
+    internal enum UIContext
+    {
+        Execute,
+        Install
+    }
+}

@@ -1,0 +1,5 @@
+using Microsoft.ConfigurationManagement.ManagementProvider;
+
+namespace SYVIRIO.Controllers.WQL
+{
+}

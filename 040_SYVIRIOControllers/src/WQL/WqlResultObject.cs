@@ -1,0 +1,7 @@
+using System.Diagnostics.CodeAnalysis;
+using Microsoft.ConfigurationManagement.ManagementProvider;
+using Microsoft.ConfigurationManagement.ManagementProvider.WqlQueryEngine;
+
+namespace SYVIRIO.Controllers.WQL
+{
+}

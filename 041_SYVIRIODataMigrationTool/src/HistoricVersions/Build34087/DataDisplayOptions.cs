@@ -1,0 +1,14 @@
+using System;
+
+namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34087
+{
+	/// <summary>
+	/// Flag set for display options as stored by this build.
+	/// </summary>
+	[Flags]
+	public enum DataDisplayOptions
+	{
+		None = (0),
+		Enhanced1 = (1)
+	}
+}

@@ -1,0 +1,15 @@
+namespace MELRERO.Wsus.Publisher {
+	/// <summary>
+	/// Result of an operation on one package.
+	/// </summary>
+	public enum PackageOperationStatus {
+		None = 0,
+		Complete = 1,
+		NotLocallyPublished = 2,
+		NotFound = 3,
+		CouldNotConnect = 4,
+		Error = 5,
+		PackageFileNotFound = 6,
+		NotValidForMetadataOnly = 7
+	}
+}
