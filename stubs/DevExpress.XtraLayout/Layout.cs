@@ -1,0 +1,306 @@
+// Stand-in for DevExpress.XtraLayout (DevExpress WinForms): the layout control is a Panel whose controls
+// keep the Location and Size the designer code sets; its items and groups hold their settings, hide
+// their controls when not visible, and give each captioned control a Label at its left.
+using System;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using DevExpress.LookAndFeel;
+using DevExpress.Utils;
+using DevExpress.XtraEditors;
+using DevExpress.XtraLayout.Utils;
+
+namespace DevExpress.XtraLayout.Utils
+{
+    public enum LayoutVisibility { Always, Never, OnlyInCustomization, OnlyInRuntime }
+    public enum LayoutType { Horizontal, Vertical }
+
+    public struct Padding
+    {
+        public Padding(int all) : this(all, all, all, all) { }
+        public Padding(int left, int right, int top, int bottom) { Left = left; Right = right; Top = top; Bottom = bottom; }
+        public int Left { get; set; }
+        public int Right { get; set; }
+        public int Top { get; set; }
+        public int Bottom { get; set; }
+        public int All { get => Left; set => Left = Right = Top = Bottom = value; }
+    }
+}
+
+namespace DevExpress.XtraLayout
+{
+    public enum SizeConstraintsType { Default, SupportHorzAlignment, SupportVertAlignment, Custom }
+    public enum TextAlignModeItem { UseParentOptions, AlignInGroups, AutoSize, CustomSize, AlignWithControl }
+    public enum TextAlignModeGroup { UseParentOptions, AlignLocal, AlignWithChildren, AutoSize, CustomSize }
+    public enum GroupStyle { Inherited, Light, Title, Card, Default }
+    public enum ContentAlignment2 { }
+
+    /// <summary>An item of a layout: place, size, caption and visibility.</summary>
+    public class BaseLayoutItem : Component, ISupportInitialize
+    {
+        private LayoutVisibility _visibility;
+        private bool _enabled = true;
+
+        public string Name { get; set; }
+        public virtual string Text { get; set; }
+        public virtual string CustomizationFormText { get; set; }
+        public bool TextVisible { get; set; } = true;
+        public Size TextSize { get; set; }
+        public int TextToControlDistance { get; set; }
+        public Locations TextLocation { get; set; }
+        public TextAlignModeItem TextAlignMode { get; set; }
+        public Point Location { get; set; }
+        public Size Size { get; set; }
+        public Size MinSize { get; set; }
+        public Size MaxSize { get; set; }
+        public SizeConstraintsType SizeConstraintsType { get; set; }
+        public Utils.Padding Padding { get; set; }
+        public Utils.Padding Spacing { get; set; }
+        public bool AllowHotTrack { get; set; }
+        public bool ShowInCustomizationForm { get; set; } = true;
+        public AppearanceObject AppearanceItemCaption { get; } = new AppearanceObject();
+        public LayoutGroup Parent { get; internal set; }
+
+        public bool Enabled { get => _enabled; set { _enabled = value; Apply(); } }
+        public LayoutVisibility Visibility { get => _visibility; set { _visibility = value; Apply(); } }
+
+        /// <summary>False when this item or a group around it is hidden.</summary>
+        public bool IsVisible => _visibility != LayoutVisibility.Never && (Parent == null || Parent.IsVisible);
+
+        public void BeginInit() { }
+        public void EndInit() => Apply();
+
+        /// <summary>Shows, hides, enables the controls this item holds.</summary>
+        protected internal virtual void Apply() { }
+    }
+
+    public class LayoutControlItem : BaseLayoutItem
+    {
+        private Control _control;
+        private bool _contentVisible = true;
+        internal Label CaptionLabel;
+
+        public Control Control { get => _control; set { _control = value; Apply(); } }
+        public bool ContentVisible { get => _contentVisible; set { _contentVisible = value; Apply(); } }
+        public HorzAlignment ContentHorzAlignment { get; set; }
+        public VertAlignment ContentVertAlignment { get; set; }
+        public ContentAlignment ControlAlignment { get; set; }
+        public bool FillControlToClientArea { get; set; } = true;
+        public ImageOptions ImageOptions { get; } = new ImageOptions();
+        public ContentAlignment ImageAlignment { get; set; }
+        public bool TrimClientAreaToControl { get; set; } = true;
+
+        protected internal override void Apply()
+        {
+            if (_control == null) return;
+            bool visible = IsVisible && _contentVisible;
+            _control.Visible = visible;
+            _control.Enabled = Enabled;
+            if (CaptionLabel != null) CaptionLabel.Visible = IsVisible;
+        }
+    }
+
+    public class EmptySpaceItem : BaseLayoutItem { }
+
+    public class SimpleSeparator : BaseLayoutItem { }
+
+    public class SimpleLabelItem : BaseLayoutItem { }
+
+    public class SplitterItem : BaseLayoutItem
+    {
+        public DefaultBoolean ShowSplitGlyph { get; set; }
+    }
+
+    /// <summary>The items of a group; adding one sets its parent and tells the layout control.</summary>
+    public class LayoutGroupItemCollection : Collection<BaseLayoutItem>
+    {
+        private readonly LayoutGroup _owner;
+        internal LayoutGroupItemCollection(LayoutGroup owner) { _owner = owner; }
+
+        public void AddRange(BaseLayoutItem[] items)
+        {
+            foreach (BaseLayoutItem item in items) Add(item);
+        }
+
+        protected override void InsertItem(int index, BaseLayoutItem item)
+        {
+            base.InsertItem(index, item);
+            item.Parent = _owner;
+            _owner.Owner?.RaiseItemAdded(item);
+        }
+    }
+
+    public class LayoutGroup : BaseLayoutItem
+    {
+        public LayoutGroup() { Items = new LayoutGroupItemCollection(this); }
+
+        public LayoutGroupItemCollection Items { get; }
+        public bool GroupBordersVisible { get; set; } = true;
+        public DefaultBoolean EnableIndentsWithoutBorders { get; set; }
+        public GroupStyle GroupStyle { get; set; }
+        public LayoutType DefaultLayoutType { get; set; }
+        public TextAlignModeGroup TextAlignModeGroup { get; set; }
+        public AppearanceObject AppearanceGroup { get; } = new AppearanceObject();
+        public OptionsItemText OptionsItemText { get; } = new OptionsItemText();
+        internal LayoutControl Owner => (this as LayoutControlGroup)?.LayoutControl ?? Parent?.Owner;
+
+        public LayoutControlItem AddItem(string text, Control control)
+        {
+            var item = new LayoutControlItem { Text = text, Control = control };
+            Items.Add(item);
+            return item;
+        }
+
+        public T AddItem<T>(T item) where T : BaseLayoutItem
+        {
+            Items.Add(item);
+            return item;
+        }
+
+        protected internal override void Apply()
+        {
+            foreach (BaseLayoutItem item in Items) item.Apply();
+        }
+    }
+
+    public class OptionsItemText
+    {
+        public int TextToControlDistance { get; set; }
+        public TextAlignModeGroup TextAlignMode { get; set; }
+    }
+
+    public class LayoutControlGroup : LayoutGroup
+    {
+        internal LayoutControl LayoutControl { get; set; }
+    }
+
+    public class TabbedControlGroup : LayoutGroup
+    {
+        public LayoutGroup SelectedTabPage { get; set; }
+        public int SelectedTabPageIndex { get; set; }
+        public LayoutGroupItemCollection TabPages => Items;
+    }
+
+    /// <summary>What the layout control hands to its implementor.</summary>
+    public interface ILayoutControlOwner
+    {
+        LayoutControlGroup Root { get; }
+    }
+
+    /// <summary>Creates the groups of a layout control; a derived implementor gives other group types.</summary>
+    public class LayoutControlImplementor
+    {
+        public LayoutControlImplementor(ILayoutControlOwner owner) { Owner = owner; }
+        public ILayoutControlOwner Owner { get; }
+        public virtual LayoutGroup CreateLayoutGroup(LayoutGroup parent) => new LayoutControlGroup();
+    }
+
+    public class OptionsCustomizationForm
+    {
+        public Rectangle DesignTimeCustomizationFormPositionAndSize { get; set; }
+    }
+
+    public class LayoutControlOptionsView
+    {
+        public bool UseDefaultDragAndDropRendering { get; set; }
+        public bool UseParentAutoScaleFactor { get; set; }
+        public bool AlwaysScrollActiveControlIntoView { get; set; }
+    }
+
+    public class OptionsFocus
+    {
+        public bool EnableAutoTabOrder { get; set; } = true;
+    }
+
+    /// <summary>The layout control: a Panel keeping its controls where the designer put them.</summary>
+    public class LayoutControl : Panel, ILayoutControlOwner, IStyleController, ISupportInitialize
+    {
+        private LayoutControlGroup _root;
+        private LayoutControlImplementor _implementor;
+
+        public LayoutControl() { }
+
+        public LayoutControlGroup Root
+        {
+            get => _root;
+            set
+            {
+                _root = value;
+                if (value != null) value.LayoutControl = this;
+            }
+        }
+
+        public bool AllowCustomization { get; set; } = true;
+        public OptionsCustomizationForm OptionsCustomizationForm { get; } = new OptionsCustomizationForm();
+        public LayoutControlOptionsView OptionsView { get; } = new LayoutControlOptionsView();
+        public OptionsFocus OptionsFocus { get; } = new OptionsFocus();
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
+        public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
+        public Collection<BaseLayoutItem> HiddenItems { get; } = new Collection<BaseLayoutItem>();
+        public event EventHandler ItemAdded;
+
+        /// <summary>The implementor that creates groups, made once by CreateILayoutControlImplementorCore.</summary>
+        public LayoutControlImplementor Implementor => _implementor ??= CreateILayoutControlImplementorCore();
+
+        public LayoutGroup CreateLayoutGroup(LayoutGroup parent)
+        {
+            LayoutGroup group = Implementor.CreateLayoutGroup(parent);
+            if (parent != null) parent.Items.Add(group);
+            return group;
+        }
+
+        public void BeginUpdate() => SuspendLayout();
+        public void EndUpdate() => ResumeLayout();
+        public void BeginInit() { }
+        public void EndInit() => _root?.Apply();
+
+        protected virtual LayoutControlImplementor CreateILayoutControlImplementorCore() => new LayoutControlImplementor(this);
+
+        protected internal void RaiseItemAdded(BaseLayoutItem item) => ItemAdded?.Invoke(item, EventArgs.Empty);
+
+        protected override void OnCreateControl()
+        {
+            base.OnCreateControl();
+            if (_root != null)
+            {
+                AddCaptions(_root);
+                _root.Apply();
+            }
+        }
+
+        /// <summary>Gives each captioned item a Label left of its control, where the space allows.</summary>
+        private void AddCaptions(LayoutGroup group)
+        {
+            foreach (BaseLayoutItem item in group.Items)
+            {
+                if (item is LayoutGroup inner)
+                {
+                    AddCaptions(inner);
+                }
+                else if (item is LayoutControlItem controlItem && controlItem.CaptionLabel == null && controlItem.Control != null
+                    && controlItem.TextVisible && !string.IsNullOrEmpty(controlItem.Text) && controlItem.Control.Parent == this)
+                {
+                    var label = new Label { AutoSize = true, Text = controlItem.Text, BackColor = Color.Transparent };
+                    Size size = label.PreferredSize;
+                    Control control = controlItem.Control;
+                    if (control.Left >= size.Width + 2)
+                    {
+                        label.Location = new Point(control.Left - size.Width - 2, control.Top + Math.Max(0, (control.Height - size.Height) / 2));
+                        controlItem.CaptionLabel = label;
+                        Controls.Add(label);
+                    }
+                    else
+                    {
+                        label.Dispose();
+                    }
+                }
+            }
+        }
+    }
+}
+
+namespace DevExpress.XtraLayout.Helpers
+{
+    public class FlowLayoutHelper { }
+}
