@@ -7,7 +7,7 @@ using System.Net.Http;
 using System.Xml;
 using System.Text;
 using System.Security;
-using MELRERO.Core.Services.XmppSession;
+using static MELRERO.Core.Services.XmppSession;
 
 
 namespace MELRERO.Core.Common

@@ -1,11 +1,10 @@
-using SpeechOneWin;
 
 using System;
 using System.IO;
 using System.Net;
 using System.Threading;
 
-using ST.Common.Lib;
+using MELRERO.Common.Lib;
 
 
 namespace MELRERO.Core.Common

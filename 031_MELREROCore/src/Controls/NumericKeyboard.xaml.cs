@@ -1,6 +1,7 @@
 using MELRERO.Core.Common;
 using MELRERO.Core.Lib;
-using MELRERO.Core.Lib.Storage;
+using GalaSoft.MvvmLight.Command;
+using static MELRERO.Core.Lib.Storage;
 using System;
 using System.Windows;
 
@@ -13,7 +14,7 @@ namespace MELRERO.Core.Controls
         /// </summary>
         private string _internalNumber;
         private string _text;
-        private ST.Common.Models.Language _language;
+        private MELRERO.Common.Models.Language _language;
 
         public RelayCommand<string> Press { get; set; }
         public RelayCommand<object> BackSpace { get; set; }
@@ -85,7 +86,7 @@ namespace MELRERO.Core.Controls
             // keyboards reuse that same object, so changing it affects every instance.
             if (Lib.Languages.DefaultLanguage == null)
             {
-                this._language = new ST.Common.Models.Language()
+                this._language = new MELRERO.Common.Models.Language()
                 {
                     Name = "en1en_US",
                     Title = "English (US)",
@@ -200,6 +201,6 @@ namespace MELRERO.Core.Controls
     public class PhoneCallToken
     {
         public string PhoneNumber { get; set; }
-        public ST.Common.Models.Language Language { get; set; }
+        public MELRERO.Common.Models.Language Language { get; set; }
     }
 }

@@ -1,4 +1,4 @@
-using ST.Common.Models;
+using MELRERO.Common.Models;
 using System;
 using System.Collections.Generic;
 using System.Linq;

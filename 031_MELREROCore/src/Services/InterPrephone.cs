@@ -1,4 +1,4 @@
-using SpeechTrans;
+using GarreRex;
 
 using System;
 using System.Linq;

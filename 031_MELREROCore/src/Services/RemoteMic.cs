@@ -1,5 +1,3 @@
-using MELRERO.Core.Entities;
-using MELRERO.Utils;
 using agsXMPP;
 using WpfApplication;
 using System.Windows;

@@ -4,9 +4,9 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
-using ST.Common;
-using ST.Common.Models;
-using ST.Common.Models.Chat;
+using MELRERO.Common;
+using MELRERO.Common.Models;
+using MELRERO.Common.Models.Chat;
 using System.Windows.Threading;
 using System.Net.Http;
 using Newtonsoft.Json;
@@ -151,7 +151,7 @@ namespace MELRERO.Core.Services
         {
             try
             {
-                var sUri = new Uri("http://unifiedserver.example/REST/RequestHandler/fetchContacts?start=1&end=50&key=" + ST.Common.Models.AppConstants.AppKey_NewDB);
+                var sUri = new Uri("http://unifiedserver.example/REST/RequestHandler/fetchContacts?start=1&end=50&key=" + MELRERO.Common.Models.AppConstants.AppKey_NewDB);
                 var httpClient = new HttpClient();
 
                 var httpRequestMessage = new HttpRequestMessage(HttpMethod.Get, sUri);
@@ -266,7 +266,7 @@ namespace MELRERO.Core.Services
                         {
                             var temp_c = c;
                             temp_c.EmailAddress = await GetEmail(c.Jid);
-                            if (c.ContactType == Common.Models.Chat.ContactType.Xmpp)
+                            if (c.ContactType == MELRERO.Common.Models.Chat.ContactType.Xmpp)
                             {
                                 c.ImageUri = GetAvatar(c.EmailAddress, c.Jid);
                             }
@@ -282,7 +282,7 @@ namespace MELRERO.Core.Services
                 {
                     var temp_c = c;
                     temp_c.EmailAddress = await GetEmail(c.Jid);
-                    if (c.ContactType == Common.Models.Chat.ContactType.Xmpp)
+                    if (c.ContactType == MELRERO.Common.Models.Chat.ContactType.Xmpp)
                     {
                         c.ImageUri = GetAvatar(c.EmailAddress, c.Jid);
                     }

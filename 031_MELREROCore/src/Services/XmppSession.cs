@@ -12,7 +12,6 @@ using MELRERO.Core.Lib;
 using System.Windows.Controls;
 using MELRERO.Core.Common;
 using System.Security.Cryptography;
-using MELRERO.Core.RemoteMic;
 using System.Runtime.CompilerServices;
 
 namespace MELRERO.Core.Services

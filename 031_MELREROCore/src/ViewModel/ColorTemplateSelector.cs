@@ -3,7 +3,7 @@ using System.Windows.Controls;
 
 namespace MELRERO.Core.ViewModel
 {
-    using ST.Common.Models;
+    using MELRERO.Common.Models;
 
     public class ColorTemplateSelector : DataTemplateSelector
     {

@@ -7,7 +7,7 @@ namespace MELRERO.Core.ViewModel
         /// </summary>
         public DictationHubViewModel()
         {
-            ST.Common.Lib.Logger.Info("Inside DictationHubViewModel");
+            MELRERO.Common.Lib.Logger.Info("Inside DictationHubViewModel");
         }
 
     }

@@ -9,6 +9,7 @@ using System;
 using MELRERO.Core.Common;
 using MELRERO.Core.Services;
 using MELRERO.Common.Lib;
+using Language = MELRERO.Common.Models.Language;
 
 namespace MELRERO.Core.ViewModel.Interphone
 {

@@ -4,6 +4,9 @@ using System.Net.Http.Headers;
 using System.Windows;
 using agsXMPP;
 using GalaSoft.MvvmLight;
+using MELRERO.Common.Lib;
+using MELRERO.Common.Models.Chat;
+using MELRERO.Core.Services;
 
 namespace MELRERO.Core.Views.Chat
 {
@@ -15,7 +18,7 @@ namespace MELRERO.Core.Views.Chat
         #region Public Properties
 
         /// <summary>
-        /// Slot for a completion callback; nothing in this window invokes it.
+        /// Called once the user has signed in, before this window closes.
         /// </summary>
         public EventHandler OnComplete { set; get; }
 
@@ -38,6 +41,29 @@ namespace MELRERO.Core.Views.Chat
         private void Back_Button_Click(object sender, RoutedEventArgs e)
         {
             this.Close();        
+        }
+
+        /// <summary>
+        /// Signs the user in: the id and password go to every screen through GlobalSettings, and the chat
+        /// session takes the user as its current contact.
+        /// </summary>
+        private void SignIn_Click(object sender, RoutedEventArgs e)
+        {
+            if (string.IsNullOrWhiteSpace(IMTxtBox.Text) || string.IsNullOrEmpty(PasswordTxtBox.Password))
+            {
+                MessageBox.Show("Please enter correct email and password");
+                return;
+            }
+            GlobalSettings.UserId = IMTxtBox.Text.Trim();
+            GlobalSettings.Password = PasswordTxtBox.Password;
+            XmppSession.Session.CurrentUser = new Contact() { Jid = GlobalSettings.UserId, Name = GlobalSettings.UserId, IsOnline = true, Status = "online" };
+            OnComplete?.Invoke(this, EventArgs.Empty);
+            this.Close();
+        }
+
+        private void ForgotPassword_Click(object sender, RoutedEventArgs e)
+        {
+            new ForgotPassword().Show();
         }
 
         #endregion Events 

@@ -1,4 +1,7 @@
 using System.Windows;
+using System.Windows.Controls;
+using MELRERO.Common.Models.Chat;
+using MELRERO.Core.Services;
 
 namespace MELRERO.Core.Views.Chat
 {
@@ -10,6 +13,9 @@ namespace MELRERO.Core.Views.Chat
         public ContactsView()
         {
             InitializeComponent();
+            // The roster of the chat session, filled from the accounts server.
+            DataContext = XmppSession.Session.Contacts;
+            Loaded += async (s, e) => await XmppSession.Session.Contacts.processNewDbContact();
         }
 
         #region Event Handler
@@ -20,6 +26,24 @@ namespace MELRERO.Core.Views.Chat
         private void Back_Button_Click(object sender, RoutedEventArgs e)
         {
             Close();
+        }
+
+        /// <summary>
+        /// Opens the conversation with the chosen contact, starting one in the default language pair if there is
+        /// none yet.
+        /// </summary>
+        private void Contact_Selected(object sender, SelectionChangedEventArgs e)
+        {
+            var contact = lstContacts.SelectedItem as Contact;
+            if (contact == null)
+                return;
+            var conversation = XmppSession.Session.Conversations.GetConversation(contact);
+            if (conversation == null)
+            {
+                conversation = new Conversation(contact, Lib.Languages.DefaultLanguage, Lib.Languages.DefaultTranslation);
+                XmppSession.Session.Conversations.AllConversations.Add(conversation);
+            }
+            new ConversationView(conversation).Show();
         }
 
         #endregion Events

@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using MELRERO.Common.Models.Chat;
 
 namespace MELRERO.Core.Views.Chat
 {
@@ -14,6 +15,12 @@ namespace MELRERO.Core.Views.Chat
         public ConversationView()
         {
             InitializeComponent();
+        }
+
+        public ConversationView(Conversation conversation) : this()
+        {
+            Title = conversation.RemoteContact.Name;
+            ConversationHolder.ItemsSource = conversation.Messages;
         }
     }
 }

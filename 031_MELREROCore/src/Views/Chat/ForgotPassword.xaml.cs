@@ -7,8 +7,8 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Xml;
-using ST.Common.Lib;
-using ST.Common.Models;
+using MELRERO.Common.Lib;
+using MELRERO.Common.Models;
 using MELRERO.Core.Common;
 
 namespace MELRERO.Core.Views.Chat

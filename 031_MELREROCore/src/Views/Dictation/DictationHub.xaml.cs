@@ -5,9 +5,9 @@ using System.Net;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
-using ST.Common;
-using ST.Common.Lib;
-using ST.Common.Models;
+using MELRERO.Common;
+using MELRERO.Common.Lib;
+using MELRERO.Common.Models;
 using MELRERO.Core.Common;
 using MELRERO.Core.Lib;
 using MELRERO.Core.ViewModel;
@@ -96,7 +96,7 @@ namespace MELRERO.Core.Views.Dictation
             iCount++;
             if (iCount == 1)
             {
-                ST.Common.Models.Dictation selectdictation = (ST.Common.Models.Dictation)lstDictationHistory.SelectedItem;
+                MELRERO.Common.Models.Dictation selectdictation = (MELRERO.Common.Models.Dictation)lstDictationHistory.SelectedItem;
                 NewDictation newdictation = new NewDictation(selectdictation);
                 newdictation.Show();
                 this.Close();

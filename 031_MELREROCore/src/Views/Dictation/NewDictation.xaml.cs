@@ -11,13 +11,13 @@ using MELRERO.Core.Lib;
 using NAudio.Wave;
 using System.IO;
 using MELRERO.Core.Common;
-using ST.Common.Models;
+using MELRERO.Common.Models;
 using Microsoft.CSharp;
 using MELRERO.Core.ViewModel.Dictation;
 using System.Windows.Threading;
 using System.Windows.Controls.Primitives;
 using System.Runtime.InteropServices;
-using ST.Common.Lib;
+using MELRERO.Common.Lib;
 using Microsoft.WindowsAzure.Storage;
 using Microsoft.WindowsAzure.Storage.Auth;
 using Microsoft.WindowsAzure.Storage.Blob;
@@ -27,6 +27,7 @@ using System.Net;
 using System.Diagnostics;
 using VoiceRecorder.Audio;
 using MELRERO.Core.Services;
+using WpfApplication;
 using System.Web.Script.Serialization;
 using System.IO.Compression;
 using System.Timers;
@@ -42,13 +43,13 @@ namespace MELRERO.Core.Views.Dictation
         private delegate void OnFileStreamCompleted(string status);
         private delegate void CountingTimer(object sender, Exception ex);
         private MELRERO.Core.ViewModel.Dictation.DictationViewModel viewModel;
-        public ST.Common.Models.Dictation objDictation;
+        public MELRERO.Common.Models.Dictation objDictation;
         public static string text;
         private event OnRecognizeCompleted on_RecognitionCompleted;
         private event OnSaveAudioCompleted on_SaveAudioCompleted;
         private event OnFileStreamCompleted on_FileStreamCompleted;
-        public List<ST.Common.Models.Language> Languages { get; set; }
-        public Language SelectedLang;
+        public List<MELRERO.Common.Models.Language> Languages { get; set; }
+        public MELRERO.Common.Models.Language SelectedLang;
 
         private event CountingTimer oncountingTimer;
 
@@ -59,7 +60,7 @@ namespace MELRERO.Core.Views.Dictation
         public string SelLanguage = null;
         public int iIndex = 0, jIndex = 0, Lindex = 0;
         bool bEvent = false,bfileaudio=false,trialcheck=false;
-        public Language lang;
+        public MELRERO.Common.Models.Language lang;
         bool recording = false, stopping = false, playstop = false,remotemic=false,Connected=false,CloseButton = false,BackButton=false,
             bAudio=false,bmic=false,rmic=false,bDownload=false,bhighlight=false;
         private const uint WM_GETTEXT = 0x000D;
@@ -144,8 +145,8 @@ namespace MELRERO.Core.Views.Dictation
                 Stop.Content = "Stop";
                 this.Languages = Lib.Languages.List;
                 this.SelLanguage = Languages[0].Name;
-                lang = (Language)cbLanguage.SelectedItem;
-                objDictation = new ST.Common.Models.Dictation(lang);
+                lang = (MELRERO.Common.Models.Language)cbLanguage.SelectedItem;
+                objDictation = new MELRERO.Common.Models.Dictation(lang);
 
                 this.MouseLeftButtonDown += MouseLeftButton_Click;
                 this.MouseRightButtonDown += MouseRightButton_Click;
@@ -158,7 +159,7 @@ namespace MELRERO.Core.Views.Dictation
 
 
                 PlayStop.Content = "Stop";
-                dictationId = ST.Common.Models.DictationHistory.Current.Dictations.Count;
+                dictationId = MELRERO.Common.Models.DictationHistory.Current.Dictations.Count;
                 dictationId++;
                 int i = cbLanguage.SelectedIndex;
                 langCode = LanguageCode.ASRCode[i];
@@ -343,7 +344,7 @@ namespace MELRERO.Core.Views.Dictation
             {
             }
         }
-        public NewDictation(ST.Common.Models.Dictation Dictation)
+        public NewDictation(MELRERO.Common.Models.Dictation Dictation)
         {
             try
             {
@@ -372,7 +373,7 @@ namespace MELRERO.Core.Views.Dictation
                 var ii = cbLanguage.SelectedIndex;
                 langCode = LanguageCode.ASRCode[ii];
                 this.SelLanguage = Languages[0].Name;
-                objDictation = new ST.Common.Models.Dictation(Dictation.Language);
+                objDictation = new MELRERO.Common.Models.Dictation(Dictation.Language);
                 objDictation = Dictation;
                 playstart = false;
 
@@ -383,9 +384,9 @@ namespace MELRERO.Core.Views.Dictation
                 this.KeyUp += NewDictation_KeyUp;
                 PlayStop.Content = "Stop";
                 textBox.Text = objDictation.Content;
-                if (ST.Common.Models.DictationHistory.Current.Dictations.Contains(Dictation))
+                if (MELRERO.Common.Models.DictationHistory.Current.Dictations.Contains(Dictation))
                 {
-                    ST.Common.Models.DictationHistory.Current.Dictations.Remove(Dictation);
+                    MELRERO.Common.Models.DictationHistory.Current.Dictations.Remove(Dictation);
                 }
                 string dictid = objDictation.DictationId.ToString();
                 dictationId = objDictation.DictationId;
@@ -706,7 +707,7 @@ namespace MELRERO.Core.Views.Dictation
             try
             {
                 iIndex = cbLanguage.SelectedIndex;
-                lang = (Language)cbLanguage.SelectedItem;
+                lang = (MELRERO.Common.Models.Language)cbLanguage.SelectedItem;
                 cbDLanguage.SelectedIndex = iIndex;
                 int i = cbLanguage.SelectedIndex;
                 langCode = LanguageCode.ASRCode[i];
@@ -720,7 +721,7 @@ namespace MELRERO.Core.Views.Dictation
             try
             {
                 iIndex = cbLanguage.SelectedIndex;
-                lang = (Language)cbDLanguage.SelectedItem;
+                lang = (MELRERO.Common.Models.Language)cbDLanguage.SelectedItem;
                 int i = cbLanguage.SelectedIndex;
                 langCode = LanguageCode.ASRCode[i];
             }
@@ -801,11 +802,11 @@ namespace MELRERO.Core.Views.Dictation
                     if (!string.IsNullOrEmpty(objDictation.Content))
                     {
                         objDictation.Created = DateTime.Now;
-                        if (ST.Common.Models.DictationHistory.Current.Dictations == null)
+                        if (MELRERO.Common.Models.DictationHistory.Current.Dictations == null)
                         {
-                            ST.Common.Models.DictationHistory.Current.Dictations = new ST.Common.Models.DictationHistoryCollection();
+                            MELRERO.Common.Models.DictationHistory.Current.Dictations = new MELRERO.Common.Models.DictationHistoryCollection();
                         }
-                        ST.Common.Models.DictationHistory.Current.Dictations.Insert(0, objDictation);
+                        MELRERO.Common.Models.DictationHistory.Current.Dictations.Insert(0, objDictation);
                     }
                     if (waveSource != null)
                     {
@@ -895,7 +896,7 @@ namespace MELRERO.Core.Views.Dictation
                     filename = dlg.FileName;
                 }
 
-                Language languageCode = (Language)cbLanguage.SelectedItem;
+                MELRERO.Common.Models.Language languageCode = (MELRERO.Common.Models.Language)cbLanguage.SelectedItem;
                 string langcode = languageCode.Name;
                 {
                     Thread bgThread = new Thread(() => UploadingFile(filename, langcode));
@@ -1366,11 +1367,11 @@ namespace MELRERO.Core.Views.Dictation
                         if (!string.IsNullOrEmpty(objDictation.Content))
                         {
                             objDictation.Created = DateTime.Now;
-                            if (ST.Common.Models.DictationHistory.Current.Dictations == null)
+                            if (MELRERO.Common.Models.DictationHistory.Current.Dictations == null)
                             {
-                                ST.Common.Models.DictationHistory.Current.Dictations = new ST.Common.Models.DictationHistoryCollection();
+                                MELRERO.Common.Models.DictationHistory.Current.Dictations = new MELRERO.Common.Models.DictationHistoryCollection();
                             }
-                            ST.Common.Models.DictationHistory.Current.Dictations.Insert(0, objDictation);
+                            MELRERO.Common.Models.DictationHistory.Current.Dictations.Insert(0, objDictation);
                         }
                         if (waveSource != null)
                         {
@@ -1399,7 +1400,7 @@ namespace MELRERO.Core.Views.Dictation
             try
             {
                 SaveAzure();
-                MELRERO.Core.Lib.Storage.SaveDictationRecords(ST.Common.Models.DictationHistory.Current.Dictations);
+                MELRERO.Core.Lib.Storage.SaveDictationRecords(MELRERO.Common.Models.DictationHistory.Current.Dictations);
             }
             catch (Exception)
             {
@@ -1433,7 +1434,7 @@ namespace MELRERO.Core.Views.Dictation
             {
                 iIndex = cbDLanguage.SelectedIndex;
                 ttscode = LanguageCode.TTSCode[iIndex];
-                lang = (Language)cbDLanguage.SelectedItem;
+                lang = (MELRERO.Common.Models.Language)cbDLanguage.SelectedItem;
                 int i = cbLanguage.SelectedIndex;
                 langCode = LanguageCode.ASRCode[i];
                 cbLanguage.SelectedIndex = iIndex;

@@ -1,5 +1,3 @@
-using MELRERO.Common.Base;
-using MELRERO.Common.Views;
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -9,9 +7,8 @@ using System.Windows;
 using System.Windows.Controls;
 using MELRERO.Core.ViewModel;
 using MELRERO.Common.Lib;
-using MELRERO.Core.Views.Controller;
 using MELRERO.Common.Models;
-using MELRERO.Core.Services.XmppSession;
+using static MELRERO.Core.Services.XmppSession;
 using MELRERO.Core.ViewModel.Interphone;
 using System.Windows.Threading;
 using System.Net;
@@ -27,7 +24,7 @@ namespace MELRERO.Core.Views.Interprephone
     {
         InterPhoneViewModel viewModel;
         string _callienumber;
-        SpeechTrans.SpeechOne speechOneClient;
+        GarreRex.SpeechOne speechOneClient;
 
         public InterPhone()
         {
@@ -42,19 +39,19 @@ namespace MELRERO.Core.Views.Interprephone
             }
 
             CommonFunctionality.GetInterPrephoneStatus();
-            speechOneClient = new SpeechTrans.SpeechOne();
+            speechOneClient = new GarreRex.SpeechOne();
             Country.SelectedIndex = 70;
             string user = this.GetEmailId(GlobalSettings.UserId);
             string pass = GlobalSettings.Password;
-            speechOneClient = new SpeechTrans.SpeechOne(user, pass);
-            speechOneClient.onConnect += new SpeechTrans.SpeechOne.ConnectHandler(speechOneClient_onConnect);
+            speechOneClient = new GarreRex.SpeechOne(user, pass);
+            speechOneClient.onConnect += new GarreRex.SpeechOne.ConnectHandler(speechOneClient_onConnect);
 
-            speechOneClient.onDisconnect += new SpeechTrans.SpeechOne.DisconnectHandler(speechOneClient_onDisconnect);
-            speechOneClient.onLogMessage += new SpeechTrans.SpeechOne.LogHandler(speechOneClient_onLogMessage);
-            speechOneClient.onTranscription += new SpeechTrans.SpeechOne.TranscriptionHandler(speechOneClient_onTranscription);
-            speechOneClient.onError += new SpeechTrans.SpeechOne.ErrorHandler(speechOneClient_onError);
-            speechOneClient.onCallEvent += new SpeechTrans.SpeechOne.CallEventHandler(speechOneClient_onCallEvent);
-            speechOneClient.onCallControl += new SpeechTrans.SpeechOne.CallControlHandler(speechOneClient_onCallControl);
+            speechOneClient.onDisconnect += new GarreRex.SpeechOne.DisconnectHandler(speechOneClient_onDisconnect);
+            speechOneClient.onLogMessage += new GarreRex.SpeechOne.LogHandler(speechOneClient_onLogMessage);
+            speechOneClient.onTranscription += new GarreRex.SpeechOne.TranscriptionHandler(speechOneClient_onTranscription);
+            speechOneClient.onError += new GarreRex.SpeechOne.ErrorHandler(speechOneClient_onError);
+            speechOneClient.onCallEvent += new GarreRex.SpeechOne.CallEventHandler(speechOneClient_onCallEvent);
+            speechOneClient.onCallControl += new GarreRex.SpeechOne.CallControlHandler(speechOneClient_onCallControl);
 
             speechOneClient.connect(user, pass);
            
@@ -78,27 +75,27 @@ namespace MELRERO.Core.Views.Interprephone
 
 
         }
-        private void speechOneClient_onCallControl(SpeechTrans.SpeechOne client, SpeechTrans.callControlEventArgs e)
+        private void speechOneClient_onCallControl(GarreRex.SpeechOne client, GarreRex.callControlEventArgs e)
         {
             if (!CheckAccess())
             {
-                Dispatcher.Invoke(new SpeechTrans.SpeechOne.CallControlHandler(this.speechOneClient_onCallControl), new object[] { client, e });
+                Dispatcher.Invoke(new GarreRex.SpeechOne.CallControlHandler(this.speechOneClient_onCallControl), new object[] { client, e });
                 return;
             }
             InterPrephoneStatus.Text = e.getControl();
         }
 
-        private void speechOneClient_onCallEvent(SpeechTrans.SpeechOne client, SpeechTrans.callEventEventArgs e)
+        private void speechOneClient_onCallEvent(GarreRex.SpeechOne client, GarreRex.callEventEventArgs e)
         {
             if (!CheckAccess())
             {
-                Dispatcher.Invoke(new SpeechTrans.SpeechOne.CallEventHandler(this.speechOneClient_onCallEvent), new object[] { client, e });
+                Dispatcher.Invoke(new GarreRex.SpeechOne.CallEventHandler(this.speechOneClient_onCallEvent), new object[] { client, e });
                 return;
             }
             InterPrephoneStatus.Text = e.getEvent();
         }
 
-        private void speechOneClient_onError(SpeechTrans.SpeechOne client, SpeechTrans.errorEventArgs e)
+        private void speechOneClient_onError(GarreRex.SpeechOne client, GarreRex.errorEventArgs e)
         {
             //Callback for errors emitted by the SpeechOne Client
         }
@@ -115,31 +112,31 @@ namespace MELRERO.Core.Views.Interprephone
             }
         }
 
-        private void speechOneClient_onTranscription(SpeechTrans.SpeechOne client, SpeechTrans.transcriptionEventArgs e)
+        private void speechOneClient_onTranscription(GarreRex.SpeechOne client, GarreRex.transcriptionEventArgs e)
         {
 
             if (!CheckAccess())
             {
-                Dispatcher.Invoke(new SpeechTrans.SpeechOne.TranscriptionHandler(this.speechOneClient_onTranscription), new object[] { client, e });
+                Dispatcher.Invoke(new GarreRex.SpeechOne.TranscriptionHandler(this.speechOneClient_onTranscription), new object[] { client, e });
             }
         }
 
-        private void speechOneClient_onLogMessage(SpeechTrans.SpeechOne client, string message)
+        private void speechOneClient_onLogMessage(GarreRex.SpeechOne client, string message)
         {
             //Do Nothing!
         }
 
-        private void speechOneClient_onDisconnect(SpeechTrans.SpeechOne client, EventArgs e)
+        private void speechOneClient_onDisconnect(GarreRex.SpeechOne client, EventArgs e)
         {
             if (!CheckAccess())
             {
-                Dispatcher.Invoke(new SpeechTrans.SpeechOne.DisconnectHandler(this.speechOneClient_onDisconnect), new object[] { client, e });
+                Dispatcher.Invoke(new GarreRex.SpeechOne.DisconnectHandler(this.speechOneClient_onDisconnect), new object[] { client, e });
                 return;
             }
             InterPrephoneStatus.Text = "SpeechOne DisConnected";
         }
 
-        private void speechOneClient_onConnect(SpeechTrans.SpeechOne client, EventArgs e)
+        private void speechOneClient_onConnect(GarreRex.SpeechOne client, EventArgs e)
         {
             
         }

@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using SpeechOneWin.MicrosoftTranslatorService;
-using ST.Common.Models;
-using ST.Common.Helpers;
+using MELRERO.Common.Models;
 using Azure = Microsoft.WindowsAzure.Storage;
 
 namespace MELRERO.Core.Views.Interprephone

@@ -7,8 +7,8 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using MELRERO.Core.Common;
 using MELRERO.Core.ViewModel;
-using ST.Common.Models;
-using ST.Common.Lib;
+using MELRERO.Common.Models;
+using MELRERO.Common.Lib;
 using System.Net;
 using System.Diagnostics;
 using MELRERO.Core.Lib;
@@ -17,7 +17,6 @@ using System.Web.Script.Serialization;
 using System.Web;
 using System.Windows.Media.Imaging;
 
-using agsXMPP.Xml;
 using NAudio.Wave;
 using System.Timers;
 using Microsoft.WindowsAzure.Storage.Auth;
@@ -27,6 +26,8 @@ using System.Collections.ObjectModel;
 using System.IO.Compression;
 using System.Windows.Input;
 using MELRERO.Core.Services;
+using WpfApplication;
+using Language = MELRERO.Common.Models.Language;
 using System.Security.Cryptography.X509Certificates;
 
 namespace MELRERO.Core.Views.Translation
@@ -34,7 +35,7 @@ namespace MELRERO.Core.Views.Translation
     public partial class TranslationWindow : Window
     {
         #region Variables
-        ST.Common.Lib.TranslationService abc = new ST.Common.Lib.TranslationService();
+        MELRERO.Common.Lib.TranslationService abc = new MELRERO.Common.Lib.TranslationService();
         private delegate void OnFileStreamCompleted(string status);
         private event OnFileStreamCompleted on_FileStreamCompleted;
         private delegate void OnRecognizeCompleted(string data);
@@ -79,7 +80,7 @@ namespace MELRERO.Core.Views.Translation
         private UserActivityHook hook;
         public RemoteCall Rcall;
         AutoSettings autosettings;
-        SpeechTrans.SpeechOne speechOneClient = null;
+        GarreRex.SpeechOne speechOneClient = null;
         public Language lang;
         public static string text;
         public string PhoneNumber;
@@ -142,7 +143,7 @@ namespace MELRERO.Core.Views.Translation
 
                 Stop.Content = "Stop";
                 Stop1.Content = "Stop";
-                speechOneClient = new SpeechTrans.SpeechOne();
+                speechOneClient = new GarreRex.SpeechOne();
                 // iIndex and jIndex mirror the two combo boxes. LanguageCode.ASRCode and TTSCode
                 // are indexed by them, so those tables have to line up with the Languages list.
                 iIndex = Primary.SelectedIndex;
@@ -527,7 +528,7 @@ namespace MELRERO.Core.Views.Translation
 
                 Stop.Content = "Stop";
                 Stop1.Content = "Stop";
-                speechOneClient = new SpeechTrans.SpeechOne();
+                speechOneClient = new GarreRex.SpeechOne();
                 iIndex = Primary.SelectedIndex;
                 jIndex = Secondary.SelectedIndex;
 
@@ -629,13 +630,13 @@ namespace MELRERO.Core.Views.Translation
                 Settings.SecondaryLang = jIndex;
                 if (GlobalSettings.speechOneClient != null)
                 {
-                    GlobalSettings.speechOneClient.onConnect += new SpeechTrans.SpeechOne.ConnectHandler(speechOneClient_onConnect);
-                    GlobalSettings.speechOneClient.onDisconnect += new SpeechTrans.SpeechOne.DisconnectHandler(speechOneClient_onDisconnect);
-                    GlobalSettings.speechOneClient.onLogMessage -= new SpeechTrans.SpeechOne.LogHandler(speechOneClient_onLogMessage);
-                    GlobalSettings.speechOneClient.onTranscription -= new SpeechTrans.SpeechOne.TranscriptionHandler(speechOneClient_onTranscription);
-                    GlobalSettings.speechOneClient.onError -= new SpeechTrans.SpeechOne.ErrorHandler(speechOneClient_onError);
-                    GlobalSettings.speechOneClient.onCallEvent -= new SpeechTrans.SpeechOne.CallEventHandler(speechOneClient_onCallEvent);
-                    GlobalSettings.speechOneClient.onCallControl -= new SpeechTrans.SpeechOne.CallControlHandler(speechOneClient_onCallControl);
+                    GlobalSettings.speechOneClient.onConnect += new GarreRex.SpeechOne.ConnectHandler(speechOneClient_onConnect);
+                    GlobalSettings.speechOneClient.onDisconnect += new GarreRex.SpeechOne.DisconnectHandler(speechOneClient_onDisconnect);
+                    GlobalSettings.speechOneClient.onLogMessage -= new GarreRex.SpeechOne.LogHandler(speechOneClient_onLogMessage);
+                    GlobalSettings.speechOneClient.onTranscription -= new GarreRex.SpeechOne.TranscriptionHandler(speechOneClient_onTranscription);
+                    GlobalSettings.speechOneClient.onError -= new GarreRex.SpeechOne.ErrorHandler(speechOneClient_onError);
+                    GlobalSettings.speechOneClient.onCallEvent -= new GarreRex.SpeechOne.CallEventHandler(speechOneClient_onCallEvent);
+                    GlobalSettings.speechOneClient.onCallControl -= new GarreRex.SpeechOne.CallControlHandler(speechOneClient_onCallControl);
                     GlobalSettings.speechOneClient.disconnect();
                 }
             }
@@ -659,7 +660,7 @@ namespace MELRERO.Core.Views.Translation
                 {
                     playstart = true;
                     recording = true;
-                    ST.Common.Models.Translation lastTranslation = TransConversation.LastTranslation;
+                    MELRERO.Common.Models.Translation lastTranslation = TransConversation.LastTranslation;
                     string content;
                     if (lastTranslation.IsSecondarySource)
                     {
@@ -754,7 +755,7 @@ namespace MELRERO.Core.Views.Translation
                         {
                             play = false;
                             iCount = 0;
-                            ST.Common.Lib.TranslationService obj = new ST.Common.Lib.TranslationService();
+                            MELRERO.Common.Lib.TranslationService obj = new MELRERO.Common.Lib.TranslationService();
                             string url = await obj.Translate(highlightedText, "", language, true);
                             string objfile = url;
                             bool result = await player.PlayFile(objfile, language);
@@ -784,7 +785,7 @@ namespace MELRERO.Core.Views.Translation
                 {
                     playstart = true;
                     recording = true;
-                    ST.Common.Models.Translation lastTranslation = TransConversation.LastTranslation;
+                    MELRERO.Common.Models.Translation lastTranslation = TransConversation.LastTranslation;
                     string content;
                     if (lastTranslation.IsSecondarySource)
                     {
@@ -1016,7 +1017,7 @@ namespace MELRERO.Core.Views.Translation
                 Conversation = new TranslationConversation();
                 Language PrimaryLanguage = Primary.SelectedItem as Language;
                 Language SecondaryLanguage = Secondary.SelectedItem as Language;
-                ObservableCollection<ST.Common.Models.Translation> list = await Conversation.TranslateSecondarySource(data, PrimaryLanguage, SecondaryLanguage,iIndex,jIndex);
+                ObservableCollection<MELRERO.Common.Models.Translation> list = await Conversation.TranslateSecondarySource(data, PrimaryLanguage, SecondaryLanguage,iIndex,jIndex);
                 System.Windows.Clipboard.Clear();
                 System.Windows.Clipboard.SetDataObject(list[0].TargetContent);
                 TransConversation.Translations.Add(list[0]);
@@ -1043,7 +1044,7 @@ namespace MELRERO.Core.Views.Translation
                 Conversation = new TranslationConversation();
                 Language PrimaryLanguage = Primary.SelectedItem as Language;
                 Language SecondaryLanguage = Secondary.SelectedItem as Language;
-                ObservableCollection<ST.Common.Models.Translation> list = await Conversation.TranslatePrimarySource(data, PrimaryLanguage, SecondaryLanguage,iIndex,jIndex);
+                ObservableCollection<MELRERO.Common.Models.Translation> list = await Conversation.TranslatePrimarySource(data, PrimaryLanguage, SecondaryLanguage,iIndex,jIndex);
                 System.Windows.Clipboard.Clear();
                 System.Windows.Clipboard.SetDataObject(list[0].TargetContent);
                 TransConversation.Translations.Add(list[0]);
@@ -1066,7 +1067,7 @@ namespace MELRERO.Core.Views.Translation
         {
             try
             {
-                ST.Common.Models.Translation lastTranslation = TransConversation.LastTranslation;
+                MELRERO.Common.Models.Translation lastTranslation = TransConversation.LastTranslation;
 
                 if (!string.IsNullOrEmpty(content))
                 {
@@ -1803,25 +1804,25 @@ namespace MELRERO.Core.Views.Translation
                 string ph = MobNumber;
                 string langCode = langcode;
                 // A failed lookup gives a null email, which is passed to the client unchanged.
-                string email = GetEmailId(ST.Common.Lib.GlobalSettings.UserId);
+                string email = GetEmailId(MELRERO.Common.Lib.GlobalSettings.UserId);
                 string password;
-                password = ST.Common.Lib.GlobalSettings.Password;
+                password = MELRERO.Common.Lib.GlobalSettings.Password;
                 m_email = email;
                 m_password = password;
-                if (ST.Common.Lib.GlobalSettings.RemoteMicConnected)
+                if (MELRERO.Common.Lib.GlobalSettings.RemoteMicConnected)
                 {
-                    ST.Common.Lib.GlobalSettings.speechOneClient.disconnect();
+                    MELRERO.Common.Lib.GlobalSettings.speechOneClient.disconnect();
                 }
-                ST.Common.Lib.GlobalSettings.speechOneClient = new SpeechTrans.SpeechOne(email, password);
-                ST.Common.Lib.GlobalSettings.speechOneClient.onConnect += new SpeechTrans.SpeechOne.ConnectHandler(speechOneClient_onConnect);
-                ST.Common.Lib.GlobalSettings.speechOneClient.onDisconnect += new SpeechTrans.SpeechOne.DisconnectHandler(speechOneClient_onDisconnect);
-                ST.Common.Lib.GlobalSettings.speechOneClient.onLogMessage += new SpeechTrans.SpeechOne.LogHandler(speechOneClient_onLogMessage);
-                ST.Common.Lib.GlobalSettings.speechOneClient.onTranscription += new SpeechTrans.SpeechOne.TranscriptionHandler(speechOneClient_onTranscription);
-                ST.Common.Lib.GlobalSettings.speechOneClient.onError += new SpeechTrans.SpeechOne.ErrorHandler(speechOneClient_onError);
-                ST.Common.Lib.GlobalSettings.speechOneClient.onCallEvent += new SpeechTrans.SpeechOne.CallEventHandler(speechOneClient_onCallEvent);
-                ST.Common.Lib.GlobalSettings.speechOneClient.onCallControl += new SpeechTrans.SpeechOne.CallControlHandler(speechOneClient_onCallControl);
-                ST.Common.Lib.GlobalSettings.RemoteMicConnected = true;
-                ST.Common.Lib.GlobalSettings.speechOneClient.connect(email, password);
+                MELRERO.Common.Lib.GlobalSettings.speechOneClient = new GarreRex.SpeechOne(email, password);
+                MELRERO.Common.Lib.GlobalSettings.speechOneClient.onConnect += new GarreRex.SpeechOne.ConnectHandler(speechOneClient_onConnect);
+                MELRERO.Common.Lib.GlobalSettings.speechOneClient.onDisconnect += new GarreRex.SpeechOne.DisconnectHandler(speechOneClient_onDisconnect);
+                MELRERO.Common.Lib.GlobalSettings.speechOneClient.onLogMessage += new GarreRex.SpeechOne.LogHandler(speechOneClient_onLogMessage);
+                MELRERO.Common.Lib.GlobalSettings.speechOneClient.onTranscription += new GarreRex.SpeechOne.TranscriptionHandler(speechOneClient_onTranscription);
+                MELRERO.Common.Lib.GlobalSettings.speechOneClient.onError += new GarreRex.SpeechOne.ErrorHandler(speechOneClient_onError);
+                MELRERO.Common.Lib.GlobalSettings.speechOneClient.onCallEvent += new GarreRex.SpeechOne.CallEventHandler(speechOneClient_onCallEvent);
+                MELRERO.Common.Lib.GlobalSettings.speechOneClient.onCallControl += new GarreRex.SpeechOne.CallControlHandler(speechOneClient_onCallControl);
+                MELRERO.Common.Lib.GlobalSettings.RemoteMicConnected = true;
+                MELRERO.Common.Lib.GlobalSettings.speechOneClient.connect(email, password);
                 // Fixed ten-second wait for the connection. remotecall then checks isOpen() and
                 // dials only if the connection is open.
                 System.Threading.Thread.Sleep(10000);
@@ -1838,11 +1839,11 @@ namespace MELRERO.Core.Views.Translation
         /// Transcripts are handled on the UI thread because the direction depends on which text box
         /// has focus.
         /// </summary>
-        private void speechOneClient_onTranscription(SpeechTrans.SpeechOne client, SpeechTrans.transcriptionEventArgs e)
+        private void speechOneClient_onTranscription(GarreRex.SpeechOne client, GarreRex.transcriptionEventArgs e)
         {
             if (!this.CheckAccess())
             {
-                this.Dispatcher.Invoke(new SpeechTrans.SpeechOne.TranscriptionHandler(speechOneClient_onTranscription), client, e);
+                this.Dispatcher.Invoke(new GarreRex.SpeechOne.TranscriptionHandler(speechOneClient_onTranscription), client, e);
                 return;
             }
             text = e.getTranscription();
@@ -2003,30 +2004,30 @@ namespace MELRERO.Core.Views.Translation
             }
             return decoded;
         }
-        private void speechOneClient_onError(SpeechTrans.SpeechOne client, SpeechTrans.errorEventArgs e)
+        private void speechOneClient_onError(GarreRex.SpeechOne client, GarreRex.errorEventArgs e)
         {
         }
-        private void speechOneClient_onLogMessage(SpeechTrans.SpeechOne client, string message)
+        private void speechOneClient_onLogMessage(GarreRex.SpeechOne client, string message)
         {
         }
-        private void speechOneClient_onDisconnect(SpeechTrans.SpeechOne client, EventArgs e)
+        private void speechOneClient_onDisconnect(GarreRex.SpeechOne client, EventArgs e)
         {
             if (!this.CheckAccess())
             {
-                this.Dispatcher.Invoke(new SpeechTrans.SpeechOne.DisconnectHandler(speechOneClient_onDisconnect), client, e);
+                this.Dispatcher.Invoke(new GarreRex.SpeechOne.DisconnectHandler(speechOneClient_onDisconnect), client, e);
                 return;
             }
             lblCallLog.Content = string.Empty;
             lblCallLog.Content = "Call Status:SpeechOne DisConnected";
         }
-        private void speechOneClient_onConnect(SpeechTrans.SpeechOne client, EventArgs e)
+        private void speechOneClient_onConnect(GarreRex.SpeechOne client, EventArgs e)
         {
         }
-        private void speechOneClient_onCallControl(SpeechTrans.SpeechOne client, SpeechTrans.callControlEventArgs e)
+        private void speechOneClient_onCallControl(GarreRex.SpeechOne client, GarreRex.callControlEventArgs e)
         {
             if (!this.CheckAccess())
             {
-                this.Dispatcher.Invoke(new SpeechTrans.SpeechOne.CallControlHandler(speechOneClient_onCallControl), client, e);
+                this.Dispatcher.Invoke(new GarreRex.SpeechOne.CallControlHandler(speechOneClient_onCallControl), client, e);
                 return;
             }
             lblCallLog.Content = string.Empty;
@@ -2035,11 +2036,11 @@ namespace MELRERO.Core.Views.Translation
 
             
         }
-        private void speechOneClient_onCallEvent(SpeechTrans.SpeechOne client, SpeechTrans.callEventEventArgs e)
+        private void speechOneClient_onCallEvent(GarreRex.SpeechOne client, GarreRex.callEventEventArgs e)
         {
             if (!this.CheckAccess())
             {
-                this.Dispatcher.Invoke(new SpeechTrans.SpeechOne.CallEventHandler(speechOneClient_onCallEvent), client, e);
+                this.Dispatcher.Invoke(new GarreRex.SpeechOne.CallEventHandler(speechOneClient_onCallEvent), client, e);
                 return;
             }
             lblCallLog.Content = string.Empty;
@@ -2053,7 +2054,7 @@ namespace MELRERO.Core.Views.Translation
             try
             {
                 Conversation = new TranslationConversation();
-                ObservableCollection<ST.Common.Models.Translation> list = await Conversation.TranslatePrimarySource(content, PrimaryLanguage,SecondaryLanguage,iIndex,jIndex);
+                ObservableCollection<MELRERO.Common.Models.Translation> list = await Conversation.TranslatePrimarySource(content, PrimaryLanguage,SecondaryLanguage,iIndex,jIndex);
                 System.Windows.Clipboard.Clear();
                 System.Windows.Clipboard.SetDataObject(list[0].TargetContent);
                 TranslationConversation response = TransConversation;
@@ -2077,7 +2078,7 @@ namespace MELRERO.Core.Views.Translation
             try
             {
                 Conversation = new TranslationConversation();
-                ObservableCollection<ST.Common.Models.Translation> list = await Conversation.TranslateSecondarySource(content, PrimaryLanguage, SecondaryLanguage,iIndex,jIndex);
+                ObservableCollection<MELRERO.Common.Models.Translation> list = await Conversation.TranslateSecondarySource(content, PrimaryLanguage, SecondaryLanguage,iIndex,jIndex);
                 System.Windows.Clipboard.Clear();
                 System.Windows.Clipboard.SetDataObject(list[0].TargetContent);
                 TranslationConversation response = TransConversation;
@@ -2153,7 +2154,7 @@ namespace MELRERO.Core.Views.Translation
         {
             try
             {
-                if (ST.Common.Lib.GlobalSettings.speechOneClient.isOpen())
+                if (MELRERO.Common.Lib.GlobalSettings.speechOneClient.isOpen())
                 {
                     System.Windows.Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(delegate()
                     {
@@ -2172,7 +2173,7 @@ namespace MELRERO.Core.Views.Translation
 
                         string phNumber = ph;
                         string langCode = langcode;
-                        ST.Common.Lib.GlobalSettings.speechOneClient.remoteMicrophone.dial(phNumber, langCode);
+                        MELRERO.Common.Lib.GlobalSettings.speechOneClient.remoteMicrophone.dial(phNumber, langCode);
                         // rmic is cleared one second after dialing.
                         System.Threading.Thread.Sleep(1000);
                         rmic = false;

@@ -5,8 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 
 // ST
-using ST.Common.Models;
-using ST.Common.Helpers;
+using MELRERO.Common.Models;
 
 
 namespace MELRERO.Core.Views.Translation

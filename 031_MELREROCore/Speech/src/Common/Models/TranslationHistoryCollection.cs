@@ -1,0 +1,11 @@
+using System.Collections.ObjectModel;
+
+namespace MELRERO.Common.Models
+{
+    /// <summary>
+    /// The saved translation conversations, newest first.
+    /// </summary>
+    public class TranslationHistoryCollection : ObservableCollection<TranslationConversation>
+    {
+    }
+}
