@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Windows;
 using MELRERO.Core.Views.Chat;
 using MELRERO.Core.Views.Dictation;
@@ -18,6 +19,9 @@ namespace MELRERO.Core
         public static int Main(string[] args)
         {
             string screen = args.Length > 0 ? args[0] : "dictation";
+            // The screens keep their recordings in these folders of the working directory.
+            Directory.CreateDirectory("Audio");
+            Directory.CreateDirectory("TranslationAudio");
             var app = new App();
             var signIn = new AuthenticationView();
             signIn.OnComplete = (s, e) => FirstScreen(screen).Show();
