@@ -22,7 +22,7 @@ namespace MELRERO.Common.Lib
         public static int InterPrephonePurchased { get { return Get("InterPrephonePurchased", 0); } set { Set("InterPrephonePurchased", value); } }
         public static int InterPrephoneTrial { get { return Get("InterPrephoneTrial", 0); } set { Set("InterPrephoneTrial", value); } }
         public static int TrialCounter { get { return Get("TrialCounter", 0); } set { Set("TrialCounter", value); } }
-        public static DateTime TrialPrevDate { get { return Get("TrialPrevDate", DateTime.MinValue); } set { Set("TrialPrevDate", value); } }
+        public static DateTime TrialPrevDate { get { return Get("TrialPrevDate", DateTime.MinValue).ToLocalTime(); } set { Set("TrialPrevDate", value); } }
         public static string date { get { return Get<string>("date", null); } set { Set("date", value); } }
 
         private static readonly object sync = new object();
