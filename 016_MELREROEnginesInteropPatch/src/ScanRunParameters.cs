@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
+using MELRERO.Core;
 using MELRERO.Core.Net;
 
 namespace MELRERO.Engines.Interop.Patch
@@ -93,7 +94,7 @@ namespace MELRERO.Engines.Interop.Patch
             get { return _activeDirectoryOrganizationalUnits; }
             set
             {
-                ArgChecker.ThrowIfNull("ActiveDirectoryOrganizationalUnits", value);
+                Argument.NotNull(value, "ActiveDirectoryOrganizationalUnits");
                 _activeDirectoryOrganizationalUnits = value.ToArray();
             }
         }
@@ -111,7 +112,7 @@ namespace MELRERO.Engines.Interop.Patch
             // mean "never assigned".
             set
             {
-                ArgChecker.ThrowIfNull("CompletionToken", value);
+                Argument.NotNull(value, "CompletionToken");
                 _completionToken = value;
             }
         }
@@ -139,10 +140,10 @@ namespace MELRERO.Engines.Interop.Patch
             get { return _domainsExcludedFromScan; }
             set
             {
-                ArgChecker.ThrowIfNull("DomainsExcludedFromScan", value);
+                Argument.NotNull(value, "DomainsExcludedFromScan");
                 // Null or empty names are rejected, so every stored exclusion holds text;
                 // duplicates are kept as given.
-                ArgChecker.ThrowIfElementNullOrEmpty("DomainsExcludedFromScan", value);
+                Argument.ElementsNotNullOrEmpty(value, "DomainsExcludedFromScan");
                 _domainsExcludedFromScan = value.ToArray();
             }
         }
@@ -162,7 +163,7 @@ namespace MELRERO.Engines.Interop.Patch
             get { return _globalTargetMachineCredential; }
             set
             {
-                ArgChecker.ThrowIfNull("GlobalTargetMachineCredential", value);
+                Argument.NotNull(value, "GlobalTargetMachineCredential");
                 _globalTargetMachineCredential = value;
             }
         }
@@ -172,8 +173,8 @@ namespace MELRERO.Engines.Interop.Patch
             get { return _hostNamesExcludedFromScan; }
             set
             {
-                ArgChecker.ThrowIfNull("HostNamesExcludedFromScan", value);
-                ArgChecker.ThrowIfElementNullOrEmpty("HostNamesExcludedFromScan", value);
+                Argument.NotNull(value, "HostNamesExcludedFromScan");
+                Argument.ElementsNotNullOrEmpty(value, "HostNamesExcludedFromScan");
                 _hostNamesExcludedFromScan = value.ToArray();
             }
         }
@@ -183,7 +184,7 @@ namespace MELRERO.Engines.Interop.Patch
             get { return _iPAddressesExcludedFromScan; }
             set
             {
-                ArgChecker.ThrowIfNull("IPAddressesExcludedFromScan", value);
+                Argument.NotNull(value, "IPAddressesExcludedFromScan");
                 _iPAddressesExcludedFromScan = value.ToArray();
             }
         }
@@ -193,7 +194,7 @@ namespace MELRERO.Engines.Interop.Patch
             get { return _iPAddressRange; }
             set
             {
-                ArgChecker.ThrowIfNull("IPAddressRange", value);
+                Argument.NotNull(value, "IPAddressRange");
                 _iPAddressRange = value.ToArray();
             }
         }
@@ -203,7 +204,7 @@ namespace MELRERO.Engines.Interop.Patch
             get { return _iPAddressRangesExcludedFromScan; }
             set
             {
-                ArgChecker.ThrowIfNull("IPAddressRangesExcludedFromScan", value);
+                Argument.NotNull(value, "IPAddressRangesExcludedFromScan");
                 _iPAddressRangesExcludedFromScan = value.ToArray();
             }
         }
@@ -213,9 +214,8 @@ namespace MELRERO.Engines.Interop.Patch
             get { return _numberOfThreads; }
             set
             {
-                // Accepted range is 0 to 128, as passed to ArgChecker; whether each bound is
-                // inclusive is decided by ArgChecker.
-                ArgChecker.ThrowIfNotInRange("NumberOfThreads", value, 0, 128);
+                // Accepted range is 0 to 128, both bounds inclusive.
+                Argument.InRange(value, 0, 128, "NumberOfThreads");
                 _numberOfThreads = value;
             }
         }
@@ -225,8 +225,8 @@ namespace MELRERO.Engines.Interop.Patch
             get { return _organizationalUnitsExcludedFromScan; }
             set
             {
-                ArgChecker.ThrowIfNull("OrganizationalUnitsExcludedFromScan", value);
-                ArgChecker.ThrowIfElementNullOrEmpty("OrganizationalUnitsExcludedFromScan", value);
+                Argument.NotNull(value, "OrganizationalUnitsExcludedFromScan");
+                Argument.ElementsNotNullOrEmpty(value, "OrganizationalUnitsExcludedFromScan");
                 _organizationalUnitsExcludedFromScan = value.ToArray();
             }
         }
@@ -242,7 +242,7 @@ namespace MELRERO.Engines.Interop.Patch
             get { return _patchTypeSeverityFilters; }
             set
             {
-                ArgChecker.ThrowIfNull("PatchTypeSeverityFilters", value);
+                Argument.NotNull(value, "PatchTypeSeverityFilters");
                 _patchTypeSeverityFilters = value.ToArray();
             }
         }
@@ -252,9 +252,9 @@ namespace MELRERO.Engines.Interop.Patch
             get { return _pingDelay; }
             set
             {
-                // Accepted range is 0 to 60, as passed to ArgChecker; the unit is not fixed by
+                // Accepted range is 0 to 60, both bounds inclusive; the unit is not fixed by
                 // this class.
-                ArgChecker.ThrowIfNotInRange("PingDelay", value, 0, 60);
+                Argument.InRange(value, 0, 60, "PingDelay");
                 _pingDelay = value;
             }
         }
@@ -269,8 +269,8 @@ namespace MELRERO.Engines.Interop.Patch
             get { return _productExcludesByFamilyId; }
             set
             {
-                ArgChecker.ThrowIfNull("ProductExcludesByFamilyId", value);
-                ArgChecker.ThrowIfElementNotPositive("ProductExcludesByFamilyId", value);
+                Argument.NotNull(value, "ProductExcludesByFamilyId");
+                Argument.ElementsPositive(value, "ProductExcludesByFamilyId");
                 _productExcludesByFamilyId = value.ToArray();
             }
         }
@@ -280,8 +280,8 @@ namespace MELRERO.Engines.Interop.Patch
             get { return _productExcludesByproductId; }
             set
             {
-                ArgChecker.ThrowIfNull("ProductExcludesByproductId", value);
-                ArgChecker.ThrowIfElementNotPositive("ProductExcludesByproductId", value);
+                Argument.NotNull(value, "ProductExcludesByproductId");
+                Argument.ElementsPositive(value, "ProductExcludesByproductId");
                 _productExcludesByproductId = value.ToArray();
             }
         }
@@ -291,8 +291,8 @@ namespace MELRERO.Engines.Interop.Patch
             get { return _productExcludesByVendorId; }
             set
             {
-                ArgChecker.ThrowIfNull("ProductExcludesByVendorId", value);
-                ArgChecker.ThrowIfElementNotPositive("ProductExcludesByVendorId", value);
+                Argument.NotNull(value, "ProductExcludesByVendorId");
+                Argument.ElementsPositive(value, "ProductExcludesByVendorId");
                 _productExcludesByVendorId = value.ToArray();
             }
         }
@@ -302,8 +302,8 @@ namespace MELRERO.Engines.Interop.Patch
             get { return _productExcludesByVersionId; }
             set
             {
-                ArgChecker.ThrowIfNull("ProductExcludesByVersionId", value);
-                ArgChecker.ThrowIfElementNotPositive("ProductExcludesByVersionId", value);
+                Argument.NotNull(value, "ProductExcludesByVersionId");
+                Argument.ElementsPositive(value, "ProductExcludesByVersionId");
                 _productExcludesByVersionId = value.ToArray();
             }
         }
@@ -313,8 +313,8 @@ namespace MELRERO.Engines.Interop.Patch
             get { return _productIncludesByFamilyId; }
             set
             {
-                ArgChecker.ThrowIfNull("ProductIncludesByFamilyId", value);
-                ArgChecker.ThrowIfElementNotPositive("ProductIncludesByFamilyId", value);
+                Argument.NotNull(value, "ProductIncludesByFamilyId");
+                Argument.ElementsPositive(value, "ProductIncludesByFamilyId");
                 _productIncludesByFamilyId = value.ToArray();
             }
         }
@@ -324,8 +324,8 @@ namespace MELRERO.Engines.Interop.Patch
             get { return _productIncludesByproductId; }
             set
             {
-                ArgChecker.ThrowIfNull("ProductIncludesByproductId", value);
-                ArgChecker.ThrowIfElementNotPositive("ProductIncludesByproductId", value);
+                Argument.NotNull(value, "ProductIncludesByproductId");
+                Argument.ElementsPositive(value, "ProductIncludesByproductId");
                 _productIncludesByproductId = value.ToArray();
             }
         }
@@ -335,8 +335,8 @@ namespace MELRERO.Engines.Interop.Patch
             get { return _productIncludesByVendorId; }
             set
             {
-                ArgChecker.ThrowIfNull("ProductIncludesByVendorId", value);
-                ArgChecker.ThrowIfElementNotPositive("ProductIncludesByVendorId", value);
+                Argument.NotNull(value, "ProductIncludesByVendorId");
+                Argument.ElementsPositive(value, "ProductIncludesByVendorId");
                 _productIncludesByVendorId = value.ToArray();
             }
         }
@@ -346,8 +346,8 @@ namespace MELRERO.Engines.Interop.Patch
             get { return _productIncludesByVersionId; }
             set
             {
-                ArgChecker.ThrowIfNull("ProductIncludesByVersionId", value);
-                ArgChecker.ThrowIfElementNotPositive("ProductIncludesByVersionId", value);
+                Argument.NotNull(value, "ProductIncludesByVersionId");
+                Argument.ElementsPositive(value, "ProductIncludesByVersionId");
                 _productIncludesByVersionId = value.ToArray();
             }
         }
@@ -369,7 +369,7 @@ namespace MELRERO.Engines.Interop.Patch
             get { return _scanDomains; }
             set
             {
-                ArgChecker.ThrowIfNull("ScanDomains", value);
+                Argument.NotNull(value, "ScanDomains");
                 _scanDomains = value.ToArray();
             }
         }
@@ -383,7 +383,7 @@ namespace MELRERO.Engines.Interop.Patch
             get { return _scanEntireLocalSubnet; }
             set
             {
-                ArgChecker.ThrowIfNull("ScanEntireLocalSubnet", value);
+                Argument.NotNull(value, "ScanEntireLocalSubnet");
                 _scanEntireLocalSubnet = value;
             }
         }
@@ -393,7 +393,7 @@ namespace MELRERO.Engines.Interop.Patch
             get { return _scanForQNumbers; }
             set
             {
-                ArgChecker.ThrowIfNull("ScanForQNumbers", value);
+                Argument.NotNull(value, "ScanForQNumbers");
                 _scanForQNumbers = value.ToArray();
             }
         }
@@ -403,7 +403,7 @@ namespace MELRERO.Engines.Interop.Patch
             get { return _scanIgnoreQNumbers; }
             set
             {
-                ArgChecker.ThrowIfNull("ScanIgnoreQNumbers", value);
+                Argument.NotNull(value, "ScanIgnoreQNumbers");
                 _scanIgnoreQNumbers = value.ToArray();
             }
         }
@@ -428,7 +428,7 @@ namespace MELRERO.Engines.Interop.Patch
             get { return _securityIdentifier; }
             set
             {
-                ArgChecker.ThrowIfNull("SecurityIdentifier", value);
+                Argument.NotNull(value, "SecurityIdentifier");
                 _securityIdentifier = value;
             }
         }
@@ -438,7 +438,7 @@ namespace MELRERO.Engines.Interop.Patch
             get { return _targetMachineHostedOfflineImages; }
             set
             {
-                ArgChecker.ThrowIfNull("TargetMachineHostedOfflineImages", value);
+                Argument.NotNull(value, "TargetMachineHostedOfflineImages");
                 _targetMachineHostedOfflineImages = value.ToArray();
             }
         }
@@ -448,7 +448,7 @@ namespace MELRERO.Engines.Interop.Patch
             get { return _targetMachinesByHostName; }
             set
             {
-                ArgChecker.ThrowIfNull("TargetMachinesByHostName", value);
+                Argument.NotNull(value, "TargetMachinesByHostName");
                 _targetMachinesByHostName = value.ToArray();
             }
         }
@@ -458,7 +458,7 @@ namespace MELRERO.Engines.Interop.Patch
             get { return _targetMachinesByIPAddress; }
             set
             {
-                ArgChecker.ThrowIfNull("TargetMachinesByIPAddress", value);
+                Argument.NotNull(value, "TargetMachinesByIPAddress");
                 _targetMachinesByIPAddress = value.ToArray();
             }
         }
@@ -468,7 +468,7 @@ namespace MELRERO.Engines.Interop.Patch
             get { return _targetMachinesByWorkstationOfflineImages; }
             set
             {
-                ArgChecker.ThrowIfNull("TargetMachinesByWorkstationOfflineImages", value);
+                Argument.NotNull(value, "TargetMachinesByWorkstationOfflineImages");
                 _targetMachinesByWorkstationOfflineImages = value.ToArray();
             }
         }

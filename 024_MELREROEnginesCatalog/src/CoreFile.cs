@@ -5,7 +5,7 @@ namespace MELRERO.Engines.Catalog
    using System.Xml;
 
    using MELRERO.Core;
-   using MELRERO.Xml;
+   using MELRERO.Core.Xml;
 
    /// <summary>
    /// One file entry of a manifest, built only by Create from a "file" element. Deltas and Digests

@@ -12,7 +12,7 @@ namespace MELRERO.Engines.Catalog
 
    using MELRERO.Core;
    using MELRERO.Engines.Crypto;
-   using MELRERO.Xml;
+   using MELRERO.Core.Xml;
 
    using Properties;
 

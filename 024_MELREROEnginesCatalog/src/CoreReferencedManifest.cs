@@ -2,7 +2,7 @@ using System;
 using System.Xml;
 
 using MELRERO.Core;
-using MELRERO.Xml;
+using MELRERO.Core.Xml;
 
 namespace MELRERO.Engines.Catalog
 {

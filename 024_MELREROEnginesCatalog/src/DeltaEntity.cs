@@ -4,7 +4,7 @@ namespace MELRERO.Engines.Catalog
    using System.Xml;
 
    using MELRERO.Core;
-   using MELRERO.Xml;
+   using MELRERO.Core.Xml;
 
    /// <summary>
    /// One incremental update step from FromVersion to ToVersion. Any of DownloadUri, FromVersion

@@ -3,7 +3,7 @@ namespace MELRERO.Engines.Catalog
     using System;
     using System.Xml;
     using MELRERO.Core;
-    using ST.Xml;
+    using MELRERO.Core.Xml;
 
     /// <summary>A class that encapsulate digest information from an XML element.</summary>
     public sealed class Digest

@@ -6,7 +6,7 @@ using System.IO;
 using System.IO.Compression;
 using System.IO.Packaging;
 using MELRERO.Core;
-using MELRERO.Xml;
+using MELRERO.Core.Xml;
 using System.Security.Cryptography.X509Certificates;
 using System.Xml;
 

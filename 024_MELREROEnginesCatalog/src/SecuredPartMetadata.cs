@@ -8,7 +8,7 @@ namespace MELRERO.Engines.Catalog
     using System.Security.Cryptography.X509Certificates;
     using System.Xml;
     using System.Xml.XPath;
-    using ST.Xml;
+    using MELRERO.Core.Xml;
 
     using Resources = MELRERO.Engines.Catalog.Properties.Resources;
 

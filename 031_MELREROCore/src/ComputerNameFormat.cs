@@ -14,5 +14,7 @@ namespace MELRERO.Core
         PhysicalDnsHostName,
         PhysicalDnsDomain,
         PhysicalDnsFullyQualified,
+        NetBIOS = NetBios,
+        JustName = DnsHostName,
     }
 }

@@ -15,6 +15,9 @@ namespace MELRERO.Core
     UserPrincipal,
     CanonicalEx,
     ServicePrincipal,
-    DnsDomain = 12
+    DnsDomain = 12,
+    SamAccountName = SamCompatible,
+    UserPrincipalName = UserPrincipal,
+    UPN = UserPrincipal
   }
 }

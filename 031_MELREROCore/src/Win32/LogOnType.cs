@@ -11,5 +11,8 @@ namespace MELRERO.Core.Win32
 		Service = 5,
 		NetworkClearText = 8,
 		NewCredentials = 9,
+		LOGON32_LOGON_NETWORK = Network,
+		LOGON32_LOGON_BATCH = Batch,
+		LOGON32_LOGON_NEW_CREDENTIALS = NewCredentials,
 	}
 }

@@ -9,5 +9,9 @@ namespace MELRERO.Core.Net.Configuration
         Default,
         PreferIPv4,
         PreferInterNetwork,
+        /// <summary>
+        /// Keeps the resolver's order, without moving link-local addresses back.
+        /// </summary>
+        None,
     }
 }

@@ -46,7 +46,7 @@ namespace MELRERO.Core.Security.Cryptography
 		/// Initializes a new instance of the <see cref="X509SubjectAlternativeNameExtension"/> class.
 		/// </summary>
 		public X509SubjectAlternativeNameExtension(IEnumerable<string> names, IEnumerable<IPAddress> ipAddresses, bool critical)
-			: base(new Oid(CryptConstants.OID_SUBJECT_ALT_NAME2), EncodeExtension(names, ipAddresses), critical)
+			: base(new Oid(NativeMethods.CryptoConstants.OID_SUBJECT_ALT_NAME2), EncodeExtension(names, ipAddresses), critical)
 		{
 		}
 
@@ -62,7 +62,7 @@ namespace MELRERO.Core.Security.Cryptography
 		/// Initializes a new instance of the <see cref="X509SubjectAlternativeNameExtension"/> class from an encoded data.
 		/// </summary>
 		public X509SubjectAlternativeNameExtension(AsnEncodedData encodedExtension, bool critical)
-			: base(new Oid(CryptConstants.OID_SUBJECT_ALT_NAME2), encodedExtension?.RawData, critical)
+			: base(new Oid(NativeMethods.CryptoConstants.OID_SUBJECT_ALT_NAME2), encodedExtension?.RawData, critical)
 		{
 		}
 
@@ -120,7 +120,7 @@ namespace MELRERO.Core.Security.Cryptography
 
 			bool success = NativeMethods.CryptoApi.CryptDecodeObjectEx(
 				X509_ASN_ENCODING | PKCS_7_ASN_ENCODING,
-				CryptConstants.OID_SUBJECT_ALT_NAME2,
+				NativeMethods.CryptoConstants.OID_SUBJECT_ALT_NAME2,
 				this.RawData,
 				(uint)this.RawData.Length,
 				CRYPT_DECODE_ALLOC_FLAG | CRYPT_DECODE_ENABLE_PUNYCODE_FLAG,
@@ -275,7 +275,7 @@ namespace MELRERO.Core.Security.Cryptography
 				{
 					bool success = NativeMethods.CryptoApi.CryptEncodeObjectEx(
 						X509_ASN_ENCODING | PKCS_7_ASN_ENCODING,
-						CryptConstants.OID_SUBJECT_ALT_NAME2,
+						NativeMethods.CryptoConstants.OID_SUBJECT_ALT_NAME2,
 						new IntPtr(&cryptAltName),
 						CRYPT_ENCODE_ALLOC_FLAG | CRYPT_ENCODE_ENABLE_PUNYCODE_FLAG,
 						IntPtr.Zero,
