@@ -627,7 +627,7 @@ namespace Dalrotia.SoftwareUpdater.Core
         {
             try
             {
-                var json = Helper.SerializeObject(Setting);
+                var json = Helper.SerializeObject<ProductSettingsEntity>(Setting);
                 // The folder is never created here, so if it is missing every save returns false.
                 if (Directory.Exists(ApplicationFolder))
                 {

@@ -11,10 +11,10 @@ namespace Dalrotia.SoftwareUpdater.Core.Base
 {
     public class StatusEventArg : EventArgs
     {
-        public StatusEventArg(AppState st, string msg)
+        public StatusEventArg(AppState state, string message)
         {
-            State = st;
-            Message = msg;
+            State = state;
+            Message = message;
         }
 
         public AppState State { get; set; }

@@ -353,7 +353,7 @@ namespace Dalrotia.SoftwareUpdater.Core.Licensing
                 // Throws if the dictionary is null; the outer catch then returns the free default.
                 foreach (var licenseEntry in licenseDictionary.Values)
                 {
-                    Log.Info("Loop through all licenses -> " + licenseEntry.ToJson());
+                    Log.Info("Loop through all licenses -> " + JsonSerializer.SerializeToString(licenseEntry));
                 }
 
                 //select paid or eval licenses.

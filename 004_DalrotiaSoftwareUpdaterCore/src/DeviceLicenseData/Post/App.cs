@@ -1,4 +1,3 @@
-using ServiceStack.DataAnnotations;
 
 namespace Dalrotia.SoftwareUpdater.Core.DeviceLicenseData.Post
 {

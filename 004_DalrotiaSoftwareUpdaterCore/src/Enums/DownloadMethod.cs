@@ -1,0 +1,11 @@
+using System;
+
+namespace Dalrotia.SoftwareUpdater.Core.Enums
+{
+
+    public enum DownloadMethod
+    {
+        Automatic,
+        VendorUri
+    }
+}

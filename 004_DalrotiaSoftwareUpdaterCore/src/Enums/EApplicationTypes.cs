@@ -1,0 +1,33 @@
+using System;
+
+namespace Dalrotia.SoftwareUpdater.Core.Enums
+{
+    /// <summary>
+    /// Kinds of installed applications and drivers that a list request asks for (flags).
+    /// </summary>
+    [Flags]
+    public enum EApplicationTypes
+    {
+        None = 0,
+        Installed = 1,
+        Uptodate = 2,
+        Outdated = 4,
+        Managed = 8,
+        Unsupported = 16,
+        SYSTEM = 32,
+        HOTFIX_AND_UPDATE = 64,
+        AllInstalled = 128,
+        Application = 256,
+        DalrotiaApplications = 512,
+        OtherProducts = 1024,
+        DalrotiaDrivers = 2048,
+        OtherDrivers = 4096,
+        AllDrivers = DalrotiaDrivers | OtherDrivers,
+        Updatable = 8192,
+        HasVersionChecker = 16384,
+        PresentApp = 32768,
+        PresentDriver = 65536,
+        OutdatedApplication = 131072,
+        All = 0x3FFFFFFF
+    }
+}
