@@ -901,7 +901,7 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayer
                 // Reached on any exception or on a reply other than success.
                 SendNotification?.Invoke(this, new NotificationObject()
                 {
-                    Type = EMessageType.ERROR,
+                    Type = EMessageType.Error,
                     Message = EMessage.TOKEN_NOT_AVAILABLE
                 });
             });
@@ -919,7 +919,7 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayer
             if (jobs != null)
             {
                 var serviceDownloadJobs =
-                    jobs.Where(x => x.JobType == (int) EJobType.DOWNLOAD).ToArray();
+                    jobs.Where(x => x.JobType == (int) EJobType.DownloadApplication).ToArray();
                 foreach (var clientJobObject in serviceDownloadJobs)
                 {
                     var jobContext = ConnectToCallback(clientJobObject.Id);
@@ -942,7 +942,7 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayer
                 if (jobs != null)
                 {
                     var updateJobs =
-                        jobs.Where(x => (x.JobType == (int) EJobType.UPDATE) && (x.StateValue != (int) EJobState.sFailed))
+                        jobs.Where(x => (x.JobType == (int) EJobType.DownloadAndInstallApplication) && (x.StateValue != (int) EJobState.Failed))
                             .ToArray();
                     foreach (var clientJobObject in updateJobs)
                     {

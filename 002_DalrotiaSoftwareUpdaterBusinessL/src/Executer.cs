@@ -283,8 +283,8 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayerExecuter {
                             // Maps the change state to the job end: Aborted becomes Cancelled,
                             // Failed becomes Failed, and any other state becomes Done.
                             install.ProductChanged += (sender, e) => {
-                                var jobState = EJobState.Done;
-                                if (e.ChangeState == EProductChangeState.Aborted) jobState = EJobState.Cancelled;
+                                var jobState = EJobState.Finished;
+                                if (e.ChangeState == EProductChangeState.Aborted) jobState = EJobState.Canceled;
                                 if (e.ChangeState == EProductChangeState.Failed) jobState = EJobState.Failed;
                                 job.UpdateEndState(jobState, e.ErrorCode, e.Error);
                             };
@@ -371,7 +371,7 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayerExecuter {
                                 if (!JobObject.JobEnded(job.StateValue)) {
                                     CancelJob(jobObject.Id);
                                     job.HasSuccessorJob = false;
-                                    job.UpdateEndState(EJobState.Cancelled, 0);
+                                    job.UpdateEndState(EJobState.Canceled, 0);
                                 }
                             }else if (downloadProgramJob.SuccessfullEnd() || (jobObject.State == EJobState.Rejected && countAutomaticUpdates != 0)) {
                                 //Change the type of the job, because we now start the installation of the patch. Set add flag.
@@ -405,7 +405,7 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayerExecuter {
                                 // The parent may be cancelled after the download finished but
                                 // before the install child exists. The install child is then
                                 // cancelled here.
-                                if (job.State == EJobState.Cancelled) {
+                                if (job.State == EJobState.Canceled) {
                                     //special case - cancel job during download finisched, install child job not yet start
                                     Logger.Debug("Parent job cancelled before install child job start");
                                     //cancel install child
@@ -428,7 +428,7 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayerExecuter {
                         //set id of child job
                         job.ChildJobId = downloadId;
                         var childJobDownload = GetJob(downloadId);
-                        if (job.State == EJobState.Cancelled) {
+                        if (job.State == EJobState.Canceled) {
                             //special case - cancel job during download finisched, install child job not yet start
                             Logger.Debug("Parent job cancelled before download child job start");
                             //cancel download child
@@ -542,7 +542,7 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayerExecuter {
                         if (rejectedDownloads + completedCalls == product.InstallInfos.Count) {
                             Logger.Info("All patches for the product {0} were already downloaded", product.UniqueId);
                             //we don't have to download something
-                            job.UpdateEndState(EJobState.Done, 0);
+                            job.UpdateEndState(EJobState.Finished, 0);
                             return; //job will be removed by the completed task
                         }
 
@@ -562,7 +562,7 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayerExecuter {
                             if (job.TokenSource.Token.IsCancellationRequested) {
                                 downloader.CancelDownloadAsync();
                                 if (!JobObject.JobEnded(job.StateValue)) {
-                                    job.UpdateEndState(EJobState.Cancelled, 0);
+                                    job.UpdateEndState(EJobState.Canceled, 0);
                                 }
                             }
                             // Overall percentage across all automatic files. For example, with
@@ -587,7 +587,7 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayerExecuter {
                             if (job.TokenSource.Token.IsCancellationRequested) {
                                 downloader.CancelDownloadAsync();
                                 if (!JobObject.JobEnded(job.StateValue)) {
-                                    job.UpdateEndState(EJobState.Cancelled, 0);
+                                    job.UpdateEndState(EJobState.Canceled, 0);
                                 }
                                 Logger.Info("{0} download from [{1}] to [{2}].", CompletedState.Failed.ToString(),
                                             args.FileSource, args.FileName);
@@ -613,7 +613,7 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayerExecuter {
                                         job.UpdateEndState(EJobState.Rejected, 0);
                                     } else {
                                         //our last thread that needs to check for errors
-                                        job.UpdateEndState(args.State == CompletedState.Canceled ? EJobState.Cancelled : EJobState.Done, 0);
+                                        job.UpdateEndState(args.State == CompletedState.Canceled ? EJobState.Canceled : EJobState.Finished, 0);
                                     }
                                 }
                                 // The finished file's size is added only after the end-state check
@@ -651,7 +651,7 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayerExecuter {
                                 }
 
                                 // After cancellation, the remaining files are not started.
-                                if (job.State == EJobState.Cancelled) {
+                                if (job.State == EJobState.Canceled) {
                                     Logger.Debug("Download canceled for job {0} - {1} - {2}", job.Id, job.State, job.TokenSource.Token.IsCancellationRequested);
                                     break;
                                 }
@@ -797,7 +797,7 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayerExecuter {
                         var installManager = new InstallManager.InstallManager();
                         InstallResult result = installManager.InstallDriverUpdate(products);
                         // State is set directly before UpdateEndState reports the end.
-                        job.State = result.Result ? EJobState.Done : EJobState.Failed;
+                        job.State = result.Result ? EJobState.Finished : EJobState.Failed;
                         if (result.Result) {
                             var jobResult = new DriverUpdateResultInfo();
                             jobResult.RebootNeeded = result.RebootNeeded;
@@ -880,20 +880,20 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayerExecuter {
                 // Reports 1 of 1 at 100% before the install starts, because the install manager
                 // reports no progress here.
                 job.UpdateProgress(1, 100, 1);
-                Tracker.Instance.SendEventAsync(EventType.UpdateInstall, GetMixpanelProductInfo(product));              
+                Tracker.Instance.SendEventAsync(EventType.StartPatchDeploy, GetMixpanelProductInfo(product));              
                 var installResult = installManager.Install(product);
 
                 // Later checks override earlier ones: Aborted becomes Cancelled, Failed becomes
                 // Failed, both reboot states become Rejected, and everything else becomes Done.
-                var installState = EJobState.Done;
+                var installState = EJobState.Finished;
                 if (installResult.ChangeState == EProductChangeState.Aborted)
-                    installState = EJobState.Cancelled;
+                    installState = EJobState.Canceled;
                 if (installResult.ChangeState == EProductChangeState.Failed)
                     installState = EJobState.Failed;
                 if (installResult.ChangeState == EProductChangeState.RebootRequired || installResult.ChangeState == EProductChangeState.RebootRequiredFailed)
                     installState = EJobState.Rejected;
 
-                Tracker.Instance.SendEventAsync(EventType.UpdateInstallDone, GetMixpanelProductInfo(product, installState.ToString()));
+                Tracker.Instance.SendEventAsync(EventType.EndPatchDeploy, GetMixpanelProductInfo(product, installState.ToString()));
 
                 job.UpdateEndState(installState, installResult.ErrorCode, installResult.Error);
                 // Only RebootRequiredFailed closes the queue. A plain RebootRequired ends the job
@@ -1334,7 +1334,7 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayerExecuter {
                         Logger.Debug("Setting busy flag, Current state: [{0}]", GlobalSemaphoreHelper.IsBusy());
                         var busyFlag = GlobalSemaphoreHelper.SetBusyFlag();
                         Logger.Debug("State after setting busy flag: [{0}]", GlobalSemaphoreHelper.IsBusy());
-                        success = (new BackendDataManager().UpdateConfiguration());
+                        success = (new BackendDataManager().UpdateConfiguration(false));
                         //remove busy flag
                         Logger.Debug("Clearing busy flag, Current state: [{0}]", GlobalSemaphoreHelper.IsBusy());
                         GlobalSemaphoreHelper.ClearBusyFlag(busyFlag);

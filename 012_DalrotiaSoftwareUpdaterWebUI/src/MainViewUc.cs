@@ -284,7 +284,7 @@ namespace Dalrotia.SoftwareUpdater.WebUI
                     Logger.Info("Running a paid license, expires " + licInfo.ExpirationDate.ToShortDateString() + " Subscription: " + (licInfo.HasSubscription ? "yes" : "no"));
                     ApplicationController.InitializeViews(useChromeBrowser, true);
                 }
-                else if (licInfo.LicenseType == LicenseTypes.Trial && licInfo.ExpirationDate > DateTime.Now)
+                else if (licInfo.LicenseType == LicenseTypes.Evaluation && licInfo.ExpirationDate > DateTime.Now)
                 {
                     Logger.Info("Running a evaluation license, expires " + licInfo.ExpirationDate.ToShortDateString());
                     ApplicationController.InitializeViews(useChromeBrowser, true);

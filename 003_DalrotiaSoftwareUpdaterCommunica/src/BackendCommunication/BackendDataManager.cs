@@ -826,7 +826,7 @@ namespace Dalrotia.SoftwareUpdater.CommunicationManager.BackendCommunication
                 {"Component name", component.ComponentName}
             };
 
-            Tracker.Instance.SendEventAsync(EventType.ConfigurationUpdated, attributes);
+            Tracker.Instance.SendEventAsync(EventType.ConfigurationUpdate, attributes);
         }
 
         /// <summary>

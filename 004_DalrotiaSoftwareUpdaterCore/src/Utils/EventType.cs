@@ -30,6 +30,12 @@ namespace Dalrotia.SoftwareUpdater.Core.Utils
 		ScanDriverDone,
 		UpdateDriverClicked,
 		StartDriverUpdate,
-		EndDriverUpdate
+		EndDriverUpdate,
+		ScanCompleted,
+		ScanFailed,
+		QuameniaSync,
+		QuameniaError,
+		ProgramInstalled,
+		RegistryApplicationCollector
 	}
 }

@@ -350,7 +350,7 @@ namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
 			string feedBack = string.Empty;
 			if(sls != null)
 			{
-				if(sls.LicenseType != LicenseTypes.NoLicense)
+				if(sls.LicenseType != LicenseTypes.Free)
 				{
 					// Fixed MM/dd/yyyy with the invariant culture, independent of regional
 					// settings. Empty when no license information exists or the type is NoLicense.
@@ -970,8 +970,8 @@ namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
 				{
 					if (option > 0)
 					{
-						string licensType = IsProVersion() ? LicenseTypes.ProLicense.ToString() : LicenseTypes.NoLicense.ToString();
-						Tracker.Instance.SendEventAsync(EventType.VendorUrlClicked, new Dictionary<string, object> {
+						string licensType = IsProVersion() ? LicenseTypes.Paid.ToString() : LicenseTypes.Free.ToString();
+						Tracker.Instance.SendEventAsync(EventType.VendorUrlOpened, new Dictionary<string, object> {
 							{ "Vendor Url Clicked", url },
 							{ "Timestamp", DateTime.Now.ToString(CultureInfo.CurrentCulture) },
 							{ "Direct", option == 1 },
@@ -1211,7 +1211,7 @@ namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
 			
 			switch (type)
 			{
-				case EProductModficationType.Deinstall:
+				case EProductModficationType.Uninstall:
 					text = "global.rescanAfterDeinstallation";
 					break;
 				case EProductModficationType.Repair:
@@ -1303,11 +1303,11 @@ namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
         {
             callback.StateChanged += (sender, args) =>
             {
-                if (args.State.CurrentJobTypeValue == (int)EJobType.Download)
+                if (args.State.CurrentJobTypeValue == (int)EJobType.DownloadApplication)
                     {
                         SendActionEvent(new UiActionEventArgs(EuiActionName.eDownloadInProgress, args));
                     }				
-				else if (args.State.CurrentJobTypeValue == (int)EJobType.InstallByDalrotia)
+				else if (args.State.CurrentJobTypeValue == (int)EJobType.InstallApplication)
                     {						
 						if (args.State.CurrentCount == 0)
 						{
@@ -1323,11 +1323,11 @@ namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
 
             callback.Completed += (sender, args) =>
             {
-                if (args.State.CurrentJobTypeValue == (int)EJobType.Download)
+                if (args.State.CurrentJobTypeValue == (int)EJobType.DownloadApplication)
                 {
                     SendActionEvent(new UiActionEventArgs(EuiActionName.eDownloadComplete, args));
                 }
-                else if (args.State.CurrentJobTypeValue == (int)EJobType.InstallByDalrotia)
+                else if (args.State.CurrentJobTypeValue == (int)EJobType.InstallApplication)
                 {
                     SendActionEvent(new UiActionEventArgs(EuiActionName.eInstallCompleted, args));
                 }
@@ -1351,12 +1351,12 @@ namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
 
         public void ScanDriverClicked()
         {
-            Tracker.Instance.SendEventAsync(EventType.DriverScanClicked);
+            Tracker.Instance.SendEventAsync(EventType.ScanDriverClicked);
         }
 
         public void ScanDriverDone(int uptodateCount, int outdatedCount)
         {
-            Tracker.Instance.SendEventAsync(EventType.DriverScanDone, new Dictionary<string, object> {
+            Tracker.Instance.SendEventAsync(EventType.ScanDriverDone, new Dictionary<string, object> {
                 { "Uptodate", uptodateCount },
                 { "Outdated", outdatedCount }
             });
@@ -1364,7 +1364,7 @@ namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
 
         public void UpdateDriverClicked(int count, bool all)
         {
-            Tracker.Instance.SendEventAsync(EventType.DriverUpdateClicked, new Dictionary<string, object> {
+            Tracker.Instance.SendEventAsync(EventType.UpdateDriverClicked, new Dictionary<string, object> {
                 { "Outdated driver", count },
                 { "All", all }
             });
@@ -1477,7 +1477,7 @@ namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
 					{
 						case "download":
 							{
-                                Tracker.Instance.SendEventAsync(EventType.DownloadClicked, GetMixpanelProductInfo(product));
+                                Tracker.Instance.SendEventAsync(EventType.DownloadPackageClicked, GetMixpanelProductInfo(product));
 								var job = ApplicationController.Layer.DownloadProductAsync(null, true, product);
                                 if (job != null)
                                 {
@@ -1525,7 +1525,7 @@ namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
                             {
                                 // The click is tracked before the Pro check, so non-Pro clicks are
                                 // still recorded.
-                                Tracker.Instance.SendEventAsync(EventType.UpdateClicked, GetMixpanelProductInfo(product));
+                                Tracker.Instance.SendEventAsync(EventType.UpdatePackageClicked, GetMixpanelProductInfo(product));
                                 if (!IsProVersion())
                                 {
                                     //Should not happend, UI will not play
@@ -1554,7 +1554,7 @@ namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
 							{
 								UpdateFeedbackState();
 
-                                Tracker.Instance.SendEventAsync(EventType.InstallClicked, GetMixpanelProductInfo(product));
+                                Tracker.Instance.SendEventAsync(EventType.InstallPackageClicked, GetMixpanelProductInfo(product));
                                 // Braces are doubled for string.Format, so an id of "abc" yields
                                 // {"id":"abc","state":8 }.
                                 CallJavascriptMethod("ExternalSetProductActionState", string.Format("{{\"id\":\"{0}\",\"state\":8 }}", product.UniqueId)); //JobState.Installing
@@ -1572,7 +1572,7 @@ namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
                                 SendActionEvent(new UiActionEventArgs(EuiActionName.eProductStoppedManuel, null, product));
                                 // The flags are combined so one call cancels both the download and
                                 // the install job of the product.
-                                ApplicationController.Layer.Cancel(EJobType.Download | EJobType.InstallByDalrotia, product); 
+                                ApplicationController.Layer.Cancel(EJobType.DownloadApplication | EJobType.InstallApplication, product); 
 								break;
 							}
 						case "default":
@@ -1584,7 +1584,7 @@ namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
 								{
 									ApplicationController.DiaryWriter.AddProductUninstallTriggeredEntry(product.DisplayName, product.DisplayVersion, product.NameAndArchitecture);
 								}
-                                ChangeProductAsync(product, EProductModficationType.Deinstall);
+                                ChangeProductAsync(product, EProductModficationType.Uninstall);
 								break;
 							}
 						case "modify":
@@ -1732,7 +1732,7 @@ namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
 
 			switch (productChangesType)
 			{
-				case EJobType.InstallByDalrotia:
+				case EJobType.InstallApplication:
 					if (success)
 					{
 						errorMessage = "global.info.installSuccesfull";

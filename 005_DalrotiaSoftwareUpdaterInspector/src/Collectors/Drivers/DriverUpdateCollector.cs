@@ -425,7 +425,7 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Drivers
                 { "Installed Software", installedSoftware},
                 { "Outdated Software", outdatedSoftware}
             };
-            Tracker.Instance.SendEventAsync(EventType.ScanCompleted, data);
+            Tracker.Instance.SendEventAsync(EventType.ScanDriverDone, data);
         }
     }
 }

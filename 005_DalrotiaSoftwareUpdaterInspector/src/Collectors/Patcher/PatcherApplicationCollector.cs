@@ -83,20 +83,20 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Patcher
         /// Gets a list of installed programs
         /// </summary>
         public List<Product> InstalledApplications =>
-            this.Products.Where(p => p.Group.HasFlag(ProductsGroup.InstalledProducts)).ToList();
+            this.Products.Where(p => p.Group.HasFlag(ProductsGroup.Installed)).ToList();
 
         /// <summary>
         /// Gets a list of all products that are managed
         /// OutdatedProducts plus UpToDateProducts
         /// </summary>
         public List<Product> ManagedProducts =>
-            this.Products.Where(p => p.Group.HasFlag(ProductsGroup.ManagedProducts)).ToList();
+            this.Products.Where(p => p.Group.HasFlag(ProductsGroup.Managed)).ToList();
 
         /// <summary>
         /// Gets a list of all products that are outdated
         /// </summary>
         public List<Product> OutdatedProducts =>
-            this.Products.Where(p => p.Group.HasFlag(ProductsGroup.OutdatedProducts)).ToList();
+            this.Products.Where(p => p.Group.HasFlag(ProductsGroup.Outdated)).ToList();
 
         public List<InternalProduct> ConfigurationProducts { get; set; }
 
@@ -108,13 +108,13 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Patcher
         /// Gets a list of all products that are not supported
         /// </summary>
         public List<Product> UnsupportedProducts =>
-            this.Products.Where(p => p.Group.HasFlag(ProductsGroup.UnsupportedProducts)).ToList();
+            this.Products.Where(p => p.Group.HasFlag(ProductsGroup.Unsupported)).ToList();
 
         /// <summary>
         /// Gets a list of all products that are uptodate
         /// </summary>
         public List<Product> UptodateProducts =>
-            this.Products.Where(p => p.Group.HasFlag(ProductsGroup.UptodateProducts)).ToList();
+            this.Products.Where(p => p.Group.HasFlag(ProductsGroup.Uptodate)).ToList();
 
         /// <summary>
         /// This always returns null, so GetJsonDataFile always falls back to
@@ -148,7 +148,7 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Patcher
                     return this.OutdatedProducts;
                 case EApplicationTypes.Unsupported:
                     return this.UnsupportedProducts;
-                case EApplicationTypes.UpToDate:
+                case EApplicationTypes.Uptodate:
                     return this.UptodateProducts;
                 default:
                     // Unknown application types return null rather than an empty list.
@@ -253,11 +253,11 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Patcher
                 this.ScanInfo = new LastScanInfo
                                     {
                                         LastScanTime = DateTime.UtcNow.ToUniversalTime(),
-                                        CountOfInstalledApplications = data.Products.Where(p => p.Group.HasFlag(ProductsGroup.InstalledProducts)).ToList().Count,
-                                        CountOfManagedProducts = data.Products.Where(p => p.Group.HasFlag(ProductsGroup.ManagedProducts)).ToList().Count,
-                                        CountOfUnsupportedProducts = data.Products.Where(p => p.Group.HasFlag(ProductsGroup.UnsupportedProducts)).ToList().Count,
-                                        CountOfUptodateProducts = data.Products.Where(p => p.Group.HasFlag(ProductsGroup.UptodateProducts)).ToList().Count,
-                                        CountOfOutdatedProducts = data.Products.Where(p => p.Group.HasFlag(ProductsGroup.OutdatedProducts)).ToList().Count
+                                        CountOfInstalledApplications = data.Products.Where(p => p.Group.HasFlag(ProductsGroup.Installed)).ToList().Count,
+                                        CountOfManagedProducts = data.Products.Where(p => p.Group.HasFlag(ProductsGroup.Managed)).ToList().Count,
+                                        CountOfUnsupportedProducts = data.Products.Where(p => p.Group.HasFlag(ProductsGroup.Unsupported)).ToList().Count,
+                                        CountOfUptodateProducts = data.Products.Where(p => p.Group.HasFlag(ProductsGroup.Uptodate)).ToList().Count,
+                                        CountOfOutdatedProducts = data.Products.Where(p => p.Group.HasFlag(ProductsGroup.Outdated)).ToList().Count
                                     };
 
                 data.ScanInfo = this.ScanInfo;
@@ -484,7 +484,7 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Patcher
             }
 
             // hardcoded managed applications handler
-          if (licenseStatus == null || licenseStatus.LicenseType == LicenseTypes.Invalid)
+          if (licenseStatus == null || licenseStatus.LicenseType == LicenseTypes.Free)
           {
               if (Products[index].Guid == "1-52" || Products[index].Guid == "1-165")
               {
@@ -507,9 +507,9 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Patcher
                // managed. The Managed flag is removed while other flags are kept.
                if (!product.IsSupported || product.ProductIdDalrotia.IsEmpty())
                 {
-                    product.Group &= ~ProductsGroup.ManagedProducts;
+                    product.Group &= ~ProductsGroup.Managed;
 
-                    product.Group |= ProductsGroup.UnsupportedProducts;
+                    product.Group |= ProductsGroup.Unsupported;
                 }
             }
         }
@@ -765,7 +765,7 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Patcher
             {
                 DisplayName = calvavexObject.ProductName,
                 ProductIdDalrotia = calvavexObject.Id,
-                Group = ProductsGroup.InstalledProducts,
+                Group = ProductsGroup.Installed,
                 CalvavexInformationJsonSerialized = calvavexObject.ScanResultJson,
                 IsOutDated = calvavexObject.IsOutdated,
                 IsSupported = true
@@ -976,7 +976,7 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Patcher
                 return;
             }
 
-            const ProductsGroup managedState = ProductsGroup.ManagedProducts;
+            const ProductsGroup managedState = ProductsGroup.Managed;
 
             result.IsSupported = true;
             result.CalvavexInformationJsonSerialized = product.CalvavexInformationJsonSerialized;
@@ -988,17 +988,17 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Patcher
             if (result.IsOutDated)
             {
                 result.IsOutDated = true;
-                result.Group |= product.Group | ProductsGroup.OutdatedProducts;
+                result.Group |= product.Group | ProductsGroup.Outdated;
             }
             else
             {
                 result.IsOutDated = false;
-                result.Group |= product.Group | ProductsGroup.UptodateProducts;
+                result.Group |= product.Group | ProductsGroup.Uptodate;
             }
 
             // Removing Unsupported last lets a product that CreateUnsupportedProducts flagged
             // earlier in the same pass become managed again.
-            result.Group &= ~ProductsGroup.UnsupportedProducts;
+            result.Group &= ~ProductsGroup.Unsupported;
         }
 
         private bool NameMatch(
@@ -1045,7 +1045,7 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Patcher
                 { "Outdated Software", countOutdated}
             };
 
-            Tracker.Instance.SendEventAsync(EventType.scan, metaData);
+            Tracker.Instance.SendEventAsync(EventType.ScanCompleted, metaData);
         }
 
         [DataContract]

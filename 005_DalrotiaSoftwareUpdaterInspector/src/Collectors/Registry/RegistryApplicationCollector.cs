@@ -11,7 +11,6 @@ using System.Text.RegularExpressions;
 using Dalrotia.SoftwareUpdater.ConfigurationManager;
 using Dalrotia.SoftwareUpdater.Core;
 using Dalrotia.SoftwareUpdater.Core.Base;
-using Dalrotia.SoftwareUpdater.Core.DiaryStats;
 using Dalrotia.SoftwareUpdater.Core.Enums;
 using Dalrotia.SoftwareUpdater.Core.Extensions;
 using Dalrotia.SoftwareUpdater.Core.Licensing;
@@ -81,21 +80,21 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Registry
         /// Each group property filters Products on every access and returns a new list, so one
         /// product can appear in several groups at once.
         /// </summary>
-        public List<Product> ManagedProducts => Products.Where(p => p.Group.HasFlag(ProductsGroup.MANAGED)).ToList();
+        public List<Product> ManagedProducts => Products.Where(p => p.Group.HasFlag(ProductsGroup.Managed)).ToList();
 
         internal static string DataFilePath { get; set; }
 
         internal List<Product> HotfixAndUpdates => Products.Where(p => p.Group.HasFlag(ProductsGroup.HOTFIX_AND_UPDATE)).ToList();
 
-        internal List<Product> InstalledApplications => Products.Where(p => p.Group.HasFlag(ProductsGroup.INSTALLED)).ToList();
+        internal List<Product> InstalledApplications => Products.Where(p => p.Group.HasFlag(ProductsGroup.Installed)).ToList();
 
-        internal List<Product> OutdatedProducts => Products.Where(p => p.Group.HasFlag(ProductsGroup.OUTDATED)).ToList();
+        internal List<Product> OutdatedProducts => Products.Where(p => p.Group.HasFlag(ProductsGroup.Outdated)).ToList();
 
         internal List<Product> SystemComponents => Products.Where(p => p.Group.HasFlag(ProductsGroup.SYSTEM)).ToList();
 
-        internal List<Product> UnsupportedProducts => Products.Where(p => p.Group.HasFlag(ProductsGroup.UNSUPPORTED)).ToList();
+        internal List<Product> UnsupportedProducts => Products.Where(p => p.Group.HasFlag(ProductsGroup.Unsupported)).ToList();
 
-        internal List<Product> UptodateProducts => Products.Where(p => p.Group.HasFlag(ProductsGroup.UPTODATE)).ToList();
+        internal List<Product> UptodateProducts => Products.Where(p => p.Group.HasFlag(ProductsGroup.Uptodate)).ToList();
 
         /// <summary>
         ///     Collects the products from registry.
@@ -116,15 +115,15 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Registry
         {
             switch (appTypes)
             {
-                case EApplicationTypes.INSTALLED:
+                case EApplicationTypes.Installed:
                     return InstalledApplications;
-                case EApplicationTypes.UPTODATE:
+                case EApplicationTypes.Uptodate:
                     return UptodateProducts;
-                case EApplicationTypes.OUTDATED:
+                case EApplicationTypes.Outdated:
                     return OutdatedProducts;
-                case EApplicationTypes.MANAGED:
+                case EApplicationTypes.Managed:
                     return ManagedProducts;
-                case EApplicationTypes.UNSUPPORTED:
+                case EApplicationTypes.Unsupported:
                     return UnsupportedProducts;
                 case EApplicationTypes.SYSTEM:
                     return SystemComponents;
@@ -198,11 +197,11 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Registry
             ScanInfo = new LastScanInfo();
 
             ScanInfo.LastScanTime = DateTime.UtcNow;
-            ScanInfo.CountOfInstalledApplications = currentProductData.Products.Where(p => p.Group.HasFlag(ProductsGroup.INSTALLED)).ToList().Count;
-            ScanInfo.CountOfManagedProducts = currentProductData.Products.Where(p => p.Group.HasFlag(ProductsGroup.MANAGED)).ToList().Count;
-            ScanInfo.CountOfUnsupportedProducts = currentProductData.Products.Where(p => p.Group.HasFlag(ProductsGroup.UNSUPPORTED)).ToList().Count;
-            ScanInfo.CountOfUptodateProducts = currentProductData.Products.Where(p => p.Group.HasFlag(ProductsGroup.UPTODATE)).ToList().Count;
-            ScanInfo.CountOfOutdatedProducts = currentProductData.Products.Where(p => p.Group.HasFlag(ProductsGroup.OUTDATED)).ToList().Count;
+            ScanInfo.CountOfInstalledApplications = currentProductData.Products.Where(p => p.Group.HasFlag(ProductsGroup.Installed)).ToList().Count;
+            ScanInfo.CountOfManagedProducts = currentProductData.Products.Where(p => p.Group.HasFlag(ProductsGroup.Managed)).ToList().Count;
+            ScanInfo.CountOfUnsupportedProducts = currentProductData.Products.Where(p => p.Group.HasFlag(ProductsGroup.Unsupported)).ToList().Count;
+            ScanInfo.CountOfUptodateProducts = currentProductData.Products.Where(p => p.Group.HasFlag(ProductsGroup.Uptodate)).ToList().Count;
+            ScanInfo.CountOfOutdatedProducts = currentProductData.Products.Where(p => p.Group.HasFlag(ProductsGroup.Outdated)).ToList().Count;
             currentProductData.ScanInfo = ScanInfo;
 
             try
@@ -378,7 +377,7 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Registry
                 if (product.DisplayName.ToLower().Contains("scout") || product.DisplayName.ToLower().Contains("extended asian language font pack for adobe"))
                 {
                     // This assignment replaces any earlier group flags rather than adding to them.
-                    product.Group = ProductsGroup.INSTALLED | ProductsGroup.UNSUPPORTED;
+                    product.Group = ProductsGroup.Installed | ProductsGroup.Unsupported;
                 }
 
                 if (product.DisplayName.ToLower().Contains("internet explorer") ||
@@ -390,14 +389,14 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Registry
                     // These browser and plugin names are always forced to INSTALLED and MANAGED,
                     // overriding the update-entry rule above and any earlier group, including the
                     // UNSUPPORTED set just before when both name rules match.
-                    product.Group = ProductsGroup.INSTALLED | ProductsGroup.MANAGED;
+                    product.Group = ProductsGroup.Installed | ProductsGroup.Managed;
                 }
 
                 // InstalledApplications is rebuilt from Products on every call, so this check
                 // costs a full pass over the list for each registry entry.
                 if (isInstalled && !InstalledApplications.Contains(product))
                 {
-                    product.Group |= ProductsGroup.INSTALLED;
+                    product.Group |= ProductsGroup.Installed;
                 }
             }
         }
@@ -436,7 +435,7 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Registry
                     continue;
                 }
 
-                product.Group |= ProductsGroup.UNSUPPORTED;
+                product.Group |= ProductsGroup.Unsupported;
             }
         }
 
@@ -482,8 +481,8 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Registry
                     {
                         prod.IsSupported = false;
                         prod.ParallelInstallation = true;
-                        prod.Group |= ProductsGroup.UNSUPPORTED;
-                        prod.Group &= ~ProductsGroup.MANAGED;
+                        prod.Group |= ProductsGroup.Unsupported;
+                        prod.Group &= ~ProductsGroup.Managed;
                     }
                 }
             }
@@ -493,12 +492,12 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Registry
             // per name and architecture.
             if (productsToFilter.Count != 0)
             {
-                foreach (var product in Products.Where(p => p.Group.HasFlag(ProductsGroup.MANAGED)))
+                foreach (var product in Products.Where(p => p.Group.HasFlag(ProductsGroup.Managed)))
                 {
-                    product.Group &= ~ProductsGroup.MANAGED;
+                    product.Group &= ~ProductsGroup.Managed;
                 }
 
-                productsToFilter.ForEach(p => p.Group |= ProductsGroup.MANAGED);
+                productsToFilter.ForEach(p => p.Group |= ProductsGroup.Managed);
             }
         }
 
@@ -796,12 +795,12 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Registry
                     if (product.LatestProductVersion.IsEmpty() || compare.Compare(product.DisplayVersion, product.LatestProductVersion) >= 0)
                     {
                         product.IsOutDated = false;
-                        product.Group |= ProductsGroup.UPTODATE;
+                        product.Group |= ProductsGroup.Uptodate;
                     }
                     else
                     {
                         product.IsOutDated = true;
-                        product.Group |= ProductsGroup.OUTDATED;
+                        product.Group |= ProductsGroup.Outdated;
                     }
                 }
                 catch (Exception)
@@ -876,7 +875,7 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Registry
                             currentProduct.ProductIdDalrotia = product.ProductIdDalrotia;
                             currentProduct.ProductDefaultUrl = product.ProductDefaultUrl;
                             currentProduct.IsSupported = true;
-                            currentProduct.Group |= ProductsGroup.MANAGED;
+                            currentProduct.Group |= ProductsGroup.Managed;
 
                             verifiedProducts.Add(currentProduct);
                             break;

@@ -115,14 +115,14 @@ namespace Dalrotia.SoftwareUpdater.ServiceLibrary
             switch (licenseType)
             {
                 case global::Dalrotia.Common.Licensing.ResourceTypes.LicenseType.Trial:
-                    return Core.Licensing.LicenseTypes.Trial;
+                    return Core.Licensing.LicenseTypes.Evaluation;
                 case global::Dalrotia.Common.Licensing.ResourceTypes.LicenseType.Full:
-                    return Core.Licensing.LicenseTypes.Full;
+                    return Core.Licensing.LicenseTypes.Paid;
                 case global::Dalrotia.Common.Licensing.ResourceTypes.LicenseType.Express:
-                    return Core.Licensing.LicenseTypes.Express;
+                    return Core.Licensing.LicenseTypes.Paid;
                 // Any licence type not listed here is reported as Trial.
                 default:
-                    return Core.Licensing.LicenseTypes.Trial;
+                    return Core.Licensing.LicenseTypes.Evaluation;
             }
         }
 

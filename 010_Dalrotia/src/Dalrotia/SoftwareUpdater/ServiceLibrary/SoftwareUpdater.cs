@@ -981,13 +981,13 @@ namespace Dalrotia.SoftwareUpdater.ServiceLibrary
                 {
                     switch (state)
                     {
-                        case EJobState.Active:
+                        case EJobState.Running:
                             msg.Message = EMessage.SelfUpdateDownloading;
                             break;
-                        case EJobState.Ready:
+                        case EJobState.Finished:
                             msg.Message = EMessage.SelfUpdateReady;
                             break;
-                        case EJobState.Error:
+                        case EJobState.Failed:
                             msg.Message = EMessage.SelfUpdateDownloadError;
                             break;
                     }
@@ -1118,7 +1118,7 @@ namespace Dalrotia.SoftwareUpdater.ServiceLibrary
                     try
                     {
                         var lic = CloneLicenseInformation();
-                        Tracker.Instance.SendEventAsync(EventType.AppOpen,
+                        Tracker.Instance.SendEventAsync(EventType.UiOpened,
                             new Dictionary<string, object>
                             {
                                 {"ProductVersion", ProductInfo.CurrentVersion},

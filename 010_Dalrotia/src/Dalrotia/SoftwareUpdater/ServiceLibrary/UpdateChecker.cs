@@ -334,7 +334,7 @@ namespace Dalrotia.SoftwareUpdater.ServiceLibrary
                     // DownloadFile overwrites an existing file at dest.
                     wc.DownloadFile(url, dest);                 //+USDKU-57v2
                 }
-                DownloadStateChanged?.Invoke(this, Core.Enums.EJobState.Completed);
+                DownloadStateChanged?.Invoke(this, Core.Enums.EJobState.Finished);
             }
             catch (Exception e)
             {
