@@ -21,7 +21,7 @@ namespace MILATEC.Client.Api
         /// <summary>
         /// Defines the Assembly.
         /// </summary>
-        private const string Assembly = "LEA.Client.Api";
+        private const string Assembly = "MILATEC.Client.Api";
 
         /// <summary>
         /// Defines the _theApi.
@@ -39,7 +39,7 @@ namespace MILATEC.Client.Api
 
             _components.Add("logger", "ILS.Common.Logging.LoggerFacade, ILS.Common");
             // The defaults point at this assembly's own types, e.g.
-            // "LEA.Client.Api.NodeLock.DeviceControl,LEA.Client.Api".
+            // "MILATEC.Client.Api.NodeLock.DeviceControl,MILATEC.Client.Api".
             _components.Add("deviceSignature", string.Format(CultureInfo.InvariantCulture, "{0}.NodeLock.DeviceControl,{0}", Assembly));
             _components.Add("macSignature", string.Format(CultureInfo.InvariantCulture, "{0}.NodeLock.MacAddress,{0}", Assembly));
             _components.Add("machineSignature", string.Format(CultureInfo.InvariantCulture, "{0}.NodeLock.Machine,{0}", Assembly));
@@ -48,7 +48,7 @@ namespace MILATEC.Client.Api
             _components.Add("verification", string.Format(CultureInfo.InvariantCulture, "{0}.Verification,{0}", Assembly));
             _components.Add("credentials", string.Format(CultureInfo.InvariantCulture, "{0}.WindowsSecureCredentials,{0}", Assembly));
             _components.Add("storeConfiguration", string.Format(CultureInfo.InvariantCulture, "{0}.StorageConfigurationProvider,{0}", Assembly));
-            _components.Add("serverApi", "LEA.Server.Api.LicenseServerApi,LEA.Server.Api");
+            _components.Add("serverApi", "MILATEC.Server.Api.LicenseServerApi,MILATEC.Server.Api");
         }
 
         /// <summary>
