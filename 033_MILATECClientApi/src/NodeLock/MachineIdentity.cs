@@ -15,17 +15,17 @@ namespace MILATEC.Client.Api.NodeLock
         /// <summary>
         /// Defines the _drive.
         /// </summary>
-        private IDriveSignature _drive = new DeviceControl();
+        private IDriveSignature _drive;
 
         /// <summary>
         /// Defines the _network.
         /// </summary>
-        private INetworkSignature _network = new MacAddress();
+        private INetworkSignature _network;
 
         /// <summary>
         /// Defines the _machine.
         /// </summary>
-        private IMachineSignature _machine = new Machine();
+        private IMachineSignature _machine;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="MachineIdentity"/> class.
@@ -35,7 +35,7 @@ namespace MILATEC.Client.Api.NodeLock
         /// <param name="machine">The machine<see cref="IMachineSignature"/>.</param>
         public MachineIdentity(IDriveSignature drive, INetworkSignature network, IMachineSignature machine)
         {
-            // The constructor arguments replace the field initialisers. The drive signature takes
+            // The constructor arguments set the three signatures. The drive signature takes
             // no part in this id.
             _drive = drive;
             _network = network;

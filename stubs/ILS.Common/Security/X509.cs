@@ -11,6 +11,9 @@ namespace ILS.Common.Security
 
         public static X509Certificate2 FromCertificate(string pem)
         {
+            if (string.IsNullOrEmpty(pem))
+                return null;
+
             string base64 = pem.Replace(Begin, string.Empty).Replace(End, string.Empty).Trim();
             return new X509Certificate2(Convert.FromBase64String(base64));
         }
