@@ -100,11 +100,11 @@ namespace SYVIRIO.UserControls
         /// Values are converted with the current culture before comparing, so numbers and dates
         /// sort as displayed; digit runs compare by numeric value.
         /// </summary>
-        internal static int CompareAsNaturalString(object object1, object object2) => CompareAsNaturalString(
+        internal static int CompareAsNaturalString(this object object1, object object2) => CompareAsNaturalString(
             string1: System.Convert.ToString(object1, provider: System.Globalization.CultureInfo.CurrentCulture),
             string2: System.Convert.ToString(object2, provider: System.Globalization.CultureInfo.CurrentCulture));
 
-        internal static int CompareAsNaturalString(string string1, string string2) => LogicalStringComparer.Default.Compare(string1, string2);
+        internal static int CompareAsNaturalString(this string string1, string string2) => LogicalStringComparer.Default.Compare(string1, string2);
 
         internal static void InvokeIfRequired<T>(this Control control, Action<T> action, T argument)
         {
@@ -134,6 +134,8 @@ namespace SYVIRIO.UserControls
         /// IsDebugMode is always false here, so this always returns false.
         /// </summary>
         internal static bool IsActuallyDesignMode() => IsDebugMode && LicenseManager.UsageMode == LicenseUsageMode.Designtime;
+
+        internal static bool IsActuallyDesignMode(this Control control) => control?.Site?.DesignMode == true || IsActuallyDesignMode();
 
         /// <summary>
         /// Runs the action on the given scheduler, typically the UI one, without cancellation.

@@ -104,7 +104,7 @@ namespace SYVIRIO.UserControls
         /// One size step per 8 pixels above 16, banker's rounding: 32 gives 2, 20 gives 0.5 rounded
         /// to 0, 28 gives 1.5 rounded to 2; heights up to 16 give 0.
         /// </summary>
-        internal static int DetermineFontSizeDelta(int height)
+        internal static int DetermineFontSizeDelta(this int height)
         {
             return (int)System.Math.Round(
                 System.Math.Max((height - 16) / 8.0f, 0.0f),

@@ -4,6 +4,7 @@ using System.Threading;
 using System.Windows.Forms;
 
 using MELRERO.Core.Messaging;
+using Message = MELRERO.Core.Messaging.Message;
 
 namespace SYVIRIO.UserControls
 {

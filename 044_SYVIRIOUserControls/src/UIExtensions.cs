@@ -13,7 +13,7 @@ namespace SYVIRIO.UserControls
         /// </summary>
         /// <param name="control">Control requiring invoking</param>
         /// <param name="action">Action to execute</param>
-        public static void InvokeIfRequired(this Control control, Action<Control> action)
+        public static void InvokeIfRequired(Control control, Action<Control> action)
         {
             Argument.NotNull(control, "control");
 

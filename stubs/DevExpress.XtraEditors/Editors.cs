@@ -61,6 +61,7 @@ namespace DevExpress.XtraEditors
 
         protected BaseEdit()
         {
+            SetStyle(ControlStyles.SupportsTransparentBackColor, true);
             CreateRepositoryItem();
             EditorControl = CreateEditorControl();
             EditorControl.Dock = DockStyle.Fill;

@@ -170,46 +170,6 @@ namespace DevExpress.XtraEditors
         public static DialogResult Show(string text) => MessageBox.Show(text);
     }
 
-    /// <summary>A file dialog: a component over the Windows Forms file dialog.</summary>
-    public abstract class FileDialogBase : Component
-    {
-        protected FileDialogBase(FileDialog dialog) { Dialog = dialog; }
-        protected FileDialog Dialog { get; }
-        public bool ShowHelp { get => Dialog.ShowHelp; set => Dialog.ShowHelp = value; }
-        public bool CheckFileExists { get => Dialog.CheckFileExists; set => Dialog.CheckFileExists = value; }
-        public bool CheckPathExists { get => Dialog.CheckPathExists; set => Dialog.CheckPathExists = value; }
-        public string Filter { get => Dialog.Filter; set => Dialog.Filter = value; }
-        public int FilterIndex { get => Dialog.FilterIndex; set => Dialog.FilterIndex = value; }
-        public string Title { get => Dialog.Title; set => Dialog.Title = value; }
-        public string InitialDirectory { get => Dialog.InitialDirectory; set => Dialog.InitialDirectory = value; }
-        public string FileName { get => Dialog.FileName; set => Dialog.FileName = value; }
-        public string[] FileNames => Dialog.FileNames;
-        public string DefaultExt { get => Dialog.DefaultExt; set => Dialog.DefaultExt = value; }
-        public bool RestoreDirectory { get => Dialog.RestoreDirectory; set => Dialog.RestoreDirectory = value; }
-        public FormStartPosition StartPosition { get; set; }
-        public DialogResult ShowDialog() => Dialog.ShowDialog();
-        public DialogResult ShowDialog(IWin32Window owner) => Dialog.ShowDialog(owner);
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing) Dialog.Dispose();
-            base.Dispose(disposing);
-        }
-    }
-
-    public class XtraOpenFileDialog : FileDialogBase
-    {
-        public XtraOpenFileDialog() : base(new OpenFileDialog()) { }
-        public bool Multiselect { get => ((OpenFileDialog)Dialog).Multiselect; set => ((OpenFileDialog)Dialog).Multiselect = value; }
-        public string[] SafeFileNames => ((OpenFileDialog)Dialog).SafeFileNames;
-    }
-
-    public class XtraSaveFileDialog : FileDialogBase
-    {
-        public XtraSaveFileDialog() : base(new SaveFileDialog()) { }
-        public bool OverwritePrompt { get => ((SaveFileDialog)Dialog).OverwritePrompt; set => ((SaveFileDialog)Dialog).OverwritePrompt = value; }
-    }
-
     public enum WindowsFormsFontBehavior { Default, PixelScaled, UseTahoma, UseSegoeUI, UseWindowsFont, ForceWindowsFont, ForceTahoma, ForceSegoeUI }
     public enum SettingsCompatibilityMode { Latest, v18_2, v19_1, v19_2, v20_1, v20_2 }
     public enum InplaceEditorUpdateMode { Postponed, Immediate }
@@ -239,6 +199,55 @@ namespace DevExpress.XtraEditors
         public static void SetDPIAware() { }
         public static void ForceDirectXPaint() { }
         public static void EnableFormSkins() => FormSkinsEnabled = true;
+    }
+}
+
+namespace DevExpress.XtraEditors.Base
+{
+    /// <summary>A file dialog: a component over the Windows Forms file dialog.</summary>
+    public abstract class FileDialogBase : Component
+    {
+        protected FileDialogBase(FileDialog dialog) { Dialog = dialog; }
+        protected FileDialog Dialog { get; }
+        public bool ShowHelp { get => Dialog.ShowHelp; set => Dialog.ShowHelp = value; }
+        public bool CheckFileExists { get => Dialog.CheckFileExists; set => Dialog.CheckFileExists = value; }
+        public bool CheckPathExists { get => Dialog.CheckPathExists; set => Dialog.CheckPathExists = value; }
+        public string Filter { get => Dialog.Filter; set => Dialog.Filter = value; }
+        public int FilterIndex { get => Dialog.FilterIndex; set => Dialog.FilterIndex = value; }
+        public string Title { get => Dialog.Title; set => Dialog.Title = value; }
+        public string InitialDirectory { get => Dialog.InitialDirectory; set => Dialog.InitialDirectory = value; }
+        public string FileName { get => Dialog.FileName; set => Dialog.FileName = value; }
+        public string[] FileNames => Dialog.FileNames;
+        public string DefaultExt { get => Dialog.DefaultExt; set => Dialog.DefaultExt = value; }
+        public bool RestoreDirectory { get => Dialog.RestoreDirectory; set => Dialog.RestoreDirectory = value; }
+        public FormStartPosition StartPosition { get; set; }
+        public DialogResult ShowDialog() => Dialog.ShowDialog();
+        public DialogResult ShowDialog(IWin32Window owner) => Dialog.ShowDialog(owner);
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing) Dialog.Dispose();
+            base.Dispose(disposing);
+        }
+    }
+
+}
+
+namespace DevExpress.XtraEditors
+{
+    using DevExpress.XtraEditors.Base;
+
+    public class XtraOpenFileDialog : FileDialogBase
+    {
+        public XtraOpenFileDialog() : base(new OpenFileDialog()) { }
+        public bool Multiselect { get => ((OpenFileDialog)Dialog).Multiselect; set => ((OpenFileDialog)Dialog).Multiselect = value; }
+        public string[] SafeFileNames => ((OpenFileDialog)Dialog).SafeFileNames;
+    }
+
+    public class XtraSaveFileDialog : FileDialogBase
+    {
+        public XtraSaveFileDialog() : base(new SaveFileDialog()) { }
+        public bool OverwritePrompt { get => ((SaveFileDialog)Dialog).OverwritePrompt; set => ((SaveFileDialog)Dialog).OverwritePrompt = value; }
     }
 }
 

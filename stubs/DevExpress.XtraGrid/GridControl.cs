@@ -61,6 +61,15 @@ namespace DevExpress.XtraGrid
         }
 
         public BaseView FocusedView => MainView;
+
+        /// <summary>The screen's DPI (Mono's Control has no DeviceDpi of its own).</summary>
+        public new int DeviceDpi
+        {
+            get
+            {
+                using (Graphics graphics = CreateGraphics()) return (int)graphics.DpiX;
+            }
+        }
         internal bool HorizontalScrollBarVisible => HorizontalScrollBar.Visible;
         internal bool VerticalScrollBarVisible => VerticalScrollBar.Visible;
         public ViewRepositoryCollection ViewCollection { get; } = new ViewRepositoryCollection();

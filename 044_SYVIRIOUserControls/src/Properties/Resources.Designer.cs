@@ -254,5 +254,485 @@ namespace SYVIRIO.UserControls.Properties
 				return ResourceManager.GetString("Yes", resourceCulture);
 			}
 		}
+
+		internal static string ActivateOnlineNow
+		{
+			get
+			{
+				return ResourceManager.GetString("ActivateOnlineNow", resourceCulture);
+			}
+		}
+
+		internal static string Activating
+		{
+			get
+			{
+				return ResourceManager.GetString("Activating", resourceCulture);
+			}
+		}
+
+		internal static string ActivatingTrial
+		{
+			get
+			{
+				return ResourceManager.GetString("ActivatingTrial", resourceCulture);
+			}
+		}
+
+		internal static string ActivationComplete_1
+		{
+			get
+			{
+				return ResourceManager.GetString("ActivationComplete_1", resourceCulture);
+			}
+		}
+
+		internal static string ActivationError
+		{
+			get
+			{
+				return ResourceManager.GetString("ActivationError", resourceCulture);
+			}
+		}
+
+		internal static string ActivationLicenseInfo_1
+		{
+			get
+			{
+				return ResourceManager.GetString("ActivationLicenseInfo_1", resourceCulture);
+			}
+		}
+
+		internal static string CanConnectToInternet
+		{
+			get
+			{
+				return ResourceManager.GetString("CanConnectToInternet", resourceCulture);
+			}
+		}
+
+		internal static string CannotConnectToInternet
+		{
+			get
+			{
+				return ResourceManager.GetString("CannotConnectToInternet", resourceCulture);
+			}
+		}
+
+		internal static string ConfirmDeleteCatalogData
+		{
+			get
+			{
+				return ResourceManager.GetString("ConfirmDeleteCatalogData", resourceCulture);
+			}
+		}
+
+		internal static string ConfirmRemoveUserCatalog
+		{
+			get
+			{
+				return ResourceManager.GetString("ConfirmRemoveUserCatalog", resourceCulture);
+			}
+		}
+
+		internal static string CreateManualRequest
+		{
+			get
+			{
+				return ResourceManager.GetString("CreateManualRequest", resourceCulture);
+			}
+		}
+
+		internal static string CreateManualRequestTitle
+		{
+			get
+			{
+				return ResourceManager.GetString("CreateManualRequestTitle", resourceCulture);
+			}
+		}
+
+		internal static string CreateManual_1
+		{
+			get
+			{
+				return ResourceManager.GetString("CreateManual_1", resourceCulture);
+			}
+		}
+
+		internal static string CreateRequest
+		{
+			get
+			{
+				return ResourceManager.GetString("CreateRequest", resourceCulture);
+			}
+		}
+
+		internal static string DownloadAndImportFailed
+		{
+			get
+			{
+				return ResourceManager.GetString("DownloadAndImportFailed", resourceCulture);
+			}
+		}
+
+		internal static string DownloadFailed
+		{
+			get
+			{
+				return ResourceManager.GetString("DownloadFailed", resourceCulture);
+			}
+		}
+
+		internal static string DownloadProgress_2
+		{
+			get
+			{
+				return ResourceManager.GetString("DownloadProgress_2", resourceCulture);
+			}
+		}
+
+		internal static string Error
+		{
+			get
+			{
+				return ResourceManager.GetString("Error", resourceCulture);
+			}
+		}
+
+		internal static string ErrorSavingLicense
+		{
+			get
+			{
+				return ResourceManager.GetString("ErrorSavingLicense", resourceCulture);
+			}
+		}
+
+		internal static string ExceptionMessage
+		{
+			get
+			{
+				return ResourceManager.GetString("ExceptionMessage", resourceCulture);
+			}
+		}
+
+		internal static string First
+		{
+			get
+			{
+				return ResourceManager.GetString("First", resourceCulture);
+			}
+		}
+
+		internal static string Fourth
+		{
+			get
+			{
+				return ResourceManager.GetString("Fourth", resourceCulture);
+			}
+		}
+
+		internal static string Friday
+		{
+			get
+			{
+				return ResourceManager.GetString("Friday", resourceCulture);
+			}
+		}
+
+		internal static string ImportCatalogBeforeActivating
+		{
+			get
+			{
+				return ResourceManager.GetString("ImportCatalogBeforeActivating", resourceCulture);
+			}
+		}
+
+		internal static string ImportManualLicense
+		{
+			get
+			{
+				return ResourceManager.GetString("ImportManualLicense", resourceCulture);
+			}
+		}
+
+		internal static string Importing
+		{
+			get
+			{
+				return ResourceManager.GetString("Importing", resourceCulture);
+			}
+		}
+
+		internal static string InvalidCatalog
+		{
+			get
+			{
+				return ResourceManager.GetString("InvalidCatalog", resourceCulture);
+			}
+		}
+
+		internal static string InvalidManualActivationFile
+		{
+			get
+			{
+				return ResourceManager.GetString("InvalidManualActivationFile", resourceCulture);
+			}
+		}
+
+		internal static string KeyError_2
+		{
+			get
+			{
+				return ResourceManager.GetString("KeyError_2", resourceCulture);
+			}
+		}
+
+		internal static string KeySeatCountExpires_3
+		{
+			get
+			{
+				return ResourceManager.GetString("KeySeatCountExpires_3", resourceCulture);
+			}
+		}
+
+		internal static string KeyValid
+		{
+			get
+			{
+				return ResourceManager.GetString("KeyValid", resourceCulture);
+			}
+		}
+
+		internal static string KeysDidActivateMessage_1
+		{
+			get
+			{
+				return ResourceManager.GetString("KeysDidActivateMessage_1", resourceCulture);
+			}
+		}
+
+		internal static string Last
+		{
+			get
+			{
+				return ResourceManager.GetString("Last", resourceCulture);
+			}
+		}
+
+		internal static string LastChecked
+		{
+			get
+			{
+				return ResourceManager.GetString("LastChecked", resourceCulture);
+			}
+		}
+
+		internal static string LastImportedDateAndCount
+		{
+			get
+			{
+				return ResourceManager.GetString("LastImportedDateAndCount", resourceCulture);
+			}
+		}
+
+		internal static string MessageBoxTitle
+		{
+			get
+			{
+				return ResourceManager.GetString("MessageBoxTitle", resourceCulture);
+			}
+		}
+
+		internal static string Monday
+		{
+			get
+			{
+				return ResourceManager.GetString("Monday", resourceCulture);
+			}
+		}
+
+		internal static string OneCatalogMustBeSelected
+		{
+			get
+			{
+				return ResourceManager.GetString("OneCatalogMustBeSelected", resourceCulture);
+			}
+		}
+
+		internal static string OpenLicenseInfo
+		{
+			get
+			{
+				return ResourceManager.GetString("OpenLicenseInfo", resourceCulture);
+			}
+		}
+
+		internal static string OptionalCatalogsNotLicensed
+		{
+			get
+			{
+				return ResourceManager.GetString("OptionalCatalogsNotLicensed", resourceCulture);
+			}
+		}
+
+		internal static string Proxy
+		{
+			get
+			{
+				return ResourceManager.GetString("Proxy", resourceCulture);
+			}
+		}
+
+		internal static string ProxyNotRequired
+		{
+			get
+			{
+				return ResourceManager.GetString("ProxyNotRequired", resourceCulture);
+			}
+		}
+
+		internal static string ProxyPasswordMismatch
+		{
+			get
+			{
+				return ResourceManager.GetString("ProxyPasswordMismatch", resourceCulture);
+			}
+		}
+
+		internal static string ProxyRequired
+		{
+			get
+			{
+				return ResourceManager.GetString("ProxyRequired", resourceCulture);
+			}
+		}
+
+		internal static string ProxyUserNameAndPasswordRequired
+		{
+			get
+			{
+				return ResourceManager.GetString("ProxyUserNameAndPasswordRequired", resourceCulture);
+			}
+		}
+
+		internal static string Saturday
+		{
+			get
+			{
+				return ResourceManager.GetString("Saturday", resourceCulture);
+			}
+		}
+
+		internal static string Second
+		{
+			get
+			{
+				return ResourceManager.GetString("Second", resourceCulture);
+			}
+		}
+
+		internal static string SelectSingleCatalog
+		{
+			get
+			{
+				return ResourceManager.GetString("SelectSingleCatalog", resourceCulture);
+			}
+		}
+
+		internal static string SignatureVerificationFailed
+		{
+			get
+			{
+				return ResourceManager.GetString("SignatureVerificationFailed", resourceCulture);
+			}
+		}
+
+		internal static string Sunday
+		{
+			get
+			{
+				return ResourceManager.GetString("Sunday", resourceCulture);
+			}
+		}
+
+		internal static string Third
+		{
+			get
+			{
+				return ResourceManager.GetString("Third", resourceCulture);
+			}
+		}
+
+		internal static string ThisIsTheLatestKnownUpdate
+		{
+			get
+			{
+				return ResourceManager.GetString("ThisIsTheLatestKnownUpdate", resourceCulture);
+			}
+		}
+
+		internal static string Thursday
+		{
+			get
+			{
+				return ResourceManager.GetString("Thursday", resourceCulture);
+			}
+		}
+
+		internal static string Tuesday
+		{
+			get
+			{
+				return ResourceManager.GetString("Tuesday", resourceCulture);
+			}
+		}
+
+		internal static string URL
+		{
+			get
+			{
+				return ResourceManager.GetString("URL", resourceCulture);
+			}
+		}
+
+		internal static string UpdatedCatalogAvailable
+		{
+			get
+			{
+				return ResourceManager.GetString("UpdatedCatalogAvailable", resourceCulture);
+			}
+		}
+
+		internal static string UserCatalogsNotLicensed
+		{
+			get
+			{
+				return ResourceManager.GetString("UserCatalogsNotLicensed", resourceCulture);
+			}
+		}
+
+		internal static string UserNameAndPasswordRequired
+		{
+			get
+			{
+				return ResourceManager.GetString("UserNameAndPasswordRequired", resourceCulture);
+			}
+		}
+
+		internal static string WarningKeyExpired
+		{
+			get
+			{
+				return ResourceManager.GetString("WarningKeyExpired", resourceCulture);
+			}
+		}
+
+		internal static string Wednesday
+		{
+			get
+			{
+				return ResourceManager.GetString("Wednesday", resourceCulture);
+			}
+		}
 	}
 }

@@ -15,7 +15,7 @@ using MELRERO.Core.Messaging;
 namespace SYVIRIO.UserControls.STControls;
 
 [SuppressMessage("Major Code Smell", "S156:This file should not have more than 1000 lines of code.", Justification = "Window and control major code smell exemption.")]
-public class STForm : XtraForm, IWindowProvider, ITaskForm
+public class STForm : XtraForm, IWindowProvider, ITaskForm, IRawElementProviderSimple
 {
     private readonly bool _designMode;
     private readonly UIActionProxy _actionProxy;

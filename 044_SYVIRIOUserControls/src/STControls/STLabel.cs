@@ -11,7 +11,7 @@ using DevExpress.XtraEditors.Controls;
 namespace SYVIRIO.UserControls.STControls;
 
 [ToolboxItem(true)]
-public sealed class STLabel : LabelControl, IValueProvider {
+public sealed class STLabel : LabelControl, IValueProvider, IRawElementProviderSimple {
     public const string LabelPrefix = "lbl";
 
     public void ApplyAffirmationStyle() {

@@ -11,7 +11,7 @@ using MELRERO.Core;
 namespace SYVIRIO.UserControls.STControls;
 
 [ToolboxItem(true)]
-public sealed class STLinkLabel : HyperLinkEdit, IValueProvider, IInvokeProvider
+public sealed class STLinkLabel : HyperLinkEdit, IValueProvider, IInvokeProvider, IRawElementProviderSimple
 {
     public STLinkLabel()
     {
