@@ -82,8 +82,10 @@ namespace DevExpress.XtraBars
     }
 
     /// <summary>A popup menu of bar items, shown as a ContextMenuStrip.</summary>
-    public class PopupMenu : Component
+    public class PopupMenu : Component, ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() { }
         public PopupMenu() { }
         public PopupMenu(IContainer container) : this() { container?.Add(this); }
         public LinksInfo LinksPersistInfo { get; } = new LinksInfo();

@@ -91,8 +91,10 @@ namespace DevExpress.XtraEditors
     }
 
     /// <summary>A checked list box standing on CheckedListBox.</summary>
-    public class CheckedListBoxControl : CheckedListBox
+    public class CheckedListBoxControl : CheckedListBox, ISupportInitialize
     {
+        public void BeginInit() { }
+        public void EndInit() { }
         public CheckedListBoxControl() { CheckOnClick = true; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public IStyleController StyleController { get; set; }

@@ -30,6 +30,7 @@ namespace DevExpress.XtraGrid
         private BaseView _mainView;
         private InfoCollection _availableViews;
         private bool _syncing;
+        private string _columnsShown;
 
         public GridControl()
         {
@@ -138,9 +139,15 @@ namespace DevExpress.XtraGrid
         internal void SyncColumns()
         {
             if (_syncing || !(_mainView is ColumnView view)) return;
+            GridColumn[] shown = view.Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex).ToArray();
+            string signature = string.Join("|", shown.Select(c => c.FieldName + ":" + c.Caption + ":" + c.ReadOnly));
+            if (signature == _columnsShown && view.Columns.Count > 0) return;
+            _columnsShown = signature;
             _syncing = true;
             try
             {
+                object source = base.DataSource;
+                if (source != null) base.DataSource = null;
                 Columns.Clear();
                 AutoGenerateColumns = view.Columns.Count == 0;
                 ReadOnly = !view.OptionsBehavior.Editable || view.OptionsBehavior.ReadOnly;
@@ -149,9 +156,9 @@ namespace DevExpress.XtraGrid
                 {
                     RowHeadersVisible = grid.OptionsView.ShowIndicator;
                     ColumnHeadersVisible = grid.OptionsView.ShowColumnHeaders;
-                    if (grid.RowHeight > 0) RowTemplate.Height = grid.RowHeight;
+                    if (grid.RowHeight > 0) RowTemplate.Height = Math.Max(grid.RowHeight, Font.Height + 6);
                 }
-                foreach (GridColumn column in view.Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex))
+                foreach (GridColumn column in shown)
                 {
                     DataGridViewColumn target = column.ColumnEdit is RepositoryItemCheckEdit ? new DataGridViewCheckBoxColumn() : (DataGridViewColumn)new DataGridViewTextBoxColumn();
                     target.Name = column.Name ?? column.FieldName;
@@ -163,6 +170,7 @@ namespace DevExpress.XtraGrid
                     target.Tag = column;
                     Columns.Add(target);
                 }
+                if (source != null) base.DataSource = source;
             }
             finally
             {

@@ -143,6 +143,16 @@ namespace SYVIRIO.UserControls.Dialogs
             return ShowStandardButtons(owner, title, primaryMessage, secondaryMessage, buttons, TaskDialogIcon.None);
         }
 
+        public static ButtonId ShowStandardButtons(IWin32Window owner, [Localizable(true)] string title, [Localizable(true)] string primaryMessage, [Localizable(true)] string secondaryMessage, TaskDialogButton button, TaskDialogIcon icon)
+        {
+            return ShowStandardButtons(owner, title, primaryMessage, secondaryMessage, new[] { button }, icon);
+        }
+
+        public static void ShowOkButton(IWin32Window owner, [Localizable(true)] string title, [Localizable(true)] string primaryMessage, [Localizable(true)] string secondaryMessage, TaskDialogIcon icon)
+        {
+            ShowStandardButtons(owner, title, primaryMessage, secondaryMessage, new[] { TaskDialogButtons.Ok }, icon);
+        }
+
         public static ButtonId ShowStandardButtons([Localizable(true)] string title, [Localizable(true)] string primaryMessage, [Localizable(true)] string secondaryMessage, TaskDialogButton[] buttons, TaskDialogIcon icon)
         {
             return ShowStandardButtons(null, title, primaryMessage, secondaryMessage, buttons, icon);
