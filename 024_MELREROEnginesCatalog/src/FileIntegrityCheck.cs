@@ -6,7 +6,7 @@ namespace MELRERO.Engines.Catalog
     using System.IO;
     using System.Security.Cryptography;
     using System.Xml;
-    using ST.Collections;
+    using MELRERO.Core.Collections;
     using MELRERO.Core;
     using ST.Packaging;
 

@@ -18,7 +18,7 @@ namespace SYVIRIO.DataMigrationTool
     using Controllers;
     using Controllers.ProductImprovement;
     using Controllers.Wmi;
-    using Core.Security;
+    using MELRERO.Core.Security;
     using Forms;
     using UserControls;
 

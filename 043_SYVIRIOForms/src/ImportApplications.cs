@@ -1,6 +1,6 @@
 namespace SYVIRIO.Forms
 {
-    using Core;
+    using MELRERO.Core;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;

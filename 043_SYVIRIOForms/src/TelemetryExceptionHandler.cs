@@ -2,7 +2,7 @@ namespace SYVIRIO.Forms
 {
 	using System;
 	using System.Threading.Tasks;
-	using Core;
+	using MELRERO.Core;
 	using Controllers;
 	using Controllers.ProductImprovement;
 	using Properties;

@@ -3,8 +3,8 @@ namespace SYVIRIO.Forms
 	using System;
 	using Controllers;
 	using Controllers.ProductImprovement;
-	using Core;
-	using Core.Messaging;
+	using MELRERO.Core;
+	using MELRERO.Core.Messaging;
 	using UserControls;
 
 	/// <summary>

@@ -371,7 +371,7 @@ namespace MELRERO.Core.Diagnostics {
             var token = match.Value.Remove(0, 1);
             token = token.Remove(token.Length - 1);
             string value = Environment.GetEnvironmentVariable(token);
-            if (string.Equals(value, token, StringComparison.Ordinal)) {
+            if (value == null) {
                 throw new ConfigurationErrorsException(
                     string.Format(CultureInfo.CurrentCulture, Properties.Resources.ConfigurationUnknownToken_1, match.Value));
             }

@@ -41,7 +41,7 @@ namespace MELRERO.Core.Diagnostics {
         }
 
         public override void TraceData(TraceEventCache eventCache, string source, TraceEventType eventType, int id, params object[] data) {
-            TraceEvent(eventCache, source, eventType, id, data == null ? string.Empty : string.Join(", ", data));
+            TraceEvent(eventCache, source, eventType, id, data == null ? string.Empty : string.Join(" ", data));
         }
 
         public override void Write(string message) {

@@ -34,6 +34,29 @@ namespace MELRERO.Core.Security
         }
 
         /// <summary>
+        /// Whether the two secrets differ: in length or in any character. Two <see langword="null"/>
+        /// secrets do not differ.
+        /// </summary>
+        public static bool Compare(SecureString first, SecureString second)
+        {
+            if (first == null || second == null) return !ReferenceEquals(first, second);
+            if (first.Length != second.Length) return true;
+            IntPtr chars1 = Marshal.SecureStringToGlobalAllocUnicode(first);
+            IntPtr chars2 = Marshal.SecureStringToGlobalAllocUnicode(second);
+            try
+            {
+                for (int i = 0; i < first.Length * 2; i += 2)
+                    if (Marshal.ReadInt16(chars1, i) != Marshal.ReadInt16(chars2, i)) return true;
+                return false;
+            }
+            finally
+            {
+                Marshal.ZeroFreeGlobalAllocUnicode(chars1);
+                Marshal.ZeroFreeGlobalAllocUnicode(chars2);
+            }
+        }
+
+        /// <summary>
         /// A <see cref="SecureString"/> holding the characters, which are then cleared.
         /// </summary>
         public static unsafe SecureString FromClearTextCharArray(this char[] value)

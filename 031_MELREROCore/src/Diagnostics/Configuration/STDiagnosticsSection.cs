@@ -99,7 +99,7 @@ namespace MELRERO.Core.Diagnostics.Configuration
 			envVar = envVar.Remove(envVar.Length - 1);
 
 			string envVarExpanded = System.Environment.GetEnvironmentVariable(envVar);
-			if (envVarExpanded == envVar)
+			if (envVarExpanded == null)
 				throw new ConfigurationErrorsException(string.Format(CultureInfo.CurrentCulture,
 																	 MELRERO.Core.Properties.Resources.ConfigurationUnknownToken_1,
 																	 match.Value));
