@@ -17,12 +17,12 @@ namespace MELRERO.Core.Tests
             var listener = new LogWriterTraceListener(Path.Combine(dir, "app.log"));
             listener.Attributes["maximumFileSize"] = "1000";
             listener.Attributes["maximumNumberOfFiles"] = "3";
-            var source = new TraceSource2("MELRERO.Core.Tests.Rolling");
+            var source = new TraceSource2("RollingLogTest");
             source.Switch.Level = SourceLevels.All;
             source.Listeners.Add(listener);
             for (int i = 0; i < 100; i++)
                 source.TraceInformation("M", "message number {0} with some padding text", i);
-            listener.Flush();
+            source.Listeners.Remove(listener);
             listener.Dispose();
             Assert.Equal(new[] { "app.1", "app.2", "app.log" }, Array.ConvertAll(Directory.GetFiles(dir), Path.GetFileName).OrderBy(n => n));
         }

@@ -1,0 +1,48 @@
+using System;
+using System.Net;
+using System.Security;
+using MELRERO.Core.Net;
+using MELRERO.Core.Security;
+using Xunit;
+
+namespace MELRERO.Core.Tests
+{
+    public class NetTests
+    {
+        [Fact]
+        public void RangesParseFromBoundsAndPrefixesAndHoldTheirAddresses()
+        {
+            IPRange subnet = IPRange.Parse("192.168.1.0/30");
+            Assert.Equal(IPAddress.Parse("192.168.1.3"), subnet.UpperBound);
+            Assert.True(subnet.Contains(IPAddress.Parse("192.168.1.2")));
+            Assert.False(subnet.Contains(IPAddress.Parse("192.168.1.4")));
+            Assert.True(IPRange.Parse("10.0.0.9-10.0.1.1").Contains(IPAddress.Parse("10.0.0.255")));
+        }
+
+        [Fact]
+        public void RangeRulesRejectBadInput()
+        {
+            Assert.Throws<ArgumentException>(() => IPRange.CreateRange(IPAddress.Parse("10.0.0.2"), IPAddress.Parse("10.0.0.1")));
+            Assert.Throws<ArgumentException>(() => IPRange.CreateFromPrefix(IPAddress.Parse("10.0.0.1"), 24));
+            Assert.False(IPRange.TryParse("10.0.0.0/33", out _));
+            Assert.False(IPRange.TryParse("1-2-3", out _));
+            Assert.Equal(IPAddress.Parse("10.0.1.0"), IPAddress.Parse("10.0.0.255").Increment());
+            Assert.Throws<ArgumentException>(() => IPAddress.Parse("255.255.255.255").Increment());
+        }
+
+        [Fact]
+        public void ProxyCredentialsSplitTheDomainOnlyForWindowsSchemes()
+        {
+            var password = new SecureString();
+            foreach (char c in "pw") password.AppendChar(c);
+            var credentials = new ProxyCredentials(new Credential(@"CORP\bob", password.ToSecureData()));
+            ProxyCredentials.InitGlobalProxy(credentials);
+
+            NetworkCredential ntlm = credentials.GetCredential(new Uri("http://proxy"), "NTLM");
+            Assert.Equal("bob", ntlm.UserName);
+            Assert.Equal("CORP", ntlm.Domain);
+            Assert.Equal("pw", ntlm.Password);
+            Assert.Equal(@"CORP\bob", credentials.GetCredential(new Uri("http://proxy"), "Basic").UserName);
+        }
+    }
+}
