@@ -15,7 +15,7 @@ namespace MELRERO.Core.Xml
         /// A reader that skips comments, whitespace and processing instructions and resolves no
         /// outside entities.
         /// </summary>
-        public static XmlReader CreateContentOnly(TextReader input)
+        public static XmlReader CreateContentOnly(this TextReader input)
         {
             Argument.NotNull(input, nameof(input));
             return XmlReader.Create(input, ContentOnlySettings());
@@ -27,7 +27,7 @@ namespace MELRERO.Core.Xml
             return XmlReader.Create(inputUri, ContentOnlySettings());
         }
 
-        public static XmlReader CreateContentOnly(Stream input)
+        public static XmlReader CreateContentOnly(this Stream input)
         {
             Argument.NotNull(input, nameof(input));
             return XmlReader.Create(input, ContentOnlySettings());

@@ -32,7 +32,7 @@ namespace MELRERO.Core.Security.Cryptography
         /// <returns>The cryptographic hash algorithm name.</returns>
         /// <exception cref="System.ArgumentNullException">The <paramref name="algorithmIdUrl"/> is <see langword="null"/> or empty.</exception>
         /// <exception cref="System.ArgumentOutOfRangeException">The <paramref name="algorithmIdUrl"/> does not specify a known hash algorithm.</exception>
-        public static HashAlgorithmName FromIdentityUrl(string algorithmIdUrl)
+        public static HashAlgorithmName FromIdentityUrl(this string algorithmIdUrl)
         {
             // Null or empty input is rejected before the switch, so it raises
             // ArgumentNullException rather than the out-of-range error below.
