@@ -8,24 +8,24 @@ namespace MELRERO.Core
 {
     /// <summary>
     /// Guards for method arguments: each throws the matching <see cref="ArgumentException"/> when the
-    /// value breaks the rule, naming the parameter.
+    /// value breaks the rule, naming the parameter. The null checks can also be called on the value.
     /// </summary>
     public static class Argument
     {
-        public static void NotNull<T>(T value, string paramName = null, string message = null)
+        public static void NotNull<T>(this T value, string paramName = null, string message = null)
         {
             if (value == null)
                 throw message == null ? new ArgumentNullException(paramName) : new ArgumentNullException(paramName, message);
         }
 
-        public static void NotNullOrEmpty(string value, string paramName = null, string message = null)
+        public static void NotNullOrEmpty(this string value, string paramName = null, string message = null)
         {
             NotNull(value, paramName, message);
             if (value.Length == 0)
                 throw new ArgumentException(message ?? Resources.ArgumentMustNotBeEmpty, paramName);
         }
 
-        public static void NotNullOrEmpty(IEnumerable value, string paramName = null, string message = null)
+        public static void NotNullOrEmpty(this IEnumerable value, string paramName = null, string message = null)
         {
             NotNull(value, paramName, message);
             if (!(value is ICollection collection ? collection.Count > 0 : value.GetEnumerator().MoveNext()))

@@ -8,6 +8,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
+using MELRERO.Core;
 using SYVIRIO.AutoPublish.Properties;
 using SYVIRIO.Controllers;
 using SYVIRIO.Controllers.DatabaseSchema;

@@ -83,7 +83,7 @@ namespace MELRERO.Core.Net
 		/// <summary>
 		/// Checks if the specified IP address is a loopback or local address.
 		/// </summary>
-		public static bool IsLocalMachine(IPAddress ipAddress)
+		public static bool IsLocalMachine(this IPAddress ipAddress)
 		{
 			Argument.NotNull(ipAddress, nameof(ipAddress));
 
@@ -122,7 +122,7 @@ namespace MELRERO.Core.Net
 		/// <summary>
 		/// Checks if the specified machine name or IP address is a local machine.
 		/// </summary>
-		public static bool IsLocalMachine(string machineNameOrIPAddress)
+		public static bool IsLocalMachine(this string machineNameOrIPAddress)
 		{
 			// Names are compared case-insensitively against the DNS host name, the fully qualified
 			// name and the NetBIOS name before any parse is tried.
