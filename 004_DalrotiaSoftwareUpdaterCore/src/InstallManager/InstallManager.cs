@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Dalrotia.SoftwareUpdater.Core;
+using Dalrotia.SoftwareUpdater.Core.Base;
+using Dalrotia.SoftwareUpdater.Core.Enums;
+using Dalrotia.SoftwareUpdater.Core.Installer;
+using Dalrotia.SoftwareUpdater.Core.Products;
+using NLog;
+using WUApiLib;
+
+namespace Dalrotia.SoftwareUpdater.InstallManager
+{
+    /// <summary>
+    /// Runs the downloaded installer of a product, and installs driver updates through the
+    /// Windows Update Agent.
+    /// </summary>
+    public class InstallManager
+    {
+        private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
+        private const int ErrorSuccessRebootInitiated = 1641;
+        private const int ErrorInstallUserExit = 1602;
+        private const int ErrorSuccessRebootRequired = 3010;
+
+        public event EventHandler<ProductEventArg> ProductChanged;
+
+        /// <summary>
+        /// Runs the product's downloaded package (msiexec for an .msi) with its install parameters
+        /// and waits for it; the exit code gives the change state.
+        /// </summary>
+        public ProductEventArg Install(Product product)
+        {
+            var result = new ProductEventArg { Product = product, Type = EJobType.InstallApplication, ChangeState = EProductChangeState.Failed };
+            var info = product?.InstallInfos?.FirstOrDefault(i => i.DownloadExists && File.Exists(i.LocalPath));
+            if (info == null)
+            {
+                result.Error = "No downloaded package to install";
+            }
+            else
+            {
+                try
+                {
+                    var helper = new WindowsInstallerServiceHelper();
+                    var startInfo = helper.IsMsi(info.LocalPath)
+                        ? helper.MakeMsiProcessStartInfo(info.LocalPath, info.InstallParameter)
+                        : new ProcessStartInfo(info.LocalPath, info.InstallParameter ?? string.Empty);
+                    startInfo.UseShellExecute = false;
+                    using (var process = Process.Start(startInfo))
+                    {
+                        process.WaitForExit();
+                        result.ErrorCode = process.ExitCode;
+                    }
+                    result.ChangeState = ChangeStateOf(result.ErrorCode);
+                    if (result.ChangeState == EProductChangeState.Failed)
+                    {
+                        result.Error = "Installer exit code " + result.ErrorCode;
+                    }
+                }
+                catch (Exception e)
+                {
+                    Logger.Error(e);
+                    result.Error = e.Message;
+                }
+            }
+            ProductChanged?.Invoke(this, result);
+            return result;
+        }
+
+        private static EProductChangeState ChangeStateOf(int exitCode)
+        {
+            switch (exitCode)
+            {
+                case 0:
+                    return EProductChangeState.Succeeded;
+                case ErrorSuccessRebootRequired:
+                case ErrorSuccessRebootInitiated:
+                    return EProductChangeState.RebootRequired;
+                case ErrorInstallUserExit:
+                    return EProductChangeState.Aborted;
+                default:
+                    return EProductChangeState.Failed;
+            }
+        }
+
+        /// <summary>
+        /// Installs the pending driver updates of Windows Update whose hardware id is one of the
+        /// products' (a driver product's Guid is its hardware id).
+        /// </summary>
+        public InstallResult InstallDriverUpdate(List<Product> products)
+        {
+            var hardwareIds = new HashSet<string>(products.Select(p => p.Guid), StringComparer.OrdinalIgnoreCase);
+            var session = new UpdateSession();
+            var found = session.CreateUpdateSearcher().Search("IsInstalled=0 and Type='Driver'").Updates;
+            var updates = new UpdateCollection();
+            foreach (IUpdate update in found)
+            {
+                if (update is IWindowsDriverUpdate driver && hardwareIds.Contains(driver.DriverHardwareID))
+                {
+                    updates.Add(update);
+                }
+            }
+            if (updates.Count == 0)
+            {
+                Logger.Info("No driver update found for the {0} products", products.Count);
+                return new InstallResult();
+            }
+
+            var downloader = session.CreateUpdateDownloader();
+            downloader.Updates = updates;
+            downloader.Download();
+            var installer = session.CreateUpdateInstaller();
+            installer.Updates = updates;
+            var installation = installer.Install();
+
+            var installed = new List<string>();
+            for (var i = 0; i < updates.Count; i++)
+            {
+                if (installation.GetUpdateResult(i).ResultCode == OperationResultCode.orcSucceeded)
+                {
+                    installed.Add(((IWindowsDriverUpdate)updates[i]).DriverHardwareID);
+                }
+            }
+            return new InstallResult
+            {
+                Result = installation.ResultCode == OperationResultCode.orcSucceeded || installation.ResultCode == OperationResultCode.orcSucceededWithErrors,
+                RebootNeeded = installation.RebootRequired,
+                SuccesfulInstallIds = installed.ToArray()
+            };
+        }
+    }
+}

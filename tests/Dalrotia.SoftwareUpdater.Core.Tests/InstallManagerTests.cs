@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using Dalrotia.SoftwareUpdater.Core.Base;
+using Dalrotia.SoftwareUpdater.Core.Enums;
+using Dalrotia.SoftwareUpdater.Core.Products;
+using Xunit;
+
+namespace Dalrotia.SoftwareUpdater.Core.Tests
+{
+    public class InstallManagerTests
+    {
+        [Fact]
+        public void DownloadedInstallerRunsAndItsExitCodeGivesTheChangeState()
+        {
+            using (var folder = new TempFolder())
+            {
+                var installer = folder.File("setup.sh");
+                File.WriteAllText(installer, "#!/bin/sh\nexit $1\n");
+                Process.Start("chmod", "+x " + installer).WaitForExit();
+                var info = new ProductInstallInfo { LocalPath = installer, DownloadExists = true };
+                var product = new Product { DisplayName = "Editor", InstallInfos = new List<ProductInstallInfo> { info } };
+                var manager = new InstallManager.InstallManager();
+                var raised = new List<EProductChangeState>();
+                manager.ProductChanged += (s, e) => raised.Add(e.ChangeState);
+
+                info.InstallParameter = "0";
+                Assert.Equal(EProductChangeState.Succeeded, manager.Install(product).ChangeState);
+                info.InstallParameter = "5";
+                var failed = manager.Install(product);
+                Assert.Equal(EProductChangeState.Failed, failed.ChangeState);
+                Assert.Equal(5, failed.ErrorCode);
+                info.DownloadExists = false;
+                Assert.Equal("No downloaded package to install", manager.Install(product).Error);
+                Assert.Equal(new[] { EProductChangeState.Succeeded, EProductChangeState.Failed, EProductChangeState.Failed }, raised.ToArray());
+            }
+        }
+    }
+}
