@@ -2,7 +2,7 @@ using Dalrotia.SoftwareUpdater.Core.JobFunctionality;
 using Dalrotia.SoftwareUpdater.WebUI.ResultEntities;
 using Dalrotia.SoftwareUpdater.WebUI.ScriptApis;
 using Dalrotia.SoftwareUpdater.Controller.Controllers;
-using Dalrotia.SoftwareUpdater.Core.ProductSettingsEntity;
+using static Dalrotia.SoftwareUpdater.Core.ProductSettingsEntity;
 using Dalrotia.SoftwareUpdater.Core.Products;
 using Dalrotia.SoftwareUpdater.Core.Enums;
 

@@ -27,6 +27,14 @@ namespace Dalrotia.SoftwareUpdater.Core.Extensions
                    && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps);
         }
 
+        /// <summary>
+        ///     Equal texts, case aside
+        /// </summary>
+        public static bool IsEqualTo(this string value, string other)
+        {
+            return string.Equals(value, other, StringComparison.OrdinalIgnoreCase);
+        }
+
         public static string RemoveWhiteSpaces(this string value)
         {
             return value == null ? null : new string(value.Where(c => !char.IsWhiteSpace(c)).ToArray());

@@ -8,7 +8,7 @@ using Dalrotia.SoftwareUpdater.ControllerService.Controllers;
 using Dalrotia.SoftwareUpdater.Core.Base;
 using Dalrotia.SoftwareUpdater.Core.Enums;
 using Dalrotia.SoftwareUpdater.Core.JobFunctionality;
-using Dalrotia.SoftwareUpdater.Core.ProductSettingsEntity;
+using static Dalrotia.SoftwareUpdater.Core.ProductSettingsEntity;
 using Dalrotia.SoftwareUpdater.Core.Products;
 using Dalrotia.SoftwareUpdater.DiaryStats;
 using Dalrotia.SoftwareUpdater.WebUI.ResultEntities;
@@ -24,7 +24,6 @@ using Dalrotia.SoftwareUpdater.WebUI.ResultEntities.NotifyContent;
 using System.Windows.Forms;
 using System.Drawing;
 using Dalrotia.SoftwareUpdater.Core.DalrotiaExtensions;
-using Dalrotia.SoftwareUpdater.Core.ProductSettings.EntityObjects;
 
 namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
 {
