@@ -3,6 +3,7 @@ using System.IO;
 using Dalrotia.SoftwareUpdater.Core;
 using Dalrotia.SoftwareUpdater.Core.Base;
 using Dalrotia.SoftwareUpdater.Core.Enums;
+using Dalrotia.SoftwareUpdater.Core.Interfaces;
 using Dalrotia.SoftwareUpdater.Core.Utils;
 using NLog;
 
@@ -11,7 +12,7 @@ namespace Dalrotia.SoftwareUpdater.DiaryStats
     /// <summary>
     /// Adds entries to the diary file, one serialized DiaryEntryRaw a line.
     /// </summary>
-    public class DiaryWriter
+    public class DiaryWriter : IDiaryWriter
     {
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
         private static readonly object FileLock = new object();

@@ -1,3 +1,5 @@
+using System.Threading;
+
 namespace Dalrotia.SoftwareUpdater.Core.Interfaces
 {
     /// <summary>
@@ -18,6 +20,7 @@ namespace Dalrotia.SoftwareUpdater.Core.Interfaces
         string ErrorExceptionType { get; set; }
         string ObjectId { get; set; }
         bool HasSuccessorJob { get; set; }
+        Semaphore BusyFlag { get; set; }
         bool SuccessfullEnd();
     }
 }

@@ -1,8 +1,8 @@
-using System;
-
-namespace Dalrotia.SoftwareUpdater.Core.Enums
+namespace Dalrotia.SoftwareUpdater.Core.Base
 {
-
+    /// <summary>
+    /// What the updater is doing, as shown to the user (see StatusEventArg).
+    /// </summary>
     public enum AppState
     {
         Idle,
