@@ -37,7 +37,7 @@ namespace Dalrotia.SoftwareUpdater.Core.Utils
         /// <summary>
         ///     Has the service write the file; returns the service's result, -1 without a service.
         /// </summary>
-        public static int SaveSecure(ServiceWrapper service, string path, string content, bool appendOnly, bool saveNow)
+        public static int SaveSecure(this ServiceWrapper service, string path, string content, bool appendOnly, bool saveNow)
         {
             var instance = Instance.GetSafeServiceInstance(service);
             if (instance == null)
