@@ -3,6 +3,7 @@ using System.ComponentModel;
 using MELRERO.Core;
 using MELRERO.Core.Win32;
 using MELRERO.Licensing.Common;
+using MELRERO.Licensing.Serialization.V8;
 
 namespace MELRERO.Licensing.Client
 {
@@ -58,6 +59,23 @@ namespace MELRERO.Licensing.Client
                     return new MachineId(machineIdBuffer.ToArray<byte>((int)machineIdBuffer.ByteLength), machineIdChecksumBuffer.ToArray<byte>((int)machineIdChecksumBuffer.ByteLength));
                 }
             }
+        }
+
+        /// <summary>
+        /// The machine identity digest.
+        /// </summary>
+        public byte[] GetMachineId()
+        {
+            return _machineId.GetDigest();
+        }
+
+        internal MachineIdentificationDto ToDto()
+        {
+            return new MachineIdentificationDto
+            {
+                Identity = _machineId.GetDigest(),
+                Checksum = _machineIdChecksum
+            };
         }
 
         /// <summary>

@@ -94,6 +94,10 @@ namespace MELRERO.Licensing.Common
         /// The combination of submitted keys is invalid.
         /// </summary>
         InvalidCombination = 32,
+        /// <summary>
+        /// The license's capabilities could not be read: key, capabilities or signature missing, or validation failed.
+        /// </summary>
+        Capabilities_Generation_Failed = 1001,
     }
 
 

@@ -1,7 +1,10 @@
+using System.Collections.Generic;
 using System.Security;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using MELRERO.Licensing.Lea;
 using MILATEC.Client.Api;
 using MILATEC.Client.Api.DataModels;
 using MILATEC.Client.Api.NodeLock;
@@ -37,5 +40,21 @@ namespace Licensing.Tests
             "\",\"Quantity\":5,\"StartDate\":\"01/01/2026 00:00:00 +00:00\",\"EndDate\":\"01/01/2099 00:00:00 +00:00\",\"Signature\":\"AAAA\"}");
 
         internal static byte[] Did(string machineId) => Encoding.UTF8.GetBytes("{\"Uid\":\"did:1\",\"MachineId\":\"" + machineId + "\"}");
+    }
+
+    // The program's licence store (040 hands its own in): here kept in memory.
+    public sealed class MemoryLeaStorage : ILeaStorageStrategy
+    {
+        private readonly InMemoryStorage _storage = new InMemoryStorage();
+
+        public void Delete(string id) => _storage.Delete(id);
+        public bool Exists(string id) => _storage.Exists(id);
+        public IReadOnlyCollection<string> FindIds(string filter) => _storage.FindIds(filter);
+        public void HardDelete(string id) => _storage.HardDelete(id);
+        public Task<byte[]> ReadAllAsync(string id, CancellationToken cancellationToken) => _storage.ReadAllAsync(id, cancellationToken);
+        public X509Certificate2 ReadCertificate() => _storage.ReadCertificate();
+        public Task<byte[]> RecoverAsync(string id, CancellationToken cancellationToken) => _storage.RecoverAsync(id, cancellationToken);
+        public void SaveCertificate(X509Certificate2 certificate) => _storage.SaveCertificate(certificate);
+        public Task WriteAllAsync(string id, byte[] bytes, CancellationToken cancellationToken) => _storage.WriteAllAsync(id, bytes, cancellationToken);
     }
 }
