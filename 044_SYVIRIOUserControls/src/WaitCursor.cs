@@ -17,6 +17,14 @@ namespace SYVIRIO.UserControls
         /// <param name="control">
         /// A <see cref="Control"/> class that provides a cursor to set the <see cref="Control.Cursor"/> property.
         /// </param>
+        /// <summary>
+        /// Shows the wait cursor for the whole application until disposed.
+        /// </summary>
+        public WaitCursor()
+        {
+            Cursor.Current = Cursors.WaitCursor;
+        }
+
         public WaitCursor(Control control)
         {
             // Null is rejected here, so _control is always set after construction.
