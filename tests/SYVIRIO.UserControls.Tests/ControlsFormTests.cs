@@ -23,21 +23,26 @@ namespace SYVIRIO.UserControls.Tests
             public string Name { get; set; }
         }
 
+        private sealed class ServerForm : STForm
+        {
+        }
+
         [Fact]
         public void FormOfStControlsOpensAndItsControlsWork()
         {
             Ui.Run(() =>
             {
-                using (var form = new Form { Size = new Size(640, 480) })
+                using (var form = new ServerForm { Size = new Size(640, 480) })
                 {
                     var layout = new STLayoutControl { Dock = DockStyle.Fill };
+                    var status = new STLabel { Location = new Point(340, 10) };
                     var root = new STLayoutControlGroup();
                     var name = new STTextBox { Location = new Point(120, 10), Size = new Size(200, 20) };
                     var port = new STComboBox { Location = new Point(120, 40), Size = new Size(200, 20) };
                     var secure = new STCheckBox { Location = new Point(120, 70), Text = "Secure" };
                     var test = new STSimpleButton { Location = new Point(120, 100), Text = "Test" };
                     var grid = new STGridControl { Location = new Point(10, 140), Size = new Size(600, 280) };
-                    layout.Controls.AddRange(new Control[] { name, port, secure, test, grid });
+                    layout.Controls.AddRange(new Control[] { name, port, secure, test, grid, status });
                     layout.Root = root;
                     root.Items.AddRange(new BaseLayoutItem[] { new LayoutControlItem { Control = name, Text = "Server:" }, new LayoutControlItem { Control = port, Text = "Port:" } });
                     form.Controls.Add(layout);
@@ -45,6 +50,8 @@ namespace SYVIRIO.UserControls.Tests
                     var view = grid.MainGridView;
                     view.Columns.AddVisible(nameof(Server.Name), "Name");
                     form.Show();
+                    status.ApplyErrorStyle();
+                    Assert.Equal(new Size(24, 24), status.ImageOptions.SvgImageSize);
 
                     int changes = 0;
                     name.TextChanged += (s, e) => changes++;
