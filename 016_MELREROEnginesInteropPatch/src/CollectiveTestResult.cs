@@ -23,6 +23,8 @@ namespace MELRERO.Engines.Interop.Patch
         /// <summary>
         /// One or more tests needed to detect product QFE installations failed.
         /// </summary>
-        TestFailed
+        TestFailed,
+
+        NoTestsExecuted = NoTestsDefined
     };
 }

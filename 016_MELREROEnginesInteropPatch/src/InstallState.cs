@@ -32,5 +32,6 @@ namespace MELRERO.Engines.Interop.Patch
         /// Tests indicate that no files have been modified.
         /// </summary>
         Missing,
+        NoTestExecuted = InstallStateNoTestsDone,
     }
 }

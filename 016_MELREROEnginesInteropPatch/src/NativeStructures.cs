@@ -161,7 +161,8 @@ namespace MELRERO.Engines.Interop.Patch
         Critical,
         Important,
         Moderate,
-        Low
+        Low,
+        Unspecified = SeverityLevelNone
     }
 
     public enum TargetMachineTypeScanFilter

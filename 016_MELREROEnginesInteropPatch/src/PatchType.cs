@@ -29,6 +29,10 @@ namespace MELRERO.Engines.Interop.Patch
         /// <summary>
         /// A custom action.
         /// </summary>
-        CustomActions = 32
+        CustomActions = 32,
+
+        Security = SecurityPatches,
+
+        NonSecurity = NonSecurityPatches
     }
 }

@@ -1,3 +1,5 @@
+using MELRERO.Core.Security;
+
 namespace MELRERO.Engines.Interop.Patch
 {
     /// <summary>

@@ -12,7 +12,7 @@ namespace MELRERO.Engines.Catalog
     using MELRERO.Core;
     using MELRERO.Engines.Catalog.Dmg;
     using MELRERO.Engines.Catalog.Properties;
-    using ST.Packaging;
+    using MELRERO.Engines.Packaging;
 
     /// <summary>A specializing class of IDownloadable that holds specific MSU file information.</summary>
     /// <remarks>

@@ -5,7 +5,7 @@ namespace MELRERO.Engines.Catalog
     using System.Linq;
     using System.Security.Cryptography;
     using MELRERO.Core;
-    using ST.Security.Cryptography;
+    using MELRERO.Core.Security.Cryptography;
 
     /// <summary>Digests calculated over a file.</summary>
     public sealed class FileDigests

@@ -6,9 +6,9 @@ namespace MELRERO.Engines.Catalog
     using System.IO;
     using System.Security.Cryptography;
     using System.Xml;
-    using ST.Collections;
+    using MELRERO.Core.Collections.Generic;
     using MELRERO.Core;
-    using ST.Packaging;
+    using MELRERO.Engines.Packaging;
 
     /// <summary>
     /// A file integrity calculation helper class.

@@ -5,7 +5,7 @@ namespace MELRERO.Engines.Catalog
     using System.Security.Cryptography;
 
     using MELRERO.Core;
-    using ST.Packaging;
+    using MELRERO.Engines.Packaging;
 
     ////
     //// Summary:

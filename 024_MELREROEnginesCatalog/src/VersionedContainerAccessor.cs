@@ -1,5 +1,5 @@
 using MELRERO.Core;
-using MELRERO.Engines.Packaging.Opc;
+using MELRERO.Engines.Packaging;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

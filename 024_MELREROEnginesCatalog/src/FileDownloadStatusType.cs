@@ -1,0 +1,16 @@
+namespace MELRERO.Engines.Catalog
+{
+    /// <summary>
+    /// How the download of a file or a file set ended.
+    /// </summary>
+    public enum FileDownloadStatusType
+    {
+        Success,
+
+        Failed,
+
+        Canceled,
+
+        InsufficientDiskSpace,
+    }
+}
