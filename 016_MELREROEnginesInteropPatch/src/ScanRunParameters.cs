@@ -3,6 +3,7 @@ using System.Linq;
 using System.Net;
 using MELRERO.Core;
 using MELRERO.Core.Net;
+using MELRERO.Core.Security;
 
 namespace MELRERO.Engines.Interop.Patch
 {

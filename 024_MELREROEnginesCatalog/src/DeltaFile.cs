@@ -49,16 +49,16 @@ namespace MELRERO.Engines.Catalog
                 {
                     case DeltaResult.NoUpdateFromDelta:
                         return new DeltaDownload(
-                            isUpToDate: true,
-                            uris: buffer.ToStringArrayUnicode((int)(uint)count).Select(uri => new Uri(uri)).ToArray());
+                            fullVersionUpdate: true,
+                            deltaDownloadUris: buffer.ToStringArrayUnicode((int)(uint)count).Select(uri => new Uri(uri)).ToArray());
                     case DeltaResult.VersionUpToDate:
                         return new DeltaDownload(
-                            isUpToDate: false,
-                            uris: Array.Empty<Uri>());
+                            fullVersionUpdate: false,
+                            deltaDownloadUris: Array.Empty<Uri>());
                     case DeltaResult.DeltaPresent:
                         return new DeltaDownload(
-                            isUpToDate: false,
-                            uris: buffer.ToStringArrayUnicode((int)(uint)count).Select(uri => new Uri(uri)).ToArray());
+                            fullVersionUpdate: false,
+                            deltaDownloadUris: buffer.ToStringArrayUnicode((int)(uint)count).Select(uri => new Uri(uri)).ToArray());
                     // Any other designation, including Error, is rejected as unexpected data
                     // rather than returned to the caller.
                     default:

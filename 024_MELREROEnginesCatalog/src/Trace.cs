@@ -11,6 +11,14 @@ namespace MELRERO.Engines.Catalog
 		internal static TraceInfo Out([CallerFilePath] string? filePath = null, [CallerLineNumber] int lineNumber = 0)
 			=> new(_source!, filePath, lineNumber);
 
+		internal static void Verbose(string format, params object[] args) => Out().Verbose(format, args);
+
+		internal static void Warning(string format, params object[] args) => Out().Warning(format, args);
+
+		internal static void Error(string format, params object[] args) => Out().Error(format, args);
+
+		internal static void Error(System.Exception exception) => Out().Error(exception);
+
 		private static readonly TraceSource2? _source = new("ST.Engines.Catalog");
 	}
 }

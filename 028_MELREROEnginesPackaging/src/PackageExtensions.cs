@@ -220,7 +220,7 @@ namespace MELRERO.Engines.Packaging
       ///    Converts a relative part name to a Part <see cref="Uri" />.
       /// </summary>
       /// <param name="partName">Name of the part.</param>
-      public static Uri ToPartUri(string partName)
+      public static Uri ToPartUri(this string partName)
       {
          return PackUriHelper.CreatePartUri(new Uri(partName, UriKind.Relative));
       }

@@ -179,6 +179,18 @@ namespace MELRERO.Engines.Packaging
             return IsValidManifestSignature(signatureManifest);
         }
 
+        /// <summary>
+        /// Throws when <see cref="VerifyCertificatesAndSignatures"/> finds the package or its
+        /// signature not valid.
+        /// </summary>
+        public void VerifyParts()
+        {
+            if (!VerifyCertificatesAndSignatures())
+            {
+                throw new InvalidDataException(Resources.NoValidSignaturePart);
+            }
+        }
+
         #region Overidden
 
         public void Dispose()

@@ -3,6 +3,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Runtime.InteropServices.ComTypes;
 using MELRERO.Core.Win32;
+using MELRERO.Engines.Interop;
 using FILETIME = System.Runtime.InteropServices.ComTypes.FILETIME;
 
 namespace MELRERO.Engines.Metadata
