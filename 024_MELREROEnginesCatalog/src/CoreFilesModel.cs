@@ -278,7 +278,7 @@ namespace MELRERO.Engines.Catalog
 
          var sectionMap = sections.ToDictionary(section => section.SectionName);
 
-         using (XmlReader reader = manifestStream.CreateContentOnly())
+         using (XmlReader reader = XmlReaderExtensions.CreateContentOnly(manifestStream))
          {
             if (reader.MoveToContent() != XmlNodeType.Element ||
                 !Array.Exists(_validDocumentElements, docElement => docElement == reader.Name))

@@ -3,14 +3,11 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Text;
 using MELRERO.Core.Win32;
-using Microsoft.Win32.SafeHandles;
 
 namespace MELRERO.Engines.Catalog
 {
     internal static class NativeMethods
     {
-        internal const int LOGON32_LOGON_NEW_CREDENTIALS = 9;
-        internal const int LOGON32_PROVIDER_WINNT50 = 3;
         private const int ERROR_SUCCESS = 0;
         private const int ERROR_MORE_DATA = 234;
 
@@ -23,10 +20,6 @@ namespace MELRERO.Engines.Catalog
 
         [DllImport("STLib.dll", EntryPoint = "STDeltaFileSyncToLatestVersion", ExactSpelling = true, CharSet = CharSet.Unicode)]
         internal static extern uint STDeltaFileSyncToLatestVersion(string coreFileKey, string manifestPath, string targetFilePath, string workingDirectoryPath, out DeltaResult result);
-
-        [DllImport("advapi32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
-        [return: MarshalAs(UnmanagedType.Bool)]
-        internal static extern bool LogonUser(string userName, string domain, IntPtr password, int logonType, int logonProvider, out SafeAccessTokenHandle token);
 
         [DllImport("msi.dll", CharSet = CharSet.Unicode, ExactSpelling = true)]
         private static extern int MsiGetFileVersionW(string filePath, StringBuilder version, ref int versionLength, StringBuilder language, ref int languageLength);

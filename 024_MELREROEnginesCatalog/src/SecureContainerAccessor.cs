@@ -217,7 +217,7 @@ namespace MELRERO.Engines.Catalog
 
             using (Stream metadataStream = metadataPart.GetStream())
             {
-                using (XmlReader xmlr = metadataStream.CreateContentOnly())
+                using (XmlReader xmlr = XmlReaderExtensions.CreateContentOnly(metadataStream))
                 {
                     // Moves to the primaryPartMetadata element before parsing; if it is absent the
                     // reader ends up at end of file.

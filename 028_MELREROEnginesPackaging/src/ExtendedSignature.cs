@@ -138,7 +138,7 @@ namespace MELRERO.Engines.Packaging
          var transformedParts = new List<Uri>();
 
          using (Stream xmlPartStream = xmlDsigPart.GetStream())
-         using (XmlReader xdr = xmlPartStream.CreateContentOnly())
+         using (XmlReader xdr = XmlReaderExtensions.CreateContentOnly(xmlPartStream))
          {
             xdr.ReadToDescendant("Object");
 

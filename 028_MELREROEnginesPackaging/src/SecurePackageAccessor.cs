@@ -140,7 +140,7 @@ namespace MELRERO.Engines.Packaging
          ReadPartMetaData(SignedPackageAccessor packageAccessor)
       {
          using (Stream manifestPart = packageAccessor.OpenPart("v2.0/metadata/accessManifest.xml"))
-         using (XmlReader xdr = manifestPart.CreateContentOnly())
+         using (XmlReader xdr = XmlReaderExtensions.CreateContentOnly(manifestPart))
          {
             xdr.ReadToDescendant("accessManifest");
 

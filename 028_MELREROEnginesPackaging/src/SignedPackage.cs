@@ -42,7 +42,7 @@ namespace MELRERO.Engines.Packaging
             var contentTypesByPartName = new Dictionary<string, string>();
 
             using (Stream input4 = entry.Open())
-            using (var xmlReader = input4.CreateContentOnly())
+            using (var xmlReader = XmlReaderExtensions.CreateContentOnly(input4))
             {
                 xmlReader.ReadToDescendant("contentTypes");
                 xmlReader.ReadToDescendant("entry");

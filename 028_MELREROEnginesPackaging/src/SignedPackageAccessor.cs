@@ -247,12 +247,12 @@ namespace MELRERO.Engines.Packaging
 
                 HashAlgorithmName hashAlgorithm;
 
-                using (var reader = stream.CreateContentOnly())
+                using (var reader = XmlReaderExtensions.CreateContentOnly(stream))
                 {
                     reader.ReadToDescendant("signatureManifest");
                     // The attribute name constant keeps its own spelling; writer and reader must
                     // use the same constant.
-                    hashAlgorithm = reader.GetAttributeAsString(HashAlgorithmAttributeName).FromIdentityUrl();
+                    hashAlgorithm = HashAlgorithmNameExtensions.FromIdentityUrl(reader.GetAttributeAsString(HashAlgorithmAttributeName));
                     // Returns from the attribute back to the element so the descendant search
                     // starts from signatureManifest.
                     reader.MoveToElement();
@@ -391,7 +391,7 @@ namespace MELRERO.Engines.Packaging
             }
 
             using (Stream stream = propertiesEntry.Open())
-            using (var reader = stream.CreateContentOnly())
+            using (var reader = XmlReaderExtensions.CreateContentOnly(stream))
             {
                 reader.ReadToDescendant(SignedPackage.Properties.ElementName);
                 Version version = Version.Parse(reader.GetAttributeAsString(SignedPackage.Properties.VersionAttributeName));
