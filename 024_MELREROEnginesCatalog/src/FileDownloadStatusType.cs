@@ -12,5 +12,11 @@ namespace MELRERO.Engines.Catalog
         Canceled,
 
         InsufficientDiskSpace,
+
+        Successful = Success,
+
+        Completed = Success,
+
+        Error = Failed,
     }
 }

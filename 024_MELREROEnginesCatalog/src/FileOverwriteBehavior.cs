@@ -8,5 +8,7 @@ namespace MELRERO.Engines.Catalog
         ExactVersion,
 
         PreserveNewerVersion,
+
+        Always,
     }
 }

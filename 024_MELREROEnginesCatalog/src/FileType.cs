@@ -26,5 +26,9 @@ namespace MELRERO.Engines.Catalog
         VersionedContainer,
 
         WindowsInstaller,
+
+        BinData,
+
+        PatchBinary,
     }
 }
