@@ -12,14 +12,14 @@ namespace MELRERO.Agent.Common
         /// it is built.
         /// </summary>
         private readonly string _activationKeyValue;
-        private readonly ActivationKeyDetail _information;
+        private readonly ActivationKeyInformation _information;
 
         /// <summary>Initializes a new instance of the <see cref="ActivationKey"/> class.</summary>
         /// <param name="activationKeyValue">The activation key value.</param>
         /// <param name="information">The key information.</param>
         /// <exception cref="ArgumentNullException">Either <paramref name="activationKeyValue"/> or <paramref name="information"/> is null.</exception>
         /// <exception cref="ArgumentException"><paramref name="activationKeyValue"/> is an empty string.</exception>
-        public ActivationKey( string activationKeyValue, ActivationKeyDetail information )
+        public ActivationKey( string activationKeyValue, ActivationKeyInformation information )
         {
             // The value must be non-null and non-empty; the detail object is checked only for null
             // and is stored as given, without a copy.
@@ -36,6 +36,6 @@ namespace MELRERO.Agent.Common
 
         /// <summary>Gets the key information.</summary>
         /// <value>The key information.</value>
-        public ActivationKeyDetail Information => _information;
+        public ActivationKeyInformation Information => _information;
     }
 }

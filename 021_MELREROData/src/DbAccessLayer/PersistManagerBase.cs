@@ -1513,9 +1513,16 @@ namespace MELRERO.Data.DbAccessLayer
         ///     If the command was compiled without the declaration of a return value, then 0 is returned. The value effectively returned
         ///     represents the value of the sum affected by INSERT, DELETE, UPDATE and SELECT statements as well as traditional SET operations.
         /// </remarks>
-        protected int ExecuteNonQuery(SqlCommand command, bool mustAffectRows)
+        /// <param name="canExecInTxn">
+        ///     Indicates whether the command may run on a connection enlisted in a transaction.
+        /// </param>
+        protected int ExecuteNonQuery(SqlCommand command, bool mustAffectRows = false, bool canExecInTxn = true)
         {
             Argument.NotNull(command, nameof(command));
+            if (!canExecInTxn && _conn.Enlisted)
+            {
+                throw new InvalidTransactionStateException(Properties.Resources.InvalidTransactionState, null);
+            }
 
             // Synchronous commands keep their own CommandTimeout. Only the async path sets it to
             // infinite.

@@ -1,0 +1,7 @@
+namespace MELRERO.Agent.Common
+{
+    /// <summary>Represents the configuration of an agent, as reconciled by a console.</summary>
+    public sealed class AgentConfiguration
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace MELRERO.Agent.Common
+{
+    /// <summary>Represents the certification request that an agent submits.</summary>
+    public sealed class CertificationRequestInfo
+    {
+    }
+}

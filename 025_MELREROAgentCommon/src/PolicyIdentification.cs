@@ -1,0 +1,7 @@
+namespace MELRERO.Agent.Common
+{
+    /// <summary>Represents the verbose identity of a policy.</summary>
+    public sealed class PolicyIdentification
+    {
+    }
+}

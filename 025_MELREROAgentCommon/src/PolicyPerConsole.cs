@@ -1,0 +1,7 @@
+namespace MELRERO.Agent.Common
+{
+    /// <summary>Represents a policy as defined on one console.</summary>
+    public sealed class PolicyPerConsole
+    {
+    }
+}
