@@ -10,5 +10,15 @@ public enum DownloadProgressType
     OperationComplete,
     FileDownloadStarting,
     FileDownloadProgress,
-    FileDownloadComplete
+    FileDownloadComplete,
+    Error,
+    Begin = OperationStarting,
+    FsdProcessStart = OperationStarting,
+    End = OperationComplete,
+    FsdProcessComplete = OperationComplete,
+    FileBegin = FileDownloadStarting,
+    FileStart = FileDownloadStarting,
+    FileProgress = FileDownloadProgress,
+    FileComplete = FileDownloadComplete,
+    FileCompleted = FileDownloadComplete
 }

@@ -7,5 +7,6 @@ public enum DeployMode
 {
     None,
     Install,
-    Uninstall
+    Uninstall,
+    Unspecified = None
 }
