@@ -6,5 +6,6 @@ namespace MELRERO.Deployment;
 public enum PathAccessType
 {
     Local,
-    Remote
+    Remote,
+    RemoveDriveLetterAccess
 }

@@ -15,6 +15,7 @@ namespace MELRERO.Deployment.Scheduling
         None = 0,
         LeaveRunning,
         StopScheduler,
-        RemoveScheduler
+        RemoveScheduler,
+        Execute
     }
 }

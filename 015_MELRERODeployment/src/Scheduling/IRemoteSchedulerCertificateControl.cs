@@ -17,6 +17,6 @@ namespace MELRERO.Deployment.Scheduling
         /// <param name="localDataFiles">The directory that holds the installation files.</param>
         /// <param name="installDirectory">The directory on this machine where the remote scheduler files will be installed.</param>
         X509Certificate2 InstallOrRetrieveRemoteCertificate(int schedulerPort, ConnectionMethod connectionMethod, X509Certificate consoleCertificate,
-            string localDataFiles, string installDirectory);
+            string localDataFiles, string installDirectory = null);
     }
 }

@@ -25,7 +25,8 @@ namespace MELRERO.Deployment.Scheduling
 			RUN_AS_LOCAL_SYSTEM,
 			RUN_AS_LOCAL_SERVICE,
 			RUN_AS_NETWORK_SERVICE,
-			RUN_AS_SPECIFIED_USER
+			RUN_AS_SPECIFIED_USER,
+			RUN_AS_CONSOLE_USER
 		}
 
 		/// <summary>

@@ -8,6 +8,7 @@ namespace MELRERO.Deployment.Scheduling
         /// <summary>
         /// Unlike the three built-in Windows service accounts above, this names an explicit user.
         /// </summary>
-        SpecifiedUser
+        SpecifiedUser,
+        ConsoleUser
     }
 }

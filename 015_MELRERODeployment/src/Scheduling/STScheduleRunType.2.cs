@@ -32,6 +32,17 @@ namespace MELRERO.Deployment.Scheduling
         OnceAtScheduledTimeLocal = 8,
         [Description("Recurring - Every N Minutes")]
         RecurringEveryNMinutes = 9,
+        /// <summary>
+        /// Names that the alternate scheduler's instructions use for the same run types.
+        /// </summary>
+        Immediate = OnceImmediately,
+        OnReboot = OnceAtNextBoot,
+        OneTime = OnceAtScheduledTimeLocal,
+        Daily = RecurringEveryNDays,
+        TimeRepeat = RecurringWeekdaysOnly,
+        Weekly = RecurringEveryNWeeks,
+        MonthlyByDay = RecurringMonthlyByDate,
+        MonthlyByWeek = RecurringMonthlyByDayWeek,
     }
 
     /// <summary>
