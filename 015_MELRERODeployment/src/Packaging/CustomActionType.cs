@@ -11,5 +11,7 @@ public enum CustomActionType
     Before = 2,
     After = 3,
     Last = 4,
-    Reboot = 5
+    Reboot = 5,
+    ABI_custActionBefore = Before,
+    ABI_custActionAfter = After
 }

@@ -8,5 +8,6 @@ public enum DeployMode
     None,
     Install,
     Uninstall,
-    Unspecified = None
+    Unspecified = None,
+    ABI_DeployMode_Silent = Install
 }

@@ -25,6 +25,11 @@ public sealed class PackageManifest
 
     public IReadOnlyList<GroupPatches> GroupPatchesToDeploy => _groupPatchesToDeploy;
 
+    public PackageManifest(string machineName, int machineId, IReadOnlyList<PackagerPatch> patches)
+        : this(machineName, machineId, patches, System.Array.Empty<GroupPatches>())
+    {
+    }
+
     public PackageManifest(string machineName, int machineId, IReadOnlyList<PackagerPatch> patches, IReadOnlyList<GroupPatches> groupPatchesToDeploy)
     {
         Argument.NotNull(patches, nameof (patches));

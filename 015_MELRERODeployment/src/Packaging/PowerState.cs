@@ -23,6 +23,8 @@ namespace MELRERO.Deployment.Packaging
         [Description("Restart, Then Hibernate")]
         RestartThenHibernate = 6,
         [Description("Restart, Then Shutdown")]
-        RestartThenShutdown = 7
+        RestartThenShutdown = 7,
+        [Description("Preserve Current")]
+        PreserveCurrent = 8
     }
 }

@@ -14,7 +14,8 @@ namespace MELRERO.Deployment.Packaging
         [Description("Deploy as Additional Task")]
         SafeReboot = 1,
         [Description("Deploy in Series")]
-        ExternallyInitiated = 2
+        ExternallyInitiated = 2,
+        ABI_RebootOption_RebootIfNeeded = SafeReboot
     }
 
     /// <summary>
@@ -31,6 +32,8 @@ namespace MELRERO.Deployment.Packaging
         [Description("IT Asset Management")]
         AssetManagement = 3,
         [Description("Agent Updater")]
-        AgentUpdater = 4
+        AgentUpdater = 4,
+        [Description("Third Party")]
+        ThirdParty = 5
     }
 }
