@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Security.Principal;
-using MELRERO.Collections;
-using MELRERO.Collections.Generic;
 using MELRERO.Core;
 using MELRERO.Deployment.Properties;
 
