@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 using System.Runtime.InteropServices.ComTypes;
 using System.Security;
 using System.Security.Cryptography.X509Certificates;
-using MELRERO.Engines.Admin;
 using MELRERO.Engines.Interop;
 
 namespace MELRERO.Deployment.Packaging

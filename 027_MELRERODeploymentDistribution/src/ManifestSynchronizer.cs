@@ -10,9 +10,8 @@ using MELRERO.Core;
 using MELRERO.Deployment.Distribution.Properties;
 using MELRERO.Deployment.Packaging;
 using MELRERO.Engines.Catalog;
-using MELRERO.Engines.Cia;
 using MELRERO.Engines.Crypto;
-using MELRERO.Engines.Update;
+using FileType = MELRERO.Engines.Catalog.FileType;
 
 namespace MELRERO.Deployment.Distribution
 {
