@@ -12,7 +12,6 @@ namespace SYVIRIO.Controllers.Catalog
 	using SYVIRIO.Controllers.Alerts;
 	using SYVIRIO.Controllers.Headless.Environment;
 	using SYVIRIO.Controllers.Licensing;
-	using SYVIRIO.Controllers.Logging;
 	using SYVIRIO.Controllers.Properties;
 	using SYVIRIO.Controllers.Settings;
 	using MELRERO.Wsus.Publisher;

@@ -11,7 +11,7 @@ namespace SYVIRIO.Controllers.Catalog
 	using MELRERO.Engines.Catalog;
 	using SYVIRIO.Controllers.Properties;
 	using SYVIRIO.Controllers.Settings;
-	using Logging = SYVIRIO.Controllers.Logging.Logging;
+	using Logging = SYVIRIO.Controllers.Logging;
 
 	public static class ReferencedManifestDownloader
 	{

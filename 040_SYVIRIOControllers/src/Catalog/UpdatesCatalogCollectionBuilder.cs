@@ -9,7 +9,7 @@ namespace SYVIRIO.Controllers.Catalog
 	using SYVIRIO.Branding;
 	using SYVIRIO.Controllers.Properties;
 	using MELRERO.Wsus.Publisher;
-	using Logging = SYVIRIO.Controllers.Logging.Logging;
+	using Logging = SYVIRIO.Controllers.Logging;
 
 	/// <summary>
 	/// Loads the catalog definition file, falling back to a default main catalog entry when the

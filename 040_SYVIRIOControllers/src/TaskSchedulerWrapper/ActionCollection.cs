@@ -61,7 +61,7 @@ namespace SYVIRIO.Controllers.TaskSchedulerWrapper
       // Bound wrappers are released before the collection's own COM object.
       ResetActions();
 
-      System.Runtime.InteropServices.Marshal.ReleaseComObject(_actions);
+      ComObject.Release(_actions);
     }
 
     /// <summary>

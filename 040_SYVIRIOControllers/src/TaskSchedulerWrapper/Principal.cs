@@ -26,12 +26,12 @@ namespace SYVIRIO.Controllers.TaskSchedulerWrapper
       // The value passes through without conversion.
       get
       {
-        return _principal.LogonType;
+        return (TaskLogOnType)_principal.LogonType;
       }
 
       set
       {
-        _principal.LogonType = value;
+        _principal.LogonType = (_TASK_LOGON_TYPE)value;
       }
     }
 
@@ -57,7 +57,7 @@ namespace SYVIRIO.Controllers.TaskSchedulerWrapper
     public void Dispose()
     {
       // After Dispose any property access on this wrapper reaches a released COM object.
-      System.Runtime.InteropServices.Marshal.ReleaseComObject(_principal);
+      ComObject.Release(_principal);
     }
   }
 }

@@ -27,7 +27,7 @@ namespace SYVIRIO.Controllers.TaskSchedulerWrapper
     {
       ResetRegisteredTasks();
 
-      System.Runtime.InteropServices.Marshal.ReleaseComObject(_registeredTasks);
+      ComObject.Release(_registeredTasks);
     }
 
     /// <summary>

@@ -73,7 +73,7 @@ namespace SYVIRIO.Controllers.TaskSchedulerWrapper
     /// </summary>
     public void Dispose()
     {
-      System.Runtime.InteropServices.Marshal.ReleaseComObject(_registrationInfo);
+      ComObject.Release(_registrationInfo);
     }
   }
 }

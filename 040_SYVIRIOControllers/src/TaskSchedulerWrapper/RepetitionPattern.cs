@@ -40,7 +40,7 @@ namespace SYVIRIO.Controllers.TaskSchedulerWrapper
     public void Dispose()
     {
       // Releases only this pattern's COM reference.
-      System.Runtime.InteropServices.Marshal.ReleaseComObject(_repetitionPattern);
+      ComObject.Release(_repetitionPattern);
     }
   }
 }

@@ -21,7 +21,7 @@ namespace SYVIRIO.Controllers.TaskSchedulerWrapper
     /// </summary>
     public void Dispose()
     {
-      System.Runtime.InteropServices.Marshal.ReleaseComObject(_runningTask);
+      ComObject.Release(_runningTask);
     }
   }
 }

@@ -134,7 +134,7 @@ namespace SYVIRIO.Controllers.TaskSchedulerWrapper
       _registrationInfo?.Dispose();
       _settings?.Dispose();
       _triggers?.Dispose();
-      System.Runtime.InteropServices.Marshal.ReleaseComObject(_taskDefinition);
+      ComObject.Release(_taskDefinition);
     }
   }
 }
