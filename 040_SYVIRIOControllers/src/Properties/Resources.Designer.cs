@@ -692,6 +692,12 @@ namespace SYVIRIO.Controllers.Properties {
             }
         }
 
+        internal static string ErrorSavingDataToDatabase {
+            get {
+                return ResourceManager.GetString("ErrorSavingDataToDatabase", resourceCulture);
+            }
+        }
+
         internal static string ErrorSendingEmail_1 {
             get {
                 return ResourceManager.GetString("ErrorSendingEmail_1", resourceCulture);
@@ -1604,6 +1610,54 @@ namespace SYVIRIO.Controllers.Properties {
             }
         }
 
+        internal static string ScheduleAtEveryReboot {
+            get {
+                return ResourceManager.GetString("ScheduleAtEveryReboot", resourceCulture);
+            }
+        }
+
+        internal static string ScheduleAtNextReboot {
+            get {
+                return ResourceManager.GetString("ScheduleAtNextReboot", resourceCulture);
+            }
+        }
+
+        internal static string ScheduleHourly_2 {
+            get {
+                return ResourceManager.GetString("ScheduleHourly_2", resourceCulture);
+            }
+        }
+
+        internal static string ScheduleMonthlyDay_2 {
+            get {
+                return ResourceManager.GetString("ScheduleMonthlyDay_2", resourceCulture);
+            }
+        }
+
+        internal static string ScheduleMonthlyRelative_3 {
+            get {
+                return ResourceManager.GetString("ScheduleMonthlyRelative_3", resourceCulture);
+            }
+        }
+
+        internal static string ScheduleRunNow {
+            get {
+                return ResourceManager.GetString("ScheduleRunNow", resourceCulture);
+            }
+        }
+
+        internal static string ScheduleRunOnce_1 {
+            get {
+                return ResourceManager.GetString("ScheduleRunOnce_1", resourceCulture);
+            }
+        }
+
+        internal static string ScheduleWeekly_2 {
+            get {
+                return ResourceManager.GetString("ScheduleWeekly_2", resourceCulture);
+            }
+        }
+
         internal static string Scheduled {
             get {
                 return ResourceManager.GetString("Scheduled", resourceCulture);
@@ -1766,6 +1820,12 @@ namespace SYVIRIO.Controllers.Properties {
             }
         }
 
+        internal static string SqlErrorAccessingDatabase_1 {
+            get {
+                return ResourceManager.GetString("SqlErrorAccessingDatabase_1", resourceCulture);
+            }
+        }
+
         internal static string StartUp {
             get {
                 return ResourceManager.GetString("StartUp", resourceCulture);
@@ -1859,6 +1919,12 @@ namespace SYVIRIO.Controllers.Properties {
         internal static string TableVersion {
             get {
                 return ResourceManager.GetString("TableVersion", resourceCulture);
+            }
+        }
+
+        internal static string TableVersionMismatch_3 {
+            get {
+                return ResourceManager.GetString("TableVersionMismatch_3", resourceCulture);
             }
         }
 

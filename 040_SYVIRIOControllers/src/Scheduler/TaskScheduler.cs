@@ -104,7 +104,7 @@ namespace SYVIRIO.Controllers.Scheduler {
                     task.Settings.Hidden = true;
 
                     CreateTriggers(task, schedules);
-                    using (TaskFolder folder = taskService.GetOrCreateFolder(folderPath)) {
+                    using (TaskFolder folder = taskService.GetOrCreateFolder(folderPath).Folder) {
                         // Any task with the same name is removed first, so registering again
                         // replaces the old definition instead of failing or keeping stale
                         // triggers.
@@ -418,7 +418,7 @@ namespace SYVIRIO.Controllers.Scheduler {
                     // becomes 01:00 UTC.
                     trigger.StartBoundary =
                         (DateTime.Today + (schedule.TimeOfDay ?? TimeSpan.Zero)).ToUniversalTime();
-                    trigger.DaysOfWeek = schedule.DaysOfWeek;
+                    trigger.DaysOfWeek = (TaskSchedulerWrapper.DaysOfWeek) schedule.DaysOfWeek;
                     // No end boundary is set, so CreateTriggers does not mark this task for
                     // deletion after expiry.
                     trigger.EndBoundary = null;
@@ -443,11 +443,11 @@ namespace SYVIRIO.Controllers.Scheduler {
                     using var trigger = taskDefinition.Triggers.Create<MonthlyDaysOfWeekTrigger>();
                     trigger.StartBoundary = DateTime.Today.ToUniversalTime() +
                                             (schedule.TimeOfDay ?? TimeSpan.Zero);
-                    trigger.DaysOfWeek = schedule.DaysOfWeek;
+                    trigger.DaysOfWeek = (TaskSchedulerWrapper.DaysOfWeek) schedule.DaysOfWeek;
                     // All months are set, so the relative-day rule, for example the second
                     // Tuesday, fires every month.
                     trigger.MonthsOfYear = MonthsOfYear.All;
-                    trigger.WeeksOfMonth = schedule.WeeksOfMonth;
+                    trigger.WeeksOfMonth = (TaskSchedulerWrapper.WeeksOfMonth) schedule.WeeksOfMonth;
                     trigger.EndBoundary = null;
                     break;
                 }
