@@ -1814,6 +1814,24 @@ namespace SYVIRIO.Controllers.Properties {
             }
         }
 
+        internal static string SmartFilterInvalidCompositeType_2 {
+            get {
+                return ResourceManager.GetString("SmartFilterInvalidCompositeType_2", resourceCulture);
+            }
+        }
+
+        internal static string SmartFilterInvalidField_2 {
+            get {
+                return ResourceManager.GetString("SmartFilterInvalidField_2", resourceCulture);
+            }
+        }
+
+        internal static string SmartFilterNestedFilterNotFound_2 {
+            get {
+                return ResourceManager.GetString("SmartFilterNestedFilterNotFound_2", resourceCulture);
+            }
+        }
+
         internal static string SmartFilters {
             get {
                 return ResourceManager.GetString("SmartFilters", resourceCulture);
