@@ -251,7 +251,7 @@ namespace SYVIRIO.Categories {
         private void OnLoad(object sender, EventArgs e) {
             lblDeleteInfo.Text = lblSyncInfo.Text = lblSyncStatus.Text = lblSyncSelected.Text = string.Empty;
             _sccmServerName = ConnectionManager.NamedValueDictionary["ServerName"] as string;
-            Icon = Branding.Resources.ProductIcon;
+            Icon = Branding.Icons.Product;
         }
 
         private void OnRefreshClick(object sender, EventArgs e) => RefreshCategories();

@@ -96,7 +96,7 @@ namespace SYVIRIO.Controllers.AutoUpdate
 				set;
 			}
 
-			public SYVIRIO.Controllers.UpdateMessage Type
+			public UpdateMessage Type
 			{
 				get;
 				set;
@@ -286,14 +286,14 @@ namespace SYVIRIO.Controllers.AutoUpdate
 			// string. All but EndOfLife read Eol.Date, so they need a non-null Eol.
 			switch (endOfLifeMessage.MessageType)
 			{
-				case SYVIRIO.Controllers.UpdateMessage.Notification:
-				case SYVIRIO.Controllers.UpdateMessage.Approaching:
+				case UpdateMessage.Notification:
+				case UpdateMessage.Approaching:
 					msg = string.Format(System.Globalization.CultureInfo.CurrentCulture, SYVIRIO.Controllers.Properties.Resources.EndOfLifeNotification_3, SYVIRIO.Branding.Branded.ShortProductName, this._currentVersion, this._eol.Date.ToShortDateString());
 					break;
-				case SYVIRIO.Controllers.UpdateMessage.Modal:
+				case UpdateMessage.Modal:
 					msg = string.Format(System.Globalization.CultureInfo.CurrentCulture, SYVIRIO.Controllers.Properties.Resources.EndOfLifeSoon_3, SYVIRIO.Branding.Branded.ShortProductName, this._currentVersion, this._eol.Date.ToShortDateString());
 					break;
-				case SYVIRIO.Controllers.UpdateMessage.EndOfLife:
+				case UpdateMessage.EndOfLife:
 					msg = string.Format(System.Globalization.CultureInfo.CurrentCulture, SYVIRIO.Controllers.Properties.Resources.EndOfLifeReached_2, SYVIRIO.Branding.Branded.ShortProductName, this._currentVersion);
 					break;
 			}

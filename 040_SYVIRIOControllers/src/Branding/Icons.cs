@@ -30,12 +30,4 @@ namespace SYVIRIO.Branding
             }
         }
     }
-
-    /// <summary>
-    /// Other branded resources.
-    /// </summary>
-    public static class Resources
-    {
-        public static Icon ProductIcon => Icons.Product;
-    }
 }

@@ -1,7 +1,6 @@
 using Microsoft.ApplicationInsights;
 using Microsoft.ApplicationInsights.DataContracts;
 using Microsoft.ApplicationInsights.Extensibility;
-using SYVIRIO.Controllers.Configuration;
 using System;
 
 namespace SYVIRIO.Controllers.ProductImprovement

@@ -1592,6 +1592,42 @@ namespace SYVIRIO.Controllers.Properties {
             }
         }
 
+        internal static string RunAsAccountHasNoUserProfile {
+            get {
+                return ResourceManager.GetString("RunAsAccountHasNoUserProfile", resourceCulture);
+            }
+        }
+
+        internal static string RunAsAccountNotFound {
+            get {
+                return ResourceManager.GetString("RunAsAccountNotFound", resourceCulture);
+            }
+        }
+
+        internal static string RunAsSchedulingFailure {
+            get {
+                return ResourceManager.GetString("RunAsSchedulingFailure", resourceCulture);
+            }
+        }
+
+        internal static string RunAsServiceNotRunning {
+            get {
+                return ResourceManager.GetString("RunAsServiceNotRunning", resourceCulture);
+            }
+        }
+
+        internal static string RunAsSetupFailed {
+            get {
+                return ResourceManager.GetString("RunAsSetupFailed", resourceCulture);
+            }
+        }
+
+        internal static string RunAsSetupSucceeded {
+            get {
+                return ResourceManager.GetString("RunAsSetupSucceeded", resourceCulture);
+            }
+        }
+
         internal static string Running {
             get {
                 return ResourceManager.GetString("Running", resourceCulture);

@@ -1,11 +1,5 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
-using MELRERO.Wsus.Publisher;
-using SYVIRIO.Controllers.Categories;
-using SYVIRIO.Controllers.Wsus;
-using SYVIRIO.Controllers.Wmi;
-using SYVIRIO.Controllers.Emails;
-using SYVIRIO.Controllers.Products;
 
 namespace SYVIRIO.Controllers.Settings
 {

@@ -37,7 +37,7 @@ namespace SYVIRIO.Controllers.TaskSchedulerWrapper
             // Only a direct Dispose call releases the COM object; during finalization the runtime
             // wrapper may already be cleaned up.
             if(disposing)
-                ComObject.Release(_action);
+                ComRelease.Release(_action);
         }
 
         /// <summary>

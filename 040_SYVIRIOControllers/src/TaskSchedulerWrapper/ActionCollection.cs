@@ -61,7 +61,7 @@ namespace SYVIRIO.Controllers.TaskSchedulerWrapper
       // Bound wrappers are released before the collection's own COM object.
       ResetActions();
 
-      ComObject.Release(_actions);
+      ComRelease.Release(_actions);
     }
 
     /// <summary>

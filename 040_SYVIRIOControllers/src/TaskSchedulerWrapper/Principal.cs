@@ -57,7 +57,7 @@ namespace SYVIRIO.Controllers.TaskSchedulerWrapper
     public void Dispose()
     {
       // After Dispose any property access on this wrapper reaches a released COM object.
-      ComObject.Release(_principal);
+      ComRelease.Release(_principal);
     }
   }
 }

@@ -172,7 +172,7 @@ namespace SYVIRIO.Controllers.TaskSchedulerWrapper
       // The cached definition is released before the task that produced it.
       _definition?.Dispose();
 
-      ComObject.Release(_registeredTask);
+      ComRelease.Release(_registeredTask);
     }
 
     private static DateTime ToDateTime(_SYSTEMTIME sysTime)

@@ -27,7 +27,7 @@ namespace SYVIRIO.Controllers.TaskSchedulerWrapper
     {
       ResetRegisteredTasks();
 
-      ComObject.Release(_registeredTasks);
+      ComRelease.Release(_registeredTasks);
     }
 
     /// <summary>

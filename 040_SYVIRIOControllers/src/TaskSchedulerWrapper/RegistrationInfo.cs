@@ -73,7 +73,7 @@ namespace SYVIRIO.Controllers.TaskSchedulerWrapper
     /// </summary>
     public void Dispose()
     {
-      ComObject.Release(_registrationInfo);
+      ComRelease.Release(_registrationInfo);
     }
   }
 }

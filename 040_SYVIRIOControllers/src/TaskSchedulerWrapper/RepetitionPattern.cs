@@ -40,7 +40,7 @@ namespace SYVIRIO.Controllers.TaskSchedulerWrapper
     public void Dispose()
     {
       // Releases only this pattern's COM reference.
-      ComObject.Release(_repetitionPattern);
+      ComRelease.Release(_repetitionPattern);
     }
   }
 }

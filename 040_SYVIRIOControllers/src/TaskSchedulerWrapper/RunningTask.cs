@@ -21,7 +21,7 @@ namespace SYVIRIO.Controllers.TaskSchedulerWrapper
     /// </summary>
     public void Dispose()
     {
-      ComObject.Release(_runningTask);
+      ComRelease.Release(_runningTask);
     }
   }
 }

@@ -134,7 +134,7 @@ namespace SYVIRIO.Controllers.TaskSchedulerWrapper
       _registrationInfo?.Dispose();
       _settings?.Dispose();
       _triggers?.Dispose();
-      ComObject.Release(_taskDefinition);
+      ComRelease.Release(_taskDefinition);
     }
   }
 }

@@ -71,7 +71,7 @@ namespace SYVIRIO.Controllers.TaskSchedulerWrapper
 
     public void Dispose()
     {
-      ComObject.Release(_folder);
+      ComRelease.Release(_folder);
     }
   }
 }

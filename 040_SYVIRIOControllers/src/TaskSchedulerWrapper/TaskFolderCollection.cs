@@ -33,7 +33,7 @@ namespace SYVIRIO.Controllers.TaskSchedulerWrapper
 
     public void Dispose()
     {
-      ComObject.Release(_folders);
+      ComRelease.Release(_folders);
     }
   }
 }

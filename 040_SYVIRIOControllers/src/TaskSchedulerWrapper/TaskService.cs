@@ -28,7 +28,7 @@ namespace SYVIRIO.Controllers.TaskSchedulerWrapper
 
     public void Dispose()
     {
-      ComObject.Release(_taskService);
+      ComRelease.Release(_taskService);
     }
   }
 }

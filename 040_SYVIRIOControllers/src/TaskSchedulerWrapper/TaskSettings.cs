@@ -39,7 +39,7 @@ namespace SYVIRIO.Controllers.TaskSchedulerWrapper
 
     public void Dispose()
     {
-      ComObject.Release(_settings);
+      ComRelease.Release(_settings);
     }
   }
 }

@@ -84,7 +84,7 @@ namespace SYVIRIO.Controllers.TaskSchedulerWrapper
             {
                 _repetition?.Dispose();
                 // The repetition wrapper is disposed first. After this, no property may be used.
-                ComObject.Release(_trigger);
+                ComRelease.Release(_trigger);
             }
         }
 

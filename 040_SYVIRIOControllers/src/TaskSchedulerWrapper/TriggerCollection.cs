@@ -65,7 +65,7 @@ namespace SYVIRIO.Controllers.TaskSchedulerWrapper
     public void Dispose()
     {
       ResetTriggers();
-      ComObject.Release(_triggers);
+      ComRelease.Release(_triggers);
     }
 
     private void ResetTriggers()

@@ -60,6 +60,22 @@ namespace SYVIRIO.Controllers.DatabaseSchema.Repositories
             }
         }
 
+        public void AddOrUpdate(T[] entitiesToAdd)
+        {
+            try
+            {
+                _context.Set<T>().AddOrUpdate(entitiesToAdd);
+            }
+            catch (SqlException sqlExecption)
+            {
+                Logging.WriteLog(Properties.Resources.SqlErrorAccessingDatabase_1, sqlExecption.Message);
+            }
+            catch (ArgumentException e)
+            {
+                Logging.WriteLog(Properties.Resources.SqlErrorAccessingDatabase_1, e.Message);
+            }
+        }
+
         public bool CommitChanges()
         {
             try
@@ -86,7 +102,7 @@ namespace SYVIRIO.Controllers.DatabaseSchema.Repositories
             return true;
         }
 
-        public async Task<bool> CommitChangesAsync(CancellationToken ct)
+        public async Task CommitChangesAsync(CancellationToken ct)
         {
             try
             {
@@ -97,20 +113,18 @@ namespace SYVIRIO.Controllers.DatabaseSchema.Repositories
                 Logging.WriteLog(Properties.Resources.ErrorSavingDataToDatabase);
                 Logging.WriteLog(exception);
 
-                // Unlike the synchronous commit, a SqlException here also yields false instead of
+                // Unlike the synchronous commit, a SqlException here is also only logged instead of
                 // being rethrown.
                 if (exception is DbUpdateException
                     || exception is DbEntityValidationException
                     || exception is InvalidOperationException
                     || exception is SqlException)
                 {
-                    return false;
+                    return;
                 }
 
                 throw;
             }
-
-            return true;
         }
 
 

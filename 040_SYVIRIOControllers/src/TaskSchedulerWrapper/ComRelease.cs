@@ -6,7 +6,7 @@ namespace SYVIRIO.Controllers.TaskSchedulerWrapper
     /// Releases the wrappers' task scheduler objects: a runtime callable wrapper is released, an
     /// object that is no COM object (the TaskSchd.Interop stand-in) has nothing to release.
     /// </summary>
-    internal static class ComObject
+    internal static class ComRelease
     {
         internal static void Release(object comObject)
         {
