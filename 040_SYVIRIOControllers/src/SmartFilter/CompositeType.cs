@@ -20,7 +20,14 @@ namespace SYVIRIO.Controllers.SmartFilter
         /// <summary>
         /// Filters original already-applied criteria again using criteria within the composite SmartFilterGroup
         /// </summary>
-        FilterAgain
+        FilterAgain,
+        /// <summary>
+        /// Other names that callers give the same combinations.
+        /// </summary>
+        Filter = FilterAgain,
+        AND = FilterAgain,
+        Or = Add,
+        Union = Add
     }
 
     /// <summary>

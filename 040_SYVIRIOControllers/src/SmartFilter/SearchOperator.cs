@@ -15,6 +15,13 @@ namespace SYVIRIO.Controllers.SmartFilter
         IsAfter,
         IsLessThan,
         IsGreaterThan,
-        WithinThePastDays
+        WithinThePastDays,
+        /// <summary>
+        /// The operators of a composite filter's rules, which name a nested filter.
+        /// </summary>
+        NestedFilter,
+        Composite,
+        And,
+        Equals
     }
 }

@@ -41,9 +41,9 @@ namespace SYVIRIO.Controllers.SmartFilter
             Task.Run(() => ExecuteSingleFilter(items, filter), cancellationToken);
 
         /// <summary>
-        /// Runs the nested filters in the order of the composite's rules: Add joins a nested filter's
-        /// matches to the result, Remove takes them out, FilterAgain keeps only the result's items that
-        /// the nested filter matches.
+        /// Runs the nested filters in the order of the composite's rules: the first rule's filter gives
+        /// the starting result; then Add joins a nested filter's matches to the result, Remove takes
+        /// them out, FilterAgain keeps only the result's items that the nested filter matches.
         /// </summary>
         public static IReadOnlyList<T> ExecuteCompositeFilter<T>(IEnumerable<T> items, SmartFilterGroup filter, IEnumerable<SmartFilterGroup> allFilters)
             where T : class
@@ -60,6 +60,12 @@ namespace SYVIRIO.Controllers.SmartFilter
                 SmartFilterGroup nested = filters.FirstOrDefault(candidate => !ReferenceEquals(candidate, filter)
                     && string.Equals(candidate.Name, rule.NestedFilterName, StringComparison.CurrentCultureIgnoreCase))
                     ?? throw new SmartFilterException(string.Format(CultureInfo.CurrentCulture, Properties.Resources.SmartFilterNestedFilterNotFound_2, filter.Name, rule.NestedFilterName));
+
+                if (ReferenceEquals(rule, filter.Rules[0]))
+                {
+                    result.AddRange(Run(source, nested, filters));
+                    continue;
+                }
 
                 switch (rule.CompositeType)
                 {
