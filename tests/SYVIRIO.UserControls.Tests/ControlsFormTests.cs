@@ -36,13 +36,14 @@ namespace SYVIRIO.UserControls.Tests
                 {
                     var layout = new STLayoutControl { Dock = DockStyle.Fill };
                     var status = new STLabel { Location = new Point(340, 10) };
+                    var rules = new XmlEditor { Location = new Point(340, 40), Size = new Size(280, 90) };
                     var root = new STLayoutControlGroup();
                     var name = new STTextBox { Location = new Point(120, 10), Size = new Size(200, 20) };
                     var port = new STComboBox { Location = new Point(120, 40), Size = new Size(200, 20) };
                     var secure = new STCheckBox { Location = new Point(120, 70), Text = "Secure" };
                     var test = new STSimpleButton { Location = new Point(120, 100), Text = "Test" };
                     var grid = new STGridControl { Location = new Point(10, 140), Size = new Size(600, 280) };
-                    layout.Controls.AddRange(new Control[] { name, port, secure, test, grid, status });
+                    layout.Controls.AddRange(new Control[] { name, port, secure, test, grid, status, rules });
                     layout.Root = root;
                     root.Items.AddRange(new BaseLayoutItem[] { new LayoutControlItem { Control = name, Text = "Server:" }, new LayoutControlItem { Control = port, Text = "Port:" } });
                     form.Controls.Add(layout);
@@ -51,6 +52,9 @@ namespace SYVIRIO.UserControls.Tests
                     view.Columns.AddVisible(nameof(Server.Name), "Name");
                     form.Show();
                     status.ApplyErrorStyle();
+                    rules.Initialize("<rule/>", false, true);
+                    Assert.Equal("<rule/>", rules.XmlText);
+                    Assert.False(rules.IsDirty);
                     Assert.Equal(new Size(24, 24), status.ImageOptions.SvgImageSize);
 
                     int changes = 0;
