@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Linq;
 using System.Runtime.ExceptionServices;
 using System.Threading;
@@ -6,26 +7,46 @@ using System.Windows.Forms;
 
 namespace SYVIRIO.UserControls.Tests
 {
-    // Windows Forms wants a foreground STA thread; the test runner's threads are neither.
+    // Windows Forms wants a foreground STA thread, and Mono's Windows Forms one UI thread for the whole run: every test's
+    // UI work runs on the same thread, which is a foreground thread only while it works.
     internal static class Ui
     {
+        private static readonly BlockingCollection<Action> _work = new BlockingCollection<Action>();
+
+        static Ui()
+        {
+            var thread = new Thread(() =>
+            {
+                foreach (Action action in _work.GetConsumingEnumerable())
+                {
+                    Thread.CurrentThread.IsBackground = false;
+                    action();
+                    Thread.CurrentThread.IsBackground = true;
+                }
+            }) { IsBackground = true };
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+        }
+
         internal static void Run(Action action)
         {
             Exception error = null;
-            var thread = new Thread(() =>
+            using (var done = new ManualResetEventSlim())
             {
-                try
+                _work.Add(() =>
                 {
-                    action();
-                }
-                catch (Exception e)
-                {
-                    error = e;
-                }
-            });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            thread.Join();
+                    try
+                    {
+                        action();
+                    }
+                    catch (Exception e)
+                    {
+                        error = e;
+                    }
+                    done.Set();
+                });
+                done.Wait();
+            }
             if (error != null)
             {
                 ExceptionDispatchInfo.Capture(error).Throw();
