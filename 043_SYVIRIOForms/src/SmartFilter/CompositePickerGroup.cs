@@ -30,7 +30,7 @@ namespace SYVIRIO.Forms.SmartFilter
         /// </summary>
         internal void AddCompositePicker(SmartFilterRule rule)
         {
-            Core.Argument.NotNull(rule, nameof(rule));
+            MELRERO.Core.Argument.NotNull(rule, nameof(rule));
             CompositePicker picker = null;
             try
             {

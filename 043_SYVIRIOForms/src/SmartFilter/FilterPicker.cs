@@ -149,7 +149,7 @@ namespace SYVIRIO.Forms.SmartFilter
 
         private void SetFields(IReadOnlyList<ColumnDescriptor> columns)
         {
-            Core.Argument.NotNull(columns, nameof(columns));
+            MELRERO.Core.Argument.NotNull(columns, nameof(columns));
 
             // Captions are listed alphabetically, so a combo index does not match an index in the
             // column list.

@@ -36,7 +36,7 @@ namespace SYVIRIO.Forms.SmartFilter
         /// </summary>
         internal void AddFilterPicker(SmartFilterRule rule)
         {
-            Core.Argument.NotNull(rule, nameof(rule));
+            MELRERO.Core.Argument.NotNull(rule, nameof(rule));
             FilterPicker picker = null;
             try
             {
