@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Security.Principal;
 using MELRERO.Core;
+using MELRERO.Core.Collections.Generic;
 using MELRERO.Deployment.Properties;
 
 namespace MELRERO.Deployment.Packaging;

@@ -9,6 +9,7 @@ using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraLayout.Utils;
 using MELRERO.Core;
+using MELRERO.Core.Collections.Generic;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -10,6 +10,7 @@ namespace MELRERO.Wsus.Publisher.Packaging
     using System.Xml.Schema;
     using System.Xml.Serialization;
     using MELRERO.Core;
+    using MELRERO.Core.Collections.Generic;
 
     /// <summary>
     /// This allows the host application (i.e. main gui) to get and set the exact commands to run during deployment.
