@@ -1,4 +1,7 @@
+using System;
 using System.ComponentModel;
+using System.Net;
+using System.Net.NetworkInformation;
 using System.Runtime.InteropServices;
 using System.Text;
 
@@ -11,14 +14,31 @@ namespace MELRERO.Core
     {
         private const int ERROR_MORE_DATA = 234;
 
+        /// <summary>
+        /// This computer's name in the given form; the physical forms equal the others, as no
+        /// cluster name is set apart here.
+        /// </summary>
         public static string GetComputerName(ComputerNameFormat format)
         {
-            uint size = 0;
-            NativeMethods.GetComputerNameEx(format, null, ref size);
-            var name = new StringBuilder((int)size);
-            if (!NativeMethods.GetComputerNameEx(format, name, ref size))
-                throw new Win32Exception();
-            return name.ToString();
+            string hostName = Dns.GetHostName().Split('.')[0];
+            string domain = IPGlobalProperties.GetIPGlobalProperties().DomainName ?? string.Empty;
+            switch (format)
+            {
+                case ComputerNameFormat.NetBios:
+                case ComputerNameFormat.PhysicalNetBios:
+                    return Environment.MachineName;
+                case ComputerNameFormat.DnsHostName:
+                case ComputerNameFormat.PhysicalDnsHostName:
+                    return hostName;
+                case ComputerNameFormat.DnsDomain:
+                case ComputerNameFormat.PhysicalDnsDomain:
+                    return domain;
+                case ComputerNameFormat.DnsFullyQualified:
+                case ComputerNameFormat.PhysicalDnsFullyQualified:
+                    return domain.Length == 0 ? hostName : hostName + "." + domain;
+                default:
+                    throw new ArgumentOutOfRangeException(nameof(format), format, string.Empty);
+            }
         }
 
         public static string GetUserName(UserNameFormat format)

@@ -21,9 +21,12 @@ namespace MELRERO.Core.Tests
         }
 
         [Fact]
-        public void HostAddressesResolveUnderTheNetSection()
+        public void HostAddressesResolveUnderTheNetSectionAndLocalNamesAreKnown()
         {
             Assert.Equal(new[] { IPAddress.Loopback }, DnsExtensions.GetHostAddresses("127.0.0.1"));
+            Assert.True(Dns.GetHostName().Split('.')[0].ToUpperInvariant().IsLocalMachine());
+            Assert.True("127.0.0.1".IsLocalMachine());
+            Assert.False("192.0.2.1".IsLocalMachine());
         }
     }
 }
