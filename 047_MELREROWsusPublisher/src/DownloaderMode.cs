@@ -5,6 +5,12 @@ namespace MELRERO.Wsus.Publisher {
 	public enum DownloaderMode {
 		DownloadAndVerify,
 		DownloadVerifyAndCache,
-		SearchCacheAndVerify
+		SearchCacheAndVerify,
+		CopyAllFiles,
+		CopyAllToLocalSource,
+		DownloadToDataFolder,
+		DownloadToLocalSource,
+		Recover,
+		AutoRetryNetworkFailure
 	}
 }

@@ -255,6 +255,39 @@ namespace MELRERO.Wsus.Publisher
           .Insert(installerNodeStart, newNodeCommandLine);
     }
 
+    /// <summary>
+    /// The batch script that installs the SDP's first item from the deployment folder: the command line program,
+    /// msiexec /i for an MSI or msiexec /p for an MSP, each with the item's own arguments; it returns the
+    /// installer's exit code.
+    /// </summary>
+    internal static string BuildNewBatchScript(SoftwareDistributionPackage sdp)
+    {
+      Argument.NotNull(sdp, "sdp");
+      var item = sdp.InstallableItems.FirstOrDefault();
+      if (item == null)
+      {
+        throw new InvalidOperationException(Resources.InvalidSdpXml);
+      }
+
+      var fileName = item.OriginalSourceFile?.FileName;
+      var arguments = sdp.InstallCommandLine() ?? string.Empty;
+      string command;
+      switch (item)
+      {
+        case WindowsInstallerItem _:
+          command = string.Format(CultureInfo.InvariantCulture, "msiexec.exe /i \"%~dp0{0}\" {1}", fileName, arguments);
+          break;
+        case WindowsInstallerPatchItem _:
+          command = string.Format(CultureInfo.InvariantCulture, "msiexec.exe /p \"%~dp0{0}\" {1}", fileName, arguments);
+          break;
+        default:
+          command = string.Format(CultureInfo.InvariantCulture, "\"%~dp0{0}\" {1}", fileName, arguments);
+          break;
+      }
+
+      return string.Join(Environment.NewLine, "@echo off", command.TrimEnd(), "exit /b %ERRORLEVEL%");
+    }
+
     internal static void SerializeDeployManifest(PackageInfo package)
     {
       var xmlSerializer = new XmlSerializer(typeof(DeployManifest));

@@ -10,6 +10,13 @@ namespace MELRERO.Wsus.Publisher {
 		CouldNotConnect = 4,
 		Error = 5,
 		PackageFileNotFound = 6,
-		NotValidForMetadataOnly = 7
+		NotValidForMetadataOnly = 7,
+		Success = 8,
+		BadStatus = 9,
+		Successful = 10,
+		NotFoundOnServer = 11,
+		NotPublished = 12,
+		FileNotFoundOnServer = 13,
+		SkipResign = 14
 	}
 }

@@ -9,6 +9,7 @@ using Microsoft.UpdateServices.Administration;
 using MELRERO.Core;
 using MELRERO.Deployment.Packaging;
 using MELRERO.Engines.Catalog;
+using FileType = MELRERO.Deployment.Packaging.FileType;
 
 namespace MELRERO.Wsus.Publisher.Packaging
 {

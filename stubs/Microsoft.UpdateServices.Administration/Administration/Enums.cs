@@ -7,7 +7,11 @@ namespace Microsoft.UpdateServices.Administration
 
     public enum PackageUpdateClassification
     {
-        Updates, CriticalUpdates, Drivers, FeaturePacks, Hotfixes, SecurityUpdates, ServicePacks, Tools, UpdateRollups
+        Updates, CriticalUpdates, Drivers, FeaturePacks, Hotfixes, SecurityUpdates, ServicePacks, Tools, UpdateRollups,
+
+        // The same classifications under the singular names that other callers use.
+        Update = Updates, Critical = CriticalUpdates, Driver = Drivers, FeaturePack = FeaturePacks, Hotfix = Hotfixes,
+        Security = SecurityUpdates, ServicePack = ServicePacks, Tool = Tools, UpdateRollup = UpdateRollups
     }
 
     public enum SecurityRating { None, Low, Moderate, Important, Critical }

@@ -27,8 +27,8 @@ namespace Microsoft.UpdateServices.Administration
         public FileForInstallableItem OriginalSourceFile { get; set; }
         public string IsInstallableApplicabilityRule { get; set; }
         public string IsInstalledApplicabilityRule { get; set; }
-        public string IsSupersededApplicabilityRule { get; set; }
         public IList<string> Languages { get; } = new List<string>();
+        public InstallBehavior InstallBehavior { get; } = new InstallBehavior();
 
         /// <summary>The files of this item as the server stores them (what the update's items list).</summary>
         public IList<FileForInstallableItem> Files => ServerFiles;
@@ -40,24 +40,29 @@ namespace Microsoft.UpdateServices.Administration
     public class CommandLineItem : InstallableItem
     {
         public string Arguments { get; set; }
-        public string Program { get; set; }
-        public bool RebootByDefault { get; set; }
-        public InstallationResult DefaultResult { get; set; }
         public IList<ReturnCode> ReturnCodes { get; } = new List<ReturnCode>();
     }
 
     public class ReturnCode
     {
-        public int Code { get; set; }
+        public int ReturnCodeValue { get; set; }
         public InstallationResult InstallationResult { get; set; }
         public bool IsRebootRequired { get; set; }
+    }
+
+    public enum InstallationImpact { Normal, Minor, RequiresExclusiveHandling }
+
+    public enum RebootBehavior { NeverReboots, AlwaysRequiresReboot, CanRequestReboot }
+
+    public class InstallBehavior
+    {
+        public InstallationImpact Impact { get; set; }
+        public RebootBehavior RebootBehavior { get; set; }
     }
 
     public class WindowsInstallerItem : InstallableItem
     {
         public string InstallCommandLine { get; set; }
-        public string UninstallCommandLine { get; set; }
-        public Guid WindowsInstallerProductCode { get; set; }
     }
 
     public class WindowsInstallerPatchItem : InstallableItem

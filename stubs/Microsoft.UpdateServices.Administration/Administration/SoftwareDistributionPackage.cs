@@ -30,6 +30,8 @@ namespace Microsoft.UpdateServices.Administration
     {
         internal const string Namespace = "http://schemas.microsoft.com/wsus/2005/04/CorporatePublishing/SoftwareDistributionPackage.xsd";
 
+        private string _currentLanguage;
+
         public SoftwareDistributionPackage()
         {
             PackageId = Guid.NewGuid();
@@ -50,6 +52,19 @@ namespace Microsoft.UpdateServices.Administration
         public string Title { get; set; }
         public string Description { get; set; }
         public string Language { get; set; } = "en";
+
+        /// <summary>The language whose title and description are shown; the default language unless another is chosen.</summary>
+        public string CurrentLanguage
+        {
+            get => _currentLanguage ?? DefaultLanguage;
+            set => _currentLanguage = value;
+        }
+
+        public string DefaultLanguage
+        {
+            get => Language;
+            set => Language = value;
+        }
         public string VendorName { get; set; }
         public StringCollection ProductNames { get; } = new StringCollection();
         public DateTime CreationDate { get; set; }
@@ -58,15 +73,32 @@ namespace Microsoft.UpdateServices.Administration
         public SecurityRating SecurityRating { get; set; }
         public string SecurityBulletinId { get; set; }
         public string KnowledgebaseArticleId { get; set; }
-        public string SupportUrl { get; set; }
+        public Uri SupportUrl { get; set; }
         public StringCollection CommonVulnerabilitiesIds { get; } = new StringCollection();
-        public StringCollection AdditionalInformationUrls { get; } = new StringCollection();
+        public UriCollection AdditionalInformationUrls { get; } = new UriCollection();
         public string IsInstallable { get; set; }
         public string IsInstalled { get; set; }
         public List<PrerequisiteGroup> Prerequisites { get; } = new List<PrerequisiteGroup>();
         public List<Guid> BundledPackages { get; } = new List<Guid>();
         public List<Guid> SupersededPackages { get; } = new List<Guid>();
         public List<InstallableItem> InstallableItems { get; } = new List<InstallableItem>();
+
+        /// <summary>
+        /// Checks what a package needs before it can be published: an id, a title, and for each installable item an
+        /// origin file with a name; throws InvalidDataException naming the first fault.
+        /// </summary>
+        public void Verify()
+        {
+            if (PackageId == Guid.Empty) throw new InvalidDataException("The package has no id.");
+            if (string.IsNullOrWhiteSpace(Title)) throw new InvalidDataException("The package has no title.");
+            foreach (var item in InstallableItems)
+            {
+                if (string.IsNullOrWhiteSpace(item.OriginalSourceFile?.FileName))
+                {
+                    throw new InvalidDataException("The installable item " + item.Id + " has no origin file.");
+                }
+            }
+        }
 
         public void Save(string sdpFile)
         {
@@ -97,12 +129,12 @@ namespace Microsoft.UpdateServices.Administration
             Add(root, "VendorName", VendorName);
             Add(root, "SecurityBulletinID", SecurityBulletinId);
             Add(root, "KBArticleID", KnowledgebaseArticleId);
-            Add(root, "SupportURL", SupportUrl);
+            Add(root, "SupportURL", SupportUrl?.OriginalString);
             Add(root, "IsInstallable", IsInstallable);
             Add(root, "IsInstalled", IsInstalled);
             foreach (var name in ProductNames) Add(root, "ProductName", name);
             foreach (var id in CommonVulnerabilitiesIds) Add(root, "CVEID", id);
-            foreach (var url in AdditionalInformationUrls) Add(root, "AdditionalInformationURL", url);
+            foreach (var url in AdditionalInformationUrls) Add(root, "AdditionalInformationURL", url.OriginalString);
             foreach (var group in Prerequisites)
             {
                 root.Add(new XElement(ns + "AtLeastOne", group.Ids.Select(id => new XElement(ns + "UpdateID", id))));
@@ -139,10 +171,10 @@ namespace Microsoft.UpdateServices.Administration
 
         private static XElement WriteItem(XNamespace ns, InstallableItem item, bool withServerInformation)
         {
-            var element = new XElement(ns + "InstallableItem", new XAttribute("ID", item.Id), new XAttribute("Kind", item.GetType().Name));
+            var element = new XElement(ns + "InstallableItem", new XAttribute("ID", item.Id), new XAttribute("Kind", item.GetType().Name),
+                new XAttribute("Impact", item.InstallBehavior.Impact), new XAttribute("RebootBehavior", item.InstallBehavior.RebootBehavior));
             Add(element, "IsInstallable", item.IsInstallableApplicabilityRule);
             Add(element, "IsInstalled", item.IsInstalledApplicabilityRule);
-            Add(element, "IsSuperseded", item.IsSupersededApplicabilityRule);
             foreach (var language in item.Languages) Add(element, "Language", language);
             if (item.OriginalSourceFile != null)
             {
@@ -151,18 +183,15 @@ namespace Microsoft.UpdateServices.Administration
             switch (item)
             {
                 case CommandLineItem commandLine:
-                    element.Add(new XAttribute("Program", commandLine.Program ?? ""), new XAttribute("Arguments", commandLine.Arguments ?? ""),
-                        new XAttribute("RebootByDefault", commandLine.RebootByDefault), new XAttribute("DefaultResult", commandLine.DefaultResult));
+                    element.Add(new XAttribute("Arguments", commandLine.Arguments ?? ""));
                     foreach (var code in commandLine.ReturnCodes)
                     {
-                        element.Add(new XElement(ns + "ReturnCode", new XAttribute("Code", code.Code),
+                        element.Add(new XElement(ns + "ReturnCode", new XAttribute("Code", code.ReturnCodeValue),
                             new XAttribute("Result", code.InstallationResult), new XAttribute("Reboot", code.IsRebootRequired)));
                     }
                     break;
                 case WindowsInstallerItem msi:
-                    element.Add(new XAttribute("ProductCode", msi.WindowsInstallerProductCode));
                     Add(element, "InstallCommandLine", msi.InstallCommandLine);
-                    Add(element, "UninstallCommandLine", msi.UninstallCommandLine);
                     break;
                 case WindowsInstallerPatchItem msp:
                     Add(element, "InstallCommandLine", msp.InstallCommandLine);
@@ -219,18 +248,12 @@ namespace Microsoft.UpdateServices.Administration
             switch ((string)element.Attribute("Kind"))
             {
                 case nameof(CommandLineItem):
-                    var commandLine = new CommandLineItem
-                    {
-                        Program = (string)element.Attribute("Program"),
-                        Arguments = (string)element.Attribute("Arguments"),
-                        RebootByDefault = (bool?)element.Attribute("RebootByDefault") ?? false,
-                        DefaultResult = Enum<InstallationResult>(element, "DefaultResult"),
-                    };
+                    var commandLine = new CommandLineItem { Arguments = (string)element.Attribute("Arguments") };
                     foreach (var code in All(element, "ReturnCode"))
                     {
                         commandLine.ReturnCodes.Add(new ReturnCode
                         {
-                            Code = (int)code.Attribute("Code"),
+                            ReturnCodeValue = (int)code.Attribute("Code"),
                             InstallationResult = Enum<InstallationResult>(code, "Result"),
                             IsRebootRequired = (bool)code.Attribute("Reboot"),
                         });
@@ -238,12 +261,7 @@ namespace Microsoft.UpdateServices.Administration
                     item = commandLine;
                     break;
                 case nameof(WindowsInstallerItem):
-                    item = new WindowsInstallerItem
-                    {
-                        WindowsInstallerProductCode = (Guid?)element.Attribute("ProductCode") ?? Guid.Empty,
-                        InstallCommandLine = Text(element, "InstallCommandLine"),
-                        UninstallCommandLine = Text(element, "UninstallCommandLine"),
-                    };
+                    item = new WindowsInstallerItem { InstallCommandLine = Text(element, "InstallCommandLine") };
                     break;
                 case nameof(WindowsInstallerPatchItem):
                     item = new WindowsInstallerPatchItem
@@ -262,9 +280,10 @@ namespace Microsoft.UpdateServices.Administration
                     break;
             }
             item.Id = (Guid)element.Attribute("ID");
+            item.InstallBehavior.Impact = Enum<InstallationImpact>(element, "Impact");
+            item.InstallBehavior.RebootBehavior = Enum<RebootBehavior>(element, "RebootBehavior");
             item.IsInstallableApplicabilityRule = Text(element, "IsInstallable");
             item.IsInstalledApplicabilityRule = Text(element, "IsInstalled");
-            item.IsSupersededApplicabilityRule = Text(element, "IsSuperseded");
             foreach (var language in All(element, "Language")) item.Languages.Add(language.Value);
             var origin = All(element, "OriginFile").FirstOrDefault();
             if (origin != null)
@@ -293,12 +312,13 @@ namespace Microsoft.UpdateServices.Administration
             VendorName = Text(root, "VendorName");
             SecurityBulletinId = Text(root, "SecurityBulletinID");
             KnowledgebaseArticleId = Text(root, "KBArticleID");
-            SupportUrl = Text(root, "SupportURL");
+            var supportUrl = Text(root, "SupportURL");
+            SupportUrl = supportUrl == null ? null : new Uri(supportUrl);
             IsInstallable = Text(root, "IsInstallable");
             IsInstalled = Text(root, "IsInstalled");
             foreach (var e in All(root, "ProductName")) ProductNames.Add(e.Value);
             foreach (var e in All(root, "CVEID")) CommonVulnerabilitiesIds.Add(e.Value);
-            foreach (var e in All(root, "AdditionalInformationURL")) AdditionalInformationUrls.Add(e.Value);
+            foreach (var e in All(root, "AdditionalInformationURL")) AdditionalInformationUrls.Add(new Uri(e.Value));
             foreach (var e in All(root, "AtLeastOne")) Prerequisites.Add(new PrerequisiteGroup(All(e, "UpdateID").Select(i => new Guid(i.Value))));
             BundledPackages.AddRange(All(root, "BundledPackage").Select(e => new Guid(e.Value)));
             SupersededPackages.AddRange(All(root, "SupersededPackage").Select(e => new Guid(e.Value)));

@@ -11,6 +11,13 @@ namespace Microsoft.UpdateServices.Administration
 
     public enum UpdateCategoryType { Company, ProductFamily, Product }
 
+    public enum PublicationState { Published, Expired }
+
+    public enum UpdateRelationship
+    {
+        UpdatesBundledByThisUpdate, UpdatesThatBundleThisUpdate, UpdatesSupersededByThisUpdate, UpdatesThatSupersedeThisUpdate
+    }
+
     public class UpdateRevisionId
     {
         public UpdateRevisionId()
@@ -39,23 +46,39 @@ namespace Microsoft.UpdateServices.Administration
 
     public interface IUpdate
     {
+        IUpdateServer UpdateServer { get; }
         UpdateRevisionId Id { get; }
         string Title { get; }
         string Description { get; }
         UpdateType UpdateType { get; }
         PackageUpdateClassification Classification { get; }
-        string CompanyTitle { get; }
+        Guid UpdateClassificationId { get; }
+        string UpdateClassificationTitle { get; }
+        StringCollection CompanyTitles { get; }
         StringCollection ProductTitles { get; }
+        StringCollection KnowledgebaseArticles { get; }
+        StringCollection SecurityBulletins { get; }
+        UriCollection AdditionalInformationUrls { get; }
+        MsrcSeverity MsrcSeverity { get; }
+        UpdateState State { get; }
+        PublicationState PublicationState { get; }
         DateTime CreationDate { get; }
         DateTime ArrivalDate { get; }
+        bool IsApproved { get; }
         bool IsDeclined { get; }
         bool IsLatestRevision { get; }
-        bool IsMetadataOnly { get; }
+        bool IsLocallyPublished { get; }
+        bool IsSuperseded { get; }
+        bool HasSupersededUpdates { get; }
         UpdateSource UpdateSource { get; }
         StringCollection GetSupportedUpdateLanguages();
         InstallableItemCollection GetInstallableItems();
+        UpdateCollection GetRelatedUpdates(UpdateRelationship relationship);
         void Decline();
-        void ExpirePackage();
+    }
+
+    public class UriCollection : List<Uri>
+    {
     }
 
     public interface IUpdateCategory
@@ -75,15 +98,16 @@ namespace Microsoft.UpdateServices.Administration
 
     internal class Update : IUpdate
     {
-        private readonly SoftwareDistributionPackage _package;
+        private readonly UpdateServices.Internal.BaseApi.UpdateServicesPackage _package;
+        private readonly UpdateServer _server;
 
-        internal Update(Guid id, int revision, string title, SoftwareDistributionPackage package, string packageXml, bool metadataOnly)
+        internal Update(UpdateServer server, Guid id, int revision, string title, UpdateServices.Internal.BaseApi.UpdateServicesPackage package, string packageXml)
         {
+            _server = server;
             Id = new UpdateRevisionId(id, revision);
             Title = title;
             _package = package;
             PackageXml = packageXml;
-            IsMetadataOnly = metadataOnly;
             ArrivalDate = DateTime.UtcNow;
             CreationDate = package?.CreationDate ?? ArrivalDate;
         }
@@ -91,6 +115,7 @@ namespace Microsoft.UpdateServices.Administration
         /// <summary>The update-services package as it was imported, handed back by ExportPackageMetadata.</summary>
         internal string PackageXml { get; }
 
+        public IUpdateServer UpdateServer => _server;
         public UpdateRevisionId Id { get; }
         public string Title { get; }
         public string Description => _package?.Description;
@@ -100,14 +125,38 @@ namespace Microsoft.UpdateServices.Administration
             : _package.PackageUpdateType == PackageUpdateType.Detectoid ? UpdateType.Detectoid : UpdateType.Software;
 
         public PackageUpdateClassification Classification => _package?.PackageUpdateClassification ?? default(PackageUpdateClassification);
-        public string CompanyTitle => _package?.VendorName;
+        public Guid UpdateClassificationId => _server.Classifications.First(c => c.Title == Classification.ToString()).Id;
+        public string UpdateClassificationTitle => Classification.ToString();
+        public StringCollection CompanyTitles => Strings(_package?.VendorName);
         public StringCollection ProductTitles => _package?.ProductNames ?? new StringCollection();
+        public StringCollection KnowledgebaseArticles => Strings(_package?.KnowledgebaseArticleId);
+        public StringCollection SecurityBulletins => Strings(_package?.SecurityBulletinId);
+
+        public UriCollection AdditionalInformationUrls
+        {
+            get
+            {
+                var urls = new UriCollection();
+                if (_package != null) urls.AddRange(_package.AdditionalInformationUrls.Cast<string>().Select(u => new Uri(u)));
+                return urls;
+            }
+        }
+
+        public MsrcSeverity MsrcSeverity => _package == null ? MsrcSeverity.Unspecified
+            : (MsrcSeverity)Enum.Parse(typeof(MsrcSeverity), _package.SecurityRating == SecurityRating.None ? "Unspecified" : _package.SecurityRating.ToString());
+
+        /// <summary>No client computers report to the stand-in server, so the state of an update on them is unknown.</summary>
+        public UpdateState State => UpdateState.Unknown;
+
+        public PublicationState PublicationState { get; internal set; }
         public DateTime CreationDate { get; }
         public DateTime ArrivalDate { get; }
+        public bool IsApproved { get; internal set; }
         public bool IsDeclined { get; private set; }
-        public bool IsExpired { get; private set; }
         public bool IsLatestRevision => true;
-        public bool IsMetadataOnly { get; }
+        public bool IsLocallyPublished => PackageXml != null;
+        public bool IsSuperseded => GetRelatedUpdates(UpdateRelationship.UpdatesThatSupersedeThisUpdate).Count > 0;
+        public bool HasSupersededUpdates => _package != null && _package.SupersededPackages.Count > 0;
         public UpdateSource UpdateSource => UpdateSource.Other;
 
         public StringCollection GetSupportedUpdateLanguages()
@@ -125,15 +174,38 @@ namespace Microsoft.UpdateServices.Administration
             return items;
         }
 
+        public UpdateCollection GetRelatedUpdates(UpdateRelationship relationship)
+        {
+            var related = new UpdateCollection();
+            lock (_server.Updates)
+            {
+                var others = _server.Updates.Values.Where(u => u != this && u._package != null).ToList();
+                switch (relationship)
+                {
+                    case UpdateRelationship.UpdatesBundledByThisUpdate:
+                        related.AddRange(others.Where(u => _package != null && _package.BundledPackages.Contains(u.Id.UpdateId)));
+                        break;
+                    case UpdateRelationship.UpdatesThatBundleThisUpdate:
+                        related.AddRange(others.Where(u => u._package.BundledPackages.Contains(Id.UpdateId)));
+                        break;
+                    case UpdateRelationship.UpdatesSupersededByThisUpdate:
+                        related.AddRange(others.Where(u => _package != null && _package.SupersededPackages.Contains(u.Id.UpdateId)));
+                        break;
+                    default:
+                        related.AddRange(others.Where(u => u._package.SupersededPackages.Contains(Id.UpdateId)));
+                        break;
+                }
+            }
+            return related;
+        }
+
         public void Decline() => IsDeclined = true;
 
-        public void ExpirePackage()
+        private static StringCollection Strings(string value)
         {
-            if (PackageXml == null)
-            {
-                throw new InvalidOperationException("Only locally published packages can be expired.");
-            }
-            IsExpired = true;
+            var strings = new StringCollection();
+            if (!string.IsNullOrEmpty(value)) strings.Add(value);
+            return strings;
         }
     }
 
@@ -143,7 +215,7 @@ namespace Microsoft.UpdateServices.Administration
         private readonly Guid _parentId;
 
         internal UpdateCategory(UpdateServer server, Guid id, string title, UpdateCategoryType type, Guid parentId)
-            : base(id, 1, title, null, null, false)
+            : base(server, id, 1, title, null, null)
         {
             _server = server;
             Type = type;

@@ -7,6 +7,9 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
+using System.Security;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 
 namespace Microsoft.UpdateServices.Administration
 {
@@ -44,7 +47,10 @@ namespace Microsoft.UpdateServices.Administration
         int PortNumber { get; }
         bool IsConnectionSecureForApiRemoting { get; }
         Version Version { get; }
+        string PreferredCulture { get; set; }
         IUpdateServerConfiguration GetConfiguration();
+        IUpdateCategory GetUpdateCategory(Guid id);
+        bool IsPrerequisitePresent(Guid updateId);
         IUpdate GetUpdate(UpdateRevisionId id);
         UpdateCollection GetUpdates();
         UpdateCategoryCollection GetUpdateCategories();
@@ -52,6 +58,7 @@ namespace Microsoft.UpdateServices.Administration
         IComputerTargetGroup[] GetComputerTargetGroups();
         ISubscription GetSubscription();
         void ExportPackageMetadata(UpdateRevisionId id, string fileName);
+        void ExpirePackage(UpdateRevisionId id);
         void DeleteUpdate(Guid updateId);
     }
 
@@ -60,7 +67,14 @@ namespace Microsoft.UpdateServices.Administration
         Guid ServerId { get; }
         string LocalContentCachePath { get; set; }
         int LocalPublishingMaxCabSize { get; set; }
+        bool AllUpdateLanguagesEnabled { get; set; }
+        StringCollection SupportedUpdateLanguages { get; }
         StringCollection GetEnabledUpdateLanguages();
+        void SetEnabledUpdateLanguages(StringCollection languages);
+        UpdateServerConfigurationState GetUpdateServerConfigurationState();
+        void SetSigningCertificate();
+        void SetSigningCertificate(string pfxFile, SecureString password);
+        void GetSigningCertificate(string certificateFile);
         void Save();
     }
 
@@ -70,8 +84,15 @@ namespace Microsoft.UpdateServices.Administration
         string Name { get; }
     }
 
+    public enum SynchronizationStatus { NotProcessing, Running, Stopping }
+
+    public enum UpdateServerConfigurationState { Ready, SaveInProgress }
+
     public interface ISubscription
     {
+        SynchronizationStatus GetSynchronizationStatus();
+        void StartSynchronizationForCategoryOnly();
+        void StopSynchronization();
         UpdateCategoryCollection GetUpdateCategories();
         UpdateClassificationCollection GetUpdateClassifications();
         void SetUpdateCategories(UpdateCategoryCollection categories);
@@ -104,7 +125,7 @@ namespace Microsoft.UpdateServices.Administration
             RootFolder = RootOf(name);
             _configuration = new Configuration { LocalContentCachePath = Path.Combine(RootFolder, "WSUSContent") };
             Directory.CreateDirectory(_configuration.LocalContentCachePath);
-            foreach (PackageUpdateClassification classification in Enum.GetValues(typeof(PackageUpdateClassification)))
+            foreach (var classification in Enum.GetValues(typeof(PackageUpdateClassification)).Cast<PackageUpdateClassification>().Distinct())
             {
                 Classifications.Add(new UpdateClassification(classification));
             }
@@ -127,7 +148,16 @@ namespace Microsoft.UpdateServices.Administration
         /// <summary>The rights of the user on this server: the one who runs the stand-in administers it.</summary>
         internal UpdateServerUserRole CurrentUserRole { get; set; } = UpdateServerUserRole.Administrator;
 
+        public string PreferredCulture { get; set; } = "en";
+
         public IUpdateServerConfiguration GetConfiguration() => _configuration;
+
+        public IUpdateCategory GetUpdateCategory(Guid id) => (IUpdateCategory)GetUpdate(new UpdateRevisionId(id));
+
+        public bool IsPrerequisitePresent(Guid updateId)
+        {
+            lock (Updates) return Updates.ContainsKey(updateId);
+        }
 
         internal static string RootOf(string name) => Path.Combine(Path.GetTempPath(), "UpdateServerStandIn", name);
 
@@ -194,6 +224,16 @@ namespace Microsoft.UpdateServices.Administration
             File.WriteAllText(fileName, update.PackageXml);
         }
 
+        public void ExpirePackage(UpdateRevisionId id)
+        {
+            var update = (Update)GetUpdate(id);
+            if (!update.IsLocallyPublished)
+            {
+                throw new InvalidOperationException("Only locally published packages can be expired.");
+            }
+            update.PublicationState = PublicationState.Expired;
+        }
+
         public void DeleteUpdate(Guid updateId)
         {
             lock (Updates)
@@ -207,10 +247,43 @@ namespace Microsoft.UpdateServices.Administration
 
         private sealed class Configuration : IUpdateServerConfiguration
         {
+            private StringCollection _enabledLanguages = new StringCollection { "en" };
+            private X509Certificate2 _signingCertificate;
+
             public Guid ServerId { get; } = Guid.NewGuid();
             public string LocalContentCachePath { get; set; }
             public int LocalPublishingMaxCabSize { get; set; } = 100;
-            public StringCollection GetEnabledUpdateLanguages() => new StringCollection { "en" };
+            public bool AllUpdateLanguagesEnabled { get; set; }
+            public StringCollection SupportedUpdateLanguages { get; } = new StringCollection { "en", "de", "fr", "es", "it", "ja" };
+            public StringCollection GetEnabledUpdateLanguages() => _enabledLanguages;
+            public void SetEnabledUpdateLanguages(StringCollection languages) => _enabledLanguages = languages;
+            public UpdateServerConfigurationState GetUpdateServerConfigurationState() => UpdateServerConfigurationState.Ready;
+
+            /// <summary>Makes a self-signed certificate the server's signing certificate.</summary>
+            public void SetSigningCertificate()
+            {
+                using (var rsa = RSA.Create(2048))
+                {
+                    var request = new CertificateRequest("CN=Update Server Publishers Self-signed", rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+                    _signingCertificate = request.CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddYears(5));
+                }
+            }
+
+            public void SetSigningCertificate(string pfxFile, SecureString password)
+            {
+                _signingCertificate = new X509Certificate2(pfxFile, password);
+            }
+
+            /// <summary>Writes the public part of the signing certificate to the file.</summary>
+            public void GetSigningCertificate(string certificateFile)
+            {
+                if (_signingCertificate == null)
+                {
+                    throw new InvalidOperationException("The server has no signing certificate.");
+                }
+                File.WriteAllBytes(certificateFile, _signingCertificate.Export(X509ContentType.Cert));
+            }
+
             public void Save()
             {
             }
@@ -231,6 +304,17 @@ namespace Microsoft.UpdateServices.Administration
             public void SetUpdateCategories(UpdateCategoryCollection categories) => _categories = categories;
             public void SetUpdateClassifications(UpdateClassificationCollection classifications) => _classifications = classifications;
             public void Save()
+            {
+            }
+
+            public SynchronizationStatus GetSynchronizationStatus() => SynchronizationStatus.NotProcessing;
+
+            /// <summary>The stand-in server has no upstream server: a synchronization ends at once.</summary>
+            public void StartSynchronizationForCategoryOnly()
+            {
+            }
+
+            public void StopSynchronization()
             {
             }
         }

@@ -60,7 +60,7 @@ namespace Microsoft.UpdateServices.Internal.DatabaseAccess
             if (uspXml != null)
             {
                 var package = UpdateServicesPackage.FromXml(uspXml);
-                update = new Update(package.PackageId, package.RevisionNumber, package.Title, package, uspXml, metadataOnly);
+                update = new Update(_server, package.PackageId, package.RevisionNumber, package.Title, package, uspXml);
             }
             else
             {
