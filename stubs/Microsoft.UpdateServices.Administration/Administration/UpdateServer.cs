@@ -122,17 +122,22 @@ namespace Microsoft.UpdateServices.Administration
             Name = name;
             PortNumber = port;
             IsConnectionSecureForApiRemoting = ssl;
-            RootFolder = RootOf(name);
-            _configuration = new Configuration { LocalContentCachePath = Path.Combine(RootFolder, "WSUSContent") };
+            _configuration = new Configuration { LocalContentCachePath = Path.Combine(Share, "WSUSContent") };
             Directory.CreateDirectory(_configuration.LocalContentCachePath);
+            Directory.CreateDirectory(TempShare);
             foreach (var classification in Enum.GetValues(typeof(PackageUpdateClassification)).Cast<PackageUpdateClassification>().Distinct())
             {
                 Classifications.Add(new UpdateClassification(classification));
             }
         }
 
-        /// <summary>The folder that stands for the server's drive and its administrative share \\name.</summary>
-        internal string RootFolder { get; }
+        /// <summary>
+        /// The server's share \\name, written as the publisher writes it. On Linux it is a folder of the working
+        /// directory, or with MONO_IOMAP /host/share for a name host\share.
+        /// </summary>
+        internal string Share => @"\\" + Name;
+
+        internal string TempShare => Path.Combine(Share, "WSUSTemp");
 
         /// <summary>Digests of the files that this server has signed.</summary>
         internal HashSet<string> SignedDigests { get; } = new HashSet<string>();
@@ -157,24 +162,6 @@ namespace Microsoft.UpdateServices.Administration
         public bool IsPrerequisitePresent(Guid updateId)
         {
             lock (Updates) return Updates.ContainsKey(updateId);
-        }
-
-        internal static string RootOf(string name) => Path.Combine(Path.GetTempPath(), "UpdateServerStandIn", name);
-
-        /// <summary>
-        /// A path as the server sees it (\\name\share\..., or a path of its own drive written with backslashes) on
-        /// this machine: the share of a server name is that server's folder.
-        /// </summary>
-        internal static string LocalPath(string path)
-        {
-            var local = path.Replace('\\', '/');
-            if (local.StartsWith("//", StringComparison.Ordinal))
-            {
-                var end = local.IndexOf('/', 2);
-                var name = end < 0 ? local.Substring(2) : local.Substring(2, end - 2);
-                local = RootOf(name) + (end < 0 ? "" : local.Substring(end));
-            }
-            return local.Replace('/', Path.DirectorySeparatorChar);
         }
 
         public IUpdate GetUpdate(UpdateRevisionId id)

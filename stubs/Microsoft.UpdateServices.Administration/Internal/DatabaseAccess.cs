@@ -49,7 +49,7 @@ namespace Microsoft.UpdateServices.Internal.DatabaseAccess
             }
         }
 
-        public string ExecuteSPGetTempContentCache() => Path.Combine(_server.RootFolder, "WSUSTemp");
+        public string ExecuteSPGetTempContentCache() => _server.TempShare;
 
         /// <summary>
         /// Stores a package (from its update-services package XML) or, without one, a category (from its update XML).

@@ -1,7 +1,6 @@
 // Stand-in for the update server's internal helpers that publishing calls: object creation, the server's file
-// system (paths of the server mapped to the stand-in server's folder; cabinets are zip archives here; signing
-// records the file's digest with the server instead of an Authenticode signature), schema validation and the
-// transform from a package to the server's update XML.
+// system (cabinets are zip archives here; signing records the file's digest with the server instead of an
+// Authenticode signature), schema validation and the transform from a package to the server's update XML.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -39,7 +38,7 @@ namespace Microsoft.UpdateServices.Internal
     {
         /// <summary>The transform from an update-services package to the server's update XML; it ships beside this assembly.</summary>
         public static readonly string SdpToSusXmlTransformFileName =
-            Path.Combine(Path.GetDirectoryName(typeof(Constants).Assembly.Location), "SdpToSusXml.xslt");
+            Path.Combine(Path.GetDirectoryName(new Uri(typeof(Constants).Assembly.CodeBase).LocalPath), "SdpToSusXml.xslt");
     }
 
     public static class ProductVersion
@@ -50,7 +49,7 @@ namespace Microsoft.UpdateServices.Internal
 
     public static class FileSystemUtilities
     {
-        public static void CreateDirectory(string path) => Directory.CreateDirectory(UpdateServer.LocalPath(path));
+        public static void CreateDirectory(string path) => Directory.CreateDirectory(path);
     }
 
     public static class StringValidation
@@ -110,15 +109,15 @@ namespace Microsoft.UpdateServices.Internal
             _server = (UpdateServer)updateServer;
         }
 
-        public void CreateDirectory(string path) => Directory.CreateDirectory(UpdateServer.LocalPath(path));
+        public void CreateDirectory(string path) => Directory.CreateDirectory(path);
 
         public void CopyFile(string source, string destination, bool overwrite) =>
-            File.Copy(UpdateServer.LocalPath(source), UpdateServer.LocalPath(destination), overwrite);
+            File.Copy(source, destination, overwrite);
 
         public void MoveFile(string source, string destination) =>
-            File.Move(UpdateServer.LocalPath(source), UpdateServer.LocalPath(destination));
+            File.Move(source, destination);
 
-        public FileInfo GetFileInfo(string path) => new FileInfo(UpdateServer.LocalPath(path));
+        public FileInfo GetFileInfo(string path) => new FileInfo(path);
 
         public byte[] GetSHA1HashForFile(string path) => Hash(SHA1.Create(), path);
 
@@ -131,8 +130,8 @@ namespace Microsoft.UpdateServices.Internal
         public uint CreateCabFromDirectory(string cabFileName, string sourceDirectory, CabinetProgressCallback callback,
             uint maxCabinetSize, ref int numberOfCabinets)
         {
-            var source = UpdateServer.LocalPath(sourceDirectory);
-            var baseName = Path.Combine(Path.GetDirectoryName(UpdateServer.LocalPath(cabFileName)), Path.GetFileNameWithoutExtension(cabFileName));
+            var source = sourceDirectory;
+            var baseName = Path.Combine(Path.GetDirectoryName(cabFileName), Path.GetFileNameWithoutExtension(cabFileName));
             numberOfCabinets = 0;
             ZipArchive archive = null;
             long size = 0;
@@ -165,8 +164,8 @@ namespace Microsoft.UpdateServices.Internal
         /// <summary>Lists (countOnly) or unpacks the files of a cabinet into the folder; returns 0 or an error code.</summary>
         public uint ExpandCabinetToDirectory(string cabFileName, string targetDirectory, CabinetProgressCallback callback, bool countOnly)
         {
-            var target = UpdateServer.LocalPath(targetDirectory);
-            using (var archive = ZipFile.OpenRead(UpdateServer.LocalPath(cabFileName)))
+            var target = targetDirectory;
+            using (var archive = ZipFile.OpenRead(cabFileName))
             {
                 foreach (var entry in archive.Entries)
                 {
@@ -191,7 +190,7 @@ namespace Microsoft.UpdateServices.Internal
 
         public bool CheckCertificateSignature(string path, bool requireServerCertificate)
         {
-            var local = UpdateServer.LocalPath(path);
+            var local = path;
             if (!File.Exists(local))
             {
                 return false;
@@ -205,7 +204,7 @@ namespace Microsoft.UpdateServices.Internal
 
         private uint Sign(string path)
         {
-            var local = UpdateServer.LocalPath(path);
+            var local = path;
             if (!File.Exists(local))
             {
                 return NotSigned;
@@ -220,7 +219,7 @@ namespace Microsoft.UpdateServices.Internal
         private static byte[] Hash(HashAlgorithm algorithm, string path)
         {
             using (algorithm)
-            using (var stream = File.OpenRead(UpdateServer.LocalPath(path)))
+            using (var stream = File.OpenRead(path))
             {
                 return algorithm.ComputeHash(stream);
             }

@@ -1,0 +1,138 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Serialization;
+using MELRERO.Deployment.Packaging;
+using MELRERO.PackagerSDK.Config;
+using MELRERO.Wsus.Publisher.Packaging;
+using Microsoft.UpdateServices.Administration;
+using Xunit;
+
+namespace MELRERO.Wsus.Publisher.Tests
+{
+    public sealed class DeploymentTests : IDisposable
+    {
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "wsus-deployment-" + Guid.NewGuid().ToString("N"));
+
+        public DeploymentTests()
+        {
+            Directory.CreateDirectory(_folder);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_folder, true);
+        }
+
+        [Fact]
+        public void DownloadCollection_RoundTripsThroughTheDownloadListFile()
+        {
+            var sdp = NewPackage();
+            var package = new PackageInfo(sdp) { CatalogId = Guid.NewGuid() };
+            var collection = new DownloadCollection();
+            var item = new DownloadItem(package, "Queued");
+            item.SetFileDetails(sdp.InstallableItems[0].OriginalSourceFile);
+            collection.Add(item);
+
+            var serializer = new XmlSerializer(typeof(DownloadCollection));
+            var text = new StringWriter();
+            serializer.Serialize(text, collection);
+            var read = (DownloadCollection)serializer.Deserialize(new StringReader(text.ToString()));
+
+            var readItem = Assert.Single(read);
+            Assert.Equal(package.PackageId, readItem.CacheId);
+            Assert.Equal("http://downloads.example/setup.exe", readItem.OriginUri.OriginalString);
+            Assert.Null(readItem.Status);
+        }
+
+        [Fact]
+        public void GetPublishingContent_ReadsThePackageAndBuildsItsDeploymentManifest()
+        {
+            var definition = Path.Combine(_folder, "package.xml");
+            NewPackage().Save(definition);
+            var manifestFile = Path.Combine(_folder, "output.xml");
+            using (var stream = File.Create(manifestFile))
+            {
+                new XmlSerializer(typeof(OutputSchemaPatchDetailsConfigType)).Serialize(stream, PackagerOutput());
+            }
+
+            var (package, manifest) = PackageFileAccessor.GetPublishingContent(definition, manifestFile);
+
+            Assert.Equal("Tool 1.0", package.Title);
+            Assert.Equal("setup.exe", package.InstallationFile.FileName);
+            Assert.Equal("http://downloads.example/setup.exe", manifest.OriginalSite);
+            Assert.Equal(new[] { FileType.Static, FileType.Output }, manifest.DeploymentFiles.Select(f => f.FileType).ToArray());
+            Assert.Contains("setup.exe /quiet", manifest.InstallScript.ToString());
+        }
+
+        [Fact]
+        public void PrepareSdkPackagerFiles_PutsTheRenamedPatchManifestSupportFilesAndCustomPatchTogether()
+        {
+            var sdp = NewPackage();
+            var package = new PackageInfo(sdp) { AdditionalFilesPath = Directory.CreateDirectory(Path.Combine(_folder, "deploy")).FullName };
+            package.DeployManifest = new DeployManifest(sdp, package);
+            var dataFiles = Directory.CreateDirectory(Path.Combine(_folder, "data")).FullName;
+            foreach (var name in new[] { "7z.dll", "STDeploy.exe", "CL5.exe", "SafeReboot.exe", "SafeReboot64.exe" })
+            {
+                File.WriteAllText(Path.Combine(dataFiles, name), name);
+            }
+            var patchFolder = Directory.CreateDirectory(Path.Combine(_folder, "patch")).FullName;
+            File.WriteAllText(Path.Combine(patchFolder, "setup.exe"), "MZ...");
+
+            InstallBuilder.CreateCustomPatch(package, sdp);
+            InstallBuilder.PrepareSdkPackagerFiles(package, dataFiles, patchFolder);
+
+            Assert.Equal(package.DeploymentFileName, Path.GetFileName(Directory.GetFiles(patchFolder).Single()));
+            Assert.Equal(Path.Combine(package.AdditionalFilesPath, "customPatch.xml"), package.CustomPatchFilePath);
+            Assert.True(File.Exists(Path.Combine(package.AdditionalFilesPath, "STDeploy.exe")));
+            using (var reader = File.OpenRead(Path.Combine(package.AdditionalFilesPath, InstallBuilder.CustomizationFileName)))
+            {
+                var written = (DeployManifest)new XmlSerializer(typeof(DeployManifest)).Deserialize(reader);
+                Assert.Equal(sdp.PackageId, written.DeploymentData.OriginalUpdateId);
+                Assert.Equal("/quiet", written.DeploymentData.CommandLineOptions);
+                Assert.Equal("http://downloads.example/setup.exe", written.OriginalSite);
+            }
+        }
+
+        private static SoftwareDistributionPackage NewPackage()
+        {
+            var sdp = new SoftwareDistributionPackage { Title = "Tool 1.0", VendorName = "Acme" };
+            sdp.ProductNames.Add("Tool");
+            sdp.InstallableItems.Add(new CommandLineItem
+            {
+                Arguments = "/quiet",
+                OriginalSourceFile = new FileForInstallableItem { FileName = "setup.exe", Size = 5, OriginUri = new Uri("http://downloads.example/setup.exe") },
+            });
+            return sdp;
+        }
+
+        private static OutputSchemaPatchDetailsConfigType PackagerOutput()
+        {
+            return new OutputSchemaPatchDetailsConfigType
+            {
+                PatchDetailsConfig = new OutputPatchDetailsConfigType
+                {
+                    Patches = new OutputPatchesType
+                    {
+                        Items = new[]
+                        {
+                            new OutputPatchType { FileName = "setup.exe", CalvavexFileName = "setup.bin", PatchURL = "http://downloads.example/setup.exe", FileSize = 5 },
+                        },
+                    },
+                    Machines = new OutputMachinesType
+                    {
+                        Items = new[] { new OutputMachineType { BatchFileName = "setup.bat", BatchFileContents = "@echo off\r\nsetup.exe /quiet" } },
+                    },
+                    DeploymentFiles = new DeploymentFilesType
+                    {
+                        Items = new[]
+                        {
+                            new DeploymentFileType { Type = "-1", Source = "STDeploy.exe", Destination = "STDeploy.exe" },
+                            new DeploymentFileType { Type = "0", Source = "setup.bat", Destination = "setup.bat" },
+                        },
+                    },
+                },
+            };
+        }
+    }
+}

@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using MELRERO.Wsus.Publisher;
+using Microsoft.UpdateServices.Administration;
+using Microsoft.UpdateServices.Administration.Internal;
+using Xunit;
+
+namespace MELRERO.Wsus.Publisher.Tests
+{
+    /// <summary>
+    /// Publishing to the stand-in update server. Its shares are written \\host\share as the publisher writes them,
+    /// so they land in the working directory, which each test sets to a folder of its own.
+    /// </summary>
+    [Collection("WorkingDirectory")]
+    public sealed class UpdatePublisherTests : IDisposable
+    {
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "wsus-publisher-" + Guid.NewGuid().ToString("N"));
+        private readonly string _oldDirectory = Environment.CurrentDirectory;
+        private readonly IUpdateServer _server;
+
+        public UpdatePublisherTests()
+        {
+            Directory.CreateDirectory(_folder);
+            Environment.CurrentDirectory = _folder;
+            _server = AdminProxy.GetUpdateServer(@"tmp\wsus-" + Guid.NewGuid().ToString("N"), false, 8530);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(@"\\" + _server.Name, true);
+            Environment.CurrentDirectory = _oldDirectory;
+            Directory.Delete(_folder, true);
+        }
+
+        [Fact]
+        public void PublishPackage_StoresTheUpdateWithItsContentAndCategories_AndReportsProgress()
+        {
+            var sdp = NewPackage();
+            var events = new List<PublishingEventArgs>();
+            using (var publisher = new UpdatePublisher(_server, Save(sdp)))
+            {
+                publisher.ProgressHandler += (sender, e) => events.Add(e);
+                publisher.PublishPackage(SourceFolder(), null);
+            }
+
+            var update = new WsusUpdate(_server.GetUpdate(new UpdateRevisionId(sdp.PackageId)), false);
+            Assert.Equal("Tool 1.0", update.Title);
+            Assert.Equal(1, update.RevisionId.RevisionNumber);
+            Assert.True(update.FetchContentLocations(_server.Name));
+            Assert.True(File.Exists(update.ContentFilePath));
+            Assert.Equal(new[] { "Acme", "Tool" }, _server.GetUpdateCategories().Select(c => c.Title).OrderBy(t => t));
+            Assert.Contains(events, e => e.ProgressStep == PublishingProcessProgressStep.PublishingFilesCopyProgressStep && e.ProgressInfo == "setup.exe");
+            Assert.Equal(1, events.Last().CurrentProgress);
+        }
+
+        [Fact]
+        public void VerifyAndPublishPackage_AgainGivesTheNextRevision()
+        {
+            var sdp = NewPackage();
+            sdp.InstallableItems.Clear();
+            sdp.PackageUpdateType = PackageUpdateType.Detectoid;
+            var sdpFile = Save(sdp);
+            for (var i = 0; i < 2; i++)
+            {
+                using (var publisher = new UpdatePublisher(_server, sdpFile))
+                {
+                    publisher.VerifyAndPublishPackage(false);
+                }
+            }
+
+            Assert.Equal(2, _server.GetUpdate(new UpdateRevisionId(sdp.PackageId)).Id.RevisionNumber);
+        }
+
+        [Fact]
+        public void VerifyAndPublishPackage_RefusesAPackageWhosePrerequisiteIsNotPublished()
+        {
+            var sdp = NewPackage();
+            sdp.Prerequisites.Add(new PrerequisiteGroup(new[] { Guid.NewGuid() }));
+            using (var publisher = new UpdatePublisher(_server, Save(sdp)))
+            {
+                Assert.Throws<WsusObjectNotFoundException>(() => publisher.PublishPackage(SourceFolder(), null));
+            }
+
+            Assert.False(_server.IsPrerequisitePresent(sdp.PackageId));
+        }
+
+        [Fact]
+        public void Cancel_DuringTheCopyStopsPublishing()
+        {
+            var sdp = NewPackage();
+            using (var publisher = new UpdatePublisher(_server, Save(sdp)))
+            {
+                publisher.ProgressHandler += (sender, e) =>
+                {
+                    if (e.ProgressStep == PublishingProcessProgressStep.PublishingFilesCopyProgressStep)
+                    {
+                        publisher.Cancel();
+                    }
+                };
+                var source = SourceFolder();
+                File.WriteAllText(Path.Combine(source, "readme.txt"), "second file");
+                Assert.Throws<PackagePublisherOperationCanceledException>(() => publisher.PublishPackage(source, null));
+            }
+
+            Assert.False(_server.IsPrerequisitePresent(sdp.PackageId));
+        }
+
+        private static SoftwareDistributionPackage NewPackage()
+        {
+            var sdp = new SoftwareDistributionPackage { Title = "Tool 1.0", VendorName = "Acme" };
+            sdp.ProductNames.Add("Tool");
+            sdp.InstallableItems.Add(new CommandLineItem
+            {
+                Arguments = "/quiet",
+                OriginalSourceFile = new FileForInstallableItem { FileName = "setup.exe", Size = 5, OriginUri = new Uri("http://downloads.example/setup.exe") },
+            });
+            return sdp;
+        }
+
+        private string Save(SoftwareDistributionPackage sdp)
+        {
+            var path = Path.Combine(_folder, sdp.PackageId + ".xml");
+            sdp.Save(path);
+            return path;
+        }
+
+        private string SourceFolder()
+        {
+            var source = Path.Combine(_folder, "source-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(source);
+            File.WriteAllText(Path.Combine(source, "setup.exe"), "MZ...");
+            return source;
+        }
+    }
+}
