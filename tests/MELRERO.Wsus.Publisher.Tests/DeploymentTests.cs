@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Xml.Serialization;
 using MELRERO.Deployment.Packaging;
 using MELRERO.PackagerSDK.Config;
@@ -25,24 +26,38 @@ namespace MELRERO.Wsus.Publisher.Tests
         }
 
         [Fact]
-        public void DownloadCollection_RoundTripsThroughTheDownloadListFile()
+        public void DownloadList_ReadBackFromItsFile_FetchesAndVerifiesEachPackageSource()
         {
+            var source = Directory.CreateDirectory(Path.Combine(_folder, "source")).FullName;
+            File.WriteAllText(Path.Combine(source, "setup.exe"), "MZ...");
             var sdp = NewPackage();
+            var file = sdp.InstallableItems[0].OriginalSourceFile;
+            file.Size = 5;
+            using (var sha1 = SHA1.Create())
+            {
+                file.Digest = Convert.ToBase64String(sha1.ComputeHash(File.ReadAllBytes(Path.Combine(source, "setup.exe"))));
+            }
             var package = new PackageInfo(sdp) { CatalogId = Guid.NewGuid() };
             var collection = new DownloadCollection();
             var item = new DownloadItem(package, "Queued");
-            item.SetFileDetails(sdp.InstallableItems[0].OriginalSourceFile);
+            item.SetFileDetails(file);
             collection.Add(item);
-
             var serializer = new XmlSerializer(typeof(DownloadCollection));
             var text = new StringWriter();
             serializer.Serialize(text, collection);
-            var read = (DownloadCollection)serializer.Deserialize(new StringReader(text.ToString()));
+            var readItem = Assert.Single((DownloadCollection)serializer.Deserialize(new StringReader(text.ToString())));
 
-            var readItem = Assert.Single(read);
-            Assert.Equal(package.PackageId, readItem.CacheId);
-            Assert.Equal("http://downloads.example/setup.exe", readItem.OriginUri.OriginalString);
+            var downloader = new PackageDownloader(Path.Combine(_folder, "data"), source, DownloaderMode.DownloadToDataFolder);
+            DownloadAndVerifyPackageProgressEventArgs progress = null;
+            downloader.DownloadAndVerifyPackageProgress += (sender, e) => progress = e;
+
+            Assert.True(downloader.DownloadAndVerifySource(readItem, false));
+            Assert.True(File.Exists(Path.Combine(downloader.DownloadPath(package), "setup.exe")));
+            Assert.True(progress.FoundInCache && progress.VerifiedHash);
             Assert.Null(readItem.Status);
+            File.WriteAllText(Path.Combine(source, "setup.exe"), "other");
+            downloader.RemovePackageFromDownloadCache(sdp);
+            Assert.False(downloader.DownloadAndVerifySource(readItem, true));
         }
 
         [Fact]
