@@ -30,7 +30,7 @@ namespace MELRERO.Wsus.Publisher.Tests
         {
             var source = Directory.CreateDirectory(Path.Combine(_folder, "source")).FullName;
             File.WriteAllText(Path.Combine(source, "setup.exe"), "MZ...");
-            var sdp = NewPackage();
+            var sdp = TestPackages.NewPackage();
             var file = sdp.InstallableItems[0].OriginalSourceFile;
             file.Size = 5;
             using (var sha1 = SHA1.Create())
@@ -64,7 +64,7 @@ namespace MELRERO.Wsus.Publisher.Tests
         public void GetPublishingContent_ReadsThePackageAndBuildsItsDeploymentManifest()
         {
             var definition = Path.Combine(_folder, "package.xml");
-            NewPackage().Save(definition);
+            TestPackages.NewPackage().Save(definition);
             var manifestFile = Path.Combine(_folder, "output.xml");
             using (var stream = File.Create(manifestFile))
             {
@@ -83,7 +83,7 @@ namespace MELRERO.Wsus.Publisher.Tests
         [Fact]
         public void PrepareSdkPackagerFiles_PutsTheRenamedPatchManifestSupportFilesAndCustomPatchTogether()
         {
-            var sdp = NewPackage();
+            var sdp = TestPackages.NewPackage();
             var package = new PackageInfo(sdp) { AdditionalFilesPath = Directory.CreateDirectory(Path.Combine(_folder, "deploy")).FullName };
             package.DeployManifest = new DeployManifest(sdp, package);
             var dataFiles = Directory.CreateDirectory(Path.Combine(_folder, "data")).FullName;
@@ -109,17 +109,6 @@ namespace MELRERO.Wsus.Publisher.Tests
             }
         }
 
-        private static SoftwareDistributionPackage NewPackage()
-        {
-            var sdp = new SoftwareDistributionPackage { Title = "Tool 1.0", VendorName = "Acme" };
-            sdp.ProductNames.Add("Tool");
-            sdp.InstallableItems.Add(new CommandLineItem
-            {
-                Arguments = "/quiet",
-                OriginalSourceFile = new FileForInstallableItem { FileName = "setup.exe", Size = 5, OriginUri = new Uri("http://downloads.example/setup.exe") },
-            });
-            return sdp;
-        }
 
         private static OutputSchemaPatchDetailsConfigType PackagerOutput()
         {

@@ -37,7 +37,7 @@ namespace MELRERO.Wsus.Publisher.Tests
         [Fact]
         public void PublishPackage_StoresTheUpdateWithItsContentAndCategories_AndReportsProgress()
         {
-            var sdp = NewPackage();
+            var sdp = TestPackages.NewPackage();
             var events = new List<PublishingEventArgs>();
             using (var publisher = new UpdatePublisher(_server, Save(sdp)))
             {
@@ -58,7 +58,7 @@ namespace MELRERO.Wsus.Publisher.Tests
         [Fact]
         public void VerifyAndPublishPackage_AgainGivesTheNextRevision()
         {
-            var sdp = NewPackage();
+            var sdp = TestPackages.NewPackage();
             sdp.InstallableItems.Clear();
             sdp.PackageUpdateType = PackageUpdateType.Detectoid;
             var sdpFile = Save(sdp);
@@ -76,7 +76,7 @@ namespace MELRERO.Wsus.Publisher.Tests
         [Fact]
         public void VerifyAndPublishPackage_RefusesAPackageWhosePrerequisiteIsNotPublished()
         {
-            var sdp = NewPackage();
+            var sdp = TestPackages.NewPackage();
             sdp.Prerequisites.Add(new PrerequisiteGroup(new[] { Guid.NewGuid() }));
             using (var publisher = new UpdatePublisher(_server, Save(sdp)))
             {
@@ -89,7 +89,7 @@ namespace MELRERO.Wsus.Publisher.Tests
         [Fact]
         public void Cancel_DuringTheCopyStopsPublishing()
         {
-            var sdp = NewPackage();
+            var sdp = TestPackages.NewPackage();
             using (var publisher = new UpdatePublisher(_server, Save(sdp)))
             {
                 publisher.ProgressHandler += (sender, e) =>
@@ -107,17 +107,6 @@ namespace MELRERO.Wsus.Publisher.Tests
             Assert.False(_server.IsPrerequisitePresent(sdp.PackageId));
         }
 
-        private static SoftwareDistributionPackage NewPackage()
-        {
-            var sdp = new SoftwareDistributionPackage { Title = "Tool 1.0", VendorName = "Acme" };
-            sdp.ProductNames.Add("Tool");
-            sdp.InstallableItems.Add(new CommandLineItem
-            {
-                Arguments = "/quiet",
-                OriginalSourceFile = new FileForInstallableItem { FileName = "setup.exe", Size = 5, OriginUri = new Uri("http://downloads.example/setup.exe") },
-            });
-            return sdp;
-        }
 
         private string Save(SoftwareDistributionPackage sdp)
         {
