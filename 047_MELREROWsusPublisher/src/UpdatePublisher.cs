@@ -1314,10 +1314,10 @@ namespace MELRERO.Wsus.Publisher {
 			_tmpInstallableItemDir = serverInformation.InstallationPointDirectory;
 			if (_tmpInstallableItemDir != null)
 			{
-				// Keeps only the part before the first backslash, the package folder.
-				// InstallationPointDirectory is stored as folder\itemId, as CreatePackageDirectory
-				// sets it.
-				_tmpInstallableItemDir = _tmpInstallableItemDir.Substring(0, _tmpInstallableItemDir.IndexOf('\\'));
+				// Keeps only the part before the first separator, the package folder.
+				// InstallationPointDirectory is stored as folder\itemId by Path.Combine, as
+				// CreatePackageDirectory sets it.
+				_tmpInstallableItemDir = _tmpInstallableItemDir.Substring(0, _tmpInstallableItemDir.IndexOf(Path.DirectorySeparatorChar));
 				_fullPackagePath = Path.Combine(_basePackagePath, _tmpInstallableItemDir);
 			}
 			LoadInstallableItems(updateServicesPackageWithServerInformation);

@@ -108,6 +108,24 @@ namespace MELRERO.Wsus.Publisher.Tests
         }
 
 
+        [Fact]
+        public void PackagePublisher_ResignsAndExpiresALocallyPublishedPackage()
+        {
+            var sdp = TestPackages.NewPackage();
+            using (var publisher = new UpdatePublisher(_server, Save(sdp)))
+            {
+                publisher.PublishPackage(SourceFolder(), null);
+            }
+            var packagePublisher = new PackagePublisher(_server.Name, 8530, false, new PackageDownloader(_folder));
+            Assert.True(packagePublisher.Connect() && packagePublisher.ProcessKnownUpdates());
+            Assert.Contains(packagePublisher.KnownUpdates, update => update.Id.UpdateId == sdp.PackageId);
+
+            Assert.Equal(PackageOperationStatus.Success, packagePublisher.ResignPackage(sdp.PackageId));
+            Assert.Equal(2, packagePublisher.RefreshUpdate(sdp.PackageId).RevisionId.RevisionNumber);
+            Assert.Equal(PackageOperationStatus.Successful, packagePublisher.ExpirePackage(new UpdateRevisionId(sdp.PackageId)));
+            Assert.Equal(PackageOperationStatus.NotFoundOnServer, packagePublisher.ExpirePackage(new UpdateRevisionId(Guid.NewGuid())));
+        }
+
         private string Save(SoftwareDistributionPackage sdp)
         {
             var path = Path.Combine(_folder, sdp.PackageId + ".xml");
