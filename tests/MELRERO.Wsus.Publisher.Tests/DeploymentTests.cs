@@ -110,6 +110,18 @@ namespace MELRERO.Wsus.Publisher.Tests
         }
 
 
+        [Fact]
+        public void BuildSdkZipFile_ReportsAPackagerFailureWithThePackageTitle()
+        {
+            var sdp = TestPackages.NewPackage();
+            var package = new PackageInfo(sdp) { AdditionalFilesPath = _folder, DeploymentId = sdp.PackageId };
+            package.DeployManifest = new DeployManifest(sdp, package);
+
+            var error = Assert.Throws<BuilderException>(() => InstallBuilder.BuildSdkZipFile(package, _folder, _folder, _folder, "catalog.xml"));
+
+            Assert.Contains("Tool 1.0", error.Message);
+        }
+
         private static OutputSchemaPatchDetailsConfigType PackagerOutput()
         {
             return new OutputSchemaPatchDetailsConfigType
