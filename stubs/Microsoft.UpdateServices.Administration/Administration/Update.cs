@@ -66,7 +66,6 @@ namespace Microsoft.UpdateServices.Administration
         DateTime ArrivalDate { get; }
         bool IsApproved { get; }
         bool IsDeclined { get; }
-        bool IsLatestRevision { get; }
         bool IsLocallyPublished { get; }
         bool IsSuperseded { get; }
         bool HasSupersededUpdates { get; }
@@ -74,7 +73,6 @@ namespace Microsoft.UpdateServices.Administration
         StringCollection GetSupportedUpdateLanguages();
         InstallableItemCollection GetInstallableItems();
         UpdateCollection GetRelatedUpdates(UpdateRelationship relationship);
-        void Decline();
     }
 
     public class UriCollection : List<Uri>
@@ -152,8 +150,7 @@ namespace Microsoft.UpdateServices.Administration
         public DateTime CreationDate { get; }
         public DateTime ArrivalDate { get; }
         public bool IsApproved { get; internal set; }
-        public bool IsDeclined { get; private set; }
-        public bool IsLatestRevision => true;
+        public bool IsDeclined => false;
         public bool IsLocallyPublished => PackageXml != null;
         public bool IsSuperseded => GetRelatedUpdates(UpdateRelationship.UpdatesThatSupersedeThisUpdate).Count > 0;
         public bool HasSupersededUpdates => _package != null && _package.SupersededPackages.Count > 0;
@@ -198,8 +195,6 @@ namespace Microsoft.UpdateServices.Administration
             }
             return related;
         }
-
-        public void Decline() => IsDeclined = true;
 
         private static StringCollection Strings(string value)
         {

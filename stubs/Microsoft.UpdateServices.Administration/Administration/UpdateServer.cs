@@ -33,7 +33,7 @@ namespace Microsoft.UpdateServices.Administration
                 var key = serverName + ":" + portNumber;
                 if (!Servers.TryGetValue(key, out var server))
                 {
-                    server = new UpdateServer(serverName, portNumber, useSecureConnection);
+                    server = new UpdateServer(serverName, portNumber);
                     Servers.Add(key, server);
                 }
                 return server;
@@ -45,7 +45,6 @@ namespace Microsoft.UpdateServices.Administration
     {
         string Name { get; }
         int PortNumber { get; }
-        bool IsConnectionSecureForApiRemoting { get; }
         Version Version { get; }
         string PreferredCulture { get; set; }
         IUpdateServerConfiguration GetConfiguration();
@@ -96,7 +95,6 @@ namespace Microsoft.UpdateServices.Administration
         UpdateCategoryCollection GetUpdateCategories();
         UpdateClassificationCollection GetUpdateClassifications();
         void SetUpdateCategories(UpdateCategoryCollection categories);
-        void SetUpdateClassifications(UpdateClassificationCollection classifications);
         void Save();
     }
 
@@ -117,11 +115,10 @@ namespace Microsoft.UpdateServices.Administration
         private readonly Configuration _configuration;
         private readonly Subscription _subscription = new Subscription();
 
-        internal UpdateServer(string name, int port, bool ssl)
+        internal UpdateServer(string name, int port)
         {
             Name = name;
             PortNumber = port;
-            IsConnectionSecureForApiRemoting = ssl;
             _configuration = new Configuration { LocalContentCachePath = Path.Combine(Share, "WSUSContent") };
             Directory.CreateDirectory(_configuration.LocalContentCachePath);
             Directory.CreateDirectory(TempShare);
@@ -147,7 +144,6 @@ namespace Microsoft.UpdateServices.Administration
 
         public string Name { get; }
         public int PortNumber { get; }
-        public bool IsConnectionSecureForApiRemoting { get; }
         public Version Version => Microsoft.UpdateServices.Internal.ProductVersion.Version;
 
         /// <summary>The rights of the user on this server: the one who runs the stand-in administers it.</summary>
@@ -285,11 +281,10 @@ namespace Microsoft.UpdateServices.Administration
         private sealed class Subscription : ISubscription
         {
             private UpdateCategoryCollection _categories = new UpdateCategoryCollection();
-            private UpdateClassificationCollection _classifications = new UpdateClassificationCollection();
+            private readonly UpdateClassificationCollection _classifications = new UpdateClassificationCollection();
             public UpdateCategoryCollection GetUpdateCategories() => _categories;
             public UpdateClassificationCollection GetUpdateClassifications() => _classifications;
             public void SetUpdateCategories(UpdateCategoryCollection categories) => _categories = categories;
-            public void SetUpdateClassifications(UpdateClassificationCollection classifications) => _classifications = classifications;
             public void Save()
             {
             }
