@@ -39,8 +39,8 @@ namespace Dalrotia.SoftwareUpdater.Core.Licensing
         private readonly LicensePersist licensePersist;
 
         private readonly string clientMyaId = "updater";
-        private readonly string myAccountApiUrl = "https://api.account.example/v2/";
-        private readonly string myAccountUrl = "https://api.account.example/oauth/";
+        private readonly string myAccountApiUrl = System.Configuration.ConfigurationManager.AppSettings["AccountApiUrl"] ?? "https://api.account.example/v2/";
+        private readonly string myAccountUrl = System.Configuration.ConfigurationManager.AppSettings["AccountUrl"] ?? "https://api.account.example/oauth/";
 
         /// <summary>
         ///     Testing Constructor
