@@ -618,7 +618,7 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayer
                 ProductsGroup group;
                 switch (applicationType)
                 {
-                    case EApplicationTypes.All:
+                    case EApplicationTypes.Installed:
                         return productCache.ToList();
                     case EApplicationTypes.OtherProducts:
                         group = ProductsGroup.OtherProducts;
@@ -655,7 +655,7 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayer
                 if (driverCache.IsEmpty)
                 {
                     Logger.Debug("ListOfInstalledDrivers: layer product cache empty, scanning!");
-                    var drivers = ListOfInstalledDriversFromService(EApplicationTypes.All);
+                    var drivers = ListOfInstalledDriversFromService(EApplicationTypes.Installed);
                     if (drivers != null)
                     {
                         driverCache.PushRange(drivers.ToArray());
@@ -665,7 +665,7 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayer
                 ProductsGroup group;
                 switch (applicationType)
                 {
-                    case EApplicationTypes.All:
+                    case EApplicationTypes.Installed:
                         return driverCache.ToList();
                     case EApplicationTypes.OtherDrivers:
                         group = ProductsGroup.OtherDrivers;
@@ -1139,8 +1139,8 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayer
                 Logger.Debug("RefreshLayerCache: Begin");
                 // A null e comes from RefreshCache and always reads through the service.
                 var list = (e == null) || e.State.FromService
-                    ? ListOfInstalledApplicationsFromService(EApplicationTypes.All)
-                    : ExecuterDirect.ListOfInstalledApplications(EApplicationTypes.All, false);
+                    ? ListOfInstalledApplicationsFromService(EApplicationTypes.Installed)
+                    : ExecuterDirect.ListOfInstalledApplications(EApplicationTypes.Installed, false);
 
                 // When the service list is null (timeout or failure), ToArray throws and the catch
                 // keeps the previous cache.
@@ -1184,8 +1184,8 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayer
             {
                 Logger.Debug("RefreshDriverLayerCache: Begin");
                 var list = (e == null) || e.State.FromService
-                    ? ListOfInstalledDriversFromService(EApplicationTypes.All)
-                    : ExecuterDirect.ListOfInstalledDrivers(EApplicationTypes.All);
+                    ? ListOfInstalledDriversFromService(EApplicationTypes.Installed)
+                    : ExecuterDirect.ListOfInstalledDrivers(EApplicationTypes.Installed);
 
                 var applications = list as Product[] ?? list.ToArray();
                 foreach (var app in applications)

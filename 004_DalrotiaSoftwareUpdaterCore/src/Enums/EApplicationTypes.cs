@@ -16,7 +16,6 @@ namespace Dalrotia.SoftwareUpdater.Core.Enums
         Unsupported = 16,
         SYSTEM = 32,
         HOTFIX_AND_UPDATE = 64,
-        AllInstalled = 128,
         Application = 256,
         DalrotiaApplications = 512,
         OtherProducts = 1024,
@@ -26,8 +25,6 @@ namespace Dalrotia.SoftwareUpdater.Core.Enums
         Updatable = 8192,
         HasVersionChecker = 16384,
         PresentApp = 32768,
-        PresentDriver = 65536,
-        OutdatedApplication = 131072,
-        All = 0x3FFFFFFF
+        PresentDriver = 65536
     }
 }

@@ -383,7 +383,7 @@ namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
 			var lastScanInfo = ApplicationController.Layer.GetLastScanInfo(ScanOverService);
 			if (lastScanInfo != null)
 			{
-				return  ApplicationController.Layer.CountOfInstalledApplications(EApplicationTypes.OutdatedApplication);
+				return  ApplicationController.Layer.CountOfInstalledApplications(EApplicationTypes.Outdated);
 			}
 			return 0;
 		}
@@ -401,7 +401,7 @@ namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
 				if (lastScanInfo != null)
 				{
 					var supportedPro = ApplicationController.Layer.ListOfInstalledApplications(EApplicationTypes.PresentApp);
-					var outDatedPro = ApplicationController.Layer.ListOfInstalledApplications(EApplicationTypes.OutdatedApplication);
+					var outDatedPro = ApplicationController.Layer.ListOfInstalledApplications(EApplicationTypes.Outdated);
 					int validCount = 0;
 					int outDatedCount = 0;
 					if (supportedPro != null)
@@ -507,13 +507,13 @@ namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
 
                 if (forced)
                 {
-                    if (ProductSettings.Instance.GetNewVersionDisplayInfoState() == ProductSettingsEntity.NewVersionDisplayInfoMode.Show)
+                    if (ProductSettings.Instance.GetNewVersionDisplayInfoState() == ProductSettingsEntity.NewVersionDisplayInfoMode.Display)
 	                {
                         // Short delay before calling into the page. CallJavascriptMethod marshals
                         // the call to the browser's thread.
                         System.Threading.Thread.Sleep(100);
                         CallJavascriptMethod("showVersionUpdateOverlay");
-                        ProductSettings.Instance.SaveNewVersionDisplayInfoState(ProductSettingsEntity.NewVersionDisplayInfoMode.ShownAfterInstallation);
+                        ProductSettings.Instance.SaveNewVersionDisplayInfoState(ProductSettingsEntity.NewVersionDisplayInfoMode.Done);
                     }
                 }               
             });           
@@ -531,11 +531,11 @@ namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
 
 				if (forced)
 				{
-					if (ProductSettings.Instance.GetFeedbackState() == ProductSettingsEntity.FeedbackStateMode.Show)
+					if (ProductSettings.Instance.GetFeedbackState() == ProductSettingsEntity.FeedbackStateMode.Pending)
 					{
 						System.Threading.Thread.Sleep(1000);
 						CallJavascriptMethod("ExternalShowFeedback");
-						ProductSettings.Instance.SaveFeedbackState(ProductSettingsEntity.FeedbackStateMode.Shown);
+						ProductSettings.Instance.SaveFeedbackState(ProductSettingsEntity.FeedbackStateMode.Done);
 					}
 				}
 			});
@@ -548,9 +548,9 @@ namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
 		{
 			// Only NotShown is promoted to Show. Shown stays Shown, so feedback is never re-armed
 			// after the user has seen it.
-			if (ProductSettings.Instance.GetFeedbackState() == ProductSettingsEntity.FeedbackStateMode.NotShown)
+			if (ProductSettings.Instance.GetFeedbackState() == ProductSettingsEntity.FeedbackStateMode.Initial)
 			{
-				ProductSettings.Instance.SaveFeedbackState(ProductSettingsEntity.FeedbackStateMode.Show);
+				ProductSettings.Instance.SaveFeedbackState(ProductSettingsEntity.FeedbackStateMode.Pending);
 			}
 		}
 

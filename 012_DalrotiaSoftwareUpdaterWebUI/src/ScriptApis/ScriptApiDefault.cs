@@ -167,7 +167,7 @@ namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
             if (Infoex != null)
             {
                 if (Infoex.TimeInfo.LastTimeSpanUnit !=
-                                          TimeSpanInfo.ETimeSpanUnit.None)
+                                          TimeSpanInfo.ETimeSpanUnit.Never)
                 {
                     var newTimeInfo = new TimeSpanInfo(Infoex.LastScanTime);
                     if (!newTimeInfo.Equals(lasttimeInfo))
@@ -182,7 +182,7 @@ namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
             if (DriverInfoex != null)
             {
                 if (DriverInfoex.TimeInfo.LastTimeSpanUnit !=
-                                         TimeSpanInfo.ETimeSpanUnit.None)
+                                         TimeSpanInfo.ETimeSpanUnit.Never)
                 {
                     var newTimeInfo = new TimeSpanInfo(DriverInfoex.LastScanTime);
                     if (!newTimeInfo.Equals(lasttimeInfo))
@@ -396,7 +396,7 @@ namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
             string strlist = null;
             try
             {
-                var appList = ApplicationController.Layer.ListOfInstalledApplications(EApplicationTypes.All);
+                var appList = ApplicationController.Layer.ListOfInstalledApplications(EApplicationTypes.Installed);
                 if (appList != null)
                 {
                     var autoProductIds = ApplicationController.AutoUpdateProgramIds;

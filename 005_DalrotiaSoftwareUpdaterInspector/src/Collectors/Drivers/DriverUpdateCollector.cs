@@ -67,7 +67,7 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Drivers
 
             switch (appTypes)
             {
-                case EApplicationTypes.AllInstalled:
+                case EApplicationTypes.Installed:
                     return Products;
                 case EApplicationTypes.Outdated:
                     return OutdatedProducts;

@@ -56,7 +56,7 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.FileSystem
 
             switch (appTypes)
             {
-                case EApplicationTypes.AllInstalled:
+                case EApplicationTypes.Installed:
                     return InstalledApplications;
             }
 

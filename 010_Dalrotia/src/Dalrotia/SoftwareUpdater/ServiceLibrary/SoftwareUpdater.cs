@@ -378,11 +378,11 @@ namespace Dalrotia.SoftwareUpdater.ServiceLibrary
                 }
 
                 /* Automated Update is only for subscribers. Only subscribers are able to configure auto-update. Nevertheless check for paid subscription to be sure */
-                if (licInfo.LicenseType == LicenseTypes.Paid && autoUpd != ProductSettingsEntity.ProductAutoUpdateMode.NoAutoUpdate &&
-                    !(autoUpd == ProductSettingsEntity.ProductAutoUpdateMode.AutoUpdateSelectedApps &&
+                if (licInfo.LicenseType == LicenseTypes.Paid && autoUpd != ProductSettingsEntity.ProductAutoUpdateMode.None &&
+                    !(autoUpd == ProductSettingsEntity.ProductAutoUpdateMode.Selection &&
                       listProductsToAutoUpdate.Count == 0))
                 {
-                    if (autoUpd == ProductSettingsEntity.ProductAutoUpdateMode.AutoUpdateAllApps)
+                    if (autoUpd == ProductSettingsEntity.ProductAutoUpdateMode.All)
                     {
                         // Automatic update for all outdated products
                         Logger.Debug("SWU Service: trigger auto updates for all outdated apps [{0}]",
@@ -527,14 +527,14 @@ namespace Dalrotia.SoftwareUpdater.ServiceLibrary
                     try
                     {
                         if (ProductSettings.Instance.GetMajorUpgradeNotificationState() ==
-                            ProductSettingsEntity.NewVersionDisplayInfoMode.NotificationPending)
+                            ProductSettingsEntity.NewVersionDisplayInfoMode.Display)
                         {
                             Logger.Debug("Major upgrade flag found");
 
                             var msg = Invoker.InvokeLocalizedMessage("global.notification.majorupgrade", null);
                             if (!string.IsNullOrWhiteSpace(msg)) SendLauncherMessage(msg);
                             ProductSettings.Instance.SaveMajorUpgradeNotificationState(
-                                ProductSettingsEntity.NewVersionDisplayInfoMode.NotificationSent);
+                                ProductSettingsEntity.NewVersionDisplayInfoMode.Done);
                         }
                     }
                     catch (Exception e)
