@@ -32,7 +32,9 @@ namespace Dalrotia.SoftwareUpdater.Core.Tests
                     context.ChangeState(progress);
             };
 
-            job.UpdateProgress(1, 50, 2);
+            // a job created without starting at once is started through its context
+            context.StartExecuter = jobId => { if (jobId == job.Id) job.UpdateProgress(1, 50, 2); };
+            context.StartJob();
             job.Result = new List<string> { "a", "b" };
             job.UpdateEndState();
 

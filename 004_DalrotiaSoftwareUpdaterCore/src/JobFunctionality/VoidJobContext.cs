@@ -17,6 +17,14 @@ namespace Dalrotia.SoftwareUpdater.Core.JobFunctionality
 
         public Action<string> StartExecuter { get; set; }
 
+        /// <summary>
+        /// Starts a job that was created without starting at once; a job already started has no StartExecuter.
+        /// </summary>
+        public void StartJob()
+        {
+            StartExecuter?.Invoke(JobId);
+        }
+
         public virtual void ChangeState(IJobProgress jobState)
         {
             StateChanged?.Invoke(this, new StateChangedEventArgs(jobState));
