@@ -280,8 +280,8 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayerExecuter {
                             Logger.Debug("Start change task");
                             job.UpdateProgress(0, 0, 0);
                             var install = new InstallManager.InstallManager();
-                            // Maps the change state to the job end: Aborted becomes Cancelled,
-                            // Failed becomes Failed, and any other state becomes Done.
+                            // Maps the change state to the job end: Aborted becomes Canceled,
+                            // Failed becomes Failed, and any other state becomes Finished.
                             install.ProductChanged += (sender, e) => {
                                 var jobState = EJobState.Finished;
                                 if (e.ChangeState == EProductChangeState.Aborted) jobState = EJobState.Canceled;
@@ -883,8 +883,8 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayerExecuter {
                 Tracker.Instance.SendEventAsync(EventType.StartPatchDeploy, GetMixpanelProductInfo(product));              
                 var installResult = installManager.Install(product);
 
-                // Later checks override earlier ones: Aborted becomes Cancelled, Failed becomes
-                // Failed, both reboot states become Rejected, and everything else becomes Done.
+                // Later checks override earlier ones: Aborted becomes Canceled, Failed becomes
+                // Failed, both reboot states become Rejected, and everything else becomes Finished.
                 var installState = EJobState.Finished;
                 if (installResult.ChangeState == EProductChangeState.Aborted)
                     installState = EJobState.Canceled;

@@ -160,7 +160,7 @@ namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
 
         /// <summary>
         /// Pushes a new time value to the page only when it differs from the last one sent. Nothing
-        /// is pushed while a scan's unit is None.
+        /// is pushed while a scan's unit is Never.
         /// </summary>
         protected override void TimerEvent()
         {
