@@ -91,7 +91,7 @@ namespace MELRERO.Licensing.Client
             // Each key state is copied from its DTO, keeping any per-key error number the response
             // holds.
             var activationKeyStateSet = new ActivationKeyStateSet(response.ActivationKeys.Select(
-                dto => new ActivationKeyState(dto.ActivationKey, BuildActivationKeyStateProperties(dto.Properties), dto.ErrorNumber)).ToArray());
+                dto => new ActivationKeyState(dto.ActivationKey, BuildActivationKeyStateProperties(dto.Properties), (ErrorNumber)dto.ErrorNumber)).ToArray());
 
             // The container's license takes its validation bytes from the same response fields
             // that just passed validation.

@@ -1,9 +1,12 @@
 using System;
 using System.IO;
 using System.Runtime.Serialization;
+using System.Threading;
+using System.Threading.Tasks;
 using MELRERO.Licensing.Client;
 using MELRERO.Licensing.Common;
 using MELRERO.Licensing.Serialization.V8;
+using RefusingLicenseServer;
 using Xunit;
 
 namespace Licensing.Tests
@@ -59,6 +62,45 @@ namespace Licensing.Tests
             var ex = Assert.Throws<LicensingException>(() => License.Create(capabilities.ToArray(), new byte[] { 1 }, new STActivationKey(WellFormedKey)));
             Assert.Equal(ErrorNumber.Capabilities_Generation_Failed, ex.ErrorNumber);
             Assert.Null(License.Create(null, null, null).ActivationKey);
+        }
+
+        [Fact]
+        public void OfflineResponseThatTheNativeCheckRefusesGivesNoLicence()
+        {
+            string path = Path.GetTempFileName();
+            try
+            {
+                var response = new ActivateResponse
+                {
+                    ActivationKeys = new ActivationKeyInfoDto[0],
+                    License = new LicenseDto { ActivationKey = WellFormedKey, Capabilities = new byte[8], Validation = new byte[] { 1 } }
+                };
+                using (FileStream file = File.Create(path))
+                    new DataContractSerializer(typeof(ActivateResponse)).WriteObject(file, response);
+
+                Assert.Null(LicenseClient.ActivateOffline(path));
+                Assert.Null(LicenseClient.ActivateOfflineLegacy(path));
+                File.WriteAllText(path, "not a response");
+                Assert.Equal(ErrorNumber.Unknown, Assert.Throws<LicensingException>(() => LicenseClient.ActivateOffline(path)).ErrorNumber);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public async Task OnlineActivationIsRefusedByTheServer()
+        {
+            using (var server = new RefusingServer(503))
+            {
+                var keys = new[] { new STActivationKey(WellFormedKey) };
+
+                var ex = await Assert.ThrowsAsync<LicensingException>(() => LicenseClient.ActivateAsync(keys, server.Uri, Product, CancellationToken.None));
+                await Assert.ThrowsAsync<LicensingException>(() => LicenseClient.ActivateTrialAsync(server.Uri, Product, CancellationToken.None));
+                Assert.Equal(ErrorNumber.Unknown, ex.ErrorNumber);
+                Assert.Equal(2, server.Requests);
+            }
         }
     }
 }
