@@ -98,6 +98,30 @@ namespace MELRERO.Licensing.Common
         /// The license's capabilities could not be read: key, capabilities or signature missing, or validation failed.
         /// </summary>
         Capabilities_Generation_Failed = 1001,
+        /// <summary>
+        /// No error: the key is activated.
+        /// </summary>
+        Success = NoError,
+        /// <summary>
+        /// The activation server answered with an error.
+        /// </summary>
+        ActivationServerError = 1002,
+        /// <summary>
+        /// The activation key is not known.
+        /// </summary>
+        KeyNotFound = 1003,
+        /// <summary>
+        /// The activation key is not stored in the registry.
+        /// </summary>
+        RegistryKeyNotFound = 1004,
+        /// <summary>
+        /// The activation key is already used.
+        /// </summary>
+        ActivationKeyAlreadyUsed = 1005,
+        /// <summary>
+        /// The activation key is not well formed.
+        /// </summary>
+        ActivationKeyMalformed = 1006,
     }
 
 
