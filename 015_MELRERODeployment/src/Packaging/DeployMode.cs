@@ -7,5 +7,7 @@ public enum DeployMode
 {
     None,
     Install,
-    Uninstall
+    Uninstall,
+    Unspecified = None,
+    ABI_DeployMode_Silent = Install
 }
