@@ -1,6 +1,6 @@
 /* Stand-in for STMetadataExporter.dll, the native catalog metadata exporter, which cannot be had
    here. Like an exporter whose licence cannot be validated, it refuses to create an exporter.
-   Built by NativeEngines.targets as libSTMetadataExporter.so for Mono's DllImport. */
+   Built by STMetadataExporter.Native.csproj. */
 #include <stdint.h>
 #include <stddef.h>
 
