@@ -27,15 +27,8 @@ namespace MELRERO.Engines.Interop.Patch
         public static PatchScanner CreatePatchScanner(ScanInitParameters initParameters)
         {
             Argument.NotNull(initParameters, nameof(initParameters));
-            IScanner7 scanner;
-            try
-            {
-                scanner = new ScanEngineStandIn();
-            }
-            catch (Exception ex) when (!ex.IsCritical())
-            {
-                throw new ScannerException(Resources.CouldNotCreateScanner, ex);
-            }
+            // The native scan engine (a COM server) cannot be had here; its stand-in takes its place.
+            IScanner7 scanner = new ScanEngineStandIn();
 
             int hr;
             using (var handles = new GCHandleHolder())
