@@ -8,7 +8,7 @@ namespace MELRERO.Engines.Catalog
     using System.Xml;
     using MELRERO.Core.Collections;
     using MELRERO.Core;
-    using ST.Packaging;
+    using MELRERO.Engines.Packaging;
 
     /// <summary>
     /// A file integrity calculation helper class.
