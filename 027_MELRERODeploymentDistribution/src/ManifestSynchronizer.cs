@@ -92,7 +92,7 @@ namespace MELRERO.Deployment.Distribution
         /// <param name="manifestPath">The specified manifest file path.</param>
         /// <param name="dataFilesDirectory">The data files directory.</param>
         /// <returns>A <see cref="IReadOnlyCollection{CoreReferencedManifest}"/>.</returns>
-        public static IReadOnlyCollection<CoreReferencedManifest> GetReferencedManifests(string manifestPath, string dataFilesDirectory)
+        public static IReadOnlyCollection<CoreReferencedManifest> GetReferencedManifests(string manifestPath, string dataFilesDirectory = null)
         {
             Argument.NotNullOrEmpty(manifestPath, nameof(manifestPath));
 

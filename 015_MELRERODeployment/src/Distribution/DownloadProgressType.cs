@@ -20,5 +20,10 @@ public enum DownloadProgressType
     FileStart = FileDownloadStarting,
     FileProgress = FileDownloadProgress,
     FileComplete = FileDownloadComplete,
-    FileCompleted = FileDownloadComplete
+    FileCompleted = FileDownloadComplete,
+    FileDeleteStarting = OperationStarting,
+    FileDeleteCompleted = InterimOperationComplete,
+    FileAllCompleted = OperationComplete,
+    ChunkDownloadStarting = FileDownloadStarting,
+    ChunkDownloadCompleted = FileDownloadComplete
 }
