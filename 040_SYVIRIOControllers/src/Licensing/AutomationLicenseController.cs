@@ -1,5 +1,3 @@
-using MELRERO.Licensing.Lea.FeaturedEntity;
-using MELRERO.Licensing.TransportEntities;
 
 namespace SYVIRIO.Controllers.Licensing
 {
