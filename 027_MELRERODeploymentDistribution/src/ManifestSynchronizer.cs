@@ -10,9 +10,8 @@ using MELRERO.Core;
 using MELRERO.Deployment.Distribution.Properties;
 using MELRERO.Deployment.Packaging;
 using MELRERO.Engines.Catalog;
-using MELRERO.Engines.Cia;
 using MELRERO.Engines.Crypto;
-using MELRERO.Engines.Update;
+using FileType = MELRERO.Engines.Catalog.FileType;
 
 namespace MELRERO.Deployment.Distribution
 {
@@ -93,7 +92,7 @@ namespace MELRERO.Deployment.Distribution
         /// <param name="manifestPath">The specified manifest file path.</param>
         /// <param name="dataFilesDirectory">The data files directory.</param>
         /// <returns>A <see cref="IReadOnlyCollection{CoreReferencedManifest}"/>.</returns>
-        public static IReadOnlyCollection<CoreReferencedManifest> GetReferencedManifests(string manifestPath, string dataFilesDirectory)
+        public static IReadOnlyCollection<CoreReferencedManifest> GetReferencedManifests(string manifestPath, string dataFilesDirectory = null)
         {
             Argument.NotNullOrEmpty(manifestPath, nameof(manifestPath));
 
