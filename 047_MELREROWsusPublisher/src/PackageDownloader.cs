@@ -111,7 +111,9 @@ namespace MELRERO.Wsus.Publisher
       Directory.CreateDirectory(folder);
       try
       {
-        if (NativeMethods.ExtractFilesWithType(wsusUpdate.ContentFilePath, file.FileName, folder, "cab", out var extracted) != 0 || extracted == 0)
+        // The native extractor is handed full paths, as the file system resolves them.
+        if (NativeMethods.ExtractFilesWithType(Path.GetFullPath(wsusUpdate.ContentFilePath), file.FileName, Path.GetFullPath(folder), "cab", out var extracted) != 0 ||
+            extracted == 0)
         {
           return false;
         }

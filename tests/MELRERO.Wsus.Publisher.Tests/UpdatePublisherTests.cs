@@ -48,8 +48,9 @@ namespace MELRERO.Wsus.Publisher.Tests
             var update = new WsusUpdate(_server.GetUpdate(new UpdateRevisionId(sdp.PackageId)), false);
             Assert.Equal("Tool 1.0", update.Title);
             Assert.Equal(1, update.RevisionId.RevisionNumber);
-            Assert.True(update.FetchContentLocations(_server.Name));
-            Assert.True(File.Exists(update.ContentFilePath));
+            var downloader = new PackageDownloader(Path.Combine(_folder, "retrieved"));
+            Assert.True(downloader.RetrieveAndVerifyPublishedSource(sdp, update.Update, _server.Name));
+            Assert.Equal("MZ...", File.ReadAllText(Path.Combine(downloader.DownloadPath(sdp), "setup.exe")));
             Assert.Equal(new[] { "Acme", "Tool" }, _server.GetUpdateCategories().Select(c => c.Title).OrderBy(t => t));
             Assert.Contains(events, e => e.ProgressStep == PublishingProcessProgressStep.PublishingFilesCopyProgressStep && e.ProgressInfo == "setup.exe");
             Assert.Equal(1, events.Last().CurrentProgress);
