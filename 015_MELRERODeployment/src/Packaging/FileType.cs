@@ -25,6 +25,10 @@ namespace MELRERO.Deployment.Packaging
         [Description("Packager Built")]
         PackagerBuilt = 2,
         [Description("Vendor File")]
-        VendorFile = 3
+        VendorFile = 3,
+        Static = 4,
+        Output = 5,
+        User = 6,
+        UserFile = User
     }
 }

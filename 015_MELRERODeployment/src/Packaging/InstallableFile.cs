@@ -32,6 +32,11 @@ namespace MELRERO.Deployment.Packaging
 			_downloadMethod = downloadMethod;
 		}
 
+		public InstallableFile(Uri downloadUri, long fileSize, bool installWithUnsignedCertificate, string localFileName)
+			: this(downloadUri, fileSize, installWithUnsignedCertificate, localFileName, DownloadMethod.HTTPDownload)
+		{
+		}
+
 		public DownloadMethod DownloadMethod
 		{
 			get { return _downloadMethod; }
