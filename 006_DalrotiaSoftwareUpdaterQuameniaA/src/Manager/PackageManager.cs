@@ -176,7 +176,7 @@ namespace Dalrotia.SoftwareUpdater.QuameniaAdapter.Manager
 
             var packagingResults = new PackagingResults
                                    {
-                                       PackagingResult = new Patch.EntitiesModels.Packaging.PackagingResult()
+                                       PackagingResult = new Patch.Entities.Models.Packaging.PackagingResult()
                                    };
 
             try
@@ -234,7 +234,7 @@ namespace Dalrotia.SoftwareUpdater.QuameniaAdapter.Manager
 
             var packagingResults = new PackagingResults
             {
-                PackagingResult = new Patch.EntitiesModels.Packaging.PackagingResult()
+                PackagingResult = new Patch.Entities.Models.Packaging.PackagingResult()
             };
 
             var patches = new List<PatchSpecifier>();
