@@ -1,0 +1,55 @@
+// Stand-in for the scheduler model's time intervals (DevExpress.XtraScheduler, outside code that no registry
+// serves), written from 014's callers: an interval that computes, a collection of them, a time-of-day interval.
+using System;
+using System.Collections.ObjectModel;
+using System.Linq;
+
+namespace DevExpress.XtraScheduler {
+	public class TimeInterval {
+		public static TimeInterval Empty { get { return new TimeInterval(DateTime.MinValue, TimeSpan.Zero); } }
+		public TimeInterval() : this(DateTime.MinValue, TimeSpan.Zero) { }
+		public TimeInterval(DateTime start, DateTime end) {
+			if(end < start) { DateTime t = start; start = end; end = t; }
+			Start = start;
+			End = end;
+		}
+		public TimeInterval(DateTime start, TimeSpan duration) : this(start, start + duration) { }
+		public DateTime Start { get; set; }
+		public DateTime End { get; set; }
+		public TimeSpan Duration { get { return End - Start; } set { End = Start + value; } }
+		public bool AllDay { get; set; }
+		public bool Contains(DateTime value) { return value >= Start && value < End; }
+		public bool Contains(TimeInterval interval) { return interval.Start >= Start && interval.End <= End; }
+		public bool IntersectsWith(TimeInterval interval) { return interval.Start < End && Start < interval.End; }
+		public TimeInterval Intersect(TimeInterval interval) {
+			DateTime start = Start > interval.Start ? Start : interval.Start;
+			DateTime end = End < interval.End ? End : interval.End;
+			return start < end ? new TimeInterval(start, end) : Empty;
+		}
+		public TimeInterval Clone() { return new TimeInterval(Start, End) { AllDay = AllDay }; }
+		public override bool Equals(object obj) {
+			TimeInterval other = obj as TimeInterval;
+			return other != null && other.Start == Start && other.End == End && other.AllDay == AllDay;
+		}
+		public override int GetHashCode() { return Start.GetHashCode() ^ End.GetHashCode(); }
+		public override string ToString() { return Start + " - " + End; }
+	}
+
+	public class TimeIntervalCollection : Collection<TimeInterval> {
+		public DateTime Start { get { return Count == 0 ? DateTime.MinValue : this.Min(x => x.Start); } }
+		public DateTime End { get { return Count == 0 ? DateTime.MinValue : this.Max(x => x.End); } }
+		public TimeInterval Interval { get { return new TimeInterval(Start, End); } }
+		public void AddRange(System.Collections.Generic.IEnumerable<TimeInterval> intervals) {
+			foreach(TimeInterval interval in intervals) Add(interval);
+		}
+	}
+
+	public class TimeOfDayInterval {
+		public TimeOfDayInterval() { }
+		public TimeOfDayInterval(TimeSpan start, TimeSpan end) { Start = start; End = end; }
+		public TimeSpan Start { get; set; }
+		public TimeSpan End { get; set; }
+		public TimeSpan Duration { get { return End - Start; } }
+		public bool Contains(TimeSpan value) { return value >= Start && value < End; }
+	}
+}
