@@ -31,7 +31,7 @@ namespace SYVIRIO.Controllers.Licensing
 
 		private static string GetMachineId()
 		{
-			return MachineId.Calculate().GetMachineId().ToHexString();
+			return MELRERO.Licensing.Client.MachineId.Calculate().GetMachineId().ToHexString();
 		}
 
 		/// <summary>

@@ -704,6 +704,12 @@ namespace SYVIRIO.Controllers.Properties {
             }
         }
 
+        internal static string ErrorServerUnavailable {
+            get {
+                return ResourceManager.GetString("ErrorServerUnavailable", resourceCulture);
+            }
+        }
+
         internal static string ErrorTitle {
             get {
                 return ResourceManager.GetString("ErrorTitle", resourceCulture);
@@ -713,6 +719,12 @@ namespace SYVIRIO.Controllers.Properties {
         internal static string ErrorTriggerAlert {
             get {
                 return ResourceManager.GetString("ErrorTriggerAlert", resourceCulture);
+            }
+        }
+
+        internal static string ErrorUnauthorizedAccess {
+            get {
+                return ResourceManager.GetString("ErrorUnauthorizedAccess", resourceCulture);
             }
         }
 
