@@ -93,5 +93,21 @@ namespace MELRERO.Wsus.Publisher {
 		///     Represent a wild card.
 		/// </summary>
 		All = 17,
+
+		// The states that the console, the automation tool and the views record for a publication.
+		InProgress = 18,
+		Success = 19,
+		Error = 20,
+		Failure = 21,
+		FailedOther = 22,
+		FailedToDownload = 23,
+		NoChange = 24,
+		PendingRetry = 25,
+		ReadyForPush = 26,
+		Extracting = 27,
+		Republishing = 28,
+		GetAdditionalMetadata = 29,
+		MissingPrerequisite = 30,
+		NewRevisionNumberRequired = 31,
 	}
 }
