@@ -20,5 +20,17 @@ namespace MELRERO.Wsus.Publisher {
 		BeforeResign = 13,
 		AfterResign = 14,
 		AfterRevise = 15,
+
+		// The steps under the names that the automation tool's handler switches on.
+		BeforeDownloading = 16,
+		DownloadFoundFile = 17,
+		AfterDownloading = 18,
+		BeforePackagingAndPublishing = 19,
+		PackagingAndPublishingProgress = 20,
+		BeforePublishing = 21,
+		AfterPublishing = 22,
+		ReviseComplete = 23,
+		BeforeDeleting = 24,
+		BeforeExpire = 25,
 	}
 }

@@ -10,6 +10,10 @@ namespace MELRERO.Wsus.Publisher {
 		Republish,
 		None,
 		PublishMetadataOnly,
-		RepublishMetadataOnly
+		RepublishMetadataOnly,
+		MetaData,
+		NewRevisionRequired,
+		PublishContent,
+		RevisionOnly
 	}
 }
