@@ -6,7 +6,9 @@ using Dalrotia.SoftwareUpdater.QuameniaAdapter.Interfaces;
 using Dalrotia.SoftwareUpdater.QuameniaAdapter.Utils;
 using Dalrotia.SoftwareUpdater.Patch.Entities.Enums;
 using Dalrotia.SoftwareUpdater.Patch.Entities.Models.Assessment;
+using MELRERO.Engines.Interop;
 using MELRERO.Engines.Interop.Patch;
+using PatchDetectionTestResults = Dalrotia.SoftwareUpdater.Patch.Entities.Models.Assessment.PatchDetectionTestResults;
 
 namespace Dalrotia.SoftwareUpdater.QuameniaAdapter.Manager
 {
