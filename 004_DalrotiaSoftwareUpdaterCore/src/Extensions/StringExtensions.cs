@@ -67,5 +67,10 @@ namespace Dalrotia.SoftwareUpdater.Core.Extensions
                 return null;
             }
         }
+    
+        /// <summary>
+        ///     The object as JSON
+        /// </summary>
+        public static string ToJson<T>(this T value) => ServiceStack.Text.JsonSerializer.SerializeToString(value);
     }
 }

@@ -34,7 +34,7 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Drivers
         public DriverUpdateCollector()
         {
             driverManager = new DriverManager();
-            Service = Core.Base.Instance.CreateServiceWrapper(this, new WcfMessageEndpointBehavior());
+            Service = SoftwareUpdater.Core.Base.Instance.CreateServiceWrapper(this, new WcfMessageEndpointBehavior());
             // The default date marks "never scanned" until Load or SaveData sets a real time.
             ScanInfo = new LastScanInfo {LastScanTime = default(DateTime).ToUniversalTime()};
             diaryWriter = new DiaryWriter();

@@ -21,8 +21,8 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Patcher
     using Dalrotia.SoftwareUpdater.Core.Signature;
     using Dalrotia.SoftwareUpdater.Core.Utils;
 
-    using Inspector.Core;
-    using Inspector.Utils;
+    using Dalrotia.SoftwareUpdater.Inspector.Core;
+    using Dalrotia.SoftwareUpdater.Inspector.Utils;
 
     using NLog;
 

@@ -11,6 +11,7 @@ namespace Dalrotia.SoftwareUpdater.ServiceLibrary
     using Common.Licensing;
     using NLog;
     using Common.Licensing.ResourceTypes;
+    using License = Common.Licensing.License;
 
     /// <summary>
     /// Reads the licence through the message broker over the launcher's named pipe. The latest

@@ -1,0 +1,11 @@
+namespace Dalrotia.Acp.Endpoints.NamedPipe
+{
+    public interface INamedPipeAdapter
+    {
+        NamedPipeConnectionState ConnectionState { get; }
+
+        void Connect(string remoteHost, string pipeName);
+
+        void Close();
+    }
+}

@@ -1,0 +1,9 @@
+namespace Dalrotia.Acp.Endpoints.NamedPipe
+{
+    public enum NamedPipeConnectionState
+    {
+        Disconnected,
+        Connecting,
+        Connected
+    }
+}

@@ -1,0 +1,6 @@
+namespace Dalrotia.Acp.Resources
+{
+    public class QuickActionRepository : BaseResourceRepository<QuickAction>
+    {
+    }
+}

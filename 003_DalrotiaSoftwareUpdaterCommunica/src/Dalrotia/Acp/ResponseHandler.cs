@@ -1,0 +1,4 @@
+namespace Dalrotia.Acp
+{
+    public delegate void ResponseHandler(Response response);
+}

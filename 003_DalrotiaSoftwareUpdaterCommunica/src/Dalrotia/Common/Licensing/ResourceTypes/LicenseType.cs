@@ -1,0 +1,9 @@
+namespace Dalrotia.Common.Licensing.ResourceTypes
+{
+    public enum LicenseType
+    {
+        Trial,
+        Full,
+        Express
+    }
+}
