@@ -1,0 +1,9 @@
+namespace Dalrotia.FileDownloader
+{
+    public enum CompletedState
+    {
+        Succeeded,
+        Failed,
+        Canceled
+    }
+}
