@@ -19,10 +19,6 @@ namespace DevExpress.Xpf.Scheduling {
 	using DevExpress.XtraScheduler.Native;
 	using DevExpress.XtraScheduler.StructuredStorage;
 
-	public enum TimeRegionSnapToCellsMode {
-		Never,
-		Always
-	}
 	[
 	StyleTypedProperty(Property = "CellStyle", StyleTargetType = typeof(DevExpress.Xpf.Scheduling.Visual.DayCellControl)),
 	StyleTypedProperty(Property = "AllDayCellStyle", StyleTargetType = typeof(DevExpress.Xpf.Scheduling.Visual.AllDayCellControl)),

@@ -172,7 +172,7 @@ namespace DevExpress.Xpf.Scheduling {
 		}
 		#endregion
 		#region GetVisualChild
-		protected override Visual GetVisualChild(int index) {
+		protected override System.Windows.Media.Visual GetVisualChild(int index) {
 			if (index < base.VisualChildrenCount)
 				return base.GetVisualChild(index);
 			// Indexes beyond the base children address the extra visuals in visualChildrenList.

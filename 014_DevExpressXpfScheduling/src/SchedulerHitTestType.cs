@@ -12,6 +12,13 @@ namespace DevExpress.Xpf.Scheduling {
 		Ruler = 32,
 		NavigationButton = 64,
 		MoreButton = 128,
-		TimeRegion = 256
+		TimeRegion = 256,
+		Control = 512,
+		Splitter = 1024,
+		NavigationButtons = 2048,
+		HyperlinkButtons = 4096,
+		CellLayoutPart = Cell | AllDayArea,
+		AppointmentLayoutPart = CellLayoutPart | Ruler,
+		CanSelectCells = CellLayoutPart | TimeRegion
 	}
 }

@@ -6,6 +6,7 @@ namespace DevExpress.Xpf.Scheduling {
 	public enum TimeRegionSnapToCellsMode {
 		Auto,
 		Always,
-		Never
+		Never,
+		Default = Auto
 	}
 }

@@ -47,3 +47,25 @@ namespace DevExpress.Xpf.Core {
 		}
 	}
 }
+
+namespace DevExpress.Xpf.Core {
+	/// <summary>Marks a control as shown in the designer toolbox.</summary>
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class DXToolboxBrowsableAttribute : Attribute { }
+
+	/// <summary>Names the designer toolbox tab a control is shown on.</summary>
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class ToolboxTabNameAttribute : Attribute {
+		public ToolboxTabNameAttribute(string tabName) { TabName = tabName; }
+		public string TabName { get; }
+	}
+
+	/// <summary>Exempts a class or property from the dependency-property consistency check of the design tools.</summary>
+	[AttributeUsage(AttributeTargets.Class | AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = false)]
+	public sealed class IgnoreDependencyPropertiesConsistencyCheckerAttribute : Attribute { }
+}
+
+/// <summary>Assembly-wide constants of the WPF controls that 014 names (its designer toolbox category).</summary>
+public static class AssemblyInfo {
+	public const string SRCategorySchedulingXpf = "DX.20.1: Scheduling";
+}

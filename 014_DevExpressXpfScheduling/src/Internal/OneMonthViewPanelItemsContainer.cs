@@ -8,7 +8,7 @@ using DevExpress.Xpf.Scheduling.Visual;
 using DevExpress.Xpf.Scheduling;
 using DevExpress.Xpf.Scheduling.Panels.Native;
 using DevExpress.Xpf.Scheduling.Native;
-using DevExpress.Xpf.Scheduling.Panels.ItemsContainerGridPanelData;
+using static DevExpress.Xpf.Scheduling.Panels.ItemsContainerGridPanelData;
 
 using DevExpress.Mvvm.UI.Native;
 using DevExpress.XtraScheduler.Internal;
