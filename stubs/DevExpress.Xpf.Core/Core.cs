@@ -59,7 +59,9 @@ namespace DevExpress.Xpf.Core {
 		public ToolboxTabNameAttribute(string tabName) { TabName = tabName; }
 		public string TabName { get; }
 	}
+}
 
+namespace DevExpress.Xpf.Core.Native {
 	/// <summary>Exempts a class or property from the dependency-property consistency check of the design tools.</summary>
 	[AttributeUsage(AttributeTargets.Class | AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = false)]
 	public sealed class IgnoreDependencyPropertiesConsistencyCheckerAttribute : Attribute { }
@@ -68,4 +70,30 @@ namespace DevExpress.Xpf.Core {
 /// <summary>Assembly-wide constants of the WPF controls that 014 names (its designer toolbox category).</summary>
 public static class AssemblyInfo {
 	public const string SRCategorySchedulingXpf = "DX.20.1: Scheduling";
+}
+
+namespace DevExpress.Data.Utils {
+	/// <summary>
+	/// An event handler that holds its owner weakly: while the owner lives, events reach it; once it is collected,
+	/// the next event unsubscribes the handler through the detach action.
+	/// </summary>
+	public class WeakEventHandler<TOwner, TEventArgs, THandler> where TOwner : class {
+		readonly WeakReference ownerReference;
+		readonly Action<TOwner, object, TEventArgs> onEvent;
+		readonly Action<WeakEventHandler<TOwner, TEventArgs, THandler>, object> onDetach;
+		public WeakEventHandler(TOwner owner, Action<TOwner, object, TEventArgs> onEvent,
+			Action<WeakEventHandler<TOwner, TEventArgs, THandler>, object> onDetach,
+			Func<WeakEventHandler<TOwner, TEventArgs, THandler>, THandler> createHandler) {
+			ownerReference = new WeakReference(owner);
+			this.onEvent = onEvent;
+			this.onDetach = onDetach;
+			Handler = createHandler(this);
+		}
+		public THandler Handler { get; }
+		public void OnEvent(object sender, TEventArgs e) {
+			TOwner owner = (TOwner)ownerReference.Target;
+			if(owner != null) onEvent(owner, sender, e);
+			else onDetach(this, sender);
+		}
+	}
 }
