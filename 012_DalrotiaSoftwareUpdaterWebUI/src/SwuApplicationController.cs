@@ -7,7 +7,6 @@ using System.Threading;
 using System.Timers;
 using System.Windows.Forms;
 using Dalrotia.SoftwareUpdater.Core;
-using Dalrotia.SoftwareUpdater.Core.Audit;
 using Dalrotia.SoftwareUpdater.Core.Enums;
 using Dalrotia.SoftwareUpdater.Core.JobFunctionality;
 using Dalrotia.SoftwareUpdater.Core.Utils;
@@ -151,7 +150,7 @@ namespace Dalrotia.SoftwareUpdater.WebUI
             else
             {
                 Logger.Info("InstallProductAsync failed!!!!, now notify each view about failure");
-                ScriptApiControl.DisplayTimedNotification(Dalrotia.SoftwareUpdater.Core.Enums.EMessageType.Error, null, "global.error.General");
+                ScriptApiControl.DisplayTimedNotification(Dalrotia.SoftwareUpdater.Core.Enums.EMessageType.Error, null, "global.error.General", null);
             }
 
             return success;
@@ -324,6 +323,46 @@ namespace Dalrotia.SoftwareUpdater.WebUI
         public void UpdateWidthAd()
         {
             base.UpdateWidthAd();
+        }
+
+        public void CloseMe()
+        {
+            if (MainUserControl.MainWindowController != null)
+            {
+                MainUserControl.InvokeIfNecessary(() => MainUserControl.MainWindowController.CloseMe());
+            }
+        }
+
+        public void MoveMe()
+        {
+            if (MainUserControl.MainWindowController != null)
+            {
+                MainUserControl.InvokeIfNecessary(() => MainUserControl.MainWindowController.MoveMe());
+            }
+        }
+
+        public void ResizeMe()
+        {
+            if (MainUserControl.MainWindowController != null)
+            {
+                MainUserControl.InvokeIfNecessary(() => MainUserControl.MainWindowController.ResizeMe());
+            }
+        }
+
+        public void MinimizeMe()
+        {
+            if (MainUserControl.MainWindowController != null)
+            {
+                MainUserControl.InvokeIfNecessary(() => MainUserControl.MainWindowController.MinimizeMe());
+            }
+        }
+
+        public void ChildFrameLoaded()
+        {
+            if (MainUserControl.MainWindowController != null)
+            {
+                MainUserControl.InvokeIfNecessary(() => MainUserControl.MainWindowController.ChildFrameLoaded());
+            }
         }
     }
 }

@@ -1,7 +1,6 @@
 using Dalrotia.SoftwareUpdater.Core.JobFunctionality;
 using Dalrotia.SoftwareUpdater.WebUI.ResultEntities;
 using Dalrotia.SoftwareUpdater.WebUI.ScriptApis;
-using Dalrotia.SoftwareUpdater.Controller.Controllers;
 using static Dalrotia.SoftwareUpdater.Core.ProductSettingsEntity;
 using Dalrotia.SoftwareUpdater.Core.Products;
 using Dalrotia.SoftwareUpdater.Core.Enums;
@@ -68,12 +67,12 @@ namespace Dalrotia.SoftwareUpdater.WebUI
                 api.CallJavascriptMethod("ExternalSetProductActionState", string.Format("{{\"id\":\"{0}\",\"state\":1 }}", args.State.ObjectId));
 
                 EMessageType messageType;
-                if (args.State.StateValue == (int)EProductJobState.Cancelled)
+                if (args.State.StateValue == (int)EJobState.Canceled)
                 {
                     message = "global.downloadOf.cancelled";
                     messageType = EMessageType.Warning;
                 }
-                else if (args.State.StateValue == (int)EProductJobState.PartiallySuccessful)
+                else if (args.State.StateValue == (int)EJobState.PartiallySuccessful)
                 {
                     message = "global.downloadOf.partiallyCompleted";
                     messageType = EMessageType.Warning;
@@ -143,15 +142,15 @@ namespace Dalrotia.SoftwareUpdater.WebUI
             var status = EProductChangeState.Updated;
             switch (result.State.StateValue)
             {
-                case (int)EProductJobState.Cancelled:
+                case (int)EJobState.Canceled:
                     status = EProductChangeState.Cancelled;
                     break;
 
-                case (int)EProductJobState.Failed:
+                case (int)EJobState.Failed:
                     status = EProductChangeState.Failed;
                     break;
 
-                case (int)EProductJobState.PartiallySuccessful:
+                case (int)EJobState.PartiallySuccessful:
                     if (result.State.ErrorId == (int) ApiDomain.Helpers.ErrorType.ElevationRequired)
                     {
                         status = EProductChangeState.UpdateNeedsElevation;

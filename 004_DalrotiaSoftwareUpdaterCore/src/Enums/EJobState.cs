@@ -12,6 +12,7 @@ namespace Dalrotia.SoftwareUpdater.Core.Enums
         Finished = 2,
         Rejected = 3,
         Failed = 4,
-        Canceled = 5
+        Canceled = 5,
+        PartiallySuccessful = 6
     }
 }

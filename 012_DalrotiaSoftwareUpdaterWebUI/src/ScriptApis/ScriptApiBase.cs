@@ -1225,17 +1225,17 @@ namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
 			DisplayTimedNotification(changeStateType, null, text,null, time);
 
 			/* start job process for change */
-			var op = ApplicationController.Layer.ChangeProductAsync(null, false, product, type);
+			var op = ApplicationController.Layer.ChangeProductAsync(null, false, product, type, false);
 			op.Completed += (sender, args) =>
 			{
 				EProductChangeState state = EProductChangeState.Failed;
 
 				switch (args.State.StateValue)
 				{
-					case (int)PackageJobStates.Aborted:
+					case (int)EJobState.Canceled:
 						state = EProductChangeState.Aborted;
 						break;
-					case (int)PackageJobStates.Finished:
+					case (int)EJobState.Finished:
 						state = EProductChangeState.Succeeded;
 						break;
 				}
@@ -1415,7 +1415,7 @@ namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
 					{
                         SendActionEvent(new UiActionEventArgs(EuiActionName.eProductStartInstall, null, product));
 
-                        var job = ApplicationController.Layer.DownloadProductAndInstallAsync(null, true, product);
+                        var job = ApplicationController.Layer.DownloadProductAndInstallAsync(null, true, product, null, false);
                         if (job != null)
                         {
                             RegisterUpdateNotifications(job);
@@ -1478,7 +1478,7 @@ namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
 						case "download":
 							{
                                 Tracker.Instance.SendEventAsync(EventType.DownloadPackageClicked, GetMixpanelProductInfo(product));
-								var job = ApplicationController.Layer.DownloadProductAsync(null, true, product);
+								var job = ApplicationController.Layer.DownloadProductAsync(null, true, product, null, false);
                                 if (job != null)
                                 {
                                     RegsiterDownloadNotifications(job);
@@ -1533,7 +1533,7 @@ namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
                                 }
                                 SendActionEvent(new UiActionEventArgs(EuiActionName.eProductStartInstall, null, product));
                                 UpdateFeedbackState();
-                                var job = ApplicationController.Layer.DownloadProductAndInstallAsync(null, true, product);
+                                var job = ApplicationController.Layer.DownloadProductAndInstallAsync(null, true, product, null, false);
                                 if (job != null)
                                 {
                                     RegisterUpdateNotifications(job);

@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Dalrotia.SoftwareUpdater.Controller;
-using Dalrotia.SoftwareUpdater.Controller.Controllers;
-using Dalrotia.SoftwareUpdater.ControllerService.Controllers;
 using Dalrotia.SoftwareUpdater.Core.Base;
 using Dalrotia.SoftwareUpdater.Core.Enums;
 using Dalrotia.SoftwareUpdater.Core.JobFunctionality;
@@ -13,17 +10,13 @@ using Dalrotia.SoftwareUpdater.Core.Products;
 using Dalrotia.SoftwareUpdater.DiaryStats;
 using Dalrotia.SoftwareUpdater.WebUI.ResultEntities;
 using System.Runtime.InteropServices;
-using Dalrotia.SoftwareUpdater.Core.Products.Update;
 using System.IO;
 using System.Globalization;
 using Dalrotia.SoftwareUpdater.ApiDomain.Helpers;
 using Dalrotia.SoftwareUpdater.Core;
 using Dalrotia.SoftwareUpdater.Core.Utils;
-using Dalrotia.SoftwareUpdater.UsageStats.Constants;
-using Dalrotia.SoftwareUpdater.WebUI.ResultEntities.NotifyContent;
 using System.Windows.Forms;
 using System.Drawing;
-using Dalrotia.SoftwareUpdater.Core.DalrotiaExtensions;
 
 namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
 {
@@ -427,7 +420,7 @@ namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
 
         public override void GeneralMessage(GeneralMessageArg generalMessage)
         {
-            if (generalMessage.MessageType == EuiMessageType.NewDiaryEntry)
+            if (generalMessage.MessageType == EMessageType.NewDiaryEntryCreated)
             {
                 if (generalMessage.MessageObject != null)
                 {
