@@ -27,7 +27,7 @@ namespace MELRERO.Engines.Metadata
 		/// <summary>
 		/// Creates the exporter and opens <paramref name="catalogPath"/> with the licence code.
 		/// </summary>
-		/// <exception cref="COMException">The exporter could not be created or initialized.</exception>
+		/// <exception cref="MetadataException">The exporter could not be created or initialized.</exception>
 		public static unsafe MetadataExporter Create(SourceLevels traceLevel, string traceFilePath, string catalogPath, SecureString licenseCode)
 		{
 			Argument.NotNullOrEmpty(catalogPath, nameof(catalogPath));
@@ -36,7 +36,7 @@ namespace MELRERO.Engines.Metadata
 			var iid = NativeMethods.IID_IMetadataExporter5;
 			uint status = NativeMethods.CreateMetadataExporter(ref iid, out IMetadataExporter5 exporter);
 			if (status != 0 || exporter == null)
-				throw new COMException(Resources.FailedToCreateMetadataExporter, (int)status);
+				throw new MetadataException(Resources.FailedToCreateMetadataExporter, (int)status);
 
 			var metadataExporter = new MetadataExporter(exporter);
 			IntPtr license = Marshal.SecureStringToGlobalAllocUnicode(licenseCode);
@@ -188,7 +188,7 @@ namespace MELRERO.Engines.Metadata
 		private static void Check(int hr, string message)
 		{
 			if (hr < 0)
-				throw new COMException(message, hr);
+				throw new MetadataException(message, hr);
 		}
 
 		private static SafeHGlobalHandle Get(int hr, SafeHGlobalHandle result, string message)
@@ -196,7 +196,7 @@ namespace MELRERO.Engines.Metadata
 			if (hr < 0)
 			{
 				result?.Dispose();
-				throw new COMException(message, hr);
+				throw new MetadataException(message, hr);
 			}
 
 			return result;
