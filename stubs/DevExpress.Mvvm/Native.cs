@@ -18,3 +18,19 @@ namespace DevExpress.Mvvm.Native {
 		public DXReadOnlyObservableCollection(ObservableCollection<T> list) : base(list) { }
 	}
 }
+
+namespace DevExpress.Mvvm.Native {
+	/// <summary>A freezable that makes copies of its own type and tells derived classes when it freezes.</summary>
+	public abstract class FreezableBase : Freezable {
+		protected override Freezable CreateInstanceCore() { return (Freezable)System.Activator.CreateInstance(GetType()); }
+		protected sealed override bool FreezeCore(bool isChecking) {
+			if(!isChecking) FreezeCore();
+			return base.FreezeCore(isChecking);
+		}
+		protected virtual void FreezeCore() { }
+	}
+
+	public class FreezableCollectionBase<T> : FreezableCollection<T> where T : DependencyObject {
+		protected override Freezable CreateInstanceCore() { return new FreezableCollectionBase<T>(); }
+	}
+}

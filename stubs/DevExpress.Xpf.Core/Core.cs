@@ -97,3 +97,18 @@ namespace DevExpress.Data.Utils {
 		}
 	}
 }
+
+namespace DevExpress.Xpf.Utils.Themes {
+	/// <summary>A theme resource key named by a member of the key enumeration T; keys of one type and value are equal.</summary>
+	public abstract class ThemeKeyExtensionBase<T> : ResourceKey {
+		public T ResourceKey { get; set; }
+		public override System.Reflection.Assembly Assembly { get { return typeof(T).Assembly; } }
+		public override object ProvideValue(IServiceProvider serviceProvider) { return this; }
+		public override bool Equals(object obj) {
+			ThemeKeyExtensionBase<T> other = obj as ThemeKeyExtensionBase<T>;
+			return other != null && other.GetType() == GetType() && Equals(other.ResourceKey, ResourceKey);
+		}
+		public override int GetHashCode() { return GetType().GetHashCode() ^ (ResourceKey == null ? 0 : ResourceKey.GetHashCode()); }
+		public override string ToString() { return GetType().Name + "." + ResourceKey; }
+	}
+}
