@@ -10,27 +10,27 @@ namespace SYVIRIO.Controllers.Scheduler {
         /// Only single-flag values map; a combined value such as First | Third falls to the default
         /// and becomes None.
         /// </summary>
-        public static Deployment.Scheduling.STScheduleWeekOfMonth ToScheduleWeekOfMonth(this WeeksOfMonth weeksOfMonth) {
+        public static MELRERO.Deployment.Scheduling.STScheduleWeekOfMonth ToScheduleWeekOfMonth(this WeeksOfMonth weeksOfMonth) {
             switch (weeksOfMonth) {
-                case WeeksOfMonth.First: return Deployment.Scheduling.STScheduleWeekOfMonth.First;
-                case WeeksOfMonth.Second: return Deployment.Scheduling.STScheduleWeekOfMonth.Second;
-                case WeeksOfMonth.Third: return Deployment.Scheduling.STScheduleWeekOfMonth.Third;
-                case WeeksOfMonth.Fourth: return Deployment.Scheduling.STScheduleWeekOfMonth.Fourth;
-                case WeeksOfMonth.Last: return Deployment.Scheduling.STScheduleWeekOfMonth.Last;
-                default: return Deployment.Scheduling.STScheduleWeekOfMonth.None;
+                case WeeksOfMonth.First: return MELRERO.Deployment.Scheduling.STScheduleWeekOfMonth.First;
+                case WeeksOfMonth.Second: return MELRERO.Deployment.Scheduling.STScheduleWeekOfMonth.Second;
+                case WeeksOfMonth.Third: return MELRERO.Deployment.Scheduling.STScheduleWeekOfMonth.Third;
+                case WeeksOfMonth.Fourth: return MELRERO.Deployment.Scheduling.STScheduleWeekOfMonth.Fourth;
+                case WeeksOfMonth.Last: return MELRERO.Deployment.Scheduling.STScheduleWeekOfMonth.Last;
+                default: return MELRERO.Deployment.Scheduling.STScheduleWeekOfMonth.None;
             }
         }
 
         /// <summary>
         /// Any week the local enum has no member for comes back as None rather than throwing.
         /// </summary>
-        public static WeeksOfMonth ToWeeksOfMonth(this Deployment.Scheduling.STScheduleWeekOfMonth scheduleWeek) {
+        public static WeeksOfMonth ToWeeksOfMonth(this MELRERO.Deployment.Scheduling.STScheduleWeekOfMonth scheduleWeek) {
             switch (scheduleWeek) {
-                case Deployment.Scheduling.STScheduleWeekOfMonth.First: return WeeksOfMonth.First;
-                case Deployment.Scheduling.STScheduleWeekOfMonth.Second: return WeeksOfMonth.Second;
-                case Deployment.Scheduling.STScheduleWeekOfMonth.Third: return WeeksOfMonth.Third;
-                case Deployment.Scheduling.STScheduleWeekOfMonth.Fourth: return WeeksOfMonth.Fourth;
-                case Deployment.Scheduling.STScheduleWeekOfMonth.Last: return WeeksOfMonth.Last;
+                case MELRERO.Deployment.Scheduling.STScheduleWeekOfMonth.First: return WeeksOfMonth.First;
+                case MELRERO.Deployment.Scheduling.STScheduleWeekOfMonth.Second: return WeeksOfMonth.Second;
+                case MELRERO.Deployment.Scheduling.STScheduleWeekOfMonth.Third: return WeeksOfMonth.Third;
+                case MELRERO.Deployment.Scheduling.STScheduleWeekOfMonth.Fourth: return WeeksOfMonth.Fourth;
+                case MELRERO.Deployment.Scheduling.STScheduleWeekOfMonth.Last: return WeeksOfMonth.Last;
                 default: return WeeksOfMonth.None;
             }
         }
