@@ -15,8 +15,37 @@ namespace SYVIRIO.Controllers.Catalog
     /// Downloads third-party update catalogs, checks their Authenticode signatures and imports
     /// them, restoring the previous archive when an import fails.
     /// </summary>
-    public static class UpdatesCatalogDownloader
+    public class UpdatesCatalogDownloader : IProgress<CatalogProgress>
     {
+        private readonly string _outputFolder;
+        private readonly Uri _manifestUri;
+
+        /// <summary>
+        /// Syncs one manifest and the files it lists into a folder (the file downloader's use).
+        /// </summary>
+        public UpdatesCatalogDownloader(string outputFolder, Uri manifestUri)
+        {
+            _outputFolder = outputFolder;
+            _manifestUri = manifestUri;
+        }
+
+        public event EventHandler<CatalogEventArgs> DownloadProgress;
+
+        public bool HasErrors { get; private set; }
+
+        public Task SynchronizeCacheToLatestManifestAsync()
+        {
+            HasErrors = false;
+            return ManifestDownloader.SynchronizeCacheToLatestManifestAsync(_manifestUri, _outputFolder, null, null, this, CancellationToken.None);
+        }
+
+        /// <summary>ManifestDownloader reports to its caller only a run that had errors.</summary>
+        public void Report(CatalogProgress value)
+        {
+            HasErrors = true;
+            DownloadProgress?.Invoke(this, new CatalogEventArgs(value.Message, value.WriteLog, value.ShowDialog));
+        }
+
         /// <summary>
         /// Runs download, signature check and import in that order; each later step runs only if
         /// every earlier step succeeded.
