@@ -173,8 +173,9 @@ namespace Dalrotia.SoftwareUpdater.ServiceHost
         public static void Main()
         {
             // In an interactive session the service is started directly without the Service
-            // Control Manager.
-            if (Environment.UserInteractive)
+            // Control Manager. Mono has no Service Control Manager and reports every process as
+            // not interactive, so there the service is started directly too.
+            if (Environment.UserInteractive || Type.GetType("Mono.Runtime") != null)
             {
                 var service = new SoftwareUpdaterService();
                 service.DoStart();

@@ -345,7 +345,7 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Patcher
             foreach (var product in
                 this.OutdatedProducts.Where(
                     product => !(product.InstallInfos != null && product.InstallInfos.Count != 0) ||
-                               product.InstallInfos.Count(info => info.DownloadMethod != EDownloadMethodTypes.None)
+                               product.InstallInfos.Count(info => info.DownloadMethod != DownloadMethod.Automatic)
                                == product.InstallInfos.Count))
             {
                 product.Group = ProductsGroup.UnkownSoftware;

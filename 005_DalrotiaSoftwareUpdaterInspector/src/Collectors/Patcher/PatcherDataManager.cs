@@ -6,7 +6,6 @@ using Dalrotia.SoftwareUpdater.Patch.BusinessLayer;
 using Dalrotia.SoftwareUpdater.Patch.Entities.Enums;
 using Dalrotia.SoftwareUpdater.Patch.Entities.Interfaces;
 using Dalrotia.SoftwareUpdater.Patch.Entities.Models.Assessment;
-using Dalrotia.SoftwareUpdater.Inspector.Utils.RebootPrompt;
 using Dalrotia.SoftwareUpdater.Patch.Entities.Models.Metadata;
 using NLog;
 using System.Xml;
