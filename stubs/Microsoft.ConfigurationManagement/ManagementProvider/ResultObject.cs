@@ -15,8 +15,14 @@ namespace Microsoft.ConfigurationManagement.ManagementProvider
         void Put();
     }
 
+    /// <summary>A property value as a query returns it.</summary>
+    public interface IQueryPropertyItem
+    {
+        object ObjectValue { get; set; }
+    }
+
     /// <summary>One property of an instance.</summary>
-    public sealed class ResultProperty
+    public sealed class ResultProperty : IQueryPropertyItem
     {
         private readonly IDictionary<string, object> _values;
         private readonly string _name;
