@@ -18,6 +18,16 @@ namespace MELRERO.Licensing.Lea
 		/// <summary>
 		/// Consume a specific number of licenses of the specified license.
 		/// </summary>
-		UserDefined
+		UserDefined,
+
+		/// <summary>
+		/// The consumed type is not known.
+		/// </summary>
+		Unknown,
+
+		/// <summary>
+		/// Consume without restriction.
+		/// </summary>
+		Unrestricted
 	}
 }
