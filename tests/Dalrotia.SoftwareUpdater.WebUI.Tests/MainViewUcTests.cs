@@ -1,59 +1,106 @@
-using System;
 using System.Linq;
-using System.Runtime.ExceptionServices;
-using System.Threading;
-using System.Windows.Forms;
-using CefSharp.WinForms;
 using Xunit;
 
 namespace Dalrotia.SoftwareUpdater.WebUI.Tests
 {
     public class MainViewUcTests
     {
-        // The control as 013's MainWindow hosts it: loading it starts the engine with the custom:// scheme,
-        // loads default.html into ChromBrowser and hands page script the object "external" (ScriptApiDefault).
+        private static Page Page => Page.Instance;
+
+        // Loading the control starts the engine with the custom:// scheme, loads default.html into ChromBrowser and hands
+        // page script the object "external" (ScriptApiDefault); without the service the page shows the error state.
         [Fact]
         public void Loading_shows_default_html_and_page_script_reaches_ScriptApiDefault()
         {
-            RunOnSta(() =>
-            {
-                using (var form = new Form())
-                {
-                    var view = new MainViewUc { Dock = DockStyle.Fill };
-                    form.Controls.Add(view);
-                    form.Show();
-                    Application.DoEvents();
+            Assert.StartsWith("custom://WebViews/default.html", Page.Browser.Address.Replace('\\', '/'));
+            Assert.Contains("javascript/main.js", Page.Browser.Source);
+            Assert.Equal("ExternalSetErrorState(1)", Page.ServiceCheck);
 
-                    var browser = All(view).OfType<ChromiumWebBrowser>().Single();
-                    Assert.Contains("javascript/main.js", browser.Source);
-                    Assert.StartsWith("custom://WebViews/default.html", browser.Address);
-
-                    var table = (string)browser.InvokeBoundMethod("external", "GetCoreStringTableAsJson", "en-US", "global");
-                    Assert.Contains("\"global.titel.error\"", table);
-                    form.Close();
-                }
-            });
+            var table = (string)Page.Call("GetCoreStringTableAsJson", "en-US", "global");
+            Assert.Contains("\"global.titel.error\"", table);
         }
 
-        static System.Collections.Generic.IEnumerable<Control> All(Control parent)
+        // The scan runs in the layer's executer; the patch engine stand-in refuses its licence, so the scan ends failed.
+        [Fact]
+        public void Scan_shows_its_progress_and_ends_in_the_error_state_when_the_engine_refuses()
         {
-            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+            var from = Page.ScriptCount;
+            Page.Call("SetScanOverService", false);
+            Assert.True((bool)Page.Call("ScanApplications", false));
+            Page.WaitForScript(from, "ExternalSetProgress(100)");
+            Assert.Equal("ExternalSetErrorState(1)", Page.WaitForScript(from, "ExternalSetErrorState"));
         }
 
-        // Windows Forms wants an STA thread; the test runner's threads are not.
-        static void RunOnSta(Action action)
+        [Fact]
+        public void Lists_reach_the_page()
         {
-            Exception error = null;
-            var thread = new Thread(() =>
-            {
-                try { action(); }
-                catch (Exception e) { error = e; }
-            });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            thread.Join();
-            if (error != null)
-                ExceptionDispatchInfo.Capture(error).Throw();
+            var from = Page.ScriptCount;
+            Page.Call("GetListOfOutdatedApplicationsAsync");
+            Page.WaitForScript(from, "ExternalShowOutdatedProducts");
+            Page.Call("GetListOfAllDrivers");
+            Assert.Equal("ExternalShowDrivers([])", Page.WaitForScript(from, "ExternalShowDrivers"));
+            Page.Call("GetListOfApplicationsAsync");
+            Page.WaitForScript(from, "ExternalShowManagedProducts");
+        }
+
+        // Removing a product the user did not install writes a diary entry, which the activity list then shows.
+        [Fact]
+        public void Removing_a_product_is_announced_and_written_to_the_diary()
+        {
+            var name = "Removed by test " + System.Guid.NewGuid().ToString("N");
+            var from = Page.ScriptCount;
+            Page.Call("SendProductCommand", "remove", "{\"DisplayName\":\"" + name + "\",\"DisplayVersion\":\"1.0\",\"UniqueId\":\"test-1\",\"Guid\":\"test-1\"}");
+            Assert.Contains("global.rescanAfterDeinstallation", Page.WaitForScript(from, "ExternalDisplayTimedText"));
+
+            Assert.True((bool)Page.Call("GetListOfDiaryEntries"));
+            Assert.Contains(name, Page.WaitForScript(from, "ExternalShowDiary"));
+        }
+
+        // Updating is for the paid version: the free version starts no job.
+        [Fact]
+        public void Free_version_starts_no_update()
+        {
+            var from = Page.ScriptCount;
+            Page.Call("SendProductCommand", "update", "{\"DisplayName\":\"Outdated\",\"UniqueId\":\"test-2\",\"Guid\":\"test-2\"}");
+            Page.Call("SendProductUpdateAllCommand", "[{\"DisplayName\":\"Outdated\",\"UniqueId\":\"test-2\",\"Guid\":\"test-2\"}]");
+            System.Threading.Thread.Sleep(1000);
+            Assert.DoesNotContain(Page.ScriptsFrom(from), s => s.Contains("test-2") || s.StartsWith("ExternalDisplayTimedText"));
+        }
+
+        [Fact]
+        public void Licence_code_in_a_wrong_form_is_refused()
+        {
+            var callback = new PageCallback();
+            Page.Call("ActivateOTC", "ABCD-EFGH", callback);
+            Assert.Equal(false, callback.Answer());
+            Assert.False((bool)Page.Call("IsProVersion"));
+        }
+
+        [Fact]
+        public void Settings_are_kept_and_an_unknown_language_falls_back_to_english()
+        {
+            Page.Call("SetAutoUpdateSetting", 1, "1-52");
+            Assert.Equal(1, Page.Call("GetAutoUpdateMode"));
+            Assert.Equal("en-US", Page.Call("ChangeLanguageSetting", "de-DE"));
+            Assert.Equal("en-US", Page.Call("GetCurrentLanguage"));
+        }
+
+        // Windows Update is read through the layer's WinUpdate (the Windows Update Agent stand-in: disabled).
+        [Fact]
+        public void Windows_update_state_is_read()
+        {
+            Assert.False((bool)Page.Call("GetWindowsUpdateState"));
+        }
+
+        [Fact]
+        public void Window_actions_reach_the_main_window()
+        {
+            Page.Call("MouseDownEvent");
+            Page.WaitForWindowCall("MoveMe");
+            Page.Call("MinimizeApplication");
+            Page.WaitForWindowCall("MinimizeMe");
+            Page.Call("CloseApplication");
+            Page.WaitForWindowCall("CloseMe");
         }
     }
 }

@@ -21,7 +21,7 @@ namespace Dalrotia.SoftwareUpdater.Core.Enums
         OtherProducts = 1024,
         DalrotiaDrivers = 2048,
         OtherDrivers = 4096,
-        AllDrivers = DalrotiaDrivers | OtherDrivers,
+        AllDrivers = Installed,
         Updatable = 8192,
         HasVersionChecker = 16384,
         PresentApp = 32768,
