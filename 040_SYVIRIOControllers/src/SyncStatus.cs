@@ -9,6 +9,8 @@ namespace SYVIRIO.Controllers {
         CouldNotGetSubscription,
         SyncInProgress,
         Timeout,
-        Complete
+        Complete,
+        ExpectationFinished,
+        ExpectationTimedOut
     }
 }

@@ -2185,5 +2185,17 @@ namespace SYVIRIO.Controllers.Properties {
                 return ResourceManager.GetString("YouAreReceivingTheseAlertNotifications", resourceCulture);
             }
         }
+
+        internal static string SoftwareUpdateGroupNotFound_2 {
+            get {
+                return ResourceManager.GetString("SoftwareUpdateGroupNotFound_2", resourceCulture);
+            }
+        }
+
+        internal static string UnsubscribedDeletedCategory_1 {
+            get {
+                return ResourceManager.GetString("UnsubscribedDeletedCategory_1", resourceCulture);
+            }
+        }
     }
 }

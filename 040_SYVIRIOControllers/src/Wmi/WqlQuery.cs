@@ -21,15 +21,27 @@ namespace SYVIRIO.Controllers.Wmi
 
         public IReadOnlyList<WqlQueryResult> RunQuery(string query)
         {
+            return QueryObjects(query).Select(result => new WqlQueryResult(result)).ToList();
+        }
+
+        /// <summary>
+        /// The instances a query returns, to be changed and put back, or deleted.
+        /// </summary>
+        public IReadOnlyList<IResultObject> QueryObjects(string query)
+        {
             using (IResultObject results = Connection.QueryProcessor.ExecuteQuery(query))
             {
-                return results.Select(result => new WqlQueryResult(result)).ToList();
+                return results.ToList();
             }
         }
 
-        public void ExecuteMethod(string className, string methodName, Dictionary<string, object> values)
+        /// <summary>
+        /// Runs a method of a class, or of an instance given by its path (Class.Key='value'), and returns its out
+        /// parameters.
+        /// </summary>
+        public WqlQueryResult ExecuteMethod(string className, string methodName, Dictionary<string, object> values)
         {
-            Connection.ExecuteMethod(className, methodName, values).Dispose();
+            return new WqlQueryResult(Connection.ExecuteMethod(className, methodName, values));
         }
 
         public void Dispose()

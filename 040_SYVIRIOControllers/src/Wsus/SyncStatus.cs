@@ -13,6 +13,8 @@ namespace SYVIRIO.Controllers.Wsus
         CouldNotGetSubscription,
         SyncInProgress,
         Timeout,
-        Complete
+        Complete,
+        SyncStarted,
+        SyncTimedOut
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the site server SDK's connection manager: connects to a server's site (the in-memory SiteServer),
-// keeps the connection's named values and context, creates instances, runs queries and methods there.
+// keeps the connection's named values and context, creates instances, runs queries and methods (of a class, or of an
+// instance given by its path, Class.Key='value') there.
 using System;
 using System.Collections.Generic;
 
@@ -26,6 +27,10 @@ namespace Microsoft.ConfigurationManagement.ManagementProvider
 
         public IResultObject CreateInstance(string objectClass) =>
             new ResultObject(Site, objectClass, new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase), false);
+
+        /// <summary>An object held inside another, such as a site control item's embedded property.</summary>
+        public IResultObject CreateEmbeddedObjectInstance(string objectClass) =>
+            new ResultObject(null, objectClass, new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase), false);
 
         public IResultObject ExecuteMethod(string objectClass, string methodName, Dictionary<string, object> parameters) =>
             Site.ExecuteMethod(objectClass, methodName, Context, parameters ?? new Dictionary<string, object>());

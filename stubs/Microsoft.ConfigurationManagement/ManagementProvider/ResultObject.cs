@@ -1,5 +1,6 @@
 // Stand-in for the site server SDK's result objects: an instance of a site class (or a list of them, as a query
-// returns), whose properties are read and set by name; Put stores a new instance on its site.
+// returns), whose properties are read and set by name; Put stores a new instance on its site (which gives it its key),
+// Delete takes it off. A site control item's embedded properties are kept in its "Props".
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,7 +13,11 @@ namespace Microsoft.ConfigurationManagement.ManagementProvider
 
         ResultProperty this[string propertyName] { get; }
 
+        Dictionary<string, IResultObject> EmbeddedProperties { get; set; }
+
         void Put();
+
+        void Delete();
     }
 
     /// <summary>A property value as a query returns it.</summary>
@@ -65,12 +70,41 @@ namespace Microsoft.ConfigurationManagement.ManagementProvider
 
         public ResultProperty this[string propertyName] => new ResultProperty(Values, propertyName);
 
+        public Dictionary<string, IResultObject> EmbeddedProperties
+        {
+            get
+            {
+                if (!(Values.TryGetValue("Props", out var props) && props is Dictionary<string, IResultObject> embedded))
+                {
+                    Values["Props"] = embedded = new Dictionary<string, IResultObject>(StringComparer.OrdinalIgnoreCase);
+                }
+
+                return embedded;
+            }
+            set => Values["Props"] = value;
+        }
+
+        /// <summary>Stores a new instance; a stored one holds its changes already.</summary>
         public void Put()
         {
             if (!_stored)
             {
+                if (_site == null)
+                {
+                    throw new SmsException("An embedded object is put with the object that holds it.");
+                }
+
                 _site.Store(ObjectClass, Values);
                 _stored = true;
+            }
+        }
+
+        public void Delete()
+        {
+            if (_stored)
+            {
+                _site.Delete(ObjectClass, Values);
+                _stored = false;
             }
         }
 
@@ -99,7 +133,15 @@ namespace Microsoft.ConfigurationManagement.ManagementProvider
 
         public ResultProperty this[string propertyName] => throw new SmsException("A query result list has no properties.");
 
+        public Dictionary<string, IResultObject> EmbeddedProperties
+        {
+            get => throw new SmsException("A query result list has no properties.");
+            set => throw new SmsException("A query result list has no properties.");
+        }
+
         public void Put() => throw new SmsException("A query result list can't be stored.");
+
+        public void Delete() => throw new SmsException("A query result list can't be deleted.");
 
         public IEnumerator<IResultObject> GetEnumerator() => _items.GetEnumerator();
 

@@ -1,6 +1,8 @@
 // Stand-in for a site server: the real one commands other machines and can't be had here. This plain site holds the
-// instances the code stores, per server name, in memory; it answers simple WQL selects (equality conditions joined
-// by AND) and the status message methods. Each site carries its own SMS_Identification.
+// instances the code stores, per server name, in memory, giving each new one its key; it answers simple WQL selects
+// (equality conditions joined by AND) and the methods the console calls: status messages, a software update sync
+// request (recorded as done at once: no update server feeds this site, so it knows the updates and categories that are
+// stored on it), client operations, and a package's update content. Each site carries its own SMS_Identification.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -19,13 +21,29 @@ namespace Microsoft.ConfigurationManagement.ManagementProvider
         private static readonly Regex ConditionPattern = new Regex(
             @"^\s*(\w+\.)?(?<name>\w+)\s*=\s*(""(?<value>[^""]*)""|'(?<value>[^']*)'|(?<value>[-\w.]+))\s*$", RegexOptions.Singleline);
 
-        private readonly Dictionary<string, List<Dictionary<string, object>>> _instances =
-            new Dictionary<string, List<Dictionary<string, object>>>(StringComparer.OrdinalIgnoreCase);
+        private static readonly Regex PathPattern = new Regex(@"^(?<class>\w+)\.(?<key>\w+)=('(?<value>[^']*)'|""(?<value>[^""]*)""|(?<value>[-\w.]+))$");
+
+        /// <summary>The key property of each class whose instances the site numbers (the others carry their own).</summary>
+        private static readonly Dictionary<string, string> Keys = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
+        {
+            ["SMS_AuthorizationList"] = "CI_ID",
+            ["SMS_SoftwareUpdate"] = "CI_ID",
+            ["SMS_Template"] = "CI_ID",
+            ["SMS_UpdatesAssignment"] = "AssignmentID",
+            ["SMS_ClientOperation"] = "ID",
+            ["SMS_SoftwareUpdatesPackage"] = "PackageID",
+            ["SMS_Collection"] = "CollectionID"
+        };
+
+        private readonly Dictionary<string, List<IDictionary<string, object>>> _instances =
+            new Dictionary<string, List<IDictionary<string, object>>>(StringComparer.OrdinalIgnoreCase);
+
+        private uint _lastId = 16777216;
 
         private SiteServer(string serverName)
         {
             ServerName = serverName;
-            Store("SMS_Identification", new Dictionary<string, object>
+            Store("SMS_Identification", new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase)
             {
                 ["LocaleID"] = (uint)CultureInfo.CurrentCulture.LCID,
                 ["ServiceAccountName"] = Environment.UserName,
@@ -55,16 +73,38 @@ namespace Microsoft.ConfigurationManagement.ManagementProvider
             }
         }
 
+        private string SiteCode => (string)_instances["SMS_Identification"][0]["ThisSiteCode"];
+
+        /// <summary>Keeps the instance (its values, as they change) and gives it its key when it has none.</summary>
         internal void Store(string objectClass, IDictionary<string, object> values)
         {
             lock (_instances)
             {
                 if (!_instances.TryGetValue(objectClass, out var list))
                 {
-                    _instances.Add(objectClass, list = new List<Dictionary<string, object>>());
+                    _instances.Add(objectClass, list = new List<IDictionary<string, object>>());
                 }
 
-                list.Add(new Dictionary<string, object>(values, StringComparer.OrdinalIgnoreCase));
+                if (Keys.TryGetValue(objectClass, out var key) && (!values.TryGetValue(key, out var id) || id == null))
+                {
+                    _lastId++;
+                    values[key] = key == "PackageID" || key == "CollectionID"
+                        ? (object)string.Format(CultureInfo.InvariantCulture, "{0}{1:X5}", SiteCode, _lastId & 0xFFFFF)
+                        : _lastId;
+                }
+
+                list.Add(values);
+            }
+        }
+
+        internal void Delete(string objectClass, IDictionary<string, object> values)
+        {
+            lock (_instances)
+            {
+                if (_instances.TryGetValue(objectClass, out var list))
+                {
+                    list.Remove(values);
+                }
             }
         }
 
@@ -93,23 +133,50 @@ namespace Microsoft.ConfigurationManagement.ManagementProvider
 
             lock (_instances)
             {
-                _instances.TryGetValue(match.Groups["class"].Value, out var list);
-                return (list ?? new List<Dictionary<string, object>>())
-                    .Where(values => conditions.All(c => values.TryGetValue(c.Key, out var v)
-                        && string.Equals(Convert.ToString(v, CultureInfo.InvariantCulture), c.Value, StringComparison.OrdinalIgnoreCase)))
+                return Find(match.Groups["class"].Value, conditions)
                     .Select(values => (IResultObject)new ResultObject(this, match.Groups["class"].Value, values, true))
+                    .ToList();
+            }
+        }
+
+        /// <summary>A true or false value equals 1 or 0, as in WQL.</summary>
+        private static bool Matches(object value, string text) =>
+            value is bool flag
+                ? text == (flag ? "1" : "0") || string.Equals(text, flag.ToString(), StringComparison.OrdinalIgnoreCase)
+                : string.Equals(Convert.ToString(value, CultureInfo.InvariantCulture), text, StringComparison.OrdinalIgnoreCase);
+
+        private List<IDictionary<string, object>> Find(string objectClass, IEnumerable<KeyValuePair<string, string>> conditions)
+        {
+            lock (_instances)
+            {
+                _instances.TryGetValue(objectClass, out var list);
+                return (list ?? new List<IDictionary<string, object>>())
+                    .Where(values => conditions.All(c => values.TryGetValue(c.Key, out var v) && Matches(v, c.Value)))
                     .ToList();
             }
         }
 
         internal IResultObject ExecuteMethod(string objectClass, string methodName, IDictionary<string, object> context, Dictionary<string, object> parameters)
         {
+            var path = PathPattern.Match(objectClass);
+            if (path.Success)
+            {
+                var instance = Find(path.Groups["class"].Value, new[] { new KeyValuePair<string, string>(path.Groups["key"].Value, path.Groups["value"].Value) })
+                    .FirstOrDefault() ?? throw new SmsException("No instance " + objectClass + ".");
+                return ExecuteInstanceMethod(path.Groups["class"].Value, instance, methodName, parameters);
+            }
+
             string severity;
             switch (objectClass + "." + methodName)
             {
                 case "SMS_StatusMessage.RaiseInformationalStatusMsg": severity = "Informational"; break;
                 case "SMS_StatusMessage.RaiseWarningStatusMsg": severity = "Warning"; break;
                 case "SMS_StatusMessage.RaiseErrorStatusMsg": severity = "Error"; break;
+                case "SMS_SoftwareUpdate.SyncNow": return SyncNow();
+                case "SMS_ClientOperation.InitiateClientOperation":
+                    var operation = new Dictionary<string, object>(parameters, StringComparer.OrdinalIgnoreCase) { ["DateTimeCreated"] = DateTime.UtcNow };
+                    Store(objectClass, operation);
+                    return Out(0, ("OperationID", operation["ID"]));
                 default: throw new SmsException($"The site has no method {objectClass}.{methodName}.");
             }
 
@@ -122,6 +189,78 @@ namespace Microsoft.ConfigurationManagement.ManagementProvider
             };
             Store(objectClass, message);
             return new ResultObject(this, objectClass, message, true);
+        }
+
+        /// <summary>A package's update content: AddUpdateContent and RemoveContent keep its SMS_PackageToContent rows.</summary>
+        private IResultObject ExecuteInstanceMethod(string objectClass, IDictionary<string, object> instance, string methodName, Dictionary<string, object> parameters)
+        {
+            if (objectClass != "SMS_SoftwareUpdatesPackage" || (methodName != "AddUpdateContent" && methodName != "RemoveContent"))
+            {
+                throw new SmsException($"The site has no method {objectClass}.{methodName}.");
+            }
+
+            var packageId = instance["PackageID"];
+            foreach (var contentId in ((System.Collections.IEnumerable)parameters["ContentIDs"]).Cast<object>())
+            {
+                var conditions = new[]
+                {
+                    new KeyValuePair<string, string>("PackageID", Convert.ToString(packageId, CultureInfo.InvariantCulture)),
+                    new KeyValuePair<string, string>("ContentID", Convert.ToString(contentId, CultureInfo.InvariantCulture))
+                };
+                foreach (var row in Find("SMS_PackageToContent", conditions))
+                {
+                    Delete("SMS_PackageToContent", row);
+                }
+
+                if (methodName == "AddUpdateContent")
+                {
+                    Store("SMS_PackageToContent", new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase)
+                    {
+                        ["PackageID"] = packageId,
+                        ["ContentID"] = Convert.ToUInt32(contentId, CultureInfo.InvariantCulture)
+                    });
+                }
+            }
+
+            return Out(0);
+        }
+
+        /// <summary>
+        /// Records a finished synchronization of the site's software update point (the server its WSUS configuration
+        /// names, else the site server itself).
+        /// </summary>
+        private IResultObject SyncNow()
+        {
+            var configuration = Find("SMS_SCI_Component", new[] { new KeyValuePair<string, string>("ComponentName", "SMS_WSUS_CONFIGURATION_MANAGER") })
+                .FirstOrDefault();
+            string wsusServer = configuration != null && configuration.TryGetValue("Props", out var props)
+                && props is Dictionary<string, IResultObject> embedded && embedded.TryGetValue("DefaultWSUS", out var name)
+                ? name["Value1"].StringValue
+                : ServerName;
+            var conditions = new[] { new KeyValuePair<string, string>("SiteCode", SiteCode), new KeyValuePair<string, string>("WSUSServerName", wsusServer) };
+            var status = Find("SMS_SUPSyncStatus", conditions).FirstOrDefault();
+            if (status == null)
+            {
+                Store("SMS_SUPSyncStatus", status = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["SiteCode"] = SiteCode, ["WSUSServerName"] = wsusServer });
+            }
+
+            var now = DateTime.Now;
+            status["LastSyncState"] = 6702;
+            status["LastSyncStateTime"] = now;
+            status["LastSuccessfulSyncTime"] = now;
+            status["LastSyncErrorCode"] = 0;
+            return Out(0);
+        }
+
+        private IResultObject Out(int returnValue, params (string name, object value)[] values)
+        {
+            var result = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["ReturnValue"] = returnValue };
+            foreach (var (name, value) in values)
+            {
+                result[name] = value;
+            }
+
+            return new ResultObject(this, "__PARAMETERS", result, true);
         }
     }
 }
