@@ -19,6 +19,20 @@ namespace SYVIRIO.Controllers
 		public static void ClearCredential(string onBehalfOf) => CredentialController.ClearSavedCredential("Proxy", onBehalfOf);
 
 		/// <summary>
+		/// Requests go through the default proxy without credentials.
+		/// </summary>
+		public static void ClearProxy() => ProxyCredentials.InitGlobalProxy(null);
+
+		public static bool ConnectedToInternet(ProxyCredentials proxyCredentials) => ConnectedToInternetAsync(PropertiesController.ManifestUri, proxyCredentials).GetAwaiter().GetResult();
+
+		public static bool ConnectedToInternetWithoutProxy() => ConnectedToInternetWithoutProxyAsync(PropertiesController.ManifestUri).GetAwaiter().GetResult();
+
+		/// <summary>
+		/// Requests go through the default proxy with the saved proxy credential, if there is one.
+		/// </summary>
+		public static void InitializeProxy() => ProxyCredentials.InitGlobalProxy(TryLoadCredential(out Credential credential) ? new ProxyCredentials(credential) : ProxyCredentials.Empty);
+
+		/// <summary>
 		/// Tries the given credentials on the shared default proxy and always puts the proxy's
 		/// earlier credentials back, whatever the result.
 		/// </summary>
