@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using MELRERO.Core.BindingHelpers;
 using SYVIRIO.Controllers;
 
 namespace SYVIRIO.Controllers

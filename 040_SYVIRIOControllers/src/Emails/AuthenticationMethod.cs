@@ -10,6 +10,7 @@ namespace SYVIRIO.Controllers.Emails
         /// </summary>
         None,
         UseComputerAccountOfSiteServer,
-        SpecifyAnAccount
+        SpecifyAnAccount,
+        Take_the_From_address_account
     }
 }

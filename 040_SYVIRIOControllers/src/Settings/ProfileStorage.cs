@@ -118,7 +118,9 @@ namespace SYVIRIO.Controllers.Settings
             // name is read.
             using (WindowsIdentity principal = WindowsIdentity.GetCurrent())
             {
-                return FormatAccountName(principal.Name);
+                // Under Mono the name is the bare user name, without the domain that Windows gives it.
+                string name = principal.Name;
+                return FormatAccountName(WindowsAccount.IsValidAccountFormat(name) ? name : Environment.UserDomainName + "\\" + name);
             }
         }
     }
