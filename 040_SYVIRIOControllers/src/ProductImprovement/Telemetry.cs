@@ -321,7 +321,7 @@ namespace SYVIRIO.Controllers.ProductImprovement
 
 			// Unfortunately we don't have an UI framework registered in SCCM and this tracks it automatically 
 			// via the base implementation. We have to do it manually
-			_client.Context.Device.Id = MachineId.Calculate ().GetMachineId ().ToHexString ();
+			_client.Context.Device.Id = MELRERO.Licensing.Client.MachineId.Calculate ().GetMachineId ().ToHexString ();
 
 			// use one session id for the whole lifetime of this client
 			_client.Context.Session.Id = _sessionId;

@@ -118,9 +118,8 @@ namespace SYVIRIO.Controllers.Settings
             // name is read.
             using (WindowsIdentity principal = WindowsIdentity.GetCurrent())
             {
-                // Under Mono the name is the bare user name, without the domain that Windows gives it.
-                string name = principal.Name;
-                return FormatAccountName(WindowsAccount.IsValidAccountFormat(name) ? name : Environment.UserDomainName + "\\" + name);
+                // Mono names the current user without a domain: that of this machine is meant.
+                return FormatAccountName(principal.Name.IndexOf('\\') < 0 ? Environment.UserDomainName + "\\" + principal.Name : principal.Name);
             }
         }
     }
