@@ -82,6 +82,19 @@ namespace SYVIRIO.Controllers
         }
 
         /// <summary>
+        /// Runs the action on each element, in order.
+        /// </summary>
+        public static void ForEach<TSource>(this IEnumerable<TSource> source, Action<TSource> action)
+        {
+            Argument.NotNull(source, nameof(source));
+            Argument.NotNull(action, nameof(action));
+            foreach (var item in source)
+            {
+                action(item);
+            }
+        }
+
+        /// <summary>
         /// Throws on a null source instead of treating it as empty; Any() only pulls the first
         /// element, so the sequence is not fully enumerated.
         /// </summary>

@@ -41,6 +41,15 @@ namespace SYVIRIO.Controllers
         }
 
         /// <summary>
+        /// Writes the exception, and where in the source it was caught.
+        /// </summary>
+        public static void WriteLog(Exception exception, string filePath, string memberName, int lineNumber)
+        {
+            Write(string.Format(CultureInfo.InvariantCulture, "{0} ({1}:{2})", memberName, filePath, lineNumber));
+            WriteExceptionAndInnerExceptions(exception);
+        }
+
+        /// <summary>
         /// Writes the exception's type, message and stack, then those of each inner exception.
         /// </summary>
         public static void WriteExceptionAndInnerExceptions(Exception exception)

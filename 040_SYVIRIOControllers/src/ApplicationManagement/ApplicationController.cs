@@ -14,6 +14,7 @@ using SYVIRIO.Controllers.DatabaseSchema;
 using SYVIRIO.Controllers.DatabaseSchema.Accessors;
 using SYVIRIO.Controllers.DatabaseSchema.Repositories;
 using SYVIRIO.Controllers.Wmi;
+using SYVIRIO.Controllers.WQL;
 using Application = Microsoft.ConfigurationManagement.ApplicationManagement.Application;
 
 namespace SYVIRIO.Controllers.ApplicationManagement

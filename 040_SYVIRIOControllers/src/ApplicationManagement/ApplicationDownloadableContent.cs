@@ -1,5 +1,3 @@
-using Microsoft.ConfigurationManagement.ApplicationManagement.Exceptions;
-using Microsoft.ConfigurationManagement.ApplicationManagement.Validation;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -14,10 +12,7 @@ using System.Threading.Tasks;
 using MELRERO.Core;
 using MELRERO.Core.Diagnostics;
 using MELRERO.Core.Xml;
-using SYVIRIO.Controllers.Core;
 using SYVIRIO.Controllers.Properties;
-using SYVIRIO.Controllers.ViewModels;
-using MELRERO.Wsus.IO;
 using MELRERO.Wsus.Publisher;
 
 namespace SYVIRIO.Controllers.ApplicationManagement;

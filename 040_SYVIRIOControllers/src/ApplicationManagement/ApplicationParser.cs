@@ -12,7 +12,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Xml;
 using MELRERO.Core.Xml;
-using SYVIRIO.Controllers.Core;
 using SYVIRIO.Controllers.DatabaseSchema.Accessors;
 
 namespace SYVIRIO.Controllers.ApplicationManagement;

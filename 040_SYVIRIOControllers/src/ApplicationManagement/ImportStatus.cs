@@ -19,5 +19,6 @@ namespace SYVIRIO.Controllers.ApplicationManagement
         SuccessConfigManager = 10,
         FailureConfigManager = 11,
         FailureIntune = 12,
+        ShouldImport = Scheduled, // The importer takes the applications scheduled for import.
     }
 }

@@ -190,7 +190,7 @@ namespace SYVIRIO.Controllers.ApplicationManagement
         /// </summary>
         /// <returns>The exit code class.</returns>
         /// <param name="exitCodeClass">The exit code class.</param>
-        internal static ExitCodeClass ToExitCodeClass(string exitCodeClass)
+        internal static ExitCodeClass ToExitCodeClass(this string exitCodeClass)
         {
             // Values are trimmed but matched case-sensitively, so "success" is rejected.
             switch (exitCodeClass.Trim())
@@ -241,7 +241,7 @@ namespace SYVIRIO.Controllers.ApplicationManagement
         /// </summary>
         /// <returns>The content setting.</returns>
         /// <param name="uninstallContentSetting">The uninstall content setting.</param>
-        internal static UninstallContentSetting ToUninstallContentSetting(string uninstallContentSetting)
+        internal static UninstallContentSetting ToUninstallContentSetting(this string uninstallContentSetting)
         {
             switch (uninstallContentSetting.Trim())
             {

@@ -34,6 +34,14 @@ namespace SYVIRIO.Controllers.Catalog
         }
 
         /// <summary>
+        /// A catalog file as a manifest lists it: nothing of it is imported yet.
+        /// </summary>
+        public CatalogFileInfo(DateTime date, String digest, Int64 size)
+            : this(date, digest, size, 0)
+        {
+        }
+
+        /// <summary>
         /// Gets or sets the count of items in the catalog file.
         /// </summary>
         public Int32 Count

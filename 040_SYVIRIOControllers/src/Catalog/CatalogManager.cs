@@ -11,9 +11,6 @@ namespace SYVIRIO.Controllers.Catalog
 
     using MELRERO.Core;
     using SYVIRIO.Controllers.Alerts;
-    using SYVIRIO.Controllers.Catalog.Collators;
-    using SYVIRIO.Controllers.Catalog.Generators;
-    using SYVIRIO.Controllers.Catalog.Mappers;
     using SYVIRIO.Controllers.Licensing;
     using SYVIRIO.Controllers.Settings;
     using SYVIRIO.Controllers.UpdateTemplate;

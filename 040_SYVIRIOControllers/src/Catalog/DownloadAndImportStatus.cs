@@ -11,5 +11,10 @@ namespace SYVIRIO.Controllers.Catalog
         SignatureVerificationFailed,
         ImportFailed,
         Canceled,
+        Cancelled = Canceled,
+        UserCancelled = Canceled,
+        Imported = Success,
+        ParsingFailed = ImportFailed,
+        UnableToVerifySigner = SignatureVerificationFailed,
     }
 }

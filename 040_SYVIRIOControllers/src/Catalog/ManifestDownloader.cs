@@ -108,13 +108,13 @@ namespace SYVIRIO.Controllers.Catalog
 
 		private bool _hasErrors;
 
-		private void DownloadProgressReporter(DownloadProgress report, IProgress<CatalogProgress> catalogProgress)
+		private void DownloadProgressReporter(MELRERO.Deployment.Distribution.DownloadProgress report, IProgress<CatalogProgress> catalogProgress)
 		{
 			var msg = string.Empty;
 			// Any non-successful status flags the whole run as failed; that flag decides the
 			// return value and whether LastSyncTime is updated. Successful progress types not
 			// listed produce an empty message.
-			if (report.Status == Engines.Catalog.FileDownloadStatusType.Successful)
+			if (report.Status == MELRERO.Engines.Catalog.FileDownloadStatusType.Successful)
 			{
 				switch (report.ProgressType)
 				{
@@ -163,11 +163,11 @@ namespace SYVIRIO.Controllers.Catalog
 					syncSemaphore = new Semaphore(1, 1, GetType().AssemblyQualifiedName);
 					syncSemaphore.WaitOne(Timeout.Infinite, false);
 
-					void DownloadProgressReporterPartial(DownloadProgress rep) => DownloadProgressReporter(rep, catalogProgress);
+					void DownloadProgressReporterPartial(MELRERO.Deployment.Distribution.DownloadProgress rep) => DownloadProgressReporter(rep, catalogProgress);
 
 					// Cancellation is not passed to the synchronizer, so once started the sync
 					// runs until it finishes.
-					await synchronizer.SyncAllFilesWithManifestAsync(System.Threading.CancellationToken.None, new Progress<DownloadProgress>(DownloadProgressReporterPartial)).ConfigureAwait(false);
+					await synchronizer.SyncAllFilesWithManifestAsync(System.Threading.CancellationToken.None, new Progress<MELRERO.Deployment.Distribution.DownloadProgress>(DownloadProgressReporterPartial)).ConfigureAwait(false);
 					if (_hasErrors == false)
 					{
 						PropertiesController.LastSyncTime = DateTime.UtcNow;

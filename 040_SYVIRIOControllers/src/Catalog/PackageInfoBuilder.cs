@@ -10,7 +10,6 @@ namespace SYVIRIO.Controllers.Catalog
 	using MELRERO.Core;
 	using SYVIRIO.Branding;
 	using SYVIRIO.Controllers.Alerts;
-	using SYVIRIO.Controllers.Headless.Environment;
 	using SYVIRIO.Controllers.Licensing;
 	using SYVIRIO.Controllers.Properties;
 	using SYVIRIO.Controllers.Settings;

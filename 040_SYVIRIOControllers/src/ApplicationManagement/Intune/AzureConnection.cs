@@ -17,6 +17,7 @@ using MELRERO.Core.Security;
 using SYVIRIO.Controllers.Properties;
 using File = System.IO.File;
 using Task = System.Threading.Tasks.Task;
+using Core = MELRERO.Core;
 
 namespace SYVIRIO.Controllers.ApplicationManagement.Intune
 {

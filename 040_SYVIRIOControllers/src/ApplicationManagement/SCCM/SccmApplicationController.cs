@@ -2,6 +2,7 @@ using MELRERO.Core;
 using SYVIRIO.Controllers.DatabaseSchema.Repositories;
 using SYVIRIO.Controllers.Properties;
 using SYVIRIO.Controllers.Wmi;
+using SYVIRIO.Controllers.WQL;
 using Microsoft.ConfigurationManagement.ApplicationManagement;
 using Microsoft.ConfigurationManagement.ManagementProvider;
 using Microsoft.ConfigurationManagement.ManagementProvider.WqlQueryEngine;
