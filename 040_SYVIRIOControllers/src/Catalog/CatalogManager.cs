@@ -42,7 +42,7 @@ namespace SYVIRIO.Controllers.Catalog
         {
             Argument.NotNull(info, nameof(info));
             // Published products are recorded here only while a trial is active.
-            if (Licensing.Licensing.IsTrialActive)
+            if (Licensing.IsTrialActive)
             {
                 _catalogViewModel.AddPublishedProduct(info);
             }
