@@ -1,6 +1,6 @@
 using System.ComponentModel;
 using System.Windows.Forms;
-using SYVIRIO.UserControls.ValbeRia;
+using SYVIRIO.UserControls.STControls;
 
 namespace SYVIRIO.Forms
 {
@@ -37,23 +37,23 @@ namespace SYVIRIO.Forms
         {
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(AutomationSchedulerCve));
-            this.lcAutomationSchedulerCve = new SYVIRIO.UserControls.ValbeRia.STLayoutControl();
-            this.lblFiltering = new SYVIRIO.UserControls.ValbeRia.STLabel();
-            this.txtName = new SYVIRIO.UserControls.ValbeRia.STTextBox();
+            this.lcAutomationSchedulerCve = new SYVIRIO.UserControls.STControls.STLayoutControl();
+            this.lblFiltering = new SYVIRIO.UserControls.STControls.STLabel();
+            this.txtName = new SYVIRIO.UserControls.STControls.STTextBox();
             this.scheduleConfiguration = new SYVIRIO.Forms.ScheduleConfiguration();
-            this.lblTaskInformation = new SYVIRIO.UserControls.ValbeRia.STLabel();
-            this.btnCancel = new SYVIRIO.UserControls.ValbeRia.STSimpleButton();
-            this.btnAdd = new SYVIRIO.UserControls.ValbeRia.STSimpleButton();
-            this.cmbFilters = new SYVIRIO.UserControls.ValbeRia.STComboBox();
-            this.chkUseCustomFilter = new SYVIRIO.UserControls.ValbeRia.STCheckBox();
-            this.chkUseRecommendedProducts = new SYVIRIO.UserControls.ValbeRia.STCheckBox();
-            this.lblAdditionalFiltering = new SYVIRIO.UserControls.ValbeRia.STLabel();
-            this.lblFolderInstructions = new SYVIRIO.UserControls.ValbeRia.STLabel();
-            this.btnBrowse = new SYVIRIO.UserControls.ValbeRia.STSimpleButton();
-            this.txtCveSourceFolder = new SYVIRIO.UserControls.ValbeRia.STTextBox();
-            this.lblFormInstructions = new SYVIRIO.UserControls.ValbeRia.STLabel();
-            this.Root = new SYVIRIO.UserControls.ValbeRia.STLayoutControlGroup();
-            this.lgAdditionalFiltering = new SYVIRIO.UserControls.ValbeRia.STLayoutControlGroup();
+            this.lblTaskInformation = new SYVIRIO.UserControls.STControls.STLabel();
+            this.btnCancel = new SYVIRIO.UserControls.STControls.STSimpleButton();
+            this.btnAdd = new SYVIRIO.UserControls.STControls.STSimpleButton();
+            this.cmbFilters = new SYVIRIO.UserControls.STControls.STComboBox();
+            this.chkUseCustomFilter = new SYVIRIO.UserControls.STControls.STCheckBox();
+            this.chkUseRecommendedProducts = new SYVIRIO.UserControls.STControls.STCheckBox();
+            this.lblAdditionalFiltering = new SYVIRIO.UserControls.STControls.STLabel();
+            this.lblFolderInstructions = new SYVIRIO.UserControls.STControls.STLabel();
+            this.btnBrowse = new SYVIRIO.UserControls.STControls.STSimpleButton();
+            this.txtCveSourceFolder = new SYVIRIO.UserControls.STControls.STTextBox();
+            this.lblFormInstructions = new SYVIRIO.UserControls.STControls.STLabel();
+            this.Root = new SYVIRIO.UserControls.STControls.STLayoutControlGroup();
+            this.lgAdditionalFiltering = new SYVIRIO.UserControls.STControls.STLayoutControlGroup();
             this.lciLblAdditionalFiltering = new DevExpress.XtraLayout.LayoutControlItem();
             this.lciChkUseRecommendedProducts = new DevExpress.XtraLayout.LayoutControlItem();
             this.lciChkUseCustomFilter = new DevExpress.XtraLayout.LayoutControlItem();
@@ -63,12 +63,12 @@ namespace SYVIRIO.Forms
             this.lciBtnCancel = new DevExpress.XtraLayout.LayoutControlItem();
             this.emptySpaceItem2 = new DevExpress.XtraLayout.EmptySpaceItem();
             this.lciTaskInformation = new DevExpress.XtraLayout.LayoutControlItem();
-            this.lgCveSourceFolder = new SYVIRIO.UserControls.ValbeRia.STLayoutControlGroup();
+            this.lgCveSourceFolder = new SYVIRIO.UserControls.STControls.STLayoutControlGroup();
             this.lciLblFolderInstructions = new DevExpress.XtraLayout.LayoutControlItem();
             this.lciTxtCveSourceFolder = new DevExpress.XtraLayout.LayoutControlItem();
             this.lciBtnBrowse = new DevExpress.XtraLayout.LayoutControlItem();
             this.lciScheduleConfiguration = new DevExpress.XtraLayout.LayoutControlItem();
-            this.lgDescription = new SYVIRIO.UserControls.ValbeRia.STLayoutControlGroup();
+            this.lgDescription = new SYVIRIO.UserControls.STControls.STLayoutControlGroup();
             this.lciLblFormInstructions = new DevExpress.XtraLayout.LayoutControlItem();
             this.lciTxtName = new DevExpress.XtraLayout.LayoutControlItem();
             ((System.ComponentModel.ISupportInitialize)(this.lcAutomationSchedulerCve)).BeginInit();

@@ -18,7 +18,7 @@ using SYVIRIO.Controllers.Wmi;
 using SYVIRIO.Forms.Properties;
 using SYVIRIO.UserControls;
 using SYVIRIO.UserControls.Dialogs;
-using SYVIRIO.UserControls.ValbeRia;
+using SYVIRIO.UserControls.STControls;
 
 namespace SYVIRIO.Forms
 {

@@ -6,12 +6,13 @@ namespace SYVIRIO.Forms
     using System.IO;
     using System.Linq;
     using System.Text.RegularExpressions;
-    using Engines.Catalog;
+    using global::MELRERO.Engines.Catalog;
     using Controllers;
     using global::MELRERO.Core;
     using Microsoft.UpdateServices.Administration;
-    using Wsus.Publisher;
-    using Wsus.Publisher.Packaging;
+    using global::MELRERO.Wsus.Publisher;
+    using global::MELRERO.Wsus.Publisher.Packaging;
+    using ReturnCode = Microsoft.UpdateServices.Administration.ReturnCode;
 
     /// <summary>
     /// The serializable properties of an update catalog package, as

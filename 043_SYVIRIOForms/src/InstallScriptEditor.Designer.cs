@@ -7,7 +7,7 @@ namespace SYVIRIO.Forms
         private SYVIRIO.UserControls.STControls.STLayoutControlGroup layoutGroupInstallScriptEditor;
         private SYVIRIO.UserControls.STControls.STLabel lblInstructions;
         private DevExpress.XtraLayout.LayoutControlItem lcLblInstructions;
-        private XmlEditor editor;
+        private SYVIRIO.UserControls.XmlEditor editor;
         private DevExpress.XtraLayout.LayoutControlItem lcEditor;
         private DevExpress.XtraLayout.EmptySpaceItem emptySpaceItem1;
 
@@ -27,7 +27,7 @@ namespace SYVIRIO.Forms
             this.layoutGroupInstallScriptEditor = new SYVIRIO.UserControls.STControls.STLayoutControlGroup();
             this.lblInstructions = new SYVIRIO.UserControls.STControls.STLabel();
             this.lcLblInstructions = new DevExpress.XtraLayout.LayoutControlItem();
-            this.editor = new XmlEditor();
+            this.editor = new SYVIRIO.UserControls.XmlEditor();
             this.lcEditor = new DevExpress.XtraLayout.LayoutControlItem();
             this.emptySpaceItem1 = new DevExpress.XtraLayout.EmptySpaceItem();
             ((System.ComponentModel.ISupportInitialize)(this.lcInstallScriptEditor)).BeginInit();

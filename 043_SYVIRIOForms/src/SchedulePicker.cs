@@ -9,7 +9,6 @@ namespace SYVIRIO.Forms
     using EventArgs = System.EventArgs;
     using Enum = System.Enum;
     using static SYVIRIO.Controllers.ExtensionsGeneral;
-    using static SYVIRIO.Controllers.TaskSchedulerWrapper;
     using static SYVIRIO.UserControls.DevExpressExtensions;
     using TimeSpan = System.TimeSpan;
     using DateTimeKind = System.DateTimeKind;

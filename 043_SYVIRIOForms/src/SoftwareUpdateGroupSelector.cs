@@ -11,6 +11,7 @@ using SYVIRIO.Controllers.Categories;
 using SYVIRIO.Controllers.Wmi;
 using SYVIRIO.Forms.Properties;
 using SYVIRIO.UserControls;
+using STControls = SYVIRIO.UserControls.STControls;
 
 namespace SYVIRIO.Forms
 {

@@ -1,7 +1,6 @@
 using DevExpress.XtraDialogs;
 using DevExpress.XtraEditors;
 using DevExpress.XtraLayout;
-using DevExpress.XtraRichEdit.Model;
 using DevExpress.XtraTab;
 using Microsoft.UpdateServices.Administration;
 using MELRERO.Core;
@@ -12,7 +11,6 @@ using SYVIRIO.UserControls;
 using SYVIRIO.UserControls.Dialogs;
 using SYVIRIO.UserControls.STControls;
 using MELRERO.Wsus.Publisher;
-using MELRERO.Wsus.Publisher.Graphs;
 using MELRERO.Wsus.Publisher.Packaging;
 using System;
 using System.Collections.Generic;

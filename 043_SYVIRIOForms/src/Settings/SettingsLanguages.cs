@@ -16,7 +16,6 @@ using DevExpress.Skins;
 using DevExpress.LookAndFeel;
 using DevExpress.Utils;
 using DevExpress.XtraGrid.Columns;
-using DevExpress.Accessibility;
 using DevExpress.XtraGrid.Views.Base;
 using DevExpress.XtraGrid.Views.Grid;
 
