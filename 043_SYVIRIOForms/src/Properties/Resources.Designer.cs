@@ -72,6 +72,10 @@ namespace SYVIRIO.Forms.Properties
 
 		internal static string BadDataFormat => ResourceManager.GetString("BadDataFormat", resourceCulture);
 
+		internal static string BadSelectionOfCompositeType => ResourceManager.GetString("BadSelectionOfCompositeType", resourceCulture);
+
+		internal static string BadValueOfCompositeType => ResourceManager.GetString("BadValueOfCompositeType", resourceCulture);
+
 		internal static string BtnApplyAndNext => ResourceManager.GetString("BtnApplyAndNext", resourceCulture);
 
 		internal static string BtnCopyLabel => ResourceManager.GetString("BtnCopyLabel", resourceCulture);
@@ -129,6 +133,14 @@ namespace SYVIRIO.Forms.Properties
 		internal static string ClientServerVersionMismatch => ResourceManager.GetString("ClientServerVersionMismatch", resourceCulture);
 
 		internal static string CloseEditor => ResourceManager.GetString("CloseEditor", resourceCulture);
+
+		internal static string CompositeActionAdd => ResourceManager.GetString("CompositeActionAdd", resourceCulture);
+
+		internal static string CompositeActionFilterAgain => ResourceManager.GetString("CompositeActionFilterAgain", resourceCulture);
+
+		internal static string CompositeActionRemove => ResourceManager.GetString("CompositeActionRemove", resourceCulture);
+
+		internal static string CompositePickerParentType => ResourceManager.GetString("CompositePickerParentType", resourceCulture);
 
 		internal static string Confirm => ResourceManager.GetString("Confirm", resourceCulture);
 
@@ -698,6 +710,8 @@ namespace SYVIRIO.Forms.Properties
 
 		internal static string UpdatedCatalogAvailable_2 => ResourceManager.GetString("UpdatedCatalogAvailable_2", resourceCulture);
 
+		internal static string UpdatesSelectedBySmartFilter => ResourceManager.GetString("UpdatesSelectedBySmartFilter", resourceCulture);
+
 		internal static string UpdatingCatalogGrid_1 => ResourceManager.GetString("UpdatingCatalogGrid_1", resourceCulture);
 
 		internal static string UseLocalSourceFolder => ResourceManager.GetString("UseLocalSourceFolder", resourceCulture);
@@ -707,6 +721,8 @@ namespace SYVIRIO.Forms.Properties
 		internal static string UserFilesIgnored => ResourceManager.GetString("UserFilesIgnored", resourceCulture);
 
 		internal static string UserSettingHeader => ResourceManager.GetString("UserSettingHeader", resourceCulture);
+
+		internal static string UsingSmartFilter => ResourceManager.GetString("UsingSmartFilter", resourceCulture);
 
 		internal static string Utc => ResourceManager.GetString("Utc", resourceCulture);
 
