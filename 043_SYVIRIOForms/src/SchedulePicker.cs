@@ -121,25 +121,25 @@ namespace SYVIRIO.Forms
                 return;
             switch (schedule.IntervalType)
             {
-                case IntervalType.Passive:
+                case IntervalType.None:
                     LoadNoRecurrence(schedule);
-                    // A Passive schedule is either run-now or run-once. LoadNoRecurrence has
+                    // A schedule with no interval is either run-now or run-once. LoadNoRecurrence has
                     // already checked one of the two buttons, and the matching one is passed on.
                     RbRunTimeCheckedChanged(rbRunNow.Checked ? rbRunNow : (object)rbRunOnce, null);
                     break;
-                case IntervalType.OnBoot:
+                case IntervalType.OnNextReboot:
                     LoadNextReboot();
                     RbRunTimeCheckedChanged(rbRunAtReboot, null);
                     break;
-                case IntervalType.Daily:
+                case IntervalType.DailyOnSpecifiedDays:
                     LoadRecurringDaily(schedule);
                     RbRunTimeCheckedChanged(rbRunRecurring, null);
                     break;
-                case IntervalType.MonthlyDaysOfMonth:
+                case IntervalType.MonthlyOnSpecificDaysOfMonth:
                     LoadMonthlyOnSpecificDaysOfMonth(schedule);
                     RbRunTimeCheckedChanged(rbRunRecurring, null);
                     break;
-                case IntervalType.MonthlyDaysOfWeek:
+                case IntervalType.MonthlyOnRelativeDaysOfMonth:
                     LoadMonthlyOnRelativeDaysOfMonth(schedule);
                     RbRunTimeCheckedChanged(rbRunRecurring, null);
                     break;

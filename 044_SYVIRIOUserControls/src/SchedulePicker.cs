@@ -126,7 +126,7 @@ namespace SYVIRIO.UserControls
 				return;
 			switch (schedule.IntervalType)
 			{
-				case IntervalType.RunNow:
+				case IntervalType.None:
 					LoadNoRecurrence(schedule);
 					// LoadNoRecurrence may have checked either Run now or Run once, so the handler
 					// is given whichever one is now checked.
@@ -136,23 +136,23 @@ namespace SYVIRIO.UserControls
 							: rbRunOnce,
 						null);
 					break;
-				case IntervalType.AtNextReboot:
+				case IntervalType.OnNextReboot:
 					LoadNextReboot();
 					RbRunTimeCheckedChanged(rbRunAtReboot, null);
 					break;
-				case IntervalType.RunWeekly:
+				case IntervalType.DailyOnSpecifiedDays:
 					LoadRecurringDaily(schedule);
 					RbRunTimeCheckedChanged(rbRunRecurring, null);
 					break;
-				case IntervalType.RunDayOfMonth:
+				case IntervalType.MonthlyOnSpecificDaysOfMonth:
 					LoadMonthlyOnSpecificDaysOfMonth(schedule);
 					RbRunTimeCheckedChanged(rbRunRecurring, null);
 					break;
-				case IntervalType.RunWeekAndDayOfMonth:
+				case IntervalType.MonthlyOnRelativeDaysOfMonth:
 					LoadMonthlyOnRelativeDaysOfMonth(schedule);
 					RbRunTimeCheckedChanged(rbRunRecurring, null);
 					break;
-				case IntervalType.RunHourly:
+				case IntervalType.FromTimeOfDay:
 					LoadFromTimeOfDay(schedule);
 					RbRunTimeCheckedChanged(rbRunHourly, null);
 					break;
