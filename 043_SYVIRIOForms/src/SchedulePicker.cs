@@ -257,6 +257,15 @@ namespace SYVIRIO.Forms
             }
         }
 
+        // The scheduler's day and week sets hold the task scheduler's bits, whose localized names ExtensionsGeneral holds.
+        private static string Localized(Controllers.TaskSchedulerWrapper.WeeksOfMonth value) => value.Localized();
+
+        private static string Localized(DaysOfWeek value) => ((Controllers.TaskSchedulerWrapper.DaysOfWeek)value).Localized();
+
+        private static DateTime FromLocalTimeOfDay(TimeSpan? timeOfDay) => timeOfDay.FromLocalTimeOfDay();
+
+        private static int EarliestDayOfMonth(int daysOfMonth) => daysOfMonth.EarliestDayOfMonth();
+
         /// <summary>
         /// In design mode the lists stay empty.
         /// </summary>
@@ -270,23 +279,23 @@ namespace SYVIRIO.Forms
             cmbMonthlyDayOrdinal.Items.Add(
                 new ComboBoxItem<WeeksOfMonth>(
                     Localized(Controllers.TaskSchedulerWrapper.WeeksOfMonth.First),
-                    Controllers.TaskSchedulerWrapper.WeeksOfMonth.First));
+                    WeeksOfMonth.First));
             cmbMonthlyDayOrdinal.Items.Add(
                 new ComboBoxItem<WeeksOfMonth>(
                     Localized(Controllers.TaskSchedulerWrapper.WeeksOfMonth.Second),
-                    Controllers.TaskSchedulerWrapper.WeeksOfMonth.Second));
+                    WeeksOfMonth.Second));
             cmbMonthlyDayOrdinal.Items.Add(
                 new ComboBoxItem<WeeksOfMonth>(
                     Localized(Controllers.TaskSchedulerWrapper.WeeksOfMonth.Third),
-                    Controllers.TaskSchedulerWrapper.WeeksOfMonth.Third));
+                    WeeksOfMonth.Third));
             cmbMonthlyDayOrdinal.Items.Add(
                 new ComboBoxItem<WeeksOfMonth>(
                     Localized(Controllers.TaskSchedulerWrapper.WeeksOfMonth.Fourth),
-                    Controllers.TaskSchedulerWrapper.WeeksOfMonth.Fourth));
+                    WeeksOfMonth.Fourth));
             cmbMonthlyDayOrdinal.Items.Add(
                 new ComboBoxItem<WeeksOfMonth>(
                     Localized(Controllers.TaskSchedulerWrapper.WeeksOfMonth.Last),
-                    Controllers.TaskSchedulerWrapper.WeeksOfMonth.Last));
+                    WeeksOfMonth.Last));
             // Index 0 is selected so that CreateSchedule's casts of SelectedItem have an item to
             // work with after construction.
             cmbMonthlyDayOrdinal.SelectedIndex = 0;
