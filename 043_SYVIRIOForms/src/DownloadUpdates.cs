@@ -199,7 +199,7 @@ namespace SYVIRIO.Forms
                 // The handler is attached only for this call and removed in finally, so retries or
                 // later items never stack duplicate subscriptions.
                 _downloader.DownloadAndVerifyPackageProgress += DownloadProgressHandler;
-                if (!await _downloader.DownloadAndVerifySourceAsync(package, cacheId, true, null, _cancellationTokenSource.Token).ConfigureAwait(true))
+                if (!await _downloader.DownloadAndVerifySourceAsync(package, cacheId, false, null, _cancellationTokenSource.Token).ConfigureAwait(true))
                 {
                     Logging.WriteLog(Properties.Resources.DownloadAndVerifyFailed_1, package.Title);
                 }

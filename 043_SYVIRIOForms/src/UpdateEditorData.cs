@@ -38,7 +38,7 @@ namespace SYVIRIO.Forms
         public Guid NewId { get; set; }
         public string Title { get; }
         public string Language { get; }
-        public string SdpXml { get; }
+        public string SdpXml { get; set; }
         public DeployManifest DeployManifest { get; }
         public string AdditionalFilesPath { get; }
         public UpdateOrigin UpdateOrigin { get; set; }
