@@ -24,6 +24,14 @@ namespace SYVIRIO.Controllers
         Saved,
         Preserve,
         Success,
-        Warning
+        Warning,
+        Failure,
+        ErrorOccurred,
+        ResetStatus,
+        ActivateSuccess,
+        ActivateFailedKey,
+        ActivateDuplicateKey,
+        MarkKeyValid,
+        MarkKeyInvalid
     }
 }

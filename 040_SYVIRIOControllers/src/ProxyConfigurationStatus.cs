@@ -29,5 +29,15 @@ namespace SYVIRIO.Controllers
         /// Settings are no longer valid.
         /// </summary>
         Misconfigured,
+
+        /// <summary>
+        /// The address can't be reached directly and no proxy credential is saved.
+        /// </summary>
+        MissingUsernameOrPassword,
+
+        /// <summary>
+        /// The address can't be reached, not even with the saved proxy credential.
+        /// </summary>
+        Unconfigured,
     }
 }

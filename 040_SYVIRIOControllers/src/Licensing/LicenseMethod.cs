@@ -10,6 +10,9 @@ namespace SYVIRIO.Controllers.Licensing
         /// </summary>
         Unlicensed,
         Calvavex,
-        Lea
+        Lea,
+        None = Unlicensed,
+        ST = Calvavex,
+        LEA = Lea
     }
 }

@@ -1244,6 +1244,18 @@ namespace SYVIRIO.Controllers.Properties {
             }
         }
 
+        internal static string LicenseExpired_1 {
+            get {
+                return ResourceManager.GetString("LicenseExpired_1", resourceCulture);
+            }
+        }
+
+        internal static string LicenseExpiresSoon_2 {
+            get {
+                return ResourceManager.GetString("LicenseExpiresSoon_2", resourceCulture);
+            }
+        }
+
         internal static string Load {
             get {
                 return ResourceManager.GetString("Load", resourceCulture);
