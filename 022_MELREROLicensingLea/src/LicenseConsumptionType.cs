@@ -28,6 +28,16 @@ namespace MELRERO.Licensing.Lea
 		/// <summary>
 		/// Consume without restriction.
 		/// </summary>
-		Unrestricted
+		Unrestricted,
+
+		/// <summary>
+		/// The activation tool's name for <see cref="UserDefined"/>.
+		/// </summary>
+		Defined = UserDefined,
+
+		/// <summary>
+		/// The activation tool's name for consuming all seats: <see cref="Unrestricted"/>.
+		/// </summary>
+		AllLicenses = Unrestricted
 	}
 }

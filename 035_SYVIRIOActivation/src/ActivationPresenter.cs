@@ -47,7 +47,7 @@ namespace SYVIRIO.Activation
         internal static async Task<bool> EditProxySettingsAsync(
             IWin32Window owner,
             SettingsData settingsData,
-            CancellationToken cancellationToken)
+            CancellationToken cancellationToken = default)
         {
             using (ConfigureProxy form = new ConfigureProxy(settingsData.UseProxy))
             {

@@ -14,6 +14,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
+using STControls = SYVIRIO.UserControls.STControls;
 
 namespace SYVIRIO.Activation
 {
@@ -197,7 +198,7 @@ namespace SYVIRIO.Activation
         /// <summary>
         /// Creates the offline activation request as a zipped file.
         /// </summary>
-        private void BtnCreateRequestClick(object sender, EventArgs e) => CreateOfflineActivationRequest(zipIt: true);
+        private void BtnCreateRequestClick(object sender, EventArgs e) => CreateOfflineActivationRequest(trial: true);
 
         /// <summary>
         /// Edits the proxy settings held in _settingsData, which later online activations read.

@@ -39,5 +39,7 @@ namespace SYVIRIO.Controllers
                    ex is ArgumentException ||
                    ex is OperationCanceledException;
         }
+
+        public static void WriteLog(this Exception ex) => Logging.WriteLog(ex);
     }
 }
