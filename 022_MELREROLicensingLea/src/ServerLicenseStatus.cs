@@ -58,6 +58,16 @@ namespace MELRERO.Licensing.Lea
 		/// <summary>
 		/// An unknown server communication error has occurred.
 		/// </summary>
-		OtherError
+		OtherError,
+
+		/// <summary>
+		/// The activation tool's name for <see cref="InvalidCredentials"/>.
+		/// </summary>
+		InvalidLogin = InvalidCredentials,
+
+		/// <summary>
+		/// The activation tool's name for <see cref="ServiceUnavailable"/>.
+		/// </summary>
+		ServerUnavailable = ServiceUnavailable
 	}
 }

@@ -192,5 +192,23 @@ namespace SYVIRIO.Activation
         {
             TaskDialog.ShowOkError(owner, STMessage.ActivationRequiresDatabase);
         }
+
+        /// <summary>
+        /// A recoverable failure to save is logged and reported, and gives false.
+        /// </summary>
+        private static async Task<bool> TrySaveSettingsAsync(IWin32Window owner, SettingsData settingsData, CancellationToken cancellationToken)
+        {
+            try
+            {
+                await settingsData.SaveAsync(cancellationToken).ConfigureAwait(true);
+                return true;
+            }
+            catch (Exception ex) when (ex.IsRecoverable())
+            {
+                ex.WriteLog();
+                ShowDatabaseNotAvailableMessage(owner);
+                return false;
+            }
+        }
     }
 }

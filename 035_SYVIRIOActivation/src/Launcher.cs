@@ -39,7 +39,7 @@ namespace SYVIRIO.Activation
         private static void ActivateTrialInSilentMode()
         {
             var result = SilentActivation.ActivateTrialAsync().GetAwaiter().GetResult();
-            if (result.ErrorNumber == Licensing.Common.ErrorNumber.Success)
+            if (result.ErrorNumber == MELRERO.Licensing.Common.ErrorNumber.Success)
             {
                 Logging.WriteLog("Trial successfully activated.");
             }

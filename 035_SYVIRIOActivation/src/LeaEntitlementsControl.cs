@@ -65,9 +65,12 @@ namespace SYVIRIO.Activation
         /// The rules with the seats given here in place of the saved ones.
         /// </summary>
         internal IReadOnlyCollection<SeatConsumptionRule> GetPendingSeatConsumptions(IReadOnlyList<SeatConsumptionRule> rules) =>
-            rules.Select(rule => SccmLeaClient.IsPatchEntitlement(rule.EntitlementName) && _consumptionType == LicenseConsumptionType.Defined
-                    ? new SeatConsumptionRule(rule.EntitlementName, GetSeats(EntitlementType.Patch))
-                    : SccmLeaClient.IsRemoteEntitlement(rule.EntitlementName) ? new SeatConsumptionRule(rule.EntitlementName, GetSeats(EntitlementType.Remote)) : rule)
+            rules.Select(rule => GetEntitlementType(rule.EntitlementName) switch
+                {
+                    EntitlementType.Patch when _consumptionType == LicenseConsumptionType.Defined => new SeatConsumptionRule(rule.EntitlementName, GetSeats(EntitlementType.Patch)),
+                    EntitlementType.Remote => new SeatConsumptionRule(rule.EntitlementName, GetSeats(EntitlementType.Remote)),
+                    _ => rule
+                })
                 .ToArray();
 
         /// <summary>
@@ -120,10 +123,14 @@ namespace SYVIRIO.Activation
             _grid.ReadOnly = isReadOnly;
         }
 
+        /// <summary>
+        /// By the name's prefix, as the licence service names them.
+        /// </summary>
         private static EntitlementType? GetEntitlementType(string name) =>
-            SccmLeaClient.IsPatchEntitlement(name) ? EntitlementType.Patch
-            : SccmLeaClient.IsRemoteEntitlement(name) ? EntitlementType.Remote
-            : SccmLeaClient.IsFederalEntitlement(name) ? EntitlementType.Federal
+            name == null ? null
+            : name.StartsWith(SccmLeaClient.PatchLicenseName, StringComparison.Ordinal) ? EntitlementType.Patch
+            : name.StartsWith(SccmLeaClient.RemoteLicenseName, StringComparison.Ordinal) ? EntitlementType.Remote
+            : name.StartsWith(SccmLeaClient.FederalLicenseName, StringComparison.Ordinal) ? EntitlementType.Federal
             : (EntitlementType?)null;
 
         private void Bind()

@@ -95,7 +95,7 @@ namespace SYVIRIO.Activation
             {
                 // ConfigureAwait(true) resumes on the UI thread, which the catch and finally
                 // blocks need because they touch controls.
-                _settingsData = await SettingsDataFactory.GetSettingsForCurrentUserAsync().ConfigureAwait(true);
+                _settingsData = await SettingsDataFactory.GetSettingsForCurrentUserAsync(default).ConfigureAwait(true);
             }
             catch (Exception ex) when (ex.IsRecoverable())
             {

@@ -104,7 +104,7 @@ namespace SYVIRIO.Activation
             {
                 ClearStatus();
 
-                _settingsData = await SettingsDataFactory.GetSettingsForCurrentUserAsync().ConfigureAwait(continueOnCapturedContext: true);
+                _settingsData = await SettingsDataFactory.GetSettingsForCurrentUserAsync(default).ConfigureAwait(continueOnCapturedContext: true);
             }
             catch (Exception ex) when (ex.IsRecoverable())
             {

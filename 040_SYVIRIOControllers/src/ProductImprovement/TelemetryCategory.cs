@@ -21,6 +21,9 @@ namespace SYVIRIO.Controllers.ProductImprovement
         /// a failure here.
         /// </summary>
         Failure,
-        Navigate
+        Navigate,
+        License,
+        Wsus,
+        UnhandledException
     }
 }
