@@ -1,0 +1,165 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.Serialization;
+using System.Windows.Forms;
+using DevExpress.XtraEditors.DXErrorProvider;
+using MELRERO.Licensing.Common;
+using MELRERO.Licensing.Serialization.V8;
+using SYVIRIO.Activation.Properties;
+using SYVIRIO.Controllers;
+using SYVIRIO.Controllers.Licensing;
+using SYVIRIO.UserControls.STControls;
+using Xunit;
+
+namespace SYVIRIO.Activation.Tests
+{
+    // Each job of the activation tool, through the tool's own start, forms and controllers, against the refusing
+    // licence server: every activation ends at the refusal or rejection, and no licence is kept.
+    public class ActivationTests
+    {
+        private const string Key = "ABCDE12345FGHIJ67890KLMNO";
+        private static readonly string Desktop = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
+
+        private static string LicensePath => Harness.LicensePath;
+
+        [Fact]
+        public void SilentTrialIsRefusedByTheActivationServer()
+        {
+            int requests = Harness.LicenseServer.Requests, logged = Harness.Log.Count;
+            Harness.Main("-ACTIVATETRIAL");
+            Assert.Equal(requests + 1, Harness.LicenseServer.Requests);
+            Assert.Contains(Harness.Log.Skip(logged), line => line.Contains("401"));
+            Assert.False(File.Exists(LicensePath));
+        }
+
+        [Fact]
+        public void SilentKeyActivationIsRefusedByTheActivationServer()
+        {
+            int requests = Harness.LicenseServer.Requests, logged = Harness.Log.Count;
+            Harness.Main("-ACTIVATE", Key, "KLMNO67890FGHIJ12345ABCDE");
+            Assert.Equal(requests + 1, Harness.LicenseServer.Requests);
+            Assert.Contains(Harness.Log.Skip(logged), line => line.Contains(nameof(LicensingException)) && line.Contains("401"));
+            Assert.False(File.Exists(LicensePath));
+        }
+
+        [Fact]
+        public void AnEmptyKeyFieldAddsNoKey()
+        {
+            Harness.Run(() =>
+            {
+                using (var form = new STActivationForm())
+                {
+                    Harness.Call(form, "BtnAddToList", form, EventArgs.Empty);
+                    Assert.Equal(Resources.KeyMalformed, Harness.Get<DXErrorProvider>(form, "errorProvider").GetError(Harness.Get<STTextBox>(form, "txtKey")));
+                    Assert.Empty(Harness.Get<STLicenseActivationView>(form, "uxActivationView").Items);
+                }
+            });
+        }
+
+        [Fact]
+        public void OfflineRequestFilesAreWrittenOnTheDesktopForTheListedKeys()
+        {
+            Directory.CreateDirectory(Desktop);
+            string request = Path.Combine(Desktop, "LicenseInfo.xml");
+            File.Delete(request);
+            var texts = new List<string>();
+            Harness.Run(() =>
+            {
+                using (var form = new STActivationForm())
+                {
+                    Harness.Get<STLicenseActivationView>(form, "uxActivationView").AddOrUpdate(STActivationItem.Create(Key));
+                    Harness.AnswerDialog("License:", "OK", texts);
+                    Harness.Call(form, "BtnCreateRequestClick", form, EventArgs.Empty);
+                }
+            });
+            Assert.Contains(Key, File.ReadAllText(request));
+            Assert.True(File.Exists(Path.Combine(Desktop, "DisconnectedLicenseInfo.txt")));
+            Assert.Contains(texts, text => text.Contains(Branding.Branded.ManualActivationUri.AbsoluteUri) || text.Contains(Branding.Branded.UpdateLicenseEmailAddress));
+        }
+
+        [Fact]
+        public void AnImportedLicenceFileWithoutAValidSignatureIsRejected()
+        {
+            Directory.CreateDirectory(Desktop);
+            var response = new ActivateResponse
+            {
+                ActivationKeys = new[] { new ActivationKeyInfoDto { ActivationKey = Key } },
+                License = new LicenseDto { ActivationKey = Key, Capabilities = new byte[] { 1, 2, 3 }, Validation = new byte[] { 4, 5, 6 } }
+            };
+            using (FileStream file = File.Create(Path.Combine(Desktop, "PatchLicense.xml")))
+                new DataContractSerializer(typeof(ActivateResponse)).WriteObject(file, response);
+
+            var texts = new List<string>();
+            Harness.Run(() =>
+            {
+                using (var form = new STActivationForm())
+                {
+                    Harness.AnswerDialog(Resources.OpenLicenseInfo, "Open", new List<string>());
+                    Harness.AnswerDialog(Resources.InvalidManualActivationFile, "OK", texts);
+                    Harness.Call(form, "BtnSelectRequestFile", form, EventArgs.Empty);
+                }
+            });
+            Assert.Contains(Resources.InvalidManualActivationFile, texts);
+            Assert.False(File.Exists(LicensePath));
+        }
+
+        [Fact]
+        public void TheLicenceServiceRefusesTheSignInAndTheCredentialIsForgotten()
+        {
+            int requests = Harness.LicenseServer.Requests;
+            string status = null;
+            Harness.Run(() =>
+            {
+                using (var form = new LeaActivationForm())
+                {
+                    Harness.Get<STTextBox>(form, "txtUserName").Text = "admin@example.org";
+                    Harness.Get<STPasswordBox>(form, "pbPassword").SetPassword("secret");
+                    Harness.Call(form, "BtnRefreshEntitlementsClick", form, EventArgs.Empty);
+                    STLabel label = Harness.Get<STLabel>(form, "lblStatus");
+                    Harness.WaitUntil(() => !string.IsNullOrWhiteSpace(label.Text));
+                    status = label.Text;
+                }
+            });
+            Assert.True(Harness.LicenseServer.Requests > requests);
+            Assert.Equal(Resources.InvalidLogin, status);
+            Assert.False(CredentialController.TryLoadCredential(SccmLeaClient.LeaCredentialName, null, out _));
+        }
+
+        [Fact]
+        public void TheStartOpensTheKeyFormForAKeptLicenceWhoseKeysDoNotValidate()
+        {
+            Directory.CreateDirectory(PropertiesController.ApplicationDataPath);
+            var kept = new LicenseContainer(new STLicense(new STActivationKey(Key), new byte[] { 1 }, new byte[] { 2 }),
+                new ActivationKeyStateSet(new[] { new ActivationKeyState(Key, null, ErrorNumber.Success) }));
+            using (FileStream file = File.Create(LicensePath))
+                kept.Serialize(file);
+            try
+            {
+                string state = null;
+                Harness.Run(() =>
+                {
+                    var timer = new Timer { Interval = 100 };
+                    timer.Tick += (s, e) =>
+                    {
+                        STActivationForm form = Application.OpenForms.OfType<STActivationForm>().FirstOrDefault();
+                        var items = form == null ? null : Harness.Get<STLicenseActivationView>(form, "uxActivationView").Items;
+                        if (items == null || items.Count == 0)
+                            return;
+                        timer.Dispose();
+                        state = $"{items.Single().Key} {items.Single().ActivationState}";
+                        Harness.Get<STSimpleButton>(form, "btnClose").PerformClick();
+                    };
+                    timer.Start();
+                    Harness.Main();
+                });
+                Assert.Equal($"{Key} {STActivationState.Error}", state);
+            }
+            finally
+            {
+                File.Delete(LicensePath);
+            }
+        }
+    }
+}
