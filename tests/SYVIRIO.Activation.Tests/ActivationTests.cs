@@ -10,6 +10,7 @@ using MELRERO.Licensing.Serialization.V8;
 using SYVIRIO.Activation.Properties;
 using SYVIRIO.Controllers;
 using SYVIRIO.Controllers.Licensing;
+using SYVIRIO.Controllers.Settings;
 using SYVIRIO.UserControls.STControls;
 using Xunit;
 
@@ -41,6 +42,30 @@ namespace SYVIRIO.Activation.Tests
             Harness.Main("-ACTIVATE", Key, "KLMNO67890FGHIJ12345ABCDE");
             Assert.Equal(requests + 1, Harness.LicenseServer.Requests);
             Assert.Contains(Harness.Log.Skip(logged), line => line.Contains(nameof(LicensingException)) && line.Contains("401"));
+            Assert.False(File.Exists(LicensePath));
+        }
+
+        [Fact]
+        public void OnlineKeyActivationFromTheFormIsRefused()
+        {
+            int requests = Harness.LicenseServer.Requests;
+            string status = null;
+            STActivationItem item = STActivationItem.Create(Key);
+            Harness.Run(() =>
+            {
+                using (var form = new STActivationForm())
+                {
+                    Harness.Get<STLicenseActivationView>(form, "uxActivationView").AddOrUpdate(item);
+                    Harness.Set(form, "_settingsData", new SettingsData());
+                    Harness.Call(form, "BtnApplyClick", form, EventArgs.Empty);
+                    STLabel label = Harness.Get<STLabel>(form, "lblStatus");
+                    Harness.WaitUntil(() => !string.IsNullOrWhiteSpace(label.Text));
+                    status = label.Text;
+                }
+            });
+            Assert.Equal(requests + 1, Harness.LicenseServer.Requests);
+            Assert.Equal(Resources.ErrorServerUnavailable, status);
+            Assert.Equal(STActivationState.Error, item.ActivationState);
             Assert.False(File.Exists(LicensePath));
         }
 
@@ -108,22 +133,23 @@ namespace SYVIRIO.Activation.Tests
         [Fact]
         public void TheLicenceServiceRefusesTheSignInAndTheCredentialIsForgotten()
         {
-            int requests = Harness.LicenseServer.Requests;
-            string status = null;
+            int requests = Harness.LicenseServer.Requests, logged = Harness.Log.Count;
+            var statuses = new List<string>();
             Harness.Run(() =>
             {
                 using (var form = new LeaActivationForm())
                 {
                     Harness.Get<STTextBox>(form, "txtUserName").Text = "admin@example.org";
                     Harness.Get<STPasswordBox>(form, "pbPassword").SetPassword("secret");
-                    Harness.Call(form, "BtnRefreshEntitlementsClick", form, EventArgs.Empty);
                     STLabel label = Harness.Get<STLabel>(form, "lblStatus");
-                    Harness.WaitUntil(() => !string.IsNullOrWhiteSpace(label.Text));
-                    status = label.Text;
+                    label.TextChanged += (s, e) => statuses.Add(label.Text);
+                    Harness.Call(form, "BtnRefreshEntitlementsClick", form, EventArgs.Empty);
+                    // The sign-in asks the service, and then refreshes the seats once more.
+                    Harness.WaitUntil(() => Harness.Log.Skip(logged).Count(line => line.Contains("LeaException")) >= 2);
                 }
             });
             Assert.True(Harness.LicenseServer.Requests > requests);
-            Assert.Equal(Resources.InvalidLogin, status);
+            Assert.Contains(Resources.InvalidLogin, statuses);
             Assert.False(CredentialController.TryLoadCredential(SccmLeaClient.LeaCredentialName, null, out _));
         }
 
