@@ -112,3 +112,8 @@ namespace DevExpress.Xpf.Utils.Themes {
 		public override string ToString() { return GetType().Name + "." + ResourceKey; }
 	}
 }
+
+namespace DevExpress.Xpf.Core {
+	/// <summary>A FrameworkContentElement that the controls' non-visual parts derive from.</summary>
+	public class DXFrameworkContentElement : FrameworkContentElement { }
+}
