@@ -21,7 +21,20 @@ namespace DevExpress.Mvvm.Native {
 
 namespace DevExpress.Mvvm.Native {
 	/// <summary>A freezable that makes copies of its own type and tells derived classes when it freezes.</summary>
-	public abstract class FreezableBase : Freezable {
+	public abstract class FreezableBase : Freezable, System.ComponentModel.INotifyPropertyChanged {
+		public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+		protected void RaisePropertyChanged(string propertyName) {
+			PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+		}
+		/// <summary>Stores value and raises PropertyChanged when it differs from the stored one.</summary>
+		protected bool SetProperty<T>(ref T storage, T value, string propertyName) {
+			if(System.Collections.Generic.EqualityComparer<T>.Default.Equals(storage, value)) return false;
+			WritePreamble();
+			storage = value;
+			WritePostscript();
+			RaisePropertyChanged(propertyName);
+			return true;
+		}
 		protected override Freezable CreateInstanceCore() { return (Freezable)System.Activator.CreateInstance(GetType()); }
 		protected sealed override bool FreezeCore(bool isChecking) {
 			if(!isChecking) FreezeCore();
