@@ -42,6 +42,44 @@ namespace DevExpress.XtraScheduler {
 		public void AddRange(System.Collections.Generic.IEnumerable<TimeInterval> intervals) {
 			foreach(TimeInterval interval in intervals) Add(interval);
 		}
+		public TimeSpan Duration { get { return End - Start; } }
+		/// <summary>Replaces the content with the intervals of source.</summary>
+		public void TransformTo(TimeIntervalCollection source) {
+			TimeInterval[] intervals = source.ToArray();
+			Clear();
+			AddRange(intervals);
+		}
+		public virtual DateTime RoundToStart(TimeInterval interval) { return interval.Start; }
+		public virtual DateTime RoundToEnd(TimeInterval interval) { return interval.End; }
+		protected override void InsertItem(int index, TimeInterval item) {
+			DateTime start = RoundToStart(item), end = RoundToEnd(item);
+			base.InsertItem(index, start == item.Start && end == item.End ? item : new TimeInterval(start, end));
+		}
+	}
+
+	/// <summary>Intervals widened to whole days.</summary>
+	public class DayIntervalCollection : TimeIntervalCollection {
+		public override DateTime RoundToStart(TimeInterval interval) { return interval.Start.Date; }
+		public override DateTime RoundToEnd(TimeInterval interval) {
+			DateTime end = interval.End;
+			if(end == DateTime.MaxValue.Date || end == DateTime.MaxValue) return DateTime.MaxValue.Date;
+			return end.TimeOfDay == TimeSpan.Zero && end > interval.Start ? end : end.Date.AddDays(1);
+		}
+	}
+
+	/// <summary>Intervals widened to whole weeks that begin on FirstDayOfWeek.</summary>
+	public class WeekIntervalCollection : DayIntervalCollection {
+		public DayOfWeek FirstDayOfWeek { get; set; } = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek;
+		public override DateTime RoundToStart(TimeInterval interval) {
+			DateTime day = base.RoundToStart(interval);
+			int back = ((int)day.DayOfWeek - (int)FirstDayOfWeek + 7) % 7;
+			return (day - DateTime.MinValue).TotalDays < back ? DateTime.MinValue : day.AddDays(-back);
+		}
+		public override DateTime RoundToEnd(TimeInterval interval) {
+			DateTime end = base.RoundToEnd(interval);
+			int forward = ((int)FirstDayOfWeek - (int)end.DayOfWeek + 7) % 7;
+			return (DateTime.MaxValue - end).TotalDays <= forward ? DateTime.MaxValue.Date : end.AddDays(forward);
+		}
 	}
 
 	public class TimeOfDayInterval {
