@@ -1,7 +1,6 @@
 namespace DevExpress.Xpf.Scheduling {
 	using System.ComponentModel;
 	using System.Windows.Markup;
-	using DevExpress.Mvvm.POCO;
 	using DevExpress.Mvvm.Native;
 	using DevExpress.XtraScheduler;
 	using DevExpress.XtraScheduler.Internal;

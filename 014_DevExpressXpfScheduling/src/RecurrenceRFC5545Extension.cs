@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Markup;
-using DevExpress.Xpf.Scheduling.Native;
 
 namespace DevExpress.Xpf.Scheduling {
 	/// <summary>

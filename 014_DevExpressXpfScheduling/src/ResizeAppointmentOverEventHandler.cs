@@ -1,6 +1,3 @@
-using DevExpress.Xpf.Scheduling.Drawing;
-using DevExpress.Xpf.Scheduling.UICore;
-using DevExpress.Xpf.Scheduling.UINotifications;
 namespace DevExpress.Xpf.Scheduling {
 	/// <summary>
 	/// Signature for handlers raised while a resize is dragged over the view.

@@ -1,6 +1,3 @@
-using DevExpress.Xpf.Scheduling.Drawing;
-using DevExpress.Xpf.Scheduling.UICore;
-using DevExpress.Xpf.Scheduling.Reminders;
 namespace DevExpress.Xpf.Scheduling {
 	/// <summary>
 	/// Signature for handlers raised before clipboard content is pasted as appointments.

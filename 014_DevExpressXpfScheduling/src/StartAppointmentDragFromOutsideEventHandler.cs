@@ -1,5 +1,3 @@
-using DevExpress.Xpf.Scheduling.Drawing;
-using DevExpress.Xpf.Scheduling.UICore;
 namespace DevExpress.Xpf.Scheduling {
 	/// <summary>
 	/// Signature for handlers raised when a drag from outside the control enters it.

@@ -1,5 +1,3 @@
-using DevExpress.Xpf.Scheduling.Drawing;
-using DevExpress.Xpf.Scheduling.UICore;
 namespace DevExpress.Xpf.Scheduling {
 	/// <summary>
 	/// Signature for handlers raised when an appointment resize begins.

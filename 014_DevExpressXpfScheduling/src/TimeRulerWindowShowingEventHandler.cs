@@ -1,5 +1,3 @@
-using DevExpress.Xpf.Scheduling.Drawing;
-using DevExpress.Xpf.Scheduling.UINotifications;
 namespace DevExpress.Xpf.Scheduling {
 	/// <summary>
 	/// Signature for handlers raised before the time ruler window opens.

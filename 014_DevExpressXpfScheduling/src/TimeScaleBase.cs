@@ -8,7 +8,6 @@ using DevExpress.Mvvm.UI.Native;
 using DevExpress.Utils;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Core.Native;
-using DevExpress.Xpf.Core.ReflectionExtensions;
 using DevExpress.Xpf.Scheduling.Common;
 using DevExpress.Xpf.Scheduling.Internal;
 

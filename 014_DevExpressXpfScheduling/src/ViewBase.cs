@@ -10,9 +10,7 @@ using DevExpress.XtraScheduler;
 using DevExpress.XtraScheduler.Native;
 using DevExpress.Xpf.Scheduling.Input;
 using DevExpress.Xpf.Scheduling.Internal;
-using DevExpress.Xpf.Scheduling.Reporting.Native;
 using DevExpress.Xpf.Scheduling.VisualData;
-using DevExpress.XtraScheduler.Services.Implementation;
 namespace DevExpress.Xpf.Scheduling {
 	/// <summary>
 	/// Base class for scheduler views. It links a view to its SchedulerControl on attach and pushes

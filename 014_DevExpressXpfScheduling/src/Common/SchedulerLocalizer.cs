@@ -1,7 +1,6 @@
 namespace DevExpress.Xpf.Scheduling.Common {
 	using System;
 	using DevExpress.Utils;
-	using DevExpress.Utils.Design;
 	using DevExpress.Utils.Localization;
 	using DevExpress.Utils.Localization.Internal;
 	using DevExpress.Xpf.Core;

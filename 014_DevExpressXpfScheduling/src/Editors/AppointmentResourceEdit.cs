@@ -3,7 +3,6 @@ using DevExpress.Xpf.Core;
 using System.Linq.Expressions;
 using DevExpress.Utils;
 using DevExpress.Xpf.Editors;
-using DevExpress.Xpf.Core.DataSources;
 namespace DevExpress.Xpf.Scheduling.Editors {
 	[DXToolboxBrowsable, ToolboxTabName(AssemblyInfo.SRCategorySchedulingXpf)]
 	public class AppointmentResourceEdit : ItemComboBoxEdit {

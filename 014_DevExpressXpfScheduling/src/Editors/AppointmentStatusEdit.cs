@@ -1,5 +1,4 @@
 using DevExpress.Xpf.Core;
-using DevExpress.XtraScheduler.Services;
 using DevExpress.Utils;
 using DevExpress.Mvvm.UI.Native;
 

@@ -4,7 +4,6 @@ using System.Windows;
 using DevExpress.Utils;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Editors;
-using DevExpress.Xpf.Editors.Settings;
 namespace DevExpress.Xpf.Scheduling.Editors {
 	[DXToolboxBrowsable, ToolboxTabName(AssemblyInfo.SRCategorySchedulingXpf)]
 	public class TimeZoneEdit : ComboBoxEdit {

@@ -3,7 +3,6 @@ using System.Windows.Input;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Utils;
 using DevExpress.XtraScheduler;
-using DevExpress.XtraEditors;
 using DevExpress.XtraScheduler.Internal;
 namespace DevExpress.Xpf.Scheduling.Input {
 	#region SchedulerDefaultMouseInputState

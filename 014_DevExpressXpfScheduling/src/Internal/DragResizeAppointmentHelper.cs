@@ -1,6 +1,5 @@
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.UI;
-using DevExpress.Xpf.Scheduling.Drawing;
 using DevExpress.XtraScheduler;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using DevExpress.Mvvm.Native;
 using DevExpress.Xpf.Core;
-using DevExpress.Xpf.Core.Internal;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 namespace DevExpress.Xpf.Scheduling.Internal {

@@ -1,5 +1,4 @@
 using DevExpress.Xpf.Core;
-using DevExpress.Xpf.Scheduling.UINotifications;
 namespace DevExpress.Xpf.Scheduling.Internal {
 	/// <summary>
 	/// Leaf node of the resource tree; GroupId names the ITreeGroup.Id of its parent group.

@@ -1,4 +1,3 @@
-using DevExpress.Xpf.Scheduling.Drawing;
 using DevExpress.Xpf.Scheduling.Input;
 namespace DevExpress.Xpf.Scheduling.Internal {
 	/// <summary>

@@ -1,11 +1,9 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using DevExpress.Data.Selection;
 using DevExpress.Mvvm.Native;
 using DevExpress.Xpf.Core.Native;
 using DevExpress.Xpf.Core;
-using DevExpress.Xpf.Scheduling.Reminders.Localization;
 
 namespace DevExpress.Xpf.Scheduling.Internal {
 	public class TreeManager : TreeManagerBase {

@@ -1,5 +1,4 @@
 using DevExpress.Xpf.Scheduling.VisualData;
-using DevExpress.Xpf.Scheduling.Visuals;
 
 namespace DevExpress.Xpf.Scheduling.Internal {
     /// <summary>

@@ -7,7 +7,6 @@ using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Core.Native;
 using DevExpress.Mvvm.UI.Native;
 using System.Windows.Controls;
-using DevExpress.XtraPrinting.Native;
 using System.Linq.Expressions;
 namespace DevExpress.Xpf.Scheduling.Visual {
 	/// <summary>

@@ -1,4 +1,3 @@
-using DevExpress.Xpf.Editors.Native;
 using DevExpress.Xpf.Scheduling.Panels;
 using DevExpress.Xpf.Scheduling.VisualData;
 using System.Windows;

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
-using DevExpress.Xpf.Printing;
 namespace DevExpress.Xpf.Scheduling.Visual {
 	public class MonthViewGroupByDateControl : MonthViewControlBase {
 		static MonthViewGroupByDateControl() {

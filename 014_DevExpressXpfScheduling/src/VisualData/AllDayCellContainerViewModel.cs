@@ -2,7 +2,6 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;
-	using DevExpress.Internal;
 	using DevExpress.Mvvm;
 	using DevExpress.Mvvm.Native;
 	using DevExpress.XtraScheduler;
