@@ -2,7 +2,6 @@ using DevExpress.Mvvm.UI.Interactivity;
 using System.Windows;
 using DevExpress.Xpf.Bars;
 using DevExpress.Mvvm.UI.Native;
-using DevExpress.Xpf.Scheduling.VisualIntervalCalculation;
 using DevExpress.XtraScheduler;
 
 namespace DevExpress.Xpf.Scheduling.Common
