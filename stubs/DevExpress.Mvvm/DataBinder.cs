@@ -11,15 +11,20 @@ using System.Windows;
 
 namespace DevExpress.Mvvm.Native {
 	public interface IDataBinder<T> : IDisposable {
-		/// <summary>Sets the target from the source path now and on every change along the path. A path that can't
-		/// be resolved gives fallbackValue. forceUpdate calls the setter even when the value did not change.</summary>
-		IDataBinder<T> BindOneWay(string targetProperty, string[] sourcePath, Action<T, object> setTarget, object fallbackValue = null, bool forceUpdate = false);
-		/// <summary>As BindOneWay; UpdateSource(targetProperty) or a change of targetProperty writes
-		/// getTarget(target, type of the source member) back to the source path.</summary>
-		IDataBinder<T> BindTwoWay(string targetProperty, string[] sourcePath, Func<T, Type, object> getTarget, Action<T, object> setTarget, object fallbackValue = null, bool forceUpdate = false);
+		/// <summary>
+		/// Sets the target from the source member chain props whenever a member along it changes: through setter, or,
+		/// without one, into the target member named path. A chain that can't be resolved gives fallbackValue.
+		/// bindFirst sets the target at once; otherwise the first change (or RestoreTargetUpdates) does.
+		/// </summary>
+		IDataBinder<T> BindOneWay(string path, string[] props, Action<T, object> setter = null, object fallbackValue = null, bool bindFirst = false);
+		/// <summary>As BindOneWay for the one source member prop, with its value as TValue.</summary>
+		IDataBinder<T> BindOneWay<TValue>(string prop, Action<T, TValue> setter, bool bindFirst = false);
+		/// <summary>As BindOneWay; UpdateSource(path) or a change of the target member path writes
+		/// getter(target, type of the source member) back to the source chain.</summary>
+		IDataBinder<T> BindTwoWay(string path, string[] props, Func<T, Type, object> getter, Action<T, object> setter, object fallbackValue = null, bool bindFirst = false);
 		void SuppressTargetUpdates();
 		void RestoreTargetUpdates();
-		void UpdateSource(string targetProperty);
+		void UpdateSource(string path);
 	}
 
 	public static class DataBinder {
@@ -50,7 +55,6 @@ namespace DevExpress.Mvvm.Native {
 			public Action<T, object> SetTarget;
 			public Func<T, Type, object> GetTarget;
 			public object FallbackValue;
-			public bool ForceUpdate;
 			public object LastValue = DependencyProperty.UnsetValue;
 			public readonly List<object> Listened = new List<object>();
 		}
@@ -71,27 +75,34 @@ namespace DevExpress.Mvvm.Native {
 		T Target { get { return target is WeakReference w ? (T)w.Target : (T)target; } }
 		object Source { get { return source is WeakReference w ? w.Target : source; } }
 
-		public IDataBinder<T> BindOneWay(string targetProperty, string[] sourcePath, Action<T, object> setTarget, object fallbackValue = null, bool forceUpdate = false) {
-			return Add(new Binding { TargetProperty = targetProperty, Path = sourcePath ?? new string[0], SetTarget = setTarget, FallbackValue = fallbackValue, ForceUpdate = forceUpdate });
+		public IDataBinder<T> BindOneWay(string path, string[] props, Action<T, object> setter = null, object fallbackValue = null, bool bindFirst = false) {
+			if(setter == null && path != null)
+				setter = (x, v) => DataBinder.SetMember(x, path, v);
+			return Add(new Binding { TargetProperty = path, Path = props ?? new string[0], SetTarget = setter ?? ((x, v) => { }), FallbackValue = fallbackValue }, bindFirst);
 		}
-		public IDataBinder<T> BindTwoWay(string targetProperty, string[] sourcePath, Func<T, Type, object> getTarget, Action<T, object> setTarget, object fallbackValue = null, bool forceUpdate = false) {
-			return Add(new Binding { TargetProperty = targetProperty, Path = sourcePath ?? new string[0], GetTarget = getTarget, SetTarget = setTarget, FallbackValue = fallbackValue, ForceUpdate = forceUpdate });
+		public IDataBinder<T> BindOneWay<TValue>(string prop, Action<T, TValue> setter, bool bindFirst = false) {
+			return BindOneWay(null, new[] { prop }, (x, v) => setter(x, v is TValue value ? value : default(TValue)), null, bindFirst);
 		}
-		IDataBinder<T> Add(Binding binding) {
+		public IDataBinder<T> BindTwoWay(string path, string[] props, Func<T, Type, object> getter, Action<T, object> setter, object fallbackValue = null, bool bindFirst = false) {
+			return Add(new Binding { TargetProperty = path, Path = props ?? new string[0], GetTarget = getter, SetTarget = setter, FallbackValue = fallbackValue }, bindFirst);
+		}
+		IDataBinder<T> Add(Binding binding, bool bindFirst) {
 			bindings.Add(binding);
-			UpdateTarget(binding);
+			UpdateTarget(binding, bindFirst);
 			return this;
 		}
 		public void SuppressTargetUpdates() { suppressCount++; }
 		public void RestoreTargetUpdates() {
 			if(suppressCount > 0 && --suppressCount == 0)
-				foreach(Binding binding in bindings.ToArray())
+				foreach(Binding binding in bindings.ToArray()) {
+					binding.LastValue = DependencyProperty.UnsetValue;
 					UpdateTarget(binding);
+				}
 		}
-		public void UpdateSource(string targetProperty) {
+		public void UpdateSource(string path) {
 			T t = Target;
 			if(t == null || disposed || updatingTarget) return;
-			foreach(Binding binding in bindings.Where(x => x.GetTarget != null && x.TargetProperty == targetProperty).ToArray()) {
+			foreach(Binding binding in bindings.Where(x => x.GetTarget != null && x.TargetProperty == path).ToArray()) {
 				object owner = Source;
 				for(int i = 0; i < binding.Path.Length - 1 && owner != null; i++)
 					owner = DataBinder.GetMember(owner, binding.Path[i], out _);
@@ -105,7 +116,7 @@ namespace DevExpress.Mvvm.Native {
 				binding.LastValue = DependencyProperty.UnsetValue;
 			}
 		}
-		void UpdateTarget(Binding binding) {
+		void UpdateTarget(Binding binding, bool setTarget = true) {
 			Unlisten(binding);
 			object value = Source;
 			if(value == null && source is WeakReference) {
@@ -128,8 +139,12 @@ namespace DevExpress.Mvvm.Native {
 				Detach();
 				return;
 			}
+			if(!setTarget) {
+				binding.LastValue = value;
+				return;
+			}
 			if(suppressCount > 0 || updatingSource) return;
-			if(!binding.ForceUpdate && Equals(value, binding.LastValue)) return;
+			if(Equals(value, binding.LastValue)) return;
 			binding.LastValue = value;
 			updatingTarget = true;
 			try {

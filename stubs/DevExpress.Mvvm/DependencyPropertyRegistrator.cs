@@ -41,6 +41,11 @@ namespace DevExpress.Mvvm.UI.Native {
 			propertyField = DependencyProperty.Register(GetName(property), typeof(TProp), typeof(T), Metadata(defaultValue, Changed(changedCallback), null, options));
 			return this;
 		}
+		public DependencyPropertyRegistrator<T> Register<TProp>(Expression<Func<T, TProp>> property, out DependencyProperty propertyField, TProp defaultValue, Action<T, DependencyPropertyChangedEventArgs> changedCallback, FrameworkPropertyMetadataOptions options = FrameworkPropertyMetadataOptions.None) {
+			PropertyChangedCallback changed = changedCallback == null ? null : new PropertyChangedCallback((d, e) => changedCallback((T)d, e));
+			propertyField = DependencyProperty.Register(GetName(property), typeof(TProp), typeof(T), Metadata(defaultValue, changed, null, options));
+			return this;
+		}
 		public DependencyPropertyRegistrator<T> Register<TProp>(Expression<Func<T, TProp>> property, out DependencyProperty propertyField, TProp defaultValue, Action<T, TProp, TProp> changedCallback, FrameworkPropertyMetadataOptions options = FrameworkPropertyMetadataOptions.None) {
 			return Register(property, out propertyField, defaultValue, changedCallback, null, options);
 		}

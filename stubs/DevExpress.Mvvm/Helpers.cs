@@ -15,6 +15,18 @@ namespace DevExpress.Mvvm.Native {
 		}
 	}
 
+	public static class EnumerableExtensions {
+		/// <summary>The index of the first element that matches predicate, or -1.</summary>
+		public static int IndexOf<T>(this IEnumerable<T> source, Func<T, bool> predicate) {
+			int index = 0;
+			foreach(T item in source) {
+				if(predicate(item)) return index;
+				index++;
+			}
+			return -1;
+		}
+	}
+
 	public static class SetPropertyHelper {
 		/// <summary>Stores value and calls changed when it differs from the stored one; true when it did.</summary>
 		public static bool Set<T>(ref T storage, T value, Action changed) {

@@ -16,6 +16,8 @@ namespace DevExpress.Mvvm {
 		public TimeSpan Duration { get { return End - Start; } }
 		public bool IsEmpty { get { return Start == End; } }
 		public bool Contains(DateTime value) { return value >= Start && value < End; }
+		/// <summary>As Contains(value); includeEnd also counts End itself.</summary>
+		public bool Contains(DateTime value, bool includeEnd) { return value >= Start && (value < End || (includeEnd && value == End)); }
 		public bool Contains(DateTimeRange range) { return range.Start >= Start && range.End <= End; }
 		public bool IntersectsWith(DateTimeRange range) { return range.Start < End && Start < range.End; }
 		public DateTimeRange Intersect(DateTimeRange range) {

@@ -75,6 +75,12 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			RaisePropertyChanged(propName, oldValue);
 			return true;
 		}
+		protected bool SetProperty<T>(ref T storage, T value, System.Linq.Expressions.Expression<System.Func<T>> property, System.Action onChanged = null) {
+			return SetProperty(ref storage, value, ((System.Linq.Expressions.MemberExpression)property.Body).Member.Name, onChanged);
+		}
+		protected bool SetProperty<T>(ref T storage, T value, System.Linq.Expressions.Expression<System.Func<T>> property, System.Action<T> onChanging, System.Action<T> onChanged) {
+			return SetProperty(ref storage, value, ((System.Linq.Expressions.MemberExpression)property.Body).Member.Name, onChanging, onChanged);
+		}
 		/// <summary>
 		/// onChanging runs before the PropertyChanging event, and onChanged runs before
 		/// PropertyChanged.
