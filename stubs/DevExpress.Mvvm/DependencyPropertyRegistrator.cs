@@ -7,7 +7,26 @@ using System.Windows;
 using Expression = System.Linq.Expressions.Expression;
 
 namespace DevExpress.Mvvm.UI.Native {
-	public class DependencyPropertyRegistrator<T> where T : DependencyObject {
+	/// <summary>What a registrator chain is kept as once only metadata is left to override.</summary>
+	public class PropertyMetadataRegistrator<T> where T : DependencyObject { }
+
+	/// <summary>Registers one property per call and hands back its field: DependencyPropertyRegistrator.New&lt;T&gt;().Register(...).</summary>
+	public static class DependencyPropertyRegistrator {
+		public static SingleRegistrator<T> New<T>() where T : DependencyObject { return new SingleRegistrator<T>(); }
+		public class SingleRegistrator<T> where T : DependencyObject {
+			readonly DependencyPropertyRegistrator<T> registrator = DependencyPropertyRegistrator<T>.New();
+			public SingleRegistrator<T> OverrideMetadata(DependencyProperty property, object defaultValue) {
+				registrator.OverrideMetadata(property, defaultValue);
+				return this;
+			}
+			public DependencyProperty Register<TProp>(System.Linq.Expressions.Expression<Func<T, TProp>> property, TProp defaultValue, Action<T, TProp, TProp> changedCallback = null, FrameworkPropertyMetadataOptions options = FrameworkPropertyMetadataOptions.None) {
+				registrator.Register(property, out DependencyProperty field, defaultValue, changedCallback, options);
+				return field;
+			}
+		}
+	}
+
+	public class DependencyPropertyRegistrator<T> : PropertyMetadataRegistrator<T> where T : DependencyObject {
 		public static DependencyPropertyRegistrator<T> New() { return new DependencyPropertyRegistrator<T>(); }
 
 		static string GetName(LambdaExpression expression) {

@@ -3,14 +3,10 @@ using System.Windows;
 using System.Windows.Controls;
 
 using DevExpress.Mvvm.UI.Native;
-using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Scheduling.Visual;
 using DevExpress.Xpf.Scheduling.VisualData;
 using DevExpress.Utils;
 using DevExpress.XtraScheduler.Native;
-using DevExpress.Xpf.Grid.Themes;
-using DevExpress.Xpf.Scheduling.Commands;
-using DevExpress.Xpf.Scheduling.Drag;
 
 namespace DevExpress.Xpf.Scheduling.Panels {
 	/// <summary>

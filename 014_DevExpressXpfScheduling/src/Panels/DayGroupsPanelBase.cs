@@ -5,7 +5,6 @@ using System.Linq.Expressions;
 using System.Windows;
 using DevExpress.Mvvm.UI.Native;
 using System.Windows.Media.Animation;
-using DevExpress.Xpf.Grid.Native;
 
 namespace DevExpress.Xpf.Scheduling.Panels {
 	/// <summary>
