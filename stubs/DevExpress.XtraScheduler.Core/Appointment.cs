@@ -44,7 +44,8 @@ namespace DevExpress.XtraScheduler {
 	}
 
 	public class ResourceBase : Resource {
-		public static readonly Resource Empty = new ResourceBase(null, string.Empty);
+		public static readonly Resource Empty = new ResourceBase(EmptyResourceId.Id, string.Empty);
+		public static bool IsEmptyResourceId(object id) { return id == null || id is EmptyResourceId; }
 		public ResourceBase(object id, string caption) { Id = id; Caption = caption; Visible = true; }
 		public object Id { get; }
 		public string Caption { get; set; }
@@ -52,6 +53,12 @@ namespace DevExpress.XtraScheduler {
 		public bool Visible { get; set; }
 	}
 
+	/// <summary>The id of "no resource".</summary>
+	public sealed class EmptyResourceId {
+		public static readonly EmptyResourceId Id = new EmptyResourceId();
+		EmptyResourceId() { }
+		public override string ToString() { return "EmptyResourceId"; }
+	}
 	public class ResourceBaseCollection : List<Resource> { }
 	public class AppointmentBaseCollection : List<Appointment> { }
 	public class AppointmentResourceIdCollection : ObservableCollection<object> {

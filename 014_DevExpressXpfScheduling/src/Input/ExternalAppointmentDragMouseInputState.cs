@@ -3,7 +3,6 @@ using System.Windows.Input;
 using System.Windows;
 using DevExpress.Xpf.Scheduling.Internal;
 using DevExpress.Utils;
-using DevExpress.Xpf.Scheduling.Services;
 namespace DevExpress.Xpf.Scheduling.Input {
 	/// <summary>
 	/// Handles a drag that enters the scheduler from outside. The controller is built from the

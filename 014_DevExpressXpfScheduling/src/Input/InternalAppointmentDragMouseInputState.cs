@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Input;
 using DevExpress.Xpf.Scheduling.Internal;
-using DevExpress.Xpf.Scheduling.Services;
 using DevExpress.Utils;
 namespace DevExpress.Xpf.Scheduling.Input {
 	/// <summary>

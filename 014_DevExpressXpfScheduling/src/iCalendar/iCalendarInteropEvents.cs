@@ -1,7 +1,6 @@
 namespace DevExpress.Xpf.Scheduling.iCalendar {
 	using System;
 	using DevExpress.XtraScheduler.Native;
-	using DevExpress.XtraScheduler.iCalendar;
 	using DevExpress.Xpf.Scheduling.Internal;
 	/// <summary>
 	/// Args for the item-level exported and imported events; the Exporting and Importing variants
