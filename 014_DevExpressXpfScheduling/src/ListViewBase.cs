@@ -6,7 +6,6 @@ namespace DevExpress.Xpf.Scheduling {
 	using DevExpress.Mvvm;
 	using DevExpress.Mvvm.Native;
 	using DevExpress.XtraScheduler;
-	using DevExpress.XtraScheduler.Commands;
 	using DevExpress.Xpf.Scheduling.VisualData;
 	using DevExpress.Xpf.Bars;
 	#region ListViewBase

@@ -12,7 +12,7 @@ using System.ComponentModel;
 using System.Linq;
 
 namespace DevExpress.Mvvm.Native {
-	public abstract class BoundCollectionBase<T> : ObservableCollection<T> where T : class {
+	public abstract class BoundCollectionBase<T> : DXObservableCollection<T> where T : class {
 		object sourceCore;
 		readonly Dictionary<object, T> idCache = new Dictionary<object, T>();
 		readonly Dictionary<object, T> sourceObjectCache = new Dictionary<object, T>(new ReferenceComparer());
@@ -84,13 +84,6 @@ namespace DevExpress.Mvvm.Native {
 				idCache.Remove(oldId);
 			object id = GetIdCore(item);
 			if(id != null) idCache[id] = item;
-		}
-
-		/// <summary>Runs action on every item; parallel lets the items be visited on several threads.</summary>
-		public void ForEach(Action<T> action, bool parallel) {
-			List<T> items = Items.ToList();
-			if(parallel) items.AsParallel().ForAll(action);
-			else items.ForEach(action);
 		}
 
 		void Reload() {

@@ -10,6 +10,12 @@ namespace DevExpress.Mvvm.Native {
 	}
 
 	public class DXObservableCollection<T> : ObservableCollection<T> {
+		/// <summary>Runs action on every item; parallel lets the items be visited on several threads.</summary>
+		public void ForEach(System.Action<T> action, bool parallel) {
+			List<T> items = new List<T>(Items);
+			if(parallel) System.Linq.ParallelEnumerable.ForAll(System.Linq.ParallelEnumerable.AsParallel(items), action);
+			else items.ForEach(action);
+		}
 		public DXObservableCollection() { }
 		public DXObservableCollection(IEnumerable<T> collection) : base(collection) { }
 	}
@@ -41,6 +47,9 @@ namespace DevExpress.Mvvm.Native {
 			return base.FreezeCore(isChecking);
 		}
 		protected virtual void FreezeCore() { }
+		public static void ThrowCannotModifyFrozenObject() {
+			throw new System.InvalidOperationException("The object is frozen and cannot be changed.");
+		}
 	}
 
 	public class FreezableCollectionBase<T> : FreezableCollection<T> where T : DependencyObject {

@@ -15,11 +15,25 @@ namespace DevExpress.Mvvm {
 		public DateTime End { get; }
 		public TimeSpan Duration { get { return End - Start; } }
 		public bool IsEmpty { get { return Start == End; } }
+		/// <summary>True when the range does not end before it starts.</summary>
+		public bool IsValid { get { return Start <= End; } }
 		public bool Contains(DateTime value) { return value >= Start && value < End; }
 		/// <summary>As Contains(value); includeEnd also counts End itself.</summary>
 		public bool Contains(DateTime value, bool includeEnd) { return value >= Start && (value < End || (includeEnd && value == End)); }
 		public bool Contains(DateTimeRange range) { return range.Start >= Start && range.End <= End; }
 		public bool IntersectsWith(DateTimeRange range) { return range.Start < End && Start < range.End; }
+		/// <summary>As IntersectsWith(range); includeBounds also counts ranges that only touch.</summary>
+		public bool IntersectsWith(DateTimeRange range, bool includeBounds) {
+			return includeBounds ? range.Start <= End && Start <= range.End : IntersectsWith(range);
+		}
+		/// <summary>As Intersect(range); includeBounds gives ranges that only touch their meeting point, not Empty.</summary>
+		public DateTimeRange Intersect(DateTimeRange range, bool includeBounds) {
+			return includeBounds && IntersectsWith(range, true) && !IntersectsWith(range) ? new DateTimeRange(Start > range.Start ? Start : range.Start, TimeSpan.Zero) : Intersect(range);
+		}
+		/// <summary>The range with Start and End moved by the given parts of its duration.</summary>
+		public DateTimeRange Modify(double startFactor, double endFactor) {
+			return new DateTimeRange(Start + TimeSpan.FromTicks((long)(Duration.Ticks * startFactor)), End + TimeSpan.FromTicks((long)(Duration.Ticks * endFactor)));
+		}
 		public DateTimeRange Intersect(DateTimeRange range) {
 			DateTime start = Start > range.Start ? Start : range.Start;
 			DateTime end = End < range.End ? End : range.End;
@@ -50,7 +64,16 @@ namespace DevExpress.Mvvm {
 		public TimeSpan End { get; }
 		public TimeSpan Duration { get { return End - Start; } }
 		public bool IsZero { get { return Start == End; } }
+		/// <summary>True for a range within one day that does not end before it starts.</summary>
+		public bool IsValid { get { return Start >= TimeSpan.Zero && Start <= End && End <= TimeSpan.FromDays(1); } }
 		public bool Contains(TimeSpan value) { return value >= Start && value < End; }
+		/// <summary>As Intersect(range); includeBounds gives ranges that only touch their meeting point.</summary>
+		public TimeSpanRange Intersect(TimeSpanRange range, bool includeBounds) {
+			TimeSpanRange result = Intersect(range);
+			if(!result.IsZero || !includeBounds) return result;
+			TimeSpan point = Start > range.Start ? Start : range.Start;
+			return point <= End && point <= range.End ? new TimeSpanRange(point, point) : result;
+		}
 		public TimeSpanRange Intersect(TimeSpanRange range) {
 			TimeSpan start = Start > range.Start ? Start : range.Start;
 			TimeSpan end = End < range.End ? End : range.End;

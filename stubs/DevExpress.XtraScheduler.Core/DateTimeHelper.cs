@@ -58,6 +58,20 @@ namespace DevExpress.XtraScheduler.Native {
 		}
 		public static bool IsHourStartBoundary(TimeInterval interval) { return interval.Start.TimeOfDay.Ticks % TimeSpan.TicksPerHour == 0; }
 		public static bool IsHourEndBoundary(TimeInterval interval) { return interval.End.TimeOfDay.Ticks % TimeSpan.TicksPerHour == 0; }
-		public static WeekDays ToWeekDays(DayOfWeek dayOfWeek) { return (WeekDays)(1 << (int)dayOfWeek); }
+		public static WeekDays ToWeekDays(this DayOfWeek dayOfWeek) { return (WeekDays)(1 << (int)dayOfWeek); }
+	}
+}
+
+namespace DevExpress.XtraScheduler {
+	/// <summary>Date arithmetic held at DateTime.MinValue/MaxValue instead of overflowing.</summary>
+	public static class DateTimeExt {
+		public static DateTime AddSafe(this DateTime date, TimeSpan span) { return Native.DateTimeHelper.AddTimeSpanWithoutOverfull(date, span); }
+		public static DateTime AddMonthsSafe(this DateTime date, int months) {
+			int index = date.Year * 12 + date.Month - 1 + months;
+			if(index < 12) return DateTime.MinValue;
+			if(index > 9999 * 12 + 11) return DateTime.MaxValue;
+			return date.AddMonths(months);
+		}
+		public static DateTime AddYearsSafe(this DateTime date, int years) { return AddMonthsSafe(date, years * 12); }
 	}
 }

@@ -21,6 +21,14 @@ namespace DevExpress.XtraScheduler {
 		public bool Contains(DateTime value) { return value >= Start && value < End; }
 		public bool Contains(TimeInterval interval) { return interval.Start >= Start && interval.End <= End; }
 		public bool IntersectsWith(TimeInterval interval) { return interval.Start < End && Start < interval.End; }
+		/// <summary>True when the intervals share more than a bound.</summary>
+		public bool IntersectsWithExcludingBounds(TimeInterval interval) { return interval.Start < End && Start < interval.End; }
+		/// <summary>As IntersectsWithExcludingBounds; an interval of no length counts when it lies at the other's start or inside it.</summary>
+		public bool IntersectsWithExcludingBoundsEx(TimeInterval interval) {
+			if(Duration == TimeSpan.Zero) return interval.Contains(Start) || Start == interval.Start;
+			if(interval.Duration == TimeSpan.Zero) return Contains(interval.Start) || interval.Start == Start;
+			return IntersectsWithExcludingBounds(interval);
+		}
 		public TimeInterval Intersect(TimeInterval interval) {
 			DateTime start = Start > interval.Start ? Start : interval.Start;
 			DateTime end = End < interval.End ? End : interval.End;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 using DevExpress.Xpf.Scheduling.VisualData;
 using DevExpress.XtraScheduler.Native;
-using DevExpress.Data.Extensions;
 using DevExpress.Mvvm;
 using DevExpress.XtraScheduler;
 namespace DevExpress.Xpf.Scheduling.Internal {

@@ -102,7 +102,8 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			}
 			return true;
 		}
-		internal static bool IsWorkDay(DayOfWeek day, WeekDays workDays) {
+		internal const int DaysInWeek = 7;
+		internal static bool IsWorkDay(this DayOfWeek day, WeekDays workDays) {
 			return workDays.HasFlag(DateTimeHelper.ToWeekDays(day));
 		}
 		internal static List<DateTime> TryCreateDays(DateTimeRange range) {
@@ -202,7 +203,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			var weekEnd = CreateDayRoundedEnd(range.End);
 			return CreateWeekRange(weekStart, (int)(weekEnd - weekStart).Days);
 		}
-		internal static DateTime CreateWeekStart(DateTime date, DayOfWeek firstDayOfWeek) {
+		internal static DateTime CreateWeekStart(this DateTime date, DayOfWeek firstDayOfWeek) {
 			if(date.DayOfWeek != firstDayOfWeek)
 				return ValidWeekStart(date.Date - CreateWeekOffset(date, firstDayOfWeek));
 			return ValidWeekStart(date.Date);

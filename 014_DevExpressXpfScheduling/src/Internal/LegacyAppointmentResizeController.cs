@@ -4,7 +4,6 @@ using System.Linq;
 using System.Collections.Generic;
 using DevExpress.Xpf.Scheduling.Input;
 using DevExpress.Xpf.Scheduling.VisualData;
-using DevExpress.Xpf.Grid;
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.Native;
 using DevExpress.XtraScheduler;

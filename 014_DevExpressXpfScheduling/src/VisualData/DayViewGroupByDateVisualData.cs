@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using DevExpress.Mvvm;
-using DevExpress.Mvvm.POCO;
 using DevExpress.Mvvm.UI;
 using System.Windows;
 using DevExpress.XtraScheduler;
 using DevExpress.Xpf.Scheduling.Internal;
 using DevExpress.Xpf.Scheduling.Themes;
-using DevExpress.Xpf.Scheduling.Commands;
 namespace DevExpress.Xpf.Scheduling.VisualData {
     /// <summary>
     /// Columns are grouped by date first: each visible day is a group that holds one cell container

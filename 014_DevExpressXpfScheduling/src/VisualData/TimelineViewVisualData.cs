@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.Native;
-using DevExpress.Mvvm.POCO;
 using DevExpress.Mvvm.UI;
 using System.Windows;
 using DevExpress.XtraScheduler;
