@@ -8,9 +8,7 @@ namespace DevExpress.Xpf.Scheduling {
     using DevExpress.Xpf.Bars;
     using DevExpress.Xpf.Core;
     using DevExpress.Xpf.Editors;
-    using DevExpress.Xpf.Editors.Settings;
     using DevExpress.Xpf.Grid;
-    using DevExpress.Xpf.Grid.TreeList;
     using DevExpress.Xpf.Scheduling.Internal;
     using System.Collections;
     using System.Collections.ObjectModel;

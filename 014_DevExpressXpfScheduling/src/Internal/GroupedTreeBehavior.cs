@@ -6,13 +6,11 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Threading;
 using DevExpress.Data;
-using DevExpress.Data.Helpers;
 using DevExpress.Data.TreeList;
 using DevExpress.Mvvm.UI.Interactivity;
 using DevExpress.Mvvm.UI.Native;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Grid.TreeList;
 namespace DevExpress.Xpf.Scheduling.Internal {
 	public class GroupedTreeBehavior : Behavior<TreeListView> {
 		public static readonly DependencyProperty GroupsSourceProperty;
