@@ -10,6 +10,12 @@ namespace DevExpress.Mvvm.Native {
 	}
 
 	public class DXObservableCollection<T> : ObservableCollection<T> {
+		/// <summary>Runs action on every item; parallel lets the items be visited on several threads.</summary>
+		public void ForEach(System.Action<T> action, bool parallel) {
+			List<T> items = new List<T>(Items);
+			if(parallel) System.Linq.ParallelEnumerable.ForAll(System.Linq.ParallelEnumerable.AsParallel(items), action);
+			else items.ForEach(action);
+		}
 		public DXObservableCollection() { }
 		public DXObservableCollection(IEnumerable<T> collection) : base(collection) { }
 	}
@@ -21,13 +27,29 @@ namespace DevExpress.Mvvm.Native {
 
 namespace DevExpress.Mvvm.Native {
 	/// <summary>A freezable that makes copies of its own type and tells derived classes when it freezes.</summary>
-	public abstract class FreezableBase : Freezable {
+	public abstract class FreezableBase : Freezable, System.ComponentModel.INotifyPropertyChanged {
+		public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+		protected void RaisePropertyChanged(string propertyName) {
+			PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+		}
+		/// <summary>Stores value and raises PropertyChanged when it differs from the stored one.</summary>
+		protected bool SetProperty<T>(ref T storage, T value, string propertyName) {
+			if(System.Collections.Generic.EqualityComparer<T>.Default.Equals(storage, value)) return false;
+			WritePreamble();
+			storage = value;
+			WritePostscript();
+			RaisePropertyChanged(propertyName);
+			return true;
+		}
 		protected override Freezable CreateInstanceCore() { return (Freezable)System.Activator.CreateInstance(GetType()); }
 		protected sealed override bool FreezeCore(bool isChecking) {
 			if(!isChecking) FreezeCore();
 			return base.FreezeCore(isChecking);
 		}
 		protected virtual void FreezeCore() { }
+		public static void ThrowCannotModifyFrozenObject() {
+			throw new System.InvalidOperationException("The object is frozen and cannot be changed.");
+		}
 	}
 
 	public class FreezableCollectionBase<T> : FreezableCollection<T> where T : DependencyObject {
