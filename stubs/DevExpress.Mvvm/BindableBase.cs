@@ -8,7 +8,7 @@ using System.Runtime.CompilerServices;
 using System.Windows.Input;
 
 namespace DevExpress.Mvvm {
-	public abstract class BindableBase : INotifyPropertyChanged {
+	public abstract partial class BindableBase : INotifyPropertyChanged {
 		readonly Dictionary<string, object> values = new Dictionary<string, object>();
 		public event PropertyChangedEventHandler PropertyChanged;
 
