@@ -16,6 +16,7 @@ namespace SYVIRIO.DataMigrationTool
     using Properties;
     using MELRERO.Core;
     using Controllers;
+    using Controllers.DatabaseSchema;
     using Controllers.ProductImprovement;
     using Controllers.Wmi;
     using MELRERO.Core.Security;

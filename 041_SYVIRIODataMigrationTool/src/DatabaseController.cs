@@ -15,8 +15,6 @@ using SYVIRIO.Controllers;
 using SYVIRIO.Controllers.DatabaseSchema;
 using SYVIRIO.Controllers.DatabaseSchema.Accessors;
 using SYVIRIO.Controllers.DatabaseSchema.Migrations;
-using SYVIRIO.Controllers.SettingsManager;
-using SYVIRIO.Controllers.SettingsManager.SettingsDefinitions.Specialized;
 using SYVIRIO.DataMigrationTool.HistoricVersions.Build34087;
 
 namespace SYVIRIO.DataMigrationTool

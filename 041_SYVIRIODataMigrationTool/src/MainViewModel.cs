@@ -14,6 +14,7 @@ using System.Threading.Tasks;
 using MELRERO.Core;
 using SYVIRIO.Branding;
 using SYVIRIO.Controllers;
+using SYVIRIO.Controllers.DatabaseSchema;
 using SYVIRIO.Controllers.ProductImprovement;
 using SYVIRIO.Controllers.Wmi;
 using SYVIRIO.DataMigrationTool.Properties;

@@ -14,8 +14,6 @@ using MELRERO.Data;
 using SYVIRIO.Controllers;
 using SYVIRIO.Controllers.DatabaseSchema;
 using SYVIRIO.Controllers.ProductImprovement;
-using SYVIRIO.Controllers.ProductImprovement.PortalCommunication;
-using SYVIRIO.Controllers.Reporter;
 using SYVIRIO.Controllers.Scheduler;
 using SYVIRIO.Controllers.Settings;
 using SYVIRIO.Controllers.Wmi;

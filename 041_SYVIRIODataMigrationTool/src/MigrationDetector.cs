@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using System.Xml.Linq;
 
 using SYVIRIO.Controllers;
+using SYVIRIO.Controllers.DatabaseSchema;
 using SYVIRIO.Controllers.ProductImprovement;
 using SYVIRIO.Controllers.Wmi;
 

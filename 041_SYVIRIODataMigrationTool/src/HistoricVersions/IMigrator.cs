@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using MELRERO.Core.Security;
 using SYVIRIO.Controllers;
+using SYVIRIO.Controllers.DatabaseSchema;
 using SYVIRIO.Controllers.Scheduler;
 
 namespace SYVIRIO.DataMigrationTool.HistoricVersions

@@ -7,7 +7,7 @@ namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build1488
     using System.Management;
     using MELRERO.Core;
     using SYVIRIO.Controllers;
-    using SYVIRIO.Controllers.Database;
+    using SYVIRIO.Controllers.DatabaseSchema;
 
     /// <summary>
     /// Shared audit metadata helpers for all accessors: user, machine, time and revision.

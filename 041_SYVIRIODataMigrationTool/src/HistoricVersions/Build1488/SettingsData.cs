@@ -1,6 +1,7 @@
 using MELRERO.Core;
 using SYVIRIO.Controllers;
 using SYVIRIO.Controllers.Wmi;
+using Scheduler = SYVIRIO.Controllers.Scheduler;
 using System;
 using System.Collections.Specialized;
 using System.Configuration;

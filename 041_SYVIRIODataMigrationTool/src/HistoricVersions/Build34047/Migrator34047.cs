@@ -11,15 +11,13 @@ using MELRERO.Core;
 using MELRERO.Core.Security;
 using MELRERO.Core.Win32;
 using SYVIRIO.Controllers;
+using SYVIRIO.Controllers.DatabaseSchema;
 using SYVIRIO.Controllers.Alerts;
 using SYVIRIO.Controllers.DatabaseSchema.Accessors;
-using SYVIRIO.Controllers.MachineAuthentication;
-using SYVIRIO.Controllers.Powers;
 using SYVIRIO.Controllers.ProductImprovement;
 using SYVIRIO.Controllers.Scheduler;
 using SYVIRIO.Controllers.Settings;
 using SYVIRIO.Controllers.SmartFilter;
-using SYVIRIO.Controllers.Version;
 using SYVIRIO.Controllers.Wmi;
 using SDTAlerts       = SYVIRIO.DataMigrationTool.Alerts;
 using SDTSmartFilter  = SYVIRIO.DataMigrationTool.SmartFilter;
@@ -101,7 +99,7 @@ namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34047
         /// <returns>
         /// The collection of tasks and schedule arguments that need to be (re)scheduled for use with DMT v3.
         /// </returns>
-        public IReadOnlyList<(SccmController.Scheduler.ScheduledTask task, string scheduleArguments)> FindTasksToSchedule()
+        public IReadOnlyList<(SccmController.Scheduler.ScheduledTask scheduledTask, string name)> FindTasksToSchedule()
         {
             return _tasksToSchedule;
         }

@@ -15,20 +15,13 @@ using System.Threading.Tasks;
 using System.Xml;
 using System.Xml.Serialization;
 using MELRERO.Core;
-using MELRERO.Data.Repositories;
 using SYVIRIO.Controllers;
+using SYVIRIO.Controllers.DatabaseSchema;
 using SYVIRIO.Controllers.Scheduler;
 using SYVIRIO.Controllers.Settings;
-using SYVIRIO.Controllers.Utility;
 using SYVIRIO.DataMigrationTool;
-using SYVIRIO.DataMigrationTool.Core.Interfaces;
-using SYVIRIO.DataMigrationTool.Core.Models;
-using SYVIRIO.DataMigrationTool.Core.Objects;
-using SYVIRIO.DataMigrationTool.DatabaseMigrations;
 using SYVIRIO.DataMigrationTool.HistoricVersions;
-using SYVIRIO.DataMigrationTool.MigrationModes;
 using SYVIRIO.DataMigrationTool.Properties;
-using SYVIRIO.DataMigrationTool.Utilities;
 
 namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34087
 {

@@ -9,18 +9,21 @@ using MELRERO.Core;
 using MELRERO.Core.Security;
 using MELRERO.Core.Win32;
 using SYVIRIO.Controllers;
+using SYVIRIO.Controllers.DatabaseSchema;
 using SYVIRIO.Controllers.DatabaseSchema.Accessors;
 using SYVIRIO.Controllers.ProductImprovement;
 using SYVIRIO.Controllers.Scheduler;
 using SYVIRIO.Controllers.Settings;
 using SYVIRIO.Controllers.SmartFilter;
 using SYVIRIO.Controllers.Wmi;
-using SYVIRIO.DataMigrationTool.HistoricVersions.Build34087.Alerts;
+using SYVIRIO.DataMigrationTool.Alerts;
 using SYVIRIO.DataMigrationTool.HistoricVersions.Build34087.Database.Repositories;
 using SYVIRIO.DataMigrationTool.HistoricVersions.Build34087.Templates;
 using SYVIRIO.DataMigrationTool.Properties;
 using SYVIRIO.DataMigrationTool.SmartFilter;
 using SYVIRIO.UserControls;
+using FilterUsage = SYVIRIO.Controllers.SmartFilter.FilterUsage;
+using GroupTypes = SYVIRIO.DataMigrationTool.SmartFilter.GroupTypes;
 
 
 namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34087
@@ -57,7 +60,7 @@ namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34087
     /// Each entry pairs a task with its script text; filled only by Transform, and empty before it
     /// runs.
     /// </summary>
-    public IReadOnlyList<(SYVIRIO.Controllers.Scheduler.ScheduledTask Task, string Script)> FindTasksToSchedule()
+    public IReadOnlyList<(SYVIRIO.Controllers.Scheduler.ScheduledTask scheduledTask, string name)> FindTasksToSchedule()
     {
       return _tasksToSchedule;
     }
@@ -227,7 +230,7 @@ namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34087
       using (var repository = new SharedCustomTemplatesRepository())
       {
         foreach (var customTemplateAccessor in repository.LoadCustomTemplates())
-          _oldTemplates.Add(AccessorUtilities.Deserialize<CustomTemplate>(customTemplateAccessor.CustomTemplateSerialized));
+          _oldTemplates.Add(AccessorUtilities.Deserialize<SYVIRIO.Controllers.UpdateTemplate.UpdateTemplate>(customTemplateAccessor.CustomTemplateSerialized));
       }
 
       using (var repository = new SharedTemplateAssignmentsRepository())
@@ -357,7 +360,7 @@ namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34087
 
     private readonly List<TemplateAssignment> _oldTemplateAssociations = new List<TemplateAssignment>();
 
-    private readonly List<CustomTemplate> _oldTemplates = new List<CustomTemplate>();
+    private readonly List<SYVIRIO.Controllers.UpdateTemplate.UpdateTemplate> _oldTemplates = new List<SYVIRIO.Controllers.UpdateTemplate.UpdateTemplate>();
 
     private readonly ConfigurationOptions _configurationOptions = new ConfigurationOptions();
 

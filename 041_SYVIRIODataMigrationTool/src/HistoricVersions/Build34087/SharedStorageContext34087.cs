@@ -1,4 +1,4 @@
-using SYVIRIO.DataMigrationTool.HistoricVersions.Build34087.Alerts;
+using SYVIRIO.DataMigrationTool.Alerts;
 using SYVIRIO.DataMigrationTool.HistoricVersions.Build34087.SmartFilter;
 using SYVIRIO.DataMigrationTool.HistoricVersions.Build34087.Templates;
 using System.Data.Entity;

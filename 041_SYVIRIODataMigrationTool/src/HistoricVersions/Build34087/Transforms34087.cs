@@ -10,7 +10,7 @@ using SYVIRIO.Controllers.Scheduler;
 using SYVIRIO.Controllers.Settings;
 using SYVIRIO.Controllers.SmartFilter;
 using SYVIRIO.Controllers.UpdateTemplate;
-using SYVIRIO.DataMigrationTool.HistoricVersions.Build34087.Alerts;
+using SYVIRIO.DataMigrationTool.Alerts;
 using SYVIRIO.DataMigrationTool.HistoricVersions.Build34087.Templates;
 using SYVIRIO.DataMigrationTool.Properties;
 
@@ -24,7 +24,7 @@ namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34087
     public sealed class Transforms34087
     {
         private readonly List<global::SYVIRIO.Controllers.DatabaseSchema.Accessors.AlertsAccessor> _alerts;
-        private readonly global::SYVIRIO.DataMigrationTool.HistoricVersions.Build34087.Alerts.AlertsController _alertsController;
+        private readonly global::SYVIRIO.DataMigrationTool.Alerts.AlertsController _alertsController;
         private readonly List<ApplicationSettingsAccessor> _applicationSettings;
         private readonly ConfigurationOptions _configurationOptions;
         private readonly bool _firstRun;
@@ -46,7 +46,7 @@ namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34087
         /// </summary>
         private readonly Dictionary<(string Name, global::SYVIRIO.Controllers.SmartFilter.FilterUsage Usage), string> _smartFilterMapping = new Dictionary<(string, SYVIRIO.Controllers.SmartFilter.FilterUsage), string>();
         private readonly List<TemplateAssignment> _oldTemplateAssociations;
-        private readonly List<CustomTemplate> _oldTemplates;
+        private readonly List<SYVIRIO.Controllers.UpdateTemplate.UpdateTemplate> _oldTemplates;
         private readonly string _sccmServerName;
         private readonly List<ScheduledTaskAccessor> _scheduledTasks;
         private readonly List<SmartFilterGroupAccessor> _smartFilters;
@@ -61,7 +61,7 @@ namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34087
         internal Transforms34087(
             bool firstRun,
             string sccmServerName,
-            global::SYVIRIO.DataMigrationTool.HistoricVersions.Build34087.Alerts.AlertsController alertsController,
+            global::SYVIRIO.DataMigrationTool.Alerts.AlertsController alertsController,
             List<global::SYVIRIO.Controllers.DatabaseSchema.Accessors.AlertsAccessor> alerts,
             List<ApplicationSettingsAccessor> applicationSettings,
             ConfigurationOptions configurationOptions,
@@ -71,7 +71,7 @@ namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34087
             SettingsData oldSettings,
             List<global::SYVIRIO.DataMigrationTool.SmartFilter.SmartFilterGroup> oldSmartFilters,
             List<TemplateAssignment> oldTemplateAssociations,
-            List<CustomTemplate> oldTemplates,
+            List<SYVIRIO.Controllers.UpdateTemplate.UpdateTemplate> oldTemplates,
             List<ScheduledTaskAccessor> scheduledTasks,
             List<SmartFilterGroupAccessor> smartFilters,
             List<AlertSubscriptionAccessor> subscribers,

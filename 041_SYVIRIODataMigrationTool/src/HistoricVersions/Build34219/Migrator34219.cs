@@ -46,7 +46,7 @@ namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34219
             return Array.Empty<string>();
         }
 
-        public IReadOnlyList<(ScheduledTask ScheduledTask, string ExecPath)> FindTasksToSchedule()
+        public IReadOnlyList<(ScheduledTask scheduledTask, string name)> FindTasksToSchedule()
         {
             return Array.Empty<(ScheduledTask ScheduledTask, string ExecPath)>();
         }

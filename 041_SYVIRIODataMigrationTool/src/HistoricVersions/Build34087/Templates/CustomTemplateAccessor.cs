@@ -11,7 +11,7 @@ using System.Xml;
 using System.Xml.Serialization;
 using MELRERO.Core;
 using SYVIRIO.Controllers;
-using SYVIRIO.Controllers.Database;
+using SYVIRIO.Controllers.DatabaseSchema;
 using SYVIRIO.Controllers.Settings;
 
 namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34087.Templates
@@ -41,7 +41,7 @@ namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34087.Templates
         /// Takes the key from the template's TemplateId, so saving the same template again targets
         /// the same row.
         /// </summary>
-        public CustomTemplateAccessor(CustomTemplate customTemplate)
+        public CustomTemplateAccessor(SYVIRIO.Controllers.UpdateTemplate.UpdateTemplate customTemplate)
         {
             Argument.NotNull(customTemplate, nameof(customTemplate));
             Id = customTemplate.TemplateId;

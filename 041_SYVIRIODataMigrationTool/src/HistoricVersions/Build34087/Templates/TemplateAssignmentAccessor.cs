@@ -7,7 +7,7 @@ using System.Diagnostics.SymbolStore;
 using System.Management;
 using MELRERO.Core;
 using SYVIRIO.Controllers;
-using SYVIRIO.Controllers.Database;
+using SYVIRIO.Controllers.DatabaseSchema;
 using SYVIRIO.Controllers.Settings;
 
 namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34087.Templates

@@ -1,6 +1,5 @@
 using System;
 using SYVIRIO.Controllers;
-using SYVIRIO.Controllers.Authorization;
 using SYVIRIO.DataMigrationTool.HistoricVersions.Build34219.Database.Accessors;
 
 namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34219.Database

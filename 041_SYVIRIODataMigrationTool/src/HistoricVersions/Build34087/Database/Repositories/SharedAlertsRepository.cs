@@ -7,8 +7,8 @@ using System.Management;
 using MELRERO.Core;
 using SYVIRIO.Controllers;
 using SYVIRIO.DataMigrationTool.Properties;
-using SYVIRIO.Controllers.Database;
-using SYVIRIO.DataMigrationTool.HistoricVersions.Build34087.Alerts;
+using SYVIRIO.Controllers.DatabaseSchema;
+using SYVIRIO.DataMigrationTool.Alerts;
 
 namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34087.Database.Repositories
 {

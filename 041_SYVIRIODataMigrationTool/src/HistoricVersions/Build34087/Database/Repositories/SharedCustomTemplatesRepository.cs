@@ -5,14 +5,14 @@ namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34087.Database.Reposit
 	using System.ComponentModel.DataAnnotations.Schema;
 	using System.Management;
 	using MELRERO.Core;
-	using SYVIRIO.Controllers.Database;
+	using SYVIRIO.Controllers.DatabaseSchema;
 	using SYVIRIO.DataMigrationTool.HistoricVersions.Build34087.Templates;
 	/// <summary>
 	/// Custom template storage; every change is committed right away.
 	/// </summary>
 	internal sealed class SharedCustomTemplatesRepository : RepositoryBase<CustomTemplateAccessor>
 	{
-		public void AddOrUpdateCustomTemplate(CustomTemplate template)
+		public void AddOrUpdateCustomTemplate(SYVIRIO.Controllers.UpdateTemplate.UpdateTemplate template)
 		{
 			Argument.NotNull(template, nameof(template));
 			// Rows are matched on the template id, so calling this again updates the same template

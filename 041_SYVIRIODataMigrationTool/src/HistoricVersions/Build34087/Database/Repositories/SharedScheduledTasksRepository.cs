@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 using MELRERO.Core;
 using SYVIRIO.Controllers;
 using SYVIRIO.DataMigrationTool.Properties;
-using SYVIRIO.Controllers.Database;
+using SYVIRIO.Controllers.DatabaseSchema;
 
 namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34087.Database.Repositories
 {

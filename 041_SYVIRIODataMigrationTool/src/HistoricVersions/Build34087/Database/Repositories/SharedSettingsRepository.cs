@@ -4,7 +4,7 @@ using System.Diagnostics.SymbolStore;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Management;
-using SYVIRIO.Controllers.Database;
+using SYVIRIO.Controllers.DatabaseSchema;
 
 namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34087.Database.Repositories
 {

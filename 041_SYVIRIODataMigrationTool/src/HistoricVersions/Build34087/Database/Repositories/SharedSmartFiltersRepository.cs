@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Data.Entity;
 using System.Management;
-using SYVIRIO.Controllers.Database;
+using SYVIRIO.Controllers.DatabaseSchema;
 using SYVIRIO.DataMigrationTool.HistoricVersions.Build34087.SmartFilter;
 
 namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34087.Database.Repositories

@@ -4,7 +4,7 @@ using System.ComponentModel.DataAnnotations.Schema;
 using System.Data.Entity;
 using System.Management;
 using MELRERO.Core;
-using SYVIRIO.Controllers.Database;
+using SYVIRIO.Controllers.DatabaseSchema;
 using SYVIRIO.DataMigrationTool.HistoricVersions.Build34087.Templates;
 
 namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34087.Database.Repositories

@@ -1,6 +1,7 @@
 using System;
 using System.Data.Entity.Infrastructure;
 using SYVIRIO.Controllers;
+using SYVIRIO.Controllers.DatabaseSchema;
 
 namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34219.Database.Contexts
 {

@@ -1,4 +1,4 @@
-using SYVIRIO.DataMigrationTool.HistoricVersions.Build34219.Database.Accessors.Common;
+using SYVIRIO.DataMigrationTool.HistoricVersions.Build34219.Database.Accessors;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
