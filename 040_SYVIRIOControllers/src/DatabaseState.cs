@@ -11,6 +11,8 @@ namespace SYVIRIO.Controllers
         NoVersions,
         OldVersions,
         NewVersions,
-        DataMigrationAvailable
+        DataMigrationAvailable,
+        Preupgrade,
+        AllVersionsMatch
     }
 }

@@ -21,6 +21,18 @@ namespace SYVIRIO.Controllers.ProductImprovement
         /// a failure here.
         /// </summary>
         Failure,
-        Navigate
+        Navigate,
+        Breadcrumb,
+        Error,
+        ExpectedState,
+        Info,
+        Information,
+        Local,
+        Method,
+        Migrator,
+        Operation,
+        ProductFailure,
+        ProductUsage,
+        Usage
     }
 }

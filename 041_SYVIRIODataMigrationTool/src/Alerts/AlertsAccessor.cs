@@ -246,7 +246,7 @@ private string _description;
         public void BindProperties(PropertyDataCollection storedProperties)
         {
             Argument.NotNull(storedProperties, nameof(storedProperties));
-            IDictionary<string, object> propertyValues = storedProperties.CreateStoredPropertiesDictionary();
+            var propertyValues = storedProperties.CreateStoredPropertiesDictionary();
             this.SetCommonMetaDataValues(propertyValues);
 
             this.Id = (AlertId)propertyValues.GetSettingValue(nameof(this.Id));

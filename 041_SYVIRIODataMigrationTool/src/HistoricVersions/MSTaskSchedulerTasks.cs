@@ -30,7 +30,7 @@ namespace SYVIRIO.DataMigrationTool.HistoricVersions
                     (bool exists, allFolders, folder) = taskService.TryGetFolder(path);
                     if (exists)
                     {
-                        folder!.DeleteTaskIfExists(name, recursive: false);
+                        folder!.DeleteTaskIfExists(name, false);
                         if (removePath)
                             taskService.DeletePathIfEmpty(path);
                     }

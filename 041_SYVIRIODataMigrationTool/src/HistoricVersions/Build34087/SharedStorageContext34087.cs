@@ -14,7 +14,7 @@ namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34087
         {
             // A null initializer keeps Entity Framework from creating or altering the existing
             // database of this build.
-            Database.SetInitializer<SharedStorageContext34087>(null);
+            System.Data.Entity.Database.SetInitializer<SharedStorageContext34087>(null);
         }
 
         // ReSharper disable MemberCanBePrivate.Global
