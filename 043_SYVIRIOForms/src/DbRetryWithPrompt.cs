@@ -467,7 +467,7 @@ namespace SYVIRIO.Forms
             // Format arguments are the localized access type, the localized table and a word
             // chosen by direction: Resources.To for Write and Resources.From for any other access
             // type. Their order must match the placeholders in ErrorXYZtheDatabaseRetry_3.
-            return string.Format(System.Globalization.CultureInfo.CurrentCulture, Properties.Resources.ErrorXYZtheDatabaseRetry_3, accessType.ToLocalized(), table.ToLocalized(), accessType == DataAccessType.Write ? Properties.Resources.To : Properties.Resources.From);
+            return string.Format(System.Globalization.CultureInfo.CurrentCulture, Properties.Resources.ErrorXYZtheDatabaseRetry_3, accessType.ToLocalized(), table.ToLocalized(), accessType == DataAccessType.Save ? Properties.Resources.To : Properties.Resources.From);
         }
     }
 }

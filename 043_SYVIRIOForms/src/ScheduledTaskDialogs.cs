@@ -88,14 +88,14 @@ namespace SYVIRIO.Forms
 
 			// Save the task without asking unless it was altered or its state is unknown
 			if (comparison != TaskComparison.Altered
-				&& comparison != TaskComparison.ErrorUnknownResult)
+				&& comparison != TaskComparison.Unknown)
 			{
 				return true;
 			}
 
 			// The unknown-state case gets its own message, but both cases share the same secondary
 			// text.
-			message = (comparison == TaskComparison.ErrorUnknownResult) ? 
+			message = (comparison == TaskComparison.Unknown) ? 
 				Resources.ContinueSaveUnknownTaskState : Resources.ContinueSaveAlthoughTaskHasBeenAltered;
 
 			var saveAnywayButton = new Button(

@@ -21,6 +21,33 @@ namespace SYVIRIO.Controllers.ProductImprovement
         /// a failure here.
         /// </summary>
         Failure,
-        Navigate
+        Navigate,
+        Breadcrumb,
+        Critical,
+        DropDown,
+        Error,
+        ExpectedState,
+        Feature,
+        FormOpened,
+        Info,
+        Information,
+        License,
+        Local,
+        Logging,
+        Method,
+        Migrator,
+        Noisy,
+        Operation,
+        OperationComplete,
+        ProductFailure,
+        ProductUsage,
+        SmartFilter,
+        UI,
+        UnhandledException,
+        UpdateEditor,
+        Usage,
+        UserInterface,
+        Verbose,
+        Wsus
     }
 }

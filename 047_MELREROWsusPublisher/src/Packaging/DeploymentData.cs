@@ -23,6 +23,7 @@ namespace MELRERO.Wsus.Publisher.Packaging
 			Argument.NotNull(deploymentData, "deploymentData");
 			OriginalUpdateId = deploymentData.OriginalUpdateId;
 			CommandLineOptions = deploymentData.CommandLineOptions;
+			DependentActionId = deploymentData.DependentActionId;
 		}
 
 		/// <summary>
@@ -39,6 +40,9 @@ namespace MELRERO.Wsus.Publisher.Packaging
 		public string CommandLineOptions { get; set; }
 
 		public Guid OriginalUpdateId { get; set; }
+
+		/// <summary>The action that must run before this package's, 0 for none.</summary>
+		public int DependentActionId { get; set; }
 
 		public XmlSchema GetSchema()
 		{
@@ -60,6 +64,8 @@ namespace MELRERO.Wsus.Publisher.Packaging
 			reader.ReadStartElement();
 			OriginalUpdateId = new Guid(reader.ReadElementContentAsString("OriginalUpdateId", string.Empty));
 			CommandLineOptions = reader.ReadElementContentAsString("CommandLineOptions", string.Empty);
+			if (reader.IsStartElement("DependentActionId"))
+				DependentActionId = reader.ReadElementContentAsInt("DependentActionId", string.Empty);
 			reader.ReadEndElement();
 		}
 
@@ -68,6 +74,8 @@ namespace MELRERO.Wsus.Publisher.Packaging
 			Argument.NotNull(writer, "writer");
 			writer.WriteElementString("OriginalUpdateId", OriginalUpdateId.ToString("D", CultureInfo.InvariantCulture));
 			writer.WriteElementString("CommandLineOptions", CommandLineOptions ?? string.Empty);
+			if (DependentActionId != 0)
+				writer.WriteElementString("DependentActionId", DependentActionId.ToString(CultureInfo.InvariantCulture));
 		}
 	}
 }
