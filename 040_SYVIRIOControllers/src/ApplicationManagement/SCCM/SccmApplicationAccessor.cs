@@ -21,17 +21,17 @@ namespace SYVIRIO.Controllers.ApplicationManagement.SCCM
         }
 
         /// <summary>
-        /// Removes the application from the site: it is marked expired, which retires it, so it is
-        /// no longer found. An id that is not on the site raises WBEM_E_NOT_FOUND.
+        /// Removes the application from the site. An id that is not on the site raises
+        /// WBEM_E_NOT_FOUND.
         /// </summary>
         internal void DeleteApplication(string sccmId)
         {
             var instance = Find(sccmId) ?? throw new SmsQueryException(string.Format(System.Globalization.CultureInfo.CurrentCulture, Properties.Resources.ApplicationNotFound + " ({0})", sccmId), WbemNotFound);
-            instance["IsExpired"].BooleanValue = true;
+            instance.Delete();
         }
 
         /// <summary>
-        /// The application of that id, or null when the site holds none (or it was removed).
+        /// The application of that id, or null when the site holds none.
         /// </summary>
         internal Application ExportApplication(string sccmId) => Find(sccmId)?["SDMPackage"].ObjectValue as Application;
 
@@ -42,7 +42,7 @@ namespace SYVIRIO.Controllers.ApplicationManagement.SCCM
                 return null;
             }
 
-            return _connection.QueryProcessor.ExecuteQuery($"select * from SMS_Application where CI_ID = {id} and IsExpired = false").FirstOrDefault();
+            return _connection.QueryProcessor.ExecuteQuery($"select * from SMS_Application where CI_ID = {id}").FirstOrDefault();
         }
     }
 }
