@@ -290,6 +290,7 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayerExecuter {
                             };
 
                             Logger.Debug($"Start {type}");
+                            install.Change(product, type);
                             Logger.Debug($"Done {type}");
                         } catch (Exception ex) {
                             Logger.Error(ex);

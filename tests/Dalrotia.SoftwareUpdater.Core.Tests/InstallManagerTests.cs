@@ -30,7 +30,7 @@ namespace Dalrotia.SoftwareUpdater.Core.Tests
                 var failed = manager.Install(product);
                 Assert.Equal(EProductChangeState.Failed, failed.ChangeState);
                 Assert.Equal(5, failed.ErrorCode);
-                info.DownloadExists = false;
+                info.LocalPath = folder.File("missing.sh");
                 Assert.Equal("No downloaded package to install", manager.Install(product).Error);
                 Assert.Equal(new[] { EProductChangeState.Succeeded, EProductChangeState.Failed, EProductChangeState.Failed }, raised.ToArray());
             }

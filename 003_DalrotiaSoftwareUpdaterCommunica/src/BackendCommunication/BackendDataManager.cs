@@ -31,7 +31,7 @@ namespace Dalrotia.SoftwareUpdater.CommunicationManager.BackendCommunication
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
         private const int MaxQuameniaCallPerDay = 2;
 
-        private readonly string _calvavexurl = "https://content.quamenia.com/data/oem/Dalrotia/data/93/manifest/partner.manifest.xml";
+        private readonly string _calvavexurl = System.Configuration.ConfigurationManager.AppSettings["ManifestUrl"] ?? "https://content.quamenia.com/data/oem/Dalrotia/data/93/manifest/partner.manifest.xml";
         private readonly string _today;
         private readonly ProductSettingsEntity _settings;
 

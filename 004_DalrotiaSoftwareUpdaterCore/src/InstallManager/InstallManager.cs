@@ -32,38 +32,72 @@ namespace Dalrotia.SoftwareUpdater.InstallManager
         /// </summary>
         public ProductEventArg Install(Product product)
         {
-            var result = new ProductEventArg { Product = product, Type = EJobType.InstallApplication, ChangeState = EProductChangeState.Failed };
-            var info = product?.InstallInfos?.FirstOrDefault(i => i.DownloadExists && File.Exists(i.LocalPath));
+            var info = product?.InstallInfos?.FirstOrDefault(i => File.Exists(i.LocalPath));
             if (info == null)
             {
-                result.Error = "No downloaded package to install";
+                return Finish(new ProductEventArg { Product = product, Type = EJobType.InstallApplication, ChangeState = EProductChangeState.Failed, Error = "No downloaded package to install" });
             }
-            else
+            var helper = new WindowsInstallerServiceHelper();
+            return Run(product, EJobType.InstallApplication, () => helper.IsMsi(info.LocalPath)
+                ? helper.MakeMsiProcessStartInfo(info.LocalPath, info.InstallParameter)
+                : new ProcessStartInfo(info.LocalPath, info.InstallParameter ?? string.Empty));
+        }
+
+        /// <summary>
+        /// Uninstalls the product with its uninstall command, repairs or modifies it with its modify command, or
+        /// installs it; the command's exit code gives the change state.
+        /// </summary>
+        public ProductEventArg Change(Product product, EProductModficationType type)
+        {
+            if (type == EProductModficationType.Install)
             {
-                try
+                return Install(product);
+            }
+            var jobType = type == EProductModficationType.Uninstall ? EJobType.UninstallApplication : EJobType.RepairApplication;
+            var command = type == EProductModficationType.Uninstall ? product?.UninstallString : product?.ModifyPath;
+            if (string.IsNullOrWhiteSpace(command))
+            {
+                return Finish(new ProductEventArg { Product = product, Type = jobType, ChangeState = EProductChangeState.Failed, Error = "No command to " + type });
+            }
+            return Run(product, jobType, () =>
+            {
+                if (File.Exists(command))
                 {
-                    var helper = new WindowsInstallerServiceHelper();
-                    var startInfo = helper.IsMsi(info.LocalPath)
-                        ? helper.MakeMsiProcessStartInfo(info.LocalPath, info.InstallParameter)
-                        : new ProcessStartInfo(info.LocalPath, info.InstallParameter ?? string.Empty);
-                    startInfo.UseShellExecute = false;
-                    using (var process = Process.Start(startInfo))
-                    {
-                        process.WaitForExit();
-                        result.ErrorCode = process.ExitCode;
-                    }
-                    result.ChangeState = ChangeStateOf(result.ErrorCode);
-                    if (result.ChangeState == EProductChangeState.Failed)
-                    {
-                        result.Error = "Installer exit code " + result.ErrorCode;
-                    }
+                    return new ProcessStartInfo(command);
                 }
-                catch (Exception e)
+                var line = new CommandLine(command);
+                return new ProcessStartInfo(line.Command, string.Join(" ", line.Parameters));
+            });
+        }
+
+        private ProductEventArg Run(Product product, EJobType jobType, Func<ProcessStartInfo> makeStartInfo)
+        {
+            var result = new ProductEventArg { Product = product, Type = jobType, ChangeState = EProductChangeState.Failed };
+            try
+            {
+                var startInfo = makeStartInfo();
+                startInfo.UseShellExecute = false;
+                using (var process = Process.Start(startInfo))
                 {
-                    Logger.Error(e);
-                    result.Error = e.Message;
+                    process.WaitForExit();
+                    result.ErrorCode = process.ExitCode;
+                }
+                result.ChangeState = ChangeStateOf(result.ErrorCode);
+                if (result.ChangeState == EProductChangeState.Failed)
+                {
+                    result.Error = "Exit code " + result.ErrorCode;
                 }
             }
+            catch (Exception e)
+            {
+                Logger.Error(e);
+                result.Error = e.Message;
+            }
+            return Finish(result);
+        }
+
+        private ProductEventArg Finish(ProductEventArg result)
+        {
             ProductChanged?.Invoke(this, result);
             return result;
         }

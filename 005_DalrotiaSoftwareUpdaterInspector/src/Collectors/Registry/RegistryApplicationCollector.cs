@@ -345,7 +345,7 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Registry
             var applications = new Applications();
             applications.RegistryKeyEntries = regEntries ?? applications.GetControlPanelApplications();
 
-            if (applications.RegistryKeyEntries.Count == 0)
+            if (applications.RegistryKeyEntries == null || applications.RegistryKeyEntries.Count == 0)
             {
                 return;
             }

@@ -1,0 +1,231 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using Dalrotia.SoftwareUpdater.BusinessLayerExecuter;
+using Dalrotia.SoftwareUpdater.Core;
+using Dalrotia.SoftwareUpdater.Core.Base;
+using Dalrotia.SoftwareUpdater.Core.Enums;
+using Dalrotia.SoftwareUpdater.Core.Interfaces;
+using Dalrotia.SoftwareUpdater.Core.Licensing;
+using Dalrotia.SoftwareUpdater.Core.Products;
+using Dalrotia.SoftwareUpdater.Core.Utils;
+using Microsoft.Win32;
+using Xunit;
+
+namespace Dalrotia.SoftwareUpdater.Service.Tests
+{
+    /// <summary>
+    /// The jobs of the service host: through 001's Layer on the executer (delegateToService false), and the
+    /// service-only ones through 010's service as its host calls it.
+    /// </summary>
+    [Collection("updater")]
+    public class JobTests
+    {
+        private readonly UpdaterHost host;
+
+        public JobTests(UpdaterHost host)
+        {
+            this.host = host;
+        }
+
+        private Product NewProduct()
+        {
+            var name = "app-" + Guid.NewGuid().ToString("N");
+            var info = new ProductInstallInfo
+            {
+                DownloadMethod = DownloadMethod.Automatic, Url = host.Address + "setup.exe", InstallParameter = name + ".exe",
+                PackageId = "1", Language = "1033", DownloadSize = host.Installer.Length
+            };
+            return new Product { DisplayName = name, InstallInfos = new List<ProductInstallInfo> { info } };
+        }
+
+        /// <summary>Starts a job that the service made and waits for its end.</summary>
+        private IJobObject EndOfServiceJob(string jobId)
+        {
+            var job = Executer.Instance.GetJob(jobId);
+            var ended = new ManualResetEventSlim();
+            job.Completed += j => ended.Set();
+            Assert.True(host.Service.StartJob(jobId));
+            Assert.True(ended.Wait(60000), "the job did not end");
+            return job;
+        }
+
+        [Fact]
+        public void ApplicationsFoundByTheScanAreListed()
+        {
+            var name = "Editor " + Guid.NewGuid().ToString("N");
+            using (var key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\" + name))
+            {
+                key.SetValue("DisplayName", name);
+                key.SetValue("DisplayVersion", "1.0");
+                key.SetValue("UninstallString", host.InstallerPath);
+            }
+            UpdaterHost.End(host.Layer.ScanListOfApplicationsAsync(null, false, false));
+
+            var end = UpdaterHost.End(host.Layer.ListOfInstalledApplicationsAsync(null, false, EApplicationTypes.Installed));
+
+            Registry.LocalMachine.DeleteSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\" + name);
+            Assert.Equal((int)EJobState.Finished, end.State.StateValue);
+            Assert.Contains((IEnumerable<Product>)end.Result, p => p.DisplayName == name);
+        }
+
+        [Fact]
+        public void InstalledDriversAreListed()
+        {
+            var job = EndOfServiceJob(host.Service.ListOfInstalledDriversAsync(null, EApplicationTypes.Installed, -1));
+
+            Assert.Equal(EJobState.Finished, job.State);
+            Assert.NotNull(((IJobObjectResult<IEnumerable<Product>>)job).Result);
+        }
+
+        [Fact]
+        public void ApplicationScanEndsWithTheEnginesRefusal()
+        {
+            var end = UpdaterHost.End(host.Layer.ScanListOfApplicationsAsync(null, false, false));
+
+            Assert.Equal((int)EJobState.Failed, end.State.StateValue);
+            Assert.Equal((int)EJobType.Scan, end.State.CurrentJobTypeValue);
+            Assert.Contains("licence could not be validated", end.State.ErrorMessage);
+        }
+
+        [Fact]
+        public void DriverScanFindsNoUpdateWithoutWindowsUpdate()
+        {
+            var job = EndOfServiceJob(host.Service.ScanListOfDriversAsync(null, -1));
+
+            Assert.Equal(EJobState.Finished, job.State);
+            Assert.All(Executer.Instance.ListOfInstalledDrivers(EApplicationTypes.Installed), p => Assert.False(p.IsOutDated));
+        }
+
+        [Fact]
+        public void ProductIsDownloadedIntoThePatchFolder()
+        {
+            var end = UpdaterHost.End(host.Layer.DownloadProductAsync(null, false, NewProduct(), null, false));
+
+            Assert.Equal((int)EJobState.Finished, end.State.StateValue);
+            var info = ((IEnumerable<ProductInstallInfo>)end.Result).Single();
+            Assert.StartsWith(ProductInfo.CalvavexPatchesPath, info.LocalPath);
+            Assert.Equal(host.Installer, File.ReadAllBytes(info.LocalPath));
+        }
+
+        [Fact]
+        public void DownloadedInstallerIsRunFromTheInstallQueue()
+        {
+            var product = NewProduct();
+            product.InstallInfos[0].LocalPath = host.InstallerPath;
+
+            var end = UpdaterHost.End(host.Layer.InstallProductAsync(null, false, product, true));
+
+            Assert.Equal((int)EJobState.Finished, end.State.StateValue);
+        }
+
+        [Fact]
+        public void UpdateDownloadsThenInstalls()
+        {
+            var end = UpdaterHost.End(host.Layer.DownloadProductAndInstallAsync(null, false, NewProduct(), null, false));
+
+            Assert.Equal((int)EJobState.Finished, end.State.StateValue);
+            Assert.Equal((int)EJobType.InstallApplication, end.State.CurrentJobTypeValue);
+            Assert.True(host.Requested("/setup.exe"));
+        }
+
+        [Fact]
+        public void RemovalRunsTheUninstallCommand()
+        {
+            var product = NewProduct();
+            product.UninstallString = host.InstallerPath;
+
+            var end = UpdaterHost.End(host.Layer.ChangeProductAsync(null, false, product, EProductModficationType.Uninstall, true));
+
+            Assert.Equal((int)EJobState.Finished, end.State.StateValue);
+            Assert.Equal((int)EJobType.UninstallApplication, end.State.CurrentJobTypeValue);
+        }
+
+        [Fact]
+        public void WaitingJobIsListed()
+        {
+            var job = host.Layer.DownloadProductAsync(null, false, NewProduct(), null, false);
+
+            var listed = host.Layer.GetAllJobs(false, false).Single(j => j.Id == job.JobId);
+            Assert.Equal((int)EJobType.DownloadApplication, listed.JobType);
+            Assert.Equal((int)EJobState.Pending, listed.StateValue);
+            host.Layer.Cancel(job.JobId);
+        }
+
+        [Fact]
+        public void CanceledJobEndsCanceled()
+        {
+            var job = host.Layer.DownloadProductAsync(null, false, NewProduct(), null, false);
+            job.StartExecuter = id => Assert.True(host.Layer.Cancel(id));
+
+            Assert.Equal((int)EJobState.Canceled, UpdaterHost.End(job).State.StateValue);
+            Assert.False(host.Layer.Cancel(job.JobId));
+        }
+
+        [Fact]
+        public void FinishedJobsResultIsHandedOutWithItsType()
+        {
+            string result = null, type = null, beyond = "";
+            var ended = new ManualResetEventSlim();
+            var jobId = Executer.Instance.ListOfInstalledDriversAsync(null, p =>
+            {
+                if (!JobObject.JobEnded(p.StateValue)) return;
+                result = host.Service.GetSerializedJobResult(p.Id, 0);
+                beyond = host.Service.GetSerializedJobResult(p.Id, 1);
+                type = host.Service.GetSerializedJobResultType(p.Id);
+                ended.Set();
+            }, EApplicationTypes.Installed, true, -1);
+            Executer.Instance.StartJob(jobId);
+
+            Assert.True(ended.Wait(60000));
+            Assert.Equal(typeof(IEnumerable<Product>).ToString(), type);
+            Assert.IsAssignableFrom<IEnumerable<Product>>(Helper.DeserializeObject(result, type));
+            Assert.Null(beyond);
+        }
+
+        [Fact]
+        public void ConfigurationDownloadFetchesTheManifest()
+        {
+            ProductSettings.Instance.SaveQuameniaPingsPerDay(0);
+
+            host.Service.DownloadConfigFileAsync();
+
+            Assert.True(host.Requested("/manifest.xml"));
+        }
+
+        [Fact]
+        public void NewVersionCheckAsksTheUpdateServer()
+        {
+            Assert.True(host.Service.ServerUpdatePackageAvailable());
+            Assert.True(host.Requested("/update {\"jsonrpc\":\"2.0\",\"id\":1,\"method\":\"checkForUpdate\""));
+        }
+
+        [Fact]
+        public void WithoutTheLauncherTheLicenceIsFree()
+        {
+            Assert.Equal(LicenseTypes.Free, host.Service.RetrieveLicenseInformation().LicenseType);
+            Assert.Equal(0, host.Service.GetLicenseRemainingHours());
+        }
+
+        [Fact]
+        public void OneTimeCodeActivationIsRefused()
+        {
+            Assert.False(host.Layer.ActivateOtc("not a code"));
+            Assert.False(host.Service.ActivateOtc("ABCDE-FGHIJ-KLMNO-PQRST-UVWXY"));
+        }
+
+        [Fact]
+        public void SchedulersRoundChecksForAnUpdateAndNotesTheDay()
+        {
+            var scheduler = typeof(ServiceLibrary.SoftwareUpdater).GetField("scheduler", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(host.Service);
+
+            scheduler.GetType().GetMethod("Start").Invoke(scheduler, new object[] { 0 });
+
+            Assert.True(host.Requested("/DalrotiaSoftwareUpdater.msi"));
+            Assert.Equal(DateTime.Now.DayOfYear, ProductSettings.Instance.Setting.HeartBeatNotice);
+        }
+    }
+}
