@@ -125,6 +125,7 @@ namespace Dalrotia.SoftwareUpdater.Service.Tests
         [Fact]
         public void UpdateDownloadsThenInstalls()
         {
+            host.Forget("/setup.exe");
             var end = UpdaterHost.End(host.Layer.DownloadProductAndInstallAsync(null, false, NewProduct(), null, false));
 
             Assert.Equal((int)EJobState.Finished, end.State.StateValue);
@@ -190,6 +191,7 @@ namespace Dalrotia.SoftwareUpdater.Service.Tests
         public void ConfigurationDownloadFetchesTheManifest()
         {
             ProductSettings.Instance.SaveQuameniaPingsPerDay(0);
+            host.Forget("/manifest.xml");
 
             host.Service.DownloadConfigFileAsync();
 
@@ -199,6 +201,7 @@ namespace Dalrotia.SoftwareUpdater.Service.Tests
         [Fact]
         public void NewVersionCheckAsksTheUpdateServer()
         {
+            host.Forget("/update");
             Assert.True(host.Service.ServerUpdatePackageAvailable());
             Assert.True(host.Requested("/update {\"jsonrpc\":\"2.0\",\"id\":1,\"method\":\"checkForUpdate\""));
         }
@@ -221,6 +224,7 @@ namespace Dalrotia.SoftwareUpdater.Service.Tests
         public void SchedulersRoundChecksForAnUpdateAndNotesTheDay()
         {
             var scheduler = typeof(ServiceLibrary.SoftwareUpdater).GetField("scheduler", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(host.Service);
+            ProductSettings.Instance.Setting.HeartBeatNotice = 0;
 
             scheduler.GetType().GetMethod("Start").Invoke(scheduler, new object[] { 0 });
 

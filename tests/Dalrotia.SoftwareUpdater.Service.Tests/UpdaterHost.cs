@@ -80,6 +80,12 @@ namespace Dalrotia.SoftwareUpdater.Service.Tests
             }
         }
 
+        /// <summary>Forgets the requests so far whose path and body start with the text.</summary>
+        public void Forget(string start)
+        {
+            lock (requests) requests.RemoveAll(r => r.StartsWith(start));
+        }
+
         /// <summary>Waits up to 30 s for a request whose path and body start with the text.</summary>
         public bool Requested(string start)
         {
