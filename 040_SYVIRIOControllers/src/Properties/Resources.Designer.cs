@@ -1244,6 +1244,18 @@ namespace SYVIRIO.Controllers.Properties {
             }
         }
 
+        internal static string LicenseExpired_1 {
+            get {
+                return ResourceManager.GetString("LicenseExpired_1", resourceCulture);
+            }
+        }
+
+        internal static string LicenseExpiresSoon_2 {
+            get {
+                return ResourceManager.GetString("LicenseExpiresSoon_2", resourceCulture);
+            }
+        }
+
         internal static string Load {
             get {
                 return ResourceManager.GetString("Load", resourceCulture);
@@ -2183,6 +2195,18 @@ namespace SYVIRIO.Controllers.Properties {
         internal static string YouAreReceivingTheseAlertNotifications {
             get {
                 return ResourceManager.GetString("YouAreReceivingTheseAlertNotifications", resourceCulture);
+            }
+        }
+
+        internal static string SoftwareUpdateGroupNotFound_2 {
+            get {
+                return ResourceManager.GetString("SoftwareUpdateGroupNotFound_2", resourceCulture);
+            }
+        }
+
+        internal static string UnsubscribedDeletedCategory_1 {
+            get {
+                return ResourceManager.GetString("UnsubscribedDeletedCategory_1", resourceCulture);
             }
         }
     }
