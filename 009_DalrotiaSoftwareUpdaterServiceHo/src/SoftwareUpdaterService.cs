@@ -49,7 +49,11 @@ namespace Dalrotia.SoftwareUpdater.ServiceHost
                 ReceiveTimeout = TimeSpan.MaxValue
             };
             
-             var serviceHost = new System.ServiceModel.ServiceHost(typeof(Dalrotia.SoftwareUpdater.ServiceLibrary.SoftwareUpdater),
+            // Mono's ServiceHost makes a single-instance service only at its first call, .NET's when it opens: under
+            // Mono the instance is handed in, so the service (install queue, scheduler) starts with the host.
+             var serviceHost = Type.GetType("Mono.Runtime") != null
+                ? new System.ServiceModel.ServiceHost(new Dalrotia.SoftwareUpdater.ServiceLibrary.SoftwareUpdater(), new Uri[] { new Uri(namedPipeServiceUrl) })
+                : new System.ServiceModel.ServiceHost(typeof(Dalrotia.SoftwareUpdater.ServiceLibrary.SoftwareUpdater),
                 new Uri[] { new Uri(namedPipeServiceUrl) });
 
 
