@@ -15,6 +15,11 @@ namespace SYVIRIO.Controllers.SmartFilter
         WsusComposite = (1 << 3),
 
         /// <summary>
+        /// The composite of published updates, as the deployment views name it.
+        /// </summary>
+        DeploymentComposite = WsusComposite,
+
+        /// <summary>
         /// Equals 5: Package (1) plus PackageComposite (4).
         /// </summary>
         AllPackage = Package | PackageComposite,

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Serialization;
 
 namespace SYVIRIO.Controllers.SmartFilter
@@ -11,6 +12,14 @@ namespace SYVIRIO.Controllers.SmartFilter
     {
         public SmartFilterGroup()
         {
+        }
+
+        /// <summary>
+        /// A new filter of the type, with no name and no rules yet.
+        /// </summary>
+        public SmartFilterGroup(GroupTypes groupTypes)
+        {
+            FilterGroupTypes = groupTypes;
         }
 
         public SmartFilterGroup(GroupTypes groupTypes, string name, MatchStyle matchType)
@@ -55,6 +64,17 @@ namespace SYVIRIO.Controllers.SmartFilter
         {
             Rules.Add(rule);
         }
+
+        /// <summary>
+        /// A copy under another name, with copies of the rules.
+        /// </summary>
+        public SmartFilterGroup CreateCopy(string name) =>
+            new SmartFilterGroup(FilterGroupTypes, name, MatchType, FilterCategory)
+            {
+                IsInitialFilter = IsInitialFilter,
+                LastModifiedDate = LastModifiedDate,
+                Rules = Rules.Select(rule => new SmartFilterRule(rule.Field, rule.SearchOperator, rule.SearchText)).ToList()
+            };
 
         public void SetRules(IEnumerable<SmartFilterRule> rules)
         {

@@ -92,6 +92,8 @@ namespace SYVIRIO.Controllers.SmartFilter {
             }
         }
         
+        public static string CannotReplaceStandardFilter => CannotReplaceDefaultFilter;
+        
         /// <summary>
         ///   Looks up a localized string similar to A smart filter with that name already exists. Do you want to overwrite it?.
         /// </summary>

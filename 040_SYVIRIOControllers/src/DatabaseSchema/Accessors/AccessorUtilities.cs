@@ -7,7 +7,7 @@ namespace SYVIRIO.Controllers.DatabaseSchema.Accessors
 {
     public static class AccessorUtilities
     {
-        public static T Deserialize<T>(string data)
+        public static T Deserialize<T>(this string data)
         {
             var serializer = new XmlSerializer(typeof(T));
             // XmlResolver is null so external entities and DTDs referenced by the stored XML are
