@@ -22,7 +22,7 @@ namespace SYVIRIO.Controllers.AutomationScheduler
             {
                 // The mapping is built only from the supplied packages, so source-file ids without
                 // a matching package are dropped later.
-                IReadOnlyDictionary<string, IList<Guid>> updatesByCve = Cve.UpdatesByCve(packageInfos);
+                IReadOnlyDictionary<string, IList<Guid>> updatesByCve = Controllers.Cve.UpdatesByCve(packageInfos);
                 IReadOnlyList<string> cveIdsWithMatches = ParseAndGetCveIdsWithMatches(cveSourcePath, updatesByCve);
                 IReadOnlyList<Guid> updateIdsWithMatches = GetUpdatesThatAddressCves(cveIdsWithMatches, updatesByCve);
 
@@ -86,7 +86,7 @@ namespace SYVIRIO.Controllers.AutomationScheduler
                     {
                         // The stream is disposed before the returned set is used, so FindCves must
                         // read everything eagerly.
-                        return Cve.FindCves(stream);
+                        return Controllers.Cve.FindCves(stream);
                     }
                 }
                 catch (Exception ex) when (ex is UnauthorizedAccessException || ex is IOException || ex is ArgumentException)

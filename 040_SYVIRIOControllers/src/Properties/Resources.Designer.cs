@@ -668,6 +668,18 @@ namespace SYVIRIO.Controllers.Properties {
             }
         }
 
+        internal static string ErrorReadingFile_2 {
+            get {
+                return ResourceManager.GetString("ErrorReadingFile_2", resourceCulture);
+            }
+        }
+
+        internal static string ErrorReadingFolder_2 {
+            get {
+                return ResourceManager.GetString("ErrorReadingFolder_2", resourceCulture);
+            }
+        }
+
         internal static string ErrorReadingLicense {
             get {
                 return ResourceManager.GetString("ErrorReadingLicense", resourceCulture);
