@@ -61,6 +61,31 @@ namespace MELRERO.Licensing.Lea
 		OtherError,
 
 		/// <summary>
+		/// No licence of the product was found.
+		/// </summary>
+		NoLicense,
+
+		/// <summary>
+		/// The request to the server was not valid.
+		/// </summary>
+		InvalidRequest,
+
+		/// <summary>
+		/// The rules for consuming the licence were not valid.
+		/// </summary>
+		InvalidConsumptionRules,
+
+		/// <summary>
+		/// A negative number of seats was asked for or given.
+		/// </summary>
+		NegativeSeats,
+
+		/// <summary>
+		/// The console's name for <see cref="Success"/>: the licence is valid.
+		/// </summary>
+		Valid = Success,
+
+		/// <summary>
 		/// The activation tool's name for <see cref="InvalidCredentials"/>.
 		/// </summary>
 		InvalidLogin = InvalidCredentials,

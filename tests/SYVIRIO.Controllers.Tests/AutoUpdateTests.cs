@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -10,6 +9,7 @@ using Xunit;
 
 namespace SYVIRIO.Controllers.Tests
 {
+    [Collection(ConfiguredDomain.Collection)]
     public class AutoUpdateTests
     {
         private const string Manifest = @"{ ""LatestVersion"": ""99.0"", ""Description"": ""Newer"", ""DownloadUrl"": ""http://localhost/download"",
@@ -20,8 +20,7 @@ namespace SYVIRIO.Controllers.Tests
       { ""Id"": 3, ""Type"": ""EndOfLife"", ""StartDate"": ""2100-01-01"" } ] } ] }";
 
         /// <summary>
-        /// The manifest comes from the address in SYVIRIO.Controllers.dll.config, which the test points at its own server;
-        /// the check runs in an application domain of its own, which reads that file afresh.
+        /// The manifest comes from the setting AutoUpdateUrl, pointed at a server that the test starts.
         /// </summary>
         [Fact]
         public void ManifestGivesTheLatestVersionAndTheCurrentEndOfLifeMessage()
@@ -31,8 +30,6 @@ namespace SYVIRIO.Controllers.Tests
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
 
-            string configFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SYVIRIO.Controllers.dll.config");
-            string config = File.ReadAllText(configFile);
             using (var listener = new HttpListener())
             {
                 listener.Prefixes.Add($"http://localhost:{port}/");
@@ -44,24 +41,10 @@ namespace SYVIRIO.Controllers.Tests
                     context.Response.OutputStream.Write(body, 0, body.Length);
                     context.Response.Close();
                 });
-                try
-                {
-                    File.WriteAllText(configFile, config.Replace("http://localhost/syvirio/autoupdate/AutoUpdate.xml", $"http://localhost:{port}/AutoUpdate.json"));
-                    AppDomain domain = AppDomain.CreateDomain("autoupdate", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
-                    try
-                    {
-                        domain.DoCallBack(CheckForUpdate);
-                        Assert.Equal("True|99.0|2030|2|Modal", domain.GetData("result"));
-                    }
-                    finally
-                    {
-                        AppDomain.Unload(domain);
-                    }
-                }
-                finally
-                {
-                    File.WriteAllText(configFile, config);
-                }
+
+                string result = ConfiguredDomain.Run("http://localhost/syvirio/autoupdate/AutoUpdate.xml", $"http://localhost:{port}/AutoUpdate.json", CheckForUpdate);
+
+                Assert.Equal("True|99.0|2030|2|Modal", result);
                 Assert.True(serving.Wait(TimeSpan.FromSeconds(10)));
             }
         }
