@@ -60,6 +60,17 @@ namespace SYVIRIO.Controllers
             }
         }
 
+        /// <summary>
+        /// How a package is named in the log: its title in quotes, so an empty title still shows, and its id.
+        /// </summary>
+        public static string Id(MELRERO.Wsus.Publisher.PackageInfo packageInfo) => Id(packageInfo.Title, packageInfo.PackageId);
+
+        public static string Id(MELRERO.Wsus.Publisher.PublishSoftwareDistributionPackageEventArgs e) => Id(e.Title, e.PackageId);
+
+        public static string Id(MELRERO.Wsus.Publisher.WsusUpdate wsusUpdate) => Id(wsusUpdate.Title, wsusUpdate.UniqueId);
+
+        private static string Id(string title, Guid id) => string.Format(CultureInfo.CurrentCulture, "'{0}' {1:D}", title, id);
+
         public static void LogElapsedTime(string format, TimeSpan elapsed)
         {
             WriteLog(format, elapsed);
