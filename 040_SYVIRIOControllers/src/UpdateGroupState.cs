@@ -1,9 +1,10 @@
 using System;
+using System.Xml.Serialization;
 
 namespace SYVIRIO.Controllers
 {
     /// <summary>
-    /// A request to add a published update to a software update group once the site has synchronized it.
+    /// A request to add a published update to a software update group once the update server has synchronized it.
     /// </summary>
     public sealed class UpdateGroupState
     {
@@ -21,22 +22,31 @@ namespace SYVIRIO.Controllers
             PublishedTime = publishedTime;
         }
 
-        public Guid UpdateId { get; set; }
+        public uint GroupId { get; set; }
 
         public string GroupName { get; set; }
 
-        public uint GroupId { get; set; }
-
-        public string VendorName { get; set; }
-
         public string ProductName { get; set; }
 
+        /// <summary>
+        /// When the update was published, in UTC.
+        /// </summary>
         public DateTime PublishedTime { get; set; }
 
         /// <summary>
-        /// Set once the update is in the group, or its group is gone; not stored.
+        /// Set once the request is handled or dropped, in memory only.
         /// </summary>
-        [System.Xml.Serialization.XmlIgnore]
+        [XmlIgnore]
         public bool Removed { get; set; }
+
+        /// <summary>
+        /// Set when the published update is superseded, in memory only.
+        /// </summary>
+        [XmlIgnore]
+        public bool Superseded { get; set; }
+
+        public Guid UpdateId { get; set; }
+
+        public string VendorName { get; set; }
     }
 }

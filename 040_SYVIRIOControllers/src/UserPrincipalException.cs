@@ -3,13 +3,12 @@ using System;
 namespace SYVIRIO.Controllers
 {
     /// <summary>
-    /// A user principal name could not be found for an account.
+    /// A user's account or principal name could not be found in the directory.
     /// </summary>
     [Serializable]
-    public sealed class UserPrincipalException : Exception
+    public class UserPrincipalException : Exception
     {
-        public UserPrincipalException(string message)
-            : base(message)
+        public UserPrincipalException(string message, Exception innerException) : base(message, innerException)
         {
         }
     }

@@ -160,7 +160,8 @@ namespace MELRERO.Wsus.Publisher
         var installationPoint = new InstallableItemWithServerInformation(item).InstallationPointDirectory;
         if (installationPoint != null)
         {
-          PackageFilePath = Path.Combine(serverShare, "UpdateServicesPackages", installationPoint,
+          // The installation point is folder\itemId; the publisher writes the item's cab into the folder.
+          PackageFilePath = Path.Combine(serverShare, "UpdateServicesPackages", Path.GetDirectoryName(installationPoint),
             String.Format(CultureInfo.InvariantCulture, "{0}_1.cab", item.Id));
         }
         return true;

@@ -2197,5 +2197,53 @@ namespace SYVIRIO.Controllers.Properties {
                 return ResourceManager.GetString("UnsubscribedDeletedCategory_1", resourceCulture);
             }
         }
+
+        internal static string TaskScheduled_2 {
+            get {
+                return ResourceManager.GetString("TaskScheduled_2", resourceCulture);
+            }
+        }
+
+        internal static string PossiblePolicyError {
+            get {
+                return ResourceManager.GetString("PossiblePolicyError", resourceCulture);
+            }
+        }
+
+        internal static string ScheduleTaskUnauthorizedAccessMessage {
+            get {
+                return ResourceManager.GetString("ScheduleTaskUnauthorizedAccessMessage", resourceCulture);
+            }
+        }
+
+        internal static string DownloadLatestCatalogs {
+            get {
+                return ResourceManager.GetString("DownloadLatestCatalogs", resourceCulture);
+            }
+        }
+
+        internal static string AutoPublishUsingFilter_1 {
+            get {
+                return ResourceManager.GetString("AutoPublishUsingFilter_1", resourceCulture);
+            }
+        }
+
+        internal static string PublishRevisions {
+            get {
+                return ResourceManager.GetString("PublishRevisions", resourceCulture);
+            }
+        }
+
+        internal static string Synchronize {
+            get {
+                return ResourceManager.GetString("Synchronize", resourceCulture);
+            }
+        }
+
+        internal static string InvalidIntervalParameters {
+            get {
+                return ResourceManager.GetString("InvalidIntervalParameters", resourceCulture);
+            }
+        }
     }
 }

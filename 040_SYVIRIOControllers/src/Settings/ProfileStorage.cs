@@ -118,7 +118,8 @@ namespace SYVIRIO.Controllers.Settings
             // name is read.
             using (WindowsIdentity principal = WindowsIdentity.GetCurrent())
             {
-                return FormatAccountName(principal.Name);
+                // Mono names the current user without a domain: that of this machine is meant.
+                return FormatAccountName(principal.Name.IndexOf('\\') < 0 ? Environment.UserDomainName + "\\" + principal.Name : principal.Name);
             }
         }
     }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Management;
 using System.Threading;
 using System.Threading.Tasks;
 using MELRERO.Core;
@@ -140,8 +139,8 @@ namespace SYVIRIO.Controllers.Wmi
                 assignment["AssignedCIs"].ObjectValue = deploymentOptions.UpdateIds.Select(id => (uint)id).ToArray();
                 assignment["AssignedUpdateGroup"].ObjectValue = deploymentOptions.SoftwareUpdateGroupId > 0 ? (uint)deploymentOptions.SoftwareUpdateGroupId : 0u;
                 assignment["TargetCollectionID"].StringValue = deploymentOptions.TargetCollectionId;
-                assignment["StartTime"].StringValue = ManagementDateTimeConverter.ToDmtfDateTime(deploymentOptions.Available);
-                assignment["EnforcementDeadline"].StringValue = ManagementDateTimeConverter.ToDmtfDateTime(deploymentOptions.Deadline);
+                assignment["StartTime"].StringValue = ToDmtf(deploymentOptions.Available);
+                assignment["EnforcementDeadline"].StringValue = ToDmtf(deploymentOptions.Deadline);
                 assignment["UseGMTTimes"].BooleanValue = deploymentOptions.UseUtc;
                 assignment["AssignmentAction"].IntegerValue = deploymentOptions.DeploymentType == DeploymentProfile.DeploymentTypeRequired ? 2 : 1;
                 assignment["DPLocality"].IntegerValue = deploymentOptions.Locality;
@@ -189,7 +188,7 @@ namespace SYVIRIO.Controllers.Wmi
             template["Name"].StringValue = profile.Name;
             template["Description"].StringValue = profile.Description;
             template["Data"].StringValue = profile.XmlData;
-            template["DateLastModified"].StringValue = ManagementDateTimeConverter.ToDmtfDateTime(DateTime.UtcNow);
+            template["DateLastModified"].StringValue = ToDmtf(DateTime.UtcNow);
             template.Put();
         }
 
@@ -261,7 +260,7 @@ namespace SYVIRIO.Controllers.Wmi
             Query("select * from SMS_Template")
                 .Select(result => new DeploymentProfile(new Guid((string)result.GetPropertyValue("CI_UniqueID")), (string)result.GetPropertyValue("Name"),
                     (string)result.GetPropertyValue("Description"), (string)result.GetPropertyValue("Data"),
-                    ManagementDateTimeConverter.ToDateTime((string)result.GetPropertyValue("DateLastModified"))))
+                    FromDmtf((string)result.GetPropertyValue("DateLastModified"))))
                 .ToList();
 
         public IReadOnlyList<DistributionPoint> FindDistributionPoints() =>
@@ -559,10 +558,15 @@ namespace SYVIRIO.Controllers.Wmi
             _wqlQuery.Dispose();
         }
 
+        /// <summary>A local time as a WMI date (yyyyMMddHHmmss.ffffff with the offset left open).</summary>
+        private static string ToDmtf(DateTime time) => time.ToString("yyyyMMddHHmmss.ffffff", CultureInfo.InvariantCulture) + "+***";
+
+        private static DateTime FromDmtf(string dmtf) => DateTime.ParseExact(dmtf.Substring(0, 14), "yyyyMMddHHmmss", CultureInfo.InvariantCulture);
+
         private static DateTime DateValue(WqlQueryResult result, string propertyName)
         {
             object value = result.GetPropertyValue(propertyName);
-            return value is string dmtf ? ManagementDateTimeConverter.ToDateTime(dmtf) : value as DateTime? ?? DateTime.MinValue;
+            return value is string dmtf ? FromDmtf(dmtf) : value as DateTime? ?? DateTime.MinValue;
         }
 
         private static uint UInt(WqlQueryResult result, string propertyName) =>

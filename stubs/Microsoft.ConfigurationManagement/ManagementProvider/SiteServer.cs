@@ -1,8 +1,7 @@
 // Stand-in for a site server: the real one commands other machines and can't be had here. This plain site holds the
 // instances the code stores, per server name, in memory, giving each new one its key; it answers simple WQL selects
 // (equality conditions joined by AND) and the methods the console calls: status messages, a software update sync
-// request (recorded as done at once: no update server feeds this site, so it knows the updates and categories that are
-// stored on it), client operations, and a package's update content. Each site carries its own SMS_Identification.
+// request (see SiteServer.Sync.cs), client operations, and a package's update content. Each site carries its own SMS_Identification.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -11,7 +10,7 @@ using System.Text.RegularExpressions;
 
 namespace Microsoft.ConfigurationManagement.ManagementProvider
 {
-    public sealed class SiteServer
+    public sealed partial class SiteServer
     {
         private const uint WbemInvalidQuery = 0x80041017;
         private static readonly Dictionary<string, SiteServer> Sites = new Dictionary<string, SiteServer>(StringComparer.OrdinalIgnoreCase);
@@ -32,7 +31,8 @@ namespace Microsoft.ConfigurationManagement.ManagementProvider
             ["SMS_UpdatesAssignment"] = "AssignmentID",
             ["SMS_ClientOperation"] = "ID",
             ["SMS_SoftwareUpdatesPackage"] = "PackageID",
-            ["SMS_Collection"] = "CollectionID"
+            ["SMS_Collection"] = "CollectionID",
+            ["SMS_UpdateCategoryInstance"] = "CategoryInstanceID"
         };
 
         private readonly Dictionary<string, List<IDictionary<string, object>>> _instances =
@@ -222,33 +222,6 @@ namespace Microsoft.ConfigurationManagement.ManagementProvider
                 }
             }
 
-            return Out(0);
-        }
-
-        /// <summary>
-        /// Records a finished synchronization of the site's software update point (the server its WSUS configuration
-        /// names, else the site server itself).
-        /// </summary>
-        private IResultObject SyncNow()
-        {
-            var configuration = Find("SMS_SCI_Component", new[] { new KeyValuePair<string, string>("ComponentName", "SMS_WSUS_CONFIGURATION_MANAGER") })
-                .FirstOrDefault();
-            string wsusServer = configuration != null && configuration.TryGetValue("Props", out var props)
-                && props is Dictionary<string, IResultObject> embedded && embedded.TryGetValue("DefaultWSUS", out var name)
-                ? name["Value1"].StringValue
-                : ServerName;
-            var conditions = new[] { new KeyValuePair<string, string>("SiteCode", SiteCode), new KeyValuePair<string, string>("WSUSServerName", wsusServer) };
-            var status = Find("SMS_SUPSyncStatus", conditions).FirstOrDefault();
-            if (status == null)
-            {
-                Store("SMS_SUPSyncStatus", status = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase) { ["SiteCode"] = SiteCode, ["WSUSServerName"] = wsusServer });
-            }
-
-            var now = DateTime.Now;
-            status["LastSyncState"] = 6702;
-            status["LastSyncStateTime"] = now;
-            status["LastSuccessfulSyncTime"] = now;
-            status["LastSyncErrorCode"] = 0;
             return Out(0);
         }
 

@@ -1,6 +1,6 @@
 using System;
 
-namespace SYVIRIO.Controllers.Wsus
+namespace SYVIRIO.Controllers
 {
     /// <summary>
     /// The update server could not be reached.
