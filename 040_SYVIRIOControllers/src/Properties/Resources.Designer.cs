@@ -2245,5 +2245,11 @@ namespace SYVIRIO.Controllers.Properties {
                 return ResourceManager.GetString("InvalidIntervalParameters", resourceCulture);
             }
         }
+
+        internal static string SettingsSaved_1 {
+            get {
+                return ResourceManager.GetString("SettingsSaved_1", resourceCulture);
+            }
+        }
     }
 }

@@ -1,5 +1,8 @@
 using System.Threading;
 using System.Threading.Tasks;
+using MELRERO.Core;
+using Microsoft.ConfigurationManagement.ManagementProvider;
+using SYVIRIO.Controllers.Properties;
 
 namespace SYVIRIO.Controllers.Settings
 {
@@ -37,6 +40,22 @@ namespace SYVIRIO.Controllers.Settings
             await settingsData.LoadAsync(cancellationToken).ConfigureAwait(false);
 
             return settingsData;
+        }
+
+        /// <summary>
+        /// Saves the settings that the console changed while connected to a site server.
+        /// </summary>
+        /// <param name="settingsData">The settings.</param>
+        /// <param name="connection">The console's connection to the site server.</param>
+        /// <param name="serverName">The site server's name.</param>
+        /// <param name="cancellationToken">A cancellation token.</param>
+        public static async Task SaveSettingsAsync(SettingsData settingsData, ConnectionManagerBase connection, string serverName, CancellationToken cancellationToken)
+        {
+            Argument.NotNull(settingsData, nameof(settingsData));
+            Argument.NotNull(connection, nameof(connection));
+
+            await settingsData.SaveAsync(cancellationToken).ConfigureAwait(false);
+            Logging.WriteLog(Resources.SettingsSaved_1, serverName);
         }
     }
 }
