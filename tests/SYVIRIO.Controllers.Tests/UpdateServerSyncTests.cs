@@ -92,7 +92,7 @@ namespace SYVIRIO.Controllers.Tests
         }
 
         [Fact]
-        public async Task PublishedUpdatesAreExpiredAndDeleted()
+        public async Task PublishedUpdatesAreResignedExpiredAndDeleted()
         {
             PropertiesController.DataFilesLocation = _folder;
             var settings = new SettingsData("tester") { WsusServerName = _wsusName, WsusServerPort = 8531, IsSecureConnection = true };
@@ -100,7 +100,12 @@ namespace SYVIRIO.Controllers.Tests
             var published = Wsus.WsusManager.GetPublished(publisher);
             Assert.Equal(_updateId, published.Single().UniqueId);
 
-            Assert.Equal(1, Wsus.WsusManager.ExpireUpdates(published, publisher));
+            // As the re-signing job does: the package folder is checked first (it holds the cabinet), then re-signed.
+            Wsus.WsusManager.CheckAndRecoverPackageFolder(published[0], _wsusName);
+            Assert.True(File.Exists(published[0].PackageFilePath));
+            Assert.Equal(PackageOperationStatus.Success, publisher.ResignPackage(_updateId));
+
+            Assert.Equal(1, Wsus.WsusManager.ExpireUpdates(new[] { publisher.RefreshUpdate(_updateId) }, publisher));
             Assert.Equal(PublicationState.Expired, publisher.RefreshUpdate(_updateId).Update.PublicationState);
 
             var wsus = await new WsusConnectionFactory().ConnectAsync(new WsusServer(_wsusName, 8531, true));
