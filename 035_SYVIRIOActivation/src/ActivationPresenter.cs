@@ -14,6 +14,7 @@ using SYVIRIO.Forms;
 using SYVIRIO.UserControls;
 using SYVIRIO.UserControls.Dialogs;
 using SYVIRIO.UserControls.STControls;
+using ConfigureProxy = SYVIRIO.Forms.ConfigureProxy;
 using STMessage = SYVIRIO.Activation.Properties.Resources;
 //// ReSharper disable LocalizableElement
 
