@@ -24,6 +24,18 @@ namespace SYVIRIO.Controllers.ProductImprovement
         Navigate,
         License,
         Wsus,
-        UnhandledException
+        UnhandledException,
+        Breadcrumb,
+        Error,
+        ExpectedState,
+        Info,
+        Information,
+        Local,
+        Method,
+        Migrator,
+        Operation,
+        ProductFailure,
+        ProductUsage,
+        Usage
     }
 }
