@@ -51,8 +51,13 @@ namespace SYVIRIO.Activation.Tests
             Trace.Listeners.Add(new LogListener());
             var thread = new Thread(() =>
             {
+                // A foreground thread while it works (the tool's event aggregator wants one), so the run can end.
                 foreach (Action action in _work.GetConsumingEnumerable())
+                {
+                    Thread.CurrentThread.IsBackground = false;
                     action();
+                    Thread.CurrentThread.IsBackground = true;
+                }
             }) { IsBackground = true };
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
