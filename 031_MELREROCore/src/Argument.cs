@@ -12,10 +12,11 @@ namespace MELRERO.Core
     /// </summary>
     public static class Argument
     {
-        public static void NotNull<T>(this T value, string paramName = null, string message = null)
+        public static T NotNull<T>(this T value, string paramName = null, string message = null)
         {
             if (value == null)
                 throw message == null ? new ArgumentNullException(paramName) : new ArgumentNullException(paramName, message);
+            return value;
         }
 
         public static void NotNullOrEmpty(this string value, string paramName = null, string message = null)

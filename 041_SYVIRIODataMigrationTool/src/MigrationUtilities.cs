@@ -130,7 +130,7 @@ namespace SYVIRIO.DataMigrationTool
                     var result = new List<SmartFilterGroup>();
                     foreach (SmartFilterGroupAccessor filterGroup in smartFilterGroups)
                     {
-                        var smartFilterGroup = filterGroup.SmartFilterGroupSerialized.Deserialize<SmartFilterGroup>();
+                        var smartFilterGroup = Deserialize<SmartFilterGroup>(filterGroup.SmartFilterGroupSerialized);
                         result.Add(smartFilterGroup);
                     }
 

@@ -26,7 +26,7 @@ namespace SYVIRIO.DataMigrationTool
             _context = context;
         }
 
-        internal void AddItem<T>(T item) where T : class, ISharedStorageAccessor
+        internal void AddItem<T>(T item) where T : class, Controllers.DatabaseSchema.Accessors.ISharedStorageAccessor
         {
             _context.Set<T>().Add(item);
         }

@@ -20,5 +20,6 @@ namespace SYVIRIO.Controllers.ApplicationManagement
         FailureConfigManager = 11,
         FailureIntune = 12,
         ShouldImport = Scheduled, // The importer takes the applications scheduled for import.
+        NotStarted = None, // An application carried over from an earlier build: no import has run for it.
     }
 }

@@ -40,6 +40,8 @@ namespace SYVIRIO.Controllers.TaskSchedulerWrapper
     /// </summary>
     public RegisteredTaskCollection GetTasks() => new RegisteredTaskCollection(_folder.GetTasks(1));
 
+    public RegisteredTaskCollection GetTasks(bool includeHidden) => new RegisteredTaskCollection(_folder.GetTasks(includeHidden ? 1 : 0));
+
     public string GetSecurityDescriptorSddlForm(SecurityInfos securityInfos) => _folder.GetSecurityDescriptor((int)securityInfos);
 
     /// <summary>

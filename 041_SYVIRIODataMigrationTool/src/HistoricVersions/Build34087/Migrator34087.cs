@@ -24,6 +24,7 @@ using SYVIRIO.DataMigrationTool.SmartFilter;
 using SYVIRIO.UserControls;
 using FilterUsage = SYVIRIO.Controllers.SmartFilter.FilterUsage;
 using GroupTypes = SYVIRIO.DataMigrationTool.SmartFilter.GroupTypes;
+using AlertsAccessor = SYVIRIO.Controllers.DatabaseSchema.Accessors.AlertsAccessor;
 
 
 namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34087
@@ -43,7 +44,7 @@ namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34087
     {
       _firstRun = firstRun;
       _sccmConnection = sccmConnection;
-      _alertsController = new AlertsController();
+      _alertsController = new AlertsController(sccmConnection);
     }
 
 

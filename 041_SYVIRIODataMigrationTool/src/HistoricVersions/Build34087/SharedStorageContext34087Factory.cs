@@ -1,4 +1,5 @@
 using SYVIRIO.Controllers;
+using SYVIRIO.Controllers.DatabaseSchema;
 using System.Data.Entity.Infrastructure;
 using System.Diagnostics.CodeAnalysis;
 

@@ -6,6 +6,7 @@ namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34219.Database
     using System.Threading;
     using System.Threading.Tasks;
     using Accessors;
+    using Accessors.v1;
     #endregion
 
     /// <summary>

@@ -158,9 +158,8 @@ namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34219.Database
         {
             foreach (Accessors.v2.SmartFilterGroupAccessor accessor in accessors)
             {
-                // UsageType is cast straight to FilterUsage with no range check, so an unknown
-                // stored number becomes an undefined enum value.
-                repository.AddItem(new SmartFilterGroupAccessor(accessor.InstanceName, (FilterUsage)accessor.UsageType, accessor.SmartFilterGroupSerialized));
+                // UsageType is carried over as stored, with no range check.
+                repository.AddItem(new SmartFilterGroupAccessor(accessor.InstanceName, accessor.SmartFilterGroupSerialized, accessor.UsageType));
             }
         }
 

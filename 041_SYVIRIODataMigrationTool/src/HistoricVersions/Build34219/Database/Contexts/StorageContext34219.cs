@@ -11,7 +11,7 @@ namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34219.Database.Context
       public StorageContext34219(string connectionString) : base(connectionString)
       {
          // A null initializer means EF never creates or alters the schema of the old database.
-         Database.SetInitializer<StorageContext34219>(null);
+         System.Data.Entity.Database.SetInitializer<StorageContext34219>(null);
       }
 
       /// <summary>

@@ -13,7 +13,7 @@ namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34219.Database.Context
       {
          // A null initializer keeps EF from creating or checking the schema; the tables must
          // already be present.
-         Database.SetInitializer<StorageContextNext>(null);
+         System.Data.Entity.Database.SetInitializer<StorageContextNext>(null);
       }
 
       /// <summary>
