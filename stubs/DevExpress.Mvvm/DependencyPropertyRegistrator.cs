@@ -7,7 +7,26 @@ using System.Windows;
 using Expression = System.Linq.Expressions.Expression;
 
 namespace DevExpress.Mvvm.UI.Native {
-	public class DependencyPropertyRegistrator<T> where T : DependencyObject {
+	/// <summary>What a registrator chain is kept as once only metadata is left to override.</summary>
+	public class PropertyMetadataRegistrator<T> where T : DependencyObject { }
+
+	/// <summary>Registers one property per call and hands back its field: DependencyPropertyRegistrator.New&lt;T&gt;().Register(...).</summary>
+	public static class DependencyPropertyRegistrator {
+		public static SingleRegistrator<T> New<T>() where T : DependencyObject { return new SingleRegistrator<T>(); }
+		public class SingleRegistrator<T> where T : DependencyObject {
+			readonly DependencyPropertyRegistrator<T> registrator = DependencyPropertyRegistrator<T>.New();
+			public SingleRegistrator<T> OverrideMetadata(DependencyProperty property, object defaultValue) {
+				registrator.OverrideMetadata(property, defaultValue);
+				return this;
+			}
+			public DependencyProperty Register<TProp>(System.Linq.Expressions.Expression<Func<T, TProp>> property, TProp defaultValue, Action<T, TProp, TProp> changedCallback = null, FrameworkPropertyMetadataOptions options = FrameworkPropertyMetadataOptions.None) {
+				registrator.Register(property, out DependencyProperty field, defaultValue, changedCallback, options);
+				return field;
+			}
+		}
+	}
+
+	public class DependencyPropertyRegistrator<T> : PropertyMetadataRegistrator<T> where T : DependencyObject {
 		public static DependencyPropertyRegistrator<T> New() { return new DependencyPropertyRegistrator<T>(); }
 
 		static string GetName(LambdaExpression expression) {
@@ -39,6 +58,11 @@ namespace DevExpress.Mvvm.UI.Native {
 		}
 		public DependencyPropertyRegistrator<T> Register<TProp>(Expression<Func<T, TProp>> property, out DependencyProperty propertyField, TProp defaultValue, Action<T> changedCallback, FrameworkPropertyMetadataOptions options = FrameworkPropertyMetadataOptions.None) {
 			propertyField = DependencyProperty.Register(GetName(property), typeof(TProp), typeof(T), Metadata(defaultValue, Changed(changedCallback), null, options));
+			return this;
+		}
+		public DependencyPropertyRegistrator<T> Register<TProp>(Expression<Func<T, TProp>> property, out DependencyProperty propertyField, TProp defaultValue, Action<T, DependencyPropertyChangedEventArgs> changedCallback, FrameworkPropertyMetadataOptions options = FrameworkPropertyMetadataOptions.None) {
+			PropertyChangedCallback changed = changedCallback == null ? null : new PropertyChangedCallback((d, e) => changedCallback((T)d, e));
+			propertyField = DependencyProperty.Register(GetName(property), typeof(TProp), typeof(T), Metadata(defaultValue, changed, null, options));
 			return this;
 		}
 		public DependencyPropertyRegistrator<T> Register<TProp>(Expression<Func<T, TProp>> property, out DependencyProperty propertyField, TProp defaultValue, Action<T, TProp, TProp> changedCallback, FrameworkPropertyMetadataOptions options = FrameworkPropertyMetadataOptions.None) {

@@ -22,6 +22,9 @@ namespace SYVIRIO.Controllers.ProductImprovement
         /// </summary>
         Failure,
         Navigate,
+        License,
+        Wsus,
+        UnhandledException,
         Breadcrumb,
         Critical,
         DropDown,
