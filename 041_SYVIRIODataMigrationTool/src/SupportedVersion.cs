@@ -6,6 +6,7 @@ namespace SYVIRIO.DataMigrationTool
 	public enum SupportedVersion
 	{
 		None = 0,
+		Unknown = None,
 		Version24Update0 = 1,
 		Version24Update1 = 2,
 		Version24Update2 = 3,
