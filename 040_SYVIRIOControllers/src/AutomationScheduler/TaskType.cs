@@ -12,6 +12,7 @@ namespace SYVIRIO.Controllers.AutomationScheduler
         Cve,
         RecommendedProducts,
         Custom,
-        UpdateImportedApplications
+        UpdateImportedApplications,
+        RefreshComplete
     }
 }

@@ -15,6 +15,11 @@ namespace SYVIRIO.Controllers.SmartFilter
         WsusComposite = (1 << 3),
 
         /// <summary>
+        /// The composite of published updates, as the deployment views name it.
+        /// </summary>
+        DeploymentComposite = WsusComposite,
+
+        /// <summary>
         /// Equals 5: Package (1) plus PackageComposite (4).
         /// </summary>
         AllPackage = Package | PackageComposite,
@@ -26,6 +31,15 @@ namespace SYVIRIO.Controllers.SmartFilter
         /// <summary>
         /// Equals 15, every defined bit; a new group type must also be added here.
         /// </summary>
-        All = Package | WsusPublication | PackageComposite | WsusComposite
+        All = Package | WsusPublication | PackageComposite | WsusComposite,
+
+        // The names that the later builds give these kinds (041 converts the old filters to them).
+        Installer = Package,
+        Software = WsusPublication,
+        InstallerComposite = PackageComposite,
+        SatelliteComposite = WsusComposite,
+        InstallerBase = AllPackage,
+        SoftwareBase = AllWsus,
+        Composite = AllComposite
     }
 }

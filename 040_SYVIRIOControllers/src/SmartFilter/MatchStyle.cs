@@ -7,6 +7,7 @@ namespace SYVIRIO.Controllers.SmartFilter
     {
         None,
         Any,
-        All
+        All,
+        BuiltIn
     }
 }

@@ -369,7 +369,7 @@ namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34087
 
     private readonly ISccmConnection _sccmConnection;
 
-    private readonly List<ScheduledTaskAccessor> _scheduledTasks = new List<ScheduledTaskAccessor>();
+    private readonly List<Controllers.DatabaseSchema.Accessors.ScheduledTaskAccessor> _scheduledTasks = new List<Controllers.DatabaseSchema.Accessors.ScheduledTaskAccessor>();
 
     private readonly List<SmartFilterGroupAccessor> _smartFilters = new List<SmartFilterGroupAccessor>();
 

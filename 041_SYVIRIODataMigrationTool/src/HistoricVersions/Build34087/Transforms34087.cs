@@ -48,7 +48,7 @@ namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34087
         private readonly List<TemplateAssignment> _oldTemplateAssociations;
         private readonly List<SYVIRIO.Controllers.UpdateTemplate.UpdateTemplate> _oldTemplates;
         private readonly string _sccmServerName;
-        private readonly List<ScheduledTaskAccessor> _scheduledTasks;
+        private readonly List<Controllers.DatabaseSchema.Accessors.ScheduledTaskAccessor> _scheduledTasks;
         private readonly List<SmartFilterGroupAccessor> _smartFilters;
         private readonly List<AlertSubscriptionAccessor> _subscribers;
         private readonly List<string> _tasksToDelete;
@@ -72,7 +72,7 @@ namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34087
             List<global::SYVIRIO.DataMigrationTool.SmartFilter.SmartFilterGroup> oldSmartFilters,
             List<TemplateAssignment> oldTemplateAssociations,
             List<SYVIRIO.Controllers.UpdateTemplate.UpdateTemplate> oldTemplates,
-            List<ScheduledTaskAccessor> scheduledTasks,
+            List<Controllers.DatabaseSchema.Accessors.ScheduledTaskAccessor> scheduledTasks,
             List<SmartFilterGroupAccessor> smartFilters,
             List<AlertSubscriptionAccessor> subscribers,
             List<string> tasksToDelete,
@@ -332,7 +332,7 @@ namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34087
                     }
                     alert.TriggeredByMachine = currentAlert.TriggeredByMachine;
                     alert.TriggeredByUser = currentAlert.TriggeredByUser;
-                    foreach (var subscriber in currentAlert.SubscriptionsDeserialized)
+                    foreach (string subscriber in currentAlert.Subscriptions)
                     {
                         alert.Subscribers.Add(subscriber);
                     }
@@ -496,7 +496,7 @@ namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34087
                     schedule.TaskName = schedule.TaskName.Chop(64);
                 }
 
-                _scheduledTasks.Add(new ScheduledTaskAccessor(schedule));
+                _scheduledTasks.Add(new Controllers.DatabaseSchema.Accessors.ScheduledTaskAccessor(schedule));
             }
         }
 
