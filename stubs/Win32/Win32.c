@@ -46,3 +46,16 @@ int GetDeviceCaps(void *dc, int index)
     int mm = millimetres(dc, screen);
     return mm > 0 ? (int)(pixels(dc, screen) * 25.4 / mm + 0.5) : 0;
 }
+
+/* kernel32 AttachConsole and FreeConsole, which 041's console migrator calls around its run: a process here always
+   writes to the terminal it was started from, so attaching to the parent's console and freeing it both succeed. */
+int AttachConsole(int processId)
+{
+    (void)processId;
+    return 1;
+}
+
+int FreeConsole(void)
+{
+    return 1;
+}
