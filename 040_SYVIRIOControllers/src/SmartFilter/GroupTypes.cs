@@ -31,6 +31,15 @@ namespace SYVIRIO.Controllers.SmartFilter
         /// <summary>
         /// Equals 15, every defined bit; a new group type must also be added here.
         /// </summary>
-        All = Package | WsusPublication | PackageComposite | WsusComposite
+        All = Package | WsusPublication | PackageComposite | WsusComposite,
+
+        // The names that the later builds give these kinds (041 converts the old filters to them).
+        Installer = Package,
+        Software = WsusPublication,
+        InstallerComposite = PackageComposite,
+        SatelliteComposite = WsusComposite,
+        InstallerBase = AllPackage,
+        SoftwareBase = AllWsus,
+        Composite = AllComposite
     }
 }
