@@ -10,6 +10,8 @@ namespace DevExpress.Mvvm.Native {
 	}
 
 	public class DXObservableCollection<T> : ObservableCollection<T> {
+		/// <summary>capacity is a size hint only.</summary>
+		public DXObservableCollection(int capacity) { }
 		/// <summary>Runs action on every item; parallel lets the items be visited on several threads.</summary>
 		public void ForEach(System.Action<T> action, bool parallel) {
 			List<T> items = new List<T>(Items);

@@ -20,13 +20,28 @@ namespace DevExpress.XtraScheduler {
 		int DayNumber { get; set; }
 		int Month { get; set; }
 		DayOfWeek FirstDayOfWeek { get; set; }
+		/// <summary>The length of each occurrence.</summary>
+		TimeSpan Duration { get; set; }
 		void Assign(IRecurrenceInfo source);
 		void Assign(IRecurrenceInfo source, bool assignId);
 		void Reset(RecurrenceType type);
 	}
 
-	public class RecurrenceInfo : IRecurrenceInfo {
+	/// <summary>The time zone a rule's dates are in.</summary>
+	public interface IInternalRecurrenceInfo {
+		void SetTimeZoneId(string timeZoneId);
+		TimeZoneEngine TimeZoneEngine { get; set; }
+	}
+
+	public class RecurrenceInfo : IRecurrenceInfo, IInternalRecurrenceInfo {
 		object id = Guid.NewGuid();
+		TimeSpan duration;
+		public RecurrenceInfo() { }
+		public RecurrenceInfo(object id) { this.id = id; }
+		public TimeSpan Duration { get { return duration; } set { Set(ref duration, value, nameof(Duration)); } }
+		public string TimeZoneId { get; private set; }
+		void IInternalRecurrenceInfo.SetTimeZoneId(string timeZoneId) { TimeZoneId = timeZoneId; }
+		TimeZoneEngine IInternalRecurrenceInfo.TimeZoneEngine { get; set; }
 		RecurrenceType type = RecurrenceType.Daily;
 		RecurrenceRange range = RecurrenceRange.NoEndDate;
 		DateTime start = DateTime.Today, end = DateTime.Today;
@@ -63,6 +78,7 @@ namespace DevExpress.XtraScheduler {
 			Type = source.Type; Range = source.Range; Start = source.Start; End = source.End; AllDay = source.AllDay;
 			Periodicity = source.Periodicity; OccurrenceCount = source.OccurrenceCount; WeekDays = source.WeekDays;
 			WeekOfMonth = source.WeekOfMonth; DayNumber = source.DayNumber; Month = source.Month; FirstDayOfWeek = source.FirstDayOfWeek;
+			Duration = source.Duration;
 		}
 		/// <summary>Puts the rule back to the defaults of the given type, keeping its start.</summary>
 		public void Reset(RecurrenceType type) {

@@ -100,3 +100,10 @@ namespace DevExpress.XtraScheduler.Native {
 		public static TimeInterval FullRange { get { return new TimeInterval(DateTime.MinValue, DateTime.MaxValue); } }
 	}
 }
+
+namespace DevExpress.XtraScheduler.Utils {
+	public static class ReflectionUtils {
+		/// <summary>An instance made by the type's parameterless constructor (public or not).</summary>
+		public static object CreateInstance(Type type) { return Activator.CreateInstance(type, true); }
+	}
+}

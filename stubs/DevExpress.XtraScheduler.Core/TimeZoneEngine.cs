@@ -27,6 +27,8 @@ namespace DevExpress.XtraScheduler.Native {
 			get { return defaultAppointmentTimeZone ?? OperationTimeZone; }
 			set { defaultAppointmentTimeZone = value; }
 		}
+		/// <summary>True when appointment times are kept in DefaultAppointmentTimeZone rather than in each appointment's own zone.</summary>
+		public bool UseDefaultAppointmentTimeZone { get { return defaultAppointmentTimeZone != null; } }
 		TimeZoneInfo Zone(string timeZoneId) { return FindSystemTimeZoneById(timeZoneId) ?? DefaultAppointmentTimeZone; }
 		public DateTime FromOperationTime(DateTime value, string timeZoneId) { return ConvertTime(value, OperationTimeZone, Zone(timeZoneId)); }
 		public DateTime ToOperationTime(DateTime value, string timeZoneId) { return ConvertTime(value, Zone(timeZoneId), OperationTimeZone); }

@@ -6,7 +6,6 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 	using System.Windows.Media;
 	using System.Linq;
 	using DevExpress.Mvvm.Native;
-	using DevExpress.Internal.Native;
 	using DevExpress.Mvvm.UI.Native;
 	using System.Timers;
 	using DevExpress.XtraScheduler.Internal.Implementations;
@@ -14,8 +13,6 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 	using DevExpress.XtraScheduler.Xml;
 	using DevExpress.XtraScheduler.Native;
 	using DevExpress.XtraScheduler;
-	using DevExpress.XtraScheduler.Xtra;
-	using DevExpress.XtraScheduler.Services.Implementation;
 	static class MappingsHelper {
 		static bool IsNull(object value) {
 			return (value is DBNull) || value == null;
