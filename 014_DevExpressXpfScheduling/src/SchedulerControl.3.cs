@@ -6,26 +6,13 @@ using System.Windows.Threading;
 using System.Windows.Markup;
 
 using DevExpress.Xpf.Scheduling;
-using DevExpress.Xpf.Scheduling.Internal.Utils;
-using DevExpress.Xpf.Scheduling.Visual.Internal;
 using DevExpress.XtraScheduler;
-using DevExpress.XtraScheduler.Localization;
-using DevExpress.XtraScheduler.Drawing;
-using DevExpress.XtraScheduler.Services;
-using DevExpress.XtraScheduler.Services.Implementation;
 using DevExpress.Xpf.Scheduling.Native;
 using DevExpress.Xpf.Scheduling.Internal;
 using DevExpress.Xpf.Scheduling.Visual;
 using DevExpress.XtraScheduler.Internal;
 using DevExpress.Xpf.Core.Native;
-using DevExpress.XtraScheduler.Internal.Diagnostics;
-using DevExpress.Xpf.Scheduling.Achievements;
 using DevExpress.XtraScheduler.Xml;
-using DevExpress.Data.ExpressionEditor;
-using DevExpress.Xpf.Data;
-using DevExpress.Xpf.Data.Internal;
-using DevExpress.XtraScheduler.DataProcessing;
-using DevExpress.XtraScheduler.Internal.Commands;
 
 namespace DevExpress.Xpf.Scheduling {
 	#region SchedulerControl

@@ -6,8 +6,6 @@ using System.Windows.Input;
 using System.Collections.ObjectModel;
 using DevExpress.XtraScheduler;
 using DevExpress.XtraScheduler.Native;
-using DevExpress.Utils.Extensions;
-using DevExpress.XtraScheduler.Services;
 using System.Windows.Controls;
 using DevExpress.Mvvm;
 using DevExpress.Xpf.Scheduling.Input;
