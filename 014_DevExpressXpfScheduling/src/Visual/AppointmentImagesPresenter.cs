@@ -10,7 +10,7 @@ using DevExpress.Mvvm.Native;
 using DevExpress.Xpf.Bars;
 using System.Linq.Expressions;
 using DevExpress.Mvvm;
-using static DevExpress.Xpf.Scheduling.Visual.SR;
+using static DevExpress.Xpf.Scheduling.SR;
 
 namespace DevExpress.Xpf.Scheduling.Visual {
 	/// <summary>

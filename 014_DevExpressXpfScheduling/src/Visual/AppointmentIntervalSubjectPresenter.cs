@@ -5,9 +5,8 @@ using DevExpress.Mvvm.Native;
 using DevExpress.XtraScheduler;
 using DevExpress.Xpf.Editors;
 using DevExpress.Mvvm;
-using DevExpress.Xpf.Editors.Settings;
 using DevExpress.Xpf.Scheduling.Internal;
-using static DevExpress.Xpf.Scheduling.Visual.SR;
+using static DevExpress.Xpf.Scheduling.SR;
 
 namespace DevExpress.Xpf.Scheduling.Visual {
 	/// <summary>
