@@ -15,14 +15,9 @@ namespace DevExpress.Xpf.Scheduling {
     using DevExpress.Xpf.Scheduling.Common;
     using DevExpress.Xpf.Scheduling.Internal;
     using DevExpress.Xpf.Scheduling.Reporting;
-    using DevExpress.Xpf.Scheduling.UI;
     using DevExpress.Xpf.Scheduling.Visual;
-    using DevExpress.Xpf.Utils.About;
     using DevExpress.XtraScheduler;
-    using DevExpress.XtraScheduler.Commands;
-    using DevExpress.XtraScheduler.Diagnostics;
     using DevExpress.XtraScheduler.Internal;
-    using DevExpress.XtraScheduler.UI;
 
 
     #region Scheduler

@@ -107,3 +107,18 @@ namespace DevExpress.XtraScheduler.Utils {
 		public static object CreateInstance(Type type) { return Activator.CreateInstance(type, true); }
 	}
 }
+
+namespace DevExpress.XtraScheduler.Internal {
+	/// <summary>The Windows clipboard-change notifications of a window (user32); elsewhere they are refused.</summary>
+	public static class NativeUtils {
+		[System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "AddClipboardFormatListener", SetLastError = true)]
+		static extern bool AddClipboardFormatListenerCore(IntPtr hwnd);
+		[System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "RemoveClipboardFormatListener", SetLastError = true)]
+		static extern bool RemoveClipboardFormatListenerCore(IntPtr hwnd);
+		public static bool AddClipboardFormatListener(IntPtr hwnd) { return Call(() => AddClipboardFormatListenerCore(hwnd)); }
+		public static bool RemoveClipboardFormatListener(IntPtr hwnd) { return Call(() => RemoveClipboardFormatListenerCore(hwnd)); }
+		static bool Call(Func<bool> call) {
+			try { return call(); } catch(DllNotFoundException) { return false; } catch(EntryPointNotFoundException) { return false; }
+		}
+	}
+}
