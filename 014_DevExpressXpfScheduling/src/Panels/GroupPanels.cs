@@ -148,7 +148,7 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 		internal DayCellsContainersPanel CellsPanel { get { return (DayCellsContainersPanel)GetTemplateChild("PART_CellsPanel"); } }
 		internal TimeIndicatorContainersPanel TimeIndicatorsPanel { get { return (TimeIndicatorContainersPanel)GetTemplateChild("PART_TimeIndicatorsPanel"); } }
 		internal DayAppointmentsContainersPanel AppointmentsPanel { get { return (DayAppointmentsContainersPanel)GetTemplateChild("PART_AppointmentsPanel"); } }
-		internal DayNavigationPanel NavigationPanel { get { return (DayNavigationPanel)GetTemplateChild("PART_NavigationPanel"); } }
+		internal DateNavigationPanel NavigationPanel { get { return (DateNavigationPanel)GetTemplateChild("PART_NavigationPanel"); } }
 		internal DayDragAppointmentsContainersPanel DragAppointmentsPanel { get { return (DayDragAppointmentsContainersPanel)GetTemplateChild("PART_DragAppointmentsPanel"); } }
 	}
 
