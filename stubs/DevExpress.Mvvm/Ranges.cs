@@ -50,6 +50,7 @@ namespace DevExpress.Mvvm {
 		public static bool operator ==(DateTimeRange a, DateTimeRange b) { return a.Equals(b); }
 		public static bool operator !=(DateTimeRange a, DateTimeRange b) { return !a.Equals(b); }
 		public override string ToString() { return Start + " - " + End; }
+		public string ToString(IFormatProvider provider) { return string.Format(provider, "{0} - {1}", Start, End); }
 	}
 
 	public struct TimeSpanRange : IEquatable<TimeSpanRange> {

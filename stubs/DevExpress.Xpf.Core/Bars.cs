@@ -159,3 +159,10 @@ namespace DevExpress.Xpf.Core.Native {
 		}
 	}
 }
+
+namespace DevExpress.Xpf.Bars.Automation {
+	/// <summary>The UI Automation peer that navigable controls' peers derive from: a framework element's peer.</summary>
+	public class BaseNavigationAutomationPeer : System.Windows.Automation.Peers.FrameworkElementAutomationPeer {
+		public BaseNavigationAutomationPeer(FrameworkElement owner) : base(owner) { }
+	}
+}
