@@ -31,6 +31,15 @@ namespace DevExpress.Mvvm.UI {
 	}
 }
 
+namespace DevExpress.Mvvm.UI.Native {
+	public static class TreeHelper {
+		/// <summary>The nearest ancestor of element (visual, else logical) of type T.</summary>
+		public static T GetParent<T>(DependencyObject element) where T : DependencyObject {
+			return DevExpress.Mvvm.UI.LayoutTreeHelper.GetVisualParents(element).OfType<T>().FirstOrDefault();
+		}
+	}
+}
+
 namespace DevExpress.Xpf.Core {
 	public enum SchedulerAppearanceStyle { Default, Classic }
 	/// <summary>Switches back to earlier behaviours of the controls; all off by default.</summary>

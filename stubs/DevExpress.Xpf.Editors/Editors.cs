@@ -8,7 +8,6 @@ using System.Windows.Markup;
 
 namespace DevExpress.Xpf.Editors {
 	public class TextEdit : TextBox { }
-	public class ComboBoxEdit : ComboBox { }
 	public class ListBoxEdit : ListBox { }
 	public class DateEdit : DatePicker { }
 }
