@@ -43,6 +43,19 @@ namespace DevExpress.Mvvm {
 		protected bool SetProperty<T>(ref T storage, T value, string propertyName) {
 			return SetProperty(ref storage, value, propertyName, null);
 		}
+		/// <summary>The stored value of the calling property.</summary>
+		protected T GetValue<T>([CallerMemberName] string propertyName = null) {
+			object value;
+			return values.TryGetValue(propertyName, out value) ? (T)value : default(T);
+		}
+		/// <summary>Stores the calling property's value and raises PropertyChanged when it changed.</summary>
+		protected bool SetValue<T>(T value, [CallerMemberName] string propertyName = null) {
+			object old;
+			if(values.TryGetValue(propertyName, out old) && EqualityComparer<T>.Default.Equals((T)old, value)) return false;
+			values[propertyName] = value;
+			RaisePropertyChanged(propertyName);
+			return true;
+		}
 		protected bool SetProperty<T>(ref T storage, T value, string propertyName, Action changedCallback) {
 			if(EqualityComparer<T>.Default.Equals(storage, value)) return false;
 			storage = value;
@@ -62,25 +75,36 @@ namespace DevExpress.Mvvm {
 		readonly Action<T> execute;
 		readonly Func<T, bool> canExecute;
 		public DelegateCommand(Action<T> execute) : this(execute, null) { }
+		readonly bool useCommandManager = true;
+		EventHandler canExecuteChanged;
 		public DelegateCommand(Action<T> execute, Func<T, bool> canExecute) {
 			this.execute = execute;
 			this.canExecute = canExecute;
 		}
+		/// <summary>useCommandManager false: CanExecuteChanged is raised only by RaiseCanExecuteChanged.</summary>
+		public DelegateCommand(Action<T> execute, Func<T, bool> canExecute, bool? useCommandManager) : this(execute, canExecute) {
+			this.useCommandManager = useCommandManager ?? true;
+		}
 		public event EventHandler CanExecuteChanged {
-			add { CommandManager.RequerySuggested += value; }
-			remove { CommandManager.RequerySuggested -= value; }
+			add { if(useCommandManager) CommandManager.RequerySuggested += value; else canExecuteChanged += value; }
+			remove { if(useCommandManager) CommandManager.RequerySuggested -= value; else canExecuteChanged -= value; }
 		}
 		public bool CanExecute(T parameter) { return canExecute == null || canExecute(parameter); }
 		public void Execute(T parameter) { if(CanExecute(parameter)) execute(parameter); }
 		bool ICommand.CanExecute(object parameter) { return CanExecute(parameter is T ? (T)parameter : default(T)); }
 		void ICommand.Execute(object parameter) { Execute(parameter is T ? (T)parameter : default(T)); }
-		public void RaiseCanExecuteChanged() { CommandManager.InvalidateRequerySuggested(); }
+		public void RaiseCanExecuteChanged() {
+			if(useCommandManager) CommandManager.InvalidateRequerySuggested();
+			else canExecuteChanged?.Invoke(this, EventArgs.Empty);
+		}
 	}
 
 	public class DelegateCommand : DelegateCommand<object> {
 		public DelegateCommand(Action execute) : this(execute, null) { }
 		public DelegateCommand(Action execute, Func<bool> canExecute)
 			: base(x => execute(), canExecute == null ? (Func<object, bool>)null : x => canExecute()) { }
+		public DelegateCommand(Action execute, Func<bool> canExecute, bool? useCommandManager)
+			: base(x => execute(), canExecute == null ? (Func<object, bool>)null : x => canExecute(), useCommandManager) { }
 		public bool CanExecute() { return CanExecute(null); }
 		public void Execute() { Execute(null); }
 	}

@@ -17,8 +17,8 @@ namespace DevExpress.Mvvm.Native {
 		/// bindFirst sets the target at once; otherwise the first change (or RestoreTargetUpdates) does.
 		/// </summary>
 		IDataBinder<T> BindOneWay(string path, string[] props, Action<T, object> setter = null, object fallbackValue = null, bool bindFirst = false);
-		/// <summary>As BindOneWay for the one source member prop, with its value as TValue.</summary>
-		IDataBinder<T> BindOneWay<TValue>(string prop, Action<T, TValue> setter, bool bindFirst = false);
+		/// <summary>As BindOneWay for the one source member prop, with its value as TValue; notifyInitial sets the target at once.</summary>
+		IDataBinder<T> BindOneWay<TValue>(string prop, Action<T, TValue> setter, bool notifyInitial = false);
 		/// <summary>As BindOneWay; UpdateSource(path) or a change of the target member path writes
 		/// getter(target, type of the source member) back to the source chain.</summary>
 		IDataBinder<T> BindTwoWay(string path, string[] props, Func<T, Type, object> getter, Action<T, object> setter, object fallbackValue = null, bool bindFirst = false);
@@ -80,8 +80,8 @@ namespace DevExpress.Mvvm.Native {
 				setter = (x, v) => DataBinder.SetMember(x, path, v);
 			return Add(new Binding { TargetProperty = path, Path = props ?? new string[0], SetTarget = setter ?? ((x, v) => { }), FallbackValue = fallbackValue }, bindFirst);
 		}
-		public IDataBinder<T> BindOneWay<TValue>(string prop, Action<T, TValue> setter, bool bindFirst = false) {
-			return BindOneWay(null, new[] { prop }, (x, v) => setter(x, v is TValue value ? value : default(TValue)), null, bindFirst);
+		public IDataBinder<T> BindOneWay<TValue>(string prop, Action<T, TValue> setter, bool notifyInitial = false) {
+			return BindOneWay(null, new[] { prop }, (x, v) => setter(x, v is TValue value ? value : default(TValue)), null, notifyInitial);
 		}
 		public IDataBinder<T> BindTwoWay(string path, string[] props, Func<T, Type, object> getter, Action<T, object> setter, object fallbackValue = null, bool bindFirst = false) {
 			return Add(new Binding { TargetProperty = path, Path = props ?? new string[0], GetTarget = getter, SetTarget = setter, FallbackValue = fallbackValue }, bindFirst);

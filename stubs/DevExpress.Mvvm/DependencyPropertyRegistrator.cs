@@ -53,6 +53,9 @@ namespace DevExpress.Mvvm.UI.Native {
 			return new FrameworkPropertyMetadata(defaultValue, options, changed, coerce);
 		}
 
+		public DependencyPropertyRegistrator<T> Register<TProp>(Expression<Func<T, TProp>> property, out DependencyProperty propertyField) {
+			return Register(property, out propertyField, default(TProp));
+		}
 		public DependencyPropertyRegistrator<T> Register<TProp>(Expression<Func<T, TProp>> property, out DependencyProperty propertyField, TProp defaultValue, FrameworkPropertyMetadataOptions options = FrameworkPropertyMetadataOptions.None) {
 			return Register(property, out propertyField, defaultValue, (Action<T, TProp, TProp>)null, null, options);
 		}

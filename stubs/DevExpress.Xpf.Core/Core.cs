@@ -14,6 +14,7 @@ namespace DevExpress.Xpf.Core {
 	public class Locker {
 		int lockCount;
 		public bool IsLocked { get { return lockCount > 0; } }
+		public static implicit operator bool(Locker locker) { return locker.IsLocked; }
 		public void Lock() { lockCount++; }
 		public void Unlock() { if(lockCount > 0) lockCount--; }
 		public void DoLockedAction(Action action) {
@@ -116,4 +117,11 @@ namespace DevExpress.Xpf.Utils.Themes {
 namespace DevExpress.Xpf.Core {
 	/// <summary>A FrameworkContentElement that the controls' non-visual parts derive from.</summary>
 	public class DXFrameworkContentElement : FrameworkContentElement { }
+}
+
+namespace DevExpress.Xpf.Core {
+	/// <summary>A templated control that names its own type (its default style key is that type).</summary>
+	public class Control<T> : System.Windows.Controls.Control where T : Control<T> {
+		static Control() { DefaultStyleKeyProperty.OverrideMetadata(typeof(T), new FrameworkPropertyMetadata(typeof(T))); }
+	}
 }

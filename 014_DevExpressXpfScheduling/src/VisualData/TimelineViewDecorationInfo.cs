@@ -7,7 +7,6 @@ using DevExpress.Mvvm.UI;
 using DevExpress.Mvvm.Native;
 using DevExpress.XtraScheduler;
 using DevExpress.Xpf.Core;
-using DevExpress.Xpf.Printing;
 using DevExpress.Xpf.Scheduling.Panels;
 using DevExpress.Xpf.Scheduling.Internal;
 using DevExpress.Utils;
