@@ -908,7 +908,7 @@ namespace DevExpress.Xpf.Scheduling {
         #endregion
 
         internal abstract DevExpress.Mvvm.DateTimeRange CreateDefaultSelectedInterval();
-        internal abstract void MoveSelection(SelectionAction direction, bool continueSelection);
+        internal abstract void MoveSelection(SelectionAction direction, bool continueSelection = false);
         protected abstract void OnStartChangedCore(DateTime newValue);
         internal abstract void NavigateNextInterval();
         internal abstract void NavigatePrevInterval();

@@ -27,7 +27,7 @@ namespace DevExpress.Xpf.Scheduling {
 			AppointmentItem appointment = CreateNewAppointmentItem(allDay, recurring);
 			ShowAppointmentWindow(appointment, recurring);
 		}
-		public virtual void ShowAppointmentWindow(AppointmentItem appointment, bool showRecurrenceWindow) {
+		public virtual void ShowAppointmentWindow(AppointmentItem appointment, bool showRecurrenceWindow = false) {
 			// For an occurrence the user first picks occurrence or series; closing that dialog
 			// without confirming opens nothing.
 			if (appointment.Type == AppointmentType.Occurrence) {

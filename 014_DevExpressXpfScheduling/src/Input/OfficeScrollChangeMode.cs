@@ -4,6 +4,8 @@ namespace DevExpress.Xpf.Scheduling.Input {
 	/// </summary>
 	enum OfficeScrollChangeMode {
 		Offset,
-		Line
+		Line,
+		Endless,
+		HandleOffCenter
 	}
 }

@@ -11,8 +11,8 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 	class OneMonthViewGroupByDateCellSelectionManager : OneMonthViewCellSelectionManager {
 		public OneMonthViewGroupByDateCellSelectionManager(SchedulerControl scheduler, OneMonthView view) : base(scheduler, view) {
 		}
-		protected override DateTimeRangeResource MoveSelectionLeftRight(DevExpress.Xpf.Scheduler.Commands.SelectionAction direction, bool continueSelection) {
-			int value = direction == DevExpress.Xpf.Scheduler.Commands.SelectionAction.Right ? 1 : -1;
+		protected override DateTimeRangeResource MoveSelectionLeftRight(SelectionAction direction, bool continueSelection) {
+			int value = direction == SelectionAction.Right ? 1 : -1;
 			IList<DevExpress.Mvvm.DateTimeRange> visibleIntervals = Scheduler.VisibleIntervals;
 			IList<ResourceItem> visibleResources = Scheduler.VisibleResources;
 			int selectedResourceIndex = visibleResources.IndexOf(Scheduler.SelectedResource);
@@ -53,8 +53,8 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			}
 			return CreateMovedSelectionCore(date, visibleResources[selectedResourceIndex]);
 		}
-		protected override DateTimeRangeResource MoveSelectionUpDown(DevExpress.Xpf.Scheduler.Commands.SelectionAction direction, bool continueSelection) {
-			int dayDelta = direction == DevExpress.Xpf.Scheduler.Commands.SelectionAction.Down ? 1 : -1;
+		protected override DateTimeRangeResource MoveSelectionUpDown(SelectionAction direction, bool continueSelection) {
+			int dayDelta = direction == SelectionAction.Down ? 1 : -1;
 			IList<DevExpress.Mvvm.DateTimeRange> visibleIntervals = Scheduler.VisibleIntervals;
 			IList<ResourceItem> visibleResources = Scheduler.VisibleResources;
 			int selectedResourceIndex = visibleResources.IndexOf(Scheduler.SelectedResource);

@@ -10,8 +10,8 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 	class OneMonthViewGroupByResourceSelectionManager : OneMonthViewCellSelectionManager {
 		public OneMonthViewGroupByResourceSelectionManager(SchedulerControl scheduler, OneMonthView view) : base(scheduler, view) {
 		}
-		protected override DateTimeRangeResource MoveSelectionLeftRight(DevExpress.Xpf.Scheduler.Commands.SelectionAction direction, bool continueSelection) {
-			int value = direction == DevExpress.Xpf.Scheduler.Commands.SelectionAction.Right ? 1 : -1;
+		protected override DateTimeRangeResource MoveSelectionLeftRight(SelectionAction direction, bool continueSelection) {
+			int value = direction == SelectionAction.Right ? 1 : -1;
 			// Stepping back from DateTime.MinValue would throw in AddDays, so there is no move.
 			if(SelectionEnd == DateTime.MinValue && value < 0)
 				return null;
@@ -68,9 +68,9 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			}
 			return null;
 		}
-		protected override DateTimeRangeResource MoveSelectionUpDown(DevExpress.Xpf.Scheduler.Commands.SelectionAction direction, bool continueSelection) {
+		protected override DateTimeRangeResource MoveSelectionUpDown(SelectionAction direction, bool continueSelection) {
 			// Up and down move by one week and keep the current resource.
-			int value = direction == DevExpress.Xpf.Scheduler.Commands.SelectionAction.Down ? 7 : -7;
+			int value = direction == SelectionAction.Down ? 7 : -7;
 			// Stepping back from DateTime.MinValue would throw in AddDays, so there is no move.
 			if(SelectionEnd == DateTime.MinValue && value < 0)
 				return null;

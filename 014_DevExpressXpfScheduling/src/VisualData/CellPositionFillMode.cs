@@ -4,6 +4,7 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 	/// </summary>
 	public enum CellPositionFillMode {
 		Row,
+		ByRow = Row,
 		Column,
 		Rectangle
 	}
