@@ -19,7 +19,11 @@ namespace SYVIRIO.Controllers.Tests
             public string ResolveManifestToken(DbConnection connection) => "2008";
         }
 
-        static MigrationTests()
+        /// <summary>
+        /// Runs as the test assembly loads, before any test uses the Entity Framework.
+        /// </summary>
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void GiveTheProviderVersion()
         {
             // No SQL Server here: the provider's version is given instead of asked of the server.
             DbConfiguration.Loaded += (sender, e) => e.ReplaceService<IManifestTokenResolver>((service, key) => new SqlServer2008Token());
@@ -52,5 +56,14 @@ namespace SYVIRIO.Controllers.Tests
                     File.WriteAllText(settings.FilePath, backup);
             }
         }
+    }
+}
+
+namespace System.Runtime.CompilerServices
+{
+    /// <summary>The compiler's marker for module initializers, which .NET Framework lacks.</summary>
+    [AttributeUsage(AttributeTargets.Method, Inherited = false)]
+    internal sealed class ModuleInitializerAttribute : Attribute
+    {
     }
 }
