@@ -32,8 +32,16 @@ namespace SYVIRIO.Controllers.Tests
                     while (server.IsListening)
                     {
                         var context = await server.GetContextAsync();
-                        context.Response.ContentLength64 = cab.Length;
-                        await context.Response.OutputStream.WriteAsync(cab, 0, cab.Length);
+                        if (context.Request.Url.AbsolutePath != "/feeds/acme.cab")
+                        {
+                            context.Response.StatusCode = 404;
+                        }
+                        else
+                        {
+                            context.Response.ContentLength64 = cab.Length;
+                            await context.Response.OutputStream.WriteAsync(cab, 0, cab.Length);
+                        }
+
                         context.Response.Close();
                     }
                 });
@@ -50,6 +58,11 @@ namespace SYVIRIO.Controllers.Tests
                         LastImported = new CatalogFileInfo(),
                     };
                     var settings = new SettingsData();
+                    var moved = new UpdatesCatalog { Id = Guid.NewGuid(), Name = "Moved", CatalogType = CatalogType.Standard, OriginUri = new Uri($"http://127.0.0.1:{port}/feeds/moved.cab"), LastKnownUpdate = new CatalogFileInfo(), LastImported = new CatalogFileInfo() };
+
+                    // A catalog that is not found is reported as not downloaded, after one retry.
+                    Assert.Equal(DownloadAndImportStatus.DownloadFailed,
+                        await UpdatesCatalogDownloader.DownloadAndImportOrUpdateAsync(moved, false, true, false, settings, null, CancellationToken.None));
 
                     // The cab carries no signature that can be verified here, so it is imported only
                     // once the signature check is waived.
