@@ -80,7 +80,7 @@ namespace SYVIRIO.Controllers.ApplicationManagement.AppDistributionManager
             if (success)
             {
                 applicationData.IntuneImportedVersion = applicationData.LatestVersion;
-                Logging.WriteLog(Properties.Resources.SuccesfullySavedXSccm_2, applicationData.Name, string.Join(", ", created.Select(item => item.IntuneId)));
+                Logging.WriteLog("{0}: {1} ({2})", Properties.Resources.SuccessIntune, applicationData.Name, string.Join(", ", created.Select(item => item.IntuneId)));
             }
 
             await ApplicationController.SetStatusAsync(applicationData, success ? ImportStatus.SuccessIntune : ImportStatus.FailureIntune, cancellationToken).ConfigureAwait(false);
