@@ -1,8 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Security.Principal;
 using MELRERO.Core.Security;
+using SYVIRIO.Controllers.AutomationScheduler;
 using SYVIRIO.Controllers.Scheduler;
+using SYVIRIO.Controllers.Wmi;
 using SYVIRIO.Controllers.TaskSchedulerWrapper;
 using Xunit;
 
@@ -10,6 +13,50 @@ namespace SYVIRIO.Controllers.Tests
 {
     public class TaskSchedulerTests
     {
+        /// <summary>
+        /// A publishing task as the automation dialogs schedule it: registered under the run-as account (here the current
+        /// one), read back from the task scheduler with the publisher's arguments, and deleted.
+        /// </summary>
+        [Fact]
+        public void AutomationTaskIsScheduledThroughTheAutomationSchedulerAndDeleted()
+        {
+            string store = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("TASKSCHD_INTEROP_STORE", store);
+            try
+            {
+                ISccmConnection connection = new SccmConnectionFactory().GetSccmConnection();
+                connection.SetSiteAndServer("automation.site.local");
+                var credential = new Credential(WindowsIdentity.GetCurrent().Name, SecureData.FromByteArray(System.Text.Encoding.Unicode.GetBytes("secret")));
+                var scheduler = new AutomationTaskScheduler(connection, new RunAsCredentials(credential, false, null, false));
+                ScheduledTask task = ScheduledTaskController.GetOriginalOrCreateNewTask(null, false, true);
+                task.TaskName = TaskScheduler.NewTaskName();
+                task.Filter = "Acme";
+                task.UserDescription = "Publish Acme";
+                task.Schedule = ScheduleBuilder.CreateRunWeekly(TimeSpan.FromHours(3), Scheduler.DaysOfWeek.Monday);
+
+                Assert.True(scheduler.TryScheduleTask(task, new OptionalArguments { Synchronize = true }, TaskType.Custom));
+
+                Assert.True(TaskScheduler.IsRecurringTaskScheduled(task.TaskName));
+                using (var taskService = new TaskService())
+                {
+                    RegisteredTask registered = taskService.GetOrCreateFolder(TaskScheduler.FolderPath).Folder.GetTasks().Single(t => t.Name == task.TaskName);
+                    Assert.StartsWith("Publish Acme", registered.Definition.RegistrationInfo.Description);
+                    string arguments = ((ExecAction)registered.Definition.Actions.First()).Arguments;
+                    Assert.StartsWith($"-sccmserver \"automation.site.local\" -task \"{task.TaskName}\" -tasktype \"{(int)TaskType.Custom}\" -update -filter \"Acme\" -sync", arguments);
+                }
+
+                TaskScheduler.DeleteTaskByName(task.TaskName);
+
+                Assert.False(TaskScheduler.IsRecurringTaskScheduled(task.TaskName));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TASKSCHD_INTEROP_STORE", null);
+                if (Directory.Exists(store))
+                    Directory.Delete(store, true);
+            }
+        }
+
         [Fact]
         public void AutomationTaskIsRegisteredReadBackAndDeleted()
         {

@@ -8,6 +8,7 @@ namespace SYVIRIO.Controllers.AutomationScheduler
     using SYVIRIO.Controllers.CalendarSchedule;
     using SYVIRIO.Controllers.Scheduler;
     using SYVIRIO.Controllers.TaskSchedulerWrapper;
+    using WeeksOfMonth = SYVIRIO.Controllers.Scheduler.WeeksOfMonth;
 
     /// <summary>Provides helpers to delete and query scheduled automation tasks.</summary>
     public static class AutomatedTaskSchedules

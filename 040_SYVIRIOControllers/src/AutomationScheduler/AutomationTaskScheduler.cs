@@ -17,6 +17,11 @@ namespace SYVIRIO.Controllers.AutomationScheduler
     /// <summary>Handles scheduling of automation tasks for CVE publishing, recommended products, and custom jobs.</summary>
     public sealed class AutomationTaskScheduler
     {
+        /// <summary>
+        /// The argument guard is an extension method, which a static import does not bring in as a plain call.
+        /// </summary>
+        private static void NotNull<T>(T value, string paramName) => value.NotNull(paramName);
+
         private readonly RunAsCredentials _runAsCredentials;
         private readonly ISccmConnection _sccmConnection;
 
