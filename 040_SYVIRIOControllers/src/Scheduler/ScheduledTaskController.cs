@@ -84,6 +84,11 @@ namespace SYVIRIO.Controllers.Scheduler
         }
 
         /// <summary>
+        /// A task kept in a file of an older version, which stored each task as XML in the user's tasks folder.
+        /// </summary>
+        public static ScheduledTask LoadLocalTask(string filePath) => ScheduledTask.FromXml(File.ReadAllText(filePath));
+
+        /// <summary>
         /// The stored tasks by name, but those marked for deletion.
         /// </summary>
         public static async Task<List<ScheduledTask>> LoadTasksAsync(CancellationToken cancellationToken)
