@@ -34,6 +34,11 @@ namespace SYVIRIO.Controllers.Alerts
             _sccmConnection = sccmConnection;
         }
 
+        /// <summary>
+        /// The folder in which an older version kept the alerts as files.
+        /// </summary>
+        public static string AlertsConfigFolder => System.IO.Path.Combine(PropertiesController.ApplicationDataPath, "Alerts");
+
         public BindingList<Alert> Alerts { get { return _alerts; } }
         public BindingList<AlertEvent> Events { get { return _events; } }
 

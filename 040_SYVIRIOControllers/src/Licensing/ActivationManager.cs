@@ -62,6 +62,27 @@ namespace SYVIRIO.Controllers.Licensing
 			return Task.CompletedTask;
 		}
 
+		/// <summary>
+		/// Reads the licence afresh; connected, the licences of the licence service are consumed again first, so that
+		/// their kept state is current. A refusal of the service is logged and the kept state read.
+		/// </summary>
+		public static async Task RefreshLicenseAsync(bool runDisconnected, CancellationToken cancellationToken)
+		{
+			if (!runDisconnected && Licensing.DeduceLicenseMethod() == LicenseMethod.Lea)
+			{
+				try
+				{
+					await ActivateLeaAsync(cancellationToken).ConfigureAwait(false);
+				}
+				catch (LeaException exception)
+				{
+					Logging.WriteLog(exception);
+				}
+			}
+
+			Licensing.Refresh();
+		}
+
 		public static ProductSpecification CreateProductSpec() =>
 			new ProductSpecification(Branded.ProductBrand, Branded.LicenseProductName, PluginInfo.ProductVersion, ProductClass.Patch);
 
