@@ -47,7 +47,7 @@ namespace SYVIRIO.Activation
         internal static async Task<bool> EditProxySettingsAsync(
             IWin32Window owner,
             SettingsData settingsData,
-            CancellationToken cancellationToken)
+            CancellationToken cancellationToken = default)
         {
             using (ConfigureProxy form = new ConfigureProxy(settingsData.UseProxy))
             {
@@ -191,6 +191,24 @@ namespace SYVIRIO.Activation
         internal static void ShowDatabaseNotAvailableMessage(IWin32Window owner)
         {
             TaskDialog.ShowOkError(owner, STMessage.ActivationRequiresDatabase);
+        }
+
+        /// <summary>
+        /// A recoverable failure to save is logged and reported, and gives false.
+        /// </summary>
+        private static async Task<bool> TrySaveSettingsAsync(IWin32Window owner, SettingsData settingsData, CancellationToken cancellationToken)
+        {
+            try
+            {
+                await settingsData.SaveAsync(cancellationToken).ConfigureAwait(true);
+                return true;
+            }
+            catch (Exception ex) when (ex.IsRecoverable())
+            {
+                ex.WriteLog();
+                ShowDatabaseNotAvailableMessage(owner);
+                return false;
+            }
         }
     }
 }

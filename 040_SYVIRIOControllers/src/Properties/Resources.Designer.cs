@@ -668,6 +668,18 @@ namespace SYVIRIO.Controllers.Properties {
             }
         }
 
+        internal static string ErrorReadingFile_2 {
+            get {
+                return ResourceManager.GetString("ErrorReadingFile_2", resourceCulture);
+            }
+        }
+
+        internal static string ErrorReadingFolder_2 {
+            get {
+                return ResourceManager.GetString("ErrorReadingFolder_2", resourceCulture);
+            }
+        }
+
         internal static string ErrorReadingLicense {
             get {
                 return ResourceManager.GetString("ErrorReadingLicense", resourceCulture);
@@ -1241,6 +1253,18 @@ namespace SYVIRIO.Controllers.Properties {
         internal static string Licensed {
             get {
                 return ResourceManager.GetString("Licensed", resourceCulture);
+            }
+        }
+
+        internal static string LicenseExpired_1 {
+            get {
+                return ResourceManager.GetString("LicenseExpired_1", resourceCulture);
+            }
+        }
+
+        internal static string LicenseExpiresSoon_2 {
+            get {
+                return ResourceManager.GetString("LicenseExpiresSoon_2", resourceCulture);
             }
         }
 
