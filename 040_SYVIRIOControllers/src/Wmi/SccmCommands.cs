@@ -78,7 +78,7 @@ namespace SYVIRIO.Controllers.Wmi
             foreach (var category in categories)
             {
                 foreach (var instance in _wqlQuery.QueryObjects(
-                    $"select * from SMS_UpdateCategoryInstance where CategoryInstance_UniqueID = '{category.CategoryInstanceUniqueId}'"))
+                    $"select * from SMS_UpdateCategoryInstance where CategoryInstance_UniqueID = '{Escape(category.CategoryInstanceUniqueId)}'"))
                 {
                     instance["IsSubscribed"].ObjectValue = category.IsSubscribed;
                     instance.Put();
@@ -90,7 +90,7 @@ namespace SYVIRIO.Controllers.Wmi
 
         public long? FindAccountId(string account)
         {
-            var admin = Query($"select AdminID from SMS_Admin where LogonName = '{account}'").FirstOrDefault();
+            var admin = Query($"select AdminID from SMS_Admin where LogonName = '{Escape(account)}'").FirstOrDefault();
             return admin == null ? (long?)null : Convert.ToInt64(admin.GetPropertyValue("AdminID"), CultureInfo.InvariantCulture);
         }
 
@@ -205,7 +205,7 @@ namespace SYVIRIO.Controllers.Wmi
                     continue;
                 }
 
-                _wqlQuery.ExecuteMethod($"SMS_SoftwareUpdatesPackage.PackageID='{packageId}'", "AddUpdateContent", new Dictionary<string, object>
+                _wqlQuery.ExecuteMethod($"SMS_SoftwareUpdatesPackage.PackageID='{Escape(packageId)}'", "AddUpdateContent", new Dictionary<string, object>
                 {
                     ["ContentIDs"] = contentIds,
                     ["ContentSourcePath"] = contentIds.Select(_ => $@"\\{wsusServerName}\UpdateServicesPackages\{update.UniqueId}").ToArray(),
@@ -301,7 +301,7 @@ namespace SYVIRIO.Controllers.Wmi
         {
             Argument.NotNull(smsUpdates, nameof(smsUpdates));
 
-            var inPackage = new HashSet<uint>(Query($"select * from SMS_PackageToContent where PackageID = '{packageId}'").Select(result => UInt(result, "ContentID")));
+            var inPackage = new HashSet<uint>(Query($"select * from SMS_PackageToContent where PackageID = '{Escape(packageId)}'").Select(result => UInt(result, "ContentID")));
             var missing = new List<Guid>();
             foreach (var smsId in smsUpdates)
             {
@@ -572,6 +572,9 @@ namespace SYVIRIO.Controllers.Wmi
         private static uint UInt(WqlQueryResult result, string propertyName) =>
             Convert.ToUInt32(result.GetPropertyValue(propertyName), CultureInfo.InvariantCulture);
 
+        /// <summary>A value for a WQL string literal: backslashes and quotes escaped.</summary>
+        private static string Escape(string value) => value?.Replace(@"\", @"\\").Replace("'", @"\'");
+
         private static IReadOnlyList<uint> UInts(WqlQueryResult result, string propertyName) => UInts(result.GetPropertyValue(propertyName));
 
         private static IReadOnlyList<uint> UInts(object value) =>
@@ -598,7 +601,7 @@ namespace SYVIRIO.Controllers.Wmi
                 .ToList();
 
         private WqlQueryResult FindSyncStatus(string siteCode, string wsusServerName) =>
-            Query($"select * from SMS_SUPSyncStatus where SiteCode = '{siteCode}' and WSUSServerName = '{wsusServerName}'").FirstOrDefault();
+            Query($"select * from SMS_SUPSyncStatus where SiteCode = '{Escape(siteCode)}' and WSUSServerName = '{Escape(wsusServerName)}'").FirstOrDefault();
 
         private IReadOnlyList<WqlQueryResult> Query(string query) => _wqlQuery.RunQuery(query);
 

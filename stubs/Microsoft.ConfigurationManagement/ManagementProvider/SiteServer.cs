@@ -18,9 +18,9 @@ namespace Microsoft.ConfigurationManagement.ManagementProvider
             @"^\s*select\s+.+?\s+from\s+(?<class>\w+)(\s+(as\s+)?(?<alias>\w+))??(\s+where\s+(?<where>.+?))?(\s+order\s+by\s+.+)?\s*$",
             RegexOptions.IgnoreCase | RegexOptions.Singleline);
         private static readonly Regex ConditionPattern = new Regex(
-            @"^\s*(\w+\.)?(?<name>\w+)\s*=\s*(""(?<value>[^""]*)""|'(?<value>[^']*)'|(?<value>[-\w.]+))\s*$", RegexOptions.Singleline);
+            @"^\s*(\w+\.)?(?<name>\w+)\s*=\s*(""(?<value>(\\.|[^""\\])*)""|'(?<value>(\\.|[^'\\])*)'|(?<value>[-\w.]+))\s*$", RegexOptions.Singleline);
 
-        private static readonly Regex PathPattern = new Regex(@"^(?<class>\w+)\.(?<key>\w+)=('(?<value>[^']*)'|""(?<value>[^""]*)""|(?<value>[-\w.]+))$");
+        private static readonly Regex PathPattern = new Regex(@"^(?<class>\w+)\.(?<key>\w+)=('(?<value>(\\.|[^'\\])*)'|""(?<value>(\\.|[^""\\])*)""|(?<value>[-\w.]+))$");
 
         /// <summary>The key property of each class whose instances the site numbers (the others carry their own).</summary>
         private static readonly Dictionary<string, string> Keys = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
@@ -127,7 +127,7 @@ namespace Microsoft.ConfigurationManagement.ManagementProvider
                         throw new SmsQueryException("Not a condition this site answers: " + part, WbemInvalidQuery);
                     }
 
-                    conditions.Add(new KeyValuePair<string, string>(condition.Groups["name"].Value, condition.Groups["value"].Value));
+                    conditions.Add(new KeyValuePair<string, string>(condition.Groups["name"].Value, Unescape(condition.Groups["value"].Value)));
                 }
             }
 
@@ -138,6 +138,9 @@ namespace Microsoft.ConfigurationManagement.ManagementProvider
                     .ToList();
             }
         }
+
+        /// <summary>A WQL string literal's value: a backslash escapes the character after it.</summary>
+        private static string Unescape(string value) => Regex.Replace(value, @"\\(.)", "$1", RegexOptions.Singleline);
 
         /// <summary>A true or false value equals 1 or 0, as in WQL.</summary>
         private static bool Matches(object value, string text) =>
@@ -161,7 +164,7 @@ namespace Microsoft.ConfigurationManagement.ManagementProvider
             var path = PathPattern.Match(objectClass);
             if (path.Success)
             {
-                var instance = Find(path.Groups["class"].Value, new[] { new KeyValuePair<string, string>(path.Groups["key"].Value, path.Groups["value"].Value) })
+                var instance = Find(path.Groups["class"].Value, new[] { new KeyValuePair<string, string>(path.Groups["key"].Value, Unescape(path.Groups["value"].Value)) })
                     .FirstOrDefault() ?? throw new SmsException("No instance " + objectClass + ".");
                 return ExecuteInstanceMethod(path.Groups["class"].Value, instance, methodName, parameters);
             }
