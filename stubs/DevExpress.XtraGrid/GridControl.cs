@@ -86,6 +86,12 @@ namespace DevExpress.XtraGrid
             get => base.DataSource;
             set
             {
+                // A view without columns gets one for each property of the rows, as DevExpress does on binding.
+                if (value != null && MainView is ColumnView view && view.Columns.Count == 0 && view.OptionsBehavior.AutoPopulateColumns)
+                {
+                    base.DataSource = value;
+                    PopulateColumns(view);
+                }
                 SyncColumns();
                 base.DataSource = value;
             }
@@ -130,7 +136,7 @@ namespace DevExpress.XtraGrid
             view.BeginUpdate();
             foreach (PropertyDescriptor property in properties)
             {
-                view.Columns.AddVisible(property.Name, property.DisplayName);
+                view.Columns.AddVisible(property.Name, property.DisplayName).Name = "col" + property.Name;
             }
             view.EndUpdate();
         }

@@ -8,21 +8,19 @@ namespace SYVIRIO.Forms.Tests
     public class SchedulePickerTests
     {
         [Fact]
-        public void MonthlyScheduleSetInThePickerComesBackAsItWas()
+        public void ScheduleSetInThePickerComesBackAsItWas()
         {
             Ui.Run(() =>
             {
                 using (var picker = new SchedulePicker())
                 {
-                    picker.SetSchedule(ScheduleBuilder.CreateRunWeekAndDayOfMonth(TimeSpan.FromHours(22), DaysOfWeek.Tuesday, WeeksOfMonth.Second));
-                    Schedule relative = picker.CreateSchedule();
-                    Assert.Equal(IntervalType.MonthlyOnRelativeDaysOfMonth, relative.IntervalType);
-                    Assert.Equal(DaysOfWeek.Tuesday, relative.DaysOfWeek);
-                    Assert.Equal(WeeksOfMonth.Second, relative.WeeksOfMonth);
-                    Assert.Equal(TimeSpan.FromHours(22), relative.TimeOfDay);
+                    picker.SetSchedule(ScheduleBuilder.CreateRunHourly(TimeSpan.FromHours(2), 4));
+                    Schedule hourly = picker.CreateSchedule();
+                    Assert.Equal(IntervalType.FromTimeOfDay, hourly.IntervalType);
+                    Assert.Equal(TimeSpan.FromHours(4), hourly.Interval);
 
-                    picker.SetSchedule(ScheduleBuilder.CreateRunDayOfMonth(TimeSpan.FromHours(3), 12));
-                    Assert.Equal(IntervalType.MonthlyOnSpecificDaysOfMonth, picker.CreateSchedule().IntervalType);
+                    picker.SetSchedule(ScheduleBuilder.CreateAtBoot());
+                    Assert.Equal(IntervalType.OnNextReboot, picker.CreateSchedule().IntervalType);
                 }
             });
         }
