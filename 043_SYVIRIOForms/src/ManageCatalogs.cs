@@ -496,7 +496,7 @@ namespace SYVIRIO.Forms
         private async Task GetLatestSTCatalogAsync(UpdatesCatalog catalog, CancellationToken cancellationToken)
         {
             var publisher =
-                await Task.Run(() => new PackagePublisher(_settingsData.DataGroup)).ConfigureAwait(true);
+                await Controllers.Wsus.WsusManager.MakePublisherAndConnectAsync(_settingsData).ConfigureAwait(true);
 
             CatalogParseState parseResults = await Task
                 .Run(
