@@ -74,7 +74,8 @@ namespace DevExpress.Utils
         /// <summary>Applies the values in use to a control.</summary>
         public void ApplyTo(Control control)
         {
-            if (!_backColor.IsEmpty || Options.UseBackColor) control.BackColor = _backColor;
+            // DevExpress paints its editors itself; a Windows Forms text box takes no see-through colour, so it keeps its own.
+            if ((!_backColor.IsEmpty || Options.UseBackColor) && !(_backColor.A < 255 && control is TextBoxBase)) control.BackColor = _backColor;
             if (!_foreColor.IsEmpty || Options.UseForeColor) control.ForeColor = _foreColor;
             if (_font != null || _fontSizeDelta != 0 || _fontStyleDelta != FontStyle.Regular) control.Font = GetFont(control.Parent?.Font);
         }
