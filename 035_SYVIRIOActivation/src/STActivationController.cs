@@ -11,6 +11,7 @@ using SYVIRIO.Activation.Properties;
 using SYVIRIO.Branding;
 using SYVIRIO.Controllers;
 using SYVIRIO.Controllers.Licensing;
+using ConnectionException = MELRERO.Licensing.Common.ConnectionException;
 
 namespace SYVIRIO.Activation
 {

@@ -17,6 +17,7 @@ using SYVIRIO.Forms;
 using SYVIRIO.UserControls;
 using SYVIRIO.UserControls.Dialogs;
 using SYVIRIO.UserControls.STControls;
+using ConnectionException = MELRERO.Licensing.Common.ConnectionException;
 
 #endregion
 
