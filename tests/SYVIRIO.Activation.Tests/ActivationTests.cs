@@ -178,7 +178,9 @@ namespace SYVIRIO.Activation.Tests
                         Harness.Get<STSimpleButton>(form, "btnClose").PerformClick();
                     };
                     timer.Start();
-                    Harness.Main();
+                    // Without the database (SQL Server is not here) the key form says that activation needs it.
+                    using (Harness.AnswerDialog(Resources.ActivationRequiresDatabase, "OK", new List<string>()))
+                        Harness.Main();
                 });
                 Assert.Equal($"{Key} {STActivationState.Error}", state);
             }

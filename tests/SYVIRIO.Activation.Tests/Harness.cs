@@ -86,7 +86,7 @@ namespace SYVIRIO.Activation.Tests
         }
 
         // Once a dialog whose controls hold the text is open: keeps their texts, then clicks its button.
-        internal static void AnswerDialog(string text, string button, List<string> texts)
+        internal static System.Windows.Forms.Timer AnswerDialog(string text, string button, List<string> texts)
         {
             var timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += (s, e) =>
@@ -99,6 +99,7 @@ namespace SYVIRIO.Activation.Tests
                 Controls(form).OfType<Button>().First(b => b.Text.Replace("&", string.Empty) == button).PerformClick();
             };
             timer.Start();
+            return timer;
         }
 
         // Runs the message loop until the condition holds (the forms' async handlers go on there).
