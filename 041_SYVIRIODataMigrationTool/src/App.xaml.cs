@@ -73,7 +73,7 @@ namespace SYVIRIO.DataMigrationTool {
 
 		static void LogGeneralError() {
 
-			Logging.WriteLog(string.Format(CultureInfo.CurrentCulture, Resources.GeneralError_1, Resources.DataMigrationTool));
+			Logging.WriteLog(string.Format(CultureInfo.CurrentCulture, SYVIRIO.DataMigrationTool.Properties.Resources.GeneralError_1, SYVIRIO.DataMigrationTool.Properties.Resources.DataMigrationTool));
 		}
 
 		void Main(object sender, StartupEventArgs e) {

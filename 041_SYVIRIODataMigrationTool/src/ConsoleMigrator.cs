@@ -19,6 +19,7 @@ namespace SYVIRIO.DataMigrationTool
     using Controllers.DatabaseSchema;
     using Controllers.ProductImprovement;
     using Controllers.Wmi;
+    using Controllers.WQL;
     using MELRERO.Core.Security;
     using Forms;
     using UserControls;

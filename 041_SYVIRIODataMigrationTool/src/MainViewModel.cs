@@ -17,6 +17,7 @@ using SYVIRIO.Controllers;
 using SYVIRIO.Controllers.DatabaseSchema;
 using SYVIRIO.Controllers.ProductImprovement;
 using SYVIRIO.Controllers.Wmi;
+using SYVIRIO.Controllers.WQL;
 using SYVIRIO.DataMigrationTool.Properties;
 using SYVIRIO.UserControls;
 using DevExpress.Mvvm;

@@ -340,7 +340,7 @@ namespace SYVIRIO.DataMigrationTool
 
             using (var connectionToDatabase = new SqlConnection(_connectionSettings.ConnectionString))
             {
-                await DbAccessLayer.Connection.OpenAsync(connectionToDatabase, _cancellationToken).ConfigureAwait(false);
+                await MELRERO.Data.DbAccessLayer.Connection.OpenAsync(connectionToDatabase, _cancellationToken).ConfigureAwait(false);
 
                 foreach (var group in groups)
                 {

@@ -15,6 +15,7 @@ using SYVIRIO.Branding;
 using SYVIRIO.Controllers;
 using SYVIRIO.Controllers.Scheduler;
 using SYVIRIO.Controllers.Wmi;
+using SYVIRIO.Controllers.WQL;
 using SYVIRIO.DataMigrationTool.Properties;
 using XamlResources = SYVIRIO.DataMigrationTool.Properties.XamlResources;
 using TaskScheduler = SYVIRIO.Controllers.Scheduler.TaskScheduler;

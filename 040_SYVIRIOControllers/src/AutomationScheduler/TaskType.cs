@@ -13,6 +13,7 @@ namespace SYVIRIO.Controllers.AutomationScheduler
         RecommendedProducts,
         Custom,
         UpdateImportedApplications,
+        UpdateApplications = UpdateImportedApplications,
         RefreshComplete
     }
 }

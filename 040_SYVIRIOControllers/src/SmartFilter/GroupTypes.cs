@@ -36,6 +36,7 @@ namespace SYVIRIO.Controllers.SmartFilter
         // The names that the later builds give these kinds (041 converts the old filters to them).
         Installer = Package,
         Software = WsusPublication,
+        WsusSubscription = WsusPublication,
         InstallerComposite = PackageComposite,
         SatelliteComposite = WsusComposite,
         InstallerBase = AllPackage,

@@ -43,7 +43,7 @@ namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34047
         private readonly List<SmartFilterGroup>                                    _migratedFilters        = new List<SmartFilterGroup>();
         private readonly List<ScheduledTask>                                       _oldScheduledTasks      = new List<ScheduledTask>();
         private readonly List<SDTSmartFilter.SmartFilterGroup>                     _oldSmartFilters        = new List<SDTSmartFilter.SmartFilterGroup>();
-        private readonly List<ScheduledTaskAccessor>                               _scheduledTasks         = new List<ScheduledTaskAccessor>();
+        private readonly List<Controllers.DatabaseSchema.Accessors.ScheduledTaskAccessor> _scheduledTasks = new List<Controllers.DatabaseSchema.Accessors.ScheduledTaskAccessor>();
         private readonly SDTAlerts.AlertsController                                _alertsController;
         private readonly ISccmConnection                                           _sccmConnection;
         private readonly Dictionary<(string name, FilterUsage usage), string>      _smartFilterMapping     = new Dictionary<(string name, FilterUsage usage), string>();
@@ -737,7 +737,7 @@ namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34047
                     newTask.TaskName = newTask.TaskName.Chop(64);
                 }
 
-                _scheduledTasks.Add(new ScheduledTaskAccessor(newTask));
+                _scheduledTasks.Add(new Controllers.DatabaseSchema.Accessors.ScheduledTaskAccessor(newTask));
             }
         }
 
