@@ -14,6 +14,17 @@ namespace SYVIRIO.DataMigrationTool.Tests
     /// </summary>
     public sealed class ConsoleMigratorTests
     {
+        /// <summary>
+        /// App.Main sets up the program's message aggregator on its UI thread (a foreground STA thread) first.
+        /// </summary>
+        static ConsoleMigratorTests()
+        {
+            var thread = new Thread(UserControls.StateEventAggregator.InitDefault);
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            thread.Join();
+        }
+
         [Fact]
         public void SwitchesAreReadInAnyCaseAndPermissionsTakeEveryGroup()
         {

@@ -125,7 +125,7 @@ namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34047
                 // machine.
                 if (string.Equals(machineName, PropertiesController.FullyQualifiedMachineName, StringComparison.OrdinalIgnoreCase) && TaskScheduler.IsRecurringTaskScheduled(task.TaskName))
                 {
-                    task.Details = TaskScheduler.FolderPath.GetScheduledTaskDetails(task.TaskName);
+                    task.Details = TaskServiceExtensions.GetScheduledTaskDetails(TaskScheduler.FolderPath, task.TaskName);
                 }
                 else
                 {
