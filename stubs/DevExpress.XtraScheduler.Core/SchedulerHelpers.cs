@@ -100,3 +100,25 @@ namespace DevExpress.XtraScheduler.Native {
 		public static TimeInterval FullRange { get { return new TimeInterval(DateTime.MinValue, DateTime.MaxValue); } }
 	}
 }
+
+namespace DevExpress.XtraScheduler.Utils {
+	public static class ReflectionUtils {
+		/// <summary>An instance made by the type's parameterless constructor (public or not).</summary>
+		public static object CreateInstance(Type type) { return Activator.CreateInstance(type, true); }
+	}
+}
+
+namespace DevExpress.XtraScheduler.Internal {
+	/// <summary>The Windows clipboard-change notifications of a window (user32); elsewhere they are refused.</summary>
+	public static class NativeUtils {
+		[System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "AddClipboardFormatListener", SetLastError = true)]
+		static extern bool AddClipboardFormatListenerCore(IntPtr hwnd);
+		[System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "RemoveClipboardFormatListener", SetLastError = true)]
+		static extern bool RemoveClipboardFormatListenerCore(IntPtr hwnd);
+		public static bool AddClipboardFormatListener(IntPtr hwnd) { return Call(() => AddClipboardFormatListenerCore(hwnd)); }
+		public static bool RemoveClipboardFormatListener(IntPtr hwnd) { return Call(() => RemoveClipboardFormatListenerCore(hwnd)); }
+		static bool Call(Func<bool> call) {
+			try { return call(); } catch(DllNotFoundException) { return false; } catch(EntryPointNotFoundException) { return false; }
+		}
+	}
+}

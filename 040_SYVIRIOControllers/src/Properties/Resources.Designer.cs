@@ -668,6 +668,18 @@ namespace SYVIRIO.Controllers.Properties {
             }
         }
 
+        internal static string ErrorReadingFile_2 {
+            get {
+                return ResourceManager.GetString("ErrorReadingFile_2", resourceCulture);
+            }
+        }
+
+        internal static string ErrorReadingFolder_2 {
+            get {
+                return ResourceManager.GetString("ErrorReadingFolder_2", resourceCulture);
+            }
+        }
+
         internal static string ErrorReadingLicense {
             get {
                 return ResourceManager.GetString("ErrorReadingLicense", resourceCulture);
@@ -2207,6 +2219,60 @@ namespace SYVIRIO.Controllers.Properties {
         internal static string UnsubscribedDeletedCategory_1 {
             get {
                 return ResourceManager.GetString("UnsubscribedDeletedCategory_1", resourceCulture);
+            }
+        }
+
+        internal static string TaskScheduled_2 {
+            get {
+                return ResourceManager.GetString("TaskScheduled_2", resourceCulture);
+            }
+        }
+
+        internal static string PossiblePolicyError {
+            get {
+                return ResourceManager.GetString("PossiblePolicyError", resourceCulture);
+            }
+        }
+
+        internal static string ScheduleTaskUnauthorizedAccessMessage {
+            get {
+                return ResourceManager.GetString("ScheduleTaskUnauthorizedAccessMessage", resourceCulture);
+            }
+        }
+
+        internal static string DownloadLatestCatalogs {
+            get {
+                return ResourceManager.GetString("DownloadLatestCatalogs", resourceCulture);
+            }
+        }
+
+        internal static string AutoPublishUsingFilter_1 {
+            get {
+                return ResourceManager.GetString("AutoPublishUsingFilter_1", resourceCulture);
+            }
+        }
+
+        internal static string PublishRevisions {
+            get {
+                return ResourceManager.GetString("PublishRevisions", resourceCulture);
+            }
+        }
+
+        internal static string Synchronize {
+            get {
+                return ResourceManager.GetString("Synchronize", resourceCulture);
+            }
+        }
+
+        internal static string InvalidIntervalParameters {
+            get {
+                return ResourceManager.GetString("InvalidIntervalParameters", resourceCulture);
+            }
+        }
+
+        internal static string SettingsSaved_1 {
+            get {
+                return ResourceManager.GetString("SettingsSaved_1", resourceCulture);
             }
         }
     }
