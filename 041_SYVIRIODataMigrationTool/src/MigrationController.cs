@@ -22,6 +22,7 @@ using SYVIRIO.DataMigrationTool.HistoricVersions;
 using SYVIRIO.DataMigrationTool.HistoricVersions.Build34087;
 using SYVIRIO.DataMigrationTool.Properties;
 using SYVIRIO.UserControls;
+using ScheduledTaskController = SYVIRIO.DataMigrationTool.HistoricVersions.Build34087.ScheduledTaskController;
 
 namespace SYVIRIO.DataMigrationTool
 {

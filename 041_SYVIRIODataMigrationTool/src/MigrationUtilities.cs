@@ -130,7 +130,7 @@ namespace SYVIRIO.DataMigrationTool
                     var result = new List<SmartFilterGroup>();
                     foreach (SmartFilterGroupAccessor filterGroup in smartFilterGroups)
                     {
-                        var smartFilterGroup = Deserialize<SmartFilterGroup>(filterGroup.SmartFilterGroupSerialized);
+                        var smartFilterGroup = filterGroup.SmartFilterGroupSerialized.Deserialize<SmartFilterGroup>();
                         result.Add(smartFilterGroup);
                     }
 
