@@ -6,6 +6,7 @@ using MELRERO.Core;
 using MELRERO.Core.Security;
 using SYVIRIO.Branding;
 using SYVIRIO.Controllers;
+using SYVIRIO.Interfaces;
 
 namespace SYVIRIO.AutoPublish
 {

@@ -3,6 +3,7 @@ using System.ServiceModel;
 using System.Threading;
 using System.Threading.Tasks;
 using SYVIRIO.Controllers;
+using SYVIRIO.Interfaces;
 
 namespace SYVIRIO.AutoPublish
 {
@@ -56,7 +57,7 @@ namespace SYVIRIO.AutoPublish
 
         internal static void StartService()
         {
-            _serviceHost = new ServiceHost(typeof(RunAs), new Uri("net.pipe://localhost/ST/SCCM/RunAs/"));
+            _serviceHost = new ServiceHost(typeof(RunAs), new Uri(RunAsSetupData.ServiceAddress));
             _serviceHost.Open();
         }
     }
