@@ -701,7 +701,7 @@ namespace SYVIRIO.ConfigurationChecker
                 PackagePublisher packagePublisher = new PackagePublisher(_checkData.WsusServerName, _checkData.PortSelection.PortNumber, _checkData.PortSelection.IsSsl, packageDownloader);
                 await packagePublisher.ConnectAsync().ConfigureAwait(continueOnCapturedContext: false);
                 using UpdatePublisher updatePublisher = new UpdatePublisher(updateServer, tempFileName);
-                updatePublisher.PublishPackage(tempFolder);
+                updatePublisher.PublishPackage(tempFolder, null);
                 // Expiring before deleting removes the test update from the server, so this check
                 // leaves nothing behind.
                 packagePublisher.ExpirePackage(new UpdateRevisionId(package.PackageId));

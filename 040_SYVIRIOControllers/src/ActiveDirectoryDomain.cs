@@ -1,4 +1,8 @@
+using System;
+using System.DirectoryServices.AccountManagement;
 using System.Net.NetworkInformation;
+using System.Runtime.InteropServices;
+using System.Security.Principal;
 
 namespace SYVIRIO.Controllers
 {
@@ -13,6 +17,31 @@ namespace SYVIRIO.Controllers
         public static string GetDomainName()
         {
             return IPGlobalProperties.GetIPGlobalProperties().DomainName;
+        }
+
+        /// <summary>
+        /// Whether the account is in its domain's Domain Admins group. The directory's errors come as
+        /// UserPrincipalException, with the error as its InnerException.
+        /// </summary>
+        public static bool IsDomainAdmin(GroupMember administratorsGroup, string userAccount)
+        {
+            try
+            {
+                using (var context = new PrincipalContext(ContextType.Domain))
+                using (var user = UserPrincipal.FindByIdentity(context, userAccount))
+                {
+                    if (user == null)
+                    {
+                        return false;
+                    }
+                    var domainAdmins = new SecurityIdentifier(WellKnownSidType.AccountDomainAdminsSid, user.Sid.AccountDomainSid);
+                    return user.IsMemberOf(context, IdentityType.Sid, domainAdmins.Value);
+                }
+            }
+            catch (Exception exception) when (exception is PrincipalException || exception is InvalidOperationException || exception is UnauthorizedAccessException || exception is COMException)
+            {
+                throw new UserPrincipalException(exception.Message, exception);
+            }
         }
     }
 }

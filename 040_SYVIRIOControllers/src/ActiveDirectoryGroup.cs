@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.DirectoryServices.AccountManagement;
 using System.Linq;
 using System.Security.Principal;
 
@@ -23,6 +24,46 @@ namespace SYVIRIO.Controllers
                 .Select(group => group.Value)
                 .Where(name => name.Contains("\\") && !local.Contains(name.Substring(0, name.IndexOf('\\')), StringComparer.OrdinalIgnoreCase))
                 .ToList();
+        }
+
+        /// <summary>
+        /// The group of the machine's own accounts with this SID; null when it has none.
+        /// </summary>
+        public static GroupMember GetGroupBySid(string computerName, string sid)
+        {
+            using (var context = new PrincipalContext(ContextType.Machine, computerName))
+            using (var group = GroupPrincipal.FindByIdentity(context, IdentityType.Sid, sid))
+            {
+                return group == null ? null : new GroupMember(group.Name, PrincipalType.Group);
+            }
+        }
+
+        /// <summary>
+        /// The names of the machine's groups that match the pattern (* stands for any text).
+        /// </summary>
+        public static IList<string> GetGroupNames(string computerName, string pattern)
+        {
+            using (var context = new PrincipalContext(ContextType.Machine, computerName))
+            using (var filter = new GroupPrincipal(context) { Name = pattern })
+            using (var searcher = new PrincipalSearcher(filter))
+            {
+                return searcher.FindAll().Select(group => group.Name).ToList();
+            }
+        }
+
+        /// <summary>
+        /// The members of one of the machine's groups; with recursive, also the members of the groups within it.
+        /// </summary>
+        public static IList<GroupMember> GetGroupMembers(string computerName, string groupName, bool recursive)
+        {
+            using (var context = new PrincipalContext(ContextType.Machine, computerName))
+            using (var group = GroupPrincipal.FindByIdentity(context, groupName)
+                ?? throw new InvalidOperationException("Group not found: " + groupName))
+            {
+                return group.GetMembers(recursive)
+                    .Select(member => new GroupMember(member.UserPrincipalName ?? member.Name, member is GroupPrincipal ? PrincipalType.Group : PrincipalType.User))
+                    .ToList();
+            }
         }
     }
 }

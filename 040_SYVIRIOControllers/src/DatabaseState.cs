@@ -13,6 +13,7 @@ namespace SYVIRIO.Controllers
         NewVersions,
         DataMigrationAvailable,
         Preupgrade,
-        AllVersionsMatch
+        AllVersionsMatch,
+        SchemaRequiresReadOnlyAccess
     }
 }

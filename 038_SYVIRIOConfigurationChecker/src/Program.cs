@@ -1,0 +1,52 @@
+using System;
+using System.Globalization;
+using System.Security.Principal;
+using SYVIRIO.Controllers.Wmi;
+
+namespace SYVIRIO.ConfigurationChecker
+{
+    internal static class Program
+    {
+        /// <summary>
+        /// SYVIRIO.ConfigurationChecker.exe siteServer updateServer [port] [ssl] [DOMAIN\user]: runs the checks for
+        /// the current user (or the account given) and prints each result; the exit code is 1 when a failure
+        /// canceled the run.
+        /// </summary>
+        [STAThread]
+        private static int Main(string[] args)
+        {
+            if (args.Length < 2)
+            {
+                Console.WriteLine(@"SYVIRIO.ConfigurationChecker.exe siteServer updateServer [port] [ssl] [DOMAIN\user]");
+                return 1;
+            }
+            var checkData = new CheckData
+            {
+                SiteServerName = args[0],
+                WsusServerName = args[1],
+                PortSelection = new PortChoice(args.Length > 2 ? int.Parse(args[2], CultureInfo.InvariantCulture) : 8530, args.Length > 3 && string.Equals(args[3], "ssl", StringComparison.OrdinalIgnoreCase)),
+                UserAccount = args.Length > 4 ? args[4] : WindowsIdentity.GetCurrent().Name,
+                ProfileDirectory = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData)
+            };
+            var sccmConnection = new SccmConnection();
+            var runner = new CheckRunner(checkData, sccmConnection);
+            runner.RaiseConfigurationCheck += (sender, e) =>
+            {
+                if (e.Status != CheckStatus.Running)
+                {
+                    Console.WriteLine("{0}: {1} {2}", e.StatusString, e.Description, e.Details);
+                }
+            };
+            try
+            {
+                sccmConnection.SetSiteAndServer(checkData.SiteServerName);
+            }
+            catch (Exception ex) when (!(ex is OutOfMemoryException))
+            {
+                Console.WriteLine(ex.Message);
+            }
+            runner.RunChecksAsync().GetAwaiter().GetResult();
+            return checkData.CanceledDueToFailure ? 1 : 0;
+        }
+    }
+}
