@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
+using Microsoft.UpdateServices.Administration;
 using SYVIRIO.AutoPublish.Properties;
 using SYVIRIO.Controllers;
 using SYVIRIO.Controllers.Catalog;

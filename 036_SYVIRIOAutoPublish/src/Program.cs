@@ -3,12 +3,14 @@ using System;
 namespace SYVIRIO.AutoPublish
 {
     /// <summary>
-    /// The start of the automation tool that the scheduled tasks run. One instance at a time is kept by
-    /// the launcher's sync-complete monitor (GlobalMutex): a publishing run starts that monitor as a
-    /// second process of this program, so the start itself holds no mutex.
+    /// The start of the automation tool that the scheduled tasks run. One workflow runs at a time (GlobalMutex);
+    /// a second start returns SignedPublisherRunning. The sync-complete monitor, which a publishing run starts as a
+    /// second process of this program, keeps its own mutex in the launcher instead.
     /// </summary>
     internal static class Program
     {
+        private const string PublisherMutexName = @"Global\SYVIRIO.AutoPublish";
+
         [STAThread]
         private static int Main(string[] args)
         {
@@ -19,6 +21,30 @@ namespace SYVIRIO.AutoPublish
                 return (int)result;
             }
 
+            if (arguments.SyncCompleteMonitor)
+            {
+                return Launch(arguments);
+            }
+
+            if (!GlobalMutex.Acquire(PublisherMutexName, out var mutex))
+            {
+                mutex?.Dispose();
+                return (int)ReturnCode.SignedPublisherRunning;
+            }
+
+            try
+            {
+                return Launch(arguments);
+            }
+            finally
+            {
+                mutex.ReleaseMutex();
+                mutex.Dispose();
+            }
+        }
+
+        private static int Launch(PublisherArguments arguments)
+        {
             using (var launcher = new AutoPublishLauncher(arguments))
             {
                 return (int)launcher.LaunchAutoPublishWorkflowAsync().GetAwaiter().GetResult();

@@ -11,6 +11,7 @@ using Microsoft.UpdateServices.Administration;
 using MELRERO.Core;
 using SYVIRIO.AutoPublish.Properties;
 using SYVIRIO.Controllers;
+using ReturnCode = SYVIRIO.Controllers.ReturnCode;
 using SYVIRIO.Controllers.Categories;
 using SYVIRIO.Controllers.DatabaseSchema;
 using SYVIRIO.Controllers.Scheduler;

@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using Microsoft.UpdateServices.Administration;
 using MELRERO.Core;
 using SYVIRIO.Controllers;
+using ReturnCode = SYVIRIO.Controllers.ReturnCode;
 using SYVIRIO.Controllers.DatabaseSchema;
 using SYVIRIO.Controllers.Settings;
 using SYVIRIO.Controllers.Wsus;

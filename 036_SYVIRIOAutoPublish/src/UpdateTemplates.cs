@@ -1,6 +1,7 @@
 using Microsoft.UpdateServices.Administration;
 using MELRERO.Core;
 using SYVIRIO.Controllers;
+using ReturnCode = SYVIRIO.Controllers.ReturnCode;
 using SYVIRIO.Controllers.Catalog;
 using SYVIRIO.Controllers.DatabaseSchema;
 using SYVIRIO.Controllers.UpdateTemplate;

@@ -32,6 +32,7 @@ namespace SYVIRIO.ConfigurationChecker
     using SYVIRIO.Controllers.Wsus;
     using SYVIRIO.UserControls;
     using MELRERO.Wsus.Publisher;
+    using PrincipalType = SYVIRIO.Controllers.PrincipalType;
 
     /// <summary>
     /// Runs the configuration checks one after another and reports each through

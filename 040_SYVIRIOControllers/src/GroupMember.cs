@@ -1,4 +1,3 @@
-using System.DirectoryServices.AccountManagement;
 
 namespace SYVIRIO.Controllers
 {

@@ -3,7 +3,7 @@ namespace Microsoft.UpdateServices.Administration
 {
     public enum UpdateType { Software, Driver, SoftwareApplication, Detectoid, Category }
 
-    public enum PackageUpdateType { Software, Driver, Detectoid }
+    public enum PackageUpdateType { Software, Driver, Detectoid, Prerequisite }
 
     public enum PackageUpdateClassification
     {
