@@ -32,6 +32,7 @@ namespace SYVIRIO.ConfigurationChecker
     using SYVIRIO.Controllers.Wsus;
     using SYVIRIO.UserControls;
     using MELRERO.Wsus.Publisher;
+    using PrincipalType = SYVIRIO.Controllers.PrincipalType;
 
     /// <summary>
     /// Runs the configuration checks one after another and reports each through
@@ -701,7 +702,7 @@ namespace SYVIRIO.ConfigurationChecker
                 PackagePublisher packagePublisher = new PackagePublisher(_checkData.WsusServerName, _checkData.PortSelection.PortNumber, _checkData.PortSelection.IsSsl, packageDownloader);
                 await packagePublisher.ConnectAsync().ConfigureAwait(continueOnCapturedContext: false);
                 using UpdatePublisher updatePublisher = new UpdatePublisher(updateServer, tempFileName);
-                updatePublisher.PublishPackage(tempFolder);
+                updatePublisher.PublishPackage(tempFolder, null);
                 // Expiring before deleting removes the test update from the server, so this check
                 // leaves nothing behind.
                 packagePublisher.ExpirePackage(new UpdateRevisionId(package.PackageId));
