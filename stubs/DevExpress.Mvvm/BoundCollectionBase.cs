@@ -87,6 +87,7 @@ namespace DevExpress.Mvvm.Native {
 		}
 
 		void Reload() {
+			RaiseBeforeClear();
 			OnCollectionClearing();
 			ClearCaches();
 			Items.Clear();
@@ -233,6 +234,7 @@ namespace DevExpress.Mvvm.Native {
 					list.Remove(sourceObject);
 				if(NotifiesChanges && Count == 0) return;
 			}
+			RaiseBeforeClear();
 			OnCollectionClearing();
 			ClearCaches();
 			Items.Clear();

@@ -12,6 +12,13 @@ namespace DevExpress.Mvvm.Native {
 	public class DXObservableCollection<T> : ObservableCollection<T> {
 		/// <summary>capacity is a size hint only.</summary>
 		public DXObservableCollection(int capacity) { }
+		/// <summary>Raised before the collection is cleared, while it still holds its items.</summary>
+		public event System.EventHandler BeforeClear;
+		protected void RaiseBeforeClear() { BeforeClear?.Invoke(this, System.EventArgs.Empty); }
+		protected override void ClearItems() {
+			RaiseBeforeClear();
+			base.ClearItems();
+		}
 		/// <summary>Runs action on every item; parallel lets the items be visited on several threads.</summary>
 		public void ForEach(System.Action<T> action, bool parallel) {
 			List<T> items = new List<T>(Items);

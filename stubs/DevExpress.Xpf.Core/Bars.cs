@@ -1,6 +1,6 @@
 // Stand-in for the bars and context menus of DevExpress.Xpf.Core (namespace DevExpress.Xpf.Bars; DevExpress WPF,
-// outside code that no registry serves), written from 014's callers: a popup menu is a WPF ContextMenu that asks
-// its Opening handlers first; BarManager's DXContextMenu attached properties set an element's ContextMenu;
+// outside code that no registry serves), written from 014's callers: a popup menu is a WPF Popup that asks
+// its Opening handlers first; BarManager's DXContextMenu attached properties open it on an element's right click;
 // bar items are content elements; a ControllerBehavior runs its actions on the element it is attached to, at once
 // or when a trigger's event is raised.
 using System;
@@ -16,10 +16,10 @@ using DevExpress.Mvvm.UI.Interactivity;
 namespace DevExpress.Xpf.Bars {
 	public interface IPopupControl { }
 
-	/// <summary>A popup menu: Opening handlers run before it opens, and a cancel keeps it closed.</summary>
-	public class BarPopupBase : ContextMenu, IPopupControl {
+	/// <summary>A popup menu: Opening handlers run as it opens, and a cancel closes it again.</summary>
+	public class BarPopupBase : Popup, IPopupControl {
 		public event CancelEventHandler Opening;
-		protected override void OnOpened(RoutedEventArgs e) {
+		protected override void OnOpened(EventArgs e) {
 			CancelEventArgs args = new CancelEventArgs();
 			Opening?.Invoke(this, args);
 			if(args.Cancel) {
@@ -32,19 +32,28 @@ namespace DevExpress.Xpf.Bars {
 	public class PopupMenu : BarPopupBase { }
 
 	public static class BarManager {
+		/// <summary>The popup menu an element opens on a right click, at DXContextMenuPlacement of DXContextMenuPlacementTarget (else of the element).</summary>
 		public static readonly DependencyProperty DXContextMenuProperty = DependencyProperty.RegisterAttached("DXContextMenu", typeof(IPopupControl), typeof(BarManager),
-			new PropertyMetadata(null, (d, e) => Apply(d, x => x.ContextMenu = e.NewValue as ContextMenu)));
-		public static readonly DependencyProperty DXContextMenuPlacementTargetProperty = DependencyProperty.RegisterAttached("DXContextMenuPlacementTarget", typeof(UIElement), typeof(BarManager),
-			new PropertyMetadata(null, (d, e) => Apply(d, x => x.ContextMenu?.SetCurrentValue(ContextMenu.PlacementTargetProperty, e.NewValue))));
+			new PropertyMetadata(null, (d, e) => {
+				if(!(d is UIElement element)) return;
+				element.MouseRightButtonUp -= OnMouseRightButtonUp;
+				if(e.NewValue != null) element.MouseRightButtonUp += OnMouseRightButtonUp;
+			}));
+		public static readonly DependencyProperty DXContextMenuPlacementTargetProperty = DependencyProperty.RegisterAttached("DXContextMenuPlacementTarget", typeof(UIElement), typeof(BarManager));
 		public static readonly DependencyProperty DXContextMenuPlacementProperty = DependencyProperty.RegisterAttached("DXContextMenuPlacement", typeof(PlacementMode), typeof(BarManager),
-			new PropertyMetadata(PlacementMode.MousePoint, (d, e) => Apply(d, x => x.ContextMenu?.SetCurrentValue(ContextMenu.PlacementProperty, e.NewValue))));
+			new PropertyMetadata(PlacementMode.MousePoint));
+		static void OnMouseRightButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e) {
+			DependencyObject d = (DependencyObject)sender;
+			if(!(GetDXContextMenu(d) is Popup popup)) return;
+			popup.PlacementTarget = (UIElement)d.GetValue(DXContextMenuPlacementTargetProperty) ?? (UIElement)sender;
+			popup.Placement = (PlacementMode)d.GetValue(DXContextMenuPlacementProperty);
+			popup.IsOpen = true;
+			e.Handled = true;
+		}
 		public static IPopupControl GetDXContextMenu(DependencyObject d) { return (IPopupControl)d.GetValue(DXContextMenuProperty); }
 		public static void SetDXContextMenu(DependencyObject d, IPopupControl value) { d.SetValue(DXContextMenuProperty, value); }
 		public static void SetDXContextMenuPlacementTarget(DependencyObject d, UIElement value) { d.SetValue(DXContextMenuPlacementTargetProperty, value); }
 		public static void SetDXContextMenuPlacement(DependencyObject d, PlacementMode value) { d.SetValue(DXContextMenuPlacementProperty, value); }
-		static void Apply(DependencyObject d, Action<FrameworkElement> action) {
-			if(d is FrameworkElement element) action(element);
-		}
 	}
 
 	public static class BarManagerHelper {

@@ -50,6 +50,8 @@ namespace DevExpress.Xpf.Core.Native {
 		public Thickness Margin { get; set; }
 		public HorizontalAlignment HorizontalAlignment { get; set; }
 		public VerticalAlignment VerticalAlignment { get; set; }
+		/// <summary>Whether the mouse is over the element (never: nothing is drawn here).</summary>
+		public bool IsMouseOverCore { get { return false; } }
 	}
 	public class RenderBorderContext : FrameworkRenderElementContext {
 		public RenderBorderContext(FrameworkRenderElement factory) : base(factory) { }

@@ -30,7 +30,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		internal static bool CheckValidDaysByStartDay(DateTimeRange limit, IEnumerable<DateTime> days) {
 			return days != null && days.Any() && IsValidDay(limit, days.First());
 		}
-		internal static DateTime CoerceStart(SchedulerViewBase view, DateTime date) {
+		internal static DateTime CoerceStart(ViewBase view, DateTime date) {
 			return CoerceDate(view.Scheduler.LimitInterval, date);
 		}
 		internal static DateTime CoerceScheduleStartOnShift(SchedulerViewBase view, DateTime newStart, int intervalCount) {
