@@ -103,6 +103,7 @@ namespace DevExpress.Mvvm {
 		public DelegateCommand(Action execute) : this(execute, null) { }
 		public DelegateCommand(Action execute, Func<bool> canExecute)
 			: base(x => execute(), canExecute == null ? (Func<object, bool>)null : x => canExecute()) { }
+		public DelegateCommand(Action execute, bool useCommandManager) : this(execute, null, useCommandManager) { }
 		public DelegateCommand(Action execute, Func<bool> canExecute, bool? useCommandManager)
 			: base(x => execute(), canExecute == null ? (Func<object, bool>)null : x => canExecute(), useCommandManager) { }
 		public bool CanExecute() { return CanExecute(null); }

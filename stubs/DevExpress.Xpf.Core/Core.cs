@@ -90,6 +90,11 @@ namespace DevExpress.Data.Utils {
 			this.onDetach = onDetach;
 			Handler = createHandler(this);
 		}
+		/// <summary>As above, with the detach action made from the handler (wh => source => unsubscribe).</summary>
+		public WeakEventHandler(TOwner owner, Action<TOwner, object, TEventArgs> onEvent,
+			Func<WeakEventHandler<TOwner, TEventArgs, THandler>, Action<object>> onDetach,
+			Func<WeakEventHandler<TOwner, TEventArgs, THandler>, THandler> createHandler)
+			: this(owner, onEvent, (wh, source) => onDetach(wh)(source), createHandler) { }
 		public THandler Handler { get; }
 		public void OnEvent(object sender, TEventArgs e) {
 			TOwner owner = (TOwner)ownerReference.Target;
@@ -103,6 +108,8 @@ namespace DevExpress.Xpf.Utils.Themes {
 	/// <summary>A theme resource key named by a member of the key enumeration T; keys of one type and value are equal.</summary>
 	public abstract class ThemeKeyExtensionBase<T> : ResourceKey {
 		public T ResourceKey { get; set; }
+		/// <summary>True for a key whose resource is the same in every theme.</summary>
+		public bool IsThemeIndependent { get; set; }
 		public override System.Reflection.Assembly Assembly { get { return typeof(T).Assembly; } }
 		public override object ProvideValue(IServiceProvider serviceProvider) { return this; }
 		public override bool Equals(object obj) {

@@ -11,7 +11,7 @@ using System.Windows.Media;
 namespace DevExpress.Mvvm.UI {
 	public static class LayoutTreeHelper {
 		/// <summary>Every visual descendant of element, depth first.</summary>
-		public static IEnumerable<DependencyObject> GetVisualChildren(DependencyObject element) {
+		public static IEnumerable<DependencyObject> GetVisualChildren(this DependencyObject element) {
 			if(element == null) yield break;
 			int count = element is Visual || element is System.Windows.Media.Media3D.Visual3D ? VisualTreeHelper.GetChildrenCount(element) : 0;
 			for(int i = 0; i < count; i++) {

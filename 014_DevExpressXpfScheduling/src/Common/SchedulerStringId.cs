@@ -329,6 +329,8 @@ namespace DevExpress.Xpf.Scheduling.Common {
 		ResourceTree_MenuCmd_Rename,
 		ResourceTree_NewResourceText,
 		ResourceTree_NewGroupText,
-		Caption_SchedulerControl
+		Caption_SchedulerControl,
+		Caption_ReminderWindowSingleCaption,
+		Caption_ReminderWindowMultipleCaption
 	}
 }

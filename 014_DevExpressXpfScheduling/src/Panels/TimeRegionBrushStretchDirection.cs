@@ -4,6 +4,7 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 	/// </summary>
 	public enum TimeRegionBrushStretchDirection {
 		None,
+		NoStretch = None,
 		Vertical,
 		Horizontal,
 		Both

@@ -9,7 +9,6 @@ using DevExpress.Xpf.Scheduling.Internal;
 using DevExpress.XtraScheduler;
 using DevExpress.XtraScheduler.Internal;
 using System.Collections;
-using DevExpress.Mvvm.DataAnnotations;
 namespace DevExpress.Xpf.Scheduling.VisualData {
     /// <summary>
     /// Month-view cell container: one cell per day of Interval for a single resource, plus the
