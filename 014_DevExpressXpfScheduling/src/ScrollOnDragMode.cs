@@ -7,6 +7,7 @@ namespace DevExpress.Xpf.Scheduling {
 	[Flags]
 	public enum ScrollOnDragMode {
 		Disabled = 0,
+		None = Disabled,
 		ScrollTimeArea = 1,
 		ScrollResourceArea = 2,
 		ScrollAll = 3

@@ -42,5 +42,27 @@ namespace DevExpress.Mvvm {
 		}
 	}
 
-	public abstract class ViewModelBase : BindableBase { }
+	/// <summary>The services a view model can reach (a window service, a message box service...), by type.</summary>
+	public interface IServiceContainer {
+		void RegisterService(object service);
+		T GetService<T>() where T : class;
+	}
+	public class ServiceContainer : IServiceContainer {
+		readonly System.Collections.Generic.List<object> services = new System.Collections.Generic.List<object>();
+		public void RegisterService(object service) { if(service != null && !services.Contains(service)) services.Add(service); }
+		public T GetService<T>() where T : class {
+			for(int i = services.Count - 1; i >= 0; i--)
+				if(services[i] is T service) return service;
+			return null;
+		}
+	}
+	public interface ISupportServices {
+		IServiceContainer ServiceContainer { get; }
+	}
+	public static class ViewModelExtensions {
+		public static T GetService<T>(this ISupportServices viewModel) where T : class { return viewModel.ServiceContainer.GetService<T>(); }
+	}
+	public abstract class ViewModelBase : BindableBase, ISupportServices {
+		public IServiceContainer ServiceContainer { get; } = new ServiceContainer();
+	}
 }

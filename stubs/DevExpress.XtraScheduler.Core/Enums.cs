@@ -8,6 +8,7 @@ namespace DevExpress.XtraScheduler {
 		None = 0, Sunday = 1, Monday = 2, Tuesday = 4, Wednesday = 8, Thursday = 16, Friday = 32, Saturday = 64,
 		WeekendDays = Saturday | Sunday,
 		WorkDays = Monday | Tuesday | Wednesday | Thursday | Friday,
+		WorkingDays = WorkDays,
 		EveryDay = WeekendDays | WorkDays
 	}
 	public enum AppointmentType { Normal, Pattern, Occurrence, ChangedOccurrence, DeletedOccurrence }
