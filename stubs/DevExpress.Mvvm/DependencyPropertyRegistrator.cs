@@ -118,6 +118,10 @@ namespace DevExpress.Mvvm.UI.Native {
 			return this;
 		}
 
+		/// <summary>Adds a change callback for T, keeping the property's default.</summary>
+		public DependencyPropertyRegistrator<T> OverrideMetadata(DependencyProperty property, Action<T> changedCallback) {
+			return OverrideMetadata(property, property.GetMetadata(typeof(T)).DefaultValue, changedCallback);
+		}
 		public DependencyPropertyRegistrator<T> OverrideMetadata(DependencyProperty property, object defaultValue, Action<T> changedCallback = null, FrameworkPropertyMetadataOptions options = FrameworkPropertyMetadataOptions.None) {
 			property.OverrideMetadata(typeof(T), Metadata(defaultValue, Changed(changedCallback), null, options));
 			return this;
