@@ -254,13 +254,13 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 		/// path to the base panel. Both must stay in step.
 		/// </summary>
 		protected static Tuple<Func<object, System.Collections.IList>, Expression<Func<object, System.Collections.IList>>> GetAppointmentsInitializer() {
-			Func<object, System.Collections.IList> func = x => ((ICellContainerViewModel)x).Appointments;
-			Expression<Func<object, System.Collections.IList>> expression = x => ((ICellContainerViewModel)x).Appointments;
+			Func<object, System.Collections.IList> func = x => (System.Collections.IList)((ICellContainerViewModel)x).Appointments;
+			Expression<Func<object, System.Collections.IList>> expression = x => (System.Collections.IList)((ICellContainerViewModel)x).Appointments;
 			return Tuple.Create(func, expression);
 		}
 		protected static Tuple<Func<object, System.Collections.IList>, Expression<Func<object, System.Collections.IList>>> GetDragAppointmentsInitializer() {
-			Func<object, System.Collections.IList> func = x => ((ICellContainerViewModel)x).DragAppointments;
-			Expression<Func<object, System.Collections.IList>> expression = x => ((ICellContainerViewModel)x).DragAppointments;
+			Func<object, System.Collections.IList> func = x => (System.Collections.IList)((ICellContainerViewModel)x).DragAppointments;
+			Expression<Func<object, System.Collections.IList>> expression = x => (System.Collections.IList)((ICellContainerViewModel)x).DragAppointments;
 			return Tuple.Create(func, expression);
 		}
 		protected AppointmentsContainersPanelBase(Tuple<Func<object, System.Collections.IList>, Expression<Func<object, System.Collections.IList>>> initializer)
