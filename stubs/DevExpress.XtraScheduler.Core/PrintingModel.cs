@@ -1,0 +1,75 @@
+// Stand-in for the scheduler model's printing side (DevExpress.XtraScheduler and .Reporting, outside code that no
+// registry serves), written from 014's callers: what a print adapter tells the report engine (interval, work time,
+// first day of week, time zone, resource colours, time scales, per-report options). The report engine itself, a
+// renderer, is not part of this stand-in.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using DevExpress.XtraScheduler.Native;
+
+namespace DevExpress.XtraScheduler {
+	/// <summary>Converts between a scheduler's operation time and other zones, through its engine.</summary>
+	public class TimeZoneHelper {
+		public TimeZoneHelper(TimeZoneEngine engine) { Engine = engine; }
+		public TimeZoneEngine Engine { get; }
+	}
+
+	/// <summary>A resource's colours in a report, made from one base colour (ARGB).</summary>
+	public class SchedulerColorSchemaBase {
+		public SchedulerColorSchemaBase(int baseColor) { BaseColor = baseColor; }
+		public int BaseColor { get; }
+	}
+	public interface ISchedulerColorSchemaCollection<T> : IList<T> where T : SchedulerColorSchemaBase { }
+	public class SchedulerColorSchemaCollectionBase<T> : Collection<T>, ISchedulerColorSchemaCollection<T> where T : SchedulerColorSchemaBase { }
+
+	/// <summary>A time scale of a printed timeline.</summary>
+	public abstract class TimeScale {
+		public bool Visible { get; set; } = true;
+		public bool Enabled { get; set; } = true;
+	}
+	public class TimeScaleYear : TimeScale { }
+	public class TimeScaleQuarter : TimeScale { }
+	public class TimeScaleMonth : TimeScale { }
+	public class TimeScaleWeek : TimeScale { }
+	public class TimeScaleDay : TimeScale { }
+	public class TimeScaleHour : TimeScale { }
+	public class TimeScaleFixedInterval : TimeScale {
+		public TimeScaleFixedInterval(TimeSpan value) { Value = value; }
+		public TimeSpan Value { get; }
+	}
+}
+
+namespace DevExpress.XtraScheduler.Reporting {
+	public interface ISchedulerPrintAdapterPropertiesBase : INotifyPropertyChanged, INotifyPropertyChanging {
+		TimeInterval TimeInterval { get; set; }
+		TimeOfDayInterval WorkTime { get; set; }
+		FirstDayOfWeek FirstDayOfWeek { get; set; }
+		TimeZoneHelper TimeZoneHelper { get; }
+		string ClientTimeZoneId { get; set; }
+		ISchedulerColorSchemaCollection<SchedulerColorSchemaBase> ResourceColorSchemas { get; }
+		void UpdateTimeZoneEngine(string timeZoneId);
+	}
+	public interface ISchedulerPrintAdapterPropertiesEx : ISchedulerPrintAdapterPropertiesBase {
+		TimeOfDayInterval VisibleTime { get; }
+		TimeSpan TimeScale { get; }
+		bool ShowAllDayArea { get; }
+		IEnumerable<XtraScheduler.TimeScale> Scales { get; }
+		SchedulerGroupType GroupType { get; }
+		bool DailyReportShowCalendar { get; }
+		bool DailyReportShowInterval { get; }
+		int DailyReportDaysPerPage { get; }
+		int DailyReportResourcesPerPage { get; }
+		bool WeeklyReportShowCalendar { get; }
+		bool WeeklyReportShowInterval { get; }
+		int WeeklyReportResourcesPerPage { get; }
+		bool MonthlyReportShowCalendar { get; }
+		bool MonthlyReportShowInterval { get; }
+		int MonthlyReportResourcesPerPage { get; }
+		bool TimelineReportShowCalendar { get; }
+		bool TimelineReportShowInterval { get; }
+		int TimelineReportResourcesPerPage { get; }
+		int TimelineReportIntervalsPerPage { get; }
+		bool TrifoldReportShowCalendar { get; }
+	}
+}
