@@ -73,3 +73,49 @@ namespace DevExpress.XtraScheduler.Reporting {
 		bool TrifoldReportShowCalendar { get; }
 	}
 }
+
+namespace DevExpress.XtraScheduler.Reporting {
+	/// <summary>A report of the report engine (not part of this stand-in): what it prints comes from its adapter.</summary>
+	public interface ISchedulerReport {
+		object SchedulerAdapter { get; set; }
+	}
+	/// <summary>How a report keeps its pages in step with the scheduler's data.</summary>
+	public interface ISmartSyncOptions { }
+
+	/// <summary>Lets handlers change the intervals a report prints.</summary>
+	public class TimeIntervalsValidationEventArgs : EventArgs {
+		public TimeIntervalsValidationEventArgs(TimeIntervalCollection intervals) { Intervals = intervals; }
+		public TimeIntervalCollection Intervals { get; }
+	}
+	public delegate void TimeIntervalsValidationEventHandler(object sender, TimeIntervalsValidationEventArgs e);
+	/// <summary>Lets handlers change the resources a report prints.</summary>
+	public class ResourcesValidationEventArgs : EventArgs {
+		public ResourcesValidationEventArgs(ResourceBaseCollection resources) { Resources = resources; }
+		public ResourceBaseCollection Resources { get; }
+	}
+	public delegate void ResourcesValidationEventHandler(object sender, ResourcesValidationEventArgs e);
+	/// <summary>Lets handlers change the work times of a resource in an interval.</summary>
+	public class WorkTimeValidationEventArgs : EventArgs {
+		public WorkTimeValidationEventArgs(TimeOfDayIntervalCollection workTimes, TimeInterval timeInterval, Resource resource) {
+			WorkTimes = workTimes;
+			TimeInterval = timeInterval;
+			Resource = resource;
+		}
+		public TimeOfDayIntervalCollection WorkTimes { get; }
+		public TimeInterval TimeInterval { get; }
+		public Resource Resource { get; }
+	}
+	public delegate void WorkTimeValidationEventHandler(object sender, WorkTimeValidationEventArgs e);
+	/// <summary>Lets handlers change the appointments a report prints for an interval and resources.</summary>
+	public class AppointmentsValidationEventArgs : EventArgs {
+		public AppointmentsValidationEventArgs(AppointmentBaseCollection appointments, TimeInterval interval, ResourceBaseCollection resources) {
+			Appointments = appointments;
+			Interval = interval;
+			Resources = resources;
+		}
+		public AppointmentBaseCollection Appointments { get; }
+		public TimeInterval Interval { get; }
+		public ResourceBaseCollection Resources { get; }
+	}
+	public delegate void AppointmentsValidationEventHandler(object sender, AppointmentsValidationEventArgs e);
+}
