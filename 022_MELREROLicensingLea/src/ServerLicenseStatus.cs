@@ -58,6 +58,41 @@ namespace MELRERO.Licensing.Lea
 		/// <summary>
 		/// An unknown server communication error has occurred.
 		/// </summary>
-		OtherError
+		OtherError,
+
+		/// <summary>
+		/// No licence of the product was found.
+		/// </summary>
+		NoLicense,
+
+		/// <summary>
+		/// The request to the server was not valid.
+		/// </summary>
+		InvalidRequest,
+
+		/// <summary>
+		/// The rules for consuming the licence were not valid.
+		/// </summary>
+		InvalidConsumptionRules,
+
+		/// <summary>
+		/// A negative number of seats was asked for or given.
+		/// </summary>
+		NegativeSeats,
+
+		/// <summary>
+		/// The console's name for <see cref="Success"/>: the licence is valid.
+		/// </summary>
+		Valid = Success,
+
+		/// <summary>
+		/// The activation tool's name for <see cref="InvalidCredentials"/>.
+		/// </summary>
+		InvalidLogin = InvalidCredentials,
+
+		/// <summary>
+		/// The activation tool's name for <see cref="ServiceUnavailable"/>.
+		/// </summary>
+		ServerUnavailable = ServiceUnavailable
 	}
 }

@@ -14,6 +14,7 @@ using SYVIRIO.Forms;
 using SYVIRIO.UserControls;
 using SYVIRIO.UserControls.Dialogs;
 using SYVIRIO.UserControls.STControls;
+using ConfigureProxy = SYVIRIO.Forms.ConfigureProxy;
 using STMessage = SYVIRIO.Activation.Properties.Resources;
 //// ReSharper disable LocalizableElement
 
@@ -47,7 +48,7 @@ namespace SYVIRIO.Activation
         internal static async Task<bool> EditProxySettingsAsync(
             IWin32Window owner,
             SettingsData settingsData,
-            CancellationToken cancellationToken)
+            CancellationToken cancellationToken = default)
         {
             using (ConfigureProxy form = new ConfigureProxy(settingsData.UseProxy))
             {
@@ -191,6 +192,24 @@ namespace SYVIRIO.Activation
         internal static void ShowDatabaseNotAvailableMessage(IWin32Window owner)
         {
             TaskDialog.ShowOkError(owner, STMessage.ActivationRequiresDatabase);
+        }
+
+        /// <summary>
+        /// A recoverable failure to save is logged and reported, and gives false.
+        /// </summary>
+        private static async Task<bool> TrySaveSettingsAsync(IWin32Window owner, SettingsData settingsData, CancellationToken cancellationToken)
+        {
+            try
+            {
+                await settingsData.SaveAsync(cancellationToken).ConfigureAwait(true);
+                return true;
+            }
+            catch (Exception ex) when (ex.IsRecoverable())
+            {
+                ex.WriteLog();
+                ShowDatabaseNotAvailableMessage(owner);
+                return false;
+            }
         }
     }
 }

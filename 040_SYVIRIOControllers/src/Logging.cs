@@ -41,6 +41,15 @@ namespace SYVIRIO.Controllers
         }
 
         /// <summary>
+        /// Writes the exception, and where in the source it was caught.
+        /// </summary>
+        public static void WriteLog(Exception exception, string filePath, string memberName, int lineNumber)
+        {
+            Write(string.Format(CultureInfo.InvariantCulture, "{0} ({1}:{2})", memberName, filePath, lineNumber));
+            WriteExceptionAndInnerExceptions(exception);
+        }
+
+        /// <summary>
         /// Writes the exception's type, message and stack, then those of each inner exception.
         /// </summary>
         public static void WriteExceptionAndInnerExceptions(Exception exception)
@@ -50,6 +59,17 @@ namespace SYVIRIO.Controllers
                 Write(string.Format(CultureInfo.InvariantCulture, "{0}: {1}{2}{3}", current.GetType().FullName, current.Message, Environment.NewLine, current.StackTrace));
             }
         }
+
+        /// <summary>
+        /// How a package is named in the log: its title in quotes, so an empty title still shows, and its id.
+        /// </summary>
+        public static string Id(MELRERO.Wsus.Publisher.PackageInfo packageInfo) => Id(packageInfo.Title, packageInfo.PackageId);
+
+        public static string Id(MELRERO.Wsus.Publisher.PublishSoftwareDistributionPackageEventArgs e) => Id(e.Title, e.PackageId);
+
+        public static string Id(MELRERO.Wsus.Publisher.WsusUpdate wsusUpdate) => Id(wsusUpdate.Title, wsusUpdate.UniqueId);
+
+        private static string Id(string title, Guid id) => string.Format(CultureInfo.CurrentCulture, "'{0}' {1:D}", title, id);
 
         public static void LogElapsedTime(string format, TimeSpan elapsed)
         {

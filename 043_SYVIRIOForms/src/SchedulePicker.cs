@@ -9,7 +9,6 @@ namespace SYVIRIO.Forms
     using EventArgs = System.EventArgs;
     using Enum = System.Enum;
     using static SYVIRIO.Controllers.ExtensionsGeneral;
-    using static SYVIRIO.Controllers.TaskSchedulerWrapper;
     using static SYVIRIO.UserControls.DevExpressExtensions;
     using TimeSpan = System.TimeSpan;
     using DateTimeKind = System.DateTimeKind;
@@ -122,25 +121,25 @@ namespace SYVIRIO.Forms
                 return;
             switch (schedule.IntervalType)
             {
-                case IntervalType.Passive:
+                case IntervalType.None:
                     LoadNoRecurrence(schedule);
-                    // A Passive schedule is either run-now or run-once. LoadNoRecurrence has
+                    // A schedule with no interval is either run-now or run-once. LoadNoRecurrence has
                     // already checked one of the two buttons, and the matching one is passed on.
                     RbRunTimeCheckedChanged(rbRunNow.Checked ? rbRunNow : (object)rbRunOnce, null);
                     break;
-                case IntervalType.OnBoot:
+                case IntervalType.OnNextReboot:
                     LoadNextReboot();
                     RbRunTimeCheckedChanged(rbRunAtReboot, null);
                     break;
-                case IntervalType.Daily:
+                case IntervalType.DailyOnSpecifiedDays:
                     LoadRecurringDaily(schedule);
                     RbRunTimeCheckedChanged(rbRunRecurring, null);
                     break;
-                case IntervalType.MonthlyDaysOfMonth:
+                case IntervalType.MonthlyOnSpecificDaysOfMonth:
                     LoadMonthlyOnSpecificDaysOfMonth(schedule);
                     RbRunTimeCheckedChanged(rbRunRecurring, null);
                     break;
-                case IntervalType.MonthlyDaysOfWeek:
+                case IntervalType.MonthlyOnRelativeDaysOfMonth:
                     LoadMonthlyOnRelativeDaysOfMonth(schedule);
                     RbRunTimeCheckedChanged(rbRunRecurring, null);
                     break;
@@ -258,6 +257,15 @@ namespace SYVIRIO.Forms
             }
         }
 
+        // The scheduler's day and week sets hold the task scheduler's bits, whose localized names ExtensionsGeneral holds.
+        private static string Localized(Controllers.TaskSchedulerWrapper.WeeksOfMonth value) => value.Localized();
+
+        private static string Localized(DaysOfWeek value) => ((Controllers.TaskSchedulerWrapper.DaysOfWeek)value).Localized();
+
+        private static DateTime FromLocalTimeOfDay(TimeSpan? timeOfDay) => timeOfDay.FromLocalTimeOfDay();
+
+        private static int EarliestDayOfMonth(int daysOfMonth) => daysOfMonth.EarliestDayOfMonth();
+
         /// <summary>
         /// In design mode the lists stay empty.
         /// </summary>
@@ -271,23 +279,23 @@ namespace SYVIRIO.Forms
             cmbMonthlyDayOrdinal.Items.Add(
                 new ComboBoxItem<WeeksOfMonth>(
                     Localized(Controllers.TaskSchedulerWrapper.WeeksOfMonth.First),
-                    Controllers.TaskSchedulerWrapper.WeeksOfMonth.First));
+                    WeeksOfMonth.First));
             cmbMonthlyDayOrdinal.Items.Add(
                 new ComboBoxItem<WeeksOfMonth>(
                     Localized(Controllers.TaskSchedulerWrapper.WeeksOfMonth.Second),
-                    Controllers.TaskSchedulerWrapper.WeeksOfMonth.Second));
+                    WeeksOfMonth.Second));
             cmbMonthlyDayOrdinal.Items.Add(
                 new ComboBoxItem<WeeksOfMonth>(
                     Localized(Controllers.TaskSchedulerWrapper.WeeksOfMonth.Third),
-                    Controllers.TaskSchedulerWrapper.WeeksOfMonth.Third));
+                    WeeksOfMonth.Third));
             cmbMonthlyDayOrdinal.Items.Add(
                 new ComboBoxItem<WeeksOfMonth>(
                     Localized(Controllers.TaskSchedulerWrapper.WeeksOfMonth.Fourth),
-                    Controllers.TaskSchedulerWrapper.WeeksOfMonth.Fourth));
+                    WeeksOfMonth.Fourth));
             cmbMonthlyDayOrdinal.Items.Add(
                 new ComboBoxItem<WeeksOfMonth>(
                     Localized(Controllers.TaskSchedulerWrapper.WeeksOfMonth.Last),
-                    Controllers.TaskSchedulerWrapper.WeeksOfMonth.Last));
+                    WeeksOfMonth.Last));
             // Index 0 is selected so that CreateSchedule's casts of SelectedItem have an item to
             // work with after construction.
             cmbMonthlyDayOrdinal.SelectedIndex = 0;
