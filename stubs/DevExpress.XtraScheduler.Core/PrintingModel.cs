@@ -8,11 +8,15 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using DevExpress.XtraScheduler.Native;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("DevExpress.Xpf.Scheduling")]
+
 namespace DevExpress.XtraScheduler {
 	/// <summary>Converts between a scheduler's operation time and other zones, through its engine.</summary>
 	public class TimeZoneHelper {
-		public TimeZoneHelper(TimeZoneEngine engine) { Engine = engine; }
+		public TimeZoneHelper(TimeZoneEngine engine) { Engine = engine; StorageTimeZoneEngine = engine; }
 		public TimeZoneEngine Engine { get; }
+		/// <summary>The engine of the zone the appointments are stored in.</summary>
+		public TimeZoneEngine StorageTimeZoneEngine { get; set; }
 	}
 
 	/// <summary>A resource's colours in a report, made from one base colour (ARGB).</summary>
@@ -118,4 +122,77 @@ namespace DevExpress.XtraScheduler.Reporting {
 		public ResourceBaseCollection Resources { get; }
 	}
 	public delegate void AppointmentsValidationEventHandler(object sender, AppointmentsValidationEventArgs e);
+}
+
+namespace DevExpress.XtraScheduler.Services.Internal {
+	/// <summary>Formats of a report's header captions; null means the report's own.</summary>
+	public class HeaderCaptionFormatProviderBase { }
+
+	/// <summary>The print adapter's values kept as they are set.</summary>
+	public class SchedulerPrintAdapterPropertiesBase : Reporting.ISchedulerPrintAdapterPropertiesBase {
+		TimeInterval timeInterval = new TimeInterval(DateTime.Today, TimeSpan.FromDays(1));
+		TimeOfDayInterval workTime = new TimeOfDayInterval(TimeSpan.FromHours(8), TimeSpan.FromHours(17));
+		FirstDayOfWeek firstDayOfWeek;
+		string clientTimeZoneId = TimeZoneInfo.Local.Id;
+		public event PropertyChangedEventHandler PropertyChanged;
+		public event PropertyChangingEventHandler PropertyChanging;
+		void Set<T>(ref T field, T value, string name) {
+			if(Equals(field, value)) return;
+			PropertyChanging?.Invoke(this, new PropertyChangingEventArgs(name));
+			field = value;
+			PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+		}
+		public TimeInterval TimeInterval { get { return timeInterval; } set { Set(ref timeInterval, value, nameof(TimeInterval)); } }
+		public TimeOfDayInterval WorkTime { get { return workTime; } set { Set(ref workTime, value, nameof(WorkTime)); } }
+		public FirstDayOfWeek FirstDayOfWeek { get { return firstDayOfWeek; } set { Set(ref firstDayOfWeek, value, nameof(FirstDayOfWeek)); } }
+		public TimeZoneHelper TimeZoneHelper { get; private set; } = new TimeZoneHelper(new TimeZoneEngine());
+		public string ClientTimeZoneId { get { return clientTimeZoneId; } set { Set(ref clientTimeZoneId, value, nameof(ClientTimeZoneId)); } }
+		public ISchedulerColorSchemaCollection<SchedulerColorSchemaBase> ResourceColorSchemas { get; } = new SchedulerColorSchemaCollectionBase<SchedulerColorSchemaBase>();
+		/// <summary>Works in the zone with the given id from now on.</summary>
+		public void UpdateTimeZoneEngine(string timeZoneId) {
+			TimeZoneEngine engine = new TimeZoneEngine { OperationTimeZone = TimeZoneEngineBase.FindSystemTimeZoneById(timeZoneId) };
+			TimeZoneHelper = new TimeZoneHelper(engine);
+			ClientTimeZoneId = timeZoneId;
+		}
+	}
+}
+
+namespace DevExpress.XtraScheduler.Reporting {
+	/// <summary>
+	/// What a report engine asks for: intervals, resources, appointments, statuses, label colours and work times,
+	/// each from an overridable Core method. The report engine (not part of this stand-in) would raise the
+	/// validation events around them.
+	/// </summary>
+	public abstract class SchedulerPrintAdapter : IDisposable {
+		ISchedulerPrintAdapterPropertiesBase properties;
+		protected SchedulerPrintAdapter(ISchedulerPrintAdapterPropertiesBase properties) { this.properties = properties; }
+		public ISchedulerPrintAdapterPropertiesBase Properties { get { return properties ?? (properties = CreateProperties()); } }
+		public event EventHandler Disposed;
+		public event TimeIntervalsValidationEventHandler ValidateTimeIntervals { add { } remove { } }
+		public event ResourcesValidationEventHandler ValidateResources { add { } remove { } }
+		public event WorkTimeValidationEventHandler ValidateWorkTime { add { } remove { } }
+		public event AppointmentsValidationEventHandler ValidateAppointments { add { } remove { } }
+		public event EventHandler SchedulerSourceChanged { add { } remove { } }
+		public abstract void SetSourceObject(object sourceObject);
+		internal virtual Services.Internal.HeaderCaptionFormatProviderBase GetHeaderCaptionFormatProvider() { return null; }
+		internal virtual void RunCreatingDocument(Action<bool> createDocumentMethod, bool methodParam) { createDocumentMethod(methodParam); }
+		protected virtual ISchedulerColorSchemaCollection<SchedulerColorSchemaBase> GetResourceColorSchemasCore() { return Properties.ResourceColorSchemas; }
+		protected virtual ResourceBaseCollection GetResourcesCore() { return new ResourceBaseCollection(); }
+		protected virtual AppointmentBaseCollection GetAppointmentsCore(TimeInterval timeInterval, ResourceBaseCollection resources) { return new AppointmentBaseCollection(); }
+		protected virtual IAppointmentStatus GetStatusCore(object statusId) { return null; }
+		protected virtual System.Drawing.Color GetLabelColorCore(object labelId) { return System.Drawing.Color.White; }
+		protected virtual TimeOfDayIntervalCollection GetWorkTimeCore(TimeInterval interval, Resource resource) {
+			return new TimeOfDayIntervalCollection { Properties.WorkTime };
+		}
+		protected virtual IStatusBrushAdapter CreateBrushAdapterImplementation() { return null; }
+		protected virtual ISchedulerPrintAdapterPropertiesBase CreateProperties() { return new Services.Internal.SchedulerPrintAdapterPropertiesBase(); }
+		protected internal virtual TimeIntervalCollection GetTimeIntervalsCore() { return new TimeIntervalCollection { Properties.TimeInterval }; }
+		protected internal virtual string GetClientTimeZoneIdCore() { return Properties.ClientTimeZoneId; }
+		protected virtual void UpdateTimeZoneEngine(string clientTimeZoneId) { Properties.UpdateTimeZoneEngine(clientTimeZoneId); }
+		public void Dispose() {
+			Dispose(true);
+			Disposed?.Invoke(this, EventArgs.Empty);
+		}
+		protected virtual void Dispose(bool disposing) { }
+	}
 }
