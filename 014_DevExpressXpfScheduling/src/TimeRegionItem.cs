@@ -3,7 +3,6 @@ namespace DevExpress.Xpf.Scheduling {
 	using System.Linq.Expressions;
 	using System.Windows.Media;
 	using DevExpress.Mvvm.Native;
-	using DevExpress.Mvvm.POCO;
 	using DevExpress.XtraScheduler;
 	using DevExpress.Xpf.Scheduling.Internal;
 	#region TimeRegionItem

@@ -71,6 +71,9 @@ namespace DevExpress.Mvvm.UI.Native {
 		public DependencyPropertyRegistrator<T> Register<TProp>(Expression<Func<T, TProp>> property, out DependencyProperty propertyField, TProp defaultValue, Action<T, TProp, TProp> changedCallback, FrameworkPropertyMetadataOptions options = FrameworkPropertyMetadataOptions.None) {
 			return Register(property, out propertyField, defaultValue, changedCallback, null, options);
 		}
+		public DependencyPropertyRegistrator<T> Register<TProp>(Expression<Func<T, TProp>> property, out DependencyProperty propertyField, TProp defaultValue, Func<T, TProp, TProp> coerceCallback, FrameworkPropertyMetadataOptions options = FrameworkPropertyMetadataOptions.None) {
+			return Register(property, out propertyField, defaultValue, (Action<T, TProp, TProp>)null, coerceCallback, options);
+		}
 		public DependencyPropertyRegistrator<T> Register<TProp>(Expression<Func<T, TProp>> property, out DependencyProperty propertyField, TProp defaultValue, Action<T, TProp, TProp> changedCallback, Func<T, TProp, TProp> coerceCallback, FrameworkPropertyMetadataOptions options = FrameworkPropertyMetadataOptions.None) {
 			propertyField = DependencyProperty.Register(GetName(property), typeof(TProp), typeof(T), Metadata(defaultValue, Changed(changedCallback), Coerce(coerceCallback), options));
 			return this;

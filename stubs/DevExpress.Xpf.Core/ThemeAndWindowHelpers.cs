@@ -41,6 +41,16 @@ namespace DevExpress.Xpf.Core.ScrollBar.Native {
 	public enum ScrollBarMode { Standard, TouchOverlap }
 }
 
+namespace DevExpress.Xpf.Core {
+	/// <summary>The scroll bar mode of a scroll viewer, kept as an attached property.</summary>
+	public static class ScrollBarExtensions {
+		public static readonly DependencyProperty ScrollBarModeProperty = DependencyProperty.RegisterAttached("ScrollBarMode",
+			typeof(ScrollBar.Native.ScrollBarMode), typeof(ScrollBarExtensions), new FrameworkPropertyMetadata(ScrollBar.Native.ScrollBarMode.Standard, FrameworkPropertyMetadataOptions.Inherits));
+		public static ScrollBar.Native.ScrollBarMode GetScrollBarMode(DependencyObject d) { return (ScrollBar.Native.ScrollBarMode)d.GetValue(ScrollBarModeProperty); }
+		public static void SetScrollBarMode(DependencyObject d, ScrollBar.Native.ScrollBarMode value) { d.SetValue(ScrollBarModeProperty, value); }
+	}
+}
+
 namespace DevExpress.Xpf.Core.Internal {
 	using Expression = System.Linq.Expressions.Expression;
 

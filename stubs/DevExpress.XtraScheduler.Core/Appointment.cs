@@ -11,6 +11,8 @@ namespace DevExpress.XtraScheduler {
 	public interface Appointment {
 		object Id { get; }
 		AppointmentType Type { get; }
+		/// <summary>True for a changed or deleted occurrence of a pattern.</summary>
+		bool IsException { get; }
 		DateTime Start { get; set; }
 		DateTime End { get; set; }
 		TimeSpan Duration { get; set; }
@@ -122,6 +124,7 @@ namespace DevExpress.XtraScheduler.Internal.Implementations {
 
 		public object Id { get; }
 		public AppointmentType Type { get; }
+		public bool IsException { get { return Type == AppointmentType.ChangedOccurrence || Type == AppointmentType.DeletedOccurrence; } }
 		public TimeZoneEngine TimeZoneEngine { get; set; }
 		public DateTime Start { get { return start; } set { TimeSpan d = Duration; start = value; end = value + d; } }
 		public DateTime End { get { return end; } set { end = value < start ? start : value; } }

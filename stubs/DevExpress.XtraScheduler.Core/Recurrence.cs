@@ -80,6 +80,15 @@ namespace DevExpress.XtraScheduler {
 			WeekOfMonth = source.WeekOfMonth; DayNumber = source.DayNumber; Month = source.Month; FirstDayOfWeek = source.FirstDayOfWeek;
 			Duration = source.Duration;
 		}
+		/// <summary>A copy whose values a calculation can rely on: a count of at least one, an end not before the start, a day to recur on.</summary>
+		public RecurrenceInfo CreateValidRecurrenceInfoCopyCore() {
+			RecurrenceInfo copy = new RecurrenceInfo(id);
+			copy.Assign(this);
+			copy.OccurrenceCount = Math.Max(1, OccurrenceCount);
+			if(copy.End < copy.Start) copy.End = copy.Start;
+			if(copy.WeekDays == 0) copy.WeekDays = DayToWeekDays(Start.DayOfWeek);
+			return copy;
+		}
 		/// <summary>Puts the rule back to the defaults of the given type, keeping its start.</summary>
 		public void Reset(RecurrenceType type) {
 			Type = type; Range = RecurrenceRange.NoEndDate; End = Start; Periodicity = 1; OccurrenceCount = 1;

@@ -18,6 +18,9 @@ namespace DevExpress.XtraScheduler {
 		public DateTime End { get; set; }
 		public TimeSpan Duration { get { return End - Start; } set { End = Start + value; } }
 		public bool AllDay { get; set; }
+		/// <summary>The stored start and duration, as kept before any all-day widening.</summary>
+		public DateTime InnerStart { get { return Start; } }
+		public TimeSpan InnerDuration { get { return Duration; } }
 		public bool Contains(DateTime value) { return value >= Start && value < End; }
 		public bool Contains(TimeInterval interval) { return interval.Start >= Start && interval.End <= End; }
 		public bool IntersectsWith(TimeInterval interval) { return interval.Start < End && Start < interval.End; }
@@ -35,6 +38,7 @@ namespace DevExpress.XtraScheduler {
 			return start < end ? new TimeInterval(start, end) : Empty;
 		}
 		public TimeInterval Clone() { return new TimeInterval(Start, End) { AllDay = AllDay }; }
+		public TimeInterval Clone(bool keepAllDay) { return new TimeInterval(Start, End) { AllDay = keepAllDay && AllDay }; }
 		public override bool Equals(object obj) {
 			TimeInterval other = obj as TimeInterval;
 			return other != null && other.Start == Start && other.End == End && other.AllDay == AllDay;
@@ -51,6 +55,11 @@ namespace DevExpress.XtraScheduler {
 			foreach(TimeInterval interval in intervals) Add(interval);
 		}
 		public TimeSpan Duration { get { return End - Start; } }
+		public TimeIntervalCollection Clone() {
+			TimeIntervalCollection copy = (TimeIntervalCollection)Activator.CreateInstance(GetType());
+			foreach(TimeInterval interval in this) copy.Add(interval.Clone());
+			return copy;
+		}
 		/// <summary>Replaces the content with the intervals of source.</summary>
 		public void TransformTo(TimeIntervalCollection source) {
 			TimeInterval[] intervals = source.ToArray();

@@ -41,7 +41,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			if (updateBrush)
 				SetBrushInternally(BrushesCache.GetBrush(value), false);
 		}
-		public void SetBrush(Brush value, bool updateColor) {
+		public void SetBrush(Brush value, bool updateColor = true) {
 			IsBrushSet = true;
 			SetBrushCore(value);
 			if (updateColor)

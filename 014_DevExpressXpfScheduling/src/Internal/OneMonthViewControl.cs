@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using DevExpress.Mvvm.Native;
 using DevExpress.Mvvm.UI.Native;
 using DevExpress.Utils;
-using DevExpress.Xpf.Scheduling.Commands;
 using DevExpress.Xpf.Scheduling.Visual;
 using DevExpress.XtraScheduler.Internal;
 

@@ -3,7 +3,6 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 	using System.Collections.Generic;
 	using System.Linq;
 	using System.Windows.Input;
-	using DevExpress.Internal;
 	using DevExpress.Mvvm;
 	using DevExpress.Mvvm.Native;
 	using DevExpress.XtraScheduler;
@@ -24,6 +23,7 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 			this.baseDate = baseDate;
 			SetDirtyState();
 		}
+		new DayViewBase View { get { return (DayViewBase)base.View; } }
 		public bool ShowTimeIndicator {
 			get { return showTimeIndicator; }
 			set { this.SetProperty(ref showTimeIndicator, value, () => ShowTimeIndicator); }
