@@ -10,7 +10,6 @@ using DevExpress.Mvvm;
 using DevExpress.Mvvm.Native;
 using DevExpress.Utils;
 using DevExpress.Xpf.Core;
-using DevExpress.Xpf.Printing;
 using DevExpress.Xpf.Scheduling.Input;
 using DevExpress.Xpf.Scheduling.Internal;
 using DevExpress.Xpf.Scheduling.Visual;

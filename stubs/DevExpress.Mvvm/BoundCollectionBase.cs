@@ -86,6 +86,8 @@ namespace DevExpress.Mvvm.Native {
 			if(id != null) idCache[id] = item;
 		}
 
+		/// <summary>Remakes every item from the source objects.</summary>
+		public void Refresh() { Reload(); }
 		void Reload() {
 			RaiseBeforeClear();
 			OnCollectionClearing();

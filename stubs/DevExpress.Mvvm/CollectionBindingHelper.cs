@@ -21,6 +21,10 @@ namespace DevExpress.Mvvm {
 			if(fillNow) binding.Reset();
 			return binding;
 		}
+		/// <summary>As BindOneWay, called on the source.</summary>
+		public static IDisposable BindOneWay<TTarget, TSource>(this IEnumerable<TSource> source, IList<TTarget> target, Func<TSource, TTarget> itemConverter) {
+			return BindOneWay(target, itemConverter, source);
+		}
 		class Binding<TTarget, TSource> : IDisposable, IWeakEventListener {
 			readonly object target;
 			readonly Func<TSource, TTarget> itemConverter;

@@ -10,6 +10,7 @@ namespace DevExpress.Mvvm.Native {
 		public static TR Return<TI, TR>(this TI input, Func<TI, TR> evaluator, Func<TR> fallback) where TI : class {
 			return input == null ? fallback() : evaluator(input);
 		}
+		public static T As<T>(this object input) where T : class { return input as T; }
 		public static TI Do<TI>(this TI input, Action<TI> action) where TI : class {
 			if(input != null) action(input);
 			return input;

@@ -34,6 +34,8 @@ namespace DevExpress.Mvvm {
 		public DateTimeRange Modify(double startFactor, double endFactor) {
 			return new DateTimeRange(Start + TimeSpan.FromTicks((long)(Duration.Ticks * startFactor)), End + TimeSpan.FromTicks((long)(Duration.Ticks * endFactor)));
 		}
+		public DateTimeRange ShiftForward(TimeSpan offset) { return new DateTimeRange(Start + offset, End + offset); }
+		public DateTimeRange ShiftBackward(TimeSpan offset) { return new DateTimeRange(Start - offset, End - offset); }
 		public DateTimeRange Intersect(DateTimeRange range) {
 			DateTime start = Start > range.Start ? Start : range.Start;
 			DateTime end = End < range.End ? End : range.End;

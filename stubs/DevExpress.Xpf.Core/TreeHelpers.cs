@@ -21,7 +21,7 @@ namespace DevExpress.Mvvm.UI {
 			}
 		}
 		/// <summary>The visual (else logical) ancestors of element, nearest first.</summary>
-		public static IEnumerable<DependencyObject> GetVisualParents(DependencyObject element) {
+		public static IEnumerable<DependencyObject> GetVisualParents(this DependencyObject element) {
 			for(DependencyObject parent = Parent(element); parent != null; parent = Parent(parent))
 				yield return parent;
 		}

@@ -52,10 +52,20 @@ namespace DevExpress.XtraScheduler {
 		DayOfWeek firstDayOfWeek = DayOfWeek.Sunday;
 
 		public event PropertyChangedEventHandler PropertyChanged;
+		int updateCount;
+		bool changedInUpdate;
 		void Set<T>(ref T field, T value, string name) {
 			if(Equals(field, value)) return;
 			field = value;
-			PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+			if(updateCount > 0) changedInUpdate = true;
+			else PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+		}
+		/// <summary>Holds change notifications until the matching EndUpdate, which then reports one change of all properties.</summary>
+		public void BeginUpdate() { updateCount++; }
+		public void EndUpdate() {
+			if(updateCount == 0 || --updateCount > 0 || !changedInUpdate) return;
+			changedInUpdate = false;
+			PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(string.Empty));
 		}
 		public object Id { get { return id; } }
 		public RecurrenceType Type { get { return type; } set { Set(ref type, value, nameof(Type)); } }

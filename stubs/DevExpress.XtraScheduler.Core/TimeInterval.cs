@@ -15,7 +15,10 @@ namespace DevExpress.XtraScheduler {
 		}
 		public TimeInterval(DateTime start, TimeSpan duration) : this(start, start + duration) { }
 		public DateTime Start { get; set; }
-		public DateTime End { get; set; }
+		DateTime end;
+		/// <summary>While true (the default), an end before the start is moved to the start.</summary>
+		public bool AllowValidateDuration { get; set; } = true;
+		public DateTime End { get { return end; } set { end = AllowValidateDuration && value < Start ? Start : value; } }
 		public TimeSpan Duration { get { return End - Start; } set { End = Start + value; } }
 		public bool AllDay { get; set; }
 		/// <summary>The stored start and duration, as kept before any all-day widening.</summary>
@@ -55,6 +58,10 @@ namespace DevExpress.XtraScheduler {
 			foreach(TimeInterval interval in intervals) Add(interval);
 		}
 		public TimeSpan Duration { get { return End - Start; } }
+		/// <summary>Moves every interval by offset.</summary>
+		public void Shift(TimeSpan offset) {
+			for(int i = 0; i < Count; i++) this[i] = new TimeInterval(this[i].Start + offset, this[i].End + offset);
+		}
 		public TimeIntervalCollection Clone() {
 			TimeIntervalCollection copy = (TimeIntervalCollection)Activator.CreateInstance(GetType());
 			foreach(TimeInterval interval in this) copy.Add(interval.Clone());
@@ -106,5 +113,7 @@ namespace DevExpress.XtraScheduler {
 		public TimeSpan End { get; set; }
 		public TimeSpan Duration { get { return End - Start; } }
 		public bool Contains(TimeSpan value) { return value >= Start && value < End; }
+		/// <summary>The interval as times of the first day of the calendar.</summary>
+		public TimeInterval ToTimeInterval() { return new TimeInterval(DateTime.MinValue + Start, DateTime.MinValue + End); }
 	}
 }

@@ -32,7 +32,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		/// <summary>
 		/// A user color drops any automatic brush schema.
 		/// </summary>
-		public void SetColor(Color value, bool updateBrush) {
+		public void SetColor(Color value, bool updateBrush = true) {
 			IsColorSet = true;
 			IsColorSetInternally = false;
 			IsBrushSchemaSetInternally = false;
