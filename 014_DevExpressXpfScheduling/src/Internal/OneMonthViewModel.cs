@@ -41,20 +41,20 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		/// </summary>
 		public OneMonthViewGroupByResourceVisualData GroupByResource { get { return this as OneMonthViewGroupByResourceVisualData; } }
 		public OneMonthViewGroupByDateVisualData GroupByDate { get { return this as OneMonthViewGroupByDateVisualData; } }
-		protected internal override IEnumerable<ICellContainerViewModel> AllCellContainers { get { return AllWeekDays.Select(x => x.CellContainer); } }
-		protected internal override IEnumerable<IntervalResourceViewModel> CellContainerViewModels { get { return WeeksGroups; } }
+		internal override IEnumerable<ICellContainerViewModel> AllCellContainers { get { return AllWeekDays.Select(x => x.CellContainer); } }
+		internal override IEnumerable<IntervalResourceViewModel> CellContainerViewModels { get { return WeeksGroups; } }
 		protected internal new OneMonthView View { get { return (OneMonthView)base.View; } }
 		IEnumerable<WeekDaysViewModel> AllWeekDays { get { return WeeksGroups.SelectMany(x => x.WeekDays); } }
-		protected internal override void UpdateMoreButtons() {
+		internal override void UpdateMoreButtons() {
 			AllCellContainers
 				.OfType<IMoreButtonsControlViewModel>()
 				.ToList()
 				.ForEach(x => x.InvalidateMoreButtons());
 		}
-		protected internal override void SetFirstVisibleResourceIndex() {
+		internal override void SetFirstVisibleResourceIndex() {
 			HorizontalScrollOffset = View.FirstVisibleResourceIndex;
 		}
-		protected internal override void UpdateContainerSelection(ICellContainerViewModel container) {
+		internal override void UpdateContainerSelection(ICellContainerViewModel container) {
 			OneMonthCellContainerViewModel oneMonthContainer = container as OneMonthCellContainerViewModel;
 			if(oneMonthContainer != null) {
 				TimeInterval selectedInterval = View.SelectedInterval;
@@ -68,7 +68,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			}
 			base.UpdateContainerSelection(container);
 		}
-		protected internal override void CreateCellContainers() {
+		internal override void CreateCellContainers() {
 			IList<TimeInterval> actualIntervals = View.InnerActualVisibleIntervals;
 			// Without actual intervals or resources, nothing is rebuilt and the existing
 			// containers stay as they were.
@@ -139,7 +139,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 				return FormatHelper.SafeStringFormat(View.ActualDateHeaderStringFormats, date).ToList();
 			return FormatHelper.SafeStringFormat(View.ActualDateHeaderStringFormats, date).Select(x => x.ToUpper());
 		}
-		protected internal override IEnumerable<TimeRegionViewModelBase> CreateTimeRegions(XtraScheduler.ResourceItem resource, DateTimeRange range, IList<CellInfo> cellInfo) {
+		protected internal override IEnumerable<TimeRegionViewModelBase> CreateTimeRegions(ResourceItem resource, DateTimeRange range, IList<CellInfo> cellInfo) {
 			List<TimeRegionViewModelBase> result = new List<TimeRegionViewModelBase>();
 			SchedulerControl scheduler = View.Scheduler;
 			if(scheduler == null)

@@ -138,6 +138,8 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			get { return Owner != null; }
 		}
 		protected ISchedulerComponentOwner Owner { get; private set; }
+		bool ISchedulerComponent.IsAttached { get { return IsAttached; } }
+		ISchedulerComponentOwner ISchedulerComponent.Owner { get { return Owner; } }
 		void ISchedulerComponent.Attach(ISchedulerComponentOwner owner) {
 			if(owner == null)
 				throw new InvalidOperationException();
@@ -171,11 +173,11 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		protected override IEnumerator LogicalChildren { get { return new Core.Native.MergedEnumerator(new IEnumerator[] { base.LogicalChildren, logicalChildren.GetEnumerator() }); } }
 		protected void AddLogicalChildCore(DependencyObject child) {
 			logicalChildren.Add(child);
-			((FrameworkContentElement)this).AddLogicalChild(child);
+			base.AddLogicalChild(child);
 		}
 		protected void RemoveLogicalChildCore(DependencyObject child) {
 			logicalChildren.Remove(child);
-			((FrameworkContentElement)this).RemoveLogicalChild(child);
+			base.RemoveLogicalChild(child);
 		}
 		/// <summary>
 		/// The inherited AddLogicalChild and RemoveLogicalChild are hidden so that every child also

@@ -12,7 +12,7 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 	/// (getItemsSource), laid side by side along the orientation in equal parts. The children scroll together
 	/// through one ScrollPanelAggregatorManager.
 	/// </summary>
-	public abstract class BaseItemsContainersPanelBase<TChild> : ItemsScrollPanel<TChild>, IScrollPanel where TChild : FrameworkElement, IItemsScrollPanel, IScrollPanel {
+	public abstract class BaseItemsContainersPanelBase<TChild> : ItemsScrollPanel<TChild>, IScrollPanel where TChild : FrameworkElement, IScrollPanel {
 		readonly Func<object, IList> getItemsSource;
 		readonly string itemsSourcePropertyName;
 		protected readonly ScrollPanelAggregatorManager aggregator;
@@ -45,8 +45,10 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 		}
 		protected override void InvalidateMeasureInternal() {
 			InvalidateMeasure();
-			foreach(TChild child in ChildrenCore.ToList())
-				child.InvalidateMeasureInternal();
+			foreach(TChild child in ChildrenCore.ToList()) {
+				if(child is IItemsScrollPanel panel) panel.InvalidateMeasureInternal();
+				else child.InvalidateMeasure();
+			}
 		}
 		/// <summary>Remakes the children: one per item, its data pointing at the item's index in ItemsSource.</summary>
 		void GenerateChildren() {

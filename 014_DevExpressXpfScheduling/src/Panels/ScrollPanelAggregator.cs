@@ -10,7 +10,7 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 	/// IScrollPanel and IItemsPerPixelScrollPanel member forwards to the manager, so callers see
 	/// the children as a single panel.
 	/// </summary>
-	public class ScrollPanelAggregator : Grid, IScrollPanelAggregator, IItemsPerPixelScrollPanel {
+	public class ScrollPanelAggregator : System.Windows.Controls.Grid, IScrollPanelAggregator, IItemsPerPixelScrollPanel {
 		public static readonly DependencyProperty IsScrollPanelProperty;
 		public static readonly DependencyProperty InvertScrollProperty;
 		public static readonly DependencyProperty AllowHScrollProperty;
