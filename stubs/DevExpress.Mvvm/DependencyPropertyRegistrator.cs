@@ -102,6 +102,19 @@ namespace DevExpress.Mvvm.UI.Native {
 		public DependencyPropertyRegistrator<T> RegisterAttached<TProp>(Expression<Func<DependencyObject, TProp>> getter, out DependencyProperty propertyField, TProp defaultValue, Action<DependencyObject, TProp, TProp> changedCallback, FrameworkPropertyMetadataOptions options = FrameworkPropertyMetadataOptions.None) {
 			return RegisterAttached<DependencyObject, TProp>(getter, out propertyField, defaultValue, changedCallback, options);
 		}
+		public DependencyPropertyRegistrator<T> RegisterAttached<TProp>(Expression<Func<DependencyObject, TProp>> getter, out DependencyProperty propertyField, TProp defaultValue, Action<DependencyObject> changedCallback, FrameworkPropertyMetadataOptions options = FrameworkPropertyMetadataOptions.None) {
+			return RegisterAttached<DependencyObject, TProp>(getter, out propertyField, defaultValue, changedCallback == null ? null : new Action<DependencyObject, TProp, TProp>((d, oldValue, newValue) => changedCallback(d)), options);
+		}
+		public DependencyPropertyRegistrator<T> RegisterAttachedReadOnly<TProp>(Expression<Func<DependencyObject, TProp>> getter, out DependencyPropertyKey propertyKey, out DependencyProperty propertyField, TProp defaultValue, Action<DependencyObject, TProp, TProp> changedCallback, FrameworkPropertyMetadataOptions options = FrameworkPropertyMetadataOptions.None) {
+			PropertyChangedCallback changed = changedCallback == null ? null : new PropertyChangedCallback((d, e) => changedCallback(d, (TProp)e.OldValue, (TProp)e.NewValue));
+			propertyKey = DependencyProperty.RegisterAttachedReadOnly(GetName(getter), typeof(TProp), typeof(T), Metadata(defaultValue, changed, null, options));
+			propertyField = propertyKey.DependencyProperty;
+			return this;
+		}
+		/// <summary>An attached property read on the owner type, whose change callback gets owners only.</summary>
+		public DependencyPropertyRegistrator<T> RegisterAttached<TProp>(Expression<Func<T, TProp>> getter, out DependencyProperty propertyField, TProp defaultValue, Action<T, TProp, TProp> changedCallback, FrameworkPropertyMetadataOptions options = FrameworkPropertyMetadataOptions.None) {
+			return RegisterAttached<T, TProp>(getter, out propertyField, defaultValue, changedCallback, options);
+		}
 		public DependencyPropertyRegistrator<T> RegisterAttached<TTarget, TProp>(Expression<Func<TTarget, TProp>> getter, out DependencyProperty propertyField, TProp defaultValue, FrameworkPropertyMetadataOptions options = FrameworkPropertyMetadataOptions.None) where TTarget : DependencyObject {
 			return RegisterAttached(getter, out propertyField, defaultValue, null, options);
 		}

@@ -64,5 +64,7 @@ namespace DevExpress.Mvvm {
 	}
 	public abstract class ViewModelBase : BindableBase, ISupportServices {
 		public IServiceContainer ServiceContainer { get; } = new ServiceContainer();
+		/// <summary>True while a designer hosts the view.</summary>
+		public static bool IsInDesignMode { get { return (bool)System.ComponentModel.DesignerProperties.IsInDesignModeProperty.GetMetadata(typeof(System.Windows.DependencyObject)).DefaultValue; } }
 	}
 }

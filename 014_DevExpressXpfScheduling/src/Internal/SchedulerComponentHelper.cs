@@ -40,7 +40,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		/// This mirrors InitProperty but returns the coerced value. Here only
 		/// SchedulerFreezableComponent instances can be cloned.
 		/// </summary>
-		public static T CoerceProperty<T>(ISchedulerComponentOwner owner, T value, bool acceptNull) where T : class, ISchedulerComponent, new() {
+		public static T CoerceProperty<T>(this ISchedulerComponentOwner owner, T value, bool acceptNull) where T : class, ISchedulerComponent, new() {
 			if(value == null)
 				return acceptNull ? default(T) : Activator.CreateInstance<T>();
 			DependencyObject dependencyObject = value as DependencyObject;
@@ -59,7 +59,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		/// Detach runs before Attach, so a component is never attached to two owners at once.
 		/// Assigning the same instance again does nothing.
 		/// </summary>
-		public static void OnPropertyChanged<T>(ISchedulerComponentOwner owner, T oldValue, T newValue) where T : class, ISchedulerComponent, new() {
+		public static void OnPropertyChanged<T>(this ISchedulerComponentOwner owner, T oldValue, T newValue) where T : class, ISchedulerComponent, new() {
 			if(ReferenceEquals(oldValue, newValue))
 				return;
 			if(oldValue != null)
