@@ -47,7 +47,14 @@ namespace SYVIRIO.Controllers
             using (var filter = new GroupPrincipal(context) { Name = pattern })
             using (var searcher = new PrincipalSearcher(filter))
             {
-                return searcher.FindAll().Select(group => group.Name).ToList();
+                // Loops, not lambdas: a cached delegate over the directory's types is a field that Mono can't load.
+                var names = new List<string>();
+                foreach (Principal group in searcher.FindAll())
+                {
+                    names.Add(group.Name);
+                }
+
+                return names;
             }
         }
 
@@ -60,9 +67,13 @@ namespace SYVIRIO.Controllers
             using (var group = GroupPrincipal.FindByIdentity(context, groupName)
                 ?? throw new InvalidOperationException("Group not found: " + groupName))
             {
-                return group.GetMembers(recursive)
-                    .Select(member => new GroupMember(member.UserPrincipalName ?? member.Name, member is GroupPrincipal ? PrincipalType.Group : PrincipalType.User))
-                    .ToList();
+                var members = new List<GroupMember>();
+                foreach (Principal member in group.GetMembers(recursive))
+                {
+                    members.Add(new GroupMember(member.UserPrincipalName ?? member.Name, member is GroupPrincipal ? PrincipalType.Group : PrincipalType.User));
+                }
+
+                return members;
             }
         }
     }
