@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using MELRERO.Wsus.Publisher;
+using SYVIRIO.Controllers.DatabaseSchema.Accessors;
 using SYVIRIO.Controllers.SmartFilter;
 using Xunit;
 
@@ -27,6 +28,11 @@ namespace SYVIRIO.Controllers.Tests
 
             Assert.Equal(new[] { publishedAcme, publishedOther }, SmartFilterQuery.ExecuteSingleFilter(packages, published));
             Assert.Equal(new[] { newAcme }, SmartFilterQuery.ExecuteCompositeFilter(packages, acmeNotPublished, filters));
+
+            // As the shared database keeps it.
+            SmartFilterGroup stored = AccessorUtilities.Serialize(acmeNotPublished).Deserialize<SmartFilterGroup>();
+            Assert.Equal(new object[] { GroupTypes.PackageComposite, MatchStyle.All, FilterCategory.Custom }, new object[] { stored.FilterGroupTypes, stored.MatchType, stored.FilterCategory });
+            Assert.Equal(new[] { newAcme }, SmartFilterQuery.ExecuteCompositeFilter(packages, stored, filters));
 
             var unknownField = new SmartFilterGroup(GroupTypes.Package, "Broken", MatchStyle.Any);
             unknownField.AddRule(new SmartFilterRule("NoSuchField", SearchOperator.Is, "x"));

@@ -9,6 +9,14 @@ namespace SYVIRIO.Controllers.Alerts
         CatalogUpdateFailure = 0x1,
         UpdatesPublished = 0x2,
         PublicationFailure = 0x3,
-        PublicationFailureNoAutoDownload = 0x4
+        PublicationFailureNoAutoDownload = 0x4,
+
+        // The names that the automation tool uses.
+        CatalogDownloadFailed = CatalogUpdateFailure,
+        DownloadCatalogFailed = CatalogUpdateFailure,
+        PackageCatalogError = CatalogUpdateFailure,
+        PublishComplete = UpdatesPublished,
+        PublishError = PublicationFailure,
+        PublishMissingUpdates = PublicationFailureNoAutoDownload
     }
 }

@@ -13,6 +13,13 @@ namespace SYVIRIO.Controllers.AutomationScheduler
         RecommendedProducts,
         Custom,
         UpdateImportedApplications,
-        RefreshComplete
+        RefreshComplete,
+
+        /// <summary>
+        /// The names the automation dialogs use.
+        /// </summary>
+        Automation = Custom,
+        CVE = Cve,
+        UpdateApplications = UpdateImportedApplications
     }
 }

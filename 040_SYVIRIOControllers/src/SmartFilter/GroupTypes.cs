@@ -20,6 +20,13 @@ namespace SYVIRIO.Controllers.SmartFilter
         DeploymentComposite = WsusComposite,
 
         /// <summary>
+        /// The names that the catalog view (View) and the published updates' view (Wsus) use.
+        /// </summary>
+        ViewFilter = Package,
+        ViewComposite = PackageComposite,
+        WsusFilter = WsusPublication,
+
+        /// <summary>
         /// Equals 5: Package (1) plus PackageComposite (4).
         /// </summary>
         AllPackage = Package | PackageComposite,

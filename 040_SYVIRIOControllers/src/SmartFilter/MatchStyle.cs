@@ -8,6 +8,8 @@ namespace SYVIRIO.Controllers.SmartFilter
         None,
         Any,
         All,
-        BuiltIn
+        BuiltIn,
+        Match_Any = Any,
+        Match_All = All
     }
 }
