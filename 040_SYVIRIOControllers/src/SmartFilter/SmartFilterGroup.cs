@@ -76,6 +76,14 @@ namespace SYVIRIO.Controllers.SmartFilter
                 Rules = Rules.Select(rule => new SmartFilterRule(rule.Field, rule.SearchOperator, rule.SearchText)).ToList()
             };
 
+        /// <summary>
+        /// Adds the rules after those the filter has.
+        /// </summary>
+        public void AddFilterRules(IEnumerable<SmartFilterRule> rules)
+        {
+            Rules.AddRange(rules);
+        }
+
         public void SetRules(IEnumerable<SmartFilterRule> rules)
         {
             Rules = new List<SmartFilterRule>(rules);
