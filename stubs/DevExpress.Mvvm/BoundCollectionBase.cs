@@ -86,7 +86,10 @@ namespace DevExpress.Mvvm.Native {
 			if(id != null) idCache[id] = item;
 		}
 
+		/// <summary>Remakes every item from the source objects.</summary>
+		public void Refresh() { Reload(); }
 		void Reload() {
+			RaiseBeforeClear();
 			OnCollectionClearing();
 			ClearCaches();
 			Items.Clear();
@@ -233,6 +236,7 @@ namespace DevExpress.Mvvm.Native {
 					list.Remove(sourceObject);
 				if(NotifiesChanges && Count == 0) return;
 			}
+			RaiseBeforeClear();
 			OnCollectionClearing();
 			ClearCaches();
 			Items.Clear();
