@@ -166,13 +166,13 @@ namespace SYVIRIO.Forms
             emptySpaceItem14 = new DevExpress.XtraLayout.EmptySpaceItem();
             pgInstallable = new DevExpress.XtraTab.XtraTabPage();
             lcPgInstallable = new SYVIRIO.UserControls.STControls.STLayoutControl();
-            editorInstallableRules = new XmlEditor();
+            editorInstallableRules = new SYVIRIO.UserControls.XmlEditor();
             layoutGroupPgInstallable = new SYVIRIO.UserControls.STControls.STLayoutControlGroup();
             layoutGroupInstallableControls = new SYVIRIO.UserControls.STControls.STLayoutControlGroup();
             lcEditorInstallableRules = new DevExpress.XtraLayout.LayoutControlItem();
             pgInstalled = new DevExpress.XtraTab.XtraTabPage();
             lcPgInstalled = new SYVIRIO.UserControls.STControls.STLayoutControl();
-            editorInstalledRules = new XmlEditor();
+            editorInstalledRules = new SYVIRIO.UserControls.XmlEditor();
             layoutGroupPgInstalled = new SYVIRIO.UserControls.STControls.STLayoutControlGroup();
             layoutGroupInstalledControls = new SYVIRIO.UserControls.STControls.STLayoutControlGroup();
             lcEditorInstalledRules = new DevExpress.XtraLayout.LayoutControlItem();

@@ -5,6 +5,7 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using Microsoft.UpdateServices.Administration;
+using MELRERO.Core;
 using MELRERO.Wsus.Publisher;
 using MELRERO.Wsus.Publisher.Packaging;
 using SYVIRIO.Controllers;
@@ -36,7 +37,7 @@ namespace SYVIRIO.Forms
             lblProgressDetails.Text = string.Empty;
         }
 
-        private static string JoinCodes(IEnumerable<ReturnCode> codes) =>
+        private static string JoinCodes(IEnumerable<Microsoft.UpdateServices.Administration.ReturnCode> codes) =>
             string.Join(", ", codes.Select(code => code.ReturnCodeValue.ToString(CultureInfo.InvariantCulture)));
 
         /// <summary>The codes in a comma separated list, or null when one is not a whole number.</summary>
@@ -121,7 +122,7 @@ namespace SYVIRIO.Forms
             // The package keeps one list: the codes that need a restart are set after the others.
             _package.SetReturnCodes(false, success);
             foreach (int code in pendingReboot)
-                _package.ReturnCodes.Add(new ReturnCode { ReturnCodeValue = code, IsRebootRequired = true, InstallationResult = InstallationResult.Succeeded });
+                _package.ReturnCodes.Add(new Microsoft.UpdateServices.Administration.ReturnCode { ReturnCodeValue = code, IsRebootRequired = true, InstallationResult = InstallationResult.Succeeded });
         }
 
         private void ClearErrorsBinaryTab()
@@ -139,7 +140,9 @@ namespace SYVIRIO.Forms
             var languages = new List<string> { _package.DefaultLanguage };
             IWsusConnection connection = await new WsusConnectionFactory().ConnectAsync(_settingsData).ConfigureAwait(true);
             if (connection != null)
-                languages.AddRange(connection.CreateAccessor().AvailableLanguages().Where(code => !languages.Contains(code)));
+                foreach (string code in connection.CreateAccessor().AvailableLanguages())
+                    if (!languages.Contains(code))
+                        languages.Add(code);
             cboLocalizedLanguage.Properties.Items.Clear();
             foreach (string code in languages.Where(code => !string.IsNullOrEmpty(code)))
             {

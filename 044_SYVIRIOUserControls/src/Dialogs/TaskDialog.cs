@@ -148,6 +148,11 @@ namespace SYVIRIO.UserControls.Dialogs
             return ShowStandardButtons(owner, title, primaryMessage, secondaryMessage, new[] { button }, icon);
         }
 
+        public static ButtonId ShowStandardButtons(IWin32Window owner, [Localizable(true)] string title, [Localizable(true)] string primaryMessage, [Localizable(true)] string secondaryMessage, TaskDialogButton first, TaskDialogButton second, TaskDialogIcon icon)
+        {
+            return ShowStandardButtons(owner, title, primaryMessage, secondaryMessage, new[] { first, second }, icon);
+        }
+
         public static void ShowOkButton(IWin32Window owner, [Localizable(true)] string title, [Localizable(true)] string primaryMessage, [Localizable(true)] string secondaryMessage, TaskDialogIcon icon)
         {
             ShowStandardButtons(owner, title, primaryMessage, secondaryMessage, new[] { TaskDialogButtons.Ok }, icon);
