@@ -29,24 +29,31 @@ namespace SYVIRIO.Forms.Tests
             var data = new UpdateEditorData(sdp.PackageId, sdp.Title, "en", File.ReadAllText(file), null, folder,
                 UpdateOrigin.CatalogUnpublished, OriginalState.Unedited, false);
             var publisher = new PackagePublisher("wsus1", 8530, false, new PackageDownloader(folder));
-            Ui.Run(() =>
+            try
             {
-                StateEventAggregator.InitDefault();
-                using (var editor = new UpdateEditor2(data, publisher, new SettingsData { WsusServerName = "wsus1" }))
+                Ui.Run(() =>
                 {
-                    var timer = new Timer { Interval = 3000 };
-                    timer.Tick += (s, e) =>
+                    StateEventAggregator.InitDefault();
+                    using (var editor = new UpdateEditor2(data, publisher, new SettingsData { WsusServerName = "wsus1" }))
                     {
-                        timer.Stop();
-                        CveDialogTests.Find(editor, "txtTitle").Text = "Tool 1.0 (quiet)";
-                        ((Button)CveDialogTests.Find(editor, "btnPublish")).PerformClick();
-                    };
-                    timer.Start();
-                    editor.ShowDialog();
-                    Assert.NotNull(editor.ModifiedData);
-                    Assert.Contains("Tool 1.0 (quiet)", editor.ModifiedData.SdpXml);
-                }
-            });
+                        var timer = new Timer { Interval = 3000 };
+                        timer.Tick += (s, e) =>
+                        {
+                            timer.Stop();
+                            CveDialogTests.Find(editor, "txtTitle").Text = "Tool 1.0 (quiet)";
+                            ((Button)CveDialogTests.Find(editor, "btnPublish")).PerformClick();
+                        };
+                        timer.Start();
+                        editor.ShowDialog();
+                        Assert.NotNull(editor.ModifiedData);
+                        Assert.Contains("Tool 1.0 (quiet)", editor.ModifiedData.SdpXml);
+                    }
+                });
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
         }
     }
 }
