@@ -164,6 +164,7 @@ namespace SYVIRIO.Activation.Tests
             try
             {
                 string state = null;
+                var databaseMessage = new List<string>();
                 Harness.Run(() =>
                 {
                     var timer = new Timer { Interval = 100 };
@@ -171,15 +172,15 @@ namespace SYVIRIO.Activation.Tests
                     {
                         STActivationForm form = Application.OpenForms.OfType<STActivationForm>().FirstOrDefault();
                         var items = form == null ? null : Harness.Get<STLicenseActivationView>(form, "uxActivationView").Items;
-                        if (items == null || items.Count == 0)
+                        if (items == null || items.Count == 0 || databaseMessage.Count == 0)
                             return;
                         timer.Dispose();
                         state = $"{items.Single().Key} {items.Single().ActivationState}";
                         Harness.Get<STSimpleButton>(form, "btnClose").PerformClick();
                     };
                     timer.Start();
-                    // Without the database (SQL Server is not here) the key form says that activation needs it.
-                    using (Harness.AnswerDialog(Resources.ActivationRequiresDatabase, "OK", new List<string>()))
+                    // Without the database (SQL Server is not here) the key form says that activation needs it; then it closes.
+                    using (Harness.AnswerDialog(Resources.ActivationRequiresDatabase, "OK", databaseMessage))
                         Harness.Main();
                 });
                 Assert.Equal($"{Key} {STActivationState.Error}", state);

@@ -79,7 +79,7 @@ namespace SYVIRIO.Activation.Tests
                     done.Set();
                 });
                 if (!done.Wait(TimeSpan.FromMinutes(2)))
-                    throw new TimeoutException("The forms did not close.");
+                    throw new TimeoutException("The forms did not close. " + string.Join(" | ", Log.Skip(Math.Max(0, Log.Count - 15))));
             }
             if (error != null)
                 ExceptionDispatchInfo.Capture(error).Throw();
