@@ -22,6 +22,7 @@ using SYVIRIO.DataMigrationTool.HistoricVersions;
 using SYVIRIO.DataMigrationTool.HistoricVersions.Build34087;
 using SYVIRIO.DataMigrationTool.Properties;
 using SYVIRIO.UserControls;
+using ScheduledTaskController = SYVIRIO.DataMigrationTool.HistoricVersions.Build34087.ScheduledTaskController;
 
 namespace SYVIRIO.DataMigrationTool
 {
@@ -340,7 +341,7 @@ namespace SYVIRIO.DataMigrationTool
 
             using (var connectionToDatabase = new SqlConnection(_connectionSettings.ConnectionString))
             {
-                await DbAccessLayer.Connection.OpenAsync(connectionToDatabase, _cancellationToken).ConfigureAwait(false);
+                await MELRERO.Data.DbAccessLayer.Connection.OpenAsync(connectionToDatabase, _cancellationToken).ConfigureAwait(false);
 
                 foreach (var group in groups)
                 {

@@ -52,10 +52,20 @@ namespace DevExpress.XtraScheduler {
 		DayOfWeek firstDayOfWeek = DayOfWeek.Sunday;
 
 		public event PropertyChangedEventHandler PropertyChanged;
+		int updateCount;
+		bool changedInUpdate;
 		void Set<T>(ref T field, T value, string name) {
 			if(Equals(field, value)) return;
 			field = value;
-			PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+			if(updateCount > 0) changedInUpdate = true;
+			else PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+		}
+		/// <summary>Holds change notifications until the matching EndUpdate, which then reports one change of all properties.</summary>
+		public void BeginUpdate() { updateCount++; }
+		public void EndUpdate() {
+			if(updateCount == 0 || --updateCount > 0 || !changedInUpdate) return;
+			changedInUpdate = false;
+			PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(string.Empty));
 		}
 		public object Id { get { return id; } }
 		public RecurrenceType Type { get { return type; } set { Set(ref type, value, nameof(Type)); } }
@@ -79,6 +89,15 @@ namespace DevExpress.XtraScheduler {
 			Periodicity = source.Periodicity; OccurrenceCount = source.OccurrenceCount; WeekDays = source.WeekDays;
 			WeekOfMonth = source.WeekOfMonth; DayNumber = source.DayNumber; Month = source.Month; FirstDayOfWeek = source.FirstDayOfWeek;
 			Duration = source.Duration;
+		}
+		/// <summary>A copy whose values a calculation can rely on: a count of at least one, an end not before the start, a day to recur on.</summary>
+		public RecurrenceInfo CreateValidRecurrenceInfoCopyCore() {
+			RecurrenceInfo copy = new RecurrenceInfo(id);
+			copy.Assign(this);
+			copy.OccurrenceCount = Math.Max(1, OccurrenceCount);
+			if(copy.End < copy.Start) copy.End = copy.Start;
+			if(copy.WeekDays == 0) copy.WeekDays = DayToWeekDays(Start.DayOfWeek);
+			return copy;
 		}
 		/// <summary>Puts the rule back to the defaults of the given type, keeping its start.</summary>
 		public void Reset(RecurrenceType type) {
