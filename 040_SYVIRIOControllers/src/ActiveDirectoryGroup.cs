@@ -47,7 +47,14 @@ namespace SYVIRIO.Controllers
             using (var filter = new GroupPrincipal(context) { Name = pattern })
             using (var searcher = new PrincipalSearcher(filter))
             {
-                return searcher.FindAll().Select(group => group.Name).ToList();
+                // Loops, not lambdas over Principal: a cached lambda is a field of the assembly, and where the directory
+                // assembly is missing (Mono) such a field keeps every type of the assembly from being listed.
+                var names = new List<string>();
+                foreach (var group in searcher.FindAll())
+                {
+                    names.Add(group.Name);
+                }
+                return names;
             }
         }
 
@@ -60,9 +67,12 @@ namespace SYVIRIO.Controllers
             using (var group = GroupPrincipal.FindByIdentity(context, groupName)
                 ?? throw new InvalidOperationException("Group not found: " + groupName))
             {
-                return group.GetMembers(recursive)
-                    .Select(member => new GroupMember(member.UserPrincipalName ?? member.Name, member is GroupPrincipal ? PrincipalType.Group : PrincipalType.User))
-                    .ToList();
+                var members = new List<GroupMember>();
+                foreach (var member in group.GetMembers(recursive))
+                {
+                    members.Add(new GroupMember(member.UserPrincipalName ?? member.Name, member is GroupPrincipal ? PrincipalType.Group : PrincipalType.User));
+                }
+                return members;
             }
         }
     }
