@@ -47,13 +47,13 @@ namespace SYVIRIO.Controllers
             using (var filter = new GroupPrincipal(context) { Name = pattern })
             using (var searcher = new PrincipalSearcher(filter))
             {
-                // Loops, not lambdas over Principal: a cached lambda is a field of the assembly, and where the directory
-                // assembly is missing (Mono) such a field keeps every type of the assembly from being listed.
+                // Loops, not lambdas: a cached delegate over the directory's types is a field that Mono can't load.
                 var names = new List<string>();
-                foreach (var group in searcher.FindAll())
+                foreach (Principal group in searcher.FindAll())
                 {
                     names.Add(group.Name);
                 }
+
                 return names;
             }
         }
@@ -68,10 +68,11 @@ namespace SYVIRIO.Controllers
                 ?? throw new InvalidOperationException("Group not found: " + groupName))
             {
                 var members = new List<GroupMember>();
-                foreach (var member in group.GetMembers(recursive))
+                foreach (Principal member in group.GetMembers(recursive))
                 {
                     members.Add(new GroupMember(member.UserPrincipalName ?? member.Name, member is GroupPrincipal ? PrincipalType.Group : PrincipalType.User));
                 }
+
                 return members;
             }
         }
