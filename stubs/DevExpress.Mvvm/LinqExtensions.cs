@@ -10,6 +10,11 @@ namespace DevExpress.Mvvm.Native {
 			foreach(T item in source.ToList()) action(item);
 		}
 		public static IEnumerable<T> Yield<T>(this T item) { yield return item; }
+		/// <summary>The value under key, made by create and stored first when there is none.</summary>
+		public static TValue GetOrAdd<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, Func<TValue> create) {
+			if(!dictionary.TryGetValue(key, out TValue value)) dictionary[key] = value = create();
+			return value;
+		}
 		public static bool IsSingle<T>(this IEnumerable<T> source) { return source.Take(2).Count() == 1; }
 		public static T MinBy<T, TKey>(this IEnumerable<T> source, Func<T, TKey> key) { return source.OrderBy(key).FirstOrDefault(); }
 		public static T MaxBy<T, TKey>(this IEnumerable<T> source, Func<T, TKey> key) { return source.OrderByDescending(key).FirstOrDefault(); }

@@ -25,6 +25,12 @@ namespace DevExpress.Mvvm.Native {
 			if(parallel) System.Linq.ParallelEnumerable.ForAll(System.Linq.ParallelEnumerable.AsParallel(items), action);
 			else items.ForEach(action);
 		}
+		public void InsertRange(int index, IEnumerable<T> items) {
+			foreach(T item in new List<T>(items)) InsertItem(index++, item);
+		}
+		public void RemoveRange(int index, int count) {
+			for(int i = 0; i < count; i++) RemoveItem(index);
+		}
 		public DXObservableCollection() { }
 		public DXObservableCollection(IEnumerable<T> collection) : base(collection) { }
 	}

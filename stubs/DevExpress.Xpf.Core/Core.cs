@@ -15,7 +15,13 @@ namespace DevExpress.Xpf.Core {
 		int lockCount;
 		public bool IsLocked { get { return lockCount > 0; } }
 		public static implicit operator bool(Locker locker) { return locker.IsLocked; }
-		public void Lock() { lockCount++; }
+		/// <summary>Locks until Unlock, or until the returned handle is disposed.</summary>
+		public IDisposable Lock() { lockCount++; return new Unlocker(this); }
+		sealed class Unlocker : IDisposable {
+			Locker locker;
+			public Unlocker(Locker locker) { this.locker = locker; }
+			public void Dispose() { locker?.Unlock(); locker = null; }
+		}
 		public void Unlock() { if(lockCount > 0) lockCount--; }
 		public void DoLockedAction(Action action) {
 			Lock();

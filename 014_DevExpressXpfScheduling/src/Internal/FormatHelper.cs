@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using System.Globalization;
 using DevExpress.Xpf.Scheduling.Internal;
-using DevExpress.Internal;
 using DevExpress.Xpf.Scheduling.Common;
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.Native;
@@ -220,7 +219,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		/// Returns null for a null or empty list. Otherwise each entry is formatted on its own, and
 		/// an entry that fails becomes null without stopping the rest.
 		/// </summary>
-		public static IEnumerable<string> SafeStringFormat(IEnumerable<string> formats, params object[] args) {
+		public static IEnumerable<string> SafeStringFormat(this IEnumerable<string> formats, params object[] args) {
 			if(formats == null || !formats.Any()) {
 				return null;
 			}

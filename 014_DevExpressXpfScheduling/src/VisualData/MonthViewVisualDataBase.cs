@@ -2,7 +2,6 @@ using DevExpress.Mvvm;
 using DevExpress.XtraScheduler;
 using DevExpress.XtraScheduler.Internal;
 using DevExpress.XtraScheduler.Native;
-using DevExpress.Utils.Internal;
 using DevExpress.Xpf.Core.Native;
 using DevExpress.Xpf.Scheduling.Internal;
 using System;
