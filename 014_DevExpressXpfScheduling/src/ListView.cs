@@ -160,6 +160,7 @@ namespace DevExpress.Xpf.Scheduling {
 				UpdateVisibleIntervals();
 			}
 		}
+		new ListViewVisualData VisualData { get { return (ListViewVisualData)base.VisualData; } set { base.VisualData = value; } }
 		internal override void RecreateVisualData() {
 			// A fresh visual data object bound to this view replaces the old one, and the rows are
 			// built from it.

@@ -68,7 +68,7 @@ namespace DevExpress.Xpf.Scheduling {
 		}
 		public override void CalculateVisibleIntervals(DateTime start, TimeIntervalCollection result) {
 			foreach(var item in ScaleController.GetMainScaleIntervalInfos())
-				result.Add(new TimeInterval(item.Start, item.End));
+				result.Add(new TimeInterval(item.Interval.Start, item.Interval.End));
 		}
 		public override void OnScaleIsEnabledChanged() {
 			BeginUpdateScaleController();

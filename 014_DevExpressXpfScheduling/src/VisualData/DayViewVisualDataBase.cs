@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows;
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.Native;
-using DevExpress.Utils.Async;
 using DevExpress.Xpf.Scheduling.Internal;
 using DevExpress.Xpf.Scheduling.Visual;
 using DevExpress.XtraScheduler;

@@ -1,0 +1,18 @@
+// Stand-in for the scheduler's scale snapping (DevExpress.XtraScheduler.Drawing, outside code that no registry
+// serves), written from 014's callers: an interval widened to whole cells of a fixed-interval scale.
+using System;
+
+namespace DevExpress.XtraScheduler.Drawing {
+	public static class AppointmentTimeScaleHelper {
+		/// <summary>The start moved back and the end moved on to the nearest cell bounds, cells counted from midnight.</summary>
+		public static TimeInterval SnapToScale(TimeInterval interval, TimeScale scale) {
+			TimeScaleFixedInterval fixedScale = scale as TimeScaleFixedInterval;
+			if(fixedScale == null || fixedScale.Value <= TimeSpan.Zero) return interval.Clone();
+			long cell = fixedScale.Value.Ticks;
+			DateTime start = interval.Start.Date.AddTicks(interval.Start.TimeOfDay.Ticks / cell * cell);
+			long endTicks = interval.End.TimeOfDay.Ticks;
+			DateTime end = interval.End.Date.AddTicks((endTicks + cell - 1) / cell * cell);
+			return new TimeInterval(start, end < start ? start : end);
+		}
+	}
+}
