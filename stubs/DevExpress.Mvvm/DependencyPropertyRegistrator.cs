@@ -8,7 +8,7 @@ using Expression = System.Linq.Expressions.Expression;
 
 namespace DevExpress.Mvvm.UI.Native {
 	/// <summary>What a registrator chain is kept as once only metadata is left to override.</summary>
-	public class PropertyMetadataRegistrator<T> where T : DependencyObject { }
+	public class PropertyMetadataRegistrator<T> where T : class { }
 
 	/// <summary>Registers one property per call and hands back its field: DependencyPropertyRegistrator.New&lt;T&gt;().Register(...).</summary>
 	public static class DependencyPropertyRegistrator {
@@ -26,7 +26,7 @@ namespace DevExpress.Mvvm.UI.Native {
 		}
 	}
 
-	public class DependencyPropertyRegistrator<T> : PropertyMetadataRegistrator<T> where T : DependencyObject {
+	public class DependencyPropertyRegistrator<T> : PropertyMetadataRegistrator<T> where T : class {
 		public static DependencyPropertyRegistrator<T> New() { return new DependencyPropertyRegistrator<T>(); }
 
 		static string GetName(LambdaExpression expression) {
@@ -39,15 +39,15 @@ namespace DevExpress.Mvvm.UI.Native {
 		}
 		static PropertyChangedCallback Changed<TProp>(Action<T, TProp, TProp> changed) {
 			if(changed == null) return null;
-			return (d, e) => changed((T)d, (TProp)e.OldValue, (TProp)e.NewValue);
+			return (d, e) => changed((T)(object)d, (TProp)e.OldValue, (TProp)e.NewValue);
 		}
 		static PropertyChangedCallback Changed(Action<T> changed) {
 			if(changed == null) return null;
-			return (d, e) => changed((T)d);
+			return (d, e) => changed((T)(object)d);
 		}
 		static CoerceValueCallback Coerce<TProp>(Func<T, TProp, TProp> coerce) {
 			if(coerce == null) return null;
-			return (d, v) => coerce((T)d, (TProp)v);
+			return (d, v) => coerce((T)(object)d, (TProp)v);
 		}
 		static FrameworkPropertyMetadata Metadata(object defaultValue, PropertyChangedCallback changed, CoerceValueCallback coerce, FrameworkPropertyMetadataOptions options) {
 			return new FrameworkPropertyMetadata(defaultValue, options, changed, coerce);
@@ -64,7 +64,7 @@ namespace DevExpress.Mvvm.UI.Native {
 			return this;
 		}
 		public DependencyPropertyRegistrator<T> Register<TProp>(Expression<Func<T, TProp>> property, out DependencyProperty propertyField, TProp defaultValue, Action<T, DependencyPropertyChangedEventArgs> changedCallback, FrameworkPropertyMetadataOptions options = FrameworkPropertyMetadataOptions.None) {
-			PropertyChangedCallback changed = changedCallback == null ? null : new PropertyChangedCallback((d, e) => changedCallback((T)d, e));
+			PropertyChangedCallback changed = changedCallback == null ? null : new PropertyChangedCallback((d, e) => changedCallback((T)(object)d, e));
 			propertyField = DependencyProperty.Register(GetName(property), typeof(TProp), typeof(T), Metadata(defaultValue, changed, null, options));
 			return this;
 		}
@@ -113,7 +113,10 @@ namespace DevExpress.Mvvm.UI.Native {
 		}
 		/// <summary>An attached property read on the owner type, whose change callback gets owners only.</summary>
 		public DependencyPropertyRegistrator<T> RegisterAttached<TProp>(Expression<Func<T, TProp>> getter, out DependencyProperty propertyField, TProp defaultValue, Action<T, TProp, TProp> changedCallback, FrameworkPropertyMetadataOptions options = FrameworkPropertyMetadataOptions.None) {
-			return RegisterAttached<T, TProp>(getter, out propertyField, defaultValue, changedCallback, options);
+			PropertyChangedCallback changed = changedCallback == null ? null
+				: new PropertyChangedCallback((d, e) => { if(d is T) changedCallback((T)(object)d, (TProp)e.OldValue, (TProp)e.NewValue); });
+			propertyField = DependencyProperty.RegisterAttached(GetName(getter), typeof(TProp), typeof(T), Metadata(defaultValue, changed, null, options));
+			return this;
 		}
 		public DependencyPropertyRegistrator<T> RegisterAttached<TTarget, TProp>(Expression<Func<TTarget, TProp>> getter, out DependencyProperty propertyField, TProp defaultValue, FrameworkPropertyMetadataOptions options = FrameworkPropertyMetadataOptions.None) where TTarget : DependencyObject {
 			return RegisterAttached(getter, out propertyField, defaultValue, null, options);
