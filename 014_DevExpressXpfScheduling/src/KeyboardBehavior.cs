@@ -4,7 +4,6 @@ namespace DevExpress.Xpf.Scheduling {
 	using System.Linq;
 	using System.Windows.Controls;
 	using System.Windows.Input;
-	using DevExpress.Data.Extensions;
 	using DevExpress.Xpf.Editors;
 	using DevExpress.Xpf.Grid;
 	using DevExpress.Xpf.Scheduling.Input;

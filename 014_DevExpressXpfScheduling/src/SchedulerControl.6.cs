@@ -273,6 +273,9 @@ namespace DevExpress.Xpf.Scheduling {
 			}
 		}
 		#endregion
+		static EventHandler GetTimeChangedWeakEventHandler(Data.Utils.WeakEventHandler<SchedulerControl, EventArgs, EventHandler> weakHandler) {
+			return weakHandler.OnEvent;
+		}
 		[System.Security.SecuritySafeCritical]
 		static void SubscribeTimeChangedCore(EventHandler handler) {
 			Microsoft.Win32.SystemEvents.TimeChanged += handler;

@@ -15,5 +15,7 @@ namespace DevExpress.Xpf.Core {
 	/// <summary>Holds the theme name that the application chose; the stand-in draws every theme the same.</summary>
 	public static class ApplicationThemeHelper {
 		public static string ApplicationThemeName { get; set; }
+		/// <summary>True when themes show their vector (SVG) images.</summary>
+		public static bool UseDefaultSvgImages { get; set; }
 	}
 }

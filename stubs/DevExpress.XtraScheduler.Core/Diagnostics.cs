@@ -1,5 +1,5 @@
-// Stand-in for the scheduler's trace switch (DevExpress.XtraScheduler, outside code that no registry serves),
-// written from 014's callers: the switch that the scheduler's tracing goes through.
+// Stand-in for the scheduler's trace switch and change arguments (DevExpress.XtraScheduler, outside code that no
+// registry serves), written from 014's callers.
 using System.Diagnostics;
 
 namespace DevExpress.XtraScheduler.Internal.Diagnostics {
@@ -8,5 +8,17 @@ namespace DevExpress.XtraScheduler.Internal.Diagnostics {
 	}
 	public static class SchedulerTraceSource {
 		public static TraceSwitch TraceSwitch { get; set; }
+	}
+}
+
+namespace DevExpress.XtraScheduler.Native {
+	/// <summary>A property change that carries the old and the new value.</summary>
+	public class PropertyChangedEventArgsEx : System.ComponentModel.PropertyChangedEventArgs {
+		public PropertyChangedEventArgsEx(string propertyName, object oldValue, object newValue) : base(propertyName) {
+			OldValue = oldValue;
+			NewValue = newValue;
+		}
+		public object OldValue { get; }
+		public object NewValue { get; }
 	}
 }
