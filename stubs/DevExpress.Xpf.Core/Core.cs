@@ -116,11 +116,15 @@ namespace DevExpress.Xpf.Utils.Themes {
 		public T ResourceKey { get; set; }
 		/// <summary>True for a key whose resource is the same in every theme.</summary>
 		public bool IsThemeIndependent { get; set; }
-		public override System.Reflection.Assembly Assembly { get { return typeof(T).Assembly; } }
+		/// <summary>The theme the resource belongs to; empty for the default one.</summary>
+		public string ThemeName { get; set; }
+		/// <summary>A type of the assembly that holds the resource; the key type's own assembly when not set.</summary>
+		public Type TypeInTargetAssembly { get; set; }
+		public override System.Reflection.Assembly Assembly { get { return (TypeInTargetAssembly ?? typeof(T)).Assembly; } }
 		public override object ProvideValue(IServiceProvider serviceProvider) { return this; }
 		public override bool Equals(object obj) {
 			ThemeKeyExtensionBase<T> other = obj as ThemeKeyExtensionBase<T>;
-			return other != null && other.GetType() == GetType() && Equals(other.ResourceKey, ResourceKey);
+			return other != null && other.GetType() == GetType() && Equals(other.ResourceKey, ResourceKey) && other.ThemeName == ThemeName;
 		}
 		public override int GetHashCode() { return GetType().GetHashCode() ^ (ResourceKey == null ? 0 : ResourceKey.GetHashCode()); }
 		public override string ToString() { return GetType().Name + "." + ResourceKey; }

@@ -6,17 +6,13 @@ using DevExpress.Xpf.Scheduling.Panels;
 using DevExpress.Xpf.Scheduling.VisualData;
 using DevExpress.Xpf.Scheduling.Visual;
 using DevExpress.Xpf.Scheduling;
-using DevExpress.Xpf.Scheduling.Panels.Native;
 using DevExpress.Xpf.Scheduling.Native;
 using static DevExpress.Xpf.Scheduling.Panels.ItemsContainerGridPanelData;
 
 using DevExpress.Mvvm.UI.Native;
 using DevExpress.XtraScheduler.Internal;
-using DevExpress.Mvvm.DataAnnotations;
 using System.Diagnostics.CodeAnalysis;
 using DevExpress.XtraScheduler;
-using DevExpress.XtraPrinting;
-using DevExpress.XtraScheduler.Printing;
 
 namespace DevExpress.Xpf.Scheduling.Internal {
 	public class OneMonthAppointmentsContainerPanel : MonthAppointmentsContainerPanel {
@@ -56,6 +52,9 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		}
 	}
 	public class OneMonthDateHeadersContainersPanel : HeadersContainersPanelBase<DateHeadersContainerPanel, DateHeaderControl> {
+		public OneMonthDateHeadersContainersPanel()
+			: base(x => (System.Collections.IList)((WeeksGroupViewModel)x).DateHeaders, x => (System.Collections.IList)((WeeksGroupViewModel)x).DateHeaders) {
+		}
 		protected override DateHeadersContainerPanel CreateChildCore() {
 			return new DateHeadersContainerPanel();
 		}

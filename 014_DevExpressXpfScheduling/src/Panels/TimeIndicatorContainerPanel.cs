@@ -123,6 +123,9 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 		}
 	}
 	public class TimeRulersContainersPanel : ItemsContainersPanel<TimeRulersContainerPanel> {
+		public TimeRulersContainersPanel()
+			: base(x => (System.Collections.IList)((TimeRulerViewModel)x).Items, x => (System.Collections.IList)((TimeRulerViewModel)x).Items) {
+		}
 		protected override TimeRulersContainerPanel CreateChildCore() {
 			var result = new TimeRulersContainerPanel();
 			return result;
