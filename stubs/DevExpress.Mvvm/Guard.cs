@@ -17,3 +17,9 @@ namespace DevExpress {
 		}
 	}
 }
+
+namespace DevExpress.Utils {
+	public static class Guard {
+		public static void ArgumentNotNull(object value, string name) { DevExpress.Guard.ArgumentNotNull(value, name); }
+	}
+}
