@@ -6,22 +6,17 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using DevExpress.Data;
-using DevExpress.Data.Entity;
-using DevExpress.Internal;
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.Native;
 using DevExpress.Utils;
 using DevExpress.Xpf.Core;
-using DevExpress.Xpf.Core.SchedulerAPI;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.LayoutControl;
 using DevExpress.Xpf.Scheduling.Internal;
 using DevExpress.XtraScheduler;
 using DevExpress.XtraScheduler.Internal;
-using DevExpress.XtraScheduler.Localization;
 using DevExpress.XtraScheduler.Native;
 using DevExpress.XtraScheduler.Xml;
-using GridColumnSortOrder = DevExpress.Data.ColumnSortOrder;
 namespace DevExpress.Xpf.Scheduling {
 	/// <summary>
 	/// Base for scheduler items whose start, end, time zone, recurrence and resources mirror a

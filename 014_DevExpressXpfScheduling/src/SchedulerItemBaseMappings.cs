@@ -3,19 +3,14 @@ using DevExpress.XtraScheduler.Xml;
 using System.ComponentModel;
 using System.Windows;
 using DevExpress.Data;
-using DevExpress.Data.Entity;
-using DevExpress.Internal;
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.Native;
 using DevExpress.Xpf.Core;
-using DevExpress.Xpf.Core.SchedulerAPI;
 using DevExpress.Xpf.Grid;
 using DevExpress.XtraScheduler;
 using DevExpress.XtraScheduler.Internal;
-using DevExpress.XtraScheduler.Localization;
 using DevExpress.XtraScheduler.Native;
 using DevExpress.Xpf.Scheduling.Internal;
-using GridColumnSortOrder = DevExpress.Data.ColumnSortOrder;
 namespace DevExpress.Xpf.Scheduling {
 	/// <summary>
 	/// Field mappings common to all scheduler items; each name is the key passed to change

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using DevExpress.Xpf.Grid;
 using DevExpress.XtraScheduler;
-using DevExpress.XtraScheduler.Localization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Collections.ObjectModel;
@@ -11,7 +10,6 @@ using DevExpress.Mvvm.UI;
 using DevExpress.Data;
 using DevExpress.Xpf.Core.Native;
 using DevExpress.Xpf.Scheduling.Visual;
-using DevExpress.Xpf.Scheduling.Commands;
 
 
 namespace DevExpress.Xpf.Scheduling.VisualData {
