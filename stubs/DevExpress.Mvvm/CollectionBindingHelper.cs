@@ -25,6 +25,49 @@ namespace DevExpress.Mvvm {
 		public static IDisposable BindOneWay<TTarget, TSource>(this IEnumerable<TSource> source, IList<TTarget> target, Func<TSource, TTarget> itemConverter) {
 			return BindOneWay(target, itemConverter, source);
 		}
+		/// <summary>
+		/// Keeps target and source lists alike both ways: a change of either remakes the other through convert or
+		/// convertBack. fillNow fills target from source at once; both lists are held strongly, whatever weakSubscription
+		/// says. Disposing ends the binding.
+		/// </summary>
+		public static IDisposable Bind<TTarget>(this IList<TTarget> target, Func<object, TTarget> convert, Func<TTarget, object> convertBack, IList source, bool weakSubscription, bool fillNow) {
+			TwoWayBinding<TTarget> binding = new TwoWayBinding<TTarget>(target, convert, convertBack, source);
+			if(fillNow) binding.FillTarget();
+			return binding;
+		}
+		class TwoWayBinding<TTarget> : IDisposable {
+			readonly IList<TTarget> target;
+			readonly Func<object, TTarget> convert;
+			readonly Func<TTarget, object> convertBack;
+			readonly IList source;
+			bool syncing;
+			public TwoWayBinding(IList<TTarget> target, Func<object, TTarget> convert, Func<TTarget, object> convertBack, IList source) {
+				this.target = target; this.convert = convert; this.convertBack = convertBack; this.source = source;
+				if(source is INotifyCollectionChanged sourceNotify) sourceNotify.CollectionChanged += OnSourceChanged;
+				if(target is INotifyCollectionChanged targetNotify) targetNotify.CollectionChanged += OnTargetChanged;
+			}
+			void OnSourceChanged(object sender, NotifyCollectionChangedEventArgs e) { FillTarget(); }
+			void OnTargetChanged(object sender, NotifyCollectionChangedEventArgs e) {
+				if(syncing) return;
+				syncing = true;
+				try {
+					source.Clear();
+					foreach(TTarget item in target.ToList()) source.Add(convertBack(item));
+				} finally { syncing = false; }
+			}
+			public void FillTarget() {
+				if(syncing) return;
+				syncing = true;
+				try {
+					target.Clear();
+					foreach(object item in source.Cast<object>().ToList()) target.Add(convert(item));
+				} finally { syncing = false; }
+			}
+			public void Dispose() {
+				if(source is INotifyCollectionChanged sourceNotify) sourceNotify.CollectionChanged -= OnSourceChanged;
+				if(target is INotifyCollectionChanged targetNotify) targetNotify.CollectionChanged -= OnTargetChanged;
+			}
+		}
 		class Binding<TTarget, TSource> : IDisposable, IWeakEventListener {
 			readonly object target;
 			readonly Func<TSource, TTarget> itemConverter;

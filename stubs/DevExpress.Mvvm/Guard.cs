@@ -23,3 +23,9 @@ namespace DevExpress.Utils {
 		public static void ArgumentNotNull(object value, string name) { DevExpress.Guard.ArgumentNotNull(value, name); }
 	}
 }
+
+namespace DevExpress.XtraScheduler.Native {
+	public static class Exceptions {
+		public static void ThrowArgumentException(string name, object value) { DevExpress.Exceptions.ThrowArgumentException(name, value); }
+	}
+}
