@@ -1,5 +1,5 @@
-// Stand-in for the scheduler's trace switch and change arguments (DevExpress.XtraScheduler, outside code that no
-// registry serves), written from 014's callers.
+// Stand-in for the scheduler's trace switch, change arguments and mapping converter contract (DevExpress.XtraScheduler,
+// outside code that no registry serves), written from 014's callers.
 using System.Diagnostics;
 
 namespace DevExpress.XtraScheduler.Internal.Diagnostics {
@@ -20,5 +20,13 @@ namespace DevExpress.XtraScheduler.Native {
 		}
 		public object OldValue { get; }
 		public object NewValue { get; }
+	}
+}
+
+namespace DevExpress.XtraScheduler {
+	/// <summary>Converts a mapped member's value between the data source and the scheduler model.</summary>
+	public interface ISchedulerMappingConverter {
+		object Convert(object obj, System.Type targetType, object parameter);
+		object ConvertBack(object obj, System.Type targetType, object parameter);
 	}
 }
