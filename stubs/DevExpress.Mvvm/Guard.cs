@@ -17,3 +17,15 @@ namespace DevExpress {
 		}
 	}
 }
+
+namespace DevExpress.Utils {
+	public static class Guard {
+		public static void ArgumentNotNull(object value, string name) { DevExpress.Guard.ArgumentNotNull(value, name); }
+	}
+}
+
+namespace DevExpress.XtraScheduler.Native {
+	public static class Exceptions {
+		public static void ThrowArgumentException(string name, object value) { DevExpress.Exceptions.ThrowArgumentException(name, value); }
+	}
+}
