@@ -1,6 +1,7 @@
 // Stand-in for the management console's SmsCustomDialog (Microsoft.ConfigurationManagement.AdminConsole): the
 // console's base for the dialogs that extensions open, here a plain Windows Forms dialog.
 using System.Windows.Forms;
+using Microsoft.ConfigurationManagement.ManagementProvider;
 
 namespace Microsoft.ConfigurationManagement.AdminConsole
 {
@@ -11,5 +12,8 @@ namespace Microsoft.ConfigurationManagement.AdminConsole
             StartPosition = FormStartPosition.CenterParent;
             ShowInTaskbar = false;
         }
+
+        /// <summary>The console's connection to the site server, handed in by the console that opens the dialog.</summary>
+        public ConnectionManagerBase ConnectionManager { get; set; }
     }
 }
