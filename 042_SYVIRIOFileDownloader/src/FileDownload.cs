@@ -33,7 +33,7 @@ namespace SYVIRIO.FileDownloader
             this._settingsData = new SettingsData();
             this.txtManifestUrl.Text       = this._settingsData.ManifestUri.OriginalString;
             this.txtCatalogsOutputFolder.Text = this._settingsData.DataFilesLocation;
-            this.Icon                         = SYVIRIO.Branding.Resources.ProductIcon;
+            this.Icon                         = SYVIRIO.Branding.Icons.Product;
         }
 
         private async void OnBtnStartClick(object sender, EventArgs e)
