@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Security.Principal;
 using SYVIRIO.Controllers.Wmi;
+using SYVIRIO.UserControls;
 
 namespace SYVIRIO.ConfigurationChecker
 {
@@ -20,6 +21,8 @@ namespace SYVIRIO.ConfigurationChecker
                 Console.WriteLine(@"SYVIRIO.ConfigurationChecker.exe siteServer updateServer [port] [ssl] [DOMAIN\user]");
                 return 1;
             }
+            // The checks report their failures to the telemetry through the aggregator, which is made on this STA thread.
+            StateEventAggregator.InitDefault();
             var checkData = new CheckData
             {
                 SiteServerName = args[0],
