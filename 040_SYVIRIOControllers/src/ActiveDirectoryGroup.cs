@@ -47,7 +47,12 @@ namespace SYVIRIO.Controllers
             using (var filter = new GroupPrincipal(context) { Name = pattern })
             using (var searcher = new PrincipalSearcher(filter))
             {
-                return searcher.FindAll().Select(group => group.Name).ToList();
+                // Loops, not lambdas over principals: a compiler-cached delegate of a principal type is a field that Mono,
+                // which has no System.DirectoryServices.AccountManagement, fails to load with every type of this assembly.
+                var names = new List<string>();
+                foreach (Principal group in searcher.FindAll())
+                    names.Add(group.Name);
+                return names;
             }
         }
 
@@ -60,9 +65,10 @@ namespace SYVIRIO.Controllers
             using (var group = GroupPrincipal.FindByIdentity(context, groupName)
                 ?? throw new InvalidOperationException("Group not found: " + groupName))
             {
-                return group.GetMembers(recursive)
-                    .Select(member => new GroupMember(member.UserPrincipalName ?? member.Name, member is GroupPrincipal ? PrincipalType.Group : PrincipalType.User))
-                    .ToList();
+                var members = new List<GroupMember>();
+                foreach (Principal member in group.GetMembers(recursive))
+                    members.Add(new GroupMember(member.UserPrincipalName ?? member.Name, member is GroupPrincipal ? PrincipalType.Group : PrincipalType.User));
+                return members;
             }
         }
     }
