@@ -47,11 +47,13 @@ namespace SYVIRIO.Controllers
             using (var filter = new GroupPrincipal(context) { Name = pattern })
             using (var searcher = new PrincipalSearcher(filter))
             {
-                // Loops, not lambdas over principals: a compiler-cached delegate of a principal type is a field that Mono,
-                // which has no System.DirectoryServices.AccountManagement, fails to load with every type of this assembly.
+                // Loops, not lambdas: a cached delegate over the directory's types is a field that Mono can't load.
                 var names = new List<string>();
                 foreach (Principal group in searcher.FindAll())
+                {
                     names.Add(group.Name);
+                }
+
                 return names;
             }
         }
@@ -67,7 +69,10 @@ namespace SYVIRIO.Controllers
             {
                 var members = new List<GroupMember>();
                 foreach (Principal member in group.GetMembers(recursive))
+                {
                     members.Add(new GroupMember(member.UserPrincipalName ?? member.Name, member is GroupPrincipal ? PrincipalType.Group : PrincipalType.User));
+                }
+
                 return members;
             }
         }
