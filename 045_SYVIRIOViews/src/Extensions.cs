@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -12,6 +13,21 @@ namespace SYVIRIO.Views
     /// </summary>
     public static class Extensions
     {
+        /// <summary>
+        /// Runs the action on the control's own thread, directly when already there.
+        /// </summary>
+        public static void InvokeIfRequired(this Control control, Action<Control> action)
+        {
+            if (control.Dispatcher.CheckAccess())
+            {
+                action(control);
+            }
+            else
+            {
+                control.Dispatcher.Invoke(() => action(control));
+            }
+        }
+
         /// <summary>
         /// Found at
         /// http://stackoverflow.com/questions/7617948/scrolling-cell-into-view-in-datagrid-silverlight

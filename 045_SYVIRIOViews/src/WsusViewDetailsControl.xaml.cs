@@ -27,7 +27,7 @@ using SYVIRIO.UserControls.Dialogs;
 using SYVIRIO.Views.Properties;
 using static SYVIRIO.Controllers.Logging;
 using Microsoft.UpdateServices.Administration;
-using ST.Catalog;
+using MELRERO.Engines.Catalog;
 using SYVIRIO.Branding;
 using SYVIRIO.Controllers.DatabaseSchema;
 using MELRERO.Wsus.Publisher;

@@ -3,7 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Xml;
-using ST.Catalog;
+using MELRERO.Engines.Catalog;
 using MELRERO.Wsus.Publisher;
 using SYVIRIO.Controllers;
 using SYVIRIO.Controllers.Catalog;
