@@ -1,14 +1,14 @@
 namespace MELRERO.Wsus.Publisher {
 	using System.Runtime.InteropServices;
 
-	internal static class NativeMethods
+	public static class NativeMethods
 	{
 		/// <summary>
 		/// Calls the native 7z.dll export; the returned int is a status and extracted receives a
 		/// count through the out parameter.
 		/// </summary>
 		[DllImport("7z.dll", CharSet = CharSet.Unicode, ExactSpelling = true)]
-		internal static extern int ExtractFilesWithType( string archivePath,
+		public static extern int ExtractFilesWithType( string archivePath,
 														string filePathInArchive,
 														string destinationDir,
 														string archiveType,

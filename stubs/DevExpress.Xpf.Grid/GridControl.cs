@@ -2,6 +2,7 @@
 // from 014's callers: a grid is a control holding its items and a view; rows are found by their row data (the
 // DataContext of each row element), hit tests walk up from the element under a point. Nothing is drawn here.
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -34,6 +35,9 @@ namespace DevExpress.Xpf.Grid {
 			new PropertyMetadata(null, (d, e) => { if(e.NewValue != null) ((DataViewBase)e.NewValue).Grid = (GridControl)d; }));
 		public object ItemsSource { get { return GetValue(ItemsSourceProperty); } set { SetValue(ItemsSourceProperty, value); } }
 		public object CurrentItem { get; set; }
+		public GridColumnCollection Columns { get; } = new GridColumnCollection();
+		/// <summary>The rows selected now.</summary>
+		public IList SelectedItems { get; set; } = new List<object>();
 		/// <summary>The number of rows: the items of ItemsSource.</summary>
 		public int VisibleRowCount { get { return (ItemsSource as IEnumerable)?.Cast<object>().Count() ?? 0; } }
 		public DataViewBase View { get { return (DataViewBase)GetValue(ViewProperty); } set { SetValue(ViewProperty, value); } }

@@ -1,0 +1,15 @@
+// Stand-in for the DevExpress WPF grid's columns (DevExpress.Xpf.Grid): a column names the field it shows, its
+// header, whether it is shown and its place among the shown columns.
+using System.Collections.ObjectModel;
+using System.Windows;
+
+namespace DevExpress.Xpf.Grid {
+	public class GridColumn : DependencyObject {
+		public object Header { get; set; }
+		public string FieldName { get; set; }
+		public bool Visible { get; set; } = true;
+		public int VisibleIndex { get; set; }
+	}
+
+	public class GridColumnCollection : ObservableCollection<GridColumn> { }
+}
