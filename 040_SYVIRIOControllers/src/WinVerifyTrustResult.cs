@@ -14,6 +14,7 @@ namespace SYVIRIO.Controllers
         FileNotSigned = 0x800B0100, // File not signed
         SubjectExplicitlyDistrusted = 0x800b0111, // Subject explicitly distrusted
         SignatureOrFileCorrupt = 0x80096010, // File is corrupt
+        BadDigest = SignatureOrFileCorrupt,
         SubjectCertExpired = 0x800B0101, // Certificate has expired
         SubjectCertificateRevoked = 0x800B010C, // Certificate was revoked
         UntrustedRoot = 0x800B0109 // Certificate chains to an untrusted root

@@ -8,6 +8,7 @@ using SYVIRIO.Controllers;
 using SYVIRIO.Controllers.Scheduler;
 using SYVIRIO.Controllers.TaskSchedulerWrapper;
 using SYVIRIO.Controllers.Wmi;
+using DaysOfWeek = SYVIRIO.Controllers.Scheduler.DaysOfWeek;
 using SYVIRIO.Forms.Properties;
 using SYVIRIO.UserControls;
 using SYVIRIO.UserControls.STControls;

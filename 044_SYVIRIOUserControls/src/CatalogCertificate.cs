@@ -56,8 +56,8 @@ namespace SYVIRIO.UserControls
 
     private void OnShown(object sender, EventArgs e)
     {
-      Icon = Icon.FromHandle(Branding.Resources.shieldcritical_16.GetHicon());
-      pictureWarning.Image = Branding.Resources.shieldcritical_32;
+      Icon = Icon.FromHandle(Branding.Images.shieldcritical_16.GetHicon());
+      pictureWarning.Image = Branding.Images.shieldcritical_32;
     }
 
     private void OnLoad(object sender, EventArgs e)

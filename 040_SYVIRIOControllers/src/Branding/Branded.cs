@@ -24,6 +24,7 @@ namespace SYVIRIO.Branding
         public const string AutoPublishLoggingName = "AutoPublish";
         public const string UILoggingName = "Console";
         public static readonly Guid ProductUpgradeCode = new Guid("5D6B1C1E-3A0E-4C1B-9E43-2F0E8B6D7A10");
+        public const string CopyrightText = "Copyright \u00a9 SYVIRIO. All rights reserved.";
         public const string MicrosoftIntuneCopyright = "Microsoft Intune is a trademark of Microsoft Corporation.";
         public const string UpdateLicenseEmailAddress = "licensing@syvirio.example";
         public static readonly Uri TechSupportUrl = new Uri("https://support.syvirio.example/");

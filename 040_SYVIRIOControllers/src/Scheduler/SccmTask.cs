@@ -12,6 +12,7 @@ namespace SYVIRIO.Controllers.Scheduler
         FromLastOperation,
         FromTimeOfDay,
         DailyOnSpecifiedDays,
+        Weekly = DailyOnSpecifiedDays,
         MonthlyOnSpecificDaysOfMonth,
         MonthlyOnRelativeDaysOfMonth,
         OnNextReboot,

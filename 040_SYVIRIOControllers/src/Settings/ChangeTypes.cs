@@ -28,6 +28,9 @@ namespace SYVIRIO.Controllers.Settings
         /// <summary>
         /// Each new member needs a distinct power of two, or combined values become ambiguous.
         /// </summary>
-        ApplicationManagement = 1024
+        ApplicationManagement = 1024,
+        ApplicationManagementSettingsChange = ApplicationManagement,
+        LocalSourceConfiguration = LocalSource,
+        Proxy = ProxyCredentials
     }
 }

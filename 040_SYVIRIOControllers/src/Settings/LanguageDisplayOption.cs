@@ -9,6 +9,7 @@ namespace SYVIRIO.Controllers.Settings
     public enum RevisionsOption
     {
         Update,
+        UpdateAlways = Update,
         Prompt,
         Ignore
     }

@@ -22,6 +22,8 @@ namespace SYVIRIO.Controllers.Settings
         private readonly ConfigurationOptions _configurationOptions = new ConfigurationOptions();
         private readonly UserSettings _userSettings;
 
+        public static readonly SettingsData Empty = new SettingsData();
+
         public SettingsData()
             : this(PropertiesController.QualifiedUserName)
         {

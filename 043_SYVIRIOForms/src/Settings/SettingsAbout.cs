@@ -70,7 +70,7 @@ namespace SYVIRIO.Forms.Settings
         {
             lblProduct.Text = PluginInfo.ProductName;
             lblVersion.Text = string.Format(CultureInfo.CurrentCulture, Resources.Version_1, PluginInfo.ProductVersion);
-            lblCopyright.Text = Branding.Resources.CopyrightText;
+            lblCopyright.Text = Branded.CopyrightText;
             lblIntuneCopyright.Text = Branded.MicrosoftIntuneCopyright;
         }
 

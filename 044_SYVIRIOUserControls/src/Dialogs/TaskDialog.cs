@@ -81,6 +81,11 @@ namespace SYVIRIO.UserControls.Dialogs
                 new[] { TaskDialogButtons.Ok, TaskDialogButtons.Cancel }, TaskDialogIcon.Question);
         }
 
+        public static ButtonId ShowOkCancelQuestion(IWin32Window owner, [Localizable(true)] string title, [Localizable(true)] string primaryMessage)
+        {
+            return ShowOkCancelQuestion(owner, title, primaryMessage, null);
+        }
+
         public static ButtonId ShowOkCancelWarning(IWin32Window owner, [Localizable(true)] string title, [Localizable(true)] string primaryMessage)
         {
             return ShowStandardButtons(owner, title, primaryMessage, string.Empty,
