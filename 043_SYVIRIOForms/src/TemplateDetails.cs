@@ -35,6 +35,8 @@ namespace SYVIRIO.Forms
 			get { return !String.IsNullOrEmpty(TemplateName); }
 		}
 
+		public bool IsNameValid() => HasName;
+
 		public bool IsDirty
 		{
 			get
