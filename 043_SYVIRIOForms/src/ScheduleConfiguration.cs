@@ -127,7 +127,7 @@ namespace SYVIRIO.Forms
             var schedule = CreateSchedule();
 
             // A weekly schedule with no day chosen is reported as an error.
-            if (schedule.IntervalType == IntervalType.Weekly && schedule.DaysOfWeek == DaysOfWeek.None)
+            if (schedule.IntervalType == IntervalType.DailyOnSpecifiedDays && schedule.DaysOfWeek == DaysOfWeek.None)
                 errors.AppendLine(Resources.DayOfWeekRequired);
 
             // Running offline is only accepted with a local source.

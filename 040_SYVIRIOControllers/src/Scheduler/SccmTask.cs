@@ -12,7 +12,6 @@ namespace SYVIRIO.Controllers.Scheduler
         FromLastOperation,
         FromTimeOfDay,
         DailyOnSpecifiedDays,
-        Weekly = DailyOnSpecifiedDays,
         MonthlyOnSpecificDaysOfMonth,
         MonthlyOnRelativeDaysOfMonth,
         OnNextReboot,
