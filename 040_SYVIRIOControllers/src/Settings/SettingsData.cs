@@ -22,7 +22,7 @@ namespace SYVIRIO.Controllers.Settings
         private readonly ConfigurationOptions _configurationOptions = new ConfigurationOptions();
         private readonly UserSettings _userSettings;
 
-        public static readonly SettingsData Empty = new SettingsData();
+        public static readonly SettingsData Empty = new SettingsData(string.Empty);
 
         public SettingsData()
             : this(PropertiesController.QualifiedUserName)
