@@ -8,6 +8,7 @@ using SYVIRIO.Controllers;
 using SYVIRIO.Controllers.Scheduler;
 using SYVIRIO.Controllers.TaskSchedulerWrapper;
 using SYVIRIO.Controllers.Wmi;
+using DaysOfWeek = SYVIRIO.Controllers.Scheduler.DaysOfWeek;
 using SYVIRIO.Forms.Properties;
 using SYVIRIO.UserControls;
 using SYVIRIO.UserControls.STControls;
@@ -126,7 +127,7 @@ namespace SYVIRIO.Forms
             var schedule = CreateSchedule();
 
             // A weekly schedule with no day chosen is reported as an error.
-            if (schedule.IntervalType == IntervalType.Weekly && schedule.DaysOfWeek == DaysOfWeek.None)
+            if (schedule.IntervalType == IntervalType.DailyOnSpecifiedDays && schedule.DaysOfWeek == DaysOfWeek.None)
                 errors.AppendLine(Resources.DayOfWeekRequired);
 
             // Running offline is only accepted with a local source.
