@@ -16,7 +16,6 @@ using SYVIRIO.Controllers.Alerts;
 using SYVIRIO.Controllers.AutomationScheduler;
 using SYVIRIO.Controllers.Catalog;
 using SYVIRIO.Controllers.DatabaseSchema;
-using SYVIRIO.Controllers.Metadata;
 using SYVIRIO.Controllers.Scheduler;
 using SYVIRIO.Controllers.SmartFilter;
 using SYVIRIO.Controllers.StatusMessaging;

@@ -28,3 +28,4 @@ using System.Runtime.CompilerServices;
 #if DEBUG
 [assembly: InternalsVisibleTo("AutoPackageScriptingTests")]
 #endif
+[assembly: InternalsVisibleTo("SYVIRIO.Controllers")]

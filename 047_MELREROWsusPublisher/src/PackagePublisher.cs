@@ -45,6 +45,8 @@ namespace MELRERO.Wsus.Publisher
 
     public ISoftwareDistributionPackageDownloader Downloader { get; }
 
+    public IUpdateServer UpdateServer => _updateServer;
+
     public IReadOnlyCollection<IUpdate> KnownUpdates => _knownUpdates.Values;
 
     public String WsusServerName { get; }
