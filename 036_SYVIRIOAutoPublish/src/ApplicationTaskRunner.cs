@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using Microsoft.ConfigurationManagement.ManagementProvider;
 using SYVIRIO.AutoPublish.Properties;
 using SYVIRIO.Controllers;
+using SYVIRIO.Controllers.WQL;
 using SYVIRIO.Controllers.ApplicationManagement;
 using SYVIRIO.Controllers.ApplicationManagement.Intune;
 using SYVIRIO.Controllers.Settings;

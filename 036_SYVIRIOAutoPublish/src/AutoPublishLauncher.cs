@@ -10,6 +10,7 @@ using Microsoft.ConfigurationManagement.ManagementProvider;
 using MELRERO.Core;
 using SYVIRIO.AutoPublish.Properties;
 using SYVIRIO.Controllers;
+using SYVIRIO.Controllers.WQL;
 using SYVIRIO.Controllers.Alerts;
 using SYVIRIO.Controllers.Categories;
 using SYVIRIO.Controllers.Catalog;

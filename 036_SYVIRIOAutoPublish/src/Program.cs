@@ -1,4 +1,5 @@
 using System;
+using SYVIRIO.Controllers;
 
 namespace SYVIRIO.AutoPublish
 {

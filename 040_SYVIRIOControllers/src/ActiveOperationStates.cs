@@ -15,7 +15,22 @@ namespace SYVIRIO.Controllers
     /// </summary>
     public static class ActiveOperationStates
     {
-        public static Task AddAsync(Guid publicationId, Guid packageId, string title, OperationStatus status, string details, CancellationToken cancellationToken) =>
+        /// <summary>
+        /// Records the same status for each of the packages.
+        /// </summary>
+        public static async Task AddAllAsync(Guid publicationId, IEnumerable<PackageInfo> packageInfos, OperationStatus status)
+        {
+            foreach (var packageInfo in packageInfos)
+                await AddAsync(publicationId, packageInfo.PackageId, packageInfo.Title, status).ConfigureAwait(false);
+        }
+
+        public static async Task AddAllAsync(Guid publicationId, IEnumerable<Guid> packageIds, OperationStatus status)
+        {
+            foreach (var packageId in packageIds)
+                await AddAsync(publicationId, packageId, null, status).ConfigureAwait(false);
+        }
+
+        public static Task AddAsync(Guid publicationId, Guid packageId, string title, OperationStatus status, string details = null, CancellationToken cancellationToken = default) =>
             SaveAsync(new OperationState(publicationId, packageId, title, status, details), cancellationToken);
 
         /// <summary>
@@ -76,7 +91,7 @@ namespace SYVIRIO.Controllers
             await SaveAsync(state, cancellationToken).ConfigureAwait(false);
         }
 
-        public static Task UpdateOrAddAsync(Guid publicationId, Guid packageId, string title, OperationStatus status, string details, CancellationToken cancellationToken) =>
+        public static Task UpdateOrAddAsync(Guid publicationId, Guid packageId, string title, OperationStatus status, string details = null, CancellationToken cancellationToken = default) =>
             SaveAsync(new OperationState(publicationId, packageId, title, status, details), cancellationToken);
 
         private static async Task SaveAsync(OperationState state, CancellationToken cancellationToken)

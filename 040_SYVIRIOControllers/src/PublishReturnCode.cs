@@ -10,6 +10,8 @@ namespace SYVIRIO.Controllers
         /// </summary>
         Success,
         Failure,
-        FailurePatchFileMissing
+        FailurePatchFileMissing,
+        Error = Failure,
+        MissingPatch = FailurePatchFileMissing
     }
 }

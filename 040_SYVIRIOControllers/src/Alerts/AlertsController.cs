@@ -171,7 +171,7 @@ namespace SYVIRIO.Controllers.Alerts
         /// </summary>
         /// <param name="id">Unique identifier of an alert.</param>
         /// <param name="cancellationToken">A token that can be used to cancel this task.</param>
-        public Task TriggerAlertAsync(AlertId id, CancellationToken cancellationToken)
+        public Task TriggerAlertAsync(AlertId id, CancellationToken cancellationToken = default)
         {
             return TriggerAlertAsync(id, null, cancellationToken);
         }

@@ -6,6 +6,7 @@ namespace SYVIRIO.Controllers.Catalog
     public enum AllImportedCatalogs
     {
         No,
-        Yes
+        Yes,
+        Items = Yes
     }
 }

@@ -79,8 +79,8 @@ namespace SYVIRIO.Controllers.Catalog
             AlertsController alertsController,
             ForceDownload forceDownload,
             PackagePublisher packagePublisher,
-            IProgress<CatalogProgress> catalogProgress,
-            CancellationToken cancellationToken)
+            IProgress<CatalogProgress> catalogProgress = null,
+            CancellationToken cancellationToken = default)
         {
             Argument.NotNull(settingsData, nameof(settingsData));
 

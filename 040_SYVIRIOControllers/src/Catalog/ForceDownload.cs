@@ -6,6 +6,7 @@ namespace SYVIRIO.Controllers.Catalog
     public enum ForceDownload
     {
         No,
-        Yes
+        Yes,
+        Force = Yes
     }
 }

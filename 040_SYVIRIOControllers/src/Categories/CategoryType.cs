@@ -12,6 +12,8 @@ namespace SYVIRIO.Controllers.Categories
         Other = -1,
         Company = 0,
         ProductFamily = 2,
-        Product = 1
+        Product = 1,
+        VendorTitles = Company,
+        ProductTitles = Product
     }
 }

@@ -48,6 +48,8 @@ namespace SYVIRIO.Controllers.SmartFilter
         SatelliteComposite = WsusComposite,
         InstallerBase = AllPackage,
         SoftwareBase = AllWsus,
-        Composite = AllComposite
+        Composite = AllComposite,
+        UserDefined = PackageComposite,
+        FilterCompositeNames = AllPackage
     }
 }

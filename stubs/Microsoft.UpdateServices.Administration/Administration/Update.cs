@@ -15,7 +15,7 @@ namespace Microsoft.UpdateServices.Administration
 
     public enum UpdateRelationship
     {
-        UpdatesBundledByThisUpdate, UpdatesThatBundleThisUpdate, UpdatesSupersededByThisUpdate, UpdatesThatSupersedeThisUpdate
+        UpdatesBundledByThisUpdate, UpdatesThatBundleThisUpdate, UpdatesSupersededByThisUpdate, UpdatesThatSupersedeThisUpdate, UpdatesRequiredByThisUpdate
     }
 
     public class UpdateRevisionId
@@ -187,6 +187,9 @@ namespace Microsoft.UpdateServices.Administration
                         break;
                     case UpdateRelationship.UpdatesSupersededByThisUpdate:
                         related.AddRange(others.Where(u => _package != null && _package.SupersededPackages.Contains(u.Id.UpdateId)));
+                        break;
+                    case UpdateRelationship.UpdatesRequiredByThisUpdate:
+                        // The stand-in's packages hold no prerequisites, so nothing is required.
                         break;
                     default:
                         related.AddRange(others.Where(u => u._package.SupersededPackages.Contains(Id.UpdateId)));

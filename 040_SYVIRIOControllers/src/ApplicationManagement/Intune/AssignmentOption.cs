@@ -6,6 +6,7 @@ namespace SYVIRIO.Controllers.ApplicationManagement.Intune
     public enum AssignmentOption
     {
         None, // No Assignment
+        NotSet = None,
         Required, // Required install for all users
         Available, // Available install for user
     }
