@@ -50,7 +50,7 @@ namespace SYVIRIO.AutoPublish
             try
             {
                 CatalogParseState parseResult = await CatalogManager
-                    .BuildCatalogViewModelWorkflowAsync(_settingsData, allImportedCatalogs, _alertsController, ForceDownload.Force, _packagePublisher)
+                    .BuildCatalogViewModelWorkflowAsync(_settingsData, allImportedCatalogs, _alertsController, ForceDownload.Yes, _packagePublisher)
                     .ConfigureAwait(false);
 
                 // Both lists are owned by the caller and refilled in place, so the caller sees the

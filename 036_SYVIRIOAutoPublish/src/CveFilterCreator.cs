@@ -40,7 +40,7 @@ namespace SYVIRIO.AutoPublish
             {
                 // The looked-up filter is used without a null check, so the name is expected to
                 // exist.
-                SmartFilterGroup filterToIntersect = _smartFiltersController.FindFilterByNameAndUsage(_arguments.FilterName, FilterUsage.All);
+                SmartFilterGroup filterToIntersect = _smartFiltersController.FindFilterByNameAndUsage(_arguments.FilterName, FilterUsage.Both);
                 return IntersectCveAndGivenFilter(filterForCves, filterToIntersect);
             }
             return filterForCves;

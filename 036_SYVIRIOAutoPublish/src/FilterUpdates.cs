@@ -107,7 +107,7 @@ namespace SYVIRIO.AutoPublish
 
         // _selectedFilter must have been set by LoadSmartFiltersAsync or SwapToFilter before this
         // call, or this dereference throws.
-        if (_selectedFilter!.FilterGroupTypes == GroupTypes.UserDefined)
+        if (_selectedFilter!.FilterGroupTypes == GroupTypes.PackageComposite)
         {
           PackageInfo[] applicableUpdates = packageInfos.Where((info) => info.CanBePublished(_arguments.Republish) && info.IsLanguageSelected).ToArray();
           filteredPackages.Clear();

@@ -89,7 +89,7 @@ namespace SYVIRIO.AutoPublish
 
             // The smart filter controller is built here from the composite group names and is not
             // passed in, so every Publisher owns its own filter set.
-            _smartFiltersController = new SmartFiltersController(GroupTypes.FilterCompositeNames);
+            _smartFiltersController = new SmartFiltersController(GroupTypes.AllPackage);
         }
 
         internal async Task<ReturnCode> PerformPublishAsync()
@@ -303,7 +303,7 @@ namespace SYVIRIO.AutoPublish
                 message = string.Format(CultureInfo.CurrentCulture, Resources.SuccessfullyPublishedX_3, packageInfo.Title, packageInfo.Language,
                     packageInfo.PublishedRevision);
                 Logging.WriteLog(message);
-                StatusMessage.CreateSingleMessage(MessageSeverity.Info, MessageType.Application, message, null,
+                StatusMessage.CreateSingleMessage(MessageSeverity.Informational, MessageType.Milestone, message, null,
                     _sccmConnection);
                 return string.Format(CultureInfo.CurrentCulture, Resources.SuccessfullyPublishedX_3, packageInfo.Title, packageInfo.Language,
                     packageInfo.PublishedRevision);
@@ -312,7 +312,7 @@ namespace SYVIRIO.AutoPublish
             message = string.Format(CultureInfo.CurrentCulture, Resources.FailedToPublish_3, packageInfo.Title, packageInfo.Language,
                 packageInfo.PublishedRevision);
             Logging.WriteLog(message);
-            StatusMessage.CreateSingleMessage(MessageSeverity.Error, MessageType.Application, message, null, _sccmConnection);
+            StatusMessage.CreateSingleMessage(MessageSeverity.Error, MessageType.Milestone, message, null, _sccmConnection);
             return string.Format(CultureInfo.CurrentCulture, Resources.FailedToPublish_3, packageInfo.Title, packageInfo.Language,
                 packageInfo.PublishedRevision);
         }
@@ -391,7 +391,7 @@ namespace SYVIRIO.AutoPublish
                     Logging.WriteLog(Resources.ErrorIncrementingRevisionNumber_2, packageInfo.BulletinId,
                         packageInfo.PublishedRevisionString);
                     Logging.WriteLog(exception);
-                    return PublishReturnCode.Error;
+                    return PublishReturnCode.Failure;
                 }
                 catch (Exception exception)
                 {
@@ -400,7 +400,7 @@ namespace SYVIRIO.AutoPublish
                         throw;
                     }
 
-                    return PublishReturnCode.Error;
+                    return PublishReturnCode.Failure;
                 }
             }
 
@@ -439,7 +439,7 @@ namespace SYVIRIO.AutoPublish
 
             // A catalog failure raises an alert, and the status is returned so nothing is
             // published.
-            ReturnCode status = await _catalogHandler.DownloadAndParseCatalogsAsync(AllImportedCatalogs.Items).ConfigureAwait(false);
+            ReturnCode status = await _catalogHandler.DownloadAndParseCatalogsAsync(AllImportedCatalogs.Yes).ConfigureAwait(false);
             if (status != ReturnCode.Success)
             {
                 try
@@ -502,7 +502,7 @@ namespace SYVIRIO.AutoPublish
                                 _arguments.SoftwareUpdateGroupId, packageInfo.VendorName, packageInfo.ProductName, DateTime.UtcNow));
                         }
                     }
-                    else if (publishReturn == PublishReturnCode.MissingPatch)
+                    else if (publishReturn == PublishReturnCode.FailurePatchFileMissing)
                     {
                         Logging.WriteLog(Resources.FailedToPublishNoAutoDownload_1, packageInfo.Title);
                         missingPatchFailure = true;
@@ -570,8 +570,8 @@ namespace SYVIRIO.AutoPublish
             // A revision mismatch on a package that is not downloaded automatically is reported as
             // MissingPatch rather than Error, so the caller can raise the missing-updates alert.
             return packageInfo.DownloadMethod == DownloadMethod.Automatic ?
-                PublishReturnCode.Error :
-                PublishReturnCode.MissingPatch; // Failed due to trying to publish or revise without allowing downloading
+                PublishReturnCode.Failure :
+                PublishReturnCode.FailurePatchFileMissing; // Failed due to trying to publish or revise without allowing downloading
         }
 
         private async Task<(int published, bool missingPatchFailure)> PublishPackagesAsync(bool revisionsOnly, bool metadataOnly)
@@ -733,8 +733,8 @@ namespace SYVIRIO.AutoPublish
             // Like a revision mismatch, a failure on a package that is not downloaded
             // automatically is reported as MissingPatch.
             return packageInfo.DownloadMethod == DownloadMethod.Automatic ?
-                PublishReturnCode.Error :
-                PublishReturnCode.MissingPatch; // Failed due to trying to publish or revise without allowing downloading
+                PublishReturnCode.Failure :
+                PublishReturnCode.FailurePatchFileMissing; // Failed due to trying to publish or revise without allowing downloading
         }
 
         private async Task<(int bundleSuccesses, bool missingPatchFailure)> RepublishBundlesAsync(bool revisionsOnly, bool metadataOnly,
@@ -766,7 +766,7 @@ namespace SYVIRIO.AutoPublish
                                 _arguments.SoftwareUpdateGroupId, bundle.VendorName, bundle.ProductName, DateTime.UtcNow));
                         }
                     }
-                    else if (bundleReturn == PublishReturnCode.MissingPatch)
+                    else if (bundleReturn == PublishReturnCode.FailurePatchFileMissing)
                     {
                         Logging.WriteLog(Resources.FailedToPublishNoAutoDownload_1, bundle.Title);
                         missingPatchFailure = true;
@@ -1047,7 +1047,7 @@ namespace SYVIRIO.AutoPublish
             {
                 // A missing patch raises the missing-updates alert and then the general error
                 // alert.
-                if (returnCode == PublishReturnCode.MissingPatch)
+                if (returnCode == PublishReturnCode.FailurePatchFileMissing)
                 {
                     await _alertsController.TriggerPublicationAlertAsync(AlertId.PublishMissingUpdates, message, _arguments.TaskName,
                         _arguments.TaskType, cves, CancellationToken.None).ConfigureAwait(false);

@@ -1313,7 +1313,7 @@ namespace SYVIRIO.AutoPublish
             }
 
             // An Intune assignment option requires an assignment group.
-            if (_importIntoIntune && _assignmentOption != AssignmentOption.NotSet &&
+            if (_importIntoIntune && _assignmentOption != AssignmentOption.None &&
                 string.IsNullOrEmpty(_assignmentGroup))
             {
                 return false;

@@ -285,12 +285,12 @@ namespace SYVIRIO.AutoPublish
 
             foreach (var (vendor, product) in distinctUpdateGroupItems)
             {
-                var vendorCategory = categories.FirstOrDefault(category => category.CategoryType == CategoryType.VendorTitles &&
+                var vendorCategory = categories.FirstOrDefault(category => category.CategoryType == CategoryType.Company &&
                                                                            string.Equals(category.Company, vendor, StringComparison.OrdinalIgnoreCase));
                 // Is not subscribed if not found or if not marked as subscribed
                 if (vendorCategory == null || vendorCategory.IsSubscribed == false)
                 {
-                    var vendorProductCategory = categories.FirstOrDefault(category => category.CategoryType == CategoryType.ProductTitles &&
+                    var vendorProductCategory = categories.FirstOrDefault(category => category.CategoryType == CategoryType.Product &&
                                                                                       string.Equals(category.Company, vendor, StringComparison.OrdinalIgnoreCase) &&
                                                                                       string.Equals(category.Product, product, StringComparison.OrdinalIgnoreCase));
                     // Only subscribe if found and not yet marked as subscribed

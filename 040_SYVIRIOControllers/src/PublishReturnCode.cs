@@ -10,8 +10,6 @@ namespace SYVIRIO.Controllers
         /// </summary>
         Success,
         Failure,
-        FailurePatchFileMissing,
-        Error = Failure,
-        MissingPatch = FailurePatchFileMissing
+        FailurePatchFileMissing
     }
 }

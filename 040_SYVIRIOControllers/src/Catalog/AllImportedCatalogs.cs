@@ -6,7 +6,6 @@ namespace SYVIRIO.Controllers.Catalog
     public enum AllImportedCatalogs
     {
         No,
-        Yes,
-        Items = Yes
+        Yes
     }
 }

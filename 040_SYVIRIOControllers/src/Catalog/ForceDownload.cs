@@ -6,7 +6,6 @@ namespace SYVIRIO.Controllers.Catalog
     public enum ForceDownload
     {
         No,
-        Yes,
-        Force = Yes
+        Yes
     }
 }

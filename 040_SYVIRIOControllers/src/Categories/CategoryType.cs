@@ -12,8 +12,6 @@ namespace SYVIRIO.Controllers.Categories
         Other = -1,
         Company = 0,
         ProductFamily = 2,
-        Product = 1,
-        VendorTitles = Company,
-        ProductTitles = Product
+        Product = 1
     }
 }

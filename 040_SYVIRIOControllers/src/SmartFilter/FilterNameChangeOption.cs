@@ -10,5 +10,5 @@ namespace SYVIRIO.Controllers.SmartFilter
     /// A filter name is looked up together with its usage, so the same name can exist once for each
     /// usage.
     /// </summary>
-    public enum FilterUsage { Catalog, Published, Reports, Both, Publication = Published, All = Both };
+    public enum FilterUsage { Catalog, Published, Reports, Both, Publication = Published };
 }

@@ -48,8 +48,6 @@ namespace SYVIRIO.Controllers.SmartFilter
         SatelliteComposite = WsusComposite,
         InstallerBase = AllPackage,
         SoftwareBase = AllWsus,
-        Composite = AllComposite,
-        UserDefined = PackageComposite,
-        FilterCompositeNames = AllPackage
+        Composite = AllComposite
     }
 }

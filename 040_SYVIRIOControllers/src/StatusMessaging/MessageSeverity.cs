@@ -8,7 +8,6 @@ namespace SYVIRIO.Controllers.StatusMessaging
     {
         Invalid = 0x0,
         Informational = 0x40000000,
-        Info = Informational,
         Warning = 0x80000000,
         Error = 0xC0000000
     }

@@ -7,7 +7,6 @@ namespace SYVIRIO.Controllers.StatusMessaging
     {
         Invalid = 0x0,
         Milestone = 0x100,
-        Application = Milestone,
         Detail = 0x200,
         Audit = 0x300,
         NTEvent = 0x400

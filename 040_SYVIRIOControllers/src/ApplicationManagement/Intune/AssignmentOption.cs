@@ -6,7 +6,6 @@ namespace SYVIRIO.Controllers.ApplicationManagement.Intune
     public enum AssignmentOption
     {
         None, // No Assignment
-        NotSet = None,
         Required, // Required install for all users
         Available, // Available install for user
     }
