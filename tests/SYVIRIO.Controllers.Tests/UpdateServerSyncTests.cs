@@ -114,6 +114,25 @@ namespace SYVIRIO.Controllers.Tests
             Assert.Equal(0, Wsus.WsusManager.ExpireUpdates(published, publisher));
         }
 
+        [Fact]
+        public async Task AutomationRevisesThePackageThenDeletesItWithItsUnusedCompany()
+        {
+            PropertiesController.DataFilesLocation = _folder;
+            var settings = new SettingsData("tester") { WsusServerName = _wsusName, WsusServerPort = 8531, IsSecureConnection = true };
+            var publisher = await Wsus.WsusManager.MakePublisherAndConnectAsync(settings);
+            var packageInfo = new PackageInfo { PackageId = _updateId, XmlFragment = File.ReadAllText(Path.Combine(_folder, "tool.xml")) };
+            await new UpdatePackageProcessor(publisher, "Catalog.xml", "Deployment").ProcessPackageAsync(packageInfo, new STContentDerivedAction(RequiredAction.Revise));
+            Assert.Equal((true, 2), (packageInfo.IsInWsus, packageInfo.PublishedRevision));
+
+            var wsus = await new WsusConnectionFactory().ConnectAsync(new WsusServer(_wsusName, 8531, true));
+            using (var cleaner = new Categories.CategoryCleaner(settings, wsus, _site))
+            {
+                Assert.False(cleaner.IsCompanyDeduplicationRequired());
+                Assert.True(await cleaner.DeleteUpdatesAsync(Wsus.WsusManager.GetPublished(publisher), true));
+            }
+            Assert.Empty(wsus.CreateAccessor().ExistingCategories());
+        }
+
         private sealed class Messages : List<CodedMessage>, IProgress<CodedMessage>
         {
             public void Report(CodedMessage value) => Add(value);

@@ -42,6 +42,10 @@ namespace SYVIRIO.Controllers.Categories
             Process.Start(PropertiesController.PublisherExecutablePath, $"-{action} \"{listFile}\" -sccmServer \"{serverName}\"");
         }
 
+        /// <summary>
+        /// Deletes the updates; with removeUnusedCategories also the company and product categories that no update
+        /// left on the server uses. True when the updates are gone and every category was removed.
+        /// </summary>
         public async Task<bool> DeleteUpdatesAsync(IReadOnlyList<WsusUpdate> updates, bool removeUnusedCategories)
         {
             Argument.NotNull(updates, nameof(updates));
@@ -53,9 +57,13 @@ namespace SYVIRIO.Controllers.Categories
                 return deleted;
             }
 
+            // Products go before their companies, so no product is left without its parent.
             var usedCompanies = new HashSet<string>(remaining.Select(update => update.Vendor), StringComparer.OrdinalIgnoreCase);
+            var usedProducts = new HashSet<string>(remaining.Select(update => update.VendorProduct), StringComparer.OrdinalIgnoreCase);
             var unused = _accessor.ExistingCategories()
-                .Where(category => category.CategoryType == CategoryType.Company && !usedCompanies.Contains(category.Name)).ToList();
+                .Where(category => (category.CategoryType == CategoryType.Company && !usedCompanies.Contains(category.Name)) ||
+                                   (category.CategoryType == CategoryType.Product && !usedProducts.Contains(category.Company + "\\" + category.Name)))
+                .OrderBy(category => category.CategoryType == CategoryType.Company).ToList();
             return await RemoveCategoriesAsync(unused).ConfigureAwait(false) && deleted;
         }
 
