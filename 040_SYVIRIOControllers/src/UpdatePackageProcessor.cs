@@ -44,7 +44,7 @@ namespace SYVIRIO.Controllers
                 return;
             }
 
-            if ((_packagePublisher.UpdateServer == null && !_packagePublisher.Connect()) || _packagePublisher.UpdateServer == null)
+            if (_packagePublisher.UpdateServer == null && !_packagePublisher.Connect())
             {
                 throw new BuilderException($"No update server for {packageInfo.PackageId:D}: {_packagePublisher.ConnectionInfo}");
             }
