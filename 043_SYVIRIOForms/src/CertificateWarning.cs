@@ -83,6 +83,8 @@ namespace SYVIRIO.Forms
 
         private async void OnOkClicked(object sender, EventArgs e)
         {
+            _settingsData.NextCertWarningDate = DateTime.UtcNow.AddDays((Int32)comboWarnAgain.SelectedItem);
+
             // ConfigureAwait(true) brings the rest of the handler back to the UI thread, where
             // setting DialogResult and closing the form must run.
             await _settingsData.SaveAsync(CancellationToken.None).ConfigureAwait(true);

@@ -17,12 +17,12 @@ namespace SYVIRIO.Forms
     using SYVIRIO.Controllers;
     using SYVIRIO.Controllers.ApplicationManagement;
     using SYVIRIO.Controllers.ApplicationManagement.Intune;
+    using SYVIRIO.Controllers.DatabaseSchema.Repositories;
     using SYVIRIO.Controllers.Settings;
     using SYVIRIO.Controllers.Wmi;
     using SYVIRIO.UserControls;
     using SYVIRIO.UserControls.Dialogs;
     using SYVIRIO.UserControls.STControls;
-    using Properties = Forms.Properties;
     using TaskScheduler = Controllers.Scheduler.TaskScheduler;
 
     public sealed partial class ImportApplications : STForm
@@ -241,6 +241,33 @@ namespace SYVIRIO.Forms
                 TaskDialogIcon.Information);
 
             Close();
+        }
+
+        /// <summary>
+        /// Marks the applications as scheduled for import, which is how the publisher started below finds them.
+        /// </summary>
+        private async Task<bool> SetScheduledStatusesAsync()
+        {
+            try
+            {
+                using (var repository = new ApplicationsRepository())
+                {
+                    foreach (var application in _applications)
+                    {
+                        application.Status = ImportStatus.Scheduled;
+                    }
+
+                    await repository.SaveApplicationsAsync(_applications.Select(application => application.ToAccessor()).ToArray(), _cancellationToken).ConfigureAwait(true);
+                }
+
+                return true;
+            }
+            catch (Exception exception) when (!exception.IsCritical())
+            {
+                Logging.WriteLog(exception);
+                TaskDialog.ShowOkError(this, Properties.Resources.ErrorAccessingDatabase, exception.Message);
+                return false;
+            }
         }
 
         private void ChkIntuneCheckedChanged(object sender, EventArgs e)

@@ -319,9 +319,30 @@ namespace SYVIRIO.Controllers.UpdateTemplate
                 }
             }
 
+            _loadedTemplates = new Dictionary<Guid, UpdateTemplate>(_templates);
+            _loadedAssociations = new Dictionary<Guid, Guid>(_associations);
+
             // The returned set holds the chain heads or update IDs that carried more than one
             // association, depending on headOfChain.
             return errorChains;
+        }
+
+        /// <summary>
+        /// Puts back the templates and associations as they were last loaded, dropping the changes made since.
+        /// </summary>
+        public void Rollback()
+        {
+            _templates.Clear();
+            _associations.Clear();
+            foreach (var template in _loadedTemplates)
+            {
+                _templates.Add(template.Key, template.Value);
+            }
+
+            foreach (var association in _loadedAssociations)
+            {
+                _associations.Add(association.Key, association.Value);
+            }
         }
 
         /// <summary>
@@ -370,5 +391,7 @@ namespace SYVIRIO.Controllers.UpdateTemplate
 
         private readonly Dictionary<Guid, Guid> _associations = new Dictionary<Guid, Guid>();
         private readonly Dictionary<Guid, UpdateTemplate> _templates = new Dictionary<Guid, UpdateTemplate>();
+        private Dictionary<Guid, Guid> _loadedAssociations = new Dictionary<Guid, Guid>();
+        private Dictionary<Guid, UpdateTemplate> _loadedTemplates = new Dictionary<Guid, UpdateTemplate>();
     }
 }

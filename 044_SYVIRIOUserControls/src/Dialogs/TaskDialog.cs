@@ -138,6 +138,11 @@ namespace SYVIRIO.UserControls.Dialogs
                 TaskDialogIcon.Warning);
         }
 
+        public static void ShowOkWarning(IWin32Window owner, [Localizable(true)] string title, [Localizable(true)] string primaryMessage)
+        {
+            ShowOkWarning(owner, title, primaryMessage, string.Empty);
+        }
+
         public static ButtonId ShowRetryCancel(IWin32Window owner, [Localizable(true)] string title, [Localizable(true)] string primaryMessage, [Localizable(true)] string secondaryMessage)
         {
             return ShowStandardButtons(owner, title, primaryMessage, secondaryMessage, new[] { TaskDialogButtons.Retry, TaskDialogButtons.Cancel }, TaskDialogIcon.Error);
