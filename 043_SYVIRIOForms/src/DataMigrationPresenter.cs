@@ -49,12 +49,12 @@ public static class DataMigrationPresenter
 
             // PrivateSettingsDNE and the two version-range states each show a second dialog after
             // the launcher's, because the user declined the tool.
-            if (dbStatus == DatabaseState.PrivateSettingsDNE)
+            if (dbStatus == DatabaseState.DataMigrationAvailable)
             {
                 proceed = false;
                 TaskDialog.ShowOkInformational(owner, Resources.CanMigrateSettings, Resources.PrivateSettingsUnavailable);
             }
-            else if (dbStatus == DatabaseState.DatabaseVersionTooOld || dbStatus == DatabaseState.DatabaseVersionTooNew)
+            else if (dbStatus == DatabaseState.OldVersions || dbStatus == DatabaseState.NewVersions)
             {
                 proceed = false;
                 databaseVersionMismatch = true;

@@ -32,7 +32,7 @@ public static class DataMigrationToolLauncher
         {
             // Location and schema errors ignore the dialog result and always report true, so the
             // caller treats them as launched even after Cancel.
-            case DatabaseState.DatabaseLocationError: // Database required.
+            case DatabaseState.Missing: // Database required.
             {
                 // Database is missing. Show error to indicate this and present the option to launch
                 // the data migration tool. We can just show the error dialog initially. If the user
@@ -43,7 +43,7 @@ public static class DataMigrationToolLauncher
                 migrationDialogOpened = true;
                 break;
             }
-            case DatabaseState.DatabaseSchemaVersionError: // Database version has been uppdated.
+            case DatabaseState.NoVersions: // Database version has been uppdated.
             {
                 // The installed business logic is newer. It may have changes made.
                 // Run the setup/migration.
@@ -54,7 +54,7 @@ public static class DataMigrationToolLauncher
                 break;
             }
             // Only this state returns the actual dialog choice, so Cancel yields false.
-            case DatabaseState.DatabaseVersionTooOld:
+            case DatabaseState.OldVersions:
             {
                 primaryMessage = Resources.DatabaseVersionError;
                 secondaryMessage = Resources.LaunchMigrator;
@@ -63,7 +63,7 @@ public static class DataMigrationToolLauncher
             }
             // No migration is offered here; the only action is an upgrade warning, and the method
             // returns false.
-            case DatabaseState.DatabaseVersionTooNew: // Data code been updated.
+            case DatabaseState.NewVersions: // Data code been updated.
             {
                 // The version in the database is newer than the version in the installed business
                 // logic. That means the console needs to be updated.
@@ -74,7 +74,7 @@ public static class DataMigrationToolLauncher
             }
             // The dialog result is discarded, so this state always returns false even when the
             // tool was launched.
-            case DatabaseState.PrivateSettingsDNE: // Upgrade from earlier version.
+            case DatabaseState.DataMigrationAvailable: // Upgrade from earlier version.
             {
                 // A migration path is present. The settings can be migrated from the versions
                 // prior to using the database. This offers to launch the migration tool.

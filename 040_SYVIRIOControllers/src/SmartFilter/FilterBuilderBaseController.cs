@@ -231,6 +231,28 @@ namespace SYVIRIO.Controllers.SmartFilter
         }
 
         /// <summary>
+        /// Loads the scheduled tasks, which <see cref="IsCurrentFilterScheduled"/> searches for the current filter.
+        /// </summary>
+        /// <param name="cancellationToken">Cancellation token.</param>
+        public Task<List<Scheduler.ScheduledTask>> GetCurrentFilterScheduleAsync(CancellationToken cancellationToken)
+        {
+            return Scheduler.ScheduledTaskController.LoadTasksAsync(cancellationToken);
+        }
+
+        /// <summary>
+        /// Whether an enabled publishing task among <paramref name="tasks"/> names the current filter.
+        /// </summary>
+        public bool IsCurrentFilterScheduled(IEnumerable<Scheduler.ScheduledTask> tasks)
+        {
+            Argument.NotNull(tasks, nameof(tasks));
+
+            return !string.IsNullOrEmpty(_currentFilter.Name)
+                   && tasks.Any(task => task.Enabled
+                                        && task.Publish
+                                        && string.Equals(task.Filter, _currentFilter.Name, StringComparison.CurrentCultureIgnoreCase));
+        }
+
+        /// <summary>
         /// Goes through the <see cref="ISmartFiltersController"/>'s list of filters to check for name conflicts with
         /// the user's chosen name. Performs no action to remove the conflicts once detected.
         /// </summary>

@@ -8,5 +8,5 @@ namespace SYVIRIO.Controllers.SmartFilter
     /// <summary>
     /// Specifies why a filter is being created.
     /// </summary>
-    public enum FilterCategory { Custom, Default, RecommendedProducts, RecommendedUpdates, AutomationSchedulerCve, Report, Untyped, Standard = Default, UserCreated = Custom, CustomCompositeFilter = Custom };
+    public enum FilterCategory { Custom, Default, RecommendedProducts, RecommendedUpdates, AutomationSchedulerCve, Report, Untyped, Standard = Default, UserCreated = Custom, CustomCompositeFilter = Custom, BRLocal = Default };
 }

@@ -48,6 +48,7 @@ namespace SYVIRIO.Controllers.SmartFilter
         SatelliteComposite = WsusComposite,
         InstallerBase = AllPackage,
         SoftwareBase = AllWsus,
-        Composite = AllComposite
+        Composite = AllComposite,
+        Multiple = AllComposite
     }
 }

@@ -24,9 +24,9 @@ namespace SYVIRIO.Forms.SmartFilter
         {
             Argument.NotNull(smartFiltersController, nameof(smartFiltersController));
             _cancellationTokenSource = new CancellationTokenSource();
-            // Computer groups pick from Composite filters and every other group type from
-            // UserGroup filters; the raw groupType still goes to the controller.
-            _groupTypes = groupType == GroupTypes.Computer ? GroupTypes.Composite : GroupTypes.UserGroup;
+            // A catalog view's composite picks from the catalog view's filters and every other
+            // composite from the published updates' filters; the raw groupType still goes to the controller.
+            _groupTypes = groupType == GroupTypes.ViewComposite ? GroupTypes.ViewFilter : GroupTypes.WsusFilter;
             _filterBuilderController = new CompositeFilterBuilderController(filter, smartFiltersController, groupType);
             InitializeComponent();
         }
@@ -35,7 +35,7 @@ namespace SYVIRIO.Forms.SmartFilter
         {
             Argument.NotNull(smartFiltersController, nameof(smartFiltersController));
             _cancellationTokenSource = new CancellationTokenSource();
-            _groupTypes = groupType == GroupTypes.Computer ? GroupTypes.Composite : GroupTypes.UserGroup;
+            _groupTypes = groupType == GroupTypes.ViewComposite ? GroupTypes.ViewFilter : GroupTypes.WsusFilter;
             _filterBuilderController = new CompositeFilterBuilderController(smartFiltersController, groupType);
             InitializeComponent();
         }

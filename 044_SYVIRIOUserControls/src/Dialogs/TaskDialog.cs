@@ -143,7 +143,7 @@ namespace SYVIRIO.UserControls.Dialogs
             return ShowStandardButtons(owner, title, primaryMessage, secondaryMessage, new[] { TaskDialogButtons.Retry, TaskDialogButtons.Cancel }, TaskDialogIcon.Error);
         }
 
-        public static ButtonId ShowStandardButtons(IWin32Window owner, [Localizable(true)] string title, [Localizable(true)] string primaryMessage, [Localizable(true)] string secondaryMessage, TaskDialogButton[] buttons)
+        public static ButtonId ShowStandardButtons(IWin32Window owner, [Localizable(true)] string title, [Localizable(true)] string primaryMessage, [Localizable(true)] string secondaryMessage, params TaskDialogButton[] buttons)
         {
             return ShowStandardButtons(owner, title, primaryMessage, secondaryMessage, buttons, TaskDialogIcon.None);
         }
