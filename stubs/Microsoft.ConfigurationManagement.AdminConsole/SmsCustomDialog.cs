@@ -15,5 +15,11 @@ namespace Microsoft.ConfigurationManagement.AdminConsole
 
         /// <summary>The console's connection to the site server, handed in by the console that opens the dialog.</summary>
         public ConnectionManagerBase ConnectionManager { get; set; }
+
+        /// <summary>The window that the console shows the dialog in; here the dialog itself.</summary>
+        public Form Form => this;
+
+        /// <summary>Whether the user cancelled the dialog.</summary>
+        public bool Canceled => DialogResult == DialogResult.Cancel;
     }
 }

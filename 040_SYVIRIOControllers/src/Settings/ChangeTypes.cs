@@ -29,6 +29,16 @@ namespace SYVIRIO.Controllers.Settings
         /// Each new member needs a distinct power of two, or combined values become ambiguous.
         /// </summary>
         ApplicationManagement = 1024,
+        /// <summary>
+        /// The first-run wizard finished.
+        /// </summary>
+        WizardCompleted = 2048,
+        /// <summary>
+        /// The database connection settings changed.
+        /// </summary>
+        DbConnectivity = 4096,
+        LicenseDetails = LicenseKeys,
+        CatalogUpdate = Catalogs,
         ApplicationManagementSettingsChange = ApplicationManagement,
         LocalSourceConfiguration = LocalSource,
         Proxy = ProxyCredentials

@@ -21,6 +21,11 @@ namespace SYVIRIO.Controllers.Settings
         Unspecified = 0,
         All = 1,
         BasedOnSup = 2,
-        UserSpecified = 3
+        UserSpecified = 3,
+
+        // The names that 043's languages page uses.
+        Unknown = Unspecified,
+        BasedOnWsus = BasedOnSup,
+        UserSelect = UserSpecified
     }
 }

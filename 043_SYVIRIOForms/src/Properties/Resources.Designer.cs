@@ -92,6 +92,10 @@ namespace SYVIRIO.Forms.Properties
 
 		internal static string Cancel => ResourceManager.GetString("Cancel", resourceCulture);
 
+		internal static string OK => ResourceManager.GetString("OK", resourceCulture);
+
+		internal static string Password => ResourceManager.GetString("Password", resourceCulture);
+
 		internal static string CancelWizard => ResourceManager.GetString("CancelWizard", resourceCulture);
 
 		internal static string CannotConnectToInternet_1 => ResourceManager.GetString("CannotConnectToInternet_1", resourceCulture);

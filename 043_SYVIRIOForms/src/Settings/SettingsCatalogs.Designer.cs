@@ -36,7 +36,7 @@ namespace SYVIRIO.Forms.Settings
             this.rbRevisionsUpdate = new SYVIRIO.UserControls.STControls.STRadioButton();
             this.rbRevisionsPrompt = new SYVIRIO.UserControls.STControls.STRadioButton();
             this.labelRevisionsInformation = new SYVIRIO.UserControls.STControls.STLabel();
-            this.manageCatalogs1 = new SYVIRIO.Forms.Settings.ManageCatalogs();
+            this.manageCatalogs1 = new SYVIRIO.Forms.ManageCatalogs();
             this.labelErrorDownloadingCatalogs = new SYVIRIO.UserControls.STControls.STLabel();
             this.layoutGroupSettingsCatalogs = new SYVIRIO.UserControls.STControls.STLayoutControlGroup();
             this.lcManageCatalogs = new DevExpress.XtraLayout.LayoutControlItem();

@@ -737,7 +737,7 @@ namespace SYVIRIO.Forms.Settings
             var caticon = trusted ? TaskDialogIcon.Shield : TaskDialogIcon.Error;
 
             TaskDialog.ShowStandardButtons(ParentForm, caption, string.Format(CultureInfo.CurrentCulture, messageText, validatedUri), string.Empty, 
-                buttons: new[] { TaskDialogButtons.Ok }, mainIcon: caticon);
+                buttons: new[] { TaskDialogButtons.Ok }, icon: caticon);
         }
 
         /// <summary>

@@ -117,7 +117,7 @@ namespace SYVIRIO.Forms.Settings
             // option.
             if (_settingsData.LanguageDisplayOption != SelectedLanguageDisplayOption)
             {
-                languagesChanged = ChangeTypes.Licensing;
+                languagesChanged = ChangeTypes.Languages;
                 _settingsData.LanguageDisplayOption = SelectedLanguageDisplayOption;
             }
             if (SelectedLanguageDisplayOption == LanguageDisplayOption.UserSelect)
@@ -125,9 +125,9 @@ namespace SYVIRIO.Forms.Settings
                 // Equal counts plus every shown code being in the saved list means the sets match.
                 // Either test failing marks a change.
                 if (_languages.Count(item => item.Show) != _settingsData.UserSpecifiedLanguages.Count)
-                    languagesChanged = ChangeTypes.Licensing;
+                    languagesChanged = ChangeTypes.Languages;
                 else if (_languages.Any(item => item.Show && !_settingsData.UserSpecifiedLanguages.Contains(item.LanguageCode)))
-                    languagesChanged = ChangeTypes.Licensing;
+                    languagesChanged = ChangeTypes.Languages;
                 // This is also true when only the display option changed, so switching to
                 // UserSelect always rewrites the saved list.
                 if (languagesChanged != ChangeTypes.None)

@@ -112,6 +112,23 @@ namespace SYVIRIO.Controllers.ApplicationManagement.Intune
             }
         }
 
+        /// <summary>
+        /// Reads the tenant's applications once to prove that the credentials work: an empty string
+        /// when they do, else the message of the failure.
+        /// </summary>
+        public async Task<string> ValidateConnectionAsync()
+        {
+            try
+            {
+                await GetApplicationsAsync().ConfigureAwait(false);
+                return string.Empty;
+            }
+            catch (AzureConnectionException exception)
+            {
+                return exception.Message;
+            }
+        }
+
         public async Task<MobileApp[]> GetApplicationsAsync()
         {
             try
