@@ -5,6 +5,7 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using SYVIRIO.Controllers;
 using SYVIRIO.UserControls;
+using SYVIRIO.Views.Converters;
 
 namespace SYVIRIO.Views
 {

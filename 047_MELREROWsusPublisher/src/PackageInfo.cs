@@ -15,7 +15,7 @@ namespace MELRERO.Wsus.Publisher
   /// One package of a catalog as the console shows and publishes it: what the catalog says of it, where it stands on
   /// the update server and what is needed to build its deployment.
   /// </summary>
-  public sealed class PackageInfo : IChecked
+  public sealed class PackageInfo : IChecked, MELRERO.Core.IKeyedType<Guid>
   {
     /// <summary>
     /// The id of the product's own catalog; packages of other (vendor) catalogs carry their catalog's id.

@@ -15,7 +15,7 @@ namespace MELRERO.Wsus.Publisher
   /// <summary>
   /// An update that is on the update server, with what the console shows of it and where its content lies.
   /// </summary>
-  public sealed class WsusUpdate
+  public sealed class WsusUpdate : MELRERO.Core.IKeyedType<Guid>
   {
     /// <summary>
     /// Ends the title of an update that was revised from a catalog update.

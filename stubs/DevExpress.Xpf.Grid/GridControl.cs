@@ -29,21 +29,19 @@ namespace DevExpress.Xpf.Grid {
 		public RowData RowData { get { return (RowData)GetValue(RowDataProperty); } set { SetValue(RowDataProperty, value); } }
 	}
 
-	public class GridControl : Control {
+	public partial class GridControl : DataControlBase {
 		public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register("ItemsSource", typeof(object), typeof(GridControl));
 		public static readonly DependencyProperty ViewProperty = DependencyProperty.Register("View", typeof(DataViewBase), typeof(GridControl),
 			new PropertyMetadata(null, (d, e) => { if(e.NewValue != null) ((DataViewBase)e.NewValue).Grid = (GridControl)d; }));
 		public object ItemsSource { get { return GetValue(ItemsSourceProperty); } set { SetValue(ItemsSourceProperty, value); } }
 		public object CurrentItem { get; set; }
 		public GridColumnCollection Columns { get; } = new GridColumnCollection();
-		/// <summary>The rows selected now.</summary>
-		public IList SelectedItems { get; set; } = new List<object>();
 		/// <summary>The number of rows: the items of ItemsSource.</summary>
 		public int VisibleRowCount { get { return (ItemsSource as IEnumerable)?.Cast<object>().Count() ?? 0; } }
 		public DataViewBase View { get { return (DataViewBase)GetValue(ViewProperty); } set { SetValue(ViewProperty, value); } }
 	}
 
-	public abstract class DataViewBase : Control {
+	public abstract partial class DataViewBase : Control {
 		internal GridControl Grid { get; set; }
 		/// <summary>The cell editor open now (none: cells are not edited in place here).</summary>
 		public Control ActiveEditor { get { return null; } }

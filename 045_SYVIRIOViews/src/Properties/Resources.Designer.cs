@@ -147,6 +147,8 @@ namespace SYVIRIO.Views.Properties
 
         internal static string FeatureIsNotLicensed_1 => ResourceManager.GetString("FeatureIsNotLicensed_1", resourceCulture);
 
+        internal static string FilterScheduledCannotBeDeleted_1 => ResourceManager.GetString("FilterScheduledCannotBeDeleted_1", resourceCulture);
+
         internal static string FilterNestedCannotBeDeleted_1 => ResourceManager.GetString("FilterNestedCannotBeDeleted_1", resourceCulture);
 
         internal static string LicenseIsExpiredWarning_2 => ResourceManager.GetString("LicenseIsExpiredWarning_2", resourceCulture);

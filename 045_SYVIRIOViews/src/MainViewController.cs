@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+using System.Linq;
+using SYVIRIO.Controllers.Wmi;
+
+namespace SYVIRIO.Views
+{
+    /// <summary>
+    /// What the other parts of the views reach of the catalog's (main) view: the site-server connection that the console
+    /// handed to the views, and the main view's vendor grids when one is shown.
+    /// </summary>
+    internal static class MainViewController
+    {
+        private static MainViewControl _mainView;
+
+        internal static ISccmConnection SccmConnection { get; set; }
+
+        internal static void Register(MainViewControl mainView) => _mainView = mainView;
+
+        /// <summary>True when a main view is shown with packages in it.</summary>
+        internal static bool AreAnyPackagesDisplayed() => _mainView?.DisplayedPackageCount > 0;
+
+        /// <summary>
+        /// Applies the grid settings saved last to every expanded vendor grid (they share one stored entry).
+        /// </summary>
+        internal static void RefreshAllExpandedVendorGrids()
+        {
+            foreach (DataGridExt grid in _mainView?.ExpandedVendorGrids ?? Enumerable.Empty<DataGridExt>())
+            {
+                grid.RestoreGridSettings();
+            }
+        }
+    }
+}
