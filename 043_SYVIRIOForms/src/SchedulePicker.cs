@@ -27,9 +27,6 @@ namespace SYVIRIO.Forms
             SetResources();
             // All options are shown by default, and the layout control is made visible.
             SetSchedulerOptions(SchedulerPickerOptions.All);
-            // The default state is weekly on Sunday at midnight, so the pickers hold a valid
-            // selection before any schedule is loaded.
-            SetSchedule(ScheduleBuilder.CreateRunWeekly(TimeSpan.FromHours(0), DaysOfWeek.Sunday));
             // The designer gives every radio button group index 1, which would make all of them
             // one exclusive set. Each button here takes the hash code of its layout group instead,
             // so the run-type, daily/monthly and day/ordinal choices are mutually exclusive only
@@ -43,6 +40,9 @@ namespace SYVIRIO.Forms
             rbRecurringMonthly.Properties.RadioGroupIndex = layoutGroupRecurring.GetHashCode();
             rbMonthlyDay.Properties.RadioGroupIndex = layoutGroupRecurrenceDailyMonthly.GetHashCode();
             rbMonthlyOrdinal.Properties.RadioGroupIndex = layoutGroupRecurrenceDailyMonthly.GetHashCode();
+            // The default state is weekly on Sunday at midnight, so the pickers hold a valid
+            // selection before any schedule is loaded.
+            SetSchedule(ScheduleBuilder.CreateRunWeekly(TimeSpan.FromHours(0), DaysOfWeek.Sunday));
         }
         #endregion
 

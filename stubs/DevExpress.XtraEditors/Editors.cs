@@ -449,7 +449,7 @@ namespace DevExpress.XtraEditors
 
         protected virtual void OnCheckedChanged(EventArgs e)
         {
-            if (Checked && Properties.RadioGroupIndex >= 0 && Parent != null)
+            if (Checked && Properties.RadioGroupIndex != -1 && Parent != null)
             {
                 foreach (Control sibling in Parent.Controls)
                 {
@@ -459,7 +459,7 @@ namespace DevExpress.XtraEditors
                     }
                 }
             }
-            if (Properties.RadioGroupIndex >= 0) Box.AutoCheck = !Checked && !Properties.ReadOnly;
+            if (Properties.RadioGroupIndex != -1) Box.AutoCheck = !Checked && !Properties.ReadOnly;
             CheckedChanged?.Invoke(this, e);
             OnEditValueChanged();
         }
@@ -468,9 +468,9 @@ namespace DevExpress.XtraEditors
         {
             base.ApplyProperties();
             Box.Text = Properties.Caption;
-            Box.AutoCheck = !Properties.ReadOnly && !(Properties.RadioGroupIndex >= 0 && Checked);
+            Box.AutoCheck = !Properties.ReadOnly && !(Properties.RadioGroupIndex != -1 && Checked);
             Box.ThreeState = Properties.AllowGrayed;
-            if (Properties.RadioGroupIndex >= 0 || Properties.CheckStyle == CheckStyles.Radio) Box.Appearance = System.Windows.Forms.Appearance.Normal;
+            if (Properties.RadioGroupIndex != -1 || Properties.CheckStyle == CheckStyles.Radio) Box.Appearance = System.Windows.Forms.Appearance.Normal;
         }
     }
 

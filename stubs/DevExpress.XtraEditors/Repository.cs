@@ -207,7 +207,7 @@ namespace DevExpress.XtraEditors.Repository
     public class RepositoryItemCheckEdit : BaseRepositoryItemCheckEdit
     {
         public CheckStyles CheckStyle { get; set; }
-        /// <summary>Check editors of one parent with the same index above -1 behave as radio buttons.</summary>
+        /// <summary>Check editors of one parent with the same index other than -1 behave as radio buttons.</summary>
         public int RadioGroupIndex { get; set; } = -1;
         public bool AllowGrayed { get; set; }
         public StyleIndeterminate NullStyle { get; set; }

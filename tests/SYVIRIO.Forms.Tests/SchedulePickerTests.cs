@@ -22,6 +22,19 @@ namespace SYVIRIO.Forms.Tests
                     picker.SetSchedule(ScheduleBuilder.CreateAtBoot());
                     Assert.Equal(IntervalType.OnNextReboot, picker.CreateSchedule().IntervalType);
                 }
+
+                // Shown, as in the schedulers: the run type, daily/monthly and day/ordinal choices are three groups.
+                using (var form = new System.Windows.Forms.Form())
+                using (var picker = new SchedulePicker())
+                {
+                    Assert.Equal(IntervalType.DailyOnSpecifiedDays, picker.CreateSchedule().IntervalType);
+                    form.Controls.Add(picker);
+                    form.Show();
+                    picker.SetSchedule(ScheduleBuilder.CreateRunDayOfMonth(TimeSpan.FromHours(3), 15));
+                    Assert.Equal(IntervalType.MonthlyOnSpecificDaysOfMonth, picker.CreateSchedule().IntervalType);
+                    picker.SetSchedule(ScheduleBuilder.CreateRunWeekly(TimeSpan.FromHours(1), DaysOfWeek.Monday));
+                    Assert.Equal(IntervalType.DailyOnSpecifiedDays, picker.CreateSchedule().IntervalType);
+                }
             });
         }
     }

@@ -66,8 +66,12 @@ namespace SYVIRIO.UserControls.STControls
 			if (!_designMode)
 			{
 				// Buttons with the same parent get the same group index, so checking one unchecks
-				// its siblings. Buttons under different parents stay independent.
-				Properties.RadioGroupIndex = Parent.GetHashCode();
+				// its siblings. Buttons under different parents stay independent. An index that the
+				// owner set in place of the shared 1 (groups within one parent) is kept.
+				if (Properties.RadioGroupIndex == 1)
+				{
+					Properties.RadioGroupIndex = Parent.GetHashCode();
+				}
 			}
 		}
 
