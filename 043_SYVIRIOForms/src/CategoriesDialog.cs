@@ -29,6 +29,7 @@ using SYVIRIO.Controllers.ProductImprovement;
 using SYVIRIO.Controllers.Settings;
 using SYVIRIO.Controllers.Wmi;
 using SYVIRIO.Controllers.Wsus;
+using SYVIRIO.Controllers.WQL;
 using SYVIRIO.Forms.Properties;
 using SYVIRIO.UserControls;
 using SYVIRIO.UserControls.Dialogs;

@@ -11,6 +11,7 @@ namespace SYVIRIO.Controllers.Categories
         /// </summary>
         Other = -1,
         Company = 0,
+        Vendor = Company,
         ProductFamily = 2,
         Product = 1
     }

@@ -13,6 +13,13 @@ namespace SYVIRIO.Controllers.Categories
         Subscribing,
         Unsubscribing,
         NotSynchronized,
-        Removed
+        Removed,
+
+        // The names that 043's categories dialog uses.
+        CurrentlySubscribed = Subscribed,
+        NotCurrentlySubscribed = Unsubscribed,
+        OnSubscribe = Subscribing,
+        OnUnsubscribe = Unsubscribing,
+        OnDelete = Removed
     }
 }

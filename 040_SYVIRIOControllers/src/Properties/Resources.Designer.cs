@@ -2048,6 +2048,42 @@ namespace SYVIRIO.Controllers.Properties {
             }
         }
 
+        internal static string StatusSubscribed {
+            get {
+                return ResourceManager.GetString("StatusSubscribed", resourceCulture);
+            }
+        }
+
+        internal static string StatusUnsubscribed {
+            get {
+                return ResourceManager.GetString("StatusUnsubscribed", resourceCulture);
+            }
+        }
+
+        internal static string StatusSubscribing {
+            get {
+                return ResourceManager.GetString("StatusSubscribing", resourceCulture);
+            }
+        }
+
+        internal static string StatusUnsubscribing {
+            get {
+                return ResourceManager.GetString("StatusUnsubscribing", resourceCulture);
+            }
+        }
+
+        internal static string StatusNotSynchronized {
+            get {
+                return ResourceManager.GetString("StatusNotSynchronized", resourceCulture);
+            }
+        }
+
+        internal static string StatusRemoved {
+            get {
+                return ResourceManager.GetString("StatusRemoved", resourceCulture);
+            }
+        }
+
         internal static string ToUnsubscribe {
             get {
                 return ResourceManager.GetString("ToUnsubscribe", resourceCulture);
