@@ -108,6 +108,22 @@ namespace SYVIRIO.Forms
             gridView.Columns.ColumnByFieldName(nameof(SideloadItem.DigestBytes)).Visible = false;
         }
 
+        /// <summary>
+        /// Turns browsing and dropping on when the local source is switched on and its folder
+        /// exists; with reloadSettings the settings are read again first (after the settings
+        /// dialog was opened from here).
+        /// </summary>
+        private async Task CheckLocalSourceEnabledAsync(bool reloadSettings)
+        {
+            if (reloadSettings)
+            {
+                await _settingsData.LoadAsync(_cancellationTokenSource.Token).ConfigureAwait(true);
+            }
+
+            DisableControlsLocalSource(_settingsData.UseLocalSourceFolder &&
+                                       System.IO.Directory.Exists(_settingsData.LocalSourceFolder));
+        }
+
         private void DisableControls(bool starting)
         {
             // Copy stays enabled only while some verified patch is still uncopied, e.g. 3 verified

@@ -2048,6 +2048,24 @@ namespace SYVIRIO.Controllers.Properties {
             }
         }
 
+        internal static string SideloadAlreadyInLocalSource {
+            get {
+                return ResourceManager.GetString("SideloadAlreadyInLocalSource", resourceCulture);
+            }
+        }
+
+        internal static string SideloadFileNeeded {
+            get {
+                return ResourceManager.GetString("SideloadFileNeeded", resourceCulture);
+            }
+        }
+
+        internal static string SideloadFileNotVerified {
+            get {
+                return ResourceManager.GetString("SideloadFileNotVerified", resourceCulture);
+            }
+        }
+
         internal static string StatusSubscribed {
             get {
                 return ResourceManager.GetString("StatusSubscribed", resourceCulture);
