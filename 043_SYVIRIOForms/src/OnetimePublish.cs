@@ -21,13 +21,10 @@ using SYVIRIO.Controllers.Scheduler;
 using SYVIRIO.Controllers.Settings;
 using SYVIRIO.Controllers.Wmi;
 using SYVIRIO.Controllers.Wsus;
-using SYVIRIO.Controllers.Xml;
 using SYVIRIO.Forms.Properties;
 using SYVIRIO.UserControls;
 using SYVIRIO.UserControls.Dialogs;
 using SYVIRIO.UserControls.STControls;
-using SYVIRIO.UserControls.STTasks;
-using SYVIRIO.UserControls.Utility;
 using MELRERO.Wsus.Publisher;
 using DialogResult = System.Windows.Forms.DialogResult;
 
@@ -328,7 +325,7 @@ namespace SYVIRIO.Forms
             var schedule = schedulePicker.CreateSchedule();
             // Only a run-once schedule with a start time is checked against now; a run-now
             // schedule has no start time to test.
-            if (schedule.IntervalType == IntervalType.RunOnce && schedule.StartBoundary != null &&
+            if (schedule.IntervalType == IntervalType.None && schedule.StartBoundary != null &&
                 schedule.StartBoundary < DateTime.Now)
             {
                 TaskDialog.ShowOkError(this, Resources.TimeIsInThePast);

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 
 namespace MELRERO.Wsus.Publisher
 {
@@ -18,6 +20,8 @@ namespace MELRERO.Wsus.Publisher
     }
 
     public Int64 Size { get; }
+
+    public static BytesToUnitSymbol Sum(IEnumerable<BytesToUnitSymbol> sizes) => new BytesToUnitSymbol(sizes.Sum(size => size.Size));
 
     public static Boolean operator <(BytesToUnitSymbol left, Int64 right) => left.Size < right;
 
