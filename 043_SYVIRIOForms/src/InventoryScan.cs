@@ -21,6 +21,7 @@ using SYVIRIO.Controllers;
 using SYVIRIO.Controllers.Products;
 using SYVIRIO.Controllers.SmartFilter;
 using SYVIRIO.Controllers.Wmi;
+using SYVIRIO.Forms.SmartFilter;
 using SYVIRIO.UserControls;
 using SYVIRIO.UserControls.STControls;
 using MELRERO.Wsus.Publisher;
@@ -216,6 +217,14 @@ namespace SYVIRIO.Forms
         }
 
         #endregion
+
+        /// <summary>
+        /// Saves the filter as the filter dialogs do: a database failure is offered again over this dialog.
+        /// </summary>
+        private Task<bool> TrySaveFilterAsync(SmartFilterGroup filter, CancellationToken cancellationToken)
+        {
+            return FilterDialogs.TrySaveFilterAsync(this, new FilterBuilderBaseController(_smartFiltersController, filter.FilterGroupTypes), filter, cancellationToken);
+        }
 
         private void ToggleAllowCreateFilter()
         {
