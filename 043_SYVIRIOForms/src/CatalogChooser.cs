@@ -82,9 +82,9 @@ namespace SYVIRIO.Forms
                 {
                     // Assigned for every catalog, so previously active optional catalogs are
                     // switched off in memory too.
-                    cat.Active = (cat.CatalogType == CatalogType.STCatUpdates);
+                    cat.Active = (cat.CatalogType == CatalogType.Calvavex);
 
-                    if (cat.CatalogType != CatalogType.STCatUpdates)
+                    if (cat.CatalogType != CatalogType.Calvavex)
                     {
                         // no info.
                         cat.LastImported = new CatalogFileInfo();
@@ -103,7 +103,7 @@ namespace SYVIRIO.Forms
             this.listCatalogs.Items.Clear();
 
             // loop over the catalogs in order showing ones that have been imported or initialized.
-            foreach (var cat in _catalogs.Where(cat => cat.IsImported || cat.Status == CatalogStatus.Initialized).OrderBy(cat => cat.Name))
+            foreach (var cat in _catalogs.Where(cat => cat.IsImported || cat.Status == CatalogStatus.Automatic).OrderBy(cat => cat.Name))
             {
                 listCatalogs.Items.Add(cat, cat.Active);
                 // Snapshot taken here is the baseline BtnOkClick compares against. Only listed
@@ -173,7 +173,7 @@ namespace SYVIRIO.Forms
             {
                 _catalogs.Save();
 
-                SettingsChangedRouter.PublishWithNotificationId(StateEventAggregator.Default, new SettingsChangedMessage(ChangeTypes.CatalogOptions));
+                SettingsChangedRouter.PublishWithNotificationId(StateEventAggregator.Default, new SettingsChangedMessage(ChangeTypes.Catalogs));
             }
 
             this.Close();

@@ -272,7 +272,7 @@ namespace SYVIRIO.Forms
                     StateEventAggregator.Publish(new TelemetryMessage(TelemetryCategory.Verbose, string.Format(CultureInfo.InvariantCulture, "forms.OnetimeDeploy.BtnDeployClick.CreateDeploymentOptions.Available: {0}", options.Available)));
                     // The deadline is logged only for required deployments, matching the case
                     // where it is used.
-                    if (options.DeploymentType == DeploymentType.Required)
+                    if (options.DeploymentType == DeploymentProfile.DeploymentTypeRequired)
                     {
                         StateEventAggregator.Publish(new TelemetryMessage(TelemetryCategory.Verbose, string.Format(CultureInfo.InvariantCulture, "forms.OnetimeDeploy.BtnDeployClick.CreateDeploymentOptions.Deadline: {0}", options.Deadline)));
                     }

@@ -95,7 +95,8 @@ namespace DevExpress.XtraEditors
     {
         public void BeginInit() { }
         public void EndInit() { }
-        public CheckedListBoxControl() { CheckOnClick = true; }
+        public CheckedListBoxControl() { CheckOnClick = true; Items = new Controls.CheckedListBoxItemCollection(base.Items); }
+        public new Controls.CheckedListBoxItemCollection Items { get; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public IStyleController StyleController { get; set; }
     }
