@@ -36,6 +36,8 @@ namespace SYVIRIO.Forms
         public Guid Id { get; }
         /// <summary>The id of the new revision, set when the custom script or the command line changed.</summary>
         public Guid NewId { get; set; }
+        /// <summary>The catalog update that the edited update was made from (its manifest's record), else empty.</summary>
+        public Guid OriginalUpdateId => DeployManifest?.DeploymentData?.OriginalUpdateId ?? Guid.Empty;
         public string Title { get; }
         public string Language { get; }
         public string SdpXml { get; set; }

@@ -15,6 +15,7 @@ using SYVIRIO.Controllers;
 using SYVIRIO.UserControls;
 using SYVIRIO.Views.Converters;
 using SYVIRIO.Views.Properties;
+using ColumnDescriptor = SYVIRIO.Forms.ColumnDescriptor;
 using MELRERO.Wsus.Publisher;
 
 namespace SYVIRIO.Views
@@ -70,7 +71,7 @@ namespace SYVIRIO.Views
         /// failures are logged with the caller's location and give an empty list.
         /// </summary>
         internal static IReadOnlyList<ColumnDescriptor> GetColumnDescriptors(this GridControl gridControl,
-            bool visibleOnly, [CallerFilePath] string filePath = "Do Not Use",
+            bool visibleOnly = false, [CallerFilePath] string filePath = "Do Not Use",
             [CallerMemberName] string caller = "", [CallerLineNumber] int lineNumber = 99999)
         {
             var results = new List<ColumnDescriptor>();
@@ -86,7 +87,7 @@ namespace SYVIRIO.Views
                         // empty.
                         var rawPath = ((System.Windows.Data.Binding) column.Binding).Path.Path;
                         rawPath = rawPath.Replace("RowData.Row.", string.Empty);
-                        return new ColumnDescriptor(caption, rawPath);
+                        return new ColumnDescriptor(caption, rawPath, -1);
                     })
                     .ToList();
             }

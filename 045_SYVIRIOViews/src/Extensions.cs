@@ -16,17 +16,7 @@ namespace SYVIRIO.Views
         /// <summary>
         /// Runs the action on the control's own thread, directly when already there.
         /// </summary>
-        public static void InvokeIfRequired(this Control control, Action<Control> action)
-        {
-            if (control.Dispatcher.CheckAccess())
-            {
-                action(control);
-            }
-            else
-            {
-                control.Dispatcher.Invoke(() => action(control));
-            }
-        }
+        public static void InvokeIfRequired(this Control control, Action<Control> action) => UiServices.InvokeIfRequired(control, action);
 
         /// <summary>
         /// Found at

@@ -215,7 +215,7 @@ namespace SYVIRIO.Views
                     var found = WsusPresenter.GetUpdateById(item.Id.UpdateId);
                     if (found is null)
                         continue;
-                    results.Add(new SupersedeDetailItem(first ? Resources.Details_SupersededBy : String.Empty, found));
+                    results.Add(new SupersedeDetailItem(first ? Properties.Resources.Details_SupersededBy : String.Empty, found));
                     first = false;
                 } // foreach candidate
             }
@@ -247,55 +247,55 @@ namespace SYVIRIO.Views
                 {
                     var item = await ActiveOperationStates.FindAsync(info.PackageId, CancellationToken.None).ConfigureAwait(true);
                     if (item is not null)
-                        items.Add(new DetailsItem(Resources.Details_OperationStatus, String.Format(CultureInfo.CurrentCulture, Resources.OperationStatusFormat_3, info.OperationStatusString, item.LastStatusChange.ToLocalTime(), item.Details)));
+                        items.Add(new DetailsItem(Properties.Resources.Details_OperationStatus, String.Format(CultureInfo.CurrentCulture, Properties.Resources.OperationStatusFormat_3, info.OperationStatusString, item.LastStatusChange.ToLocalTime(), item.Details)));
                 }
                 catch (Exception ex) when (ex is DatabaseFrameworkException or DataException or VersionException)
                 {
                     // A version mismatch is also shown to the user; every handled error still adds
                     // a status row that uses the current time and an error text in place of the
                     // stored details.
-                    if (ex is VersionException) TaskDialog.ShowOkWarning(Resources.ErrorTitle, ex.Message, String.Empty);
+                    if (ex is VersionException) TaskDialog.ShowOkWarning(Properties.Resources.ErrorTitle, ex.Message, String.Empty);
                     Logging.WriteLog(ex.Message);
-                    var value = String.Format(CultureInfo.CurrentCulture, Resources.OperationStatusFormat_3, info.OperationStatusString, DateTime.Now, Resources.ErrorRetrievingStatus_1);
-                    items.Add(new DetailsItem(Resources.Details_OperationStatus, value));
+                    var value = String.Format(CultureInfo.CurrentCulture, Properties.Resources.OperationStatusFormat_3, info.OperationStatusString, DateTime.Now, Properties.Resources.ErrorRetrievingStatus_1);
+                    items.Add(new DetailsItem(Properties.Resources.Details_OperationStatus, value));
                 }
             }
 
-            items.Add(new DetailsItem(Resources.Details_Severity, info.SecurityRating));
-            items.Add(new DetailsItem(Resources.Details_BulletinID, info.BulletinId));
-            items.Add(new DetailsItem(Resources.Details_ArticleID, info.KBArticle));
-            items.Add(new DetailsItem(Resources.Details_DateReleased, info.CreationDateString));
-            items.Add(new DetailsItem(Resources.Details_Published, info.IsInWsus.ToYesNo()));
+            items.Add(new DetailsItem(Properties.Resources.Details_Severity, info.SecurityRating));
+            items.Add(new DetailsItem(Properties.Resources.Details_BulletinID, info.BulletinId));
+            items.Add(new DetailsItem(Properties.Resources.Details_ArticleID, info.KBArticle));
+            items.Add(new DetailsItem(Properties.Resources.Details_DateReleased, info.CreationDateString));
+            items.Add(new DetailsItem(Properties.Resources.Details_Published, info.IsInWsus.ToYesNo()));
             if (info.IsInWsus)
             {
-                items.Add(new DetailsItem(Resources.Details_MetadataOnly, info.IsMetadataOnlyYesNo));
-                items.Add(new DetailsItem(Resources.Details_IsMetadataRevised, info.IsRevised.ToYesNo()));
+                items.Add(new DetailsItem(Properties.Resources.Details_MetadataOnly, info.IsMetadataOnlyYesNo));
+                items.Add(new DetailsItem(Properties.Resources.Details_IsMetadataRevised, info.IsRevised.ToYesNo()));
             }
 
-            items.Add(new DetailsItem(Resources.Details_Expired, info.Expired.ToYesNo()));
+            items.Add(new DetailsItem(Properties.Resources.Details_Expired, info.Expired.ToYesNo()));
 
-            items.Add(new DetailsItem(Resources.Details_CVEID, info.CveId));
+            items.Add(new DetailsItem(Properties.Resources.Details_CVEID, info.CveId));
             if (Licensing.IsIavaEnabled)
-                items.Add(new DetailsItem(Resources.Details_IavaIds, info.IavaIds));
+                items.Add(new DetailsItem(Properties.Resources.Details_IavaIds, info.IavaIds));
 
-            items.Add(new DetailsItem(Resources.Details_UpdateID, info.PackageId.ToString()));
-            items.Add(new DetailsItem(Resources.Details_Classification, info.ClassificationDescription));
-            items.Add(new DetailsItem(Resources.Details_IsSuperseded, info.IsSuperseded.ToYesNo()));
+            items.Add(new DetailsItem(Properties.Resources.Details_UpdateID, info.PackageId.ToString()));
+            items.Add(new DetailsItem(Properties.Resources.Details_Classification, info.ClassificationDescription));
+            items.Add(new DetailsItem(Properties.Resources.Details_IsSuperseded, info.IsSuperseded.ToYesNo()));
 
             // Bundles and detectoids have no installation file of their own, so the file, URL,
             // size and method rows apply only to plain updates.
             if (false == info.IsBundle && false == info.IsDetectoid)
             {
-                items.Add(new DetailsItem(Resources.Details_PatchFile, info.InstallationFile.FileName));
-                items.Add(new DetailsHyperlink(Resources.Details_DownloadURL, info.InstallationFile.OriginUri));
-                items.Add(new DetailsItem(Resources.Details_DownloadSize, info.DownloadSize.ToString()));
-                items.Add(new DetailsItem(Resources.Details_DownloadMethod, info.DownloadMethodDescription));
+                items.Add(new DetailsItem(Properties.Resources.Details_PatchFile, info.InstallationFile.FileName));
+                items.Add(new DetailsHyperlink(Properties.Resources.Details_DownloadURL, info.InstallationFile.OriginUri));
+                items.Add(new DetailsItem(Properties.Resources.Details_DownloadSize, info.DownloadSize.ToString()));
+                items.Add(new DetailsItem(Properties.Resources.Details_DownloadMethod, info.DownloadMethodDescription));
             }
 
-            items.Add(new DetailsItem(Resources.Details_Description, info.Description));
+            items.Add(new DetailsItem(Properties.Resources.Details_Description, info.Description));
             // An empty or whitespace language is displayed as "*".
-            items.Add(new DetailsItem(Resources.Details_SupportedLanguages, string.IsNullOrWhiteSpace(info.Language) ? "*" : info.Language));
-            items.Add(new DetailsHyperlink(Resources.MoreInformation, info.MoreInfoUrl));
+            items.Add(new DetailsItem(Properties.Resources.Details_SupportedLanguages, string.IsNullOrWhiteSpace(info.Language) ? "*" : info.Language));
+            items.Add(new DetailsHyperlink(Properties.Resources.MoreInformation, info.MoreInfoUrl));
 
             //
             // The below code should be the first code after all of the initial property items have been
@@ -304,7 +304,7 @@ namespace SYVIRIO.Views
             //
             var warning = await synchronizer.FindSyncSupportedStatusAsync(info).ConfigureAwait(false);
             if (false == String.IsNullOrEmpty(warning))
-                items.Add(new DetailsItem(Resources.Details_Warning, warning));
+                items.Add(new DetailsItem(Properties.Resources.Details_Warning, warning));
 
             if (info.IsBundle)
             {
@@ -312,10 +312,10 @@ namespace SYVIRIO.Views
                 // resource; OnHyperlinkClick matches on that text and on the label prefix, so both
                 // must stay in step with this row.
                 if (false == expand)
-                    items.Add(new DetailsHyperlink(Resources.UpdatesInThisBundle + " " + info.BundledCount, Resources.Expand));
+                    items.Add(new DetailsHyperlink(Properties.Resources.UpdatesInThisBundle + " " + info.BundledCount, Properties.Resources.Expand));
                 else
                 {
-                    items.Add(new DetailsItem(Resources.UpdatesInThisBundle + " " + info.BundledCount, null));
+                    items.Add(new DetailsItem(Properties.Resources.UpdatesInThisBundle + " " + info.BundledCount, null));
                     var updates = GetUpdatesInBundle(info, settingsData);
                     // Each bundled update is shown as its title followed by its id in braces, for
                     // example "Some Update {0b1c...}" from the B format specifier.
@@ -324,7 +324,7 @@ namespace SYVIRIO.Views
             }
 
             if (false == info.IsBundle && false == info.IsDetectoid)
-                items.Add(new DetailsItem(Resources.Details_NumberOfBundlesContainingUpdate, info.ContainingBundlesCount.ToString(CultureInfo.CurrentCulture)));
+                items.Add(new DetailsItem(Properties.Resources.Details_NumberOfBundlesContainingUpdate, info.ContainingBundlesCount.ToString(CultureInfo.CurrentCulture)));
 
             if (!String.IsNullOrEmpty(info.CustomData1))
                 items.Add(new DetailsItem(XamlResources.CustomData1, info.CustomData1));
@@ -359,7 +359,7 @@ namespace SYVIRIO.Views
                                           var topPackage = CatalogManager.GetPackageInfoById(info.TopOfSupersededChain.Value);
                                           if (topPackage != null)
                                           {
-                                              results.Add(new SupersedeDetailItem(Resources.Details_SupersededBy_Latest, topPackage));
+                                              results.Add(new SupersedeDetailItem(Properties.Resources.Details_SupersededBy_Latest, topPackage));
                                               if (topPackage.SupersededPackages != null)
                                               {
                                                   var supersededBy = topPackage.SupersededPackages
@@ -369,12 +369,12 @@ namespace SYVIRIO.Views
                                                   // package's superseded list, and only that row gets
                                                   // the selected label so it can be found and bolded
                                                   // later.
-                                                  results.AddRange(supersededBy.Select(item => new SupersedeDetailItem(item.PackageId == info.PackageId ? Resources.Details_Selected : String.Empty, item)));
+                                                  results.AddRange(supersededBy.Select(item => new SupersedeDetailItem(item.PackageId == info.PackageId ? Properties.Resources.Details_Selected : String.Empty, item)));
                                               }
                                           } // null != topPackage
                                       } // null != info.TopOfSupersededChain
                                       else
-                                          results.Add(new SupersedeDetailItem(Resources.Details_Selected, info));
+                                          results.Add(new SupersedeDetailItem(Properties.Resources.Details_Selected, info));
 
                                       if (info.SupersededPackages != null && info.SupersededPackages.Count > 0)
                                       {
@@ -385,7 +385,7 @@ namespace SYVIRIO.Views
                                           var superseded = info.SupersededPackages
                                                                .Select(CatalogManager.GetPackageInfoById)
                                                                .Where(pkg => pkg != null);
-                                          results.AddRange(superseded.Select(superseded => new SupersedeDetailItem(superseded.PackageId == firstId ? Resources.Details_Supersedes : String.Empty, superseded)));
+                                          results.AddRange(superseded.Select(superseded => new SupersedeDetailItem(superseded.PackageId == firstId ? Properties.Resources.Details_Supersedes : String.Empty, superseded)));
                                       } // Not so important to show immediate supersedence relationships if there is nothing further back.
 
                                       // Custom superseded updates always go last, below the
@@ -453,8 +453,8 @@ namespace SYVIRIO.Views
                 // The expand link is told apart from real URLs by its visible text and its label
                 // prefix, since both kinds of link share this handler.
                 if (link?.DataContext is DetailsHyperlink hyperlink
-                 && String.Equals(hyperlink.VisibleContent, Resources.Expand, StringComparison.CurrentCulture)
-                 && hyperlink.Label.StartsWith(Resources.UpdatesInThisBundle, StringComparison.CurrentCulture))
+                 && String.Equals(hyperlink.VisibleContent, Properties.Resources.Expand, StringComparison.CurrentCulture)
+                 && hyperlink.Label.StartsWith(Properties.Resources.UpdatesInThisBundle, StringComparison.CurrentCulture))
                 {
                     // Expansion re-queries the stored package with expand set, which rebuilds both
                     // grids.

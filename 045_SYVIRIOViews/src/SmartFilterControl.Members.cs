@@ -37,7 +37,7 @@ namespace SYVIRIO.Views
                 return false;
             }
 
-            TaskDialog.ShowOkError(string.Format(Resources.FilterScheduledCannotBeDeleted_1, filter.Name));
+            TaskDialog.ShowOkError(string.Format(Properties.Resources.FilterScheduledCannotBeDeleted_1, filter.Name));
             return true;
         }
 

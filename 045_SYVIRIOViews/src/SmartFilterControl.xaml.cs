@@ -21,6 +21,7 @@ using SYVIRIO.UserControls.Dialogs;
 using SYVIRIO.Views.Converters;
 using MessageBox = System.Windows.MessageBox;
 using SYVIRIO.Views.Properties;
+using ColumnDescriptor = SYVIRIO.Forms.ColumnDescriptor;
 using DevExpress.Xpf.Grid;
 
 namespace SYVIRIO.Views
@@ -406,7 +407,7 @@ namespace SYVIRIO.Views
 			catch (VersionException e)
 			{
 				Logging.WriteLog(e);
-				TaskDialog.ShowOkWarning(Resources.ErrorTitle, e.Message);
+				TaskDialog.ShowOkWarning(Properties.Resources.ErrorTitle, e.Message);
 				return;
 			}
 
@@ -469,7 +470,7 @@ namespace SYVIRIO.Views
 
 					if (currentFilterIndex == -1)
 					{
-						Logging.WriteLog(Resources.Error_1, "No Standard smart filter.");
+						Logging.WriteLog(Properties.Resources.Error_1, "No Standard smart filter.");
 
 						if (_filterComboItems.Count > 0)
 						{
@@ -565,14 +566,14 @@ namespace SYVIRIO.Views
 		{
 			// Only the OK button counts as consent; closing or cancelling the dialog keeps the
 			// filter.
-			return TaskDialog.ShowOkCancelQuestion(Resources.ConfirmationTitle, string.Format(Resources.ConfirmDeleteSmartFilter_1, filter.Name), string.Empty)
+			return TaskDialog.ShowOkCancelQuestion(Properties.Resources.ConfirmationTitle, string.Format(Properties.Resources.ConfirmDeleteSmartFilter_1, filter.Name), string.Empty)
 				   == TaskDialogButtons.Ok.Id;
 		}
 
 		[SuppressMessage("StyleCop.CSharp.SpacingRules", "SA1001:Commas should be spaced correctly", Justification = "<Pending>")]
 		private static void ShowMessageFilterCannotBeDeleted(string filterName, IReadOnlyCollection<SmartFilterGroup> filtersContaining)
 		{
-			var messageBuilder = new StringBuilder(string.Format(Resources.FilterNestedCannotBeDeleted_1, filterName));
+			var messageBuilder = new StringBuilder(string.Format(Properties.Resources.FilterNestedCannotBeDeleted_1, filterName));
 			// Two line breaks separate the explanation from the list of composites, one name per
 			// line.
 			messageBuilder.AppendLine().AppendLine();

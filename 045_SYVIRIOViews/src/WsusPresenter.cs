@@ -349,7 +349,7 @@ namespace SYVIRIO.Views
                     deployManifest?.DeploymentData?.OriginalUpdateId is null ||
                     deployManifest.DeploymentData.OriginalUpdateId == Guid.Empty
                         ? wsusUpdate.UniqueId
-                        : deployManifest.DeploymentData.OriginalUpdateId.Value);
+                        : deployManifest.DeploymentData.OriginalUpdateId);
 
             var updateEditorData = new UpdateEditorData(
                 wsusUpdate.UniqueId,

@@ -160,7 +160,7 @@ namespace SYVIRIO.Views
             var synchronizer = await WsusFacade.CreateSynchronizerAsync(settingsData).ConfigureAwait(false);
             if (synchronizer == null)
             {
-                return Resources.NoWsusConnection;
+                return Properties.Resources.NoWsusConnection;
             }
 
             return await synchronizer.FindSyncSupportedStatusAsync(wsusInfo, classificationId).ConfigureAwait(false);
@@ -178,7 +178,7 @@ namespace SYVIRIO.Views
                 var bundled = wsusInfo.SelectBundledUpdatesFormatted();
                 if (bundled.Count != 0)
                 {
-                    items.Add(new DetailsItem(Resources.UpdatesInThisBundle + " " + bundled.Count, null));
+                    items.Add(new DetailsItem(Properties.Resources.UpdatesInThisBundle + " " + bundled.Count, null));
                     items.AddRange(bundled.Select(item => new DetailsItem(string.Empty, item)));
                 }
             }
@@ -187,7 +187,7 @@ namespace SYVIRIO.Views
                 var bundles = wsusInfo.SelectContainingUpdatesFormatted();
                 if (bundles.Count != 0)
                 {
-                    items.Add(new DetailsItem(Resources.PublishedBundlesContainingThisUpdate + " " + bundles.Count, null));
+                    items.Add(new DetailsItem(Properties.Resources.PublishedBundlesContainingThisUpdate + " " + bundles.Count, null));
                     items.AddRange(bundles.Select(item => new DetailsItem(string.Empty, item)));
                 }
             }
@@ -203,14 +203,14 @@ namespace SYVIRIO.Views
             var supersededByInfo = wsusInfo.SelectSupersedingFormatted();
             if (supersededByInfo.Count != 0)
             {
-                items.Add(new DetailsItem(Resources.Details_UpdatesThatSupersede, string.Empty));
+                items.Add(new DetailsItem(Properties.Resources.Details_UpdatesThatSupersede, string.Empty));
                 items.AddRange(supersededByInfo.Select(item => new DetailsItem(string.Empty, item)));
             }
 
             var supersedingInfo = wsusInfo.SelectSupersededByFormatted();
             if (supersedingInfo.Count != 0)
             {
-                items.Add(new DetailsItem(Resources.Details_UpdatesSupersededBy, string.Empty));
+                items.Add(new DetailsItem(Properties.Resources.Details_UpdatesSupersededBy, string.Empty));
                 items.AddRange(supersedingInfo.Select(item => new DetailsItem(string.Empty, item)));
             }
 
@@ -230,7 +230,7 @@ namespace SYVIRIO.Views
                 if (arePackagesDisplayed)
                 {
                     items.Add(new DetailsItem(string.Format(CultureInfo.CurrentCulture,
-                        Resources.Details_NotInCurrentCatalog_1, Branded.ShortProductName), string.Empty));
+                        Properties.Resources.Details_NotInCurrentCatalog_1, Branded.ShortProductName), string.Empty));
                 }
             }
             else
@@ -239,14 +239,14 @@ namespace SYVIRIO.Views
                 {
                     items.Add(
                         new DetailsItem(
-                            Resources.Details_CVEID,
+                            Properties.Resources.Details_CVEID,
                             packageInfo.CveId));
                 }
                 if (Licensing.IsIavaEnabled && !string.IsNullOrEmpty(packageInfo.IavaIds))
                 {
                     items.Add(
                         new DetailsItem(
-                            Resources.Details_IavaIds,
+                            Properties.Resources.Details_IavaIds,
                             packageInfo.IavaIds));
                 }
             }
@@ -268,9 +268,9 @@ namespace SYVIRIO.Views
 
                 // The Missing text is appended when the local file path is empty or the file does
                 // not exist.
-                items.Add(new DetailsItem(Resources.Details_ContentLocation, wsusInfo.ContentLocation + (isContentDownloaded ? string.Empty : Resources.Missing)));
-                items.Add(new DetailsItem(Resources.Details_InstallableItem, wsusInfo.CabFileName + (isPackageDownloaded ? string.Empty : Resources.Missing)));
-                items.Add(new DetailsItem(Resources.Details_CabSize, wsusInfo.CabSize.ToString()));
+                items.Add(new DetailsItem(Properties.Resources.Details_ContentLocation, wsusInfo.ContentLocation + (isContentDownloaded ? string.Empty : Properties.Resources.Missing)));
+                items.Add(new DetailsItem(Properties.Resources.Details_InstallableItem, wsusInfo.CabFileName + (isPackageDownloaded ? string.Empty : Properties.Resources.Missing)));
+                items.Add(new DetailsItem(Properties.Resources.Details_CabSize, wsusInfo.CabSize.ToString()));
             }
 
             return items;
@@ -285,21 +285,21 @@ namespace SYVIRIO.Views
         {
             var items = new List<DetailsItem>
             {
-                new DetailsItem(Resources.Details_Severity, wsusInfo.SecurityRating),
-                new DetailsItem(Resources.Details_BulletinID, wsusInfo.BulletinId),
-                new DetailsItem(Resources.Details_ArticleID, wsusInfo.KBArticle),
-                new DetailsItem(Resources.Details_DateReleased, wsusInfo.CreationDateString),
-                new DetailsItem(Resources.Details_DatePublished, wsusInfo.ArrivalDate),
-                new DetailsItem(Resources.Details_MetadataOnly, wsusInfo.IsMetadataOnlyYesNo),
-                new DetailsItem(Resources.Details_Expired, wsusInfo.IsExpired),
-                new DetailsItem(Resources.Details_UpdateID, wsusInfo.Id),
-                new DetailsItem(Resources.Details_Revision, wsusInfo.RevisionId.RevisionNumber.ToString(CultureInfo.CurrentCulture)),
-                new DetailsItem(Resources.Details_Classification, wsusInfo.ClassificationDescription),
-                new DetailsItem(Resources.Details_Approved, wsusInfo.IsApproved),
-                new DetailsItem(Resources.Details_Declined, wsusInfo.IsDeclined),
-                new DetailsItem(Resources.Details_IsSuperseded, wsusInfo.IsSuperseded),
-                new DetailsItem(Resources.Details_Supersedes, wsusInfo.HasSupersededUpdates),
-                new DetailsItem(Resources.Details_UpdateState, wsusInfo.UpdateState),
+                new DetailsItem(Properties.Resources.Details_Severity, wsusInfo.SecurityRating),
+                new DetailsItem(Properties.Resources.Details_BulletinID, wsusInfo.BulletinId),
+                new DetailsItem(Properties.Resources.Details_ArticleID, wsusInfo.KBArticle),
+                new DetailsItem(Properties.Resources.Details_DateReleased, wsusInfo.CreationDateString),
+                new DetailsItem(Properties.Resources.Details_DatePublished, wsusInfo.ArrivalDate),
+                new DetailsItem(Properties.Resources.Details_MetadataOnly, wsusInfo.IsMetadataOnlyYesNo),
+                new DetailsItem(Properties.Resources.Details_Expired, wsusInfo.IsExpired),
+                new DetailsItem(Properties.Resources.Details_UpdateID, wsusInfo.Id),
+                new DetailsItem(Properties.Resources.Details_Revision, wsusInfo.RevisionId.RevisionNumber.ToString(CultureInfo.CurrentCulture)),
+                new DetailsItem(Properties.Resources.Details_Classification, wsusInfo.ClassificationDescription),
+                new DetailsItem(Properties.Resources.Details_Approved, wsusInfo.IsApproved),
+                new DetailsItem(Properties.Resources.Details_Declined, wsusInfo.IsDeclined),
+                new DetailsItem(Properties.Resources.Details_IsSuperseded, wsusInfo.IsSuperseded),
+                new DetailsItem(Properties.Resources.Details_Supersedes, wsusInfo.HasSupersededUpdates),
+                new DetailsItem(Properties.Resources.Details_UpdateState, wsusInfo.UpdateState),
             };
 
 
@@ -323,7 +323,7 @@ namespace SYVIRIO.Views
                 var status = await FindStatusesAsync(wsusInfo, classificationId, settings).ConfigureAwait(false);
                 if (!string.IsNullOrEmpty(status))
                 {
-                    items.Add(new DetailsItem(Resources.Details_Warning, status));
+                    items.Add(new DetailsItem(Properties.Resources.Details_Warning, status));
                 }
             }
             catch (ConnectionException ex)
@@ -334,15 +334,15 @@ namespace SYVIRIO.Views
                 return items;
             }
 
-            items.Add(new DetailsItem(Resources.Details_SupportedLanguages, wsusInfo.Languages));
-            items.Add(new DetailsItem(Resources.Details_Description, wsusInfo.Description));
+            items.Add(new DetailsItem(Properties.Resources.Details_SupportedLanguages, wsusInfo.Languages));
+            items.Add(new DetailsItem(Properties.Resources.Details_Description, wsusInfo.Description));
 
 
             if (wsusInfo.MoreInformationUrls != null)
             {
                 foreach (var moreInformationUrl in wsusInfo.MoreInformationUrls)
                 {
-                    items.Add(new DetailsHyperlink(Resources.MoreInformation, moreInformationUrl));
+                    items.Add(new DetailsHyperlink(Properties.Resources.MoreInformation, moreInformationUrl));
                 }
             }
 
@@ -365,13 +365,13 @@ namespace SYVIRIO.Views
                 var operationState = await ActiveOperationStates.FindAsync(wsusInfo.UniqueId, CancellationToken.None).ConfigureAwait(false);
                 if (operationState != null)
                 {
-                    var statusString = string.Format(CultureInfo.CurrentCulture, Resources.OperationStatusFormat_3,
+                    var statusString = string.Format(CultureInfo.CurrentCulture, Properties.Resources.OperationStatusFormat_3,
                         wsusInfo.OperationStatusString, operationState.LastStatusChange.ToLocalTime(),
                         operationState.Details);
 
                     // Insert at 0 so the failure status is the first row; the error path below
                     // appends it at the end instead.
-                    items.Insert(0, new DetailsItem(Resources.Details_OperationStatus, statusString));
+                    items.Insert(0, new DetailsItem(Properties.Resources.Details_OperationStatus, statusString));
                 }
             }
             catch (Exception ex) when (ex is DatabaseFrameworkException || ex is DataException || ex is VersionException)
@@ -380,18 +380,18 @@ namespace SYVIRIO.Views
                 {
                     // Only a version mismatch is shown to the user; database errors are only
                     // logged and reported as a status row.
-                    TaskDialog.ShowOkWarning(Resources.ErrorTitle, ex.Message, string.Empty);
+                    TaskDialog.ShowOkWarning(Properties.Resources.ErrorTitle, ex.Message, string.Empty);
                 }
 
                 WriteLog(ex.Message);
 
-                var exceptionMessage = string.Format(CultureInfo.CurrentCulture, Resources.ErrorRetrievingStatus_1,
+                var exceptionMessage = string.Format(CultureInfo.CurrentCulture, Properties.Resources.ErrorRetrievingStatus_1,
                     Branded.UILoggingName);
 
-                var statusString = string.Format(CultureInfo.CurrentCulture, Resources.OperationStatusFormat_3,
+                var statusString = string.Format(CultureInfo.CurrentCulture, Properties.Resources.OperationStatusFormat_3,
                     wsusInfo.OperationStatusString, DateTime.Now, exceptionMessage);
 
-                items.Add(new DetailsItem(Resources.Details_OperationStatus, statusString));
+                items.Add(new DetailsItem(Properties.Resources.Details_OperationStatus, statusString));
             }
         }
         #endregion

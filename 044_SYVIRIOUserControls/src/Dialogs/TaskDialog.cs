@@ -138,6 +138,11 @@ namespace SYVIRIO.UserControls.Dialogs
                 TaskDialogIcon.Warning);
         }
 
+        public static void ShowOkWarning([Localizable(true)] string title, [Localizable(true)] string primaryMessage)
+        {
+            ShowOkWarning(null, title, primaryMessage, string.Empty);
+        }
+
         public static void ShowOkWarning(IWin32Window owner, [Localizable(true)] string title, [Localizable(true)] string primaryMessage)
         {
             ShowOkWarning(owner, title, primaryMessage, string.Empty);

@@ -15,7 +15,8 @@ namespace Microsoft.UpdateServices.Administration
 
     public enum UpdateRelationship
     {
-        UpdatesBundledByThisUpdate, UpdatesThatBundleThisUpdate, UpdatesSupersededByThisUpdate, UpdatesThatSupersedeThisUpdate, UpdatesRequiredByThisUpdate
+        UpdatesBundledByThisUpdate, UpdatesThatBundleThisUpdate, UpdatesSupersededByThisUpdate, UpdatesThatSupersedeThisUpdate, UpdatesRequiredByThisUpdate,
+        UpdatesSupersedingThisUpdate = UpdatesThatSupersedeThisUpdate
     }
 
     public class UpdateRevisionId
