@@ -240,7 +240,7 @@ namespace SYVIRIO.Forms
 
             SetProgressText(string.Empty);
 
-            if (TaskDialog.ShowDeleteCancelQuestion(Parent, Resources.SettingsCaption, Resources.ConfirmDeleteCatalogData) == TaskDialogButtons.Delete.Id)
+            if (TaskDialog.ShowDeleteCancelQuestion(Parent, Resources.SettingsCaption, Resources.ConfirmDeleteCatalogData, string.Empty) == TaskDialogButtons.Delete.Id)
             {
                 foreach (UpdatesCatalog catalog in catalogs)
                 {
@@ -505,25 +505,8 @@ namespace SYVIRIO.Forms
                     _alertsController,
                     ForceDownload.No, _catalogProgress, cancellationToken)).ConfigureAwait(true);
 
-            if (parseResults == CatalogParseState.AlreadyImported)
-            {
-                //already imported, welcome back
-                return;
-            }
-
-            //must have a licensed catalog
-            CatalogParseState parseState = await Task
-                .Run(() =>
-                    CatalogManager.BuildCatalogViewModelWorkflowAsync(publisher, _settingsData, _alertsController,
-                        ForceDownload.No,
-                        _catalogProgress, cancellationToken)).ConfigureAwait(true);
-
-            if (parseState != CatalogParseState.Success
-                && parseState != CatalogParseState.AlreadyImported)
-            {
-                return;
-            }
-
+            // 040's parse throws when it fails: one that returns has parsed the catalog, which then
+            // holds parseResults.ViewModel's packages.
             RebindGridAndSelect(catalog.Id);
 
             _catalogsChanged = true;

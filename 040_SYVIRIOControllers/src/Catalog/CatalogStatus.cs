@@ -15,6 +15,11 @@ namespace SYVIRIO.Controllers.Catalog
         Importing,
         Updating,
         Imported,
-        Automatic
+        Automatic,
+
+        // The names that 043's catalogs page uses.
+        ImportInProgress = Importing,
+        UpdateInProgress = Updating,
+        UpdateCatalogExists = Automatic
     }
 }

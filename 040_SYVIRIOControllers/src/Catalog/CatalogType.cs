@@ -9,6 +9,11 @@ namespace SYVIRIO.Controllers.Catalog
         Calvavex = 1,
         Standard = 2,
         User = 3,
-        CustomPackageData = 4
+        CustomPackageData = 4,
+
+        // The names that 043's catalogs page uses: the product's own catalog, a user's catalog and its custom data.
+        Microsoft = Calvavex,
+        UserSuppliedCustom = User,
+        UserSuppliedCustomData = CustomPackageData
     }
 }

@@ -92,6 +92,16 @@ namespace SYVIRIO.Forms.Properties
 
 		internal static string Cancel => ResourceManager.GetString("Cancel", resourceCulture);
 
+		internal static string UserCatalogTitle => ResourceManager.GetString("UserCatalogTitle", resourceCulture);
+
+		internal static string CatalogUrl => ResourceManager.GetString("CatalogUrl", resourceCulture);
+
+		internal static string CatalogDescription => ResourceManager.GetString("CatalogDescription", resourceCulture);
+
+		internal static string UserCatalogNameInUse => ResourceManager.GetString("UserCatalogNameInUse", resourceCulture);
+
+		internal static string UserCatalogUrlInvalid => ResourceManager.GetString("UserCatalogUrlInvalid", resourceCulture);
+
 		internal static string OK => ResourceManager.GetString("OK", resourceCulture);
 
 		internal static string Password => ResourceManager.GetString("Password", resourceCulture);
