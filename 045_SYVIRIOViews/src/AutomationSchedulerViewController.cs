@@ -24,9 +24,8 @@ namespace SYVIRIO.Views
             Argument.NotNull(overview, nameof(overview));
             Argument.NotNull(connectionManager, nameof(connectionManager));
 
-            SccmConnection = new SccmConnection();
+            SccmConnection = new SccmConnectionFactory().GetSccmConnection();
             SccmConnection.SetSiteAndServer(connectionManager);
-            MainViewController.SccmConnection = SccmConnection;
         }
 
         /// <summary>The console's site server.</summary>
@@ -35,26 +34,45 @@ namespace SYVIRIO.Views
         public async Task PatchByCustomFilterAsync()
         {
             SettingsData settingsData = await LoadAsync().ConfigureAwait(true);
-            DialogPresenter.ShowPatchByCustomFilter(settingsData, SccmConnection, _smartFiltersController);
+            if (settingsData != null)
+            {
+                DialogPresenter.ShowPatchByCustomFilter(settingsData, SccmConnection, _smartFiltersController);
+            }
         }
 
         public async Task PatchByCveAsync()
         {
             SettingsData settingsData = await LoadAsync().ConfigureAwait(true);
-            DialogPresenter.ShowPatchByCve(settingsData, SccmConnection, _smartFiltersController);
+            if (settingsData != null)
+            {
+                DialogPresenter.ShowPatchByCve(settingsData, SccmConnection, _smartFiltersController);
+            }
         }
 
         public async Task PatchInstalledProductsAsync()
         {
             SettingsData settingsData = await LoadAsync().ConfigureAwait(true);
-            DialogPresenter.ShowPatchInstalledProducts(settingsData, _smartFiltersController.SmartFilters, SccmConnection);
+            if (settingsData != null)
+            {
+                DialogPresenter.ShowPatchInstalledProducts(settingsData, _smartFiltersController.SmartFilters, SccmConnection);
+            }
         }
 
-        /// <summary>The user's settings and smart filters, which every scheduler offers.</summary>
+        /// <summary>
+        /// The user's settings, with the smart filters that every scheduler offers. Settings that can't be read (no
+        /// database, or one of another version) give null after the migration tool has been offered.
+        /// </summary>
         private async Task<SettingsData> LoadAsync()
         {
+            SettingsData settingsData = await SettingsCache.TryGetSettingsAsync(CancellationToken.None).ConfigureAwait(true);
+            if (settingsData == null)
+            {
+                await DataMigrationPresenter.PresentMigrationDialogsAsync(CancellationToken.None).ConfigureAwait(true);
+                return null;
+            }
+
             await _smartFiltersController.LoadFiltersAsync(CancellationToken.None).ConfigureAwait(true);
-            return await SettingsCache.TryGetSettingsAsync(CancellationToken.None).ConfigureAwait(true);
+            return settingsData;
         }
     }
 }

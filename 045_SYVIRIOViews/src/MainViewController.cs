@@ -1,18 +1,15 @@
 using System.Collections.Generic;
 using System.Linq;
-using SYVIRIO.Controllers.Wmi;
 
 namespace SYVIRIO.Views
 {
     /// <summary>
-    /// What the other parts of the views reach of the catalog's (main) view: the site-server connection that the console
-    /// handed to the views, and the main view's vendor grids when one is shown.
+    /// What the other parts of the views reach of the catalog's (main) view: its packages and vendor grids, when one is
+    /// shown.
     /// </summary>
     internal static class MainViewController
     {
         private static MainViewControl _mainView;
-
-        internal static ISccmConnection SccmConnection { get; set; }
 
         internal static void Register(MainViewControl mainView) => _mainView = mainView;
 

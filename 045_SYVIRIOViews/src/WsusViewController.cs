@@ -28,9 +28,8 @@ namespace SYVIRIO.Views
             Argument.NotNull(connectionManager, nameof(connectionManager));
 
             _overview = overview;
-            SccmConnection = new SccmConnection();
+            SccmConnection = new SccmConnectionFactory().GetSccmConnection();
             SccmConnection.SetSiteAndServer(connectionManager);
-            MainViewController.SccmConnection = SccmConnection;
             _overview.Loaded += OnOverviewLoaded;
             StateEventAggregator.InitDefault();
             StateEventAggregator.Subscribe(this);
