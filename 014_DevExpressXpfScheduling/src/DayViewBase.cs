@@ -15,9 +15,7 @@ namespace DevExpress.Xpf.Scheduling {
 	using DevExpress.Xpf.Scheduling.Internal;
 	using DevExpress.Xpf.Scheduling.VisualData;
 	using DevExpress.XtraScheduler;
-	using DevExpress.XtraScheduler.Commands;
 	using DevExpress.XtraScheduler.Native;
-	using DevExpress.XtraScheduler.StructuredStorage;
 
 	[
 	StyleTypedProperty(Property = "CellStyle", StyleTargetType = typeof(DevExpress.Xpf.Scheduling.Visual.DayCellControl)),

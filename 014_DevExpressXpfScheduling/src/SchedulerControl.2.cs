@@ -7,11 +7,9 @@ using DevExpress.Data.Filtering;
 using DevExpress.Mvvm;
 using DevExpress.Utils;
 using DevExpress.Xpf.Core;
-using DevExpress.Xpf.Scheduling.Utils;
 using DevExpress.Xpf.Scheduling.Visual;
 using DevExpress.XtraPrinting.Native;
 using DevExpress.XtraScheduler;
-using DevExpress.XtraScheduler.Commands;
 using DevExpress.XtraScheduler.Internal;
 using DevExpress.XtraScheduler.Native;
 namespace DevExpress.Xpf.Scheduling {

@@ -22,7 +22,6 @@ using DevExpress.Xpf.Scheduling.Visual;
 using DevExpress.XtraPrinting.Native;
 using DevExpress.XtraScheduler;
 using DevExpress.XtraScheduler.Native;
-using InternalStrings = DevExpress.XtraScheduler.Native.Strings;
 namespace DevExpress.Xpf.Scheduling {
 	#region TimelineView
 	[

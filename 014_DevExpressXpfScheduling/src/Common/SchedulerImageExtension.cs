@@ -4,7 +4,6 @@ using System.Windows.Media;
 using System.Globalization;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Core.Native;
-using DevExpress.XtraEditors;
 namespace DevExpress.Xpf.Scheduling.Common {
 	public class SchedulerImageExtension : DXImageExtensionBase {
 		/// <summary>

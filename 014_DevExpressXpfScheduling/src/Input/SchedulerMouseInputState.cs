@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using ResizeMode = DevExpress.Xpf.Scheduling.Commands.ResizeMode;
 namespace DevExpress.Xpf.Scheduling.Input {
 	/// <summary>
 	/// Base for one state of the mouse input handler. Every event handler is a no-op by default, so

@@ -12,7 +12,6 @@ using DevExpress.Xpf.Scheduling;
 
 using System.Diagnostics.CodeAnalysis;
 using DevExpress.XtraScheduler.Internal;
-using DevExpress.Mvvm.DataAnnotations;
 
 namespace DevExpress.Xpf.Scheduling.Internal {
 	/// <summary>

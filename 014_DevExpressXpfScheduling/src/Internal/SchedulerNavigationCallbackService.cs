@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using DevExpress.Xpf.Editors.DateNavigator;
 using DevExpress.Xpf.Scheduling.Native;
-using DevExpress.Xpf.Scheduling.Native.Internal;
 using DevExpress.XtraScheduler;
 
 namespace DevExpress.Xpf.Scheduling.Internal {

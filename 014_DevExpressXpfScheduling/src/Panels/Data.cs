@@ -20,6 +20,8 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 		where TChild : HeaderControl {
 		public static readonly DependencyProperty ItemContainerFirstItemShowLeftBorderProperty;
 		public static readonly DependencyProperty FirstItemContainerFirstItemShowLeftBorderProperty;
+		/// <summary>The panel's scroll position, in containers (the horizontal offset of the scroll info it shares with its containers).</summary>
+		protected double ScrollOffset { get { return ((IScrollPanel)this).HScrollInfo.Offset; } }
 		static HeadersContainersPanelBase() {
 			// A change to ItemContainerFirstItemShowLeftBorder is pushed to every existing child
 			// at once, while FirstItemContainerFirstItemShowLeftBorder has no change callback and

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media.Animation;
 using DevExpress.Xpf.Scheduling.Internal;
-using DevExpress.Xpf.Scheduling.SelectionBackground;
 using DevExpress.Xpf.Scheduling.Visual;
 
 namespace DevExpress.Xpf.Scheduling.Panels {

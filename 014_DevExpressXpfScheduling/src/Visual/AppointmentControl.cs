@@ -10,7 +10,6 @@ using DevExpress.Mvvm.Native;
 using DevExpress.Mvvm.UI.Native;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Core.Native;
-using DevExpress.Xpf.Editors.Flyout.Native;
 using DevExpress.Xpf.Scheduling.Internal;
 using DevExpress.Xpf.Scheduling.VisualData;
 using DevExpress.Xpf.Editors.Flyout;
@@ -514,7 +513,7 @@ namespace DevExpress.Xpf.Scheduling.Visual {
 				});
 			}
 			else {
-				ContentPresenter.Do(x => x.Opacity = null);
+				ContentPresenter.Do(x => x.ClearValue(UIElement.OpacityProperty));
 				EditorPresenter.Do(x => {
 					x.Visibility = Visibility.Collapsed;
 					x.Content = null;

@@ -72,7 +72,7 @@ namespace DevExpress.Xpf.Scheduling.Visual {
             // Timeline and schedule layouts share this view type. Its ViewMode picks which
             // template is used, and neither layout depends on the grouping.
             if (view is TimelineView)
-                return view.TimelineView.ViewMode == ViewMode.Timeline ? GetTimelineView(groupType) : GetScheduleView(groupType);
+                return view.TimelineView.ViewMode == Internal.TimelineViewMode.TimeLine ? GetTimelineView(groupType) : GetScheduleView(groupType);
             if (view is AgendaView)
                 return GetAgendaView(groupType);
             if (view is ListView)

@@ -74,7 +74,7 @@ namespace DevExpress.Xpf.Scheduling.Visual {
 		/// otherwise the handler is attached to the view's current controller.
 		/// </summary>
 		void TimelineViewModeChanged(object sender, EventArgs e) {
-			if(View.TimelineView.ViewMode == SchedulerViewMode.Vertical) {
+			if(View.TimelineView.ViewMode == Internal.TimelineViewMode.Day) {
 				if(scaleController != null) {
 					scaleController.VisibleTimeScales.CollectionChanged -= OnVisibleTimeScalesCollectionChanged;
 				}
