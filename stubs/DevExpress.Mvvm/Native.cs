@@ -37,6 +37,11 @@ namespace DevExpress.Mvvm.Native {
 
 	public class DXReadOnlyObservableCollection<T> : ReadOnlyObservableCollection<T> {
 		public DXReadOnlyObservableCollection(ObservableCollection<T> list) : base(list) { }
+		/// <summary>The change notification, public (the base class keeps it protected).</summary>
+		public new event System.Collections.Specialized.NotifyCollectionChangedEventHandler CollectionChanged {
+			add { base.CollectionChanged += value; }
+			remove { base.CollectionChanged -= value; }
+		}
 	}
 }
 

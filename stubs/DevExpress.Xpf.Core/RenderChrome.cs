@@ -44,7 +44,8 @@ namespace DevExpress.Xpf.Core.Native {
 		public FrameworkRenderElement Factory { get; }
 		public string Name { get; set; }
 		public Visibility Visibility { get; set; }
-		public double Opacity { get; set; } = 1d;
+		/// <summary>The opacity set on the element; null: none set (drawn opaque).</summary>
+		public double? Opacity { get; set; }
 		public double Width { get; set; } = double.NaN;
 		public double Height { get; set; } = double.NaN;
 		public Thickness Margin { get; set; }

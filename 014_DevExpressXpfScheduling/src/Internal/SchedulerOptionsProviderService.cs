@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows;
 using DevExpress.Xpf.Editors.DateNavigator;
 using DevExpress.XtraScheduler;
+using DevExpress.XtraScheduler.Native;
 
 namespace DevExpress.Xpf.Scheduling.Internal {
 	/// <summary>

@@ -513,7 +513,7 @@ namespace DevExpress.Xpf.Scheduling.Visual {
 				});
 			}
 			else {
-				ContentPresenter.Do(x => x.ClearValue(UIElement.OpacityProperty));
+				ContentPresenter.Do(x => x.Opacity = null);
 				EditorPresenter.Do(x => {
 					x.Visibility = Visibility.Collapsed;
 					x.Content = null;

@@ -241,7 +241,7 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 						   container.SetEmptyState();
 					   else if (container.State == ContainerState.Empty)
 						   container.SetDirtyState();
-					}, removeEmptyContainersRequired: false);
+					});
 			}
 		}
 		DateTimeRange CreateVisibleInterval(DateTimeRange visibleInterval, IList<DateTimeRange> discreteIntervals) {
