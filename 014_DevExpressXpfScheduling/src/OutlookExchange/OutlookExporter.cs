@@ -123,7 +123,7 @@ namespace DevExpress.Xpf.Scheduling.OutlookExchange {
 				if (appointmentItem == null) return;
 				eventArgs = new AppointmentItemSynchronizingEventArgs(appointmentItem);
 			}
-			eventArgs.Operation = e.Operation;
+			eventArgs.Operation = (SynchronizeOperation)e.Operation;
 			RaiseOnAppointmentItemSynchronizing(eventArgs);
 			// Cancel flows back so a subscriber can skip this item.
 			e.Cancel = eventArgs.Cancel;

@@ -103,7 +103,7 @@ namespace DevExpress.Xpf.Scheduling.OutlookExchange {
 			AppointmentItem appointmentItem = innerImporter.FindAppointmentItem(e.Appointment);
 			if (appointmentItem == null) return;
 			AppointmentItemSynchronizingEventArgs eventArgs = new AppointmentItemSynchronizingEventArgs(appointmentItem);
-			eventArgs.Operation = e.Operation;
+			eventArgs.Operation = (SynchronizeOperation)e.Operation;
 			RaiseOnAppointmentItemSynchronizing(eventArgs);
 			e.Cancel = eventArgs.Cancel;
 		}
