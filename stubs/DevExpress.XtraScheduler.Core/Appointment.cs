@@ -13,6 +13,8 @@ namespace DevExpress.XtraScheduler {
 		AppointmentType Type { get; }
 		/// <summary>True for a changed or deleted occurrence of a pattern.</summary>
 		bool IsException { get; }
+		/// <summary>True for an appointment that stands by itself: a normal one or a pattern.</summary>
+		bool IsBase { get; }
 		DateTime Start { get; set; }
 		DateTime End { get; set; }
 		TimeSpan Duration { get; set; }
@@ -88,7 +90,16 @@ namespace DevExpress.XtraScheduler.Native {
 		public string Name { get; set; }
 		public object Value { get; set; }
 	}
-	public class CustomFieldCollection : Collection<CustomField> { }
+	public class CustomFieldCollection : Collection<CustomField> {
+		/// <summary>The value of the field of that name (null where there is none); setting adds the field where it is missing.</summary>
+		public object this[string name] {
+			get { foreach(CustomField field in this) if(field.Name == name) return field.Value; return null; }
+			set {
+				foreach(CustomField field in this) if(field.Name == name) { field.Value = value; return; }
+				Add(new CustomField(name, value));
+			}
+		}
+	}
 
 	public interface IInternalAppointment {
 		object RecurrenceInfoId { get; set; }
@@ -125,6 +136,7 @@ namespace DevExpress.XtraScheduler.Internal.Implementations {
 		public object Id { get; }
 		public AppointmentType Type { get; }
 		public bool IsException { get { return Type == AppointmentType.ChangedOccurrence || Type == AppointmentType.DeletedOccurrence; } }
+		public bool IsBase { get { return Type == AppointmentType.Normal || Type == AppointmentType.Pattern; } }
 		public TimeZoneEngine TimeZoneEngine { get; set; }
 		public DateTime Start { get { return start; } set { TimeSpan d = Duration; start = value; end = value + d; } }
 		public DateTime End { get { return end; } set { end = value < start ? start : value; } }
