@@ -27,5 +27,6 @@ namespace DevExpress.Utils {
 namespace DevExpress.XtraScheduler.Native {
 	public static class Exceptions {
 		public static void ThrowArgumentException(string name, object value) { DevExpress.Exceptions.ThrowArgumentException(name, value); }
+		public static void ThrowArgumentNullException(string name) { DevExpress.Exceptions.ThrowArgumentNullException(name); }
 	}
 }

@@ -25,7 +25,7 @@ namespace DevExpress.XtraScheduler {
 	/// <summary>The id an appointment has in the other calendar.</summary>
 	public class ExchangeAppointmentEventArgs : AppointmentEventArgs {
 		public ExchangeAppointmentEventArgs(Appointment appointment) : base(appointment) { }
-		public string Id { get; set; }
+		public object Id { get; set; }
 	}
 	public delegate void ExchangeAppointmentEventHandler(object sender, ExchangeAppointmentEventArgs e);
 	public class AppointmentSynchronizingEventArgs : AppointmentCancelEventArgs {

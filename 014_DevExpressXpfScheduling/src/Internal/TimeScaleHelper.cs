@@ -47,7 +47,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			} else
 				return null;
 		}
-		public static IEnumerable<XtraScheduler.TimeScale> ConvertToXtraTimeScales(IEnumerable<ITimeScale> scales) {
+		public static IEnumerable<XtraScheduler.TimeScale> ConvertToXtraTimeScales(this IEnumerable<ITimeScale> scales) {
 			// Unknown scale types are dropped rather than passed on as nulls.
 			var xtraScales = scales.Select(x => ConvertToXtraTimeScale(x)).Where(x => x != null).ToList();
 			return xtraScales;

@@ -201,7 +201,7 @@ namespace DevExpress.Xpf.Scheduling.Reporting {
 			set { throw new System.InvalidOperationException(); }
 		}
 		XtraScheduler.FirstDayOfWeek ISchedulerPrintAdapterPropertiesBase.FirstDayOfWeek {
-			get { return FirstDayOfWeek ?? scheduler.FirstDayOfWeek; }
+			get { return FirstDayOfWeek ?? (XtraScheduler.FirstDayOfWeek)System.Enum.Parse(typeof(XtraScheduler.FirstDayOfWeek), scheduler.FirstDayOfWeek.ToString()); }
 			set { throw new System.InvalidOperationException(); }
 		}
 		XtraScheduler.TimeZoneHelper ISchedulerPrintAdapterPropertiesBase.TimeZoneHelper {

@@ -33,9 +33,9 @@ namespace DevExpress.XtraScheduler.Exchange {
 		/// <summary>The appointment's id in the other calendar: the core id, as a handler may replace it.</summary>
 		protected string GetForeignId(Appointment apt) {
 			object core = GetAppointmentForeignIdCore(apt);
-			var args = new ExchangeAppointmentEventArgs(apt) { Id = core?.ToString() };
+			var args = new ExchangeAppointmentEventArgs(apt) { Id = core };
 			RaiseGetAppointmentForeignId(args);
-			return args.Id;
+			return args.Id?.ToString();
 		}
 		protected void RaiseGetAppointmentForeignId(ExchangeAppointmentEventArgs args) { GetAppointmentForeignId?.Invoke(this, args); }
 		protected virtual object GetAppointmentForeignIdCore(Appointment apt) { return apt.Id; }
