@@ -14,9 +14,9 @@ namespace DevExpress.XtraScheduler.Exchange {
 		public void Terminate() { termination = true; }
 		protected void ResetTermination() { termination = false; }
 
-		/// <summary>How many objects the source holds; counted on first read.</summary>
+		/// <summary>How many objects the source holds: as counted by the last run, else as the source holds now.</summary>
 		public int SourceObjectCount {
-			get { if(sourceObjectCount < 0) sourceObjectCount = CalculateSourceObjectCount(); return sourceObjectCount; }
+			get { return sourceObjectCount >= 0 ? sourceObjectCount : CalculateSourceObjectCount(); }
 		}
 		protected void SetSourceObjectCount(int count) { sourceObjectCount = count; }
 		protected internal virtual int CalculateSourceObjectCount() { return 0; }

@@ -105,11 +105,10 @@ namespace DevExpress.XtraScheduler.iCalendar {
 			FillAppointment(apt, ev);
 			return apt;
 		}
-		/// <summary>Raises the foreign id (the event's UID) and importing events, then commits what no handler cancelled.</summary>
+		/// <summary>Raises the importing event and, for what no handler cancelled, the foreign id (the event's UID); then commits it.</summary>
 		protected void ImportEvent(Appointment apt, VEvent ev) {
-			var foreignId = new ExchangeAppointmentEventArgs(apt) { Id = ev.UniqueIdentifier?.Value };
-			RaiseGetAppointmentForeignId(foreignId);
 			if(RaiseImporting(new iCalendarAppointmentImportingEventArgs(apt, ev))) return;
+			RaiseGetAppointmentForeignId(new ExchangeAppointmentEventArgs(apt) { Id = ev.UniqueIdentifier?.Value });
 			CommitImport(apt, ev);
 		}
 		protected internal virtual void CommitImport(Appointment apt, VEvent ev) {
