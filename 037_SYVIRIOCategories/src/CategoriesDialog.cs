@@ -9,7 +9,8 @@ using Microsoft.ConfigurationManagement.AdminConsole;
 using SYVIRIO.Branding;
 using SYVIRIO.Controllers;
 using SYVIRIO.Controllers.Categories;
-using SYVIRIO.Controllers.WQL;
+using SYVIRIO.Controllers.Wmi;
+using SYVIRIO.Controllers.Wsus;
 using SYVIRIO.UserControls;
 using MELRERO.Wsus.Publisher;
 
@@ -400,7 +401,7 @@ namespace SYVIRIO.Categories {
         private bool RefreshCategories() {
             try {
                 using (var commands = new SccmCommands(_sccmServerName)) {
-                    _categories = commands.FindCategorySubscriptions();
+                    _categories = commands.FindCategorySubscriptions().ToList();
                 }
                 WsusManager.AdjustForNewAndDeletedCategories(_categories);
                 UpdateCategoryNotices();
@@ -433,7 +434,7 @@ namespace SYVIRIO.Categories {
                 using (new WaitCursor()) {
                     using (var commands = new SccmCommands(_sccmServerName)) {
                         try {
-                            commands.SetSubscription(alteredCategories);
+                            commands.SetSubscription(alteredCategories.ToList());
                             await WsusManager.SynchronizeCategoriesOnlyAsync();
                         }
                         catch (System.Net.WebException ex) {

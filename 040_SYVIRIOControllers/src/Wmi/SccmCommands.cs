@@ -19,7 +19,7 @@ namespace SYVIRIO.Controllers.Wmi
     /// <summary>
     /// The console commands, run as WQL queries and methods on the site server of the connection.
     /// </summary>
-    public sealed class SccmCommands : ISccmCommands
+    public sealed partial class SccmCommands : ISccmCommands
     {
         /// <summary>Site sync states of SMS_SUPSyncStatus.LastSyncState.</summary>
         private const int SyncStarted = 6701, SyncDone = 6702, SyncFailed = 6703, SyncInProgress = 6704;

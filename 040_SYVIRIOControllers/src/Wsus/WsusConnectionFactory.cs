@@ -53,6 +53,11 @@ namespace SYVIRIO.Controllers.Wsus
         internal static Version WsusClientVersion => _wsusClientVersion;
 
         /// <summary>
+        /// The connection made last, or <c>null</c> if none was made or the last attempt failed.
+        /// </summary>
+        internal static IWsusConnection CurrentConnection => _wsusConnection;
+
+        /// <summary>
         /// Ensures connection information is present before running code that
         /// requires it.
         /// </summary>

@@ -17,7 +17,7 @@ namespace SYVIRIO.Controllers.Wsus
     /// <summary>
     /// Manages Wsus methods.
     /// </summary>
-    public static class WsusManager
+    public static partial class WsusManager
     {
         /// <summary>
         /// Checks and recovers package folders.
