@@ -4,7 +4,8 @@ using SYVIRIO.Controllers;
 namespace SYVIRIO.AutoPublish
 {
     /// <summary>
-    /// The start of the automation tool that the scheduled tasks run. One workflow runs at a time (GlobalMutex);
+    /// The start of the automation tool that the scheduled tasks run. The argument lines (the usage on a usage conflict)
+    /// go to the log of the current profile, or of the -onbehalfof user's. One workflow runs at a time (GlobalMutex);
     /// a second start returns SignedPublisherRunning. The sync-complete monitor, which a publishing run starts as a
     /// second process of this program, keeps its own mutex in the launcher instead.
     /// </summary>
@@ -17,6 +18,17 @@ namespace SYVIRIO.AutoPublish
         {
             var arguments = new PublisherArguments(args);
             ReturnCode result = arguments.ProcessArguments();
+            Logging.SetLoggingConfiguration(LoggingConfiguration.Create());
+            if (!string.IsNullOrEmpty(arguments.OnBehalfOfSid))
+            {
+                PropertiesController.RunOnBehalfOf(arguments.OnBehalfOfSid);
+            }
+
+            foreach (string line in arguments.LoggingStrings)
+            {
+                Logging.WriteLog(line);
+            }
+
             if (result != ReturnCode.Success)
             {
                 return (int)result;
@@ -48,7 +60,7 @@ namespace SYVIRIO.AutoPublish
         {
             using (var launcher = new AutoPublishLauncher(arguments))
             {
-                return (int)launcher.LaunchAutoPublishWorkflowAsync().GetAwaiter().GetResult();
+                return (int)launcher.PerformWorkflowAsync().GetAwaiter().GetResult();
             }
         }
     }
