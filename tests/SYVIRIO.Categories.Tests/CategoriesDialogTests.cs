@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using MELRERO.Wsus.Publisher;
@@ -97,6 +98,58 @@ namespace SYVIRIO.Categories.Tests
             {
                 Assert.True(commands.FindCategorySubscriptions().Single(category => category.Name == "Tool").IsSubscribed);
                 Assert.Equal(1u, commands.FindSmsRevisionNumber(_updateId));
+            }
+        }
+
+        [Fact]
+        public void DeletingAProductStartsTheAutomationToolWithItsCategory()
+        {
+            using (var commands = new SccmCommands(_siteName))
+            {
+                commands.SynchronizeNow(false);
+            }
+            Assert.NotNull(new WsusConnectionFactory().ConnectAsync(WsusServer.FindWsusServer(_siteName)).Result);
+            string logFile = Path.Combine(PropertiesController.UserDataFolder, "Publisher.log");
+            long logLength = File.Exists(logFile) ? new FileInfo(logFile).Length : 0;
+
+            Ui.Run(() =>
+            {
+                using (var connection = new WqlConnectionManager())
+                using (var dialog = new CategoriesDialog { ConnectionManager = connection })
+                {
+                    connection.Connect(_siteName);
+                    dialog.Show();
+                    var tree = (TreeView)dialog.Controls.Find("deleteTree", true)[0];
+                    Pump(() => tree.Nodes.Count > 0);
+                    var tool = tree.Nodes[0].Nodes[0].Nodes[0];
+                    Assert.Equal(("Tool", false), (tool.Text, tool.Checked));
+
+                    tool.Checked = true;
+                    ((TabControl)dialog.Controls.Find("tabControl1", true)[0]).SelectedIndex = 1;
+                    Ui.ClickInNextDialog("Yes");
+                    Ui.ClickInNextDialog("OK");
+                    ((Button)dialog.Controls.Find("btnDeleteCategories", true)[0]).PerformClick();
+                }
+            });
+
+            // The tool (036, beside the console's assemblies) logs the list file it was started with, upper-cased as it
+            // keeps its arguments.
+            string logged = null;
+            Pump(() => (logged = Regex.Match(Log(logFile, logLength), "Category list file: (.+)").Groups[1].Value.Trim()) != string.Empty);
+            string listFile = Directory.GetFiles(Path.GetTempPath()).Single(file => string.Equals(file, logged, StringComparison.OrdinalIgnoreCase));
+            using (var commands = new SccmCommands(_siteName))
+            {
+                Assert.Equal(commands.FindCategorySubscriptions().Single(category => category.Name == "Tool").CategoryInstanceUniqueId, File.ReadAllText(listFile));
+            }
+        }
+
+        private static string Log(string logFile, long start)
+        {
+            using (var log = new FileStream(logFile, FileMode.OpenOrCreate, FileAccess.Read, FileShare.ReadWrite))
+            using (var reader = new StreamReader(log))
+            {
+                log.Position = Math.Min(start, log.Length);
+                return reader.ReadToEnd();
             }
         }
 
