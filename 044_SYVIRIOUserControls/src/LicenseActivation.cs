@@ -7,6 +7,7 @@ namespace SYVIRIO.UserControls
     using SYVIRIO.Controllers;
     using SYVIRIO.Controllers.Licensing;
     using SYVIRIO.Controllers.Settings;
+    using SYVIRIO.UserControls.Dialogs;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
@@ -15,6 +16,7 @@ namespace SYVIRIO.UserControls
     using System.IO;
     using System.Linq;
     using System.Text;
+    using System.Threading;
     using System.Threading.Tasks;
     using System.Windows.Forms;
     using SYVIRIO.Branding;
@@ -22,7 +24,7 @@ namespace SYVIRIO.UserControls
     using MELRERO.Core.Collections.Generic;
     using MELRERO.Core.Net;
     using Resources = SYVIRIO.UserControls.Properties.Resources;
-    using BrandingResources = SYVIRIO.Branding.Resources;
+    using BrandingResources = SYVIRIO.Branding.Images;
 
     /// <summary>
     ///     This is the control for license activation.
@@ -75,7 +77,7 @@ namespace SYVIRIO.UserControls
             this.keyInput.MaxItems = 20;
             this.keyInput.MaxLength = 25;
             this.keyInput.InputValidator = ActivationController.IsProbableKey;
-            SettingsData settingsData = SettingsData.Load(Path.Combine(PropertiesController.DataFilesLocation, SettingsData.SettingsFile));
+            SettingsData settingsData = SettingsDataFactory.GetSettingsForCurrentUserAsync(CancellationToken.None).GetAwaiter().GetResult();
             // Show offline activation as chosen method when the settings say to run disconnected
             if (settingsData.RunDisconnected)
             {
@@ -136,10 +138,9 @@ namespace SYVIRIO.UserControls
         /// </summary>
         static string PromptUserForFile()
         {
-            var filters = FileAndFolderUtilities.GetFilterItem(string.Empty, string.Empty, "*.xml");
+            var filters = FileDialogExtensions.GetFilterItem(string.Empty, "*.xml");
             var title = Resources.OpenLicenseInfo;
-            string path = FileAndFolderUtilities.OpenFile(
-                false,
+            string path = FileDialogExtensions.OpenFile(
                 true,
                 filters,
                 0,
@@ -246,7 +247,7 @@ namespace SYVIRIO.UserControls
                 }
             }
 
-            Errors.Display(this, message, Resources.ActivationError);
+            TaskDialog.ShowOkError(this, Resources.ActivationError, message.ToString());
         }
 
         Task<ActivationResultWithMessage> ActivateOnlineAsync(bool trial)
@@ -296,7 +297,7 @@ namespace SYVIRIO.UserControls
         /// </summary>
         void CommitActivation(IEnumerable<ActivationKeyInfo> activationKeys)
         {
-            string message = ConsoleController.CheckExpiredLicense(false);
+            string message = ConsoleController.CheckExpiredLicense(false).Item1;
             if (!string.IsNullOrEmpty(message))
             {
                 this.SetStatus(Resources.WarningKeyExpired, BrandingResources.Exclamation);
@@ -323,7 +324,7 @@ namespace SYVIRIO.UserControls
                 if (!trial)
                 {
                     keys = this.GetKeysFromUI()
-                        .Select(key => new ActivationKey(key, KeyType.Online)).ToArray();
+                        .Select(key => new STActivationKey(key)).ToArray();
                 }
                 else
                 {
@@ -461,7 +462,7 @@ namespace SYVIRIO.UserControls
         void ShowErrorAfterActivation(ActivationResultWithMessage result)
         {
             string shortMessage;
-            if (result.ConnectionError == LicensingConnectionError.RequestError || result.ConnectionError == LicensingConnectionError.ResponseError)
+            if (result.ConnectionError == LicensingConnectionError.None)
             {
                 shortMessage = result.ErrorNumber.ToLocalizedString();
             }
@@ -473,7 +474,7 @@ namespace SYVIRIO.UserControls
             this.SetStatus(shortMessage ?? LicensingConnectionError.ResponseError.ToLocalizedString(), BrandingResources.Exclamation);
             if (shortMessage == null)
             {
-                this.InvokeIfRequired(_ => Errors.Display(this.ParentForm, new StringBuilder(result.ErrorMessage), Resources.ActivationError));
+                this.InvokeIfRequired(_ => TaskDialog.ShowOkError(this.ParentForm, Resources.ActivationError, result.ErrorMessage));
             }
             
             this.ToggleUIWhileLoading(true);
@@ -535,8 +536,8 @@ namespace SYVIRIO.UserControls
         /// </summary>
         void InitializeProxy()
         {
-            SettingsData settingsData = SettingsData.Load(Path.Combine(PropertiesController.DataFilesLocation, SettingsData.SettingsFile));
-            _useProxy = settingsData.UseProxyCredentials;
+            SettingsData settingsData = SettingsDataFactory.GetSettingsForCurrentUserAsync(CancellationToken.None).GetAwaiter().GetResult();
+            _useProxy = settingsData.UseProxy;
             if (_useProxy && ProxyCredentialController.TryLoadCredential(out _proxyCredential))
             {
                 MELRERO.Core.Net.ProxyCredentials.InitGlobalProxy(new MELRERO.Core.Net.ProxyCredentials(_proxyCredential));

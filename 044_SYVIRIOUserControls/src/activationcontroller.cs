@@ -9,6 +9,7 @@ namespace SYVIRIO.UserControls
     using MELRERO.Core;
     using MELRERO.Core.Collections.Generic;
     using MELRERO.Licensing.Common;
+    using ConnectionException = MELRERO.Licensing.Common.ConnectionException;
     using SYVIRIO.Controllers;
     using SYVIRIO.Controllers.Licensing;
 

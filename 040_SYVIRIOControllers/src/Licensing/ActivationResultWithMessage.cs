@@ -30,7 +30,7 @@ namespace SYVIRIO.Controllers.Licensing {
         public ErrorNumber ErrorNumber => _errorNumber;
 
         /// <exception cref="ArgumentNullException"><paramref name="ex"/> is null.</exception>
-        public static ActivationResultWithMessage CreateError(ConnectionException ex) {
+        public static ActivationResultWithMessage CreateError(MELRERO.Licensing.Common.ConnectionException ex) {
             Argument.NotNull(ex, nameof(ex));
             // Error number -1 marks a failure that reached no server response, matching the check
             // in the licensing overload.

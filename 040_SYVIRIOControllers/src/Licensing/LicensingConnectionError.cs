@@ -11,6 +11,12 @@ namespace SYVIRIO.Controllers.Licensing
         None,
         Unknown,
         ConnectionTimeout,
-        UnauthorizedAccess
+        UnauthorizedAccess,
+
+        /// <summary>
+        /// The server answered with nothing that could be used.
+        /// </summary>
+        ResponseError,
+        UnknownError = Unknown
     }
 }

@@ -2,13 +2,13 @@ using SYVIRIO.Controllers.Properties;
 
 namespace SYVIRIO.Controllers.Licensing
 {
-    internal static class LicensingConnectionErrorExtensions
+    public static class LicensingConnectionErrorExtensions
     {
         /// <summary>
         /// The message for a connection error; null where there is none, so that callers fall back
         /// to the exception's text.
         /// </summary>
-        internal static string ToLocalizedString(this LicensingConnectionError connectionError)
+        public static string ToLocalizedString(this LicensingConnectionError connectionError)
         {
             switch (connectionError)
             {
@@ -16,6 +16,8 @@ namespace SYVIRIO.Controllers.Licensing
                     return Resources.ErrorServerUnavailable;
                 case LicensingConnectionError.UnauthorizedAccess:
                     return Resources.ErrorUnauthorizedAccess;
+                case LicensingConnectionError.ResponseError:
+                    return MELRERO.Licensing.Common.ErrorNumber.Unexpected.ToLocalizedString();
                 default:
                     return null;
             }

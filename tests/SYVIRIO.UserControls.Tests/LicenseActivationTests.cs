@@ -1,0 +1,54 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
+using System.Xml;
+using RefusingLicenseServer;
+using SYVIRIO.Controllers;
+using SYVIRIO.Controllers.Licensing;
+using Xunit;
+
+namespace SYVIRIO.UserControls.Tests
+{
+    // The licence activation control's controller (ActivationController): keys taken from pasted text, and an online
+    // activation at the activation server that the settings name, the refusing stand-in here.
+    public class LicenseActivationTests
+    {
+        private const string Key = "ABCDE12345FGHIJ67890KLMNO";
+        private static readonly Type Controller = typeof(LicenseActivation).Assembly.GetType("SYVIRIO.UserControls.ActivationController");
+
+        [Fact]
+        public void OnlineActivationOfAKeyIsRefusedAndNoLicenceKept()
+        {
+            using (var server = new RefusingServer(401))
+            {
+                string config = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SYVIRIO.Controllers.dll.config");
+                var document = new XmlDocument();
+                document.Load(config);
+                document.SelectSingleNode("//setting[@name='ValidationUrl']/value").InnerText = $"{server.Uri}/validation/";
+                document.Save(config);
+                string license = Path.Combine(PropertiesController.ApplicationDataPath, "License");
+                File.Delete(license);
+
+                var result = Call<Task<ActivationResultWithMessage>>("ActivateKeysAsync", (IReadOnlyCollection<string>)new[] { Key }).Result;
+
+                Assert.Equal(1, server.Requests);
+                Assert.Contains("401", result.ErrorMessage);
+                Assert.Equal(LicensingConnectionError.Unknown, result.ConnectionError);
+                Assert.False(File.Exists(license));
+            }
+        }
+
+        [Fact]
+        public void PastedTextGivesEachWellFormedKeyOnce()
+        {
+            var keys = Call<ICollection<string>>("FindKeys", "abcde-12345-fghij-67890-klmno\r\nABCDE 12345 FGHIJ 67890 KLMNO\tnot a key\nABCDE12345FGHIJ67890KLMN!");
+            Assert.Equal(new[] { Key }, keys);
+        }
+
+        private static T Call<T>(string method, params object[] args) =>
+            (T)Controller.GetMethods(BindingFlags.Static | BindingFlags.NonPublic).First(m => m.Name == method && m.GetParameters().Length == args.Length).Invoke(null, args);
+    }
+}
