@@ -19,26 +19,39 @@ namespace SYVIRIO.UserControls.Tests
         private const string Key = "ABCDE12345FGHIJ67890KLMNO";
         private static readonly Type Controller = typeof(LicenseActivation).Assembly.GetType("SYVIRIO.UserControls.ActivationController");
 
+        // In an application domain of its own, whose PropertiesController reads the settings pointed at the stand-in.
         [Fact]
         public void OnlineActivationOfAKeyIsRefusedAndNoLicenceKept()
         {
+            string configFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SYVIRIO.Controllers.dll.config");
+            string config = File.ReadAllText(configFile);
             using (var server = new RefusingServer(401))
             {
-                string config = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SYVIRIO.Controllers.dll.config");
                 var document = new XmlDocument();
-                document.Load(config);
+                document.LoadXml(config);
                 document.SelectSingleNode("//setting[@name='ValidationUrl']/value").InnerText = $"{server.Uri}/validation/";
-                document.Save(config);
-                string license = Path.Combine(PropertiesController.ApplicationDataPath, "License");
-                File.Delete(license);
-
-                var result = Call<Task<ActivationResultWithMessage>>("ActivateKeysAsync", (IReadOnlyCollection<string>)new[] { Key }).Result;
-
-                Assert.Equal(1, server.Requests);
-                Assert.Contains("401", result.ErrorMessage);
-                Assert.Equal(LicensingConnectionError.Unknown, result.ConnectionError);
-                Assert.False(File.Exists(license));
+                document.Save(configFile);
+                AppDomain domain = AppDomain.CreateDomain("configured", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+                try
+                {
+                    domain.DoCallBack(ActivateKey);
+                    Assert.Equal(1, server.Requests);
+                    Assert.Equal($"{LicensingConnectionError.Unknown}|True|False", domain.GetData("result"));
+                }
+                finally
+                {
+                    AppDomain.Unload(domain);
+                    File.WriteAllText(configFile, config);
+                }
             }
+        }
+
+        private static void ActivateKey()
+        {
+            string license = Path.Combine(PropertiesController.ApplicationDataPath, "License");
+            File.Delete(license);
+            var result = Call<Task<ActivationResultWithMessage>>("ActivateKeysAsync", (IReadOnlyCollection<string>)new[] { Key }).Result;
+            AppDomain.CurrentDomain.SetData("result", $"{result.ConnectionError}|{result.ErrorMessage.Contains("401")}|{File.Exists(license)}");
         }
 
         [Fact]
