@@ -138,6 +138,16 @@ namespace SYVIRIO.UserControls.Dialogs
                 TaskDialogIcon.Warning);
         }
 
+        public static void ShowOkWarning([Localizable(true)] string title, [Localizable(true)] string primaryMessage)
+        {
+            ShowOkWarning(null, title, primaryMessage, string.Empty);
+        }
+
+        public static void ShowOkWarning(IWin32Window owner, [Localizable(true)] string title, [Localizable(true)] string primaryMessage)
+        {
+            ShowOkWarning(owner, title, primaryMessage, string.Empty);
+        }
+
         public static ButtonId ShowRetryCancel(IWin32Window owner, [Localizable(true)] string title, [Localizable(true)] string primaryMessage, [Localizable(true)] string secondaryMessage)
         {
             return ShowStandardButtons(owner, title, primaryMessage, secondaryMessage, new[] { TaskDialogButtons.Retry, TaskDialogButtons.Cancel }, TaskDialogIcon.Error);
