@@ -47,7 +47,7 @@ public static class DataMigrationPresenter
             if (DataMigrationToolLauncher.ShowDialog(owner, dbStatus))
                 return (true, false, true);
 
-            // PrivateSettingsDNE and the two version-range states each show a second dialog after
+            // DataMigrationAvailable and the two version-range states each show a second dialog after
             // the launcher's, because the user declined the tool.
             if (dbStatus == DatabaseState.DataMigrationAvailable)
             {
