@@ -86,6 +86,12 @@ namespace DevExpress.XtraGrid
             get => base.DataSource;
             set
             {
+                // A type (the designer's binding to the rows' class) holds no rows; the rows come with the later list.
+                if (value is Type)
+                {
+                    return;
+                }
+
                 // A view without columns gets one for each property of the rows, as DevExpress does on binding.
                 if (value != null && MainView is ColumnView view && view.Columns.Count == 0 && view.OptionsBehavior.AutoPopulateColumns)
                 {
