@@ -66,7 +66,7 @@ namespace SYVIRIO.Controllers.Properties {
 
         [global::System.Configuration.ApplicationScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        [global::System.Configuration.DefaultSettingValueAttribute("DebugFiles")]
         public string Gather {
             get {
                 return ((string)(this["Gather"]));
