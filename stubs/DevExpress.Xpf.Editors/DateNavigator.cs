@@ -1,7 +1,7 @@
 // Stand-in for DevExpress's WPF date navigator (DevExpress.Xpf.Editors.DateNavigator; outside code that no registry
 // serves), written from 014's callers: the navigator control with its dates, the style settings that hold its
 // services by type, and the default services (selection, navigation, validation, options, disabled dates). The
-// navigator shows one month page; the mouse wheel scrolls it by a month. It draws nothing of its own.
+// navigator stands on WPF's Calendar and shows one month page; the mouse wheel scrolls it by a month.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -14,12 +14,12 @@ using System.Windows.Input;
 namespace DevExpress.Xpf.Editors.DateNavigator {
 	public enum DateNavigatorCalendarView { Month, Year, Years }
 
-	/// <summary>The navigator's selected dates and the bounds of the page it shows (EndDate its last day).</summary>
+	/// <summary>The navigator's selected dates (shown in it where show is set) and the bounds of the page it shows (EndDate its last day).</summary>
 	public interface IValueEditingService {
 		IList<DateTime> SelectedDates { get; }
 		DateTime StartDate { get; }
 		DateTime EndDate { get; }
-		void SetSelectedDates(IList<DateTime> selectedDates, bool notify);
+		void SetSelectedDates(IList<DateTime> selectedDates, bool show);
 	}
 	/// <summary>Selects dates (validated; with notify, the callback service hears of it), moves the focus, scrolls pages.</summary>
 	public interface INavigationService {
@@ -56,12 +56,23 @@ namespace DevExpress.Xpf.Editors.DateNavigator {
 		bool IsDisabled(DateTime date);
 	}
 
-	public class DateNavigator : Control {
+	/// <summary>
+	/// The navigator on WPF's Calendar (many ranges selectable): a selection or a page move made in the calendar goes
+	/// through the navigation service (which validates it and tells the callback service), and what the services set
+	/// shows in the calendar.
+	/// </summary>
+	public class DateNavigator : Calendar {
 		DateNavigatorOutlookStyleSettings styleSettings;
 		IOptionsProviderService options;
-		DateTime displayDate = DateTime.Today;
+		DayOfWeek? firstDayOfWeek;
+		IList<DateTime> selectedDates = new ObservableCollection<DateTime>();
+		bool syncing;
 		public DateNavigator() {
+			SelectionMode = CalendarSelectionMode.MultipleRange;
 			StyleSettings = new DateNavigatorOutlookStyleSettings();
+			SelectedDatesChanged += OnCalendarSelectedDatesChanged;
+			DisplayDateChanged += OnCalendarDisplayDateChanged;
+			DisplayModeChanged += OnCalendarDisplayModeChanged;
 		}
 		public DateNavigatorOutlookStyleSettings StyleSettings {
 			get { return styleSettings; }
@@ -74,26 +85,43 @@ namespace DevExpress.Xpf.Editors.DateNavigator {
 				if(options != null) options.OptionsChanged += OnOptionsChanged;
 			}
 		}
-		public DayOfWeek? FirstDayOfWeek { get; set; }
+		/// <summary>The first day of the week; null: the culture's.</summary>
+		public new DayOfWeek? FirstDayOfWeek {
+			get { return firstDayOfWeek; }
+			set {
+				firstDayOfWeek = value;
+				base.FirstDayOfWeek = value ?? System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek;
+			}
+		}
 		public IList<DateTime> ExactWorkdays { get; set; }
 		public IList<DateTime> Holidays { get; set; }
 		public IList<DayOfWeek> Workdays { get; set; }
 		public IList<DateTime> DisabledDates { get; set; }
 		public IList<DateTime> SpecialDates { get; set; }
-		public IList<DateTime> SelectedDates { get; internal set; } = new ObservableCollection<DateTime>();
-		public DateNavigatorCalendarView CalendarView { get; set; }
+		public new IList<DateTime> SelectedDates { get { return selectedDates; } }
+		internal void SetSelectedDates(IList<DateTime> dates, bool show) {
+			selectedDates = dates ?? new ObservableCollection<DateTime>();
+			if(!show) return;
+			Synchronize(() => {
+				base.SelectedDates.Clear();
+				foreach(DateTime date in selectedDates)
+					base.SelectedDates.Add(date);
+			});
+		}
+		public DateNavigatorCalendarView CalendarView {
+			get { return DisplayMode == CalendarMode.Decade ? DateNavigatorCalendarView.Years : DisplayMode == CalendarMode.Year ? DateNavigatorCalendarView.Year : DateNavigatorCalendarView.Month; }
+			set { DisplayMode = value == DateNavigatorCalendarView.Years ? CalendarMode.Decade : value == DateNavigatorCalendarView.Year ? CalendarMode.Year : CalendarMode.Month; }
+		}
 		public DateTime FocusedDate { get; internal set; } = DateTime.Today;
 		/// <summary>The most days one selection may hold; -1: no limit.</summary>
 		public int MaxSelectionLength { get; set; } = -1;
 		/// <summary>Today as the options service gives it.</summary>
 		public DateTime Today { get; private set; } = DateTime.Today;
-		/// <summary>A date in the month page shown.</summary>
-		public DateTime DisplayDate {
-			get { return displayDate; }
-			internal set { displayDate = new DateTime(value.Year, value.Month, 1); }
+		/// <summary>The first day of the month page shown.</summary>
+		internal DateTime PageStart {
+			get { return new DateTime(DisplayDate.Year, DisplayDate.Month, 1); }
+			set { Synchronize(() => DisplayDate = value); }
 		}
-		public event EventHandler SelectedDatesChanged;
-		internal void RaiseSelectedDatesChanged() { SelectedDatesChanged?.Invoke(this, EventArgs.Empty); }
 		public T GetService<T>() {
 			return styleSettings == null ? default(T) : (T)styleSettings.GetServiceInternal(typeof(T));
 		}
@@ -102,10 +130,10 @@ namespace DevExpress.Xpf.Editors.DateNavigator {
 		/// month grid shows, from the week start on or before the 1st.
 		/// </summary>
 		public void CalculateVisibleDateRange(bool includeAdjacentDays, ref DateTime start, ref DateTime end) {
-			start = DisplayDate;
+			start = PageStart;
 			end = start.AddMonths(1);
 			if(!includeAdjacentDays) return;
-			DayOfWeek firstDay = options != null ? options.FirstDayOfWeek : FirstDayOfWeek ?? DayOfWeek.Sunday;
+			DayOfWeek firstDay = options != null ? options.FirstDayOfWeek : base.FirstDayOfWeek;
 			start = start.AddDays(-(((int)start.DayOfWeek - (int)firstDay + 7) % 7));
 			end = start.AddDays(42);
 		}
@@ -114,8 +142,29 @@ namespace DevExpress.Xpf.Editors.DateNavigator {
 			GetService<INavigationService>()?.Scroll(e.Delta > 0 ? -1 : 1);
 			e.Handled = true;
 		}
+		void Synchronize(Action action) {
+			bool wasSyncing = syncing;
+			syncing = true;
+			try { action(); } finally { syncing = wasSyncing; }
+		}
+		void OnCalendarSelectedDatesChanged(object sender, SelectionChangedEventArgs e) {
+			if(syncing) return;
+			GetService<INavigationService>()?.Select(base.SelectedDates.ToList(), true);
+		}
+		void OnCalendarDisplayDateChanged(object sender, CalendarDateChangedEventArgs e) {
+			if(syncing || e.RemovedDate == null || e.AddedDate == null) return;
+			DateTime oldPage = new DateTime(e.RemovedDate.Value.Year, e.RemovedDate.Value.Month, 1);
+			int months = (e.AddedDate.Value.Year - oldPage.Year) * 12 + e.AddedDate.Value.Month - oldPage.Month;
+			if(months == 0) return;
+			PageStart = oldPage;
+			GetService<INavigationService>()?.Scroll(months);
+		}
+		void OnCalendarDisplayModeChanged(object sender, CalendarModeChangedEventArgs e) {
+			GetService<INavigationCallbackService>()?.ChangeView(CalendarView);
+		}
 		void OnOptionsChanged(object sender, EventArgs e) {
 			Today = options.Today;
+			base.FirstDayOfWeek = options.FirstDayOfWeek;
 		}
 	}
 
@@ -150,11 +199,10 @@ namespace DevExpress.Xpf.Editors.DateNavigator {
 		readonly DateNavigator navigator;
 		public ValueEditingService(DateNavigator navigator) { this.navigator = navigator; }
 		public IList<DateTime> SelectedDates { get { return navigator.SelectedDates; } }
-		public DateTime StartDate { get { return navigator.DisplayDate; } }
-		public DateTime EndDate { get { return navigator.DisplayDate.AddMonths(1).AddDays(-1); } }
-		public void SetSelectedDates(IList<DateTime> selectedDates, bool notify) {
-			navigator.SelectedDates = selectedDates ?? new ObservableCollection<DateTime>();
-			if(notify) navigator.RaiseSelectedDatesChanged();
+		public DateTime StartDate { get { return navigator.PageStart; } }
+		public DateTime EndDate { get { return navigator.PageStart.AddMonths(1).AddDays(-1); } }
+		public void SetSelectedDates(IList<DateTime> selectedDates, bool show) {
+			navigator.SetSelectedDates(selectedDates, show);
 		}
 	}
 	/// <summary>Takes the selection as it is, but for the most days the navigator allows.</summary>
@@ -183,25 +231,25 @@ namespace DevExpress.Xpf.Editors.DateNavigator {
 			IValueValidatingService validating = GetService<IValueValidatingService>();
 			IList<DateTime> dates = validating != null ? validating.Validate(selectedDates) : selectedDates;
 			dates = new ObservableCollection<DateTime>((dates ?? new DateTime[0]).Select(x => x.Date).Distinct().OrderBy(x => x));
-			GetService<IValueEditingService>().SetSelectedDates(dates, notify);
+			GetService<IValueEditingService>().SetSelectedDates(dates, true);
 			if(notify) GetService<INavigationCallbackService>()?.Select(dates);
 		}
 		public virtual void Move(DateTime date) {
 			Navigator.FocusedDate = date.Date;
 			GetService<INavigationCallbackService>()?.Move(date.Date);
 			DateTime page = new DateTime(date.Year, date.Month, 1);
-			if(page != Navigator.DisplayDate) {
-				Navigator.DisplayDate = page;
+			if(page != Navigator.PageStart) {
+				Navigator.PageStart = page;
 				GetService<INavigationCallbackService>()?.VisibleDateRangeChanged(false);
 			}
 		}
 		/// <summary>Moves the page by whole months, where CanScroll allows the new page.</summary>
 		public virtual void Scroll(int months) {
-			DateTime oldStart = Navigator.DisplayDate;
+			DateTime oldStart = Navigator.PageStart;
 			DateTime oldEnd = oldStart.AddMonths(1).AddDays(-1);
 			DateTime baseDate = oldStart.AddMonths(months);
 			if(months == 0 || !CanScroll(baseDate, oldStart, oldEnd)) return;
-			Navigator.DisplayDate = baseDate;
+			Navigator.PageStart = baseDate;
 			INavigationCallbackService callback = GetService<INavigationCallbackService>();
 			callback?.Scroll(baseDate - oldStart);
 			callback?.VisibleDateRangeChanged(true);
