@@ -2048,6 +2048,60 @@ namespace SYVIRIO.Controllers.Properties {
             }
         }
 
+        internal static string SideloadAlreadyInLocalSource {
+            get {
+                return ResourceManager.GetString("SideloadAlreadyInLocalSource", resourceCulture);
+            }
+        }
+
+        internal static string SideloadFileNeeded {
+            get {
+                return ResourceManager.GetString("SideloadFileNeeded", resourceCulture);
+            }
+        }
+
+        internal static string SideloadFileNotVerified {
+            get {
+                return ResourceManager.GetString("SideloadFileNotVerified", resourceCulture);
+            }
+        }
+
+        internal static string StatusSubscribed {
+            get {
+                return ResourceManager.GetString("StatusSubscribed", resourceCulture);
+            }
+        }
+
+        internal static string StatusUnsubscribed {
+            get {
+                return ResourceManager.GetString("StatusUnsubscribed", resourceCulture);
+            }
+        }
+
+        internal static string StatusSubscribing {
+            get {
+                return ResourceManager.GetString("StatusSubscribing", resourceCulture);
+            }
+        }
+
+        internal static string StatusUnsubscribing {
+            get {
+                return ResourceManager.GetString("StatusUnsubscribing", resourceCulture);
+            }
+        }
+
+        internal static string StatusNotSynchronized {
+            get {
+                return ResourceManager.GetString("StatusNotSynchronized", resourceCulture);
+            }
+        }
+
+        internal static string StatusRemoved {
+            get {
+                return ResourceManager.GetString("StatusRemoved", resourceCulture);
+            }
+        }
+
         internal static string ToUnsubscribe {
             get {
                 return ResourceManager.GetString("ToUnsubscribe", resourceCulture);
