@@ -101,7 +101,8 @@ namespace DevExpress.Xpf.Editors.DateNavigator {
 		public new IList<DateTime> SelectedDates { get { return selectedDates; } }
 		internal void SetSelectedDates(IList<DateTime> dates, bool show) {
 			selectedDates = dates ?? new ObservableCollection<DateTime>();
-			if(!show) return;
+			// The calendar is left alone while it already shows these dates (as after a pick made in it).
+			if(!show || base.SelectedDates.OrderBy(x => x).SequenceEqual(selectedDates.Select(x => x.Date).OrderBy(x => x))) return;
 			Synchronize(() => {
 				base.SelectedDates.Clear();
 				foreach(DateTime date in selectedDates)
