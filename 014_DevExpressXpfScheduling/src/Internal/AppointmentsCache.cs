@@ -16,7 +16,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		private readonly Dictionary<DateTimeRange, ByResourcesCache> cache = new Dictionary<DateTimeRange, ByResourcesCache>();
 		private readonly List<AppointmentItem> temporaryItems = new List<AppointmentItem>();
 		public AppointmentsCache(Func<DateTimeRange, List<AppointmentItem>> get) {
-			@get = get;
+			this.@get = get;
 		}
 		public void AddTemporaryItem(AppointmentItem item) {
 			temporaryItems.Add(item);
