@@ -30,7 +30,13 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		internal static bool CheckValidDaysByStartDay(DateTimeRange limit, IEnumerable<DateTime> days) {
 			return days != null && days.Any() && IsValidDay(limit, days.First());
 		}
+		/// <summary>
+		/// The start held in the limit. A day view's start leaves room for its day count, and the days shown from it
+		/// are kept in the view's limitIntervalCoercedDays, which its start change shows.
+		/// </summary>
 		internal static DateTime CoerceStart(ViewBase view, DateTime date) {
+			if(view is DayView dayView)
+				return CoerceDayStart(view.Scheduler.LimitInterval, dayView.DayCount, dayView.Days, date, out dayView.limitIntervalCoercedDays);
 			return CoerceDate(view.Scheduler.LimitInterval, date);
 		}
 		internal static DateTime CoerceScheduleStartOnShift(SchedulerViewBase view, DateTime newStart, int intervalCount) {
