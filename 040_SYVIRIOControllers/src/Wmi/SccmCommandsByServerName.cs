@@ -11,12 +11,9 @@ namespace SYVIRIO.Controllers.Wmi
     /// </summary>
     public sealed partial class SccmCommands
     {
-        private readonly string _serverName;
-
         public SccmCommands(string serverName)
             : this(Connect(serverName))
         {
-            _serverName = serverName;
         }
 
         public event EventHandler<SyncStatusEventArgs> SyncStatus;
@@ -27,7 +24,7 @@ namespace SYVIRIO.Controllers.Wmi
         /// </summary>
         public async Task<bool> StartSynchronizationAsync(bool fullSync, bool waitForCompletion, int delaySeconds)
         {
-            var wsusServer = WsusServer.FindWsusServer(_serverName);
+            var wsusServer = WsusServer.FindWsusServer(_wqlQuery.Connection);
             var wsusConnection = wsusServer == null ? null : await new WsusConnectionFactory().ConnectAsync(wsusServer).ConfigureAwait(false);
             if (wsusConnection == null)
             {
