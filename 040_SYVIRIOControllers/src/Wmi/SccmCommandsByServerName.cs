@@ -24,6 +24,8 @@ namespace SYVIRIO.Controllers.Wmi
         /// </summary>
         public async Task<bool> StartSynchronizationAsync(bool fullSync, bool waitForCompletion, int delaySeconds)
         {
+            // Made before the first await, so the events come on the caller's thread (the dialog's).
+            var progress = new Progress<CodedMessage>(message => SyncStatus?.Invoke(this, new SyncStatusEventArgs(message.StatusCode, message.Message)));
             var wsusServer = WsusServer.FindWsusServer(_wqlQuery.Connection);
             var wsusConnection = wsusServer == null ? null : await new WsusConnectionFactory().ConnectAsync(wsusServer).ConfigureAwait(false);
             if (wsusConnection == null)
@@ -32,7 +34,6 @@ namespace SYVIRIO.Controllers.Wmi
             }
 
             var settings = new SettingsData(string.Empty) { WsusServerName = wsusServer.ServerName, WsusServerPort = wsusServer.Port, IsSecureConnection = wsusServer.UseSsl };
-            var progress = new Progress<CodedMessage>(message => SyncStatus?.Invoke(this, new SyncStatusEventArgs(message.StatusCode, message.Message)));
             await Task.Delay(TimeSpan.FromSeconds(delaySeconds)).ConfigureAwait(false);
             if (!await StartSynchronizationAsync(settings, fullSync, progress).ConfigureAwait(false))
             {
