@@ -12,8 +12,9 @@ namespace SYVIRIO.Views
 {
     /// <summary>
     /// The controller of the automation schedules' view (<see cref="AutomationSchedulerView"/>'s TypeOfViewController).
-    /// The console makes it with the view's page and its connection to the site server; its commands open the
-    /// schedulers of 043 (publish by a custom filter, by CVE, the installed products).
+    /// The console makes it with the view's page and its connection to the site server (and the licence's expiry is told
+    /// once a session); its commands open the schedulers of 043 (publish by a custom filter, by CVE, the installed
+    /// products).
     /// </summary>
     public sealed class AutomationSchedulerViewController
     {
@@ -26,6 +27,7 @@ namespace SYVIRIO.Views
 
             SccmConnection = new SccmConnectionFactory().GetSccmConnection();
             SccmConnection.SetSiteAndServer(connectionManager);
+            LicenseExtensions.CheckForExpiringLicense();
         }
 
         /// <summary>The console's site server.</summary>

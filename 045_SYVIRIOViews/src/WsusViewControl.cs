@@ -1,6 +1,11 @@
+using System;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
+using MELRERO.Wsus.Publisher;
+using SYVIRIO.Controllers;
+using SYVIRIO.Controllers.Wsus;
 using SYVIRIO.Controllers.SmartFilter;
 
 namespace SYVIRIO.Views
@@ -14,6 +19,7 @@ namespace SYVIRIO.Views
         private readonly SmartFilterControl _smartFilter = new SmartFilterControl();
         private readonly STXpfGrid _grid = new STXpfGrid { Name = "gridWsusUpdates" };
         private readonly WSusViewDetailsControl _details = new WSusViewDetailsControl();
+        private readonly GridDetailRequestFilter<WsusUpdate> _detailRequests = new GridDetailRequestFilter<WsusUpdate>();
 
         internal WsusViewControl(WsusViewController controller)
         {
@@ -34,6 +40,10 @@ namespace SYVIRIO.Views
             outer.Children.Add(_details);
             _details.MainOuterGrid = outer;
             Content = outer;
+            _grid.SelectedItemChanged += OnSelectedUpdateChangedAsync;
+            var gatherDebugData = new MenuItem { Header = "Gather Debug Data" };
+            gatherDebugData.Click += OnGatherDebugData;
+            _grid.ContextMenu = new ContextMenu { Items = { gatherDebugData } };
             Loaded += (sender, e) => _grid.RestoreGridControlSettings();
             Unloaded += (sender, e) => _grid.SaveGridControlSettings();
         }
@@ -57,6 +67,27 @@ namespace SYVIRIO.Views
         /// reads them; a settings change's id reads them once).
         /// </summary>
         internal void Refresh(int notificationId) => Dispatcher.InvokeAsync(() => RefreshAsync(notificationId));
+
+        /// <summary>
+        /// Shows the details of the one update selected; no update or several clear the pane.
+        /// </summary>
+        private async void OnSelectedUpdateChangedAsync(object sender, EventArgs e)
+        {
+            await _detailRequests.ToggleDetailsAsync(_grid, _details.XDetailTitle, _details.ShowItemAsync, _details.Clear).ConfigureAwait(true);
+        }
+
+        /// <summary>
+        /// Gathers the selected update's published files, its SDP and its details into the debug files folder; the
+        /// progress goes to the log.
+        /// </summary>
+        private void OnGatherDebugData(object sender, RoutedEventArgs e)
+        {
+            if (_grid.SelectedItem is WsusUpdate update)
+            {
+                var details = _details.DetailGridItems.ToArray();
+                Task.Run(() => DebugHelper.GatherPublishedData(update, details, Logging.WriteLog, WsusConnectionFactory.WsusServerName));
+            }
+        }
 
         private async Task RefreshAsync(int notificationId)
         {

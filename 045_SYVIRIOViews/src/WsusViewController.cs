@@ -11,9 +11,9 @@ namespace SYVIRIO.Views
 {
     /// <summary>
     /// The controller of the published updates' view (<see cref="WsusView"/>'s TypeOfViewController). The console makes
-    /// it with the view's page and its connection to the site server. When the console shows the page, the controller
-    /// fills it with the update list (<see cref="WsusViewControl"/>); a change of settings drops the kept settings and
-    /// refreshes the list.
+    /// it with the view's page and its connection to the site server (and the licence's expiry is told once a session).
+    /// When the console shows the page, the controller fills it with the update list (<see cref="WsusViewControl"/>); a
+    /// change of settings drops the kept settings and refreshes the list.
     /// </summary>
     public sealed class WsusViewController : IListener<SettingsChangedMessage>
     {
@@ -30,6 +30,7 @@ namespace SYVIRIO.Views
             _overview = overview;
             SccmConnection = new SccmConnectionFactory().GetSccmConnection();
             SccmConnection.SetSiteAndServer(connectionManager);
+            LicenseExtensions.CheckForExpiringLicense();
             _overview.Loaded += OnOverviewLoaded;
             StateEventAggregator.InitDefault();
             StateEventAggregator.Subscribe(this);

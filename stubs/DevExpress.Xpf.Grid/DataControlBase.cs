@@ -1,6 +1,7 @@
 // Stand-in for the DevExpress WPF grid's data-control base and the grid's rows and layout (DevExpress.Xpf.Grid), written
-// from 045's callers: the loading panel flag, the selection, rows by handle (a row's handle is its index among the
+// from 045's callers: the loading panel flag, the selection (with its change event), rows by handle (a row's handle is its index among the
 // items; the grid shows no groups), and the columns' layout saved to and restored from an XML file.
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,7 +14,12 @@ namespace DevExpress.Xpf.Grid {
 		public bool ShowLoadingPanel { get; set; }
 		/// <summary>The rows selected now.</summary>
 		public IList SelectedItems { get; set; } = new List<object>();
-		public object SelectedItem { get; set; }
+		private object _selectedItem;
+		public event EventHandler SelectedItemChanged;
+		public object SelectedItem {
+			get { return _selectedItem; }
+			set { _selectedItem = value; SelectedItemChanged?.Invoke(this, EventArgs.Empty); }
+		}
 	}
 
 	public partial class GridControl {

@@ -21,7 +21,7 @@ namespace SYVIRIO.Views.Tests
     public class ConsoleViewsTests
     {
         [Fact]
-        public void ASchedulerCommandWithoutTheDatabaseOffersTheMigrationToolAndOpensNoScheduler()
+        public void AnUnregisteredConsoleIsToldSoAndASchedulerCommandWithoutTheDatabaseOffersTheMigrationTool()
         {
             var connectionSettings = new DatabaseConnectionSettings();
             string saved = File.Exists(connectionSettings.FilePath) ? File.ReadAllText(connectionSettings.FilePath) : null;
@@ -29,8 +29,28 @@ namespace SYVIRIO.Views.Tests
             try
             {
                 string[] offered = null;
+                bool told = false;
                 Ui.Run(() =>
                 {
+                    // The unregistered console is told so once (OK); the command then offers the migration tool (Cancel).
+                    var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                    timer.Tick += (s, e) =>
+                    {
+                        var controls = Application.OpenForms.Cast<Form>().SelectMany(Descendants).ToList();
+                        var buttons = controls.OfType<Button>().ToList();
+                        if (buttons.Any(button => button.Text == "Cancel"))
+                        {
+                            timer.Dispose();
+                            offered = buttons.Select(button => button.Text).OrderBy(text => text).ToArray();
+                            buttons.First(button => button.Text == "Cancel").PerformClick();
+                        }
+                        else if (buttons.Any(button => button.Text == "OK"))
+                        {
+                            told |= controls.Any(control => control.Text.Contains("not registered"));
+                            buttons.First(button => button.Text == "OK").PerformClick();
+                        }
+                    };
+                    timer.Start();
                     var connection = new WqlConnectionManager();
                     connection.Connect("views-" + Guid.NewGuid().ToString("N") + ".site.local");
                     IConsoleView2 view = new AutomationSchedulerView();
@@ -39,18 +59,6 @@ namespace SYVIRIO.Views.Tests
                     Assert.False(view.TryConfigure(ref persisted));
                     var controller = (AutomationSchedulerViewController)Activator.CreateInstance(view.TypeOfViewController, Activator.CreateInstance(view.TypeOfView), connection);
 
-                    var timer = new System.Windows.Forms.Timer { Interval = 100 };
-                    timer.Tick += (s, e) =>
-                    {
-                        var buttons = Application.OpenForms.Cast<Form>().SelectMany(Buttons).ToList();
-                        if (buttons.Any(button => button.Text == "Cancel"))
-                        {
-                            timer.Dispose();
-                            offered = buttons.Select(button => button.Text).OrderBy(text => text).ToArray();
-                            buttons.First(button => button.Text == "Cancel").PerformClick();
-                        }
-                    };
-                    timer.Start();
                     SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
                     Task command = controller.PatchByCveAsync();
                     command.ContinueWith(_ => Application.ExitThread(), TaskScheduler.FromCurrentSynchronizationContext());
@@ -59,6 +67,7 @@ namespace SYVIRIO.Views.Tests
                     Assert.Empty(Application.OpenForms);
                 });
 
+                Assert.True(told);
                 Assert.Equal(new[] { "Cancel", "Launch" }, offered);
             }
             finally
@@ -70,7 +79,7 @@ namespace SYVIRIO.Views.Tests
             }
         }
 
-        private static System.Collections.Generic.IEnumerable<Button> Buttons(Control parent) =>
-            parent.Controls.Cast<Control>().SelectMany(c => c is Button b ? new[] { b } : Buttons(c));
+        private static System.Collections.Generic.IEnumerable<Control> Descendants(Control parent) =>
+            parent.Controls.Cast<Control>().SelectMany(control => new[] { control }.Concat(Descendants(control)));
     }
 }
