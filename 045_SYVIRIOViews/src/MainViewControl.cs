@@ -36,6 +36,10 @@ namespace SYVIRIO.Views
             outer.Children.Add(vendors);
             outer.Children.Add(Details);
             Details.MainOuterGrid = outer;
+            // The details pane's title bar folds the pane's row of this grid.
+            Details.XDetailsTitle.DetailRow = 2;
+            Details.XDetailsTitle.DetailsScrollViewer = Details.XDetailsScrollViewer;
+            Details.XDetailsTitle.ConfigureNewGrid(outer);
             Content = outer;
             MainViewController.Register(this);
         }

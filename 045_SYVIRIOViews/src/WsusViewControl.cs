@@ -21,9 +21,8 @@ namespace SYVIRIO.Views
         private readonly WSusViewDetailsControl _details = new WSusViewDetailsControl();
         private readonly GridDetailRequestFilter<WsusUpdate> _detailRequests = new GridDetailRequestFilter<WsusUpdate>();
 
-        internal WsusViewControl(WsusViewController controller)
+        internal WsusViewControl()
         {
-            Controller = controller;
             // The grid's settings files are chosen by the text of its DataContext (see DevExpressGridExtensions).
             DataContext = this;
             _smartFilter.WsusViewControl = this;
@@ -39,6 +38,10 @@ namespace SYVIRIO.Views
             outer.Children.Add(_grid);
             outer.Children.Add(_details);
             _details.MainOuterGrid = outer;
+            // The details pane's title bar folds the pane's row of this grid.
+            _details.XDetailTitle.DetailRow = 2;
+            _details.XDetailTitle.DetailsScrollViewer = _details.XDetailsViewerScrollViewer;
+            _details.XDetailTitle.ConfigureNewGrid(outer);
             Content = outer;
             _grid.SelectedItemChanged += OnSelectedUpdateChangedAsync;
             var gatherDebugData = new MenuItem { Header = "Gather Debug Data" };
@@ -47,8 +50,6 @@ namespace SYVIRIO.Views
             Loaded += (sender, e) => _grid.RestoreGridControlSettings();
             Unloaded += (sender, e) => _grid.SaveGridControlSettings();
         }
-
-        internal WsusViewController Controller { get; }
 
         /// <summary>
         /// Shows the published updates that the chosen smart filter lets through; called on any thread.

@@ -59,7 +59,7 @@ namespace SYVIRIO.Views
 
         private void OnOverviewLoaded(object sender, EventArgs e)
         {
-            var control = new WsusViewControl(this);
+            var control = new WsusViewControl();
             _overview.Content = control;
             _reapplyFilter = control.OnSmartFilterChanged;
             _refresh = control.Refresh;
