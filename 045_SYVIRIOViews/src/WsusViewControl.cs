@@ -20,9 +20,11 @@ namespace SYVIRIO.Views
         private readonly STXpfGrid _grid = new STXpfGrid { Name = "gridWsusUpdates" };
         private readonly WSusViewDetailsControl _details = new WSusViewDetailsControl();
         private readonly GridDetailRequestFilter<WsusUpdate> _detailRequests = new GridDetailRequestFilter<WsusUpdate>();
+        private readonly WsusViewController _controller;
 
-        internal WsusViewControl()
+        internal WsusViewControl(WsusViewController controller)
         {
+            _controller = controller;
             // The grid's settings files are chosen by the text of its DataContext (see DevExpressGridExtensions).
             DataContext = this;
             _smartFilter.WsusViewControl = this;
@@ -44,9 +46,11 @@ namespace SYVIRIO.Views
             _details.XDetailTitle.ConfigureNewGrid(outer);
             Content = outer;
             _grid.SelectedItemChanged += OnSelectedUpdateChangedAsync;
+            var revise = new MenuItem { Header = "Revise" };
+            revise.Click += OnReviseAsync;
             var gatherDebugData = new MenuItem { Header = "Gather Debug Data" };
             gatherDebugData.Click += OnGatherDebugData;
-            _grid.ContextMenu = new ContextMenu { Items = { gatherDebugData } };
+            _grid.ContextMenu = new ContextMenu { Items = { revise, gatherDebugData } };
             Loaded += (sender, e) => _grid.RestoreGridControlSettings();
             Unloaded += (sender, e) => _grid.SaveGridControlSettings();
         }
@@ -75,6 +79,17 @@ namespace SYVIRIO.Views
         private async void OnSelectedUpdateChangedAsync(object sender, EventArgs e)
         {
             await _detailRequests.ToggleDetailsAsync(_grid, _details.XDetailTitle, _details.ShowItemAsync, _details.Clear).ConfigureAwait(true);
+        }
+
+        /// <summary>
+        /// Opens the update editor on the selected update and schedules the publication of its revision.
+        /// </summary>
+        private async void OnReviseAsync(object sender, RoutedEventArgs e)
+        {
+            if (_grid.SelectedItem is WsusUpdate update)
+            {
+                await _controller.ReviseAsync(update).ConfigureAwait(true);
+            }
         }
 
         /// <summary>

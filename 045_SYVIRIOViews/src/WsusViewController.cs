@@ -1,4 +1,6 @@
 using System;
+using System.Threading;
+using System.Threading.Tasks;
 using MELRERO.Core;
 using MELRERO.Core.Messaging;
 using Microsoft.ConfigurationManagement.ManagementProvider;
@@ -6,6 +8,7 @@ using Microsoft.EnterpriseManagement.UI.WpfViews;
 using SYVIRIO.Controllers.Settings;
 using SYVIRIO.Controllers.Wmi;
 using SYVIRIO.UserControls;
+using MELRERO.Wsus.Publisher;
 
 namespace SYVIRIO.Views
 {
@@ -45,6 +48,18 @@ namespace SYVIRIO.Views
         /// </summary>
         internal static void ReapplyFilter() => _current?._reapplyFilter?.Invoke();
 
+        /// <summary>
+        /// Opens the update editor on a published update and schedules the publication of its revision (the one-time
+        /// publication dialog); the list is filtered again once it is scheduled.
+        /// </summary>
+        internal async Task ReviseAsync(WsusUpdate update)
+        {
+            if (await WsusPresenter.EditAndPublishUpdateAsync(update, SccmConnection, CancellationToken.None).ConfigureAwait(true))
+            {
+                _reapplyFilter?.Invoke();
+            }
+        }
+
         public void Receive(SettingsChangedMessage receivedEvent)
         {
             Argument.NotNull(receivedEvent, nameof(receivedEvent));
@@ -59,7 +74,7 @@ namespace SYVIRIO.Views
 
         private void OnOverviewLoaded(object sender, EventArgs e)
         {
-            var control = new WsusViewControl();
+            var control = new WsusViewControl(this);
             _overview.Content = control;
             _reapplyFilter = control.OnSmartFilterChanged;
             _refresh = control.Refresh;
