@@ -34,8 +34,17 @@ namespace SYVIRIO.Views.Tests
                 {
                     // The unregistered console is told so once (OK); the command then offers the migration tool (Cancel).
                     var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                    var watch = System.Diagnostics.Stopwatch.StartNew();
                     timer.Tick += (s, e) =>
                     {
+                        if (watch.Elapsed > TimeSpan.FromMinutes(2))
+                        {
+                            // Nothing offered in time: the dialogs close and the assertions below fail.
+                            timer.Dispose();
+                            Application.OpenForms.Cast<Form>().ToList().ForEach(form => form.Close());
+                            return;
+                        }
+
                         var controls = Application.OpenForms.Cast<Form>().SelectMany(Descendants).ToList();
                         var buttons = controls.OfType<Button>().ToList();
                         if (buttons.Any(button => button.Text == "Cancel"))
