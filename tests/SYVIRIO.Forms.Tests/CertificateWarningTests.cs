@@ -5,6 +5,7 @@ using System.Security;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
 using DevExpress.XtraEditors;
 using Microsoft.UpdateServices.Administration;
 using SYVIRIO.Controllers;
@@ -36,16 +37,23 @@ namespace SYVIRIO.Forms.Tests
             Ui.Run(() =>
             {
                 StateEventAggregator.InitDefault();
-                using (var dialog = new CertificateWarning(settings, checker))
+                var timer = new Timer { Interval = 200 };
+                timer.Tick += (s, e) =>
                 {
-                    dialog.Shown += (s, e) => dialog.BeginInvoke((Action)(() =>
+                    Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form is CertificateWarning && form.Visible);
+                    if (dialog == null)
                     {
-                        delays = ((ComboBoxEdit)CveDialogTests.Find(dialog, "comboWarnAgain")).Properties.Items.Cast<object>().ToArray();
-                        text = CveDialogTests.Find(dialog, "lblWsusExpiration").Text;
-                        dialog.Close();
-                    }));
-                    dialog.ShowDialog();
-                }
+                        return;
+                    }
+
+                    timer.Stop();
+                    delays = ((ComboBoxEdit)CveDialogTests.Find(dialog, "comboWarnAgain")).Properties.Items.Cast<object>().ToArray();
+                    text = CveDialogTests.Find(dialog, "lblWsusExpiration").Text;
+                    dialog.Close();
+                };
+                timer.Start();
+                DialogPresenter.ShowCertificateWarning(settings, checker);
+                timer.Dispose();
             });
             // The delays offered stop at 90 days.
             Assert.Equal(new object[] { 1, 5, 10, 20, 30, 40, 50, 60, 70, 80, 90 }, delays);
