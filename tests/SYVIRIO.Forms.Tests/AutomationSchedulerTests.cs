@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
 using DevExpress.XtraEditors;
 using SYVIRIO.Controllers.Settings;
 using SYVIRIO.Controllers.SmartFilter;
@@ -13,21 +14,28 @@ namespace SYVIRIO.Forms.Tests
 {
     public class AutomationSchedulerTests
     {
-        private static string[] OfferedFilters(string scheduler, params object[] arguments)
+        private static string[] OfferedFilters(string scheduler, Action show)
         {
             string[] offered = null;
             Ui.Run(() =>
             {
                 StateEventAggregator.InitDefault();
-                using (var dialog = (Form)Activator.CreateInstance(typeof(CveDialog).Assembly.GetType("SYVIRIO.Forms." + scheduler), System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, arguments, null))
+                var timer = new Timer { Interval = 200 };
+                timer.Tick += (s, e) =>
                 {
-                    dialog.Shown += (s, e) => dialog.BeginInvoke((Action)(() =>
+                    Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.GetType().Name == scheduler && form.Visible);
+                    if (dialog == null)
                     {
-                        offered = ((ComboBoxEdit)CveDialogTests.Find(dialog, "cmbFilters")).Properties.Items.Cast<SmartFilterGroup>().Select(filter => filter.Name).ToArray();
-                        dialog.Close();
-                    }));
-                    dialog.ShowDialog();
-                }
+                        return;
+                    }
+
+                    timer.Stop();
+                    offered = ((ComboBoxEdit)CveDialogTests.Find(dialog, "cmbFilters")).Properties.Items.Cast<SmartFilterGroup>().Select(filter => filter.Name).OrderBy(name => name).ToArray();
+                    dialog.Close();
+                };
+                timer.Start();
+                show();
+                timer.Dispose();
             });
             return offered;
         }
@@ -44,9 +52,10 @@ namespace SYVIRIO.Forms.Tests
             ISccmConnection site = new SccmConnectionFactory().GetSccmConnection();
             site.SetSiteAndServer("scheduler-" + Guid.NewGuid().ToString("N") + ".site.local");
 
-            Assert.Equal(new[] { "Acme", initial.Name }.OrderBy(name => name), OfferedFilters("AutomationSchedulerCve", settings, site, filters).OrderBy(name => name));
-            Assert.Equal(new[] { "Acme", initial.Name }.OrderBy(name => name), OfferedFilters("AutomationSchedulerRecommendedProducts", settings, site, filters.SmartFilters).OrderBy(name => name));
-            Assert.DoesNotContain("Cve 2026", OfferedFilters("AutomationSchedulerCustom", settings, site, filters));
+            string[] users = new[] { "Acme", initial.Name }.OrderBy(name => name).ToArray();
+            Assert.Equal(users, OfferedFilters("AutomationSchedulerCve", () => DialogPresenter.ShowPatchByCve(settings, site, filters)));
+            Assert.Equal(users, OfferedFilters("AutomationSchedulerRecommendedProducts", () => DialogPresenter.ShowPatchInstalledProducts(settings, filters.SmartFilters, site)));
+            Assert.DoesNotContain("Cve 2026", OfferedFilters("AutomationSchedulerCustom", () => DialogPresenter.ShowPatchByCustomFilter(settings, site, filters)));
         }
     }
 }
