@@ -86,6 +86,12 @@ namespace DevExpress.XtraGrid
             get => base.DataSource;
             set
             {
+                // A row type (what a Designer binds to) stands for an empty list of such rows.
+                if (value is Type rowType)
+                {
+                    value = new BindingSource { DataSource = rowType };
+                }
+
                 // A view without columns gets one for each property of the rows, as DevExpress does on binding.
                 if (value != null && MainView is ColumnView view && view.Columns.Count == 0 && view.OptionsBehavior.AutoPopulateColumns)
                 {
