@@ -86,10 +86,10 @@ namespace DevExpress.XtraGrid
             get => base.DataSource;
             set
             {
-                // A row type (what a Designer binds to) stands for an empty list of such rows.
-                if (value is Type rowType)
+                // A type (the designer's binding to the rows' class) holds no rows; the rows come with the later list.
+                if (value is Type)
                 {
-                    value = new BindingSource { DataSource = rowType };
+                    return;
                 }
 
                 // A view without columns gets one for each property of the rows, as DevExpress does on binding.
