@@ -163,7 +163,8 @@ namespace Dalrotia.SoftwareUpdater.Service.Tests
             job.StartExecuter = id => Assert.True(host.Layer.Cancel(id));
 
             Assert.Equal((int)EJobState.Canceled, UpdaterHost.End(job).State.StateValue);
-            Assert.False(host.Layer.Cancel(job.JobId));
+            // The executer drops an ended job from its list just after the end is reported.
+            Assert.True(SpinWait.SpinUntil(() => !host.Layer.Cancel(job.JobId), 5000));
         }
 
         [Fact]
