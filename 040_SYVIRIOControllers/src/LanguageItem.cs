@@ -2,7 +2,8 @@ namespace SYVIRIO.Controllers
 {
     /// <summary>
     /// A row of the settings dialog's languages grid: a language the update server offers, whether
-    /// the server downloads updates in it, and whether the console shows it.
+    /// the server downloads updates in it, and whether the console shows it; the update editor's
+    /// language list shows it by name.
     /// </summary>
     public sealed class LanguageItem
     {
@@ -21,5 +22,7 @@ namespace SYVIRIO.Controllers
         public bool WsusEnabled { get; }
 
         public bool Show { get; set; }
+
+        public override string ToString() => Language;
     }
 }
