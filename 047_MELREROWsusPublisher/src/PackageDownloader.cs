@@ -14,7 +14,8 @@ namespace MELRERO.Wsus.Publisher
   /// <summary>
   /// Fetches the source file of a package into its folder under the download folder (one folder a package id) and
   /// checks it against the SHA-1 digest and size the package gives. A verified copy under the cache id (an earlier
-  /// revision's folder) or in the local source folder is used instead of downloading.
+  /// revision's folder) or in the local source folder is used instead of downloading. Each fetch ends with a report at
+  /// 100 percent, which carries the failure's reason in ErrorDetails: its listeners read the outcome there.
   /// </summary>
   public sealed class PackageDownloader : ISoftwareDistributionPackageDownloader
   {
@@ -146,6 +147,7 @@ namespace MELRERO.Wsus.Publisher
         if (verifyOnly || file.OriginUri == null)
         {
           progress.ErrorDetails = String.Format(CultureInfo.CurrentCulture, "{0} is not in the download folder.", file.FileName);
+          progress.ProgressPercentage = 100;
           OnProgress(progress);
           return false;
         }
@@ -164,6 +166,7 @@ namespace MELRERO.Wsus.Publisher
       catch (Exception ex) when (ex is HttpRequestException || ex is IOException || ex is UnauthorizedAccessException)
       {
         progress.ErrorDetails = ex.Message;
+        progress.ProgressPercentage = 100;
         OnProgress(progress);
         return false;
       }

@@ -58,6 +58,8 @@ namespace MELRERO.Wsus.Publisher.Tests
             File.WriteAllText(Path.Combine(source, "setup.exe"), "other");
             downloader.RemovePackageFromDownloadCache(sdp);
             Assert.False(downloader.DownloadAndVerifySource(readItem, true));
+            Assert.Equal(100, progress.ProgressPercentage);
+            Assert.Equal("setup.exe is not in the download folder.", progress.ErrorDetails);
         }
 
         [Fact]

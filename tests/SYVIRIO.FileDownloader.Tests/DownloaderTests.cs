@@ -40,7 +40,7 @@ namespace SYVIRIO.FileDownloader.Tests
         }
 
         [Fact]
-        public async Task Updates_ListFromFile_DownloadsAndVerifiesEachSource()
+        public async Task Updates_ListFromFile_DownloadsAndVerifiesEachSourceAndPrintsEachFailuresReason()
         {
             string list = WriteUpdateList("setup.exe", "missing.exe");
             string output = Path.Combine(_folder, "out");
@@ -50,6 +50,8 @@ namespace SYVIRIO.FileDownloader.Tests
 
             await downloader.StartDownload();
 
+            // The failed download's reason is printed after its title, before the count.
+            Assert.Contains("404", messages[messages.Count - 2]);
             Assert.Equal("Successfully downloaded 1 of 2 updates.", messages[messages.Count - 1]);
             Assert.Single(Directory.GetFiles(output, "setup.exe", SearchOption.AllDirectories));
         }
