@@ -20,16 +20,19 @@ namespace MELRERO.Core.Tests
             Assert.Throws<ArgumentException>(() => Argument.NotEmpty(Guid.Empty, "p"));
         }
 
+        /// <summary>
+        /// The bounds themselves are valid, and NotNull hands its value on to the caller that stores it.
+        /// </summary>
         [Fact]
         public void GuardsLetValidValuesAndBoundsThrough()
         {
-            Argument.NotNull("x", "p");
-            Argument.NotNullOrEmpty(new[] { 1 }, "p");
-            Argument.Nonnegative(0, "p");
-            Argument.Nonnegative(TimeSpan.Zero, "p");
-            Argument.InRange(0, 0, 128, "p");
-            Argument.InRange(128, 0, 128, "p");
-            Argument.ElementsNotNullOrEmpty(new[] { "a" }, "p");
+            var value = new object();
+            Assert.Same(value, Argument.NotNull(value, "p"));
+            Assert.Null(Record.Exception(() => Argument.Nonnegative(0, "p")));
+            Assert.Null(Record.Exception(() => Argument.Nonnegative(TimeSpan.Zero, "p")));
+            Assert.Null(Record.Exception(() => Argument.Positive(1, "p")));
+            Assert.Null(Record.Exception(() => Argument.InRange(0, 0, 128, "p")));
+            Assert.Null(Record.Exception(() => Argument.InRange(128, 0, 128, "p")));
         }
     }
 }

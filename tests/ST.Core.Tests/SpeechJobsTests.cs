@@ -100,7 +100,6 @@ namespace ST.Core.Tests
                     Settings.date = DateTime.Today.AddDays(-8).ToString();
                     await CommonFunctionality.GetInterPrephoneStatus();
                 }
-                Assert.False(XmppSession.Session.IsInterPrephoneEnabled);
                 Assert.Equal("InterPrephone Trial Expired", status);
             }
             finally

@@ -30,7 +30,12 @@ namespace SYVIRIO.DataMigrationTool.Tests
         {
             using (var migrator = new ConsoleMigrator(new[] { "-sccmserver", "site01", "-PERMISSIONS", "Admins", "Operators", "-SqlInstance", "db01" }, null))
             {
+                // The values the later steps read: the site server, the SQL instance, the groups granted the roles.
+                object Read(string field) => typeof(ConsoleMigrator).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(migrator);
                 Assert.True(migrator.ProcessCommandLineArguments());
+                Assert.Equal("site01", Read("_sccmServerName"));
+                Assert.Equal("db01", Read("_sqlInstance"));
+                Assert.Equal(new[] { "Admins", "Operators" }, (System.Collections.Generic.List<string>)Read("_permissionsGroups"));
             }
         }
 
