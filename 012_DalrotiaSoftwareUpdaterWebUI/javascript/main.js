@@ -1,33 +1,37 @@
 // Page script of default.html: the functions that the program calls (External*, ActivateView, RefreshView,
-// SetProVersion, setGlobalProperty, SetDefView, ...) and the page's calls to the program's object "external".
-var strings = {}, globals = {}, currentTab = 'overview', isPro = false;
+// SetProVersion, setGlobalProperty, SetDefView, ...), each reading what the program sends, and the page's calls to the
+// program's object "external". ChromBrowser binds it with CefSharp's RegisterJsObject and no options: the public
+// instance methods, camel-cased, answering at once; a function handed over comes back as a callback.
+var strings = {}, globals = {}, lists = {}, currentTab = 'overview', isPro = false;
 
 function el(id) { return document.getElementById(id); }
-function parse(data) { try { return typeof data === 'string' ? JSON.parse(data) : data; } catch (e) { return data; } }
 function str(id) { return strings[id] || id; }
+function text(id, value) { el(id).textContent = value == null ? '' : value; }
+function parse(json) { return json ? JSON.parse(json) : null; }
 
 function LoadStrings(lng) {
     strings = {};
     ['default', lng].forEach(function (l) {
-        var table = parse(external.GetCoreStringTableAsJson(l, 'global'));
-        if (table && table.StringTable) table.StringTable.forEach(function (s) { strings[s.Id] = s.Value; });
+        var table = parse(external.getCoreStringTableAsJson(l, 'global'));
+        if (table) table.StringTable.forEach(function (s) { strings[s.Id] = s.Value; });
     });
     var nodes = document.querySelectorAll('[data-str]');
     for (var i = 0; i < nodes.length; i++) if (strings[nodes[i].getAttribute('data-str')]) nodes[i].textContent = strings[nodes[i].getAttribute('data-str')];
 }
 
 function InitPage() {
-    var lng = (/lng=([^&]*)/.exec(location.search) || [])[1] || 'en-US';
-    LoadStrings(lng);
-    var languages = parse(external.GetListOfSupportedLanguages()) || [];
-    languages.forEach(function (l) {
+    LoadStrings(external.getCurrentLanguage());
+    (parse(external.getListOfSupportedLanguages()) || []).forEach(function (l) {
         var o = document.createElement('option'); o.value = l.CultureName; o.textContent = str(l.ResourceData); o.selected = l.IsCurrent;
         el('language').appendChild(o);
     });
-    el('autoUpdate').value = external.GetAutoUpdateMode();
-    el('version').textContent = external.GetVersionInformation();
+    el('autoUpdate').value = external.getAutoUpdateMode();
+    text('version', external.getVersionInfo());
+    var scan = parse(external.getLastScanInfo(false));
+    if (scan) { text('outdatedCount', scan.CountOfOutdatedProducts); ExternalUpdateScanTimeValues(scan.TimeInfo); }
     ActivateTab(location.hash ? location.hash.substring(1) : 'overview');
     ExternalRefreshWindowsUpdateState();
+    external.scanApplications(true);
 }
 
 function ActivateTab(tab) {
@@ -37,81 +41,90 @@ function ActivateTab(tab) {
     RefreshView();
 }
 
-function ActivateView() { ActivateTab(currentTab); }
+// A tab asks for its list; the program's answer (External*) only shows it.
 function RefreshView() {
-    if (currentTab === 'applications') external.GetListOfOutdatedApplicationsAsync();
-    if (currentTab === 'activity') external.GetListOfDiaryEntries();
+    if (currentTab === 'applications') external.getListOfOutdatedApplicationsAsync();
+    if (currentTab === 'drivers') external.getListOfAllDrivers();
+    if (currentTab === 'activity') external.getListOfDiaryEntries();
 }
+function ActivateView() { ActivateTab(currentTab); }
 function SetDefView() { ActivateTab('overview'); }
 function SetProVersion(pro) { isPro = String(pro).toLowerCase() === 'true'; el('pro').textContent = isPro ? 'PRO' : ''; }
 function SetLanguage(lng) { LoadStrings(lng); }
-function ChangeLanguage(lng) { external.ChangeLanguageSetting(lng); LoadStrings(lng); }
-function setGlobalProperty(name, value) { globals[name] = value; }
+function ChangeLanguage(lng) { LoadStrings(external.changeLanguageSetting(lng)); }
+function setGlobalProperty(json) { var p = parse(json); globals[p.Name] = p.Value; }
 function endMove() { }
-function showFreeToPaidOverview(show) { ExternalDisplayTimedText(str('global.mainwindow.panelAd.buyprobtn.title')); }
-function showVersionUpdateOverlay(data) { ExternalDisplayOverlayNotification(external.GetVersionUpdateData()); }
-function ShowLicenseResult(result) { ExternalDisplayTimedText(String(result)); }
-var products = [];
-function UpdateAll() { external.SendProductUpdateAllCommand(JSON.stringify(products)); }
+function showFreeToPaidOverview(show) { Notify(str('global.mainwindow.panelAd.buyprobtn.title')); }
+function showVersionUpdateOverlay() { ExternalDisplayOverlayNotification(parse(external.getVersionUpdateData())); }
+function ShowLicenseResult(result) { Notify(String(result)); }
+function UpdateAll() { external.sendProductUpdateAllCommand(JSON.stringify(lists.outdatedList || [])); }
 
-function ExternalDisplayTimedText(text) { var n = el('notification'); n.className = ''; n.textContent = text; n.style.display = 'block'; setTimeout(function () { n.style.display = 'none'; }, 5000); }
-function ExternalDisplayOverlayNotification(data) { var d = parse(data); ExternalDisplayTimedText(d && d.Text ? d.Text : String(data)); }
+function Notify(message, time) { var n = el('notification'); n.className = ''; n.textContent = message; n.style.display = 'block'; setTimeout(function () { n.style.display = 'none'; }, time || 5000); }
+function ExternalDisplayTimedText(n) { Notify(n.Text || str(n.ResourceId), n.Time); }
+function ExternalDisplayOverlayNotification(n) { Notify([n.Title, n.Text].join(' ')); }
 function ExternalSetErrorState(error) { var n = el('notification'); n.className = 'error'; n.textContent = str('global.error.General') + ' (' + error + ')'; n.style.display = 'block'; }
 function ExternalSetProgress(value) { el('progressBar').style.width = value + '%'; }
-function ExternalSetProgressText(text) { el('progressText').textContent = text; }
-function ExternalScanStarted() { ExternalSetProgressText(str('overview.scanning')); }
-function ExternalScanCompleted() { ExternalSetProgressText(''); RefreshView(); }
-function ExternalBeginScanApplication() { external.GetListOfOutdatedApplicationsAsync(); }
-function ExternalAsyncScanFinished(data) { ExternalUpdateListOfApplication(data); }
-function ExternalUpdateScanTimeValues(data) { el('scanTime').textContent = data; }
-function ExternalUpdateDriverScanTimeValues(data) { el('driverScanTime').textContent = data; }
-function ExternalRefreshOutdatedCountInView(count) { el('outdatedCount').textContent = count; }
+function ExternalSetProgressText(id) { text('progressText', str(id)); }
+function ExternalScanStarted(pageId) { ExternalSetProgress(0); ExternalSetProgressText('overview.scanning'); }
+function ExternalScanCompleted() { text('progressText', ''); }
+function ExternalAsyncScanFinished() { ExternalScanCompleted(); }
+function ExternalBeginScanApplication() { external.scanApplications(false); }
+function ExternalUpdateScanTimeValues(t) { ShowTime('scanTime', t); }
+function ExternalUpdateDriverScanTimeValues(t) { ShowTime('driverScanTime', t); }
+function ShowTime(id, t) { text(id, (t.LastTimeSpanUnit === 1 ? '' : t.LastTimeSpanValue + ' ') + str('overview.unit.' + t.LastTimeSpanUnit)); }
+function ExternalUpdateGlobalApplicationState(count) { text('outdatedCount', count); }
+function ExternalRefreshOutdatedCountInView() { text('outdatedCount', external.getCountOfOutdatedApplications()); }
 function ExternalCountOfRunningJobs(count) { globals.runningJobs = count; }
 function ExternalShowUpdateAllButton() { el('updateAll').style.display = ''; }
 function ExternalHideUpdateAllButton() { el('updateAll').style.display = 'none'; }
 function ExternalGotoAnchor(anchor) { ActivateTab(anchor); }
-function ExternalShowOutdatedProducts() { ActivateTab('applications'); }
-function ExternalShowManagedProducts() { ActivateTab('applications'); external.GetListOfApplicationsAsync(); }
-function ExternalShowDrivers() { ActivateTab('drivers'); }
-function ExternalShowDiary() { ActivateTab('activity'); }
-function ExternalShowFeedback() { ExternalDisplayTimedText(str('navigation.feedbackUrl')); }
-function ExternalRefreshActivity() { if (currentTab === 'activity') external.GetListOfDiaryEntries(); }
-function ExternalRefreshWindowsUpdateState() { el('windowsUpdateState').textContent = external.GetWindowsUpdateState() ? str('global.on') : str('global.off'); }
-function ExternalRequestForCloseForSelfUpdate() { external.CloseAndUpdate(null); }
-function ExternalUpdateGlobalApplicationState(state) { globals.applicationState = state; }
+function ExternalShowFeedback() { Notify(str('navigation.feedbackUrl')); }
+function ExternalRefreshActivity() { if (currentTab === 'activity') external.getListOfDiaryEntries(); }
+function ExternalRefreshWindowsUpdateState() { text('windowsUpdateState', external.getWindowsUpdateState() ? str('global.on') : str('global.off')); }
+function ExternalRequestForCloseForSelfUpdate() { external.closeAndUpdate(null); }
 
-function Row(table, id, cells, actions) {
-    var tr = el(id) || document.createElement('tr');
-    tr.id = id; tr.innerHTML = '';
-    cells.forEach(function (c) { var td = document.createElement('td'); td.textContent = c == null ? '' : c; tr.appendChild(td); });
-    (actions || []).forEach(function (a) { var b = document.createElement('button'); b.textContent = str(a.text); b.onclick = a.run; tr.appendChild(b); });
-    el(table).appendChild(tr);
-}
-function ExternalUpdateListOfApplication(data) {
-    var list = parse(data) || {}, items = list.Applications || list;
-    el('applicationList').innerHTML = '';
-    products = items.forEach ? items : [];
-    products.forEach(function (p) {
-        Row('applicationList', 'p_' + p.Guid, [p.Name, p.InstalledVersion, p.AvailableVersion, p.State], [
-            { text: 'applications.update', run: function () { external.SendProductCommand('update', JSON.stringify(p)); } },
-            { text: 'applications.uninstall', run: function () { external.SendProductCommand('remove', JSON.stringify(p)); } }]);
+// Product lists: the program sends Product objects; a row is keyed by the product's UniqueId, the id of its job events.
+function ShowProducts(table, list, commands) {
+    lists[table] = list || [];
+    el(table).innerHTML = '';
+    lists[table].forEach(function (p) {
+        var tr = el(table).insertRow();
+        tr.setAttribute('data-id', p.UniqueId);
+        [p.DisplayName, p.DisplayVersion, p.LatestProductVersion, ''].forEach(function (c) { tr.insertCell().textContent = c == null ? '' : c; });
+        (commands || []).forEach(function (cmd) {
+            var b = document.createElement('button'); b.textContent = str('applications.' + cmd);
+            b.onclick = function () { external.sendProductCommand(cmd, JSON.stringify(p)); };
+            tr.insertCell().appendChild(b);
+        });
     });
 }
-function ExternalUpdateProductState(guid, state) { var r = el('p_' + guid); if (r) r.cells[3].textContent = state; }
-function ExternalSetProductActionState(guid, state) { ExternalUpdateProductState(guid, state); }
-function ExternalSetProductUptodate(guid) { var r = el('p_' + guid); if (r) r.parentNode.removeChild(r); }
-function ExternalUpdateProductGuid(oldGuid, newGuid) { var r = el('p_' + oldGuid); if (r) r.id = 'p_' + newGuid; }
-function ExternalUpdateProductInstallInfo(data) { var p = parse(data); if (p && p.Guid) ExternalUpdateProductState(p.Guid, p.State); }
-function ExternalUpdateJobState(data) { var j = parse(data); if (j && j.ProductGuid) ExternalUpdateProductState(j.ProductGuid, j.State); }
-function ExternalDriverScanFinished(data) {
-    el('driverList').innerHTML = '';
-    (parse(data) || []).forEach(function (d) { Row('driverList', 'd_' + d.Id, [d.Name, d.Version, d.State]); });
+function Rows(id) { return Array.prototype.filter.call(document.querySelectorAll('tr[data-id]'), function (tr) { return tr.getAttribute('data-id') === id; }); }
+function SetState(id, state) { Rows(id).forEach(function (tr) { tr.cells[3].textContent = state; }); }
+function ExternalShowOutdatedProducts(list) { ShowProducts('outdatedList', list, ['update', 'remove']); }
+function ExternalShowManagedProducts(list) { ShowProducts('applicationList', list, ['remove']); }
+function ExternalUpdateListOfApplication(list) { ExternalShowManagedProducts(list); }
+function ExternalShowDrivers(data) { ShowProducts('driverList', data && data.Items || data); if (data && data.ScanInfo) ShowTime('driverScanTime', data.ScanInfo.TimeInfo); }
+function ExternalSetProductActionState(s) { SetState(s.id, str('applications.state.' + s.state) + (s.progress == null ? '' : ' ' + s.progress + '%')); }
+function ExternalUpdateProductState(job) { if (job.ErrorMessage) SetState(job.ObjectId, job.ErrorMessage); }
+function ExternalUpdateProductInstallInfo(info) { }
+function ExternalSetProductUptodate(s) {
+    Rows(s.id).forEach(function (tr) { tr.cells[1].textContent = s.newProduct.DisplayVersion; tr.cells[3].textContent = str('applications.state.16'); });
 }
-function ExternalDriverEnableUpdateButton(enable) { globals.driverUpdate = enable; }
-function ExternalDriverUpdateFinished(data) { ExternalDisplayTimedText(str('driver.notification.endUpdate')); }
-function ExternalDriverUpdateFinishedWithError(data) { ExternalSetErrorState(str('driver.notification.updateError')); }
-function ExternalAddNewDiaryEntry(data) {
-    var e = parse(data) || {}, li = document.createElement('li');
-    li.textContent = [e.Date, e.Name, e.Text].join(' ');
-    el('diary').insertBefore(li, el('diary').firstChild);
+// The product's job runs under a new id: later commands for the product carry that id.
+function ExternalUpdateProductGuid(g) {
+    for (var t in lists) lists[t].forEach(function (p) { if (p.Guid === g.OldGuid) p.Guid = g.NewGuid; });
 }
+// Signals whose message the program shows itself.
+function ExternalDriverScanFinished() { }
+function ExternalDriverEnableUpdateButton() { }
+function ExternalDriverUpdateFinished(result) { external.getListOfAllDrivers(); }
+function ExternalDriverUpdateFinishedWithError() { }
+
+// The diary: DiaryEntry objects, newest first.
+function DiaryRow(e, atTop) {
+    var li = document.createElement('li');
+    li.textContent = [new Date(parseInt(/\d+/.exec(e.EntryDateTime)[0], 10)).toLocaleString(), str('activity.type.' + e.EntryType), e.Product, e.Version, e.OtherVersion].join(' ');
+    el('diary').insertBefore(li, atTop ? el('diary').firstChild : null);
+}
+function ExternalShowDiary(list) { el('diary').innerHTML = ''; (list || []).forEach(function (e) { DiaryRow(e); }); }
+function ExternalAddNewDiaryEntry(list) { (list || []).forEach(function (e) { DiaryRow(e, true); }); }

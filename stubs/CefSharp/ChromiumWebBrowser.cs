@@ -1,10 +1,12 @@
 // Stand-in for CefSharp.WinForms.ChromiumWebBrowser: the Chromium renderer isn't served here. This plain control
 // loads a page through the scheme handler registered with Cef.Initialize and keeps its text (Source), records the
-// scripts sent to the page (ExecutedScripts) and keeps the objects bound for page script, whose methods a page
-// call reaches through InvokeBoundMethod. It runs no script and draws nothing.
+// scripts sent to the page (ExecutedScripts) and binds objects for page script as CefSharp's RegisterJsObject does
+// (public instance methods, names camel-cased); a page call reaches them through InvokeBoundMethod. It runs no
+// script and draws nothing.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -12,7 +14,7 @@ namespace CefSharp.WinForms
 {
     public class ChromiumWebBrowser : Control, IWebBrowser, IBrowser, IBrowserHost
     {
-        readonly Dictionary<string, object> boundObjects = new Dictionary<string, object>();
+        readonly Dictionary<string, Tuple<object, Dictionary<string, MethodInfo>>> boundObjects = new Dictionary<string, Tuple<object, Dictionary<string, MethodInfo>>>();
 
         public ChromiumWebBrowser(string address)
         {
@@ -68,16 +70,31 @@ namespace CefSharp.WinForms
             ExecutedScripts.Add(script);
         }
 
+        /// <summary>
+        /// Binds the object's public instance methods (no statics, no property or event accessors) under camel-cased
+        /// names, as null options (the default binder) do: <c>GetVersionInfo</c> is <c>getVersionInfo</c> in the page.
+        /// </summary>
         public void RegisterJsObject(string name, object objectToBind, BindingOptions options = null)
         {
-            boundObjects[name] = objectToBind;
+            var methods = new Dictionary<string, MethodInfo>();
+            foreach (var method in objectToBind.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
+            {
+                var javascriptName = char.ToLowerInvariant(method.Name[0]) + method.Name.Substring(1);
+                if (!method.IsSpecialName && !methods.ContainsKey(javascriptName))
+                    methods.Add(javascriptName, method);
+            }
+            boundObjects[name] = Tuple.Create(objectToBind, methods);
         }
 
-        /// <summary>What a page script call such as <c>name.method(args)</c> reaches.</summary>
+        public ICollection<string> BoundMethodNames(string name) => boundObjects[name].Item2.Keys;
+
+        /// <summary>What a page script call such as <c>name.method(args)</c> reaches; an unbound name is no function.</summary>
         public object InvokeBoundMethod(string name, string method, params object[] args)
         {
-            var target = boundObjects[name];
-            return target.GetType().GetMethod(method).Invoke(target, args);
+            MethodInfo bound;
+            if (!boundObjects[name].Item2.TryGetValue(method, out bound))
+                throw new MissingMethodException(name, method);
+            return bound.Invoke(boundObjects[name].Item1, args);
         }
 
         protected override void OnHandleCreated(EventArgs e)

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Dalrotia.SoftwareUpdater.WebUI.Tests
@@ -9,6 +10,7 @@ namespace Dalrotia.SoftwareUpdater.WebUI.Tests
 
         // Loading the control starts the engine with the custom:// scheme, loads default.html into ChromBrowser and hands
         // page script the object "external" (ScriptApiDefault); without the service the page shows the error state.
+        // Each external.x that the page and its script call is a name the browser binds.
         [Fact]
         public void Loading_shows_default_html_and_page_script_reaches_ScriptApiDefault()
         {
@@ -16,8 +18,15 @@ namespace Dalrotia.SoftwareUpdater.WebUI.Tests
             Assert.Contains("javascript/main.js", Page.Browser.Source);
             Assert.Equal("ExternalSetErrorState(1)", Page.ServiceCheck);
 
-            var table = (string)Page.Call("GetCoreStringTableAsJson", "en-US", "global");
+            var table = (string)Page.Call("getCoreStringTableAsJson", "en-US", "global");
             Assert.Contains("\"global.titel.error\"", table);
+
+            string script;
+            using (var stream = typeof(MainViewUc).Assembly.GetManifestResourceStream("Dalrotia.SoftwareUpdater.WebUI.javascript.main.js"))
+                script = new System.IO.StreamReader(stream).ReadToEnd();
+            var called = Regex.Matches(Page.Browser.Source + script, @"external\.(\w+)\(").Cast<Match>().Select(m => m.Groups[1].Value).Distinct();
+            Assert.Empty(called.Except(Page.Browser.BoundMethodNames("external")));
+            Assert.Contains("scanApplications", called);
         }
 
         // The scan runs in the layer's executer; the patch engine stand-in refuses its licence, so the scan ends failed.
@@ -25,8 +34,8 @@ namespace Dalrotia.SoftwareUpdater.WebUI.Tests
         public void Scan_shows_its_progress_and_ends_in_the_error_state_when_the_engine_refuses()
         {
             var from = Page.ScriptCount;
-            Page.Call("SetScanOverService", false);
-            Assert.True((bool)Page.Call("ScanApplications", false));
+            Page.Call("setScanOverService", false);
+            Assert.True((bool)Page.Call("scanApplications", false));
             Page.WaitForScript(from, "ExternalSetProgress(100)");
             Assert.Equal("ExternalSetErrorState(1)", Page.WaitForScript(from, "ExternalSetErrorState"));
         }
@@ -35,11 +44,11 @@ namespace Dalrotia.SoftwareUpdater.WebUI.Tests
         public void Lists_reach_the_page()
         {
             var from = Page.ScriptCount;
-            Page.Call("GetListOfOutdatedApplicationsAsync");
+            Page.Call("getListOfOutdatedApplicationsAsync");
             Page.WaitForScript(from, "ExternalShowOutdatedProducts");
-            Page.Call("GetListOfAllDrivers");
+            Page.Call("getListOfAllDrivers");
             Assert.Equal("ExternalShowDrivers([])", Page.WaitForScript(from, "ExternalShowDrivers"));
-            Page.Call("GetListOfApplicationsAsync");
+            Page.Call("getListOfApplicationsAsync");
             Page.WaitForScript(from, "ExternalShowManagedProducts");
         }
 
@@ -49,10 +58,10 @@ namespace Dalrotia.SoftwareUpdater.WebUI.Tests
         {
             var name = "Removed by test " + System.Guid.NewGuid().ToString("N");
             var from = Page.ScriptCount;
-            Page.Call("SendProductCommand", "remove", "{\"DisplayName\":\"" + name + "\",\"DisplayVersion\":\"1.0\",\"UniqueId\":\"test-1\",\"Guid\":\"test-1\"}");
+            Page.Call("sendProductCommand", "remove", "{\"DisplayName\":\"" + name + "\",\"DisplayVersion\":\"1.0\",\"UniqueId\":\"test-1\",\"Guid\":\"test-1\"}");
             Assert.Contains("global.rescanAfterDeinstallation", Page.WaitForScript(from, "ExternalDisplayTimedText"));
 
-            Assert.True((bool)Page.Call("GetListOfDiaryEntries"));
+            Assert.True((bool)Page.Call("getListOfDiaryEntries"));
             Assert.Contains(name, Page.WaitForScript(from, "ExternalShowDiary"));
         }
 
@@ -61,8 +70,8 @@ namespace Dalrotia.SoftwareUpdater.WebUI.Tests
         public void Free_version_starts_no_update()
         {
             var from = Page.ScriptCount;
-            Page.Call("SendProductCommand", "update", "{\"DisplayName\":\"Outdated\",\"UniqueId\":\"test-2\",\"Guid\":\"test-2\"}");
-            Page.Call("SendProductUpdateAllCommand", "[{\"DisplayName\":\"Outdated\",\"UniqueId\":\"test-2\",\"Guid\":\"test-2\"}]");
+            Page.Call("sendProductCommand", "update", "{\"DisplayName\":\"Outdated\",\"UniqueId\":\"test-2\",\"Guid\":\"test-2\"}");
+            Page.Call("sendProductUpdateAllCommand", "[{\"DisplayName\":\"Outdated\",\"UniqueId\":\"test-2\",\"Guid\":\"test-2\"}]");
             System.Threading.Thread.Sleep(1000);
             Assert.DoesNotContain(Page.ScriptsFrom(from), s => s.Contains("test-2") || s.StartsWith("ExternalDisplayTimedText"));
         }
@@ -71,35 +80,35 @@ namespace Dalrotia.SoftwareUpdater.WebUI.Tests
         public void Licence_code_in_a_wrong_form_is_refused()
         {
             var callback = new PageCallback();
-            Page.Call("ActivateOTC", "ABCD-EFGH", callback);
+            Page.Call("activateOTC", "ABCD-EFGH", callback);
             Assert.Equal(false, callback.Answer());
-            Assert.False((bool)Page.Call("IsProVersion"));
+            Assert.False((bool)Page.Call("isProVersion"));
         }
 
         [Fact]
         public void Settings_are_kept_and_an_unknown_language_falls_back_to_english()
         {
-            Page.Call("SetAutoUpdateSetting", 1, "1-52");
-            Assert.Equal(1, Page.Call("GetAutoUpdateMode"));
-            Assert.Equal("en-US", Page.Call("ChangeLanguageSetting", "de-DE"));
-            Assert.Equal("en-US", Page.Call("GetCurrentLanguage"));
+            Page.Call("setAutoUpdateSetting", 1, "1-52");
+            Assert.Equal(1, Page.Call("getAutoUpdateMode"));
+            Assert.Equal("en-US", Page.Call("changeLanguageSetting", "de-DE"));
+            Assert.Equal("en-US", Page.Call("getCurrentLanguage"));
         }
 
         // Windows Update is read through the layer's WinUpdate (the Windows Update Agent stand-in: disabled).
         [Fact]
         public void Windows_update_state_is_read()
         {
-            Assert.False((bool)Page.Call("GetWindowsUpdateState"));
+            Assert.False((bool)Page.Call("getWindowsUpdateState"));
         }
 
         [Fact]
         public void Window_actions_reach_the_main_window()
         {
-            Page.Call("MouseDownEvent");
+            Page.Call("mouseDownEvent");
             Page.WaitForWindowCall("MoveMe");
-            Page.Call("MinimizeApplication");
+            Page.Call("minimizeApplication");
             Page.WaitForWindowCall("MinimizeMe");
-            Page.Call("CloseApplication");
+            Page.Call("closeApplication");
             Page.WaitForWindowCall("CloseMe");
         }
     }
