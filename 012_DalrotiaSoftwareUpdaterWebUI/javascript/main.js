@@ -43,7 +43,7 @@ function ActivateTab(tab) {
 
 // A tab asks for its list; the program's answer (External*) only shows it.
 function RefreshView() {
-    if (currentTab === 'applications') external.getListOfOutdatedApplicationsAsync();
+    if (currentTab === 'overview' || currentTab === 'applications') external.getListOfOutdatedApplicationsAsync();
     if (currentTab === 'drivers') external.getListOfAllDrivers();
     if (currentTab === 'activity') external.getListOfDiaryEntries();
 }
@@ -66,8 +66,8 @@ function ExternalSetErrorState(error) { var n = el('notification'); n.className 
 function ExternalSetProgress(value) { el('progressBar').style.width = value + '%'; }
 function ExternalSetProgressText(id) { text('progressText', str(id)); }
 function ExternalScanStarted(pageId) { ExternalSetProgress(0); ExternalSetProgressText('overview.scanning'); }
-function ExternalScanCompleted() { text('progressText', ''); }
-function ExternalAsyncScanFinished() { ExternalScanCompleted(); }
+function ExternalAsyncScanFinished() { text('progressText', ''); }
+function ExternalScanCompleted() { RefreshView(); }
 function ExternalBeginScanApplication() { external.scanApplications(false); }
 function ExternalUpdateScanTimeValues(t) { ShowTime('scanTime', t); }
 function ExternalUpdateDriverScanTimeValues(t) { ShowTime('driverScanTime', t); }
@@ -100,13 +100,12 @@ function ShowProducts(table, list, commands) {
 }
 function Rows(id) { return Array.prototype.filter.call(document.querySelectorAll('tr[data-id]'), function (tr) { return tr.getAttribute('data-id') === id; }); }
 function SetState(id, state) { Rows(id).forEach(function (tr) { tr.cells[3].textContent = state; }); }
-function ExternalShowOutdatedProducts(list) { ShowProducts('outdatedList', list, ['update', 'remove']); }
+function ExternalShowOutdatedProducts(list) { ShowProducts('outdatedList', list, ['update', 'remove']); text('outdatedCount', lists.outdatedList.length); }
 function ExternalShowManagedProducts(list) { ShowProducts('applicationList', list, ['remove']); }
 function ExternalUpdateListOfApplication(list) { ExternalShowManagedProducts(list); }
 function ExternalShowDrivers(data) { ShowProducts('driverList', data && data.Items || data); if (data && data.ScanInfo) ShowTime('driverScanTime', data.ScanInfo.TimeInfo); }
 function ExternalSetProductActionState(s) { SetState(s.id, str('applications.state.' + s.state) + (s.progress == null ? '' : ' ' + s.progress + '%')); }
 function ExternalUpdateProductState(job) { if (job.ErrorMessage) SetState(job.ObjectId, job.ErrorMessage); }
-function ExternalUpdateProductInstallInfo(info) { }
 function ExternalSetProductUptodate(s) {
     Rows(s.id).forEach(function (tr) { tr.cells[1].textContent = s.newProduct.DisplayVersion; tr.cells[3].textContent = str('applications.state.16'); });
 }
@@ -114,7 +113,8 @@ function ExternalSetProductUptodate(s) {
 function ExternalUpdateProductGuid(g) {
     for (var t in lists) lists[t].forEach(function (p) { if (p.Guid === g.OldGuid) p.Guid = g.NewGuid; });
 }
-// Signals whose message the program shows itself.
+// Signals the page shows nothing for: the program shows their message itself, or the row's state follows.
+function ExternalUpdateProductInstallInfo(info) { }
 function ExternalDriverScanFinished() { }
 function ExternalDriverEnableUpdateButton() { }
 function ExternalDriverUpdateFinished(result) { external.getListOfAllDrivers(); }
