@@ -485,6 +485,7 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayerExecuter {
 
                 Task.Run(() => {
                     WaitForJobStart(job);
+                    if (job.TokenSource.Token.IsCancellationRequested) return;
                     try {
                         var backendTask = new BackendDataManager();
                         // Install infos are fetched from the backend only when missing. The check
@@ -631,7 +632,7 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayerExecuter {
                             if (installInfo.DownloadMethod == DownloadMethod.Automatic) {
                                 // InstallParameter is used as the file name inside the patches
                                 // folder. LocalPath is stored so the install can find the file.
-                                var destinationFile = installInfo.InstallParameter;
+                                var destinationFile = Path.GetFileName(installInfo.InstallParameter);
                                 var destinationPath = Path.Combine(ProductInfo.CalvavexPatchesPath, destinationFile);
                                 installInfo.LocalPath = destinationPath;
                                 var source = new Uri(installInfo.Url);

@@ -16,7 +16,7 @@ namespace Dalrotia.SoftwareUpdater.Core.Tests
             using (var folder = new TempFolder())
             {
                 var installer = folder.File("setup.sh");
-                File.WriteAllText(installer, "#!/bin/sh\nexit $1\n");
+                File.WriteAllText(installer, "#!/bin/sh\nexit $#\n");
                 Process.Start("chmod", "+x " + installer).WaitForExit();
                 var info = new ProductInstallInfo { LocalPath = installer, DownloadExists = true };
                 var product = new Product { DisplayName = "Editor", InstallInfos = new List<ProductInstallInfo> { info } };
@@ -24,9 +24,10 @@ namespace Dalrotia.SoftwareUpdater.Core.Tests
                 var raised = new List<EProductChangeState>();
                 manager.ProductChanged += (s, e) => raised.Add(e.ChangeState);
 
-                info.InstallParameter = "0";
+                // InstallParameter holds the package's file name, as 002 and 003 fill it: the installer gets no argument.
+                info.InstallParameter = "setup.sh";
                 Assert.Equal(EProductChangeState.Succeeded, manager.Install(product).ChangeState);
-                info.InstallParameter = "5";
+                File.WriteAllText(installer, "#!/bin/sh\nexit 5\n");
                 var failed = manager.Install(product);
                 Assert.Equal(EProductChangeState.Failed, failed.ChangeState);
                 Assert.Equal(5, failed.ErrorCode);

@@ -56,7 +56,7 @@ namespace Dalrotia.SoftwareUpdater.Service.Tests
         [Fact]
         public void ApplicationsFoundByTheScanAreListed()
         {
-            var name = "Editor " + Guid.NewGuid().ToString("N");
+            var name = "Firefox " + Guid.NewGuid().ToString("N");
             using (var key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\" + name))
             {
                 key.SetValue("DisplayName", name);
@@ -70,6 +70,8 @@ namespace Dalrotia.SoftwareUpdater.Service.Tests
             Registry.LocalMachine.DeleteSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\" + name);
             Assert.Equal((int)EJobState.Finished, end.State.StateValue);
             Assert.Contains((IEnumerable<Product>)end.Result, p => p.DisplayName == name);
+            // The window's list of updatable applications: the registry collector manages a browser by its name.
+            Assert.Contains(host.Layer.ListOfInstalledApplications(EApplicationTypes.Updatable), p => p.DisplayName == name);
         }
 
         [Fact]
@@ -103,7 +105,10 @@ namespace Dalrotia.SoftwareUpdater.Service.Tests
         [Fact]
         public void ProductIsDownloadedIntoThePatchFolder()
         {
-            var end = UpdaterHost.End(host.Layer.DownloadProductAsync(null, false, NewProduct(), null, false));
+            var product = NewProduct();
+            product.InstallInfos[0].InstallParameter = "/" + product.InstallInfos[0].InstallParameter;
+
+            var end = UpdaterHost.End(host.Layer.DownloadProductAsync(null, false, product, null, false));
 
             Assert.Equal((int)EJobState.Finished, end.State.StateValue);
             var info = ((IEnumerable<ProductInstallInfo>)end.Result).Single();
@@ -159,12 +164,15 @@ namespace Dalrotia.SoftwareUpdater.Service.Tests
         [Fact]
         public void CanceledJobEndsCanceled()
         {
+            host.Forget("/setup.exe");
             var job = host.Layer.DownloadProductAsync(null, false, NewProduct(), null, false);
             job.StartExecuter = id => Assert.True(host.Layer.Cancel(id));
 
             Assert.Equal((int)EJobState.Canceled, UpdaterHost.End(job).State.StateValue);
             // The executer drops an ended job from its list just after the end is reported.
             Assert.True(SpinWait.SpinUntil(() => !host.Layer.Cancel(job.JobId), 5000));
+            // The job's task waits up to a second for its start: past it, the canceled job downloads nothing.
+            Assert.False(host.Requested("/setup.exe", 30));
         }
 
         [Fact]
@@ -193,6 +201,8 @@ namespace Dalrotia.SoftwareUpdater.Service.Tests
         {
             ProductSettings.Instance.SaveQuameniaPingsPerDay(0);
             host.Forget("/manifest.xml");
+            // As on a new machine: the download makes the data folder.
+            if (Directory.Exists(ProductInfo.CalvavexFolderPath)) Directory.Delete(ProductInfo.CalvavexFolderPath, true);
 
             host.Service.DownloadConfigFileAsync();
 
@@ -226,6 +236,8 @@ namespace Dalrotia.SoftwareUpdater.Service.Tests
         {
             var scheduler = typeof(ServiceLibrary.SoftwareUpdater).GetField("scheduler", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(host.Service);
             ProductSettings.Instance.Setting.HeartBeatNotice = 0;
+            // As on a new machine: the package download makes the temporary repository.
+            if (Directory.Exists(ProductInfo.FullTempRepositoryPath)) Directory.Delete(ProductInfo.FullTempRepositoryPath, true);
 
             scheduler.GetType().GetMethod("Start").Invoke(scheduler, new object[] { 0 });
 

@@ -86,10 +86,10 @@ namespace Dalrotia.SoftwareUpdater.Service.Tests
             lock (requests) requests.RemoveAll(r => r.StartsWith(start));
         }
 
-        /// <summary>Waits up to 30 s for a request whose path and body start with the text.</summary>
-        public bool Requested(string start)
+        /// <summary>Waits up to 30 s (or the tenths of a second given) for a request whose path and body start with the text.</summary>
+        public bool Requested(string start, int tenths = 300)
         {
-            for (var i = 0; i < 300; i++)
+            for (var i = 0; i < tenths; i++)
             {
                 lock (requests) if (requests.Exists(r => r.StartsWith(start))) return true;
                 Thread.Sleep(100);

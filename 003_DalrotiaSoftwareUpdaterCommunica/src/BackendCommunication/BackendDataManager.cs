@@ -481,7 +481,7 @@ namespace Dalrotia.SoftwareUpdater.CommunicationManager.BackendCommunication
         {
             try
             {
-                var installParameter = pii.InstallParameter;
+                var installParameter = Path.GetFileName(pii.InstallParameter);
                 var filepath = Path.Combine(ProductInfo.CalvavexPatchesPath, installParameter);
                 // The language is the region number stored as a string when the entry was created;
                 // a non-numeric value throws and is logged as invalid.
@@ -579,8 +579,8 @@ namespace Dalrotia.SoftwareUpdater.CommunicationManager.BackendCommunication
 
                         // The new folder receives the ACL of the common application data folder,
                         // with inheritance turned off and the inherited rules copied in as
-                        // explicit ones.
-                        if (Directory.Exists(ProductInfo.CalvavexFolderPath)
+                        // explicit ones. Mono has no Windows ACLs: there the copy is passed over.
+                        if (Directory.Exists(ProductInfo.CalvavexFolderPath) && Type.GetType("Mono.Runtime") == null
                             && Directory.Exists(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData)))
                         {
                             var dInfo = new DirectoryInfo(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData));

@@ -22,8 +22,8 @@ namespace Dalrotia.SoftwareUpdater.Core.Enums
         DalrotiaDrivers = 2048,
         OtherDrivers = 4096,
         AllDrivers = Installed,
-        Updatable = 8192,
-        HasVersionChecker = 16384,
+        Updatable = DalrotiaApplications,
+        HasVersionChecker = OtherProducts,
         PresentApp = 32768,
         PresentDriver = 65536
     }

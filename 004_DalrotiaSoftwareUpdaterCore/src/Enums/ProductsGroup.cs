@@ -16,7 +16,7 @@ namespace Dalrotia.SoftwareUpdater.Core.Enums
         Unsupported = 16,
         SYSTEM = 32,
         HOTFIX_AND_UPDATE = 64,
-        Products = 128,
+        Products = Managed,
         Drivers = 256,
         OtherProducts = 512,
         OtherDrivers = 1024,

@@ -27,8 +27,8 @@ namespace Dalrotia.SoftwareUpdater.InstallManager
         public event EventHandler<ProductEventArg> ProductChanged;
 
         /// <summary>
-        /// Runs the product's downloaded package (msiexec for an .msi) with its install parameters
-        /// and waits for it; the exit code gives the change state.
+        /// Runs the product's downloaded package (msiexec for an .msi; InstallParameter is its file name, not
+        /// its arguments) and waits for it; the exit code gives the change state.
         /// </summary>
         public ProductEventArg Install(Product product)
         {
@@ -39,8 +39,8 @@ namespace Dalrotia.SoftwareUpdater.InstallManager
             }
             var helper = new WindowsInstallerServiceHelper();
             return Run(product, EJobType.InstallApplication, () => helper.IsMsi(info.LocalPath)
-                ? helper.MakeMsiProcessStartInfo(info.LocalPath, info.InstallParameter)
-                : new ProcessStartInfo(info.LocalPath, info.InstallParameter ?? string.Empty));
+                ? helper.MakeMsiProcessStartInfo(info.LocalPath, null)
+                : new ProcessStartInfo(info.LocalPath));
         }
 
         /// <summary>

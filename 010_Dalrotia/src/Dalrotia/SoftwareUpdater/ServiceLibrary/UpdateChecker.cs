@@ -321,6 +321,7 @@ namespace Dalrotia.SoftwareUpdater.ServiceLibrary
             // The download goes to the same path that CheckForLocalUpdatePackage looks at, so a
             // verified download is found as the local package on the next run.
             string dest = GetUpdatePackagePath();
+            ProductInfo.CheckAndCreateTempRepositoryPathSecure();
 
             // download package
             Logger.Debug($"Downloading update package from: {url}");
