@@ -632,7 +632,7 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayerExecuter {
                             if (installInfo.DownloadMethod == DownloadMethod.Automatic) {
                                 // InstallParameter is used as the file name inside the patches
                                 // folder. LocalPath is stored so the install can find the file.
-                                var destinationFile = Path.GetFileName(installInfo.InstallParameter);
+                                var destinationFile = installInfo.InstallParameter;
                                 var destinationPath = Path.Combine(ProductInfo.CalvavexPatchesPath, destinationFile);
                                 installInfo.LocalPath = destinationPath;
                                 var source = new Uri(installInfo.Url);

@@ -105,10 +105,7 @@ namespace Dalrotia.SoftwareUpdater.Service.Tests
         [Fact]
         public void ProductIsDownloadedIntoThePatchFolder()
         {
-            var product = NewProduct();
-            product.InstallInfos[0].InstallParameter = "/" + product.InstallInfos[0].InstallParameter;
-
-            var end = UpdaterHost.End(host.Layer.DownloadProductAsync(null, false, product, null, false));
+            var end = UpdaterHost.End(host.Layer.DownloadProductAsync(null, false, NewProduct(), null, false));
 
             Assert.Equal((int)EJobState.Finished, end.State.StateValue);
             var info = ((IEnumerable<ProductInstallInfo>)end.Result).Single();

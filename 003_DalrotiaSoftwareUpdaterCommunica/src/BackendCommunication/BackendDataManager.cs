@@ -481,7 +481,7 @@ namespace Dalrotia.SoftwareUpdater.CommunicationManager.BackendCommunication
         {
             try
             {
-                var installParameter = Path.GetFileName(pii.InstallParameter);
+                var installParameter = pii.InstallParameter;
                 var filepath = Path.Combine(ProductInfo.CalvavexPatchesPath, installParameter);
                 // The language is the region number stored as a string when the entry was created;
                 // a non-numeric value throws and is logged as invalid.
