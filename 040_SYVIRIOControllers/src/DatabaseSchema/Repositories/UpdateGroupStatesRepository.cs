@@ -52,7 +52,8 @@ namespace SYVIRIO.Controllers.DatabaseSchema.Repositories
         {
             // The retention limit is 60 days, compared in UTC. A row last modified 61 days ago is
             // removed, while one modified 59 days ago is kept.
-            DeleteWhere(entity => DateTime.UtcNow - entity.LastModifiedAt.ToUniversalTime() > TimeSpan.FromDays(60));
+            var cutoffDate = DateTime.UtcNow - TimeSpan.FromDays(60);
+            DeleteWhere(entity => entity.LastModifiedAt < cutoffDate);
         }
 
         internal async Task RemoveUpdateGroupStatesByIdsAsync(uint groupId, IReadOnlyList<string> updateIds, CancellationToken cancellationToken)
