@@ -196,6 +196,11 @@ namespace SYVIRIO.Controllers.Settings
 
         #endregion
 
+        /// <summary>
+        /// Whether the last load found settings stored for this account.
+        /// </summary>
+        internal bool HasUserSettings => _userSettings.HasStoredSettings;
+
         public async Task LoadAsync(CancellationToken cancellationToken)
         {
             await _configurationOptions.LoadAsync().ConfigureAwait(false);

@@ -35,11 +35,12 @@ namespace SYVIRIO.Controllers.Settings
         public static async Task<SettingsData> GetSettingsForGivenUserAsync(string userAccount, CancellationToken cancellationToken)
         {
             // The instance is scoped to the given account and is fully loaded before it is
-            // returned. Cancellation and load failures propagate to the caller.
+            // returned; an account with no stored settings gets SettingsData.Empty. Cancellation
+            // and load failures propagate to the caller.
             var settingsData = new SettingsData(userAccount);
             await settingsData.LoadAsync(cancellationToken).ConfigureAwait(false);
 
-            return settingsData;
+            return settingsData.HasUserSettings ? settingsData : SettingsData.Empty;
         }
 
         /// <summary>

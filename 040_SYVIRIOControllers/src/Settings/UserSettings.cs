@@ -161,7 +161,13 @@ namespace SYVIRIO.Controllers.Settings
             }
 
             SetUserSettings(userSettings);
+            HasStoredSettings = userSettings.Count > 0;
         }
+
+        /// <summary>
+        /// Whether the last load found settings stored for this user.
+        /// </summary>
+        internal bool HasStoredSettings { get; private set; }
 
         /// <summary>
         /// Saves the settings to a database.
