@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Security;
 using System.Security.Principal;
+using System.Text;
 using MELRERO.Core.Security;
 using SYVIRIO.Controllers.AutomationScheduler;
 using SYVIRIO.Controllers.Scheduler;
@@ -15,7 +17,7 @@ namespace SYVIRIO.Controllers.Tests
     {
         /// <summary>
         /// A publishing task as the automation dialogs schedule it: registered under the run-as account (here the current
-        /// one), read back from the task scheduler with the publisher's arguments, and deleted.
+        /// one), read back from the task scheduler with the publisher's arguments, and deleted; then without a password.
         /// </summary>
         [Fact]
         public void AutomationTaskIsScheduledThroughTheAutomationSchedulerAndDeleted()
@@ -48,6 +50,18 @@ namespace SYVIRIO.Controllers.Tests
                 TaskScheduler.DeleteTaskByName(task.TaskName);
 
                 Assert.False(TaskScheduler.IsRecurringTaskScheduled(task.TaskName));
+
+                // The logged-on user without a password, as the dialogs give it: their test task and the task itself are
+                // registered to run in the user's logon session.
+                var loggedOnUser = new RunAsCredentials(new Credential(WindowsIdentity.GetCurrent().Name, new SecureString().ToSecureData()), false, null, false);
+                Assert.True(ScheduledTaskController.ScheduleTestTask(loggedOnUser, new StringBuilder()));
+                Assert.True(new AutomationTaskScheduler(connection, loggedOnUser).TryScheduleTask(task, new OptionalArguments(), TaskType.Custom));
+                using (var taskService = new TaskService())
+                {
+                    RegisteredTask registered = taskService.GetOrCreateFolder(TaskScheduler.FolderPath).Folder.GetTasks().Single();
+                    Assert.Equal(task.TaskName, registered.Name);
+                    Assert.Equal(TaskLogOnType.InteractiveToken, registered.Definition.Principal.LogOnType);
+                }
             }
             finally
             {

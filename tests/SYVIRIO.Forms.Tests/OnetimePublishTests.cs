@@ -1,6 +1,9 @@
 using System;
+using System.Security;
+using System.Security.Principal;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
+using MELRERO.Core.Security;
 using MELRERO.Engines.Catalog;
 using MELRERO.Wsus.Publisher;
 using SYVIRIO.Controllers;
@@ -29,7 +32,9 @@ namespace SYVIRIO.Forms.Tests
             Ui.Run(() =>
             {
                 StateEventAggregator.InitDefault();
-                using (var dialog = new OnetimePublish(settings, items, new RunAsCredentials(null, false, null, false), null, MetadataOption.Either, 0, 0, () => { }, site, false))
+                // The credentials that a publication scheduled for the logged-on user without a password leaves for the next one.
+                var lastCredentials = new RunAsCredentials(new Credential(WindowsIdentity.GetCurrent().Name, new SecureString().ToSecureData()), false, null, false);
+                using (var dialog = new OnetimePublish(settings, items, lastCredentials, null, MetadataOption.Either, 0, 0, () => { }, site, false))
                 {
                     Assert.Equal("2 updates selected, 2 KB to download.", CveDialogTests.Find(dialog, "lblUpdateDetails").Text);
                     dialog.Shown += (s, e) => dialog.BeginInvoke((Action)(() =>
@@ -38,6 +43,7 @@ namespace SYVIRIO.Forms.Tests
                         ((Button)CveDialogTests.Find(dialog, "btnOK")).PerformClick();
                     }));
                     Assert.Equal(DialogResult.OK, dialog.ShowDialog());
+                    Assert.True(((CheckEdit)CveDialogTests.Find(dialog, "rbLoggedOnUser")).Checked);
                     Assert.True(dialog.MetadataOnly);
                     Assert.Equal(IntervalType.None, dialog.Schedule.IntervalType);
                     Assert.Null(dialog.Schedule.StartBoundary);

@@ -83,6 +83,8 @@ namespace MELRERO.Core.Security
 
         private static unsafe SecureString ToSecureString(byte[] utf16)
         {
+            // An empty array is fixed as a null pointer, which SecureString refuses.
+            if (utf16.Length == 0) return new SecureString();
             fixed (byte* chars = utf16)
             {
                 return new SecureString((char*)chars, utf16.Length / 2);

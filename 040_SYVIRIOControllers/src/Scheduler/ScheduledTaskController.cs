@@ -56,7 +56,7 @@ namespace SYVIRIO.Controllers.Scheduler
         }
 
         /// <summary>
-        /// A copy of the task being edited, or a new enabled task.
+        /// A copy of the task being edited, or a new enabled task of the current user on this machine.
         /// </summary>
         public static ScheduledTask GetOriginalOrCreateNewTask(ScheduledTask originalTask, bool runDisconnected, bool publish)
         {
@@ -66,6 +66,8 @@ namespace SYVIRIO.Controllers.Scheduler
             return new ScheduledTask
             {
                 Enabled = true,
+                OwningConsoleMachineName = PropertiesController.FullyQualifiedMachineName,
+                OwningUserName = PropertiesController.FullCurrentUserName,
                 Publish = publish,
                 RunDisconnected = runDisconnected
             };

@@ -46,7 +46,8 @@ namespace SYVIRIO.Controllers.TaskSchedulerWrapper
 
     /// <summary>
     /// Registers (creates or updates) the task under the given credential: the local system account
-    /// runs as a service account, any other account by its password.
+    /// runs as a service account, an account given without a password by its logon session (while it
+    /// is logged on), any other account by its password.
     /// </summary>
     public RegisteredTask RegisterTaskDefinition(string name, TaskDefinition definition, Credential credential)
     {
@@ -54,6 +55,12 @@ namespace SYVIRIO.Controllers.TaskSchedulerWrapper
       {
         return new RegisteredTask(_folder.RegisterTaskDefinition(name, definition.ComObject, (int)_TASK_CREATION.TASK_CREATE_OR_UPDATE,
           LocalSystem, null, _TASK_LOGON_TYPE.TASK_LOGON_SERVICE_ACCOUNT, null));
+      }
+
+      if (credential.Password == null || credential.Password.Length == 0)
+      {
+        return new RegisteredTask(_folder.RegisterTaskDefinition(name, definition.ComObject, (int)_TASK_CREATION.TASK_CREATE_OR_UPDATE,
+          credential.UserName, null, _TASK_LOGON_TYPE.TASK_LOGON_INTERACTIVE_TOKEN, null));
       }
 
       using (SecureString password = credential.Password.FromSecureData())
