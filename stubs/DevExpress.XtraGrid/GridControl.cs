@@ -132,12 +132,12 @@ namespace DevExpress.XtraGrid
             if (target != null) AutoResizeColumn(target.Index, DataGridViewAutoSizeColumnMode.AllCells);
         }
 
-        /// <summary>Makes a column for each public property of the bound rows.</summary>
+        /// <summary>Makes a column for each public property of the bound list's row type, with or without rows.</summary>
         internal void PopulateColumns(ColumnView view)
         {
             object source = base.DataSource;
             PropertyDescriptorCollection properties = source is ITypedList typed ? typed.GetItemProperties(null)
-                : source is System.Collections.IList list && list.Count > 0 ? TypeDescriptor.GetProperties(list[0]) : null;
+                : source is System.Collections.IList ? ListBindingHelper.GetListItemProperties(source) : null;
             if (properties == null) return;
             view.BeginUpdate();
             foreach (PropertyDescriptor property in properties)
