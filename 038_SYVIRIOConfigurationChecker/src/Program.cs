@@ -1,6 +1,9 @@
 using System;
 using System.Globalization;
+using System.Security;
 using System.Security.Principal;
+using MELRERO.Core.Security;
+using SYVIRIO.Controllers;
 using SYVIRIO.Controllers.Wmi;
 using SYVIRIO.UserControls;
 
@@ -10,8 +13,8 @@ namespace SYVIRIO.ConfigurationChecker
     {
         /// <summary>
         /// SYVIRIO.ConfigurationChecker.exe siteServer updateServer [port] [ssl] [DOMAIN\user]: runs the checks for
-        /// the current user (or the account given) and prints each result; the exit code is 1 when a failure
-        /// canceled the run.
+        /// the current user (or the account given, whose password is read from the console) and prints each result;
+        /// the exit code is 1 when a failure canceled the run.
         /// </summary>
         [STAThread]
         private static int Main(string[] args)
@@ -29,7 +32,8 @@ namespace SYVIRIO.ConfigurationChecker
                 WsusServerName = args[1],
                 PortSelection = new PortChoice(args.Length > 2 ? int.Parse(args[2], CultureInfo.InvariantCulture) : 8530, args.Length > 3 && string.Equals(args[3], "ssl", StringComparison.OrdinalIgnoreCase)),
                 UserAccount = args.Length > 4 ? args[4] : WindowsIdentity.GetCurrent().Name,
-                ProfileDirectory = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData)
+                UserPassword = args.Length > 4 ? ReadPassword(args[4]) : null,
+                ProfileDirectory = PropertiesController.UserDataFolder
             };
             var sccmConnection = new SccmConnection();
             var runner = new CheckRunner(checkData, sccmConnection);
@@ -50,6 +54,40 @@ namespace SYVIRIO.ConfigurationChecker
             }
             runner.RunChecksAsync().GetAwaiter().GetResult();
             return checkData.CanceledDueToFailure ? 1 : 0;
+        }
+
+        /// <summary>
+        /// Typed without echo; from redirected input, one line.
+        /// </summary>
+        private static SecureData ReadPassword(string account)
+        {
+            Console.Write("Password for {0}: ", account);
+            using (var password = new SecureString())
+            {
+                if (Console.IsInputRedirected)
+                {
+                    foreach (char c in Console.ReadLine() ?? string.Empty)
+                    {
+                        password.AppendChar(c);
+                    }
+                }
+                else
+                {
+                    for (ConsoleKeyInfo key = Console.ReadKey(true); key.Key != ConsoleKey.Enter; key = Console.ReadKey(true))
+                    {
+                        if (key.Key != ConsoleKey.Backspace)
+                        {
+                            password.AppendChar(key.KeyChar);
+                        }
+                        else if (password.Length > 0)
+                        {
+                            password.RemoveAt(password.Length - 1);
+                        }
+                    }
+                }
+                Console.WriteLine();
+                return password.ToSecureData();
+            }
         }
     }
 }

@@ -20,11 +20,16 @@ namespace SYVIRIO.Controllers
         }
 
         /// <summary>
-        /// Whether the account is in its domain's Domain Admins group. The directory's errors come as
-        /// UserPrincipalException, with the error as its InnerException.
+        /// Whether the account is in its domain's Domain Admins group; an account of this machine is in none. The
+        /// directory's errors come as UserPrincipalException, with the error as its InnerException.
         /// </summary>
         public static bool IsDomainAdmin(GroupMember administratorsGroup, string userAccount)
         {
+            if (ActiveDirectoryUpn.ContextOf(userAccount) == ContextType.Machine)
+            {
+                return false;
+            }
+
             try
             {
                 using (var context = new PrincipalContext(ContextType.Domain))

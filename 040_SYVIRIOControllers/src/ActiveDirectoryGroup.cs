@@ -47,7 +47,6 @@ namespace SYVIRIO.Controllers
             using (var filter = new GroupPrincipal(context) { Name = pattern })
             using (var searcher = new PrincipalSearcher(filter))
             {
-                // Loops, not lambdas: a cached delegate over the directory's types is a field that Mono can't load.
                 var names = new List<string>();
                 foreach (Principal group in searcher.FindAll())
                 {

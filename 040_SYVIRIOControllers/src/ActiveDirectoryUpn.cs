@@ -1,5 +1,6 @@
 using System;
 using System.DirectoryServices.AccountManagement;
+using MELRERO.Core.Win32;
 
 namespace SYVIRIO.Controllers
 {
@@ -14,18 +15,29 @@ namespace SYVIRIO.Controllers
         }
 
         /// <summary>
-        /// The principal name of the account given by its SAM name (DOMAIN\user or user).
+        /// The principal name of the account given by its SAM name (DOMAIN\user or user), looked up where the account is.
         /// </summary>
         public static string GetUserPrincipalName(string samAccountName)
         {
             return Read(() =>
             {
-                using (var context = new PrincipalContext(ContextType.Domain))
+                using (var context = new PrincipalContext(ContextOf(samAccountName)))
                 using (var user = UserPrincipal.FindByIdentity(context, IdentityType.SamAccountName, samAccountName))
                 {
                     return user?.UserPrincipalName;
                 }
             }, samAccountName);
+        }
+
+        /// <summary>
+        /// An account with no domain, or with this machine's name as its domain, is one of the machine's own; any other
+        /// is the domain's.
+        /// </summary>
+        internal static ContextType ContextOf(string account)
+        {
+            return !WindowsAccount.TryParse(account, out WindowsAccount parsed) || string.Equals(parsed.Domain, Environment.MachineName, StringComparison.OrdinalIgnoreCase)
+                ? ContextType.Machine
+                : ContextType.Domain;
         }
 
         /// <summary>

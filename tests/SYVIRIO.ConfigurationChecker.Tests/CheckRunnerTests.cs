@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
+using System.Security.Principal;
 using System.Threading;
 using SYVIRIO.Controllers.Wmi;
 using SYVIRIO.UserControls;
@@ -29,6 +32,45 @@ namespace SYVIRIO.ConfigurationChecker.Tests
             thread.Start();
             thread.Join();
             Assert.Null(failure);
+        }
+
+        /// <summary>
+        /// The program's start, as a new user on a new machine runs it (an empty home folder) for an account of this
+        /// machine, whose password it reads: every check prints its result, to the last.
+        /// </summary>
+        [Fact]
+        public void Start_WithAnAccount_RunsEveryCheckToTheEnd()
+        {
+            string home = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            string account = Environment.MachineName + "\\" + Environment.UserName;
+            // Mono reads the command line as a POSIX shell does: the names with a backslash are quoted.
+            var start = new ProcessStartInfo("mono", $"\"{typeof(CheckData).Assembly.Location}\" localhost 'tmp\\wsus-{Guid.NewGuid():N}' 8530 nossl '{account}'")
+            {
+                UseShellExecute = false,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+            };
+            start.EnvironmentVariables["HOME"] = home;
+            using (var process = Process.Start(start))
+            {
+                process.StandardInput.WriteLine("secret");
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+
+                Assert.True(process.ExitCode == 0, output);
+                Assert.Contains($"Pass: Profile directory {home}/SYVIRIO/Publisher can be written, read and cleaned up", output);
+                // No logon service here: the password is refused, by the password check and by the update server's.
+                Assert.Contains("Fail: Password is correct The user name or password is incorrect.", output);
+                Assert.Contains("Fail: User has the right to log on as a batch job", output);
+                // The administrators are those whom Mono's WindowsPrincipal takes for them.
+                bool administrator = new WindowsPrincipal(WindowsIdentity.GetCurrent()).IsInRole(WindowsBuiltInRole.Administrator);
+                Assert.Contains((administrator ? "Pass" : "Fail") + ": User is a member of the Administrators group", output);
+                Assert.Contains(": User is a member of the WSUS Administrators group", output);
+                Assert.Contains(": User has the correct role and scope on the site server", output);
+                Assert.Contains("Fail: Connect to the update server Invalid user name or password.", output);
+                Assert.Contains(": Product licence", output);
+            }
+            Directory.Delete(home, true);
         }
 
         private static void Run()

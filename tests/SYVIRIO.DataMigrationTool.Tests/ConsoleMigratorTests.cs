@@ -1,6 +1,7 @@
 using System;
 using System.Data.SqlClient;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using SYVIRIO.Controllers.DatabaseSchema;
@@ -50,6 +51,26 @@ namespace SYVIRIO.DataMigrationTool.Tests
             {
                 Assert.True(migrator.ProcessCommandLineArguments());
                 Assert.False(migrator.ValidateParameters());
+            }
+        }
+
+        /// <summary>
+        /// The account's principal name comes from the directory: for the current user, or for the account given.
+        /// </summary>
+        [Fact]
+        public void ValidationResolvesTheAccountWithAndWithoutUserName()
+        {
+            var database = new[] { "-SCCMSERVER", "site01", "-SQLINSTANCE", "db01", "-DATABASENAME", "Updates" };
+            using (var migrator = new ConsoleMigrator(database, null))
+            {
+                Assert.True(migrator.ProcessCommandLineArguments());
+                Assert.True(migrator.ValidateParameters());
+            }
+
+            using (var migrator = new ConsoleMigrator(database.Concat(new[] { "-USERNAME", Environment.MachineName + "\\" + Environment.UserName }).ToArray(), null))
+            {
+                Assert.True(migrator.ProcessCommandLineArguments());
+                Assert.True(migrator.ValidateParameters());
             }
         }
 

@@ -1,4 +1,6 @@
 using System;
+using System.ComponentModel;
+using System.IO;
 using System.Security.Principal;
 using MELRERO.Core.Win32;
 
@@ -26,10 +28,18 @@ namespace MELRERO.Core.Security
         /// <summary>
         /// The identity of the account from a network logon with the password.
         /// </summary>
+        /// <exception cref="IOException">The logon failed; its HResult is the Windows error's.</exception>
         public static WindowsIdentity GetWindowsIdentityForUser(string userName, SecureData password)
         {
             var windowsCredentials = new WindowsCredentials(userName, password);
-            return WindowsIdentityExtensions.LogOnUser(windowsCredentials.UserName, windowsCredentials.Domain, password, LogOnType.Network);
+            try
+            {
+                return WindowsIdentityExtensions.LogOnUser(windowsCredentials.UserName, windowsCredentials.Domain, password, LogOnType.Network);
+            }
+            catch (Win32Exception e)
+            {
+                throw new IOException(e.Message, unchecked((int)0x80070000) | e.NativeErrorCode);
+            }
         }
     }
 }
