@@ -632,6 +632,9 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayer
                     case EApplicationTypes.DalrotiaDrivers:
                         group = ProductsGroup.Drivers;
                         break;
+                    case EApplicationTypes.Outdated:
+                        group = ProductsGroup.Outdated;
+                        break;
                     default:
                         return null;
                 }

@@ -1,5 +1,13 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Dalrotia.SoftwareUpdater.BusinessLayer;
+using Dalrotia.SoftwareUpdater.Core.Base;
+using Dalrotia.SoftwareUpdater.Core.Enums;
+using Dalrotia.SoftwareUpdater.Core.Products;
+using Microsoft.Win32;
 using Xunit;
 
 namespace Dalrotia.SoftwareUpdater.WebUI.Tests
@@ -29,15 +37,67 @@ namespace Dalrotia.SoftwareUpdater.WebUI.Tests
             Assert.Contains("scanApplications", called);
         }
 
-        // The scan runs in the layer's executer; the patch engine stand-in refuses its licence, so the scan ends failed.
+        // The scan runs in the layer's executer; the patch engine stand-in refuses its licence, so the scan ends failed, with
+        // the registry's applications in the layer's cache. What a scan's successful end runs (OnScanDone) then sends the
+        // page the outdated count and the applications the scan manages (a browser, by its name).
         [Fact]
         public void Scan_shows_its_progress_and_ends_in_the_error_state_when_the_engine_refuses()
         {
+            var name = "Firefox " + Guid.NewGuid().ToString("N");
+            var key = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\" + name;
+            using (var entry = Registry.LocalMachine.CreateSubKey(key))
+            {
+                entry.SetValue("DisplayName", name);
+                entry.SetValue("DisplayVersion", "1.0");
+                entry.SetValue("UninstallString", "setup.exe");
+            }
             var from = Page.ScriptCount;
             Page.Call("setScanOverService", false);
             Assert.True((bool)Page.Call("scanApplications", false));
             Page.WaitForScript(from, "ExternalSetProgress(100)");
             Assert.Equal("ExternalSetErrorState(1)", Page.WaitForScript(from, "ExternalSetErrorState"));
+            Registry.LocalMachine.DeleteSubKey(key);
+            // The overview at the page's start counts the managed applications in the cache.
+            Assert.DoesNotContain("\"CountOfManagedProducts\":0,", (string)Page.Call("getLastScanInfo", false));
+
+            from = Page.ScriptCount;
+            Page.Call("onScanDone", false);
+            Assert.Equal("ExternalUpdateGlobalApplicationState(0)", Page.WaitForScript(from, "ExternalUpdateGlobalApplicationState"));
+            Assert.Contains(name, Page.WaitForScript(from, "ExternalShowOutdatedProducts"));
+        }
+
+        // The page's download command hands its job to RegsiterDownloadNotifications; here the job runs in the layer's
+        // executer (as the service runs it), from a file on this machine. Its progress and end reach the product's row.
+        [Fact]
+        public void Download_progress_and_end_reach_the_products_row()
+        {
+            var id = "test-" + Guid.NewGuid().ToString("N");
+            var file = Path.Combine(Path.GetTempPath(), id);
+            File.WriteAllBytes(file, new byte[100000]);
+            var info = new ProductInstallInfo
+            {
+                DownloadMethod = DownloadMethod.Automatic, Url = new Uri(file).AbsoluteUri, InstallParameter = id + ".exe",
+                PackageId = "1", Language = "1033", DownloadSize = 100000
+            };
+            var product = new Product { DisplayName = id, UniqueId = id, InstallInfos = new List<ProductInstallInfo> { info } };
+            var from = Page.ScriptCount;
+            var job = new Layer().DownloadProductAsync(null, false, product, null, false);
+            Page.Call("regsiterDownloadNotifications", job);
+            job.StartJob();
+
+            Assert.Contains("\"progress\":", Page.WaitForScript(from, "ExternalSetProductActionState({\"id\":\"" + id + "\",\"state\":2"));
+            Page.WaitForScript(from, "ExternalSetProductActionState({\"id\":\"" + id + "\",\"state\":4 })");
+            File.Delete(file);
+            File.Delete(info.LocalPath);
+        }
+
+        // What a driver scan's successful end runs (the scan itself runs only in the service) sends the page the driver list.
+        [Fact]
+        public void Driver_scan_end_shows_the_driver_list()
+        {
+            var from = Page.ScriptCount;
+            Page.Call("onDriverScanDone", false);
+            Assert.StartsWith("ExternalShowDrivers({\"Items\":[]", Page.WaitForScript(from, "ExternalShowDrivers"));
         }
 
         [Fact]

@@ -24,7 +24,7 @@ namespace Dalrotia.SoftwareUpdater.Core.Enums
         AllDrivers = Installed,
         Updatable = DalrotiaApplications,
         HasVersionChecker = OtherProducts,
-        PresentApp = 32768,
-        PresentDriver = 65536
+        PresentApp = DalrotiaApplications,
+        PresentDriver = Installed
     }
 }
