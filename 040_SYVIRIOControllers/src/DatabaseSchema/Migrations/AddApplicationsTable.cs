@@ -15,12 +15,12 @@ namespace SYVIRIO.Controllers.DatabaseSchema.Migrations
                     {
                         InstanceName = c.String(nullable: false, maxLength: 64),
                         ApplicationId = c.Guid(nullable: false),
-                        SoftwareCategoriesIds = c.String(),
-                        DefaultDomainUser = c.String(maxLength: 64),
-                        DateCreated = c.DateTime(nullable: false),
-                        SoftwareName = c.String(maxLength: 256),
-                        Manufacturer = c.String(maxLength: 256),
-                        CiId = c.Guid(nullable: false),
+                        ContentFolder = c.String(),
+                        ImportedVersion = c.String(maxLength: 64),
+                        LastModifiedAt = c.DateTime(nullable: false),
+                        LastModifiedByMachine = c.String(maxLength: 256),
+                        LastModifiedByUser = c.String(maxLength: 256),
+                        Revision = c.Guid(nullable: false),
                     })
                 .PrimaryKey(t => new { t.InstanceName, t.ApplicationId });
             

@@ -16,14 +16,14 @@ namespace SYVIRIO.Controllers.DatabaseSchema.Migrations
                 "dbo.IntuneApplicationAccessors",
                 c => new
                     {
-                        InstanceName = c.String(nullable: false, maxLength: 64),
+                        InstanceName = c.String(),
                         ApplicationId = c.Guid(nullable: false),
-                        ImportedOn = c.DateTime(nullable: false),
-                        DisplayName = c.String(maxLength: 256),
-                        ReleaseDate = c.String(maxLength: 256),
-                        ContentId = c.Guid(nullable: false),
+                        LastModifiedAt = c.DateTime(nullable: false),
+                        LastModifiedByMachine = c.String(maxLength: 256),
+                        LastModifiedByUser = c.String(maxLength: 256),
+                        Revision = c.Guid(nullable: false),
                         DeploymentTypeId = c.Int(nullable: false),
-                        SoftwareVersion = c.String(),
+                        IntuneId = c.String(),
                     })
                 .PrimaryKey(t => new { t.ApplicationId, t.DeploymentTypeId });
             

@@ -22,11 +22,11 @@ namespace SYVIRIO.Controllers.DatabaseSchema.Migrations
                 c => new
                     {
                         InstanceName = c.String(nullable: false, maxLength: 64),
-                        UserGroupSid = c.String(maxLength: 256),
-                        DateCreated = c.DateTime(nullable: false),
-                        SettingsObjectName = c.String(maxLength: 256),
-                        SettingsUserLogin = c.String(maxLength: 256),
-                        ObjectGuid = c.Guid(nullable: false),
+                        Value = c.String(maxLength: 256),
+                        LastModifiedAt = c.DateTime(nullable: false),
+                        LastModifiedByMachine = c.String(maxLength: 256),
+                        LastModifiedByUser = c.String(maxLength: 256),
+                        Revision = c.Guid(nullable: false),
                     })
                 .PrimaryKey(t => t.InstanceName);
             

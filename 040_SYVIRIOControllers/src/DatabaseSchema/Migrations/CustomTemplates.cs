@@ -14,12 +14,12 @@ namespace SYVIRIO.Controllers.DatabaseSchema.Migrations
                 c => new
                     {
                         InstanceName = c.String(nullable: false, maxLength: 128),
-                        LastUpdated = c.DateTime(nullable: false),
-                        LastUpdatedBy = c.String(),
-                        ModelXml = c.String(),
-                        TemplateId = c.Guid(nullable: false),
-                        TemplateName = c.String(),
-                        Conditions = c.Guid(nullable: false),
+                        CustomTemplateSerialized = c.String(),
+                        Id = c.Guid(nullable: false),
+                        LastModifiedAt = c.DateTime(nullable: false),
+                        LastModifiedByMachine = c.String(),
+                        LastModifiedByUser = c.String(),
+                        Revision = c.Guid(nullable: false),
                     })
                 .PrimaryKey(t => t.InstanceName);
             
@@ -30,12 +30,12 @@ namespace SYVIRIO.Controllers.DatabaseSchema.Migrations
                 c => new
                     {
                         InstanceName = c.String(nullable: false, maxLength: 128),
-                        CollectionId = c.Guid(nullable: false),
                         TemplateId = c.Guid(nullable: false),
-                        LastUpdated = c.DateTime(nullable: false),
-                        LastUpdatedBy = c.String(),
-                        TemplateVersion = c.String(),
-                        BuildingNumber = c.Guid(nullable: false),
+                        Id = c.Guid(nullable: false),
+                        LastModifiedAt = c.DateTime(nullable: false),
+                        LastModifiedByMachine = c.String(),
+                        LastModifiedByUser = c.String(),
+                        Revision = c.Guid(nullable: false),
                     })
                 .PrimaryKey(t => t.InstanceName);
             

@@ -33,16 +33,17 @@ namespace SYVIRIO.Controllers.DatabaseSchema.Migrations
                 c => new
                     {
                         InstanceName = c.String(nullable: false, maxLength: 128),
-                        CleanupInterval = c.Int(nullable: false),
-                        EnableRetention = c.Boolean(nullable: false),
-                        EnableUpcomingAlerts = c.Boolean(nullable: false),
-                        RetentionPeriodInDays = c.Int(nullable: false),
-                        LastUpdated = c.DateTime(nullable: false),
-                        LastTaskResult = c.String(),
-                        LastTaskMessage = c.String(),
-                        LastTaskTrigger = c.DateTime(nullable: false),
-                        RunAsRequestor = c.String(),
-                        ScheduledTaskGuid = c.Guid(nullable: false),
+                        Id = c.Int(nullable: false),
+                        IsActive = c.Boolean(nullable: false),
+                        IsEnabled = c.Boolean(nullable: false),
+                        Severity = c.Int(nullable: false),
+                        TriggeredByMachine = c.String(),
+                        TriggeredByUser = c.String(),
+                        LastModifiedAt = c.DateTime(nullable: false),
+                        LastModifiedByMachine = c.String(),
+                        LastModifiedByUser = c.String(),
+                        Revision = c.Guid(nullable: false),
+                        TriggeredAt = c.DateTime(nullable: false),
                     })
                 .PrimaryKey(t => t.InstanceName);
             
@@ -51,12 +52,11 @@ namespace SYVIRIO.Controllers.DatabaseSchema.Migrations
                 c => new
                     {
                         InstanceName = c.String(nullable: false, maxLength: 128),
-                        LastUpdated = c.DateTime(nullable: false),
-                        LastTaskResult = c.String(),
-                        LastTaskMessage = c.String(),
-                        LastTaskTrigger = c.DateTime(nullable: false),
-                        RunAsRequestor = c.String(),
-                        ScheduledTaskGuid = c.Guid(nullable: false),
+                        ScheduledTaskSerialized = c.String(),
+                        LastModifiedAt = c.DateTime(nullable: false),
+                        LastModifiedByMachine = c.String(),
+                        LastModifiedByUser = c.String(),
+                        Revision = c.Guid(nullable: false),
                     })
                 .PrimaryKey(t => t.InstanceName);
             
@@ -103,12 +103,11 @@ namespace SYVIRIO.Controllers.DatabaseSchema.Migrations
                 c => new
                     {
                         InstanceName = c.String(nullable: false, maxLength: 128),
-                        LastUpdated = c.DateTime(nullable: false),
-                        LastTaskResult = c.String(),
-                        LastTaskMessage = c.String(),
-                        LastTaskTrigger = c.DateTime(nullable: false),
-                        RunAsRequestor = c.String(),
-                        ScheduledTaskGuid = c.Guid(nullable: false),
+                        SmartFilterGroupSerialized = c.String(),
+                        LastModifiedAt = c.DateTime(nullable: false),
+                        LastModifiedByMachine = c.String(),
+                        LastModifiedByUser = c.String(),
+                        Revision = c.Guid(nullable: false),
                     })
                 .PrimaryKey(t => t.InstanceName);
             

@@ -45,11 +45,11 @@ namespace SYVIRIO.Controllers.DatabaseSchema.Migrations
                     {
                         InstanceName = c.String(nullable: false, maxLength: 36),
                         Id = c.Int(nullable: false),
-                        Published = c.DateTime(nullable: false),
-                        Expires = c.DateTime(nullable: false),
-                        EventId = c.String(maxLength: 256),
-                        InformationUrl = c.String(maxLength: 256),
-                        AlertId = c.Guid(nullable: false),
+                        TriggeredAt = c.DateTime(nullable: false),
+                        LastModifiedAt = c.DateTime(nullable: false),
+                        LastModifiedByMachine = c.String(maxLength: 256),
+                        LastModifiedByUser = c.String(maxLength: 256),
+                        Revision = c.Guid(nullable: false),
                     })
                 .PrimaryKey(t => new { t.InstanceName, t.Id });
             
@@ -59,12 +59,12 @@ namespace SYVIRIO.Controllers.DatabaseSchema.Migrations
                     {
                         InstanceName = c.String(nullable: false, maxLength: 4),
                         Id = c.Int(nullable: false),
-                        EventId = c.String(maxLength: 256),
-                        Created = c.DateTime(nullable: false),
-                        Modified = c.DateTime(nullable: false),
-                        SerializedTrigger = c.String(maxLength: 256),
-                        SortingKey = c.String(maxLength: 256),
-                        AlertId = c.Guid(nullable: false),
+                        TriggeredAt = c.DateTime(nullable: false),
+                        LastModifiedAt = c.DateTime(nullable: false),
+                        LastModifiedByMachine = c.String(maxLength: 256),
+                        LastModifiedByUser = c.String(maxLength: 256),
+                        Revision = c.Guid(nullable: false),
+                        Subscriber = c.String(maxLength: 256),
                     })
                 .PrimaryKey(t => new { t.InstanceName, t.Id });
             
@@ -74,11 +74,11 @@ namespace SYVIRIO.Controllers.DatabaseSchema.Migrations
                     {
                         InstanceName = c.String(nullable: false, maxLength: 36),
                         PackageId = c.Guid(nullable: false),
-                        OfflinePackagePath = c.String(maxLength: 1024),
-                        Created = c.DateTime(nullable: false),
-                        Error = c.String(maxLength: 256),
-                        AdminAssignmentScope = c.String(maxLength: 256),
-                        State = c.Guid(nullable: false),
+                        OperationStateSerialized = c.String(maxLength: 1024),
+                        LastModifiedAt = c.DateTime(nullable: false),
+                        LastModifiedByMachine = c.String(maxLength: 256),
+                        LastModifiedByUser = c.String(maxLength: 256),
+                        Revision = c.Guid(nullable: false),
                     })
                 .PrimaryKey(t => new { t.InstanceName, t.PackageId });
             
@@ -87,11 +87,11 @@ namespace SYVIRIO.Controllers.DatabaseSchema.Migrations
                 c => new
                     {
                         InstanceName = c.String(nullable: false, maxLength: 36),
-                        UpdateGroupId = c.String(maxLength: 1024),
-                        Created = c.DateTime(nullable: false),
-                        Error = c.String(maxLength: 256),
-                        AdminAssignmentScope = c.String(maxLength: 256),
-                        State = c.Guid(nullable: false),
+                        UpdateGroupStateSerialized = c.String(maxLength: 1024),
+                        LastModifiedAt = c.DateTime(nullable: false),
+                        LastModifiedByMachine = c.String(maxLength: 256),
+                        LastModifiedByUser = c.String(maxLength: 256),
+                        Revision = c.Guid(nullable: false),
                     })
                 .PrimaryKey(t => t.InstanceName);
             
@@ -101,11 +101,11 @@ namespace SYVIRIO.Controllers.DatabaseSchema.Migrations
                     {
                         InstanceName = c.String(nullable: false, maxLength: 64),
                         User = c.String(nullable: false, maxLength: 256),
-                        TimeZone = c.String(maxLength: 256),
-                        LastSeen = c.DateTime(nullable: false),
-                        DismissedAlerts = c.String(maxLength: 256),
-                        DismissedDeploymentProgressAlerts = c.String(maxLength: 256),
-                        Id = c.Guid(nullable: false),
+                        Value = c.String(maxLength: 256),
+                        LastModifiedAt = c.DateTime(nullable: false),
+                        LastModifiedByMachine = c.String(maxLength: 256),
+                        LastModifiedByUser = c.String(maxLength: 256),
+                        Revision = c.Guid(nullable: false),
                     })
                 .PrimaryKey(t => new { t.InstanceName, t.User });
             

@@ -37,11 +37,11 @@ namespace SYVIRIO.Controllers.DatabaseSchema.Migrations
                 c => new
                     {
                         InstanceName = c.String(nullable: false, maxLength: 32),
-                        SchemaVersion = c.Int(nullable: false),
-                        UpdateDate = c.DateTime(nullable: false),
-                        ToolType = c.String(maxLength: 256),
-                        HostName = c.String(maxLength: 256),
-                        InstanceId = c.Guid(nullable: false)
+                        Version = c.Int(nullable: false),
+                        LastModifiedAt = c.DateTime(nullable: false),
+                        LastModifiedByMachine = c.String(maxLength: 256),
+                        LastModifiedByUser = c.String(maxLength: 256),
+                        Revision = c.Guid(nullable: false),
                     })
                 .PrimaryKey(t => t.InstanceName);
         }
