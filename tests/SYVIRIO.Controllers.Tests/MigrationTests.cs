@@ -1,69 +1,70 @@
-using System.Data.Common;
+using System;
 using System.Data.Entity;
-using System.Data.Entity.Infrastructure;
 using System.Data.Entity.Migrations;
-using System.Data.Entity.Migrations.Infrastructure;
 using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using SYVIRIO.Controllers.DatabaseSchema;
+using SYVIRIO.Controllers.DatabaseSchema.Accessors;
 using SYVIRIO.Controllers.DatabaseSchema.Migrations;
+using SYVIRIO.Controllers.SmartFilter;
 using Xunit;
 
 namespace SYVIRIO.Controllers.Tests
 {
+    /// <summary>
+    /// The shared settings database on the SQL Server stand-in that the test's app.config registers, as the programs'
+    /// app.config do.
+    /// </summary>
     public class MigrationTests
     {
-        private sealed class SqlServer2008Token : IManifestTokenResolver
-        {
-            public string ResolveManifestToken(DbConnection connection) => "2008";
-        }
-
-        /// <summary>
-        /// Runs as the test assembly loads, before any test uses the Entity Framework.
-        /// </summary>
-        [System.Runtime.CompilerServices.ModuleInitializer]
-        internal static void GiveTheProviderVersion()
-        {
-            // No SQL Server here: the provider's version is given instead of asked of the server.
-            DbConfiguration.Loaded += (sender, e) => e.ReplaceService<IManifestTokenResolver>((service, key) => new SqlServer2008Token());
-        }
-
         [Fact]
-        public void AllMigrationsScriptUpToTheCurrentModel()
+        public async Task ADatabaseMadeByTheMigrationsKeepsWhatTheRepositoriesSave()
         {
             DatabaseConnectionSettings settings = DatabaseConnectionSettingsFactory.CreateFromConfigFile();
             string backup = File.Exists(settings.FilePath) ? File.ReadAllText(settings.FilePath) : null;
+            string connectionString = new SqlConnectionStringBuilder { DataSource = "localhost", InitialCatalog = "Shared" + Guid.NewGuid().ToString("N"), IntegratedSecurity = true }.ConnectionString;
             try
             {
-                settings.SetConnectionStringSettings(new SqlConnectionStringBuilder { DataSource = "nowhere", InitialCatalog = "Shared", IntegratedSecurity = true });
+                settings.SetConnectionStringSettings(new SqlConnectionStringBuilder(connectionString));
                 settings.CommitConnectionStringSettings();
 
                 var migrator = new DbMigrator(new SharedStorageDbConfiguration());
-                Assert.Equal(21, migrator.GetLocalMigrations().Count());
+                Assert.False(Database.Exists(connectionString));
+                migrator.Update();
+                Assert.Equal(migrator.GetLocalMigrations(), migrator.GetDatabaseMigrations().Reverse());
 
-                // Throws if the last migration's model snapshot differs from the context's model.
-                string script = new MigratorScriptingDecorator(migrator).ScriptUpdate(DbMigrator.InitialDatabase, null);
+                // Made, but without the tables' versions: the repositories refuse it.
+                Assert.Equal(DatabaseState.NoVersions, DatabaseValidation.IsDatabaseUpToDate(connectionString, false));
+                await Assert.ThrowsAsync<VersionNotFoundException>(() => new SmartFiltersController(GroupTypes.Package).LoadFiltersAsync(CancellationToken.None));
+                using (var context = new SharedStorageContext(connectionString))
+                {
+                    context.Versions.AddRange(TableVersions.Versions.Select(version => new VersionAccessor(version.Key, version.Value)));
+                    context.SaveChanges();
+                }
 
-                Assert.Contains("CREATE TABLE [dbo].[SmartFilterGroupAccessors]", script);
-                Assert.Contains("202009291634167_SetMaxLengthOwnerColumn", script);
+                Assert.Equal(DatabaseState.Valid, DatabaseValidation.IsDatabaseUpToDate(connectionString, false));
+
+                var filter = new SmartFilterGroup(GroupTypes.Package, "Acme", MatchStyle.All);
+                filter.AddRule(new SmartFilterRule("VendorName", SearchOperator.Is, "Acme"));
+                await new SmartFiltersController(GroupTypes.Package).SaveFilterAsync(filter, CancellationToken.None);
+
+                var reader = new SmartFiltersController(GroupTypes.Package);
+                await reader.LoadFiltersAsync(CancellationToken.None);
+                SmartFilterGroup stored = reader.FindFilterByName("Acme");
+                Assert.Equal("VendorName", stored.Rules.Single().Field);
             }
             finally
             {
+                if (Database.Exists(connectionString))
+                    Database.Delete(connectionString);
                 if (backup == null)
                     File.Delete(settings.FilePath);
                 else
                     File.WriteAllText(settings.FilePath, backup);
             }
         }
-    }
-}
-
-namespace System.Runtime.CompilerServices
-{
-    /// <summary>The compiler's marker for module initializers, which .NET Framework lacks.</summary>
-    [AttributeUsage(AttributeTargets.Method, Inherited = false)]
-    internal sealed class ModuleInitializerAttribute : Attribute
-    {
     }
 }
