@@ -1,9 +1,9 @@
 // Stand-in for SQL Server under EF6: the provider services that the programs' app.config registers for the
-// invariant name System.Data.SqlClient (entityFramework/providers). They also hand EF the stand-in's connection
-// factory for that name (Mono's DbProviderFactories keeps its built-in SqlClient entry whatever the config says).
-// The store types come from EF's own SQL Server provider manifest, so the model stays as the migrations write it;
-// commands run EF's trees over the stored rows; create, exists and delete of a database make, test and remove its
-// file; migrations get the stand-in's SQL generator.
+// invariant name System.Data.SqlClient (entityFramework/providers). They hand EF, for that name, the stand-in's
+// connection factory (Mono's DbProviderFactories keeps its built-in SqlClient entry whatever a config file says)
+// and the stand-in's migration SQL generator. The store types come from EF's own SQL Server provider manifest, so
+// the model stays as the migrations write it; commands run EF's trees over the stored rows; create, exists and
+// delete of a database make, test and remove its file.
 using System;
 using System.Data.Common;
 using System.Data.Entity.Core.Common;

@@ -1,9 +1,15 @@
 using System;
-using System.Data.SqlClient;
+using System.Data.Entity;
+using System.Data.Entity.Migrations;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using SYVIRIO.Controllers;
 using SYVIRIO.Controllers.DatabaseSchema;
+using SYVIRIO.Controllers.DatabaseSchema.Accessors;
+using SYVIRIO.Controllers.DatabaseSchema.Migrations;
+using SYVIRIO.Controllers.SmartFilter;
 using SYVIRIO.Controllers.Wmi;
 using Xunit;
 
@@ -75,19 +81,91 @@ namespace SYVIRIO.DataMigrationTool.Tests
         }
 
         /// <summary>
-        /// With no earlier install found, the migration sets up a new database; with no SQL Server to reach, it ends in
-        /// the server's connection error, which the console migrator logs.
+        /// With no earlier install found, the console migration makes the database on the SQL Server stand-in (the
+        /// test's app.config registers it, as the program's does) from the migrations and seeds its table versions;
+        /// once the console has saved the connection, the console's own check finds it valid.
         /// </summary>
         [Fact]
-        public async Task MigrationWithoutServerReportsTheConnectionError()
+        public async Task ANewInstallMakesTheDatabaseThatTheConsoleFindsValid()
         {
-            var settings = new DatabaseConnectionSettings();
-            settings.Load();
-            settings.SetConnectionStringSettings(new SqlConnectionStringBuilder { DataSource = "tcp:localhost,1", InitialCatalog = "Updates", IntegratedSecurity = true, ConnectTimeout = 2 });
-            var controller = new MigrationController(SupportedVersion.None, settings, new SccmConnection(), CancellationToken.None);
+            using (var database = new StandInDatabase())
+            {
+                Assert.Equal(DatabaseState.Missing, (await DatabaseValidation.IsDatabaseValidAsync(CancellationToken.None)).databaseState);
+                database.Settings.SetConnectionStringSettings(DatabaseController.CreateConnectionString(database.Name, "localhost"));
+                var controller = new MigrationController(SupportedVersion.None, database.Settings, new SccmConnection(), CancellationToken.None);
 
-            var error = await Assert.ThrowsAsync<SqlException>(() => controller.PerformMigrationAsync("user@contoso.com", "CONTOSO\\user"));
-            Assert.NotEmpty(error.Message);
+                (bool success, string message) = await controller.PerformMigrationAsync("user@contoso.com", "CONTOSO\\user");
+
+                Assert.True(success, message);
+                database.Settings.CommitConnectionStringSettings();
+                Assert.Equal(DatabaseState.Valid, (await DatabaseValidation.IsDatabaseValidAsync(CancellationToken.None)).databaseState);
+                Assert.Equal(TableVersions.Versions.Count, new SharedStorageContext(database.Settings.ConnectionString).GetDbVersions().Count);
+            }
+        }
+
+        /// <summary>
+        /// A database of an earlier build (fewer migrations, an older table version) is scripted up to the last
+        /// migration, emptied and seeded in one transaction scope, as the migration updates it; a seed that fails
+        /// leaves it as it was.
+        /// </summary>
+        [Fact]
+        public async Task AnOlderDatabaseIsUpdatedInOneTransaction()
+        {
+            using (var database = new StandInDatabase())
+            {
+                database.Settings.SetConnectionStringSettings(DatabaseController.CreateConnectionString(database.Name, "localhost"));
+                database.Settings.CommitConnectionStringSettings();
+                string connectionString = database.Settings.ConnectionString;
+                new DbMigrator(new SharedStorageDbConfiguration()).Update("202005071435052_DropSharedSettingsAccessor");
+                using (var context = new SharedStorageContext(connectionString))
+                {
+                    context.Versions.AddRange(TableVersions.Versions.Select(version => new VersionAccessor(version.Key, version.Key == "ScheduledTaskAccessor" ? 1 : version.Value)));
+                    context.SmartFilters.Add(new SmartFilterGroupAccessor(new SmartFilterGroup(GroupTypes.Package, "Acme", MatchStyle.All)));
+                    context.SaveChanges();
+                }
+
+                Assert.Equal(DatabaseState.OldVersions, await DatabaseValidation.IsDatabaseUpToDateAsync(connectionString, true, CancellationToken.None));
+
+                Assert.Throws<InvalidOperationException>(() => DatabaseController.UpdateDatabase(connectionString, SupportedVersion.Version20201, (independent, context) => throw new InvalidOperationException()));
+                Assert.Equal(DatabaseState.OldVersions, DatabaseValidation.IsDatabaseUpToDate(connectionString, false));
+                Assert.Single(new SharedStorageContext(connectionString).SmartFilters);
+
+                DatabaseController.UpdateDatabase(connectionString, SupportedVersion.Version20201, (independent, context) => context.Set<VersionAccessor>().AddRange(MigrationUtilities.BuildVersions()));
+                Assert.Equal(DatabaseState.Valid, DatabaseValidation.IsDatabaseUpToDate(connectionString, false));
+                Assert.Empty(new SharedStorageContext(connectionString).SmartFilters);
+            }
+        }
+
+        /// <summary>
+        /// A database of its own on the stand-in, with the machine's connection file put back and the database
+        /// removed afterwards.
+        /// </summary>
+        private sealed class StandInDatabase : IDisposable
+        {
+            private readonly string _backup;
+
+            public StandInDatabase()
+            {
+                Settings = new DatabaseConnectionSettings();
+                _backup = File.Exists(Settings.FilePath) ? File.ReadAllText(Settings.FilePath) : null;
+                File.Delete(Settings.FilePath);
+                Settings.Load();
+            }
+
+            public string Name { get; } = "Updates" + Guid.NewGuid().ToString("N");
+
+            public DatabaseConnectionSettings Settings { get; }
+
+            public void Dispose()
+            {
+                string connectionString = DatabaseController.CreateConnectionString(Name, "localhost").ConnectionString;
+                if (Database.Exists(connectionString))
+                    Database.Delete(connectionString);
+                if (_backup == null)
+                    File.Delete(Settings.FilePath);
+                else
+                    File.WriteAllText(Settings.FilePath, _backup);
+            }
         }
     }
 }
