@@ -8,24 +8,25 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace SqlServer.StandIn
 {
     internal sealed class SqlStatement
     {
         public bool Writes;
-        public Func<Catalog, Func<string, object>, Result> Run;
+        public Func<Catalog, Result> Run;
     }
 
     internal static class SqlText
     {
-        internal static Result Execute(IReadOnlyList<SqlStatement> statements, Catalog catalog, Func<string, object> parameter)
+        internal static Result Execute(IReadOnlyList<SqlStatement> statements, Catalog catalog)
         {
             Result last = new Result();
             int affected = -1;
             foreach (SqlStatement statement in statements)
             {
-                Result result = statement.Run(catalog, parameter);
+                Result result = statement.Run(catalog);
                 if (result.RecordsAffected >= 0)
                     affected = Math.Max(affected, 0) + result.RecordsAffected;
                 if (!statement.Writes)
@@ -67,11 +68,6 @@ namespace SqlServer.StandIn
                 if (char.IsWhiteSpace(c))
                 {
                     i++;
-                }
-                else if (c == '-' && i + 1 < text.Length && text[i + 1] == '-')
-                {
-                    while (i < text.Length && text[i] != '\n')
-                        i++;
                 }
                 else if (c == '[' || c == '\'' || ((c == 'N' || c == 'n') && i + 1 < text.Length && text[i + 1] == '\''))
                 {
@@ -206,26 +202,14 @@ namespace SqlServer.StandIn
             }
 
             private static SqlStatement Change(Action<Catalog> change) =>
-                new SqlStatement { Writes = true, Run = (catalog, parameter) => { change(catalog); return new Result(); } };
+                new SqlStatement { Writes = true, Run = catalog => { change(catalog); return new Result(); } };
 
             private SqlStatement Select()
             {
-                Func<Func<string, object>, object> top = null;
-                if (Accept("TOP"))
-                {
-                    bool parenthesized = Accept("(");
-                    top = Operand();
-                    if (parenthesized)
-                        Expect(")");
-                }
-
                 var columns = new List<string>();
                 do
                 {
-                    if (Accept("*"))
-                        columns.Add("*");
-                    else
-                        columns.Add(Name().Last());
+                    columns.Add(Name().Last());
                     if (Accept("AS"))
                         Identifier();
                 }
@@ -234,7 +218,7 @@ namespace SqlServer.StandIn
                 string table = TableName();
                 if (Accept("AS") || Peek.Kind == Kind.Name)
                     Identifier();
-                Func<Dictionary<string, object>, Func<string, object>, object> where = Accept("WHERE") ? Condition() : null;
+                Func<Dictionary<string, object>, object> where = Accept("WHERE") ? Condition() : null;
                 var order = new List<(string Column, bool Ascending)>();
                 if (Accept("ORDER"))
                 {
@@ -249,10 +233,10 @@ namespace SqlServer.StandIn
 
                 return new SqlStatement
                 {
-                    Run = (catalog, parameter) =>
+                    Run = catalog =>
                     {
                         Table source = Source(catalog, table);
-                        IEnumerable<Dictionary<string, object>> rows = source.Rows.Select(source.ToRecord).Where(row => where == null || where(row, parameter) is true);
+                        IEnumerable<Dictionary<string, object>> rows = source.Rows.Select(source.ToRecord).Where(row => where == null || where(row) is true);
                         IOrderedEnumerable<Dictionary<string, object>> sorted = null;
                         foreach (var (column, ascending) in order)
                         {
@@ -264,9 +248,7 @@ namespace SqlServer.StandIn
                         }
 
                         rows = sorted ?? rows;
-                        if (top != null)
-                            rows = rows.Take(Convert.ToInt32(top(parameter), CultureInfo.InvariantCulture));
-                        List<Column> selected = columns.SelectMany(c => c == "*" ? source.Columns : new List<Column> { source.Column(c) }).ToList();
+                        List<Column> selected = columns.Select(source.Column).ToList();
                         return new Result
                         {
                             Names = selected.Select(c => c.Name).ToArray(),
@@ -293,29 +275,21 @@ namespace SqlServer.StandIn
                 string table = TableName();
                 List<string> columns = NameList();
                 Expect("VALUES");
-                var rows = new List<List<Func<Func<string, object>, object>>>();
+                Expect("(");
+                var values = new List<object>();
                 do
                 {
-                    Expect("(");
-                    var values = new List<Func<Func<string, object>, object>>();
-                    do
-                    {
-                        values.Add(Operand());
-                    }
-                    while (Accept(","));
-                    Expect(")");
-                    rows.Add(values);
+                    values.Add(Literal());
                 }
                 while (Accept(","));
+                Expect(")");
                 return new SqlStatement
                 {
                     Writes = true,
-                    Run = (catalog, parameter) =>
+                    Run = catalog =>
                     {
-                        Table target = catalog.Get(table);
-                        foreach (var values in rows)
-                            target.Insert(columns.Zip(values, (column, value) => (column, value: value(parameter))).ToDictionary(pair => pair.column, pair => pair.value, StringComparer.OrdinalIgnoreCase));
-                        return new Result { RecordsAffected = rows.Count };
+                        catalog.Get(table).Insert(columns.Zip(values, (column, value) => (column, value)).ToDictionary(pair => pair.column, pair => pair.value, StringComparer.OrdinalIgnoreCase));
+                        return new Result { RecordsAffected = 1 };
                     },
                 };
             }
@@ -324,14 +298,14 @@ namespace SqlServer.StandIn
             {
                 Accept("FROM");
                 string table = TableName();
-                Func<Dictionary<string, object>, Func<string, object>, object> where = Accept("WHERE") ? Condition() : null;
+                Func<Dictionary<string, object>, object> where = Accept("WHERE") ? Condition() : null;
                 return new SqlStatement
                 {
                     Writes = true,
-                    Run = (catalog, parameter) =>
+                    Run = catalog =>
                     {
                         Table target = catalog.Get(table);
-                        int count = target.Rows.RemoveAll(row => where == null || where(target.ToRecord(row), parameter) is true);
+                        int count = target.Rows.RemoveAll(row => where == null || where(target.ToRecord(row)) is true);
                         return new Result { RecordsAffected = count };
                     },
                 };
@@ -405,10 +379,7 @@ namespace SqlServer.StandIn
                     }
                     else if (Accept("DEFAULT"))
                     {
-                        bool parenthesized = Accept("(");
-                        column.Default = Operand()(name => null);
-                        if (parenthesized)
-                            Expect(")");
+                        column.Default = Literal();
                     }
                     else
                     {
@@ -496,7 +467,7 @@ namespace SqlServer.StandIn
                         Expect("=");
                     }
 
-                    arguments.Add((string)Operand()(name => null));
+                    arguments.Add((string)Literal());
                 }
                 while (Accept(","));
                 List<string> parts = arguments[0].Split('.').Select(p => p.Trim('[', ']')).ToList();
@@ -519,89 +490,39 @@ namespace SqlServer.StandIn
                 });
             }
 
-            /// <summary>A condition over a row: OR of AND of NOT of comparisons, IS [NOT] NULL, [NOT] LIKE, [NOT] IN.</summary>
-            private Func<Dictionary<string, object>, Func<string, object>, object> Condition()
+            /// <summary>A condition over a row: comparisons and LIKE joined by AND.</summary>
+            private Func<Dictionary<string, object>, object> Condition()
             {
-                var left = Conjunction();
-                while (Accept("OR"))
-                {
-                    var first = left;
-                    var right = Conjunction();
-                    left = (row, p) => TreeEvaluator.Not(TreeEvaluator.And(TreeEvaluator.Not(first(row, p)), TreeEvaluator.Not(right(row, p))));
-                }
-
-                return left;
-            }
-
-            private Func<Dictionary<string, object>, Func<string, object>, object> Conjunction()
-            {
-                var left = Negation();
+                var left = Comparison();
                 while (Accept("AND"))
                 {
                     var first = left;
-                    var right = Negation();
-                    left = (row, p) => TreeEvaluator.And(first(row, p), right(row, p));
+                    var right = Comparison();
+                    left = row => TreeEvaluator.And(first(row), right(row));
                 }
 
                 return left;
             }
 
-            private Func<Dictionary<string, object>, Func<string, object>, object> Negation()
+            private Func<Dictionary<string, object>, object> Comparison()
             {
-                if (Accept("NOT"))
-                {
-                    var inner = Negation();
-                    return (row, p) => TreeEvaluator.Not(inner(row, p));
-                }
-
-                if (Accept("("))
-                {
-                    var inner = Condition();
-                    Expect(")");
-                    return inner;
-                }
-
-                var left = RowOperand();
-                if (Accept("IS"))
-                {
-                    bool not = Accept("NOT");
-                    Expect("NULL");
-                    return (row, p) => (left(row, p) == null) != not;
-                }
-
-                bool negated = Accept("NOT");
+                string column = Name().Last();
+                object Value(Dictionary<string, object> row) => row.TryGetValue(column, out object value) ? value : throw Errors.InvalidColumn(column);
                 if (Accept("LIKE"))
                 {
-                    var pattern = RowOperand();
-                    return (row, p) => negated ? TreeEvaluator.Not(TreeEvaluator.Like(left(row, p), pattern(row, p), null)) : TreeEvaluator.Like(left(row, p), pattern(row, p), null);
-                }
-
-                if (Accept("IN"))
-                {
-                    Expect("(");
-                    var list = new List<Func<Dictionary<string, object>, Func<string, object>, object>>();
-                    do
-                    {
-                        list.Add(RowOperand());
-                    }
-                    while (Accept(","));
-                    Expect(")");
-                    return (row, p) =>
-                    {
-                        object item = left(row, p);
-                        object found = list.Any(value => Values.Compare(item, value(row, p)) == 0) ? true : item == null ? (object)null : false;
-                        return negated ? TreeEvaluator.Not(found) : found;
-                    };
+                    string pattern = (string)Literal();
+                    string regex = "^" + string.Concat(pattern.Select(c => c == '%' ? ".*" : c == '_' ? "." : Regex.Escape(c.ToString()))) + "$";
+                    return row => Value(row) is object value ? Regex.IsMatch(Values.ToText(value).TrimEnd(' '), regex, RegexOptions.IgnoreCase | RegexOptions.Singleline) : (object)null;
                 }
 
                 string op = Peek.Value;
                 if (Peek.Kind != Kind.Symbol || !new[] { "=", "<>", "!=", "<", ">", "<=", ">=" }.Contains(op))
                     throw Errors.Syntax(op);
                 _next++;
-                var right = RowOperand();
-                return (row, p) =>
+                object literal = Literal();
+                return row =>
                 {
-                    int? order = Values.Compare(left(row, p), right(row, p));
+                    int? order = Values.Compare(Value(row), literal);
                     if (order == null)
                         return null;
                     switch (op)
@@ -616,48 +537,21 @@ namespace SqlServer.StandIn
                 };
             }
 
-            /// <summary>A column of the row, or a value.</summary>
-            private Func<Dictionary<string, object>, Func<string, object>, object> RowOperand()
+            /// <summary>A literal: N'text', 'text', a number, 0x bytes or NULL.</summary>
+            private object Literal()
             {
-                if (Peek.Kind == Kind.Name || (Peek.Kind == Kind.Word && !Peek.Value.StartsWith("@", StringComparison.Ordinal) && !IsWord("NULL")))
-                {
-                    string column = Name().Last();
-                    return (row, p) => row.TryGetValue(column, out object value) ? value : throw Errors.InvalidColumn(column);
-                }
-
-                var operand = Operand();
-                return (row, p) => operand(p);
-            }
-
-            /// <summary>A literal or a parameter: N'text', 'text', numbers, 0x bytes, NULL, @name.</summary>
-            private Func<Func<string, object>, object> Operand()
-            {
-                bool negative = Accept("-");
                 Token token = Peek;
                 _next++;
                 switch (token.Kind)
                 {
                     case Kind.Text:
-                        return p => token.Value;
+                        return token.Value;
                     case Kind.Binary:
-                    {
-                        byte[] bytes = Enumerable.Range(0, token.Value.Length / 2).Select(i => Convert.ToByte(token.Value.Substring(i * 2, 2), 16)).ToArray();
-                        return p => bytes;
-                    }
-
+                        return Enumerable.Range(0, token.Value.Length / 2).Select(i => Convert.ToByte(token.Value.Substring(i * 2, 2), 16)).ToArray();
                     case Kind.Number:
-                    {
-                        object number = token.Value.Contains(".") ? (object)decimal.Parse(token.Value, CultureInfo.InvariantCulture) : long.Parse(token.Value, CultureInfo.InvariantCulture);
-                        if (negative)
-                            number = number is long whole ? (object)-whole : -(decimal)number;
-                        object value = number is long l && l >= int.MinValue && l <= int.MaxValue ? (object)(int)l : number;
-                        return p => value;
-                    }
-
+                        return token.Value.Contains(".") ? (object)decimal.Parse(token.Value, CultureInfo.InvariantCulture) : long.Parse(token.Value, CultureInfo.InvariantCulture);
                     case Kind.Word when string.Equals(token.Value, "NULL", StringComparison.OrdinalIgnoreCase):
-                        return p => null;
-                    case Kind.Word when token.Value.StartsWith("@", StringComparison.Ordinal):
-                        return p => p(token.Value);
+                        return null;
                     default:
                         throw Errors.Syntax(token.Value);
                 }

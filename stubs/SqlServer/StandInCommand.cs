@@ -93,7 +93,7 @@ namespace SqlServer.StandIn
             if (Tree != null)
                 return connection.Run(catalog => new TreeEvaluator(catalog, Parameter).Execute(Tree), !(Tree is DbQueryCommandTree));
             IReadOnlyList<SqlStatement> statements = SqlText.Parse(CommandText);
-            return connection.Run(catalog => SqlText.Execute(statements, catalog, Parameter), statements.Any(s => s.Writes));
+            return connection.Run(catalog => SqlText.Execute(statements, catalog), statements.Any(s => s.Writes));
         }
     }
 

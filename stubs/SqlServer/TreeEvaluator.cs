@@ -1,14 +1,12 @@
 // Stand-in for SQL Server under EF6: runs EF's command trees as they are over the stored rows. Queries: scan,
-// filter, project, sort, skip, limit, group (count, max, min, sum), is-empty (exists), element, case, cast, comparisons with
-// SQL's NULL logic, and/or/not, is-null, in, like, parameters, constants. Changes: insert (with identity columns
+// filter, project, sort, limit, count, is-empty (exists), element, case, cast, comparisons with
+// SQL's NULL logic, and/or/not, is-null, in, parameters, constants. Changes: insert (with identity columns
 // and what EF asks back), update and delete by predicate, with the counts of changed rows that EF checks.
 using System;
 using System.Collections.Generic;
 using System.Data.Entity.Core.Common.CommandTrees;
 using System.Data.Entity.Core.Metadata.Edm;
 using System.Linq;
-using System.Text;
-using System.Text.RegularExpressions;
 
 namespace SqlServer.StandIn
 {
@@ -126,17 +124,8 @@ namespace SqlServer.StandIn
                     return Bind(project.Input, env).Select(item => Eval(project.Projection, item.Env)).ToList();
                 case DbSortExpression sort:
                     return Sort(Bind(sort.Input, env), sort.SortOrder).ToList();
-                case DbSkipExpression skip:
-                    return Sort(Bind(skip.Input, env), skip.SortOrder).Skip(Convert.ToInt32(Eval(skip.Count, env))).ToList();
                 case DbLimitExpression limit:
                     return Items(limit.Argument, env).Take(Convert.ToInt32(Eval(limit.Limit, env))).ToList();
-                case DbDistinctExpression distinct:
-                    return Items(distinct.Argument, env).Aggregate(new List<object>(), (list, item) =>
-                    {
-                        if (!list.Any(other => SameItem(other, item)))
-                            list.Add(item);
-                        return list;
-                    });
                 case DbGroupByExpression groupBy:
                     return GroupBy(groupBy, env);
                 case DbElementExpression element:
@@ -147,8 +136,6 @@ namespace SqlServer.StandIn
 
                 case DbIsEmptyExpression isEmpty:
                     return !Items(isEmpty.Argument, env).Any();
-                case DbUnionAllExpression union:
-                    return Items(union.Left, env).Concat(Items(union.Right, env)).ToList();
                 case DbNewInstanceExpression newInstance:
                     if (newInstance.ResultType.EdmType is CollectionType)
                         return newInstance.Arguments.Select(argument => Eval(argument, env)).ToList();
@@ -195,8 +182,6 @@ namespace SqlServer.StandIn
                     return list.Any(value => Values.Compare(item, value) == 0) ? true : item == null || list.Contains(null) ? (object)null : false;
                 }
 
-                case DbLikeExpression like:
-                    return Like(Eval(like.Argument, env), Eval(like.Pattern, env), like.Escape is DbNullExpression ? null : Eval(like.Escape, env));
                 default:
                     throw new NotSupportedException("The SQL Server stand-in does not run " + expression.ExpressionKind + " expressions.");
             }
@@ -206,24 +191,6 @@ namespace SqlServer.StandIn
             left is false || right is false ? false : left is true && right is true ? (object)true : null;
 
         internal static object Not(object value) => value is bool flag ? !flag : (object)null;
-
-        internal static object Like(object value, object pattern, object escape)
-        {
-            if (value == null || pattern == null)
-                return null;
-            string text = (string)pattern;
-            char? escapeChar = escape is string e && e.Length > 0 ? e[0] : (char?)null;
-            var regex = new StringBuilder("^");
-            for (int i = 0; i < text.Length; i++)
-            {
-                if (text[i] == escapeChar && i + 1 < text.Length)
-                    regex.Append(Regex.Escape(text[++i].ToString()));
-                else
-                    regex.Append(text[i] == '%' ? ".*" : text[i] == '_' ? "." : Regex.Escape(text[i].ToString()));
-            }
-
-            return Regex.IsMatch(Values.ToText(value).TrimEnd(' '), regex.Append('$').ToString(), RegexOptions.IgnoreCase | RegexOptions.Singleline);
-        }
 
         private List<object> Items(DbExpression collection, Env env) => (List<object>)Eval(collection, env);
 
@@ -246,60 +213,26 @@ namespace SqlServer.StandIn
             })).Select(item => item.Value);
         }
 
+        /// <summary>Aggregates over the whole input, as EF's Count() and Any() without a key ask.</summary>
         private object GroupBy(DbGroupByExpression groupBy, Env env)
         {
+            if (groupBy.Keys.Count > 0)
+                throw new NotSupportedException("The SQL Server stand-in does not run GROUP BY with keys.");
             DbGroupExpressionBinding input = groupBy.Input;
-            var items = Items(input.Expression, env).Select(item => new Env(input.GroupVariableName, item, new Env(input.VariableName, item, env))).ToList();
-            var groups = new List<(object[] Keys, List<Env> Members)>();
-            foreach (Env item in items)
-            {
-                object[] keys = groupBy.Keys.Select(key => Eval(key, item)).ToArray();
-                var group = groups.FirstOrDefault(g => g.Keys.Zip(keys, SameItem).All(same => same));
-                if (group.Members == null)
-                    groups.Add(group = (keys, new List<Env>()));
-                group.Members.Add(item);
-            }
-
-            if (groupBy.Keys.Count == 0 && groups.Count == 0)
-                groups.Add((new object[0], new List<Env>()));
-
+            List<Env> members = Items(input.Expression, env).Select(item => new Env(input.GroupVariableName, item, new Env(input.VariableName, item, env))).ToList();
             RowType row = (RowType)((CollectionType)groupBy.ResultType.EdmType).TypeUsage.EdmType;
-            return groups.Select(group =>
+            var record = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+            for (int i = 0; i < groupBy.Aggregates.Count; i++)
             {
-                var record = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
-                for (int i = 0; i < group.Keys.Length; i++)
-                    record[row.Properties[i].Name] = group.Keys[i];
-                for (int i = 0; i < groupBy.Aggregates.Count; i++)
-                    record[row.Properties[group.Keys.Length + i].Name] = Aggregate((DbFunctionAggregate)groupBy.Aggregates[i], group.Members, ClrType(row.Properties[group.Keys.Length + i].TypeUsage));
-                return (object)record;
-            }).ToList();
-        }
-
-        private object Aggregate(DbFunctionAggregate aggregate, List<Env> members, Type type)
-        {
-            List<object> values = members.Select(member => Eval(aggregate.Arguments[0], member)).Where(value => value != null).ToList();
-            if (aggregate.Distinct)
-                values = values.Aggregate(new List<object>(), (list, value) => { if (!list.Any(other => SameItem(other, value))) list.Add(value); return list; });
-            switch (aggregate.Function.Name)
-            {
-                case "Count":
-                case "BigCount":
-                    return Values.Coerce(values.Count, type);
-                case "Max":
-                    return values.Count == 0 ? null : values.Aggregate((a, b) => Values.Compare(a, b) >= 0 ? a : b);
-                case "Min":
-                    return values.Count == 0 ? null : values.Aggregate((a, b) => Values.Compare(a, b) <= 0 ? a : b);
-                case "Sum":
-                    return values.Count == 0 ? null : Values.Coerce(values.Sum(v => Convert.ToDecimal(v)), type);
-                default:
+                var aggregate = (DbFunctionAggregate)groupBy.Aggregates[i];
+                if (aggregate.Function.Name != "Count" && aggregate.Function.Name != "BigCount")
                     throw new NotSupportedException("The SQL Server stand-in does not run the aggregate " + aggregate.Function.Name + ".");
+                int count = members.Count(member => Eval(aggregate.Arguments[0], member) != null);
+                record[row.Properties[i].Name] = Values.Coerce(count, ClrType(row.Properties[i].TypeUsage));
             }
-        }
 
-        private static bool SameItem(object left, object right) =>
-            left is Dictionary<string, object> a && right is Dictionary<string, object> b
-                ? a.Count == b.Count && a.All(pair => b.TryGetValue(pair.Key, out object other) && Values.Same(pair.Value, other))
-                : Values.Same(left, right);
+            return new List<object> { record };
+        }
 
         private sealed class Env
         {
