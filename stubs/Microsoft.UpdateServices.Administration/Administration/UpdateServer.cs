@@ -119,7 +119,7 @@ namespace Microsoft.UpdateServices.Administration
         {
             Name = name;
             PortNumber = port;
-            _configuration = new Configuration { LocalContentCachePath = Path.Combine(Share, "WSUSContent") };
+            _configuration = new Configuration { LocalContentCachePath = Share + @"\WSUSContent" };
             Directory.CreateDirectory(_configuration.LocalContentCachePath);
             Directory.CreateDirectory(TempShare);
             foreach (var classification in Enum.GetValues(typeof(PackageUpdateClassification)).Cast<PackageUpdateClassification>().Distinct())
@@ -129,12 +129,13 @@ namespace Microsoft.UpdateServices.Administration
         }
 
         /// <summary>
-        /// The server's share \\name, written as the publisher writes it. On Linux it is a folder of the working
-        /// directory, or with MONO_IOMAP /host/share for a name host\share.
+        /// The server's share \\name, written as the publisher writes it, its folders joined with a backslash as a UNC path
+        /// is (Mono's MONO_IOMAP reads \\name\folder, not \\name/folder). On Linux it is a folder of the working
+        /// directory, or with MONO_IOMAP /name.
         /// </summary>
         internal string Share => @"\\" + Name;
 
-        internal string TempShare => Path.Combine(Share, "WSUSTemp");
+        internal string TempShare => Share + @"\WSUSTemp";
 
         /// <summary>Digests of the files that this server has signed.</summary>
         internal HashSet<string> SignedDigests { get; } = new HashSet<string>();
