@@ -10,10 +10,13 @@ namespace SYVIRIO.Controllers.Tests
         [Fact]
         public async Task ConfigurationOptionsAreSavedAndLoadedBack()
         {
-            var saved = new ConfigurationOptions { UseProxy = true };
+            var saved = new ConfigurationOptions();
             string backup = File.Exists(saved.ConfigurationOptionsPath) ? File.ReadAllText(saved.ConfigurationOptionsPath) : null;
             try
             {
+                // As the console does: loaded (which makes the folder on a new machine), changed, saved.
+                await saved.LoadAsync();
+                saved.UseProxy = true;
                 await saved.SaveAsync();
 
                 var loaded = new ConfigurationOptions();
