@@ -13,8 +13,17 @@ namespace Microsoft.ConfigurationManagement.AdminConsole
             ShowInTaskbar = false;
         }
 
-        /// <summary>The console's connection to the site server, handed in by the console that opens the dialog.</summary>
-        public ConnectionManagerBase ConnectionManager { get; set; }
+        private ConnectionManagerBase _connectionManager;
+
+        /// <summary>
+        /// The console's connection to the site server, handed in by the console that opens the dialog; a dialog that
+        /// an extension opens itself has none (InvalidOperationException, which the settings dialog's look-up catches).
+        /// </summary>
+        public ConnectionManagerBase ConnectionManager
+        {
+            get => _connectionManager ?? throw new System.InvalidOperationException("The dialog was not opened by the console.");
+            set => _connectionManager = value;
+        }
 
         /// <summary>The window that the console shows the dialog in; here the dialog itself.</summary>
         public Form Form => this;
