@@ -18,7 +18,7 @@ namespace SYVIRIO.Views
     /// </summary>
     public sealed class AutomationSchedulerViewController
     {
-        private readonly SmartFiltersController _smartFiltersController = new SmartFiltersController(GroupTypes.All);
+        private readonly SmartFiltersController _smartFiltersController = new SmartFiltersController(GroupTypes.AllPackage);
 
         public AutomationSchedulerViewController(Overview overview, ConnectionManagerBase connectionManager)
         {
