@@ -79,6 +79,7 @@ namespace DevExpress.XtraLayout
     {
         private Control _control;
         private bool _contentVisible = true;
+        private bool _appliedEnabled = true;
         internal Label CaptionLabel;
 
         public Control Control { get => _control; set { _control = value; Apply(); } }
@@ -96,7 +97,9 @@ namespace DevExpress.XtraLayout
             if (_control == null) return;
             bool visible = IsVisible && _contentVisible;
             _control.Visible = visible;
-            _control.Enabled = Enabled;
+            // Only a change of the item's own state reaches the control, which the code may enable or disable itself.
+            if (Enabled != _appliedEnabled)
+                _control.Enabled = _appliedEnabled = Enabled;
             if (CaptionLabel != null) CaptionLabel.Visible = IsVisible;
         }
     }
