@@ -1205,9 +1205,12 @@ namespace SYVIRIO.Forms
 
         private void UxGeneralWsusConnectionChanged(object sender, WsusConnectionChangedEventArgs e)
         {
+            // Only a change of the connection repopulates the languages page: each check of the same server (OK's
+            // validation among them) would put back the stored choice over the one the user made.
+            bool changed = this.ConnectedToWsus != e.IsConnected;
             this.ConnectedToWsus = e.IsConnected;
 
-            if (_uxLanguages == null)
+            if (_uxLanguages == null || !changed)
             {
                 return;
             }
