@@ -2,14 +2,19 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Timer = System.Windows.Forms.Timer;
 using DevExpress.XtraEditors;
-using SYVIRIO.Controllers.DatabaseSchema;
+using SYVIRIO.Controllers;
+using SYVIRIO.Controllers.AutomationScheduler;
+using SYVIRIO.Controllers.Scheduler;
 using SYVIRIO.Controllers.Settings;
 using SYVIRIO.Controllers.SmartFilter;
 using SYVIRIO.Controllers.Wmi;
+using SYVIRIO.Tests;
 using SYVIRIO.UserControls;
+using SYVIRIO.UserControls.STControls;
 using SYVIRIO.UserControls.Tests;
 using Xunit;
 
@@ -62,69 +67,86 @@ namespace SYVIRIO.Forms.Tests
         }
 
         /// <summary>
-        /// A new task is the current user's on this machine: it takes the user's offline setting, and Add asks no
-        /// question about taking it over (with no database here, the save stops at the database, silently under Mono).
+        /// A stored task of the current user reopened for editing: Add under another account whose settings are stored
+        /// is refused; under the logged-on user, with no password, the change is saved without a question about taking
+        /// the task over.
         /// </summary>
         [Fact]
-        public void ANewTaskIsTheCurrentUsersSoAddingItAsksNoOwnershipQuestion()
+        public void AnEditedTaskIsSavedWithoutAnOwnershipQuestionAndARunAsAccountWithStoredSettingsIsRefused()
         {
-            var filters = new SmartFiltersController(GroupTypes.Package);
-            filters.SmartFilters.Add(SmartFilterDefaultGroupFactory.CreateDefaultFilters(GroupTypes.Package).First(filter => filter.IsInitialFilter));
-            var settings = new SettingsData { RunDisconnected = true };
-            ISccmConnection site = new SccmConnectionFactory().GetSccmConnection();
-            site.SetSiteAndServer("scheduler-" + Guid.NewGuid().ToString("N") + ".site.local");
-            var connectionSettings = new DatabaseConnectionSettings();
-            string saved = File.Exists(connectionSettings.FilePath) ? File.ReadAllText(connectionSettings.FilePath) : null;
-            File.Delete(connectionSettings.FilePath);
-            bool? offline = null;
-            var questions = new List<string>();
+            string store = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("TASKSCHD_INTEROP_STORE", store);
             try
             {
-                Ui.Run(() =>
+                using (new TestDatabase())
                 {
-                    StateEventAggregator.InitDefault();
-                    int ticks = 0;
-                    var timer = new Timer { Interval = 200 };
-                    timer.Tick += (s, e) =>
+                    new SettingsData(@"acme\operator").SaveAsync(CancellationToken.None).GetAwaiter().GetResult();
+                    var filters = new SmartFiltersController(GroupTypes.Package);
+                    filters.SmartFilters.Add(SmartFilterDefaultGroupFactory.CreateDefaultFilters(GroupTypes.Package).First(filter => filter.IsInitialFilter));
+                    ScheduledTask task = ScheduledTaskController.GetOriginalOrCreateNewTask(null, false, true);
+                    task.TaskName = TaskScheduler.NewTaskName();
+                    task.Filter = filters.SmartFilters[0].Name;
+                    task.Schedule = ScheduleBuilder.CreateRunWeekly(TimeSpan.FromHours(3), DaysOfWeek.Monday);
+                    Assert.True(AutomationTaskScheduler.TrySaveTaskAsync(task, CancellationToken.None).GetAwaiter().GetResult());
+                    task = ScheduledTaskController.LoadTasksAsync(CancellationToken.None).GetAwaiter().GetResult().Single();
+                    ISccmConnection site = new SccmConnectionFactory().GetSccmConnection();
+                    site.SetSiteAndServer("scheduler-" + Guid.NewGuid().ToString("N") + ".site.local");
+                    var messages = new List<string>();
+                    Ui.Run(() =>
                     {
-                        Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.GetType().Name == "AutomationSchedulerCustom" && form.Visible);
-                        if (dialog == null)
+                        StateEventAggregator.InitDefault();
+                        int step = 0;
+                        var watch = System.Diagnostics.Stopwatch.StartNew();
+                        var timer = new Timer { Interval = 200 };
+                        timer.Tick += (s, e) =>
                         {
-                            return;
-                        }
+                            Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.GetType().Name == "AutomationSchedulerCustom" && form.Visible);
+                            Form message = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form != dialog && form.Visible);
+                            if (message != null)
+                            {
+                                // The refusal is read and closed; any other message ends the run.
+                                messages.Add(string.Join(" ", Descendants(message).Select(control => control.Text)));
+                                Descendants(message).OfType<Button>().First().PerformClick();
+                                if (messages.Count > 1)
+                                    dialog?.Close();
+                            }
+                            else if (watch.Elapsed > TimeSpan.FromMinutes(2))
+                            {
+                                dialog?.Close();
+                            }
+                            else if (dialog != null && ((STForm)dialog).WaitForInputIdle(0) && step == messages.Count)
+                            {
+                                // First the other account, then the logged-on user.
+                                ((CheckEdit)CveDialogTests.Find(dialog, step == 0 ? "rbDifferentUser" : "rbLoggedOnUser")).Checked = true;
+                                if (step++ == 0)
+                                {
+                                    CveDialogTests.Find(dialog, "txtUserName").Text = @"acme\operator";
+                                    ((CheckEdit)CveDialogTests.Find(dialog, "chkSynchronize")).Checked = true;
+                                }
+                                dialog.BeginInvoke((Action)(() => ((Button)CveDialogTests.Find(dialog, "btnAdd")).PerformClick()));
+                            }
+                        };
+                        timer.Start();
+                        DialogPresenter.ShowPatchByCustomFilter(new SettingsData(), site, filters, task);
+                        timer.Dispose();
+                    });
 
-                        foreach (Form question in Application.OpenForms.Cast<Form>().Where(form => form != dialog).ToArray())
-                        {
-                            questions.Add(question.Text);
-                            question.Close();
-                        }
-
-                        if (++ticks == 1)
-                        {
-                            offline = ((CheckEdit)CveDialogTests.Find(dialog, "chkRunDisconnected")).Checked;
-                            dialog.BeginInvoke((Action)(() => ((Button)CveDialogTests.Find(dialog, "btnAdd")).PerformClick()));
-                        }
-                        else if (ticks == 6)
-                        {
-                            timer.Stop();
-                            dialog.Close();
-                        }
-                    };
-                    timer.Start();
-                    DialogPresenter.ShowPatchByCustomFilter(settings, site, filters);
-                    timer.Dispose();
-                });
+                    Assert.Contains("The connection ID has been configured with other settings.", Assert.Single(messages));
+                    ScheduledTask saved = ScheduledTaskController.LoadTasksAsync(CancellationToken.None).GetAwaiter().GetResult().Single();
+                    Assert.True(saved.Synchronize);
+                    Assert.Equal(PropertiesController.FullCurrentUserName, saved.OwningUserName);
+                    Assert.True(TaskScheduler.IsRecurringTaskScheduled(saved.TaskName));
+                }
             }
             finally
             {
-                if (saved != null)
-                {
-                    File.WriteAllText(connectionSettings.FilePath, saved);
-                }
+                Environment.SetEnvironmentVariable("TASKSCHD_INTEROP_STORE", null);
+                if (Directory.Exists(store))
+                    Directory.Delete(store, true);
             }
-
-            Assert.True(offline);
-            Assert.Empty(questions);
         }
+
+        private static IEnumerable<Control> Descendants(Control parent) =>
+            parent.Controls.Cast<Control>().SelectMany(control => new[] { control }.Concat(Descendants(control)));
     }
 }

@@ -5,10 +5,15 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml;
+using DevExpress.XtraEditors;
 using Microsoft.ConfigurationManagement.AdminConsole;
 using Microsoft.ConfigurationManagement.AdminConsole.Schema;
 using Microsoft.ConfigurationManagement.ManagementProvider.WqlQueryEngine;
-using SYVIRIO.Controllers.DatabaseSchema;
+using SYVIRIO.Controllers;
+using SYVIRIO.Controllers.Settings;
+using SYVIRIO.Controllers.SmartFilter;
+using SYVIRIO.Tests;
+using SYVIRIO.UserControls.STControls;
 using SYVIRIO.UserControls.Tests;
 using Xunit;
 
@@ -20,71 +25,87 @@ namespace SYVIRIO.Views.Tests
     /// </summary>
     public class ConsoleViewsTests
     {
+        /// <summary>
+        /// The custom scheduler's command on the settings database: the console tells its unregistered licence, the
+        /// scheduler opens with the user's stored settings (offline) and package filters, and Add saves the task in the
+        /// database and registers it in the task scheduler.
+        /// </summary>
         [Fact]
-        public void AnUnregisteredConsoleIsToldSoAndASchedulerCommandWithoutTheDatabaseOffersTheMigrationTool()
+        public void TheCustomSchedulerOpensWithTheUsersSettingsAndFiltersAndSavesItsTaskInTheDatabaseAndTheTaskScheduler()
         {
-            var connectionSettings = new DatabaseConnectionSettings();
-            string saved = File.Exists(connectionSettings.FilePath) ? File.ReadAllText(connectionSettings.FilePath) : null;
-            File.Delete(connectionSettings.FilePath);
+            string store = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("TASKSCHD_INTEROP_STORE", store);
             try
             {
-                string[] offered = null;
-                bool told = false;
-                Ui.Run(() =>
+                using (new TestDatabase())
                 {
-                    // The unregistered console is told so once (OK); the command then offers the migration tool (Cancel).
-                    var timer = new System.Windows.Forms.Timer { Interval = 100 };
-                    var watch = System.Diagnostics.Stopwatch.StartNew();
-                    timer.Tick += (s, e) =>
+                    new SettingsData { RunDisconnected = true, UseLocalSourceFolder = true }.SaveAsync(CancellationToken.None).GetAwaiter().GetResult();
+                    new SmartFiltersController(GroupTypes.Package).SaveFilterAsync(new SmartFilterGroup(GroupTypes.Package, "Acme", MatchStyle.All), CancellationToken.None).GetAwaiter().GetResult();
+                    new SmartFiltersController(GroupTypes.WsusPublication).SaveFilterAsync(new SmartFilterGroup(GroupTypes.WsusPublication, "Acme published", MatchStyle.All), CancellationToken.None).GetAwaiter().GetResult();
+                    string[] offered = null;
+                    bool? offline = null;
+                    var messages = new System.Collections.Generic.List<string>();
+                    Ui.Run(() =>
                     {
-                        if (watch.Elapsed > TimeSpan.FromMinutes(2))
+                        var timer = new System.Windows.Forms.Timer { Interval = 200 };
+                        var watch = System.Diagnostics.Stopwatch.StartNew();
+                        timer.Tick += (s, e) =>
                         {
-                            // Nothing offered in time: the dialogs close and the assertions below fail.
-                            timer.Dispose();
-                            Application.OpenForms.Cast<Form>().ToList().ForEach(form => form.Close());
-                            return;
-                        }
+                            Form scheduler = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.GetType().Name == "AutomationSchedulerCustom" && form.Visible);
+                            Form message = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form != scheduler && form.Visible);
+                            if (message != null)
+                            {
+                                // A message (the licence notice first) is read and closed; one after Add ends the run.
+                                messages.Add(string.Join(" ", Descendants(message).Select(control => control.Text)));
+                                Descendants(message).OfType<Button>().First().PerformClick();
+                                if (offered != null)
+                                    scheduler?.Close();
+                            }
+                            else if (watch.Elapsed > TimeSpan.FromMinutes(2))
+                            {
+                                scheduler?.Close();
+                            }
+                            else if (scheduler != null && offered == null && ((STForm)scheduler).WaitForInputIdle(0))
+                            {
+                                var filters = (ComboBoxEdit)Descendants(scheduler).First(control => control.Name == "cmbFilters");
+                                offered = filters.Properties.Items.Cast<SmartFilterGroup>().Select(filter => filter.Name).ToArray();
+                                filters.SelectedItem = filters.Properties.Items.Cast<SmartFilterGroup>().FirstOrDefault(filter => filter.Name == "Acme");
+                                offline = ((CheckEdit)Descendants(scheduler).First(control => control.Name == "chkRunDisconnected")).Checked;
+                                Descendants(scheduler).First(control => control.Name == "txtName").Text = "Publish Acme";
+                                scheduler.BeginInvoke((Action)(() => ((Button)Descendants(scheduler).First(control => control.Name == "btnAdd")).PerformClick()));
+                            }
+                        };
+                        timer.Start();
+                        var connection = new WqlConnectionManager();
+                        connection.Connect("views-" + Guid.NewGuid().ToString("N") + ".site.local");
+                        IConsoleView2 view = new AutomationSchedulerView();
+                        XmlElement persisted = null;
+                        Assert.True(view.TryInitialize(new ScopeNode(), new AssemblyDescription(), new ViewAssemblyDescription()));
+                        Assert.False(view.TryConfigure(ref persisted));
+                        var controller = (AutomationSchedulerViewController)Activator.CreateInstance(view.TypeOfViewController, Activator.CreateInstance(view.TypeOfView), connection);
 
-                        var controls = Application.OpenForms.Cast<Form>().SelectMany(Descendants).ToList();
-                        var buttons = controls.OfType<Button>().ToList();
-                        if (buttons.Any(button => button.Text == "Cancel"))
-                        {
-                            timer.Dispose();
-                            offered = buttons.Select(button => button.Text).OrderBy(text => text).ToArray();
-                            buttons.First(button => button.Text == "Cancel").PerformClick();
-                        }
-                        else if (buttons.Any(button => button.Text == "OK"))
-                        {
-                            told |= controls.Any(control => control.Text.Contains("not registered"));
-                            buttons.First(button => button.Text == "OK").PerformClick();
-                        }
-                    };
-                    timer.Start();
-                    var connection = new WqlConnectionManager();
-                    connection.Connect("views-" + Guid.NewGuid().ToString("N") + ".site.local");
-                    IConsoleView2 view = new AutomationSchedulerView();
-                    XmlElement persisted = null;
-                    Assert.True(view.TryInitialize(new ScopeNode(), new AssemblyDescription(), new ViewAssemblyDescription()));
-                    Assert.False(view.TryConfigure(ref persisted));
-                    var controller = (AutomationSchedulerViewController)Activator.CreateInstance(view.TypeOfViewController, Activator.CreateInstance(view.TypeOfView), connection);
+                        SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                        Task command = controller.PatchByCustomFilterAsync();
+                        command.ContinueWith(_ => Application.ExitThread(), TaskScheduler.FromCurrentSynchronizationContext());
+                        Application.Run();
+                        timer.Dispose();
+                        command.GetAwaiter().GetResult();
+                    });
 
-                    SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-                    Task command = controller.PatchByCveAsync();
-                    command.ContinueWith(_ => Application.ExitThread(), TaskScheduler.FromCurrentSynchronizationContext());
-                    Application.Run();
-                    command.GetAwaiter().GetResult();
-                    Assert.Empty(Application.OpenForms);
-                });
-
-                Assert.True(told);
-                Assert.Equal(new[] { "Cancel", "Launch" }, offered);
+                    Assert.Contains("not registered", Assert.Single(messages));
+                    Assert.Contains("Acme", offered);
+                    Assert.DoesNotContain("Acme published", offered);
+                    Assert.True(offline);
+                    Controllers.Scheduler.ScheduledTask task = Assert.Single(Controllers.Scheduler.ScheduledTaskController.LoadTasksAsync(CancellationToken.None).GetAwaiter().GetResult());
+                    Assert.Equal(("Publish Acme", "Acme", true, PropertiesController.FullCurrentUserName), (task.UserDescription, task.Filter, task.RunDisconnected, task.OwningUserName));
+                    Assert.True(Controllers.Scheduler.TaskScheduler.IsRecurringTaskScheduled(task.TaskName));
+                }
             }
             finally
             {
-                if (saved != null)
-                {
-                    File.WriteAllText(connectionSettings.FilePath, saved);
-                }
+                Environment.SetEnvironmentVariable("TASKSCHD_INTEROP_STORE", null);
+                if (Directory.Exists(store))
+                    Directory.Delete(store, true);
             }
         }
 
