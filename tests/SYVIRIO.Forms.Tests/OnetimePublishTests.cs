@@ -37,12 +37,18 @@ namespace SYVIRIO.Forms.Tests
                 using (var dialog = new OnetimePublish(settings, items, lastCredentials, null, MetadataOption.Either, 0, 0, () => { }, site, false))
                 {
                     Assert.Equal("2 updates selected, 2 KB to download.", CveDialogTests.Find(dialog, "lblUpdateDetails").Text);
-                    dialog.Shown += (s, e) => dialog.BeginInvoke((Action)(() =>
+                    // The run-as settings are set up once the form is shown: the user's click comes when it is ready.
+                    var ready = new Timer { Interval = 50 };
+                    ready.Tick += (s, e) =>
                     {
+                        if (!dialog.WaitForInputIdle(0)) return;
+                        ready.Stop();
                         ((CheckEdit)CveDialogTests.Find(dialog, "chkMetadataOnly")).Checked = true;
                         ((Button)CveDialogTests.Find(dialog, "btnOK")).PerformClick();
-                    }));
+                    };
+                    dialog.Shown += (s, e) => ready.Start();
                     Assert.Equal(DialogResult.OK, dialog.ShowDialog());
+                    ready.Dispose();
                     Assert.True(((CheckEdit)CveDialogTests.Find(dialog, "rbLoggedOnUser")).Checked);
                     Assert.True(dialog.MetadataOnly);
                     Assert.Equal(IntervalType.None, dialog.Schedule.IntervalType);
