@@ -3,16 +3,21 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using DevExpress.XtraEditors.DXErrorProvider;
 using MELRERO.Licensing.Common;
 using MELRERO.Licensing.Serialization.V8;
+using Microsoft.ConfigurationManagement.ManagementProvider.WqlQueryEngine;
 using SYVIRIO.Activation.Properties;
 using SYVIRIO.Controllers;
 using SYVIRIO.Controllers.Licensing;
 using SYVIRIO.Controllers.Settings;
+using SYVIRIO.Tests;
 using SYVIRIO.UserControls.STControls;
 using Xunit;
+using Timer = System.Windows.Forms.Timer;
 
 namespace SYVIRIO.Activation.Tests
 {
@@ -51,18 +56,21 @@ namespace SYVIRIO.Activation.Tests
             int requests = Harness.LicenseServer.Requests;
             string status = null;
             STActivationItem item = STActivationItem.Create(Key);
-            Harness.Run(() =>
-            {
-                using (var form = new STActivationForm())
+            using (new TestDatabase())
+                Harness.Run(() =>
                 {
-                    Harness.Get<STLicenseActivationView>(form, "uxActivationView").AddOrUpdate(item);
-                    Harness.Set(form, "_settingsData", new SettingsData());
-                    Harness.Call(form, "BtnApplyClick", form, EventArgs.Empty);
-                    STLabel label = Harness.Get<STLabel>(form, "lblStatus");
-                    Harness.WaitUntil(() => !string.IsNullOrWhiteSpace(label.Text));
-                    status = label.Text;
-                }
-            });
+                    using (var form = new STActivationForm())
+                    {
+                        // Shown, the form reads the user's settings from the database.
+                        form.Show();
+                        Harness.WaitUntil(() => Harness.Get<SettingsData>(form, "_settingsData") != null);
+                        Harness.Get<STLicenseActivationView>(form, "uxActivationView").AddOrUpdate(item);
+                        Harness.Call(form, "BtnApplyClick", form, EventArgs.Empty);
+                        STLabel label = Harness.Get<STLabel>(form, "lblStatus");
+                        Harness.WaitUntil(() => !string.IsNullOrWhiteSpace(label.Text));
+                        status = label.Text;
+                    }
+                });
             Assert.Equal(requests + 1, Harness.LicenseServer.Requests);
             Assert.Equal(Resources.ErrorServerUnavailable, status);
             Assert.Equal(STActivationState.Error, item.ActivationState);
@@ -153,8 +161,12 @@ namespace SYVIRIO.Activation.Tests
             Assert.False(CredentialController.TryLoadCredential(SccmLeaClient.LeaCredentialName, null, out _));
         }
 
+        /// <summary>
+        /// The start opens the key form for a kept licence, with the user's settings as the console stores them in
+        /// the database.
+        /// </summary>
         [Fact]
-        public void TheStartOpensTheKeyFormForAKeptLicenceWhoseKeysDoNotValidate()
+        public async Task TheStartOpensTheKeyFormForAKeptLicenceWhoseKeysDoNotValidate()
         {
             Directory.CreateDirectory(PropertiesController.ApplicationDataPath);
             var kept = new LicenseContainer(new STLicense(new STActivationKey(Key), new byte[] { 1 }, new byte[] { 2 }),
@@ -163,27 +175,38 @@ namespace SYVIRIO.Activation.Tests
                 kept.Serialize(file);
             try
             {
-                string state = null;
-                var databaseMessage = new List<string>();
-                Harness.Run(() =>
+                using (new TestDatabase())
                 {
-                    var timer = new Timer { Interval = 100 };
-                    timer.Tick += (s, e) =>
+                    SettingsData stored = await SettingsDataFactory.GetSettingsForCurrentUserAsync(CancellationToken.None);
+                    stored.RunDisconnected = true;
+                    await SettingsDataFactory.SaveSettingsAsync(stored, new WqlConnectionManager(), "localhost", CancellationToken.None);
+                    string state = null;
+                    bool? runDisconnected = null;
+                    var databaseMessage = new List<string>();
+                    Harness.Run(() =>
                     {
-                        STActivationForm form = Application.OpenForms.OfType<STActivationForm>().FirstOrDefault();
-                        var items = form == null ? null : Harness.Get<STLicenseActivationView>(form, "uxActivationView").Items;
-                        if (items == null || items.Count == 0 || databaseMessage.Count == 0)
-                            return;
-                        timer.Dispose();
-                        state = $"{items.Single().Key} {items.Single().ActivationState}";
-                        Harness.Get<STSimpleButton>(form, "btnClose").PerformClick();
-                    };
-                    timer.Start();
-                    // Without the database (SQL Server is not here) the key form says that activation needs it; then it closes.
-                    using (Harness.AnswerDialog(Resources.ActivationRequiresDatabase, "OK", databaseMessage))
-                        Harness.Main();
-                });
-                Assert.Equal($"{Key} {STActivationState.Error}", state);
+                        var timer = new Timer { Interval = 100 };
+                        timer.Tick += (s, e) =>
+                        {
+                            STActivationForm form = Application.OpenForms.OfType<STActivationForm>().FirstOrDefault();
+                            var items = form == null ? null : Harness.Get<STLicenseActivationView>(form, "uxActivationView").Items;
+                            SettingsData settings = form == null ? null : Harness.Get<SettingsData>(form, "_settingsData");
+                            if (items == null || items.Count == 0 || settings == null && databaseMessage.Count == 0)
+                                return;
+                            timer.Dispose();
+                            state = $"{items.Single().Key} {items.Single().ActivationState}";
+                            runDisconnected = settings?.RunDisconnected;
+                            Harness.Get<STSimpleButton>(form, "btnClose").PerformClick();
+                        };
+                        timer.Start();
+                        // Were the database not there, the key form would say that activation needs it.
+                        using (Harness.AnswerDialog(Resources.ActivationRequiresDatabase, "OK", databaseMessage))
+                            Harness.Main();
+                    });
+                    Assert.Equal($"{Key} {STActivationState.Error}", state);
+                    Assert.Empty(databaseMessage);
+                    Assert.True(runDisconnected);
+                }
             }
             finally
             {

@@ -3,11 +3,16 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Threading.Tasks;
+using System.Windows.Forms;
 using System.Xml;
+using Microsoft.ConfigurationManagement.ManagementProvider.WqlQueryEngine;
 using RefusingLicenseServer;
 using SYVIRIO.Controllers;
 using SYVIRIO.Controllers.Licensing;
+using SYVIRIO.Controllers.Settings;
+using SYVIRIO.Tests;
 using Xunit;
 
 namespace SYVIRIO.UserControls.Tests
@@ -52,6 +57,28 @@ namespace SYVIRIO.UserControls.Tests
             File.Delete(license);
             var result = Call<Task<ActivationResultWithMessage>>("ActivateKeysAsync", (IReadOnlyCollection<string>)new[] { Key }).Result;
             AppDomain.CurrentDomain.SetData("result", $"{result.ConnectionError}|{result.ErrorMessage.Contains("401")}|{File.Exists(license)}");
+        }
+
+        /// <summary>
+        /// The control opens with the user's settings as the console stores them in the database: a console that runs
+        /// disconnected is offered the manual request.
+        /// </summary>
+        [Fact]
+        public async Task TheControlOpensWithTheUsersStoredSettings()
+        {
+            using (new TestDatabase())
+            {
+                SettingsData settings = await SettingsDataFactory.GetSettingsForCurrentUserAsync(CancellationToken.None);
+                settings.RunDisconnected = true;
+                await SettingsDataFactory.SaveSettingsAsync(settings, new WqlConnectionManager(), "localhost", CancellationToken.None);
+                bool manual = false;
+                Ui.Run(() =>
+                {
+                    using (var control = new LicenseActivation())
+                        manual = ((RadioButton)control.Controls.Find("rbActivationMethodManual", true).Single()).Checked;
+                });
+                Assert.True(manual);
+            }
         }
 
         [Fact]
