@@ -4,7 +4,11 @@ using System.Diagnostics;
 using System.IO;
 using System.Security.Principal;
 using System.Threading;
+using System.Threading.Tasks;
+using Microsoft.ConfigurationManagement.ManagementProvider.WqlQueryEngine;
+using SYVIRIO.Controllers.Settings;
 using SYVIRIO.Controllers.Wmi;
+using SYVIRIO.Tests;
 using SYVIRIO.UserControls;
 using Xunit;
 
@@ -36,11 +40,16 @@ namespace SYVIRIO.ConfigurationChecker.Tests
 
         /// <summary>
         /// The program's start, as a new user on a new machine runs it (an empty home folder) for an account of this
-        /// machine, whose password it reads: every check prints its result, to the last.
+        /// machine, whose password it reads, with the shared database made as the migration tool makes it and the
+        /// user's settings stored there by the console: every check prints its result, to the last.
         /// </summary>
         [Fact]
-        public void Start_WithAnAccount_RunsEveryCheckToTheEnd()
+        public async Task Start_WithAnAccount_RunsEveryCheckToTheEnd()
         {
+            using var database = new TestDatabase();
+            SettingsData settings = await SettingsDataFactory.GetSettingsForCurrentUserAsync(CancellationToken.None);
+            settings.RunDisconnected = true;
+            await SettingsDataFactory.SaveSettingsAsync(settings, new WqlConnectionManager(), "localhost", CancellationToken.None);
             string home = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             string account = Environment.MachineName + "\\" + Environment.UserName;
             // Mono reads the command line as a POSIX shell does: the names with a backslash are quoted.
@@ -51,6 +60,9 @@ namespace SYVIRIO.ConfigurationChecker.Tests
                 RedirectStandardOutput = true,
             };
             start.EnvironmentVariables["HOME"] = home;
+            // The child has another home: it is given the folder where this process keeps the stand-in's databases.
+            start.EnvironmentVariables["SQLSERVER_STANDIN_DATA"] = Environment.GetEnvironmentVariable("SQLSERVER_STANDIN_DATA") is string data && data.Length > 0
+                ? data : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SqlServer.StandIn");
             using (var process = Process.Start(start))
             {
                 process.StandardInput.WriteLine("secret");
@@ -61,6 +73,7 @@ namespace SYVIRIO.ConfigurationChecker.Tests
                 Assert.Contains($"Pass: Profile directory {home}/SYVIRIO/Publisher can be written, read and cleaned up", output);
                 // No logon service here: the password is refused, by the password check and by the update server's.
                 Assert.Contains("Fail: Password is correct The user name or password is incorrect.", output);
+                Assert.Contains("Pass: Database can be accessed", output);
                 Assert.Contains("Fail: User has the right to log on as a batch job", output);
                 // The administrators are those whom Mono's WindowsPrincipal takes for them.
                 bool administrator = new WindowsPrincipal(WindowsIdentity.GetCurrent()).IsInRole(WindowsBuiltInRole.Administrator);
@@ -69,6 +82,8 @@ namespace SYVIRIO.ConfigurationChecker.Tests
                 Assert.Contains(": User has the correct role and scope on the site server", output);
                 Assert.Contains("Fail: Connect to the update server Invalid user name or password.", output);
                 Assert.Contains(": Product licence", output);
+                // The user's settings, read from the database, say that this console runs disconnected: no catalog download.
+                Assert.DoesNotContain("catalog can be retrieved", output);
             }
             Directory.Delete(home, true);
         }
