@@ -86,8 +86,6 @@ namespace CefSharp.WinForms
             boundObjects[name] = Tuple.Create(objectToBind, methods);
         }
 
-        public ICollection<string> BoundMethodNames(string name) => boundObjects[name].Item2.Keys;
-
         /// <summary>What a page script call such as <c>name.method(args)</c> reaches; an unbound name is no function.</summary>
         public object InvokeBoundMethod(string name, string method, params object[] args)
         {

@@ -33,7 +33,10 @@ namespace Dalrotia.SoftwareUpdater.WebUI.Tests
             using (var stream = typeof(MainViewUc).Assembly.GetManifestResourceStream("Dalrotia.SoftwareUpdater.WebUI.javascript.main.js"))
                 script = new System.IO.StreamReader(stream).ReadToEnd();
             var called = Regex.Matches(Page.Browser.Source + script, @"external\.(\w+)\(").Cast<Match>().Select(m => m.Groups[1].Value).Distinct();
-            Assert.Empty(called.Except(Page.Browser.BoundMethodNames("external")));
+            // What CefSharp binds of the registered object with no options: public instance methods, camel-cased.
+            var bound = typeof(ScriptApis.ScriptApiDefault).GetMethods(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance)
+                .Where(m => !m.IsSpecialName).Select(m => char.ToLowerInvariant(m.Name[0]) + m.Name.Substring(1));
+            Assert.Empty(called.Except(bound));
             Assert.Contains("scanApplications", called);
         }
 
