@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Security;
 using System.Security.Principal;
+using MELRERO.Core.Cli;
 using MELRERO.Core.Security;
 using SYVIRIO.Controllers;
 using SYVIRIO.Controllers.Wmi;
@@ -11,30 +12,47 @@ namespace SYVIRIO.ConfigurationChecker
 {
     internal static class Program
     {
+        private const string Usage = @"SYVIRIO.ConfigurationChecker.exe -server updateServer -siteServer siteServer [-port port] [-account DOMAIN\user] [-useProxy true|false] [-proxyUser user] [-proxyPwd protectedPassword]";
+
         /// <summary>
-        /// SYVIRIO.ConfigurationChecker.exe siteServer updateServer [port] [ssl] [DOMAIN\user]: runs the checks for
-        /// the current user (or the account given, whose password is read from the console) and prints each result;
-        /// the exit code is 1 when a failure canceled the run.
+        /// Started with the switches of the settings dialog's Verify page (see <see cref="Usage"/>; the proxy password is
+        /// the Base64 of SecureData.ToProtectedByteArray): runs the checks for the current user (or the account given,
+        /// whose password is read from the console) and prints each result; the exit code is 1 when a failure canceled the
+        /// run. The update server uses SSL on its SSL ports (443, 8531).
         /// </summary>
         [STAThread]
         private static int Main(string[] args)
         {
-            if (args.Length < 2)
+            var checkData = new CheckData { ProfileDirectory = PropertiesController.UserDataFolder };
+            string account = null;
+            int port = WsusPort.WsusServer;
+            bool useProxy = false;
+            string proxyUser = null;
+            SecureData proxyPassword = null;
+            var parser = new ArgumentParser(new[]
             {
-                Console.WriteLine(@"SYVIRIO.ConfigurationChecker.exe siteServer updateServer [port] [ssl] [DOMAIN\user]");
+                new Argument("server", (string value) => { checkData.WsusServerName = value; return null; }),
+                new Argument("port", (string value) => { port = int.Parse(value, CultureInfo.InvariantCulture); return null; }),
+                new Argument("account", (string value) => { account = value; return null; }),
+                new Argument("useProxy", (string value) => { useProxy = bool.Parse(value); return null; }),
+                new Argument("proxyUser", (string value) => { proxyUser = value; return null; }),
+                new Argument("proxyPwd", (string value) => { proxyPassword = SecureData.FromProtectedByteArray(Convert.FromBase64String(value)); return null; }),
+                new Argument("siteServer", (string value) => { checkData.SiteServerName = value; return null; }),
+            }, args, 0);
+            if (parser.ArgumentErrorsFound || string.IsNullOrEmpty(checkData.WsusServerName) || string.IsNullOrEmpty(checkData.SiteServerName))
+            {
+                Console.Write(parser.ArgumentMessages);
+                Console.WriteLine(Usage);
                 return 1;
             }
+            checkData.UserAccount = account ?? WindowsIdentity.GetCurrent().Name;
+            checkData.UserPassword = account != null ? ReadPassword(account) : null;
+            checkData.PortSelection = new PortChoice(port, port == WsusPort.DefaultServerSsl || port == WsusPort.WsusServerSsl);
+            // Without a proxy, no proxy account (CheckData.ProxyAccount).
+            checkData.ProxyAccount = useProxy ? proxyUser : null;
+            checkData.ProxyPassword = useProxy ? proxyPassword : null;
             // The checks report their failures to the telemetry through the aggregator, which is made on this STA thread.
             StateEventAggregator.InitDefault();
-            var checkData = new CheckData
-            {
-                SiteServerName = args[0],
-                WsusServerName = args[1],
-                PortSelection = new PortChoice(args.Length > 2 ? int.Parse(args[2], CultureInfo.InvariantCulture) : 8530, args.Length > 3 && string.Equals(args[3], "ssl", StringComparison.OrdinalIgnoreCase)),
-                UserAccount = args.Length > 4 ? args[4] : WindowsIdentity.GetCurrent().Name,
-                UserPassword = args.Length > 4 ? ReadPassword(args[4]) : null,
-                ProfileDirectory = PropertiesController.UserDataFolder
-            };
             var sccmConnection = new SccmConnection();
             var runner = new CheckRunner(checkData, sccmConnection);
             runner.RaiseConfigurationCheck += (sender, e) =>

@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Security.Principal;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using MELRERO.Core.Security;
 using Microsoft.ConfigurationManagement.ManagementProvider.WqlQueryEngine;
 using SYVIRIO.Controllers.Settings;
 using SYVIRIO.Controllers.Wmi;
@@ -52,14 +54,18 @@ namespace SYVIRIO.ConfigurationChecker.Tests
             await SettingsDataFactory.SaveSettingsAsync(settings, new WqlConnectionManager(), "localhost", CancellationToken.None);
             string home = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             string account = Environment.MachineName + "\\" + Environment.UserName;
-            // Mono reads the command line as a POSIX shell does: the names with a backslash are quoted.
-            var start = new ProcessStartInfo("mono", $"\"{typeof(CheckData).Assembly.Location}\" localhost 'tmp\\wsus-{Guid.NewGuid():N}' 8530 nossl '{account}'")
+            // The switches of the settings dialog's Verify page, the proxy password protected for this user. Mono reads the
+            // command line as a POSIX shell does: the names with a backslash are quoted.
+            string proxyPassword = Convert.ToBase64String(SecureData.FromByteArray(Encoding.Unicode.GetBytes("proxy secret")).ToProtectedByteArray());
+            var start = new ProcessStartInfo("mono", $"\"{typeof(CheckData).Assembly.Location}\" -server 'tmp\\wsus-{Guid.NewGuid():N}' -port \"8530\" -account '{account}' -useProxy true -proxyUser \"proxy\" -proxyPwd \"{proxyPassword}\" -siteServer \"localhost\"")
             {
                 UseShellExecute = false,
                 RedirectStandardInput = true,
                 RedirectStandardOutput = true,
             };
             start.EnvironmentVariables["HOME"] = home;
+            // The same user's keys (Mono keeps them in the configuration folder), which turn the proxy password back.
+            start.EnvironmentVariables["XDG_CONFIG_HOME"] = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
             // The child has another home: it is given the folder where this process keeps the stand-in's databases.
             start.EnvironmentVariables["SQLSERVER_STANDIN_DATA"] = Environment.GetEnvironmentVariable("SQLSERVER_STANDIN_DATA") is string data && data.Length > 0
                 ? data : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SqlServer.StandIn");
@@ -86,6 +92,24 @@ namespace SYVIRIO.ConfigurationChecker.Tests
                 Assert.DoesNotContain("catalog can be retrieved", output);
             }
             Directory.Delete(home, true);
+        }
+
+        [Fact]
+        public void Start_WithoutTheServers_PrintsTheUsage()
+        {
+            var output = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                // The older positional form names no server switch.
+                Assert.Equal(1, typeof(CheckData).Assembly.EntryPoint.Invoke(null, new object[] { new[] { "localhost", "wsus", "-port", "8531" } }));
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            Assert.StartsWith("SYVIRIO.ConfigurationChecker.exe -server updateServer -siteServer siteServer", output.ToString());
         }
 
         private static void Run()
