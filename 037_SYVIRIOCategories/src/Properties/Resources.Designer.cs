@@ -62,7 +62,7 @@ namespace SYVIRIO.Categories.Properties
         /// <summary>Looks up a localized string like "There is no connection to the update server.".</summary>
         internal static string NoWsusConnection => ResourceManager.GetString("NoWsusConnection", resourceCulture);
 
-        /// <summary>Looks up a localized string like "The subscriptions were changed.".</summary>
+        /// <summary>Looks up a localized string like "The subscriptions of {0} categories were changed. ".</summary>
         internal static string SubscriptionsAltered => ResourceManager.GetString("SubscriptionsAltered", resourceCulture);
 
         /// <summary>Looks up a localized string like "A synchronization can take a long time. Start it now?".</summary>
