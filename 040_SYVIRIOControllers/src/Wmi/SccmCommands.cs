@@ -153,7 +153,7 @@ namespace SYVIRIO.Controllers.Wmi
                 assignment["DisableMomAlerts"].BooleanValue = deploymentOptions.DisableAlert;
                 assignment["WoLEnabled"].BooleanValue = deploymentOptions.WakeOnLan;
                 assignment["RequirePostRebootFullScan"].BooleanValue = deploymentOptions.ReevaluateOnReboot;
-                assignment["UseBranchCache"].BooleanValue = deploymentOptions.DelayEnforcement;
+                assignment["SoftDeadlineEnabled"].BooleanValue = deploymentOptions.DelayEnforcement;
                 assignment["Enabled"].BooleanValue = true;
                 assignment.Put();
                 return true;
