@@ -74,7 +74,7 @@ namespace SYVIRIO.UserControls.MS.TaskDialogs
             {
                 layout.Controls.Add(new PictureBox { Image = icon.ToBitmap(), Size = icon.Size }, 0, 0);
             }
-            var texts = new FlowLayoutPanel { AutoSize = true, FlowDirection = FlowDirection.TopDown, MaximumSize = new Size(420, 0) };
+            var texts = new FlowLayoutPanel { AutoSize = true, FlowDirection = FlowDirection.TopDown, WrapContents = false, MaximumSize = new Size(420, 0) };
             if (!string.IsNullOrEmpty(InstructionText))
             {
                 texts.Controls.Add(new Label { AutoSize = true, MaximumSize = new Size(400, 0), Text = InstructionText, Font = new Font(Control.DefaultFont, FontStyle.Bold) });
