@@ -65,9 +65,9 @@ namespace SYVIRIO.AutoPublish.Tests
                     var (exitCode, log) = Start("-sccmserver", server, "-sync");
                     Assert.Equal((int)ReturnCode.Success, exitCode);
                     Assert.Contains($"Connected to {server}:8531 (SSL)", log);
-                    Assert.Contains("Synchronize categories start", log);
+                    Assert.Contains("Synchronizing categories.", log);
                     Assert.DoesNotContain("Error starting synchronization", log);
-                    Assert.EndsWith("X error code yz: , 0, Success." + Environment.NewLine, log);
+                    Assert.EndsWith("Return code 0: Success." + Environment.NewLine, log);
                 }
                 finally
                 {

@@ -88,7 +88,7 @@ namespace SYVIRIO.Categories.Tests
                     acme.Nodes[0].Checked = true;
                     Ui.ClickInNextDialog("Yes");
                     ((Button)dialog.Controls.Find("btnApplyChanges", true)[0]).PerformClick();
-                    Pump(() => status.Text == "Synchronize categories outcome: True");
+                    Pump(() => status.Text == "Categories synchronized: True");
 
                     Assert.True(tree.Nodes[0].Nodes[0].Nodes[0].Checked);
                 }

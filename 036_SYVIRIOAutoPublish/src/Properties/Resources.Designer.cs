@@ -23,79 +23,79 @@ namespace SYVIRIO.AutoPublish.Properties
             set => resourceCulture = value;
         }
 
-        /// <summary>Looks up a localized string like "Adding prerequisite detectoid: {0}".</summary>
+        /// <summary>Looks up a localized string like "Adding prerequisite detectoid {0}.".</summary>
         internal static string AddingPrerequisiteDetectoid_1 => ResourceManager.GetString("AddingPrerequisiteDetectoid_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Adding prerequisite update: {0}".</summary>
+        /// <summary>Looks up a localized string like "Adding prerequisite update {0}.".</summary>
         internal static string AddingPrerequisiteUpdate_1 => ResourceManager.GetString("AddingPrerequisiteUpdate_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Adding previously published.".</summary>
+        /// <summary>Looks up a localized string like "Adding the previously published updates to the software update group.".</summary>
         internal static string AddingPreviouslyPublished => ResourceManager.GetString("AddingPreviouslyPublished", resourceCulture);
 
-        /// <summary>Looks up a localized string like "All packages previously published.".</summary>
+        /// <summary>Looks up a localized string like "All packages were published before; there is nothing to publish.".</summary>
         internal static string AllPackagesPreviouslyPublished => ResourceManager.GetString("AllPackagesPreviouslyPublished", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Applying template: {0}, {1}".</summary>
+        /// <summary>Looks up a localized string like "Applying template {0} to {1}.".</summary>
         internal static string ApplyingTemplate_2 => ResourceManager.GetString("ApplyingTemplate_2", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Azure connection error.".</summary>
+        /// <summary>Looks up a localized string like "Could not connect to Azure.".</summary>
         internal static string AzureConnectionError => ResourceManager.GetString("AzureConnectionError", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Bad hash: {0}".</summary>
+        /// <summary>Looks up a localized string like "The cached file of {0} failed its hash check.".</summary>
         internal static string BadHash_1 => ResourceManager.GetString("BadHash_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Begin execution.".</summary>
+        /// <summary>Looks up a localized string like "Starting the run.".</summary>
         internal static string BeginExecution => ResourceManager.GetString("BeginExecution", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Beginning publication of x: {0}, {1}, {2}, {3}".</summary>
+        /// <summary>Looks up a localized string like "Beginning publication of {0} ({1}), {2} of {3}.".</summary>
         internal static string BeginningPublicationOfX_4 => ResourceManager.GetString("BeginningPublicationOfX_4", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Cannot apply template to edited update.".</summary>
+        /// <summary>Looks up a localized string like "A template cannot be applied to an update whose script was edited.".</summary>
         internal static string CannotApplyTemplateToEditedUpdate => ResourceManager.GetString("CannotApplyTemplateToEditedUpdate", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Category cleanup failed no categories.".</summary>
+        /// <summary>Looks up a localized string like "Category cleanup failed: none of the listed categories were found.".</summary>
         internal static string CategoryCleanupFailedNoCategories => ResourceManager.GetString("CategoryCleanupFailedNoCategories", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Category cleanup failed.".</summary>
+        /// <summary>Looks up a localized string like "The categories could not be removed.".</summary>
         internal static string CategoryCleanupFailedReturnCode => ResourceManager.GetString("CategoryCleanupFailedReturnCode", resourceCulture);
 
         /// <summary>Looks up a localized string like "Category list file: {0}".</summary>
         internal static string CategoryListFile_1 => ResourceManager.GetString("CategoryListFile_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Config file does not exist.".</summary>
+        /// <summary>Looks up a localized string like "The configuration file does not exist.".</summary>
         internal static string ConfigFileDoesNotExistReturnCode => ResourceManager.GetString("ConfigFileDoesNotExistReturnCode", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Could not find applications catalog.".</summary>
+        /// <summary>Looks up a localized string like "The applications catalog was not found.".</summary>
         internal static string CouldNotFindApplicationsCatalog => ResourceManager.GetString("CouldNotFindApplicationsCatalog", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Created request to add to software update group: {0}, {1}, {2}".</summary>
+        /// <summary>Looks up a localized string like "Created a request to add {0} to software update group {1} ({2}).".</summary>
         internal static string CreatedRequestToAddToSoftwareUpdateGroup_3 => ResourceManager.GetString("CreatedRequestToAddToSoftwareUpdateGroup_3", resourceCulture);
 
         /// <summary>Looks up a localized string like " (custom)".</summary>
         internal static string CustomIndicator => ResourceManager.GetString("CustomIndicator", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Database error: {0}".</summary>
+        /// <summary>Looks up a localized string like "{0} could not read or write its database.".</summary>
         internal static string DatabaseErrorReturnCode_1 => ResourceManager.GetString("DatabaseErrorReturnCode_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Delete updates failed.".</summary>
+        /// <summary>Looks up a localized string like "One or more updates could not be deleted.".</summary>
         internal static string DeleteUpdatesFailedReturnCode => ResourceManager.GetString("DeleteUpdatesFailedReturnCode", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Deprecated applications catalog.".</summary>
+        /// <summary>Looks up a localized string like "The applications catalog is no longer supported.".</summary>
         internal static string DeprecatedApplicationsCatalog => ResourceManager.GetString("DeprecatedApplicationsCatalog", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Deprecated applications catalog: {0}".</summary>
+        /// <summary>Looks up a localized string like "The applications catalog is no longer supported by this version of {0}. Update {0} to import applications.".</summary>
         internal static string DeprecatedApplicationsCatalog_1 => ResourceManager.GetString("DeprecatedApplicationsCatalog_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Dowloading x percent y: {0}, {1}".</summary>
+        /// <summary>Looks up a localized string like "Downloading {0}: {1}% complete.".</summary>
         internal static string DowloadingXPercentY_2 => ResourceManager.GetString("DowloadingXPercentY_2", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Error".</summary>
+        /// <summary>Looks up a localized string like "Error. ".</summary>
         internal static string Error => ResourceManager.GetString("Error", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Error altering subscription: {0}, {1}, {2}".</summary>
+        /// <summary>Looks up a localized string like "Error changing the category subscriptions: {0}{1}{2}".</summary>
         internal static string ErrorAlteringSubscription_3 => ResourceManager.GetString("ErrorAlteringSubscription_3", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Error applying filter.".</summary>
+        /// <summary>Looks up a localized string like "The smart filter could not be applied.".</summary>
         internal static string ErrorApplyingFilterReturnCode => ResourceManager.GetString("ErrorApplyingFilterReturnCode", resourceCulture);
 
         /// <summary>Looks up a localized string like "Error connecting to site server: {0}".</summary>
@@ -104,322 +104,322 @@ namespace SYVIRIO.AutoPublish.Properties
         /// <summary>Looks up a localized string like "Error connecting to update server.".</summary>
         internal static string ErrorConnectingToWsus => ResourceManager.GetString("ErrorConnectingToWsus", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Error deleting updates general.".</summary>
+        /// <summary>Looks up a localized string like "Error deleting the updates.".</summary>
         internal static string ErrorDeletingUpdatesGeneral => ResourceManager.GetString("ErrorDeletingUpdatesGeneral", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Error deleting updates no update server.".</summary>
+        /// <summary>Looks up a localized string like "Cannot delete updates: there is no connection to the update server.".</summary>
         internal static string ErrorDeletingUpdatesNoWsus => ResourceManager.GetString("ErrorDeletingUpdatesNoWsus", resourceCulture);
 
         /// <summary>Looks up a localized string like "Error deleting updates: {0}".</summary>
         internal static string ErrorDeletingUpdates_1 => ResourceManager.GetString("ErrorDeletingUpdates_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Error downloading catalogs.".</summary>
+        /// <summary>Looks up a localized string like "The catalogs could not be downloaded.".</summary>
         internal static string ErrorDownloadingCatalogsReturnCode => ResourceManager.GetString("ErrorDownloadingCatalogsReturnCode", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Error downloading catalogs: {0}".</summary>
+        /// <summary>Looks up a localized string like "The catalog file {0} is missing after the download.".</summary>
         internal static string ErrorDownloadingCatalogs_1 => ResourceManager.GetString("ErrorDownloadingCatalogs_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Error getting Graph commands.".</summary>
+        /// <summary>Looks up a localized string like "The Graph commands could not be obtained.".</summary>
         internal static string ErrorGettingGraphCommands => ResourceManager.GetString("ErrorGettingGraphCommands", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Error getting update server updates.".</summary>
+        /// <summary>Looks up a localized string like "The published updates could not be read from the update server.".</summary>
         internal static string ErrorGettingWsusUpdatesReturnCode => ResourceManager.GetString("ErrorGettingWsusUpdatesReturnCode", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Error incrementing revision number: {0}, {1}".</summary>
+        /// <summary>Looks up a localized string like "Error incrementing the revision number of {0} (revision {1}).".</summary>
         internal static string ErrorIncrementingRevisionNumber_2 => ResourceManager.GetString("ErrorIncrementingRevisionNumber_2", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Error loading config file.".</summary>
+        /// <summary>Looks up a localized string like "The configuration file could not be loaded.".</summary>
         internal static string ErrorLoadingConfigFileReturnCode => ResourceManager.GetString("ErrorLoadingConfigFileReturnCode", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Error loading required library.".</summary>
+        /// <summary>Looks up a localized string like "A required library could not be loaded.".</summary>
         internal static string ErrorLoadingRequiredLibraryReturnCode => ResourceManager.GetString("ErrorLoadingRequiredLibraryReturnCode", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Error reading file x: {0}".</summary>
+        /// <summary>Looks up a localized string like "Could not read the file {0}.".</summary>
         internal static string ErrorReadingFileX_1 => ResourceManager.GetString("ErrorReadingFileX_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Error reading packages file.".</summary>
+        /// <summary>Looks up a localized string like "The packages file could not be read.".</summary>
         internal static string ErrorReadingPackagesFileReturnCode => ResourceManager.GetString("ErrorReadingPackagesFileReturnCode", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Error resigning update: {0}, {1}".</summary>
+        /// <summary>Looks up a localized string like "Error re-signing the update {0}: {1}".</summary>
         internal static string ErrorResigningUpdate_2 => ResourceManager.GetString("ErrorResigningUpdate_2", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Error retrieving data: {0}, {1}".</summary>
+        /// <summary>Looks up a localized string like "Error retrieving data: {0} {1}".</summary>
         internal static string ErrorRetrievingData_2 => ResourceManager.GetString("ErrorRetrievingData_2", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Error retrieving package list.".</summary>
+        /// <summary>Looks up a localized string like "Could not retrieve the list of published updates.".</summary>
         internal static string ErrorRetrievingPackageList => ResourceManager.GetString("ErrorRetrievingPackageList", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Error revising package: {0}".</summary>
+        /// <summary>Looks up a localized string like "Error revising package {0}.".</summary>
         internal static string ErrorRevisingPackage_1 => ResourceManager.GetString("ErrorRevisingPackage_1", resourceCulture);
 
         /// <summary>Looks up a localized string like "Error starting synchronization: {0}, {1}, {2}".</summary>
         internal static string ErrorStartingSynchronization_3 => ResourceManager.GetString("ErrorStartingSynchronization_3", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Error validating catalog signature.".</summary>
+        /// <summary>Looks up a localized string like "The catalog's signature could not be validated.".</summary>
         internal static string ErrorValidatingCatalogSignatureReturnCode => ResourceManager.GetString("ErrorValidatingCatalogSignatureReturnCode", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Error verifying user profile folder.".</summary>
+        /// <summary>Looks up a localized string like "The account's profile folder cannot be written and read.".</summary>
         internal static string ErrorVerifyingUserProfileFolder => ResourceManager.GetString("ErrorVerifyingUserProfileFolder", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Evaluating prerequisites: {0}, {1}".</summary>
+        /// <summary>Looks up a localized string like "Evaluating the prerequisites of {1} ({0}).".</summary>
         internal static string EvaluatingPrerequisites_2 => ResourceManager.GetString("EvaluatingPrerequisites_2", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Expire updates failed.".</summary>
+        /// <summary>Looks up a localized string like "Expiring the updates failed.".</summary>
         internal static string ExpireUpdatesFailedReturnCode => ResourceManager.GetString("ExpireUpdatesFailedReturnCode", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Expired xof y: {0}, {1}".</summary>
+        /// <summary>Looks up a localized string like "Expired {0} of {1} updates.".</summary>
         internal static string ExpiredXofY_2 => ResourceManager.GetString("ExpiredXofY_2", resourceCulture);
 
         /// <summary>Looks up a localized string like "Expiring updates.".</summary>
         internal static string ExpiringUpdates => ResourceManager.GetString("ExpiringUpdates", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Failed to dedupe categories.".</summary>
+        /// <summary>Looks up a localized string like "The duplicate vendor categories could not be merged.".</summary>
         internal static string FailedToDedupeCategories => ResourceManager.GetString("FailedToDedupeCategories", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Failed to download applications catalog.".</summary>
+        /// <summary>Looks up a localized string like "The applications catalog could not be downloaded.".</summary>
         internal static string FailedToDownloadApplicationsCatalog => ResourceManager.GetString("FailedToDownloadApplicationsCatalog", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Failed to import applications.".</summary>
+        /// <summary>Looks up a localized string like "The applications could not be imported.".</summary>
         internal static string FailedToImportApplications => ResourceManager.GetString("FailedToImportApplications", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Failed to parse catalogs.".</summary>
+        /// <summary>Looks up a localized string like "The catalogs could not be read.".</summary>
         internal static string FailedToParseCatalogsReturnCode => ResourceManager.GetString("FailedToParseCatalogsReturnCode", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Failed to publish all packages.".</summary>
+        /// <summary>Looks up a localized string like "Some packages could not be published.".</summary>
         internal static string FailedToPublishAllPackagesReturnCode => ResourceManager.GetString("FailedToPublishAllPackagesReturnCode", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Failed to publish no auto download: {0}".</summary>
+        /// <summary>Looks up a localized string like "Failed to publish {0}: its file is missing and cannot be downloaded automatically.".</summary>
         internal static string FailedToPublishNoAutoDownload_1 => ResourceManager.GetString("FailedToPublishNoAutoDownload_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Failed to publish: {0}, {1}, {2}".</summary>
+        /// <summary>Looks up a localized string like "Failed to publish {0} ({1}), revision {2}.".</summary>
         internal static string FailedToPublish_3 => ResourceManager.GetString("FailedToPublish_3", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Failed to read write folder: {0}, {1}, {2}".</summary>
+        /// <summary>Looks up a localized string like "Could not write and read the folder {0}. {1}: {2}".</summary>
         internal static string FailedToReadWriteFolder_3 => ResourceManager.GetString("FailedToReadWriteFolder_3", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Feature not licensed.".</summary>
+        /// <summary>Looks up a localized string like "This feature is not licensed.".</summary>
         internal static string FeatureNotLicensed => ResourceManager.GetString("FeatureNotLicensed", resourceCulture);
 
-        /// <summary>Looks up a localized string like "File not found on server: {0}".</summary>
+        /// <summary>Looks up a localized string like "The file of {0} was not found on the update server.".</summary>
         internal static string FileNotFoundOnServer_1 => ResourceManager.GetString("FileNotFoundOnServer_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Filter not found.".</summary>
+        /// <summary>Looks up a localized string like "The smart filter was not found.".</summary>
         internal static string FilterNotFoundReturnCode => ResourceManager.GetString("FilterNotFoundReturnCode", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Filter not found: {0}, {1}".</summary>
+        /// <summary>Looks up a localized string like "The smart filter {0} was not found.".</summary>
         internal static string FilterNotFound_2 => ResourceManager.GetString("FilterNotFound_2", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Found x published updates: {0}".</summary>
+        /// <summary>Looks up a localized string like "Found {0} published updates.".</summary>
         internal static string FoundXPublishedUpdates_1 => ResourceManager.GetString("FoundXPublishedUpdates_1", resourceCulture);
 
         /// <summary>Looks up a localized string like "    {0}".</summary>
         internal static string Indented_1 => ResourceManager.GetString("Indented_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Inner exception: {0}, {1}, {2}".</summary>
+        /// <summary>Looks up a localized string like "Inner exception {0}: {1} {2}".</summary>
         internal static string InnerException_3 => ResourceManager.GetString("InnerException_3", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Intune must be configured.".</summary>
+        /// <summary>Looks up a localized string like "Intune must be configured in the settings before applications can be imported into it.".</summary>
         internal static string IntuneMustBeConfigured => ResourceManager.GetString("IntuneMustBeConfigured", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Invalid arguments.".</summary>
+        /// <summary>Looks up a localized string like "The command-line arguments are not valid.".</summary>
         internal static string InvalidArgumentsReturnCode => ResourceManager.GetString("InvalidArgumentsReturnCode", resourceCulture);
 
-        /// <summary>Looks up a localized string like "License error: {0}".</summary>
+        /// <summary>Looks up a localized string like "{0} is not licensed.".</summary>
         internal static string LicenseError_1 => ResourceManager.GetString("LicenseError_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "License expired error: {0}".</summary>
+        /// <summary>Looks up a localized string like "The {0} license has expired.".</summary>
         internal static string LicenseExpiredError_1 => ResourceManager.GetString("LicenseExpiredError_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Max attempts reached.".</summary>
+        /// <summary>Looks up a localized string like "The maximum number of attempts was reached.".</summary>
         internal static string MaxAttemptsReached => ResourceManager.GetString("MaxAttemptsReached", resourceCulture);
 
         /// <summary>Looks up a localized string like " (metadata only)".</summary>
         internal static string MetadataOnly => ResourceManager.GetString("MetadataOnly", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Multiple templates error: {0}".</summary>
+        /// <summary>Looks up a localized string like "{0} is not published: it belongs to more than one template.".</summary>
         internal static string MultipleTemplatesError_1 => ResourceManager.GetString("MultipleTemplatesError_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Multiple templates warning: {0}".</summary>
+        /// <summary>Looks up a localized string like "Update {0} belongs to more than one template.".</summary>
         internal static string MultipleTemplatesWarning_1 => ResourceManager.GetString("MultipleTemplatesWarning_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "No actions specified.".</summary>
+        /// <summary>Looks up a localized string like "No action was specified.".</summary>
         internal static string NoActionsSpecified => ResourceManager.GetString("NoActionsSpecified", resourceCulture);
 
-        /// <summary>Looks up a localized string like "No actions specified.".</summary>
+        /// <summary>Looks up a localized string like "No action was specified.".</summary>
         internal static string NoActionsSpecifiedReturnCode => ResourceManager.GetString("NoActionsSpecifiedReturnCode", resourceCulture);
 
-        /// <summary>Looks up a localized string like "No updates found for CVEs.".</summary>
+        /// <summary>Looks up a localized string like "No updates were found for the given CVEs.".</summary>
         internal static string NoUpdatesFoundForCves => ResourceManager.GetString("NoUpdatesFoundForCves", resourceCulture);
 
-        /// <summary>Looks up a localized string like "No updates to add to group.".</summary>
+        /// <summary>Looks up a localized string like "There are no updates to add to a software update group.".</summary>
         internal static string NoUpdatesToAddToGroup => ResourceManager.GetString("NoUpdatesToAddToGroup", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Not in catalog: {0}".</summary>
+        /// <summary>Looks up a localized string like "Package {0} is not in the catalog.".</summary>
         internal static string NotInCatalog_1 => ResourceManager.GetString("NotInCatalog_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Not valid for metadata only: {0}".</summary>
+        /// <summary>Looks up a localized string like "{0} is published as metadata only and is not re-signed.".</summary>
         internal static string NotValidForMetadataOnly_1 => ResourceManager.GetString("NotValidForMetadataOnly_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Only one exclusive.".</summary>
+        /// <summary>Looks up a localized string like "Only one of -deleteupdates, -expireupdates, -resignupdates, -packages, -task, -setuprunas, -synccompletemonitor, -cleanupcategories, -verifyindex, -updateapplications, -importapplications and -triggeralert may be given.".</summary>
         internal static string OnlyOneExclusive => ResourceManager.GetString("OnlyOneExclusive", resourceCulture);
 
         /// <summary>Looks up a localized string like "Package list file: {0}".</summary>
         internal static string PackageListFile_1 => ResourceManager.GetString("PackageListFile_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Package x download complete: {0}".</summary>
+        /// <summary>Looks up a localized string like "Download of {0} complete.".</summary>
         internal static string PackageXDownloadComplete_1 => ResourceManager.GetString("PackageXDownloadComplete_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Package x download found: {0}".</summary>
+        /// <summary>Looks up a localized string like "Found the downloaded file of {0}.".</summary>
         internal static string PackageXDownloadFound_1 => ResourceManager.GetString("PackageXDownloadFound_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Package x download starting: {0}".</summary>
+        /// <summary>Looks up a localized string like "Downloading {0}.".</summary>
         internal static string PackageXDownloadStarting_1 => ResourceManager.GetString("PackageXDownloadStarting_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Package x previously published: {0}".</summary>
+        /// <summary>Looks up a localized string like "{0} was published before and is skipped.".</summary>
         internal static string PackageXPreviouslyPublished_1 => ResourceManager.GetString("PackageXPreviouslyPublished_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Package x publishing complete: {0}".</summary>
+        /// <summary>Looks up a localized string like "Publishing of {0} complete.".</summary>
         internal static string PackageXPublishingComplete_1 => ResourceManager.GetString("PackageXPublishingComplete_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Previous versions: {0}, {1}".</summary>
+        /// <summary>Looks up a localized string like "Previous revisions: {0} on the update server, {1} on the site server.".</summary>
         internal static string PreviousVersions_2 => ResourceManager.GetString("PreviousVersions_2", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Previously published xof y: {0}, {1}".</summary>
+        /// <summary>Looks up a localized string like "{0} of {1} packages were published before.".</summary>
         internal static string PreviouslyPublishedXofY_2 => ResourceManager.GetString("PreviouslyPublishedXofY_2", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Publication progress: {0}, {1}, {2}".</summary>
+        /// <summary>Looks up a localized string like "Publishing {0} ({1}): {2}% complete.".</summary>
         internal static string PublicationProgress_3 => ResourceManager.GetString("PublicationProgress_3", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Publishing complete xof y: {0}, {1}".</summary>
+        /// <summary>Looks up a localized string like "Publishing complete: {0} of {1} packages published.".</summary>
         internal static string PublishingCompleteXofY_2 => ResourceManager.GetString("PublishingCompleteXofY_2", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Publishing error: {0}, {1}".</summary>
+        /// <summary>Looks up a localized string like "Error publishing {0}: {1}".</summary>
         internal static string PublishingError_2 => ResourceManager.GetString("PublishingError_2", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Publishing package: {0}, {1}".</summary>
+        /// <summary>Looks up a localized string like "Publishing {0}{1}.".</summary>
         internal static string PublishingPackage_2 => ResourceManager.GetString("PublishingPackage_2", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Recurring task ownership changed.".</summary>
+        /// <summary>Looks up a localized string like "The recurring task now belongs to another user.".</summary>
         internal static string RecurringTaskOwnershipChanged => ResourceManager.GetString("RecurringTaskOwnershipChanged", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Removed requests: {0}, {1}, {2}".</summary>
+        /// <summary>Looks up a localized string like "Removed {0} requests for software update group {1} ({2}).".</summary>
         internal static string RemovedRequests_3 => ResourceManager.GetString("RemovedRequests_3", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Republishing: {0}".</summary>
+        /// <summary>Looks up a localized string like "Republishing {0}.".</summary>
         internal static string Republishing_1 => ResourceManager.GetString("Republishing_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Resign error not found: {0}".</summary>
+        /// <summary>Looks up a localized string like "Cannot re-sign {0}: it was not found on the update server.".</summary>
         internal static string ResignErrorNotFound_1 => ResourceManager.GetString("ResignErrorNotFound_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Resign error not locally published: {0}".</summary>
+        /// <summary>Looks up a localized string like "Cannot re-sign {0}: it was not published locally.".</summary>
         internal static string ResignErrorNotLocallyPublished_1 => ResourceManager.GetString("ResignErrorNotLocallyPublished_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Resign success: {0}".</summary>
+        /// <summary>Looks up a localized string like "Re-signed {0}.".</summary>
         internal static string ResignSuccess_1 => ResourceManager.GetString("ResignSuccess_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Resign updates failed.".</summary>
+        /// <summary>Looks up a localized string like "One or more updates could not be re-signed.".</summary>
         internal static string ResignUpdatesFailedReturnCode => ResourceManager.GetString("ResignUpdatesFailedReturnCode", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Resigned xof y: {0}, {1}".</summary>
+        /// <summary>Looks up a localized string like "Re-signed {0} of {1} updates.".</summary>
         internal static string ResignedXofY_2 => ResourceManager.GetString("ResignedXofY_2", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Resigning updates.".</summary>
+        /// <summary>Looks up a localized string like "Re-signing updates.".</summary>
         internal static string ResigningUpdates => ResourceManager.GetString("ResigningUpdates", resourceCulture);
 
         /// <summary>Looks up a localized string like "Retrieving data.".</summary>
         internal static string RetrievingData => ResourceManager.GetString("RetrievingData", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Revised package: {0}, {1}, {2}".</summary>
+        /// <summary>Looks up a localized string like "Revised {0} from revision {1} to {2}.".</summary>
         internal static string RevisedPackage_3 => ResourceManager.GetString("RevisedPackage_3", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Revising: {0}".</summary>
+        /// <summary>Looks up a localized string like "Revising {0}.".</summary>
         internal static string Revising_1 => ResourceManager.GetString("Revising_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Revision warning will resign.".</summary>
+        /// <summary>Looks up a localized string like "The revision of {0} failed; the update is re-signed and revised again.".</summary>
         internal static string RevisionWarningWillResign => ResourceManager.GetString("RevisionWarningWillResign", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Revisions not applied.".</summary>
+        /// <summary>Looks up a localized string like "These revisions were not applied:".</summary>
         internal static string RevisionsNotApplied => ResourceManager.GetString("RevisionsNotApplied", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Revisions published: {0}, {1}".</summary>
+        /// <summary>Looks up a localized string like "Published {0} of {1} revisions.".</summary>
         internal static string RevisionsPublished_2 => ResourceManager.GetString("RevisionsPublished_2", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Running as an x process: {0}".</summary>
+        /// <summary>Looks up a localized string like "Running as a {0} process.".</summary>
         internal static string RunningAsAnXProcess_1 => ResourceManager.GetString("RunningAsAnXProcess_1", resourceCulture);
 
         /// <summary>Looks up a localized string like "Running offline.".</summary>
         internal static string RunningOffline => ResourceManager.GetString("RunningOffline", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Running on behalf of: {0}, {1}".</summary>
+        /// <summary>Looks up a localized string like "{0} is running on behalf of {1}.".</summary>
         internal static string RunningOnBehalfOf_2 => ResourceManager.GetString("RunningOnBehalfOf_2", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Sccm error.".</summary>
+        /// <summary>Looks up a localized string like "The site server reported an error.".</summary>
         internal static string SccmError => ResourceManager.GetString("SccmError", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Sccm server: {0}".</summary>
+        /// <summary>Looks up a localized string like "Site server: {0}".</summary>
         internal static string SccmServer_1 => ResourceManager.GetString("SccmServer_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Scheduled task not found: {0}".</summary>
+        /// <summary>Looks up a localized string like "The scheduled task {0} was not found.".</summary>
         internal static string ScheduledTaskNotFound_1 => ResourceManager.GetString("ScheduledTaskNotFound_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "See software distribution log.".</summary>
+        /// <summary>Looks up a localized string like "See the update server's software distribution log for details.".</summary>
         internal static string SeeSoftwareDistributionLog => ResourceManager.GetString("SeeSoftwareDistributionLog", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Setting up on behalf of: {0}".</summary>
+        /// <summary>Looks up a localized string like "Setting up on behalf of {0}.".</summary>
         internal static string SettingUpOnBehalfOf_1 => ResourceManager.GetString("SettingUpOnBehalfOf_1", resourceCulture);
 
         /// <summary>Looks up a localized string like "Setup succeeded.".</summary>
         internal static string SetupSucceeded => ResourceManager.GetString("SetupSucceeded", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Smart filter x: {0}".</summary>
+        /// <summary>Looks up a localized string like "Smart filter: {0}".</summary>
         internal static string SmartFilterX_1 => ResourceManager.GetString("SmartFilterX_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Software update group not found: {0}, {1}".</summary>
+        /// <summary>Looks up a localized string like "Software update group {0} ({1}) was not found; its requests are removed.".</summary>
         internal static string SoftwareUpdateGroupNotFound_2 => ResourceManager.GetString("SoftwareUpdateGroupNotFound_2", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Started sync complete monitor.".</summary>
+        /// <summary>Looks up a localized string like "Started the synchronization monitor.".</summary>
         internal static string StartedSyncCompleteMonitor => ResourceManager.GetString("StartedSyncCompleteMonitor", resourceCulture);
 
         /// <summary>Looks up a localized string like "Success.".</summary>
         internal static string SuccessReturnCode => ResourceManager.GetString("SuccessReturnCode", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Successfully deduped categories.".</summary>
+        /// <summary>Looks up a localized string like "Merged the duplicate vendor categories.".</summary>
         internal static string SuccessfullyDedupedCategories => ResourceManager.GetString("SuccessfullyDedupedCategories", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Successfully published x of y: {0}, {1}".</summary>
+        /// <summary>Looks up a localized string like "Published {0} of {1} updates.".</summary>
         internal static string SuccessfullyPublishedXOfY_2 => ResourceManager.GetString("SuccessfullyPublishedXOfY_2", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Successfully published x: {0}, {1}, {2}".</summary>
+        /// <summary>Looks up a localized string like "Published {0} ({1}), revision {2}.".</summary>
         internal static string SuccessfullyPublishedX_3 => ResourceManager.GetString("SuccessfullyPublishedX_3", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Sync complete monitor is running.".</summary>
+        /// <summary>Looks up a localized string like "The synchronization monitor is already running.".</summary>
         internal static string SyncCompleteMonitorIsRunning => ResourceManager.GetString("SyncCompleteMonitorIsRunning", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Sync error update server connection.".</summary>
+        /// <summary>Looks up a localized string like "Cannot synchronize categories: there is no connection to the update server.".</summary>
         internal static string SyncErrorWsusConnection => ResourceManager.GetString("SyncErrorWsusConnection", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Synchronization monitor exiting.".</summary>
+        /// <summary>Looks up a localized string like "The synchronization monitor is exiting.".</summary>
         internal static string SynchronizationMonitorExiting => ResourceManager.GetString("SynchronizationMonitorExiting", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Template failed: {0}".</summary>
+        /// <summary>Looks up a localized string like "The template could not be applied to {0}; it is not published.".</summary>
         internal static string TemplateFailed_1 => ResourceManager.GetString("TemplateFailed_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Timeout.".</summary>
+        /// <summary>Looks up a localized string like "The operation timed out.".</summary>
         internal static string TimeoutReturnCode => ResourceManager.GetString("TimeoutReturnCode", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Trial license products exceeded: {0}".</summary>
+        /// <summary>Looks up a localized string like "{0} is not published: the trial license's product limit is reached.".</summary>
         internal static string TrialLicenseProductsExceeded_1 => ResourceManager.GetString("TrialLicenseProductsExceeded_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Unable to apply template to prerequisite: {0}".</summary>
+        /// <summary>Looks up a localized string like "Could not apply the template to the prerequisite {0}.".</summary>
         internal static string UnableToApplyTemplateToPrerequisite_1 => ResourceManager.GetString("UnableToApplyTemplateToPrerequisite_1", resourceCulture);
 
         /// <summary>Looks up a localized string like "Unexpected publication step: {0}".</summary>
         internal static string UnexpectedPublicationStep_1 => ResourceManager.GetString("UnexpectedPublicationStep_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Unhandled error.".</summary>
+        /// <summary>Looks up a localized string like "An unexpected error occurred.".</summary>
         internal static string UnhandledErrorReturnCode => ResourceManager.GetString("UnhandledErrorReturnCode", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Unhandled exception: {0}, {1}, {2}".</summary>
+        /// <summary>Looks up a localized string like "Unhandled exception {0}: {1} {2}".</summary>
         internal static string UnhandledException_3 => ResourceManager.GetString("UnhandledException_3", resourceCulture);
 
         /// <summary>Looks up a localized string like "Unrecognized argument: {0}".</summary>
@@ -431,7 +431,7 @@ namespace SYVIRIO.AutoPublish.Properties
         /// <summary>Looks up a localized string like "Unrecognized task type: {0}".</summary>
         internal static string UnrecognizedTaskType_1 => ResourceManager.GetString("UnrecognizedTaskType_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Update is in bundle: {0}, {1}".</summary>
+        /// <summary>Looks up a localized string like "{0} ({1}) is not deleted: a bundle that is not being deleted contains it.".</summary>
         internal static string UpdateIsInBundle_2 => ResourceManager.GetString("UpdateIsInBundle_2", resourceCulture);
 
         /// <summary>Looks up a localized string like "Updates input file: {0}".</summary>
@@ -479,16 +479,16 @@ namespace SYVIRIO.AutoPublish.Properties
         /// <summary>Looks up a localized string like "  -verifyindex: check the index of published updates".</summary>
         internal static string UsageVerify => ResourceManager.GetString("UsageVerify", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Waiting for sync completion.".</summary>
+        /// <summary>Looks up a localized string like "Waiting for the synchronization to complete.".</summary>
         internal static string WaitingForSyncCompletion => ResourceManager.GetString("WaitingForSyncCompletion", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Warning failed to delete task.".</summary>
+        /// <summary>Looks up a localized string like "Warning: the task could not be deleted from the database.".</summary>
         internal static string WarningFailedToDeleteTask => ResourceManager.GetString("WarningFailedToDeleteTask", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Warning message: {0}".</summary>
+        /// <summary>Looks up a localized string like "Warning: {0}".</summary>
         internal static string WarningMessage_1 => ResourceManager.GetString("WarningMessage_1", resourceCulture);
 
-        /// <summary>Looks up a localized string like "Wsus synchronization completed.".</summary>
+        /// <summary>Looks up a localized string like "The update server's synchronization completed.".</summary>
         internal static string WsusSynchronizationCompleted => ResourceManager.GetString("WsusSynchronizationCompleted", resourceCulture);
 
         /// <summary>Looks up a localized string like "32-bit".</summary>
@@ -497,7 +497,7 @@ namespace SYVIRIO.AutoPublish.Properties
         /// <summary>Looks up a localized string like "64-bit".</summary>
         internal static string X64 => ResourceManager.GetString("X64", resourceCulture);
 
-        /// <summary>Looks up a localized string like "X error code yz: {0}, {1}, {2}".</summary>
+        /// <summary>Looks up a localized string like "{0}Return code {1}: {2}".</summary>
         internal static string XErrorCodeYZ_3 => ResourceManager.GetString("XErrorCodeYZ_3", resourceCulture);
     }
 }

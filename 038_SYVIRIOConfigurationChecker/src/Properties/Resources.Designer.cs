@@ -113,7 +113,7 @@ namespace SYVIRIO.ConfigurationChecker.Properties
         /// <summary>Looks up a localized string like "Invalid user name or password.".</summary>
         internal static string InvalidUserNameOrPassword => ResourceManager.GetString("InvalidUserNameOrPassword", resourceCulture);
 
-        /// <summary>Looks up a localized string like "The {0} licence has expired.".</summary>
+        /// <summary>Looks up a localized string like "The {0}licence has expired.".</summary>
         internal static string LicenceHasExpired_1 => ResourceManager.GetString("LicenceHasExpired_1", resourceCulture);
 
         /// <summary>Looks up a localized string like "The licence expires in {0} days.".</summary>
@@ -149,7 +149,7 @@ namespace SYVIRIO.ConfigurationChecker.Properties
         /// <summary>Looks up a localized string like "Warning".</summary>
         internal static string StatusWarning => ResourceManager.GetString("StatusWarning", resourceCulture);
 
-        /// <summary>Looks up a localized string like "trial".</summary>
+        /// <summary>Looks up a localized string like "trial ".</summary>
         internal static string Trial => ResourceManager.GetString("Trial", resourceCulture);
 
         /// <summary>Looks up a localized string like "The trial licence expires in {0} days.".</summary>
