@@ -53,6 +53,13 @@ namespace DevExpress.XtraEditors
             base.OnClick(e);
             HyperlinkClick?.Invoke(this, new HyperlinkClickEventArgs { Text = Text, Link = Text });
         }
+
+        /// <summary>Shows the text as the control does: a link's text without its href tags, br as a new line.</summary>
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            string shown = System.Text.RegularExpressions.Regex.Replace((Text ?? string.Empty).Replace("<br>", "\n"), "</?href[^>]*>", string.Empty);
+            TextRenderer.DrawText(e.Graphics, shown, Font, ClientRectangle, ForeColor, TextFormatFlags.WordBreak);
+        }
     }
 
     /// <summary>A button standing on Button.</summary>

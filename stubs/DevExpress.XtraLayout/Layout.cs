@@ -1,6 +1,6 @@
 // Stand-in for DevExpress.XtraLayout (DevExpress WinForms): the layout control is a Panel whose controls
 // keep the Location and Size the designer code sets; its items and groups hold their settings, hide
-// their controls when not visible, and give each captioned control a Label at its left.
+// their controls when not visible, and give each captioned control a Label at its left (above for TextLocation Top).
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -272,7 +272,7 @@ namespace DevExpress.XtraLayout
             }
         }
 
-        /// <summary>Gives each captioned item a Label left of its control, where the space allows.</summary>
+        /// <summary>Gives each captioned item a Label left of its control (above for TextLocation Top), where the space allows.</summary>
         private void AddCaptions(LayoutGroup group)
         {
             foreach (BaseLayoutItem item in group.Items)
@@ -287,9 +287,11 @@ namespace DevExpress.XtraLayout
                     var label = new Label { AutoSize = true, Text = controlItem.Text, BackColor = Color.Transparent };
                     Size size = label.PreferredSize;
                     Control control = controlItem.Control;
-                    if (control.Left >= size.Width + 2)
+                    bool above = controlItem.TextLocation == Locations.Top;
+                    if (above ? control.Top >= size.Height + 2 : control.Left >= size.Width + 2)
                     {
-                        label.Location = new Point(control.Left - size.Width - 2, control.Top + Math.Max(0, (control.Height - size.Height) / 2));
+                        label.Location = above ? new Point(control.Left, control.Top - size.Height - 2)
+                            : new Point(control.Left - size.Width - 2, control.Top + Math.Max(0, (control.Height - size.Height) / 2));
                         controlItem.CaptionLabel = label;
                         Controls.Add(label);
                     }
