@@ -215,6 +215,13 @@ namespace DevExpress.XtraEditors
 
         public ViewInfo.MemoEditViewInfo GetViewInfo() => new ViewInfo.MemoEditViewInfo(this);
 
+        // Mono's dock layout leaves a multiline box inside a plain Control at one line's height: the box takes the editor's area.
+        protected override void OnLayout(LayoutEventArgs levent)
+        {
+            base.OnLayout(levent);
+            MaskBox.Bounds = ClientRectangle;
+        }
+
         protected internal override void ApplyProperties()
         {
             base.ApplyProperties();

@@ -83,6 +83,21 @@ namespace DevExpress.XtraLayout
         internal Label CaptionLabel;
 
         public Control Control { get => _control; set { _control = value; Apply(); } }
+
+        /// <summary>A caption changed at run time shows at once, still right-aligned to its control.</summary>
+        public override string Text
+        {
+            get => base.Text;
+            set
+            {
+                base.Text = value;
+                if (CaptionLabel != null && _control != null)
+                {
+                    CaptionLabel.Text = value;
+                    CaptionLabel.Left = _control.Left - CaptionLabel.PreferredWidth - 2;
+                }
+            }
+        }
         public bool ContentVisible { get => _contentVisible; set { _contentVisible = value; Apply(); } }
         public HorzAlignment ContentHorzAlignment { get; set; }
         public VertAlignment ContentVertAlignment { get; set; }

@@ -93,7 +93,7 @@ namespace SYVIRIO.Forms.SmartFilter
 			var selectedIndex = -1;
 			// Items are added in enum declaration order so that each item's index equals its enum
 			// value, which the CompositeType property relies on.
-			foreach(CompositeType type in Enum.GetValues(typeof(CompositeType)).Cast<CompositeType>())
+			foreach(CompositeType type in Enum.GetValues(typeof(CompositeType)).Cast<CompositeType>().Distinct())
 			{
 				switch(type)
 				{
