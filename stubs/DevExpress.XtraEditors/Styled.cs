@@ -155,7 +155,13 @@ namespace DevExpress.XtraEditors
         internal SplitterPanel Panel1Core => base.Panel1;
         public new SplitGroupPanel Panel1 { get; }
         public new SplitGroupPanel Panel2 { get; }
-        public int SplitterPosition { get => SplitterDistance; set { if (value > 0) SplitterDistance = value; } }
+        /// <summary>The size of the fixed panel: a fixed second panel is measured from the far side.</summary>
+        public int SplitterPosition
+        {
+            get => FixedPanel == SplitFixedPanel.Panel2 ? Extent - SplitterDistance - SplitterWidth : SplitterDistance;
+            set { if (value > 0) SplitterDistance = FixedPanel == SplitFixedPanel.Panel2 ? Math.Max(1, Extent - value - SplitterWidth) : value; }
+        }
+        private int Extent => Orientation == Orientation.Vertical ? Width : Height;
         public bool Horizontal { get => Orientation == Orientation.Vertical; set => Orientation = value ? Orientation.Vertical : Orientation.Horizontal; }
         public new SplitFixedPanel FixedPanel
         {

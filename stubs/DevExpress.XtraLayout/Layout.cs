@@ -1,8 +1,11 @@
 // Stand-in for DevExpress.XtraLayout (DevExpress WinForms): the layout control is a Panel whose controls
 // keep the Location and Size the designer code sets; its items and groups hold their settings, hide
-// their controls when not visible, and give each captioned control a Label at its left.
+// their controls when not visible, and give each captioned control a Label at its left (or above it). Rows that only
+// hidden items fill close up, and bordered groups are drawn with their captions.
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -55,7 +58,11 @@ namespace DevExpress.XtraLayout
         public Size MinSize { get; set; }
         public Size MaxSize { get; set; }
         public SizeConstraintsType SizeConstraintsType { get; set; }
-        public Utils.Padding Padding { get; set; }
+        private Utils.Padding? _padding;
+        public Utils.Padding Padding { get => _padding ?? default; set => _padding = value; }
+        internal bool HasPadding => _padding.HasValue;
+        /// <summary>How far the rows closed up above it move this item up (negative).</summary>
+        internal int Shift;
         public Utils.Padding Spacing { get; set; }
         public bool AllowHotTrack { get; set; }
         public bool ShowInCustomizationForm { get; set; } = true;
@@ -63,7 +70,7 @@ namespace DevExpress.XtraLayout
         public LayoutGroup Parent { get; internal set; }
 
         public bool Enabled { get => _enabled; set { _enabled = value; Apply(); } }
-        public LayoutVisibility Visibility { get => _visibility; set { _visibility = value; Apply(); } }
+        public LayoutVisibility Visibility { get => _visibility; set { _visibility = value; Apply(); ((this as LayoutGroup)?.Owner ?? Parent?.Owner)?.Relayout(); } }
 
         /// <summary>False when this item or a group around it is hidden.</summary>
         public bool IsVisible => _visibility != LayoutVisibility.Never && (Parent == null || Parent.IsVisible);
@@ -221,6 +228,9 @@ namespace DevExpress.XtraLayout
     {
         private LayoutControlGroup _root;
         private LayoutControlImplementor _implementor;
+        private bool _initialized;
+        private readonly Dictionary<Control, int> _designTops = new Dictionary<Control, int>();
+        private readonly Dictionary<LayoutGroup, int[]> _closedRows = new Dictionary<LayoutGroup, int[]>();
 
         public LayoutControl() { }
 
@@ -256,7 +266,13 @@ namespace DevExpress.XtraLayout
         public void BeginUpdate() => SuspendLayout();
         public void EndUpdate() => ResumeLayout();
         public void BeginInit() { }
-        public void EndInit() => _root?.Apply();
+
+        public void EndInit()
+        {
+            _root?.Apply();
+            _initialized = true;
+            Relayout();
+        }
 
         protected virtual LayoutControlImplementor CreateILayoutControlImplementorCore() => new LayoutControlImplementor(this);
 
@@ -269,10 +285,114 @@ namespace DevExpress.XtraLayout
             {
                 AddCaptions(_root);
                 _root.Apply();
+                Relayout();
             }
         }
 
-        /// <summary>Gives each captioned item a Label left of its control, where the space allows.</summary>
+        /// <summary>Closes up the rows that only hidden items fill, moving the controls below them up.</summary>
+        internal void Relayout()
+        {
+            if (_root == null || !_initialized) return;
+            _closedRows.Clear();
+            CloseRows(_root);
+            Place(_root, 0);
+            Invalidate();
+        }
+
+        private static bool Shown(BaseLayoutItem item) =>
+            item.IsVisible && (item is LayoutControlItem || item is LayoutGroup group && group.Items.Any(Shown));
+
+        private static bool HoldsControls(BaseLayoutItem item) =>
+            item is LayoutControlItem || item is LayoutGroup group && group.Items.Any(HoldsControls);
+
+        /// <summary>Counts, for each row of the group, the rows above it that only hidden items fill; gives the group's total.</summary>
+        private int CloseRows(LayoutGroup group)
+        {
+            var inner = group.Items.OfType<LayoutGroup>().ToDictionary(item => item, CloseRows);
+            int height = group.Items.Select(item => item.Location.Y + item.Size.Height).DefaultIfEmpty(0).Max();
+            var rows = new int[height + 1];
+            for (int y = 0; y < height; y++)
+            {
+                bool hidden = false, shown = false;
+                foreach (BaseLayoutItem item in group.Items.Where(item => y >= item.Location.Y && y < item.Location.Y + item.Size.Height))
+                {
+                    // A group's own closed rows free the rows at its foot.
+                    if (Shown(item) && !(item is LayoutGroup g && y >= item.Location.Y + item.Size.Height - inner[g]))
+                        shown = true;
+                    else if (HoldsControls(item))
+                        hidden = true;
+                }
+                rows[y + 1] = rows[y] + (hidden && !shown && !(group is TabbedControlGroup) ? 1 : 0);
+            }
+            _closedRows[group] = rows;
+            return rows[height];
+        }
+
+        private void Place(LayoutGroup group, int shift)
+        {
+            int[] rows = _closedRows[group];
+            foreach (BaseLayoutItem item in group.Items)
+            {
+                item.Shift = shift - rows[Math.Max(0, Math.Min(item.Location.Y, rows.Length - 1))];
+                if (item is LayoutGroup inner)
+                {
+                    Place(inner, item.Shift);
+                }
+                else if (item is LayoutControlItem controlItem && controlItem.Control?.Parent == this)
+                {
+                    Control control = controlItem.Control;
+                    if (!_designTops.TryGetValue(control, out int top)) _designTops[control] = top = control.Top;
+                    int move = top + item.Shift - control.Top;
+                    control.Top += move;
+                    if (controlItem.CaptionLabel != null) controlItem.CaptionLabel.Top += move;
+                }
+            }
+        }
+
+        /// <summary>Where the items of a group placed at the given point start: inside its border, caption and padding.</summary>
+        private static Point ClientOrigin(LayoutGroup group, Point place)
+        {
+            bool border = group.GroupBordersVisible;
+            Utils.Padding padding = group.HasPadding ? group.Padding : new Utils.Padding(border ? 9 : 0);
+            if (group.Parent == null && !group.HasPadding && !border && group.Items.Count > 0)
+            {
+                // A root group without padding of its own centres its items in its size.
+                padding.Left = Math.Max(0, (group.Size.Width - group.Items.Max(item => item.Location.X + item.Size.Width)) / 2);
+                padding.Top = Math.Max(0, (group.Size.Height - group.Items.Max(item => item.Location.Y + item.Size.Height)) / 2);
+            }
+            return new Point(place.X + (border ? 3 : 0) + padding.Left, place.Y + (border ? (group.TextVisible ? 24 : 3) : 0) + padding.Top);
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            // The root fills the layout control: groups at its right edge take the width it has beyond its own size.
+            if (_root != null && _initialized) PaintGroups(e.Graphics, _root, ClientOrigin(_root, Point.Empty), Math.Max(0, ClientSize.Width - _root.Size.Width));
+        }
+
+        /// <summary>Draws the border and caption of each shown bordered group inside the group.</summary>
+        private void PaintGroups(Graphics graphics, LayoutGroup group, Point origin, int extraWidth)
+        {
+            int right = group.Items.Select(item => item.Location.X + item.Size.Width).DefaultIfEmpty(0).Max();
+            foreach (LayoutGroup inner in group.Items.OfType<LayoutGroup>().Where(Shown))
+            {
+                var place = new Point(origin.X + inner.Location.X, origin.Y + inner.Location.Y);
+                int extra = inner.Location.X + inner.Size.Width == right ? extraWidth : 0;
+                if (inner.GroupBordersVisible && !(group is TabbedControlGroup) && !(inner is TabbedControlGroup))
+                {
+                    var bounds = new Rectangle(place.X + 1, place.Y + inner.Shift + 1, inner.Size.Width + extra - 3, inner.Size.Height - _closedRows[inner].Last() - 3);
+                    graphics.DrawRectangle(SystemPens.ControlDark, bounds);
+                    if (inner.TextVisible && !string.IsNullOrEmpty(inner.Text))
+                    {
+                        TextRenderer.DrawText(graphics, inner.Text, Font, new Point(bounds.X + 6, bounds.Y + 5), ForeColor);
+                        graphics.DrawLine(SystemPens.ControlDark, bounds.X, bounds.Y + 21, bounds.Right, bounds.Y + 21);
+                    }
+                }
+                PaintGroups(graphics, inner, ClientOrigin(inner, place), extra);
+            }
+        }
+
+        /// <summary>Gives each captioned item a Label left of (or above) its control, where the space allows.</summary>
         private void AddCaptions(LayoutGroup group)
         {
             foreach (BaseLayoutItem item in group.Items)
@@ -287,7 +407,13 @@ namespace DevExpress.XtraLayout
                     var label = new Label { AutoSize = true, Text = controlItem.Text, BackColor = Color.Transparent };
                     Size size = label.PreferredSize;
                     Control control = controlItem.Control;
-                    if (control.Left >= size.Width + 2)
+                    if (controlItem.TextLocation == Locations.Top && control.Top >= size.Height + 2)
+                    {
+                        label.Location = new Point(control.Left, control.Top - size.Height - 2);
+                        controlItem.CaptionLabel = label;
+                        Controls.Add(label);
+                    }
+                    else if (controlItem.TextLocation != Locations.Top && control.Left >= size.Width + 2)
                     {
                         label.Location = new Point(control.Left - size.Width - 2, control.Top + Math.Max(0, (control.Height - size.Height) / 2));
                         controlItem.CaptionLabel = label;
