@@ -5,9 +5,9 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Linq;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.LookAndFeel;
 using DevExpress.Utils;
@@ -229,7 +229,7 @@ namespace DevExpress.XtraLayout
         private LayoutControlGroup _root;
         private LayoutControlImplementor _implementor;
         private bool _initialized;
-        private readonly Dictionary<Control, int> _designTops = new Dictionary<Control, int>();
+        private readonly Dictionary<Control, int> _shifts = new Dictionary<Control, int>();
         private readonly Dictionary<LayoutGroup, int[]> _closedRows = new Dictionary<LayoutGroup, int[]>();
 
         public LayoutControl() { }
@@ -340,11 +340,12 @@ namespace DevExpress.XtraLayout
                 }
                 else if (item is LayoutControlItem controlItem && controlItem.Control?.Parent == this)
                 {
+                    // Moved by the change of its shift only, so that a place the code gives it stays.
                     Control control = controlItem.Control;
-                    if (!_designTops.TryGetValue(control, out int top)) _designTops[control] = top = control.Top;
-                    int move = top + item.Shift - control.Top;
-                    control.Top += move;
-                    if (controlItem.CaptionLabel != null) controlItem.CaptionLabel.Top += move;
+                    _shifts.TryGetValue(control, out int applied);
+                    _shifts[control] = item.Shift;
+                    control.Top += item.Shift - applied;
+                    if (controlItem.CaptionLabel != null) controlItem.CaptionLabel.Top += item.Shift - applied;
                 }
             }
         }
