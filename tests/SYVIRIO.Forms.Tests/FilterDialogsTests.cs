@@ -68,5 +68,55 @@ namespace SYVIRIO.Forms.Tests
             Assert.Equal(SaveOption.Canceled, AskForSaveOption(overwriting, "Browsers", "OK", offered));
             Assert.DoesNotContain("Rename", offered);
         }
+
+        /// <summary>
+        /// A new combined filter, as the console's smart-filter bar opens the builder: its row keeps the default action
+        /// (filter again) and Save stores it in the database.
+        /// </summary>
+        [Fact]
+        public void ANewCombinedFilterIsSavedWithItsRowsAction()
+        {
+            using (new SYVIRIO.Tests.TestDatabase())
+            {
+                new SmartFiltersController(GroupTypes.WsusPublication).SaveFilterAsync(new SmartFilterGroup(GroupTypes.WsusPublication, "Adobe updates", MatchStyle.Match_All, FilterCategory.Custom), CancellationToken.None).GetAwaiter().GetResult();
+                var filters = new SmartFiltersController(GroupTypes.AllWsus);
+                filters.LoadFiltersAsync(CancellationToken.None).GetAwaiter().GetResult();
+                Ui.Run(() =>
+                {
+                    // The console's views make the aggregator that the dialogs report to.
+                    UserControls.StateEventAggregator.InitDefault();
+                    using (var builder = new SmartFilter.CompositeBuilder(filters, GroupTypes.WsusComposite))
+                    {
+                        var timer = new System.Windows.Forms.Timer { Interval = 200 };
+                        var watch = System.Diagnostics.Stopwatch.StartNew();
+                        bool saved = false;
+                        timer.Tick += (s, e) =>
+                        {
+                            if (watch.Elapsed > TimeSpan.FromMinutes(1))
+                            {
+                                // A save that fails leaves the dialog open.
+                                builder.Close();
+                            }
+                            else if (!saved && builder.Visible && builder.WaitForInputIdle(0))
+                            {
+                                saved = true;
+                                builder.Controls.Find("txtFilterName", true)[0].Text = "Adobe again";
+                                ((Button)builder.Controls.Find("btnSave", true)[0]).PerformClick();
+                            }
+                        };
+                        timer.Start();
+                        builder.ShowDialog();
+                        timer.Dispose();
+                    }
+                });
+
+                var saved = new SmartFiltersController(GroupTypes.AllWsus);
+                saved.LoadFiltersAsync(CancellationToken.None).GetAwaiter().GetResult();
+                SmartFilterGroup combined = saved.FindFilterByName("Adobe again");
+                Assert.NotNull(combined);
+                SmartFilterRule row = combined.Rules.Last();
+                Assert.Equal(("Adobe updates", CompositeType.FilterAgain), (row.NestedFilterName, (CompositeType)Enum.Parse(typeof(CompositeType), row.SearchText)));
+            }
+        }
     }
 }
