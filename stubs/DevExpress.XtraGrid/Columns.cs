@@ -138,7 +138,7 @@ namespace DevExpress.XtraGrid.Columns
         public string Name { get; set; }
         public string FieldName { get; set; } = string.Empty;
         public string FieldNameSortGroup { get; set; }
-        public virtual string Caption { get => _caption; set => _caption = value ?? string.Empty; }
+        public virtual string Caption { get => _caption; set { _caption = value ?? string.Empty; View?.OnColumnsChanged(); } }
         public string CustomizationCaption { get; set; }
         public string ToolTip { get; set; }
         public int Width { get; set; } = 75;

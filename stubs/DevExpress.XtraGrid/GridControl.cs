@@ -136,6 +136,12 @@ namespace DevExpress.XtraGrid
         internal void PopulateColumns(ColumnView view)
         {
             object source = base.DataSource;
+            if (source is System.Collections.IList && IsSimple(ListBindingHelper.GetListItemType(source)))
+            {
+                // A list of simple values gets one column of the values themselves, named as DevExpress names it.
+                view.Columns.AddVisible(SimpleValueField, SimpleValueField).Name = "col" + SimpleValueField;
+                return;
+            }
             PropertyDescriptorCollection properties = source is ITypedList typed ? typed.GetItemProperties(null)
                 : source is System.Collections.IList ? ListBindingHelper.GetListItemProperties(source) : null;
             if (properties == null) return;
@@ -146,6 +152,10 @@ namespace DevExpress.XtraGrid
             }
             view.EndUpdate();
         }
+
+        private const string SimpleValueField = "Column";
+
+        private static bool IsSimple(Type type) => type == typeof(string) || type.IsPrimitive;
 
         /// <summary>Rebuilds the DataGridView columns from the main view's visible columns.</summary>
         internal void SyncColumns()
@@ -270,9 +280,14 @@ namespace DevExpress.XtraGrid
             strip.Show(this, e.Location);
         }
 
-        /// <summary>Gives the row-cell style handlers and format rules a say in each cell's colours.</summary>
+        /// <summary>Gives the row-cell style handlers and format rules a say in each cell's colours; a list of simple values shows each value.</summary>
         protected override void OnCellFormatting(DataGridViewCellFormattingEventArgs e)
         {
+            if (e.RowIndex >= 0 && e.ColumnIndex >= 0 && Columns[e.ColumnIndex].DataPropertyName == SimpleValueField
+                && Rows[e.RowIndex].DataBoundItem is object item && IsSimple(item.GetType()))
+            {
+                e.Value = item;
+            }
             base.OnCellFormatting(e);
             GridColumn column = ColumnAt(e.ColumnIndex);
             if (e.RowIndex < 0 || column == null || !(MainView is ColumnView view)) return;
