@@ -452,7 +452,7 @@ namespace DevExpress.XtraEditors
         public event EventHandler CheckStateChanged;
 
         protected override void CreateRepositoryItem() => fProperties = new RepositoryItemCheckEdit();
-        protected override Control CreateEditorControl() => new CheckBox { AutoCheck = true };
+        protected override Control CreateEditorControl() => new RadioStyleBox { AutoCheck = true };
 
         protected virtual void OnCheckedChanged(EventArgs e)
         {
@@ -478,6 +478,27 @@ namespace DevExpress.XtraEditors
             Box.AutoCheck = !Properties.ReadOnly && !(Properties.RadioGroupIndex != -1 && Checked);
             Box.ThreeState = Properties.AllowGrayed;
             if (Properties.RadioGroupIndex != -1 || Properties.CheckStyle == CheckStyles.Radio) Box.Appearance = System.Windows.Forms.Appearance.Normal;
+            ((RadioStyleBox)Box).Round = Properties.CheckStyle == CheckStyles.Radio;
+        }
+
+        /// <summary>The check box, drawn as a radio button for the radio check style.</summary>
+        private sealed class RadioStyleBox : CheckBox
+        {
+            internal bool Round;
+
+            protected override void OnPaint(PaintEventArgs e)
+            {
+                if (!Round)
+                {
+                    base.OnPaint(e);
+                    return;
+                }
+                Control back = this;
+                while (back.BackColor.A < 255 && back.Parent != null) back = back.Parent;
+                e.Graphics.Clear(back.BackColor.A < 255 ? SystemColors.Control : back.BackColor);
+                ControlPaint.DrawRadioButton(e.Graphics, new Rectangle(0, (Height - 13) / 2, 13, 13), (Checked ? ButtonState.Checked : ButtonState.Normal) | (Enabled ? 0 : ButtonState.Inactive));
+                TextRenderer.DrawText(e.Graphics, Text, Font, new Rectangle(17, 0, Width - 17, Height), Enabled ? ForeColor : SystemColors.GrayText, TextFormatFlags.VerticalCenter | TextFormatFlags.Left);
+            }
         }
     }
 
