@@ -408,6 +408,18 @@ namespace DevExpress.XtraEditors
 
         protected override void CreateRepositoryItem() => fProperties = new RepositoryItemDateEdit();
         protected override Control CreateEditorControl() => new DateTimePicker { Format = DateTimePickerFormat.Short };
+
+        protected internal override void ApplyProperties()
+        {
+            base.ApplyProperties();
+            // With time editing the date and its time show, and both can be changed.
+            if (Properties.CalendarTimeEditing == DefaultBoolean.True)
+            {
+                System.Globalization.DateTimeFormatInfo format = System.Globalization.DateTimeFormatInfo.CurrentInfo;
+                Picker.Format = DateTimePickerFormat.Custom;
+                Picker.CustomFormat = format.ShortDatePattern + " " + format.LongTimePattern;
+            }
+        }
     }
 
     /// <summary>A time editor standing on a DateTimePicker that shows the time.</summary>
