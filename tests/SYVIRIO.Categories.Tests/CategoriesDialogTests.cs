@@ -79,7 +79,7 @@ namespace SYVIRIO.Categories.Tests
                     connection.Connect(_siteName);
                     dialog.Show();
                     var tree = (TreeView)dialog.Controls.Find("syncTree", true)[0];
-                    var status = dialog.Controls.Find("lblSyncStatus", true)[0];
+                    var start = dialog.Controls.Find("btnStartSync", true)[0];
                     Pump(() => tree.Nodes.Count > 0);
                     var acme = tree.Nodes[0].Nodes.Cast<TreeNode>().Single();
                     Assert.Equal(("Acme", false), (acme.Text, acme.Checked));
@@ -88,7 +88,13 @@ namespace SYVIRIO.Categories.Tests
                     acme.Nodes[0].Checked = true;
                     Ui.ClickInNextDialog("Yes");
                     ((Button)dialog.Controls.Find("btnApplyChanges", true)[0]).PerformClick();
-                    Pump(() => status.Text == "Categories synchronized: True");
+                    // The sync it starts has brought the update to the site, and has ended (Start is enabled again). Its
+                    // status line is not waited for: under Mono its reports sometimes come after the dialog stops listening.
+                    Pump(() =>
+                    {
+                        using (var commands = new SccmCommands(_siteName))
+                            return start.Enabled && commands.FindSmsRevisionNumber(_updateId) == 1u;
+                    });
 
                     Assert.True(tree.Nodes[0].Nodes[0].Nodes[0].Checked);
                 }
