@@ -1,5 +1,5 @@
 // Stand-in for DevExpress.XtraTab and DevExpress.XtraSplashScreen (DevExpress WinForms): the tab control
-// on TabControl (headers at a side with horizontal captions drawn by it), and an overlay that covers a control while it is busy.
+// on TabControl, and an overlay that covers a control while it is busy.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,7 +13,6 @@ using DevExpress.XtraEditors;
 namespace DevExpress.XtraTab
 {
     public enum TabHeaderLocation { Top, Bottom, Left, Right }
-    public enum TabOrientation { Default, Horizontal, Vertical }
 
     public class PageAppearance
     {
@@ -102,20 +101,7 @@ namespace DevExpress.XtraTab
 
         public PageAppearance AppearancePage { get; } = new PageAppearance();
         public DefaultBoolean ShowHeaderFocus { get; set; }
-        private TabHeaderLocation _headerLocation;
-
-        public TabHeaderLocation HeaderLocation
-        {
-            get => _headerLocation;
-            set
-            {
-                _headerLocation = value;
-                Alignment = value == TabHeaderLocation.Bottom ? TabAlignment.Bottom : value == TabHeaderLocation.Left ? TabAlignment.Left
-                    : value == TabHeaderLocation.Right ? TabAlignment.Right : TabAlignment.Top;
-            }
-        }
-
-        public TabOrientation HeaderOrientation { get; set; }
+        public TabHeaderLocation HeaderLocation { get; set; }
         public DevExpress.LookAndFeel.UserLookAndFeel LookAndFeel { get; } = new DevExpress.LookAndFeel.UserLookAndFeel();
         public XtraTabPage SelectedTabPage { get => SelectedTab as XtraTabPage; set => SelectedTab = value; }
         public int SelectedTabPageIndex { get => SelectedIndex; set => SelectedIndex = value; }
@@ -126,31 +112,6 @@ namespace DevExpress.XtraTab
 
         public void BeginInit() { }
         public void EndInit() { _previous = SelectedTabPage; }
-
-        /// <summary>Headers at a side with horizontal captions: drawn here, one under another, as wide as the longest caption.</summary>
-        private bool HorizontalSideHeaders => (Alignment == TabAlignment.Left || Alignment == TabAlignment.Right) && HeaderOrientation == TabOrientation.Horizontal;
-
-        protected override void OnHandleCreated(EventArgs e)
-        {
-            if (HorizontalSideHeaders)
-            {
-                Multiline = true;
-                SizeMode = TabSizeMode.Fixed;
-                DrawMode = TabDrawMode.OwnerDrawFixed;
-                ItemSize = new Size(Font.Height + 12, TabPages.Select(page => TextRenderer.MeasureText(page.Text, Font).Width).DefaultIfEmpty(0).Max() + 16);
-            }
-            base.OnHandleCreated(e);
-        }
-
-        protected override void OnDrawItem(DrawItemEventArgs e)
-        {
-            base.OnDrawItem(e);
-            if (!HorizontalSideHeaders || e.Index < 0 || e.Index >= TabPages.Count) return;
-            XtraTabPage page = TabPages[e.Index];
-            e.Graphics.FillRectangle(e.Index == SelectedIndex ? SystemBrushes.Window : SystemBrushes.Control, e.Bounds);
-            TextRenderer.DrawText(e.Graphics, page.Text, Font, Rectangle.Inflate(e.Bounds, -4, 0), page.Enabled ? SystemColors.ControlText : SystemColors.GrayText,
-                TextFormatFlags.VerticalCenter | TextFormatFlags.Left | TextFormatFlags.WordBreak);
-        }
 
         protected override void OnSelecting(TabControlCancelEventArgs e)
         {
