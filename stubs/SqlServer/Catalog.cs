@@ -15,7 +15,6 @@ namespace SqlServer.StandIn
         public string Name;
         public string StoreType;
         public bool Nullable = true;
-        public bool Identity;
         public object Default;
 
         public Type ClrType => Values.ClrTypeOf(StoreType);
@@ -47,18 +46,12 @@ namespace SqlServer.StandIn
             return record;
         }
 
-        /// <summary>Adds a row given by column name; columns left out take their default or the next identity.</summary>
-        public object[] Insert(IDictionary<string, object> values)
+        /// <summary>Adds a row given by column name; columns left out take their default.</summary>
+        public void Insert(IDictionary<string, object> values)
         {
             var row = new object[Columns.Count];
             for (int i = 0; i < Columns.Count; i++)
-            {
-                Column column = Columns[i];
-                if (column.Identity)
-                    row[i] = Values.Coerce(Rows.Select(r => Convert.ToInt64(r[i])).DefaultIfEmpty(0).Max() + 1, column.ClrType);
-                else
-                    row[i] = Values.Coerce(column.Default, column.ClrType);
-            }
+                row[i] = Values.Coerce(Columns[i].Default, Columns[i].ClrType);
 
             foreach (KeyValuePair<string, object> value in values)
                 row[IndexOf(value.Key)] = Values.Coerce(value.Value, Column(value.Key).ClrType);
@@ -73,7 +66,6 @@ namespace SqlServer.StandIn
                 throw Errors.Sql(2627, 14, "Violation of PRIMARY KEY constraint 'PK_{0}'. Cannot insert duplicate key in object '{0}'. The duplicate key value is ({1}).",
                     Name, string.Join(", ", key.Select(k => row[k])));
             Rows.Add(row);
-            return row;
         }
     }
 
@@ -121,7 +113,6 @@ namespace SqlServer.StandIn
                         Name = (string)column.Attribute("name"),
                         StoreType = (string)column.Attribute("type"),
                         Nullable = (bool)column.Attribute("nullable"),
-                        Identity = (bool?)column.Attribute("identity") ?? false,
                         Default = (string)column.Attribute("default"),
                     });
                 }
@@ -147,7 +138,7 @@ namespace SqlServer.StandIn
                 foreach (Column column in table.Columns)
                 {
                     element.Add(new XElement("column", new XAttribute("name", column.Name), new XAttribute("type", column.StoreType),
-                        new XAttribute("nullable", column.Nullable), column.Identity ? new XAttribute("identity", true) : null,
+                        new XAttribute("nullable", column.Nullable),
                         column.Default != null ? new XAttribute("default", Values.ToText(column.Default)) : null));
                 }
 

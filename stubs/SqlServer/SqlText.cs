@@ -1,8 +1,8 @@
 // Stand-in for SQL Server under EF6: the SQL text that reaches the server as text, parsed and run over the stored
 // rows. That is the code's own SQL (the migration history and sys.tables queries, the DELETE batch) and the
-// statements that the stand-in's migration SQL generator writes: SELECT (columns, TOP, WHERE, ORDER BY), INSERT
-// ... VALUES, DELETE, CREATE/DROP TABLE, ALTER TABLE (ADD, ALTER COLUMN, DROP COLUMN, primary key constraints) and
-// sp_rename, in T-SQL's own form.
+// statements that the stand-in's migration SQL generator writes: SELECT (columns, WHERE ... LIKE, ORDER BY one
+// column), INSERT ... VALUES, DELETE, CREATE/DROP TABLE, ALTER TABLE (ADD, ALTER COLUMN, DROP COLUMN, primary key
+// constraints) and sp_rename of a table, in T-SQL's own form.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -99,7 +99,7 @@ namespace SqlServer.StandIn
                 else if (char.IsDigit(c))
                 {
                     int start = i;
-                    while (i < text.Length && (char.IsDigit(text[i]) || text[i] == '.'))
+                    while (i < text.Length && char.IsDigit(text[i]))
                         i++;
                     tokens.Add(new Token { Kind = Kind.Number, Value = text.Substring(start, i - start) });
                 }
@@ -112,10 +112,8 @@ namespace SqlServer.StandIn
                 }
                 else
                 {
-                    string two = i + 1 < text.Length ? text.Substring(i, 2) : null;
-                    string symbol = two == "<>" || two == "<=" || two == ">=" || two == "!=" ? two : c.ToString();
-                    tokens.Add(new Token { Kind = Kind.Symbol, Value = symbol });
-                    i += symbol.Length;
+                    tokens.Add(new Token { Kind = Kind.Symbol, Value = c.ToString() });
+                    i++;
                 }
             }
 
@@ -210,25 +208,17 @@ namespace SqlServer.StandIn
                 do
                 {
                     columns.Add(Name().Last());
-                    if (Accept("AS"))
-                        Identifier();
                 }
                 while (Accept(","));
                 Expect("FROM");
                 string table = TableName();
-                if (Accept("AS") || Peek.Kind == Kind.Name)
-                    Identifier();
-                Func<Dictionary<string, object>, object> where = Accept("WHERE") ? Condition() : null;
-                var order = new List<(string Column, bool Ascending)>();
+                Func<Dictionary<string, object>, object> where = Accept("WHERE") ? Like() : null;
+                string order = null;
                 if (Accept("ORDER"))
                 {
                     Expect("BY");
-                    do
-                    {
-                        string column = Name().Last();
-                        order.Add((column, !Accept("DESC") && (Accept("ASC") || true)));
-                    }
-                    while (Accept(","));
+                    order = Name().Last();
+                    Accept("ASC");
                 }
 
                 return new SqlStatement
@@ -237,17 +227,12 @@ namespace SqlServer.StandIn
                     {
                         Table source = Source(catalog, table);
                         IEnumerable<Dictionary<string, object>> rows = source.Rows.Select(source.ToRecord).Where(row => where == null || where(row) is true);
-                        IOrderedEnumerable<Dictionary<string, object>> sorted = null;
-                        foreach (var (column, ascending) in order)
+                        if (order != null)
                         {
-                            source.IndexOf(column);
-                            var comparer = Comparer<object>.Create((a, b) => a == null ? (b == null ? 0 : -1) : b == null ? 1 : Values.Compare(a, b).Value);
-                            sorted = sorted == null
-                                ? (ascending ? rows.OrderBy(r => r[column], comparer) : rows.OrderByDescending(r => r[column], comparer))
-                                : (ascending ? sorted.ThenBy(r => r[column], comparer) : sorted.ThenByDescending(r => r[column], comparer));
+                            source.IndexOf(order);
+                            rows = rows.OrderBy(r => r[order], Comparer<object>.Create((a, b) => a == null ? (b == null ? 0 : -1) : b == null ? 1 : Values.Compare(a, b).Value));
                         }
 
-                        rows = sorted ?? rows;
                         List<Column> selected = columns.Select(source.Column).ToList();
                         return new Result
                         {
@@ -264,8 +249,8 @@ namespace SqlServer.StandIn
             {
                 if (!string.Equals(name, "sys.tables", StringComparison.OrdinalIgnoreCase))
                     return catalog.Get(name);
-                var tables = new Table { Name = name, Columns = { new Column { Name = "name", StoreType = "nvarchar(128)" }, new Column { Name = "schema_name", StoreType = "nvarchar(128)" } } };
-                tables.Rows.AddRange(catalog.Tables.Select(t => new object[] { t.Name.Substring(t.Name.IndexOf('.') + 1), t.Name.Substring(0, t.Name.IndexOf('.')) }));
+                var tables = new Table { Name = name, Columns = { new Column { Name = "name", StoreType = "nvarchar(128)" } } };
+                tables.Rows.AddRange(catalog.Tables.Select(t => new object[] { t.Name.Substring(t.Name.IndexOf('.') + 1) }));
                 return tables;
             }
 
@@ -298,14 +283,14 @@ namespace SqlServer.StandIn
             {
                 Accept("FROM");
                 string table = TableName();
-                Func<Dictionary<string, object>, object> where = Accept("WHERE") ? Condition() : null;
                 return new SqlStatement
                 {
                     Writes = true,
                     Run = catalog =>
                     {
                         Table target = catalog.Get(table);
-                        int count = target.Rows.RemoveAll(row => where == null || where(target.ToRecord(row)) is true);
+                        int count = target.Rows.Count;
+                        target.Rows.Clear();
                         return new Result { RecordsAffected = count };
                     },
                 };
@@ -337,8 +322,6 @@ namespace SqlServer.StandIn
             {
                 Expect("PRIMARY");
                 Expect("KEY");
-                if (!Accept("CLUSTERED"))
-                    Accept("NONCLUSTERED");
                 return NameList();
             }
 
@@ -359,16 +342,7 @@ namespace SqlServer.StandIn
 
                 while (true)
                 {
-                    if (Accept("IDENTITY"))
-                    {
-                        column.Identity = true;
-                        if (Accept("("))
-                        {
-                            while (!Accept(")"))
-                                _next++;
-                        }
-                    }
-                    else if (Accept("NOT"))
+                    if (Accept("NOT"))
                     {
                         Expect("NULL");
                         column.Nullable = false;
@@ -409,7 +383,7 @@ namespace SqlServer.StandIn
                             throw Errors.Sql(2705, 16, "Column names in each table must be unique. Column name '{0}' in table '{1}' is specified more than once.", column.Name, name);
                         if (!column.Nullable && column.Default == null && table.Rows.Count > 0)
                             throw Errors.Sql(4901, 16, "ALTER TABLE only allows columns to be added that can contain nulls, or have a DEFAULT definition specified. Column '{0}' cannot be added to non-empty table '{1}'.", column.Name, name);
-                        table.Columns.Add(new Column { Name = column.Name, StoreType = column.StoreType, Nullable = column.Nullable, Identity = column.Identity, Default = column.Default });
+                        table.Columns.Add(new Column { Name = column.Name, StoreType = column.StoreType, Nullable = column.Nullable, Default = column.Default });
                         for (int i = 0; i < table.Rows.Count; i++)
                             table.Rows[i] = table.Rows[i].Concat(new[] { Values.Coerce(column.Default, column.ClrType) }).ToArray();
                     });
@@ -430,7 +404,7 @@ namespace SqlServer.StandIn
                                 throw Errors.Sql(515, 16, "Cannot insert the value NULL into column '{0}', table '{1}'; column does not allow nulls. UPDATE fails.", column.Name, name);
                         }
 
-                        table.Columns[index] = new Column { Name = table.Columns[index].Name, StoreType = column.StoreType, Nullable = column.Nullable, Identity = table.Columns[index].Identity };
+                        table.Columns[index] = new Column { Name = table.Columns[index].Name, StoreType = column.StoreType, Nullable = column.Nullable };
                     });
                 }
 
@@ -453,7 +427,7 @@ namespace SqlServer.StandIn
                 });
             }
 
-            /// <summary>EXECUTE sp_rename N'dbo.Table', N'NewName' or N'dbo.Table.Column', N'NewName', N'COLUMN'.</summary>
+            /// <summary>EXECUTE sp_rename N'dbo.Table', N'NewName'.</summary>
             private SqlStatement Rename()
             {
                 if (!string.Equals(Identifier(), "sp_rename", StringComparison.OrdinalIgnoreCase))
@@ -471,17 +445,8 @@ namespace SqlServer.StandIn
                 }
                 while (Accept(","));
                 List<string> parts = arguments[0].Split('.').Select(p => p.Trim('[', ']')).ToList();
-                bool column = arguments.Count > 2 && string.Equals(arguments[2], "COLUMN", StringComparison.OrdinalIgnoreCase);
                 return Change(catalog =>
                 {
-                    if (column)
-                    {
-                        Table table = catalog.Get(Catalog.Qualify(parts.Take(parts.Count - 1).ToList()));
-                        table.Column(parts.Last()).Name = arguments[1];
-                        table.Key = table.Key.Select(k => string.Equals(k, parts.Last(), StringComparison.OrdinalIgnoreCase) ? arguments[1] : k).ToList();
-                        return;
-                    }
-
                     string name = Catalog.Qualify(parts);
                     Table renamed = catalog.Get(name);
                     catalog.Remove(name);
@@ -490,51 +455,15 @@ namespace SqlServer.StandIn
                 });
             }
 
-            /// <summary>A condition over a row: comparisons and LIKE joined by AND.</summary>
-            private Func<Dictionary<string, object>, object> Condition()
-            {
-                var left = Comparison();
-                while (Accept("AND"))
-                {
-                    var first = left;
-                    var right = Comparison();
-                    left = row => TreeEvaluator.And(first(row), right(row));
-                }
-
-                return left;
-            }
-
-            private Func<Dictionary<string, object>, object> Comparison()
+            /// <summary>A condition over a row: a column LIKE a pattern.</summary>
+            private Func<Dictionary<string, object>, object> Like()
             {
                 string column = Name().Last();
                 object Value(Dictionary<string, object> row) => row.TryGetValue(column, out object value) ? value : throw Errors.InvalidColumn(column);
-                if (Accept("LIKE"))
-                {
-                    string pattern = (string)Literal();
-                    string regex = "^" + string.Concat(pattern.Select(c => c == '%' ? ".*" : c == '_' ? "." : Regex.Escape(c.ToString()))) + "$";
-                    return row => Value(row) is object value ? Regex.IsMatch(Values.ToText(value).TrimEnd(' '), regex, RegexOptions.IgnoreCase | RegexOptions.Singleline) : (object)null;
-                }
-
-                string op = Peek.Value;
-                if (Peek.Kind != Kind.Symbol || !new[] { "=", "<>", "!=", "<", ">", "<=", ">=" }.Contains(op))
-                    throw Errors.Syntax(op);
-                _next++;
-                object literal = Literal();
-                return row =>
-                {
-                    int? order = Values.Compare(Value(row), literal);
-                    if (order == null)
-                        return null;
-                    switch (op)
-                    {
-                        case "=": return order == 0;
-                        case "<": return order < 0;
-                        case ">": return order > 0;
-                        case "<=": return order <= 0;
-                        case ">=": return order >= 0;
-                        default: return order != 0;
-                    }
-                };
+                Expect("LIKE");
+                string pattern = (string)Literal();
+                string regex = "^" + string.Concat(pattern.Select(c => c == '%' ? ".*" : c == '_' ? "." : Regex.Escape(c.ToString()))) + "$";
+                return row => Value(row) is object value ? Regex.IsMatch(Values.ToText(value).TrimEnd(' '), regex, RegexOptions.IgnoreCase | RegexOptions.Singleline) : (object)null;
             }
 
             /// <summary>A literal: N'text', 'text', a number, 0x bytes or NULL.</summary>
@@ -549,7 +478,7 @@ namespace SqlServer.StandIn
                     case Kind.Binary:
                         return Enumerable.Range(0, token.Value.Length / 2).Select(i => Convert.ToByte(token.Value.Substring(i * 2, 2), 16)).ToArray();
                     case Kind.Number:
-                        return token.Value.Contains(".") ? (object)decimal.Parse(token.Value, CultureInfo.InvariantCulture) : long.Parse(token.Value, CultureInfo.InvariantCulture);
+                        return long.Parse(token.Value, CultureInfo.InvariantCulture);
                     case Kind.Word when string.Equals(token.Value, "NULL", StringComparison.OrdinalIgnoreCase):
                         return null;
                     default:

@@ -1,7 +1,7 @@
 // Stand-in for SQL Server under EF6: the migration SQL generator of the provider. It writes each migration
 // operation as a T-SQL statement that the stand-in runs itself (SqlText): create, drop and rename table; add,
-// alter, drop and rename column; primary keys; the rows of the migration history; and a migration's own SQL as
-// it is written.
+// alter and drop column; primary keys; the rows added to the migration history; and a migration's own SQL as it
+// is written.
 using System;
 using System.Collections.Generic;
 using System.Data.Entity.Core.Common.CommandTrees;
@@ -43,8 +43,6 @@ namespace SqlServer.StandIn
                     return new[] { "ALTER TABLE " + Table(alter.Table) + " ALTER COLUMN " + Column(alter.Column) };
                 case DropColumnOperation drop:
                     return new[] { "ALTER TABLE " + Table(drop.Table) + " DROP COLUMN " + Quote(drop.Name) };
-                case RenameColumnOperation rename:
-                    return new[] { "EXECUTE sp_rename @objname = " + Literal(rename.Table + "." + rename.Name) + ", @newname = " + Literal(rename.NewName) + ", @objtype = N'COLUMN'" };
                 case AddPrimaryKeyOperation add:
                     return new[] { "ALTER TABLE " + Table(add.Table) + " ADD CONSTRAINT " + Quote(add.Name) + " PRIMARY KEY (" + Names(add.Columns) + ")" };
                 case DropPrimaryKeyOperation drop:
@@ -65,49 +63,25 @@ namespace SqlServer.StandIn
         {
             TypeUsage storeType = ProviderManifest.GetStoreType(column.TypeUsage);
             string type = column.StoreType ?? storeType.EdmType.Name;
-            if (storeType.Facets.TryGetValue("MaxLength", false, out Facet maxLength) && !column.IsTimestamp && type.IndexOf("max", StringComparison.OrdinalIgnoreCase) < 0)
+            if (storeType.Facets.TryGetValue("MaxLength", false, out Facet maxLength) && type.IndexOf("max", StringComparison.OrdinalIgnoreCase) < 0)
                 type += "(" + (maxLength.IsUnbounded || maxLength.Value == null ? "max" : Convert.ToString(maxLength.Value, CultureInfo.InvariantCulture)) + ")";
-            else if (storeType.Facets.TryGetValue("Precision", false, out Facet precision) && precision.Value != null && storeType.Facets.TryGetValue("Scale", false, out Facet scale))
-                type += "(" + precision.Value + ", " + scale.Value + ")";
 
-            string sql = Quote(column.Name) + " " + type + (column.IsIdentity ? " IDENTITY" : string.Empty) + (column.IsNullable == false ? " NOT NULL" : " NULL");
+            string sql = Quote(column.Name) + " " + type + (column.IsNullable == false ? " NOT NULL" : " NULL");
             object defaultValue = column.DefaultValue;
-            if (defaultValue == null && adding && column.IsNullable == false && !column.IsIdentity)
+            if (defaultValue == null && adding && column.IsNullable == false)
                 defaultValue = column.ClrDefaultValue;
             return defaultValue != null ? sql + " DEFAULT " + Literal(defaultValue) : sql;
         }
 
-        /// <summary>A row that the migrator writes into or removes from the migration history.</summary>
+        /// <summary>A row that the migrator writes into the migration history (only migrating down removes one).</summary>
         private static string History(DbModificationCommandTree tree)
         {
+            if (!(tree is DbInsertCommandTree insert))
+                throw new NotSupportedException("The SQL Server stand-in does not write " + tree.GetType().Name + " into the history.");
             string table = Table(TreeEvaluator.TableName(((DbScanExpression)tree.Target.Expression).Target));
-            switch (tree)
-            {
-                case DbInsertCommandTree insert:
-                {
-                    List<DbSetClause> clauses = insert.SetClauses.Cast<DbSetClause>().ToList();
-                    return "INSERT INTO " + table + " (" + string.Join(", ", clauses.Select(c => Quote(((DbPropertyExpression)c.Property).Property.Name))) + ") VALUES ("
-                        + string.Join(", ", clauses.Select(c => Literal(((DbConstantExpression)c.Value).Value))) + ")";
-                }
-
-                case DbDeleteCommandTree delete:
-                    return "DELETE FROM " + table + " WHERE " + Condition(delete.Predicate);
-                default:
-                    throw new NotSupportedException("The SQL Server stand-in does not write " + tree.GetType().Name + " into the history.");
-            }
-        }
-
-        private static string Condition(DbExpression predicate)
-        {
-            switch (predicate)
-            {
-                case DbAndExpression and:
-                    return Condition(and.Left) + " AND " + Condition(and.Right);
-                case DbComparisonExpression equals when equals.ExpressionKind == DbExpressionKind.Equals:
-                    return Quote(((DbPropertyExpression)equals.Left).Property.Name) + " = " + Literal(((DbConstantExpression)equals.Right).Value);
-                default:
-                    throw new NotSupportedException("The SQL Server stand-in does not write " + predicate.ExpressionKind + " into the history.");
-            }
+            List<DbSetClause> clauses = insert.SetClauses.Cast<DbSetClause>().ToList();
+            return "INSERT INTO " + table + " (" + string.Join(", ", clauses.Select(c => Quote(((DbPropertyExpression)c.Property).Property.Name))) + ") VALUES ("
+                + string.Join(", ", clauses.Select(c => Literal(((DbConstantExpression)c.Value).Value))) + ")";
         }
 
         private static string Table(string name) => string.Join(".", name.Split('.').Select(Quote));
@@ -129,9 +103,7 @@ namespace SqlServer.StandIn
                 case bool flag:
                     return flag ? "1" : "0";
                 case DateTime _:
-                case DateTimeOffset _:
                 case Guid _:
-                case TimeSpan _:
                     return "'" + Values.ToText(value) + "'";
                 default:
                     return Values.ToText(value);

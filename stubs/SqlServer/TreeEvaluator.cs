@@ -1,7 +1,7 @@
 // Stand-in for SQL Server under EF6: runs EF's command trees as they are over the stored rows. Queries: scan,
 // filter, project, sort, limit, count, is-empty (exists), element, case, cast, comparisons with
-// SQL's NULL logic, and/or/not, is-null, in, parameters, constants. Changes: insert (with identity columns
-// and what EF asks back), update and delete by predicate, with the counts of changed rows that EF checks.
+// SQL's NULL logic, and/or/not, is-null, in, parameters, constants. Changes: insert, update and delete by
+// predicate, with the counts of changed rows that EF checks.
 using System;
 using System.Collections.Generic;
 using System.Data.Entity.Core.Common.CommandTrees;
@@ -29,9 +29,8 @@ namespace SqlServer.StandIn
                     return ToResult(query.Query.ResultType, (IEnumerable<object>)Eval(query.Query, null));
                 case DbInsertCommandTree insert:
                 {
-                    Table table = TableOf(insert.Target);
-                    object[] row = table.Insert(insert.SetClauses.Cast<DbSetClause>().ToDictionary(c => ((DbPropertyExpression)c.Property).Property.Name, c => Eval(c.Value, null)));
-                    return Returning(insert.Returning, insert.Target, table, new List<object[]> { row });
+                    TableOf(insert.Target).Insert(insert.SetClauses.Cast<DbSetClause>().ToDictionary(c => ((DbPropertyExpression)c.Property).Property.Name, c => Eval(c.Value, null)));
+                    return new Result { RecordsAffected = 1 };
                 }
                 case DbUpdateCommandTree update:
                 {
@@ -45,7 +44,7 @@ namespace SqlServer.StandIn
                             row[index] = Values.Coerce(value, table.Columns[index].ClrType);
                     }
 
-                    return Returning(update.Returning, update.Target, table, rows);
+                    return new Result { RecordsAffected = rows.Count };
                 }
                 case DbDeleteCommandTree delete:
                 {
@@ -65,16 +64,6 @@ namespace SqlServer.StandIn
 
         private List<object[]> Matching(Table table, DbExpressionBinding target, DbExpression predicate) =>
             table.Rows.Where(row => predicate == null || Eval(predicate, new Env(target.VariableName, table.ToRecord(row), null)) is true).ToList();
-
-        private Result Returning(DbExpression returning, DbExpressionBinding target, Table table, List<object[]> rows)
-        {
-            if (returning == null)
-                return new Result { RecordsAffected = rows.Count };
-            Result result = ToResult(TypeUsage.CreateDefaultTypeUsage(returning.ResultType.EdmType.GetCollectionType()),
-                rows.Select(row => Eval(returning, new Env(target.VariableName, table.ToRecord(row), null))).ToList());
-            result.RecordsAffected = rows.Count;
-            return result;
-        }
 
         /// <summary>A query's rows as a reader gives them: the columns of its row type, in their order.</summary>
         private static Result ToResult(TypeUsage collectionType, IEnumerable<object> items)

@@ -1,6 +1,6 @@
-// Stand-in for SQL Server under EF6: the column types of SQL Server as .NET values, their text in the data file,
-// and comparison as the server's default collation compares (strings without regard to case or trailing spaces;
-// NULL compares as unknown).
+// Stand-in for SQL Server under EF6: the column types of SQL Server that the tables use (int, bigint, bit, datetime,
+// uniqueidentifier, varbinary, else text) as .NET values, their text in the data file, and comparison as the
+// server's default collation compares (strings without regard to case or trailing spaces; NULL compares as unknown).
 using System;
 using System.Globalization;
 using System.Linq;
@@ -16,17 +16,10 @@ namespace SqlServer.StandIn
             {
                 case "int": return typeof(int);
                 case "bigint": return typeof(long);
-                case "smallint": return typeof(short);
-                case "tinyint": return typeof(byte);
                 case "bit": return typeof(bool);
-                case "datetime": case "datetime2": case "date": case "smalldatetime": return typeof(DateTime);
-                case "datetimeoffset": return typeof(DateTimeOffset);
-                case "time": return typeof(TimeSpan);
+                case "datetime": return typeof(DateTime);
                 case "uniqueidentifier": return typeof(Guid);
-                case "varbinary": case "binary": case "image": case "rowversion": case "timestamp": return typeof(byte[]);
-                case "decimal": case "numeric": case "money": case "smallmoney": return typeof(decimal);
-                case "float": return typeof(double);
-                case "real": return typeof(float);
+                case "varbinary": return typeof(byte[]);
                 default: return typeof(string);
             }
         }
@@ -44,7 +37,7 @@ namespace SqlServer.StandIn
                 value = Convert.ChangeType(value, Enum.GetUnderlyingType(value.GetType()), CultureInfo.InvariantCulture);
             if (type == typeof(string))
                 return ToText(value);
-            if (type == typeof(Guid) || type == typeof(byte[]) || type == typeof(DateTimeOffset) || type == typeof(TimeSpan))
+            if (type == typeof(Guid) || type == typeof(byte[]))
                 return FromText(ToText(value), type);
             return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
         }
@@ -68,8 +61,6 @@ namespace SqlServer.StandIn
             if (type == typeof(byte[])) return Convert.FromBase64String(text);
             if (type == typeof(Guid)) return Guid.Parse(text);
             if (type == typeof(DateTime)) return DateTime.SpecifyKind(DateTime.Parse(text, CultureInfo.InvariantCulture), DateTimeKind.Unspecified);
-            if (type == typeof(DateTimeOffset)) return DateTimeOffset.Parse(text, CultureInfo.InvariantCulture);
-            if (type == typeof(TimeSpan)) return TimeSpan.Parse(text, CultureInfo.InvariantCulture);
             if (type == typeof(bool)) return text == "1" || text.Equals("true", StringComparison.OrdinalIgnoreCase);
             return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
         }
@@ -102,6 +93,6 @@ namespace SqlServer.StandIn
             (left == null && right == null) || Compare(left, right) == 0;
 
         private static bool IsNumber(object value) =>
-            value is bool || value is Enum || value is byte || value is short || value is int || value is long || value is decimal || value is double || value is float;
+            value is bool || value is Enum || value is byte || value is short || value is int || value is long;
     }
 }

@@ -23,8 +23,7 @@ namespace SYVIRIO.Controllers.DatabaseSchema.Migrations
                     })
                 .PrimaryKey(t => t.InstanceName);
             
-            // Keyed the same way; CollectionId and TemplateId are plain Guids with no foreign keys
-            // declared here.
+            // Keyed the same way; TemplateId is a plain Guid with no foreign key declared here.
             CreateTable(
                 "dbo.TemplateAssignmentAccessors",
                 c => new
