@@ -105,8 +105,8 @@ namespace SYVIRIO.Forms.Tests
                             if (message != null)
                             {
                                 // The refusal is read and closed; any other message ends the run.
-                                messages.Add(string.Join(" ", Descendants(message).Select(control => control.Text)));
-                                Descendants(message).OfType<Button>().First().PerformClick();
+                                messages.Add(string.Join(" ", Ui.Descendants(message).Select(control => control.Text)));
+                                Ui.Descendants(message).OfType<Button>().First().PerformClick();
                                 if (messages.Count > 1)
                                     dialog?.Close();
                             }
@@ -145,8 +145,5 @@ namespace SYVIRIO.Forms.Tests
                     Directory.Delete(store, true);
             }
         }
-
-        private static IEnumerable<Control> Descendants(Control parent) =>
-            parent.Controls.Cast<Control>().SelectMany(control => new[] { control }.Concat(Descendants(control)));
     }
 }

@@ -30,7 +30,7 @@ namespace SYVIRIO.Forms.Tests
                     var timer = new System.Windows.Forms.Timer { Interval = 100 };
                     timer.Tick += (s, e) =>
                     {
-                        var buttons = Application.OpenForms.Cast<Form>().SelectMany(Buttons).ToList();
+                        var buttons = Application.OpenForms.Cast<Form>().SelectMany(Ui.Descendants).OfType<Button>().ToList();
                         Button cancel = buttons.FirstOrDefault(button => button.Text == "Cancel");
                         if (cancel != null)
                         {
@@ -55,8 +55,5 @@ namespace SYVIRIO.Forms.Tests
                 }
             }
         }
-
-        private static System.Collections.Generic.IEnumerable<Button> Buttons(Control parent) =>
-            parent.Controls.Cast<Control>().SelectMany(c => c is Button b ? new[] { b } : Buttons(c));
     }
 }

@@ -24,7 +24,7 @@ namespace SYVIRIO.Forms.Tests
                 int ticks = 0;
                 timer.Tick += (s, e) =>
                 {
-                    var buttons = Application.OpenForms.Cast<Form>().SelectMany(Buttons).ToList();
+                    var buttons = Application.OpenForms.Cast<Form>().SelectMany(Ui.Descendants).OfType<Button>().ToList();
                     // A prompt without the expected button is cancelled after five seconds.
                     Button button = buttons.FirstOrDefault(b => b.Text == click) ?? (++ticks > 50 ? buttons.FirstOrDefault(b => b.Text == "Cancel") : null);
                     if (button != null)
@@ -40,9 +40,6 @@ namespace SYVIRIO.Forms.Tests
             });
             return result;
         }
-
-        private static IEnumerable<Button> Buttons(Control parent) =>
-            parent.Controls.Cast<Control>().SelectMany(c => c is Button b ? new[] { b } : Buttons(c));
 
         /// <summary>
         /// An edited filter saved under a new name: the user may copy it, which saves a new filter beside it; a name

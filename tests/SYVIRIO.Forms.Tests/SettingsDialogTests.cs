@@ -122,8 +122,8 @@ namespace SYVIRIO.Forms.Tests
                     Form message = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form != dialog && form.Visible);
                     if (message != null)
                     {
-                        List<Button> buttons = Descendants(message).OfType<Button>().ToList();
-                        messages.Add(string.Join(" ", Descendants(message).Select(control => control.Text)));
+                        List<Button> buttons = Ui.Descendants(message).OfType<Button>().ToList();
+                        messages.Add(string.Join(" ", Ui.Descendants(message).Select(control => control.Text)));
                         (buttons.FirstOrDefault(button => button.Text == "Exit") ?? buttons.First()).PerformClick();
                         dialog?.BeginInvoke((Action)dialog.Close);
                     }
@@ -142,8 +142,5 @@ namespace SYVIRIO.Forms.Tests
             });
             return messages;
         }
-
-        private static IEnumerable<Control> Descendants(Control parent) =>
-            parent.Controls.Cast<Control>().SelectMany(control => new[] { control }.Concat(Descendants(control)));
     }
 }

@@ -59,7 +59,7 @@ namespace SYVIRIO.UserControls.Tests
             var timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
-                Button button = Application.OpenForms.Cast<Form>().SelectMany(Buttons).FirstOrDefault(b => b.Text == buttonText);
+                Button button = Application.OpenForms.Cast<Form>().SelectMany(Descendants).OfType<Button>().FirstOrDefault(b => b.Text == buttonText);
                 if (button != null)
                 {
                     timer.Dispose();
@@ -69,7 +69,8 @@ namespace SYVIRIO.UserControls.Tests
             timer.Start();
         }
 
-        private static System.Collections.Generic.IEnumerable<Button> Buttons(Control parent) =>
-            parent.Controls.Cast<Control>().SelectMany(c => c is Button b ? new[] { b } : Buttons(c));
+        // Every control under the parent, depth first.
+        internal static System.Collections.Generic.IEnumerable<Control> Descendants(Control parent) =>
+            parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
     }
 }

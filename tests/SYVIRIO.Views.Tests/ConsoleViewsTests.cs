@@ -56,8 +56,8 @@ namespace SYVIRIO.Views.Tests
                             if (message != null)
                             {
                                 // A message (the licence notice first) is read and closed; one after Add ends the run.
-                                messages.Add(string.Join(" ", Descendants(message).Select(control => control.Text)));
-                                Descendants(message).OfType<Button>().First().PerformClick();
+                                messages.Add(string.Join(" ", Ui.Descendants(message).Select(control => control.Text)));
+                                Ui.Descendants(message).OfType<Button>().First().PerformClick();
                                 if (offered != null)
                                     scheduler?.Close();
                             }
@@ -67,12 +67,12 @@ namespace SYVIRIO.Views.Tests
                             }
                             else if (scheduler != null && offered == null && ((STForm)scheduler).WaitForInputIdle(0))
                             {
-                                var filters = (ComboBoxEdit)Descendants(scheduler).First(control => control.Name == "cmbFilters");
+                                var filters = (ComboBoxEdit)Ui.Descendants(scheduler).First(control => control.Name == "cmbFilters");
                                 offered = filters.Properties.Items.Cast<SmartFilterGroup>().Select(filter => filter.Name).ToArray();
                                 filters.SelectedItem = filters.Properties.Items.Cast<SmartFilterGroup>().FirstOrDefault(filter => filter.Name == "Acme");
-                                offline = ((CheckEdit)Descendants(scheduler).First(control => control.Name == "chkRunDisconnected")).Checked;
-                                Descendants(scheduler).First(control => control.Name == "txtName").Text = "Publish Acme";
-                                scheduler.BeginInvoke((Action)(() => ((Button)Descendants(scheduler).First(control => control.Name == "btnAdd")).PerformClick()));
+                                offline = ((CheckEdit)Ui.Descendants(scheduler).First(control => control.Name == "chkRunDisconnected")).Checked;
+                                Ui.Descendants(scheduler).First(control => control.Name == "txtName").Text = "Publish Acme";
+                                scheduler.BeginInvoke((Action)(() => ((Button)Ui.Descendants(scheduler).First(control => control.Name == "btnAdd")).PerformClick()));
                             }
                         };
                         timer.Start();
@@ -108,8 +108,5 @@ namespace SYVIRIO.Views.Tests
                     Directory.Delete(store, true);
             }
         }
-
-        private static System.Collections.Generic.IEnumerable<Control> Descendants(Control parent) =>
-            parent.Controls.Cast<Control>().SelectMany(control => new[] { control }.Concat(Descendants(control)));
     }
 }
