@@ -118,21 +118,25 @@ namespace Dalrotia.SoftwareUpdater.Service.Tests
         {
             var product = NewProduct();
             product.InstallInfos[0].LocalPath = host.InstallerPath;
+            File.Delete(host.InstallerPath + ".ran");
 
             var end = UpdaterHost.End(host.Layer.InstallProductAsync(null, false, product, true));
 
             Assert.Equal((int)EJobState.Finished, end.State.StateValue);
+            Assert.True(File.Exists(host.InstallerPath + ".ran"), "the installer did not run");
         }
 
         [Fact]
         public void UpdateDownloadsThenInstalls()
         {
             host.Forget("/setup.exe");
-            var end = UpdaterHost.End(host.Layer.DownloadProductAndInstallAsync(null, false, NewProduct(), null, false));
+            var product = NewProduct();
+            var end = UpdaterHost.End(host.Layer.DownloadProductAndInstallAsync(null, false, product, null, false));
 
             Assert.Equal((int)EJobState.Finished, end.State.StateValue);
             Assert.Equal((int)EJobType.InstallApplication, end.State.CurrentJobTypeValue);
             Assert.True(host.Requested("/setup.exe"));
+            Assert.True(File.Exists(Path.Combine(ProductInfo.CalvavexPatchesPath, product.InstallInfos[0].InstallParameter) + ".ran"), "the downloaded installer did not run");
         }
 
         [Fact]
@@ -140,11 +144,13 @@ namespace Dalrotia.SoftwareUpdater.Service.Tests
         {
             var product = NewProduct();
             product.UninstallString = host.InstallerPath;
+            File.Delete(host.InstallerPath + ".ran");
 
             var end = UpdaterHost.End(host.Layer.ChangeProductAsync(null, false, product, EProductModficationType.Uninstall, true));
 
             Assert.Equal((int)EJobState.Finished, end.State.StateValue);
             Assert.Equal((int)EJobType.UninstallApplication, end.State.CurrentJobTypeValue);
+            Assert.True(File.Exists(host.InstallerPath + ".ran"), "the uninstaller did not run");
         }
 
         [Fact]

@@ -43,7 +43,10 @@ namespace Dalrotia.SoftwareUpdater.Service.Tests
             Layer = new Layer();
         }
 
-        /// <summary>A managed installer that exits with 0 (Mono runs an .exe assembly through itself).</summary>
+        /// <summary>
+        /// A managed installer that leaves an empty file "&lt;its path&gt;.ran" behind and exits with 0 (Mono runs an .exe
+        /// assembly through itself).
+        /// </summary>
         private static byte[] EmitInstaller()
         {
             var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
@@ -51,8 +54,15 @@ namespace Dalrotia.SoftwareUpdater.Service.Tests
             var assembly = AppDomain.CurrentDomain.DefineDynamicAssembly(new AssemblyName("setup"), AssemblyBuilderAccess.Save, folder);
             var type = assembly.DefineDynamicModule("setup", "setup.exe").DefineType("Setup", TypeAttributes.Public);
             var main = type.DefineMethod("Main", MethodAttributes.Public | MethodAttributes.Static, typeof(int), Type.EmptyTypes);
-            main.GetILGenerator().Emit(OpCodes.Ldc_I4_0);
-            main.GetILGenerator().Emit(OpCodes.Ret);
+            var il = main.GetILGenerator();
+            il.Emit(OpCodes.Call, typeof(Assembly).GetMethod("GetEntryAssembly"));
+            il.Emit(OpCodes.Callvirt, typeof(Assembly).GetProperty("Location").GetGetMethod());
+            il.Emit(OpCodes.Ldstr, ".ran");
+            il.Emit(OpCodes.Call, typeof(string).GetMethod("Concat", new[] { typeof(string), typeof(string) }));
+            il.Emit(OpCodes.Ldstr, "");
+            il.Emit(OpCodes.Call, typeof(File).GetMethod("WriteAllText", new[] { typeof(string), typeof(string) }));
+            il.Emit(OpCodes.Ldc_I4_0);
+            il.Emit(OpCodes.Ret);
             type.CreateType();
             assembly.SetEntryPoint(main, PEFileKinds.ConsoleApplication);
             assembly.Save("setup.exe");
@@ -115,6 +125,7 @@ namespace Dalrotia.SoftwareUpdater.Service.Tests
             Service.Dispose();
             listener.Close();
             File.Delete(InstallerPath);
+            File.Delete(InstallerPath + ".ran");
         }
     }
 
