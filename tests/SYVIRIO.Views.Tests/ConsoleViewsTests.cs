@@ -27,11 +27,11 @@ namespace SYVIRIO.Views.Tests
     {
         /// <summary>
         /// The custom scheduler's command on the settings database: the console tells its unregistered licence, the
-        /// scheduler opens with the user's stored settings (offline) and package filters, and Add saves the task in the
-        /// database and registers it in the task scheduler.
+        /// scheduler opens with the user's stored settings (offline) and package filters, and Add saves the task with the
+        /// schedule picked in its picker (each control shown within the dialog) in the database and the task scheduler.
         /// </summary>
         [Fact]
-        public void TheCustomSchedulerOpensWithTheUsersSettingsAndFiltersAndSavesItsTaskInTheDatabaseAndTheTaskScheduler()
+        public void TheCustomSchedulerOpensWithTheUsersSettingsAndFiltersAndSavesItsTaskAndPickedScheduleInTheDatabaseAndTheTaskScheduler()
         {
             string store = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("TASKSCHD_INTEROP_STORE", store);
@@ -43,7 +43,7 @@ namespace SYVIRIO.Views.Tests
                     new SmartFiltersController(GroupTypes.Package).SaveFilterAsync(new SmartFilterGroup(GroupTypes.Package, "Acme", MatchStyle.All), CancellationToken.None).GetAwaiter().GetResult();
                     new SmartFiltersController(GroupTypes.WsusPublication).SaveFilterAsync(new SmartFilterGroup(GroupTypes.WsusPublication, "Acme published", MatchStyle.All), CancellationToken.None).GetAwaiter().GetResult();
                     string[] offered = null;
-                    bool? offline = null;
+                    bool? offline = null, inReach = null;
                     var messages = new System.Collections.Generic.List<string>();
                     Ui.Run(() =>
                     {
@@ -72,6 +72,13 @@ namespace SYVIRIO.Views.Tests
                                 filters.SelectedItem = filters.Properties.Items.Cast<SmartFilterGroup>().FirstOrDefault(filter => filter.Name == "Acme");
                                 offline = ((CheckEdit)Descendants(scheduler).First(control => control.Name == "chkRunDisconnected")).Checked;
                                 Descendants(scheduler).First(control => control.Name == "txtName").Text = "Publish Acme";
+                                // Recurring daily on Mondays only, at 06:00 (the picker's default is Sundays at 00:00).
+                                Control[] picked = new[] { "rbRecurringDaily", "chkSunday", "chkMonday", "dtpRunRecurringTime" }.Select(name => Descendants(scheduler).First(control => control.Name == name)).ToArray();
+                                inReach = picked.All(InReach);
+                                ((CheckEdit)picked[0]).Checked = true;
+                                ((CheckEdit)picked[1]).Checked = false;
+                                ((CheckEdit)picked[2]).Checked = true;
+                                ((TimeEdit)picked[3]).Time = DateTime.Today.AddHours(6);
                                 scheduler.BeginInvoke((Action)(() => ((Button)Descendants(scheduler).First(control => control.Name == "btnAdd")).PerformClick()));
                             }
                         };
@@ -98,7 +105,14 @@ namespace SYVIRIO.Views.Tests
                     Assert.True(offline);
                     Controllers.Scheduler.ScheduledTask task = Assert.Single(Controllers.Scheduler.ScheduledTaskController.LoadTasksAsync(CancellationToken.None).GetAwaiter().GetResult());
                     Assert.Equal(("Publish Acme", "Acme", true, PropertiesController.FullCurrentUserName), (task.UserDescription, task.Filter, task.RunDisconnected, task.OwningUserName));
-                    Assert.True(Controllers.Scheduler.TaskScheduler.IsRecurringTaskScheduled(task.TaskName));
+                    Assert.True(inReach);
+                    Assert.Equal((Controllers.Scheduler.IntervalType.DailyOnSpecifiedDays, Controllers.Scheduler.DaysOfWeek.Monday, (TimeSpan?)TimeSpan.FromHours(6)), (task.Schedule.IntervalType, task.Schedule.DaysOfWeek, task.Schedule.TimeOfDay));
+                    using (var service = new Controllers.TaskSchedulerWrapper.TaskService())
+                    {
+                        var registered = Controllers.Scheduler.TaskServiceExtensions.GetOrCreateFolder(service, Controllers.Scheduler.TaskScheduler.FolderPath).Folder.GetTasks().Single();
+                        var trigger = (Controllers.TaskSchedulerWrapper.WeeklyTrigger)registered.Definition.Triggers.Single();
+                        Assert.Equal((task.TaskName, Controllers.TaskSchedulerWrapper.DaysOfWeek.Monday, TimeSpan.FromHours(6)), (registered.Name, trigger.DaysOfWeek, trigger.StartBoundary.ToLocalTime().TimeOfDay));
+                    }
                 }
             }
             finally
@@ -107,6 +121,18 @@ namespace SYVIRIO.Views.Tests
                 if (Directory.Exists(store))
                     Directory.Delete(store, true);
             }
+        }
+
+        /// <summary>Shown, and inside the client area of each control around it up to the dialog.</summary>
+        private static bool InReach(Control control)
+        {
+            System.Drawing.Rectangle bounds = control.RectangleToScreen(control.ClientRectangle);
+            for (Control parent = control.Parent; parent != null; parent = parent.Parent)
+            {
+                if (!parent.ClientRectangle.Contains(parent.RectangleToClient(bounds)))
+                    return false;
+            }
+            return control.Visible;
         }
 
         private static System.Collections.Generic.IEnumerable<Control> Descendants(Control parent) =>
