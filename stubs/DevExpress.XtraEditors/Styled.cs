@@ -95,6 +95,12 @@ namespace DevExpress.XtraEditors
         public AppearanceObject Appearance { get; } = new AppearanceObject();
         public IStyleController StyleController { get; set; }
         public bool HotTrackItems { get; set; }
+
+        /// <summary>
+        /// Not below the font's height: Windows draws the items of a list box at the font's height whatever ItemHeight
+        /// says, Mono at ItemHeight, so a smaller one cut the items' text.
+        /// </summary>
+        public new int ItemHeight { get => base.ItemHeight; set => base.ItemHeight = Math.Max(value, FontHeight); }
     }
 
     /// <summary>A checked list box standing on CheckedListBox.</summary>
