@@ -60,9 +60,10 @@ namespace SYVIRIO.Controllers
             : Convert.FromBase64String(Package.InstallationFile.Digest);
 
         /// <summary>
-        /// The supplied file that matched the digest; null until one does.
+        /// The supplied file that matched the digest; null until one does. Internal, so that the dialog's grid makes no
+        /// column of it.
         /// </summary>
-        public string SourcePath { get; internal set; }
+        internal string SourcePath { get; set; }
 
         /// <summary>
         /// Copies the matched file into the local source folder under the name the package gives,
