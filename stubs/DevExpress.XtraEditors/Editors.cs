@@ -191,8 +191,15 @@ namespace DevExpress.XtraEditors
                 MaskBox.PasswordChar = p.PasswordChar;
                 MaskBox.UseSystemPasswordChar = p.UseSystemPasswordChar;
                 MaskBox.CharacterCasing = p.CharacterCasing;
-                MaskBox.BorderStyle = BorderStyle == BorderStyles.NoBorder || p.BorderStyle == BorderStyles.NoBorder
-                    ? System.Windows.Forms.BorderStyle.None : System.Windows.Forms.BorderStyle.FixedSingle;
+                bool noBorder = BorderStyle == BorderStyles.NoBorder || p.BorderStyle == BorderStyles.NoBorder;
+                MaskBox.BorderStyle = noBorder ? System.Windows.Forms.BorderStyle.None : System.Windows.Forms.BorderStyle.FixedSingle;
+                // Mono sizes a one-line borderless box to the font's height, which cuts off the descenders: a read-only
+                // one (a link or a text shown as a label) takes the editor's height.
+                if (noBorder && MaskBox.ReadOnly && !MaskBox.Multiline)
+                {
+                    MaskBox.WordWrap = false;
+                    MaskBox.Multiline = true;
+                }
             }
         }
     }

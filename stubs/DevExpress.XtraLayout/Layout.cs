@@ -382,21 +382,23 @@ namespace DevExpress.XtraLayout
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            // The root fills the layout control: groups at its right edge take the width it has beyond its own size.
-            if (_root != null && _initialized) PaintGroups(e.Graphics, _root, ClientOrigin(_root, Point.Empty), Math.Max(0, ClientSize.Width - _root.Size.Width));
+            // The root fills the layout control: groups at its right and bottom edges take the size it has beyond its own
+            // size, or give up what it lacks.
+            if (_root != null && _initialized) PaintGroups(e.Graphics, _root, ClientOrigin(_root, Point.Empty), ClientSize - _root.Size);
         }
 
         /// <summary>Draws the border and caption of each shown bordered group inside the group.</summary>
-        private void PaintGroups(Graphics graphics, LayoutGroup group, Point origin, int extraWidth)
+        private void PaintGroups(Graphics graphics, LayoutGroup group, Point origin, Size extraSize)
         {
             int right = group.Items.Select(item => item.Location.X + item.Size.Width).DefaultIfEmpty(0).Max();
+            int bottom = group.Items.Select(item => item.Location.Y + item.Size.Height).DefaultIfEmpty(0).Max();
             foreach (LayoutGroup inner in group.Items.OfType<LayoutGroup>().Where(Shown))
             {
                 var place = new Point(origin.X + inner.Location.X, origin.Y + inner.Location.Y);
-                int extra = inner.Location.X + inner.Size.Width == right ? extraWidth : 0;
+                var extra = new Size(inner.Location.X + inner.Size.Width == right ? extraSize.Width : 0, inner.Location.Y + inner.Size.Height == bottom ? extraSize.Height : 0);
                 if (inner.GroupBordersVisible && !(group is TabbedControlGroup) && !(inner is TabbedControlGroup))
                 {
-                    var bounds = new Rectangle(place.X + 1, place.Y + inner.Shift + 1, inner.Size.Width + extra - 3, inner.Size.Height - _closedRows[inner].Last() - 3);
+                    var bounds = new Rectangle(place.X + 1, place.Y + inner.Shift + 1, inner.Size.Width + extra.Width - 3, inner.Size.Height + extra.Height - _closedRows[inner].Last() - 3);
                     graphics.DrawRectangle(SystemPens.ControlDark, bounds);
                     if (inner.TextVisible && !string.IsNullOrEmpty(inner.Text))
                     {
