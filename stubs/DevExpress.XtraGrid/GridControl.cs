@@ -316,7 +316,8 @@ namespace DevExpress.XtraGrid
             base.OnCellPainting(e);
             GridColumn column = ColumnAt(e.ColumnIndex);
             if (e.Handled || e.RowIndex < 0 || column == null || !(MainView is ColumnView view) || !view.HasCustomDrawCell) return;
-            e.PaintBackground(e.CellBounds, (e.State & DataGridViewElementStates.Selected) != 0);
+            // Mono's PaintBackground leaves out a selected cell's highlight, where its selection text colour is drawn.
+            e.Paint(e.CellBounds, DataGridViewPaintParts.Background | DataGridViewPaintParts.Border | DataGridViewPaintParts.SelectionBackground);
             var appearance = new AppearanceObject
             {
                 Font = e.CellStyle.Font,
