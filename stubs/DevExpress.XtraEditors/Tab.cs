@@ -12,8 +12,6 @@ using DevExpress.XtraEditors;
 
 namespace DevExpress.XtraTab
 {
-    public enum TabHeaderLocation { Top, Bottom, Left, Right }
-
     public class PageAppearance
     {
         public AppearanceObject Header { get; } = new AppearanceObject();
@@ -101,7 +99,6 @@ namespace DevExpress.XtraTab
 
         public PageAppearance AppearancePage { get; } = new PageAppearance();
         public DefaultBoolean ShowHeaderFocus { get; set; }
-        public TabHeaderLocation HeaderLocation { get; set; }
         public DevExpress.LookAndFeel.UserLookAndFeel LookAndFeel { get; } = new DevExpress.LookAndFeel.UserLookAndFeel();
         public XtraTabPage SelectedTabPage { get => SelectedTab as XtraTabPage; set => SelectedTab = value; }
         public int SelectedTabPageIndex { get => SelectedIndex; set => SelectedIndex = value; }
