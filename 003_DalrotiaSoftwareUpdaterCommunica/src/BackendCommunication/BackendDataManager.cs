@@ -34,6 +34,7 @@ namespace Dalrotia.SoftwareUpdater.CommunicationManager.BackendCommunication
         private readonly string _calvavexurl = System.Configuration.ConfigurationManager.AppSettings["ManifestUrl"] ?? "https://content.quamenia.com/data/oem/Dalrotia/data/93/manifest/partner.manifest.xml";
         private readonly string _today;
         private readonly ProductSettingsEntity _settings;
+        private volatile bool _workersFailed;
 
         public BackendDataManager(string newCalvavexurl = null)
         {
@@ -170,6 +171,7 @@ namespace Dalrotia.SoftwareUpdater.CommunicationManager.BackendCommunication
 
             foreach (var prod in productsList)
             {
+                if (string.IsNullOrWhiteSpace(prod.CalvavexInformationJsonSerialized)) continue;
                 var scanResult = jsonSerializer.Deserialize<ProductScanResult>(prod.CalvavexInformationJsonSerialized);
                 if (scanResult?.MissingPatches != null)
                 {
@@ -270,6 +272,7 @@ namespace Dalrotia.SoftwareUpdater.CommunicationManager.BackendCommunication
                 // Otherwise ManifestAvailable logs and reports the failure.
                 if (manifestReadResult != null && string.IsNullOrWhiteSpace(manifestReadResult.Error))
                 {
+                    _workersFailed = false;
                     var workers = new List<Task>();
                     foreach (var component in manifestReadResult.Components)
                     {
@@ -294,6 +297,7 @@ namespace Dalrotia.SoftwareUpdater.CommunicationManager.BackendCommunication
                     // All downloads and syncs must finish before the result is judged and the
                     // success event is sent.
                     Task.WaitAll(workers.ToArray());
+                    result = result && !_workersFailed;
 
                     if (!result)
                     {
@@ -620,13 +624,15 @@ namespace Dalrotia.SoftwareUpdater.CommunicationManager.BackendCommunication
 
         /// <summary>
         /// The returned value is the result passed in, read before the task runs. The task's later
-        /// writes go to a captured copy of the parameter, not back to the caller's variable.
+        /// writes go to a captured copy of the parameter, so a failed download is reported through
+        /// _workersFailed, which UpdateConfiguration reads after all workers end.
         /// </summary>
         private bool DownloadWorker(bool result, List<Task> workers, ManifestComponent component, string pathTolocalFile, string tmpLocalPath, ManifestSyncResults syncResult)
         {
             var worker = Task.Factory.StartNew(() =>
             {
                 DownloadFile(ref result, component, pathTolocalFile, tmpLocalPath, syncResult);
+                if (!result) _workersFailed = true;
             });
 
             workers.Add(worker);
@@ -786,9 +792,8 @@ namespace Dalrotia.SoftwareUpdater.CommunicationManager.BackendCommunication
             if (!syncResult.LocalFileInfo.IsLocalFileInSync)
             {
                 // An empty delta array means a full download of the latest version; otherwise the
-                // component is rebuilt from deltas. A null delta array compares as not equal to
-                // zero and so takes the delta branch.
-                result = (syncResult.LocalFileInfo.VersionDifferencesDownloadInfo?.Length == 0) ? DownloadWorker(result, workers, component, pathTolocalFile, tmpLocalPath, syncResult) : SyncComponent(result, manifesHandler, workers, component, pathTolocalFile, tmpLocalPath, syncResult);
+                // component is rebuilt from deltas. A null delta array is treated as empty.
+                result = ((syncResult.LocalFileInfo.VersionDifferencesDownloadInfo?.Length ?? 0) == 0) ? DownloadWorker(result, workers, component, pathTolocalFile, tmpLocalPath, syncResult) : SyncComponent(result, manifesHandler, workers, component, pathTolocalFile, tmpLocalPath, syncResult);
             }
 
             return result;
@@ -846,8 +851,9 @@ namespace Dalrotia.SoftwareUpdater.CommunicationManager.BackendCommunication
                             {
                                 // A null target path makes the download use the file name from the
                                 // last URI segment inside the patch data folder.
-                                result = DownloadFileToCalvavexFolder(delta.Uri, null); // let download folder as configured
-                                Logger.Info("Delta download: {0} {1}", delta.Uri, result);
+                                var deltaResult = DownloadFileToCalvavexFolder(delta.Uri, null); // let download folder as configured
+                                if (!deltaResult) _workersFailed = true;
+                                Logger.Info("Delta download: {0} {1}", delta.Uri, deltaResult);
                             })).ToArray());
 
                     // This step must come after every delta download has finished, which the
@@ -865,12 +871,14 @@ namespace Dalrotia.SoftwareUpdater.CommunicationManager.BackendCommunication
                     if (handleResult == null)
                     {
                         Logger.Error("Failed to synchronize component {0}.", component.ComponentId);
+                        _workersFailed = true;
                         return;
                     }
 
                     if (!string.IsNullOrWhiteSpace(handleResult.Error))
                     {
                         Logger.Error("Failed to synchronize component {0} : {1} ", component.ComponentId, handleResult.Error);
+                        _workersFailed = true;
                         return;
                     }
 
@@ -879,6 +887,7 @@ namespace Dalrotia.SoftwareUpdater.CommunicationManager.BackendCommunication
                 catch (Exception e)
                 {
                     Logger.Error(e);
+                    _workersFailed = true;
                 }
             });
 
