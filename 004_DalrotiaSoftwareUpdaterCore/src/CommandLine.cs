@@ -38,9 +38,8 @@ namespace Dalrotia.SoftwareUpdater.Core
         {
             get
             {
-                // This needs at least one parameter, because Aggregate without a seed throws on an
-                // empty list.
-                return Parameters.Aggregate((current, next) => current + " " + next);
+                // Joins the parameters with single spaces; an empty list gives an empty string.
+                return string.Join(" ", Parameters);
             }
         }
 
