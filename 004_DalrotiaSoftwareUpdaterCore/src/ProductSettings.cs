@@ -232,6 +232,7 @@ namespace Dalrotia.SoftwareUpdater.Core
                 Setting.TimeStampUiOpened = savedSettings.TimeStampUiOpened;
                 Setting.MixPanelTracking = savedSettings.MixPanelTracking;
                 Setting.QuameniaPingsPerDay = savedSettings.QuameniaPingsPerDay;
+                Setting.QuameniaToday = savedSettings.QuameniaToday;
                 if (savedSettings.AutoUpdate != null)
                 {
                     // Replaces the whole AutoUpdate object, so the saved Mode and list always
@@ -360,7 +361,7 @@ namespace Dalrotia.SoftwareUpdater.Core
                             }
                             if (culture.Name.StartsWith("ja"))
                             {
-                                defaultLang = "ja-JA";
+                                defaultLang = "ja-JP";
                             }
                             if (culture.Name.StartsWith("nl"))
                             {
