@@ -801,14 +801,18 @@ namespace Dalrotia.SoftwareUpdater.Core.Utils
                 int dataLength = BitConverter.ToInt32(gZipBuffer, 0);
                 memoryStream.Write(gZipBuffer, 4, gZipBuffer.Length - 4);
 
-                // The buffer is sized from the stored length prefix. A single Read call fills it,
-                // and any part left unread stays zero bytes.
+                // The buffer is sized from the stored length prefix. Read is repeated until it is
+                // full or the stream ends, and any part left unread stays zero bytes.
                 var buffer = new byte[dataLength];
 
                 memoryStream.Position = 0;
                 using (var gZipStream = new GZipStream(memoryStream, CompressionMode.Decompress))
                 {
-                    gZipStream.Read(buffer, 0, buffer.Length);
+                    int totalRead = 0;
+                    int read;
+                    while (totalRead < buffer.Length &&
+                           (read = gZipStream.Read(buffer, totalRead, buffer.Length - totalRead)) > 0)
+                        totalRead += read;
                 }
                 return UTF8Encoding.UTF8.GetString(buffer);
             }
