@@ -58,9 +58,9 @@ namespace Dalrotia.SoftwareUpdater.Core.Utils
 
             if (registrySubkey != null)
             {
-                // A subkey without a default value makes ToString throw here, and this is outside
+                // A subkey without a default value leaves keyValue null here, and this is outside
                 // the try.
-                keyValue = registrySubkey.GetValue(string.Empty).ToString();
+                keyValue = registrySubkey.GetValue(string.Empty)?.ToString();
             }
 
             if (string.IsNullOrEmpty(keyValue))
@@ -83,7 +83,7 @@ namespace Dalrotia.SoftwareUpdater.Core.Utils
         {
             var list = new List<RegistryAppInfo>();
             // PROCESSOR_ARCHITEW6432 is set only in a 32-bit process on 64-bit Windows. There, the
-            // first pass reads the redirected view and a second pass reads WOW6432Node explicitly.
+            // first pass reads the 64-bit view and a second pass reads WOW6432Node explicitly.
             bool isWindowsx64 = !string.IsNullOrEmpty(Environment.GetEnvironmentVariable("PROCESSOR_ARCHITEW6432"));
             GetListOfRegistryAppInfo(list, isWindowsx64);
             if (isWindowsx64)
@@ -107,7 +107,8 @@ namespace Dalrotia.SoftwareUpdater.Core.Utils
                 var keypath = @"Software\Microsoft\Windows\CurrentVersion\App Paths";
                 if (x32Inx64Key)
                     keypath = @"Software\WOW6432Node\Microsoft\Windows\CurrentVersion\App Paths";
-                var key = Registry.LocalMachine.OpenSubKey(keypath);
+                var baseKey = x64 ? RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64) : Registry.LocalMachine;
+                var key = baseKey.OpenSubKey(keypath);
                 if (key != null)
                 {
                     foreach (var subkeyname in key.GetSubKeyNames())
