@@ -34,8 +34,8 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.FileSystem
                     // Splits on the last backslash; "C:\App\run.exe" gives the value "run.exe".
                     var lastPathIndeBackSlash = path.LastIndexOf(@"\", StringComparison.Ordinal);
                     var onlyAppName = path.Substring(lastPathIndeBackSlash + 1, path.Length - (lastPathIndeBackSlash + 1));
-                    // Dictionary.Add throws if the same path is in the list twice.
-                    result.Add(path, onlyAppName);
+                    // A path that is in the list twice gives a single entry.
+                    result[path] = onlyAppName;
                 }
 
                 return result;
