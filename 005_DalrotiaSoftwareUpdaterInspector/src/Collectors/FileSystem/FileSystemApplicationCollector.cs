@@ -141,9 +141,8 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.FileSystem
         /// <param name="fileFoundEventArgs">Arguments object</param>
         private void SearcherOnFileFound(object sender, FindFile.FileFoundEventArgs fileFoundEventArgs)
         {
-            // Substring match, so any path containing ".exe" anywhere passes, not only files
-            // ending with it.
-            if (!fileFoundEventArgs.FullPath.Contains(".exe"))
+            // Only paths ending with ".exe" pass.
+            if (!fileFoundEventArgs.FullPath.EndsWith(".exe", StringComparison.Ordinal))
             {
                 return;
             }
