@@ -77,6 +77,8 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.FileSystem
         {
             // Hides the previous results until this run completes.
             this.resultReady = false;
+            this.installedPortableApps.Clear();
+            this.outdatedPortableApps.Clear();
 
             this.asyncProcessRunner = new AsyncProcessRunner();
             this.asyncProcessRunner.ProcessToExecute += this.AsyncProcessRunnerProcessToExecute;
