@@ -74,6 +74,27 @@ namespace Dalrotia.SoftwareUpdater.Service.Tests
             Assert.Contains(host.Layer.ListOfInstalledApplications(EApplicationTypes.Updatable), p => p.DisplayName == name);
         }
 
+        // A program in both the 64-bit and the 32-bit uninstall view (on Mono one key answers for both) is listed once.
+        [Fact]
+        public void ProgramInBothRegistryViewsIsListedOnce()
+        {
+            var name = "Both views " + Guid.NewGuid().ToString("N");
+            var path = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\" + name;
+            foreach (var view in new[] { RegistryView.Registry64, RegistryView.Registry32 })
+                using (var key = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, view).CreateSubKey(path))
+                {
+                    key.SetValue("DisplayName", name);
+                    key.SetValue("DisplayVersion", "1.0");
+                    key.SetValue("UninstallString", host.InstallerPath);
+                }
+
+            var listed = new Inspector.Collectors.Registry.InstalledApplication(string.Empty).GetInstalledPrograms(true);
+
+            foreach (var view in new[] { RegistryView.Registry64, RegistryView.Registry32 })
+                RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, view).DeleteSubKey(path, false);
+            Assert.Single(listed, p => p.DisplayName == name);
+        }
+
         [Fact]
         public void InstalledDriversAreListed()
         {

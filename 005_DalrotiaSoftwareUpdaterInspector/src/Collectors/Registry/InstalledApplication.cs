@@ -89,8 +89,8 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Registry
             return string.Compare(DisplayName, other.DisplayName);
         }
         /// <summary>
-        /// List.Contains reaches this through EqualityComparer&lt;T&gt;.Default, so every duplicate
-        /// check in this class compares DisplayName and DisplayVersion with ordinal ==.
+        /// List.Contains reaches this through EqualityComparer&lt;T&gt;.Default, so a Contains check
+        /// in this class compares DisplayName and DisplayVersion with ordinal ==.
         /// </summary>
         bool IEquatable<InstalledApplication>.Equals(InstalledApplication other)
         {
@@ -841,7 +841,7 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Registry
 
         internal bool ProgramObjectExists(string programName, List<InstalledApplication> listToCheck)
         {
-            return listToCheck.Contains(new InstalledApplication(programName));
+            return listToCheck.Exists(p => p.DisplayName == programName);
         }
 
         /// <summary>
