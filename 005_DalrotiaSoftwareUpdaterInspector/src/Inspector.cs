@@ -100,6 +100,14 @@ namespace Dalrotia.SoftwareUpdater.Inspector
             return ProductCollectorFactory.GetCollector(_configurationFile, EProductCollectorTypes.DriversUpdateCollector).Get(appTypes);
         }
 
+        private void OnProxyProductChanged(object sender, ProductEventArg arg)
+        {
+            Logger.Info("Inspector:Fire ProductChanged event for ->" + arg.UniqueId);
+            // The event is re-raised with this Inspector as sender instead of the
+            // proxy.
+            ProductChanged?.Invoke(this, arg);
+        }
+
         /// <summary>
         /// Scans the system for updates.
         /// </summary>
@@ -147,15 +155,9 @@ namespace Dalrotia.SoftwareUpdater.Inspector
                         ProgressChanged?.Invoke(sender, progress);
                     };
 
-                    // ProductChanged handlers are never cleared in this method, so each non-driver
-                    // scan adds one more subscription to the singleton.
-                    eventProxy.ProductChanged += (sender, arg) =>
-                    {
-                        Logger.Info("Inspector:Fire ProductChanged event for ->" + arg.UniqueId);
-                        // The event is re-raised with this Inspector as sender instead of the
-                        // proxy.
-                        ProductChanged?.Invoke(this, arg);
-                    };
+                    // The ProductChanged handler is removed in the finally block, so each non-driver
+                    // scan holds one subscription to the singleton only while it runs.
+                    eventProxy.ProductChanged += OnProxyProductChanged;
 
                     var collector = ProductCollectorFactory.GetCollector(_configurationFile, collectorType);
 
@@ -186,6 +188,7 @@ namespace Dalrotia.SoftwareUpdater.Inspector
                         // Runs on success and failure and clears progress subscribers and counters
                         // for the next scan.
                         eventProxy.ResetProgressNotification();
+                        eventProxy.ProductChanged -= OnProxyProductChanged;
                     }
                 }
             }
