@@ -181,10 +181,10 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Utils
         {
             IJobProgress progress = new JobProgress(string.Empty);
             progress.CurrentCount = currentValue;
-            progress.TotalCount = StepCount;
-            // Integer division: 3 of 8 steps gives 37. A StepCount of zero throws
-            // DivideByZeroException.
-            progress.ProgressPercentage = (currentValue * 100) / StepCount;
+            int total = StepCount;
+            progress.TotalCount = total;
+            // Integer division: 3 of 8 steps gives 37. A StepCount of zero reports 0.
+            progress.ProgressPercentage = total == 0 ? 0 : (currentValue * 100) / total;
             progress.CustomText = text;
 
             return progress;
