@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Dalrotia.SoftwareUpdater.QuameniaAdapter.Manager;
 using Dalrotia.SoftwareUpdater.Patch.Entities.Interfaces;
 using Dalrotia.SoftwareUpdater.Patch.Entities.Models.Packaging;
@@ -12,6 +13,7 @@ namespace Dalrotia.SoftwareUpdater.QuameniaNetWrapper.BusinessLayer
     public class QuameniaPackaging : IPackaging
     {
         private readonly PackageManager _packagingManager;
+        private readonly Dictionary<string, int> _cachedLanguages = new Dictionary<string, int>();
 
         /// <summary>
         /// The catalog path is handed to the manager once, so it cannot be changed after
@@ -129,9 +131,12 @@ namespace Dalrotia.SoftwareUpdater.QuameniaNetWrapper.BusinessLayer
 
             try
             {
-                // This call always asks the manager for language 1, whatever the caller's patches
-                // would use.
-                result = _packagingManager.GetDownloadInformation(patchId, 1);
+                // This call asks the manager for the language recorded for the patch at init,
+                // or language 1 when none was recorded.
+                int languageId;
+                if (!_cachedLanguages.TryGetValue(patchId, out languageId))
+                    languageId = 1;
+                result = _packagingManager.GetDownloadInformation(patchId, languageId);
             }
             catch (ArgumentNullException e)
             {
@@ -143,6 +148,9 @@ namespace Dalrotia.SoftwareUpdater.QuameniaNetWrapper.BusinessLayer
 
         public IntPtr InitCachedDownloadInformation(int patchCount, string[] patchIdsArr, int[] languagesArr)
         {
+            for (var i = 0; i < patchCount && i < patchIdsArr.Length && i < languagesArr.Length; i++)
+                if (patchIdsArr[i] != null)
+                    _cachedLanguages[patchIdsArr[i]] = languagesArr[i];
             return IntPtr.Zero;
         }
 
