@@ -91,7 +91,7 @@ namespace Dalrotia.SoftwareUpdater.ServiceLibrary
             var handler = acpHandler.ActionHandler;
             var healthRepo = acpHandler.AppStatusRepository;
             // FoundUpdates, AllProductsUpdated and Error change only the status. Initializing and
-            // Scanning disable Scan, Stopped enables it, and Idle disables it. Other states are
+            // Scanning disable Scan, Stopped enables it, and Idle enables it. Other states are
             // ignored.
             switch (state)
             {
@@ -113,9 +113,9 @@ namespace Dalrotia.SoftwareUpdater.ServiceLibrary
                     break;
                 case AppState.Idle:
                     // The action update is sent only when the flag actually changes.
-                    if (scanAction.Enabled)
+                    if (!scanAction.Enabled)
                     {
-                        scanAction.Enabled = false;
+                        scanAction.Enabled = true;
                         handler.Update(scanAction);
                     }
                     healthRepo.Update(state.ToString(), message);
