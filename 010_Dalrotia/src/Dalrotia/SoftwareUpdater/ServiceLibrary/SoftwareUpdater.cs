@@ -186,10 +186,14 @@ namespace Dalrotia.SoftwareUpdater.ServiceLibrary
 
                         imp.CreateProcessAsUser("DalrotiaSoftwareUpdaterToastNotificationsBridge.exe", installedPath);
                         Logger.Info("Waiting initializer event");
-                        waitHandleInitializer.WaitOne();
-                        Logger.Info("Initializer event signaled");
+                        var initialized = waitHandleInitializer.WaitOne(TimeSpan.FromSeconds(60));
+                        Logger.Info(initialized ? "Initializer event signaled" : "Initializer event not signaled in time");
                         waitHandleInitializer.Dispose();
                         waitHandleTerminator.Dispose();
+                        if (!initialized)
+                        {
+                            return false;
+                        }
                     }
                 }
             }
