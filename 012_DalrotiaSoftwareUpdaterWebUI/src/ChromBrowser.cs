@@ -76,15 +76,33 @@ namespace Dalrotia.SoftwareUpdater.WebUI
         /// <param name="paramIsString">if true will encase parameter with ''</param>
         public void ExecuteScript(string method, string parameter, bool paramIsString)
         {
-            // The parameter is put into the script text as it is; with paramIsString it goes
-            // between single quotes, so a quote inside the value ends the string literal early.
+            // The parameter is put into the script text as it is; with paramIsString it is escaped
+            // and goes between single quotes, so the value stays one string literal.
             if (IsValid)
                 if (paramIsString)
-                    this.ExecuteScriptAsync(string.Format("{0}('{1}')", method, parameter));
+                    this.ExecuteScriptAsync(string.Format("{0}('{1}')", method, EscapeJsString(parameter)));
                 else
                     this.ExecuteScriptAsync(string.Format("{0}({1})", method, parameter));
             else
                 Logger.Info("ExecuteScript:Ignore browser command {0} {1} {2}", method, parameter, paramIsString);
+        }
+
+        /// <summary>
+        /// Escapes a value so it can be placed inside a single-quoted javascript string literal
+        /// </summary>
+        private static string EscapeJsString(string value)
+        {
+            if (value == null)
+                return value;
+            var sb = new System.Text.StringBuilder(value.Length);
+            foreach (char c in value)
+            {
+                if (c == '\\' || c == '\'' || c == '"' || c < 0x20 || c == '\u2028' || c == '\u2029')
+                    sb.AppendFormat("\\u{0:x4}", (int)c);
+                else
+                    sb.Append(c);
+            }
+            return sb.ToString();
         }
 
         /// <summary>
