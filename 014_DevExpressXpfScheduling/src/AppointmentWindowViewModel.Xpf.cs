@@ -262,7 +262,8 @@ namespace DevExpress.Xpf.Scheduling {
 				service.Close();
 				// Unsubscribing here and again in Closing relies on the unsubscribe step
 				// tolerating a second call.
-				RemoveClosedWindow();
+				if (!Scheduler.WindowsBehavior.OpenAppointmentWindows.ContainsKey(Appointment))
+					RemoveClosedWindow();
 			}
 		}
 		void RemoveClosedWindow() {
