@@ -98,6 +98,7 @@ namespace DevExpress.Xpf.Editors.DateNavigator {
 		public IList<DayOfWeek> Workdays { get; set; }
 		public IList<DateTime> DisabledDates { get; set; }
 		public IList<DateTime> SpecialDates { get; set; }
+		public bool HighlightSpecialDates { get; set; } = true;
 		public new IList<DateTime> SelectedDates { get { return selectedDates; } }
 		internal void SetSelectedDates(IList<DateTime> dates, bool show) {
 			selectedDates = dates ?? new ObservableCollection<DateTime>();
@@ -263,7 +264,7 @@ namespace DevExpress.Xpf.Editors.DateNavigator {
 		public OptionsProviderService(DateNavigator navigator) { this.navigator = navigator; }
 		public virtual DateTime Today { get { return DateTime.Today; } }
 		public DayOfWeek FirstDayOfWeek { get { return navigator.FirstDayOfWeek ?? System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek; } }
-		public bool HighlightSpecialDates { get { return true; } }
+		public bool HighlightSpecialDates { get { return navigator.HighlightSpecialDates; } }
 		public IList<DateTime> ExactWorkdays { get { return navigator.ExactWorkdays; } }
 		public IList<DateTime> Holidays { get { return navigator.Holidays; } }
 		public bool ScrollSelection { get { return false; } }

@@ -126,7 +126,10 @@ namespace DevExpress.Xpf.Scheduling.Common {
 					return navigator.FirstDayOfWeek ?? globalization.FirstDayOfWeek;
 				}
 			}
-			public bool HighlightSpecialDates { get; set; }
+			public bool HighlightSpecialDates {
+				get { return navigator.HighlightSpecialDates; }
+				set { navigator.HighlightSpecialDates = value; }
+			}
 			public IList<DateTime> ExactWorkdays {
 				// Returns a copy, so changes to the list do not reach the navigator; null stays
 				// null.
