@@ -66,8 +66,10 @@ namespace DevExpress.Xpf.Scheduling.Common {
 			if (control == null)
 				return;
 
-			if (control.SelectedAppointments.Count != 1)
+			if (control.SelectedAppointments.Count != 1) {
+				UpdateIsVisibly();
 				return;
+			}
 
 			control.SelectedAppointments[0].PropertyChanged += AppointmentPropertyChanged;
 			UpdateIsVisibly();
