@@ -54,21 +54,20 @@ namespace DevExpress.Xpf.Scheduling.Common {
 				}
 			}
 			foreach(var setter in setters.Values) {
-				// Checks the value source on the behaviour itself, not on the element, for the
-				// same property.
+				// Checks the value source on the element for the same property.
 				if(!IsValueSet(setter.Property))
 					AssociatedObject.SetCurrentValue(setter.Property, setter.Value);
 			}
 		}
 		bool IsValueSet(DependencyProperty property) {
-			var valueSource = DependencyPropertyHelper.GetValueSource(this, property);
+			var valueSource = DependencyPropertyHelper.GetValueSource(AssociatedObject, property);
 			// Default, default-style and inherited values count as not set, so the style value is
 			// applied over them.
 			bool isSetByDefault = valueSource.BaseValueSource == BaseValueSource.Default
 				|| valueSource.BaseValueSource == BaseValueSource.DefaultStyle
 				|| valueSource.BaseValueSource == BaseValueSource.DefaultStyleTrigger
 				|| valueSource.BaseValueSource == BaseValueSource.Inherited;
-			bool isDataBound = BindingOperations.IsDataBound(this, property);
+			bool isDataBound = BindingOperations.IsDataBound(AssociatedObject, property);
 			// A bound value counts as set even when its source is a default.
 			return !isSetByDefault || isDataBound;
 		}
