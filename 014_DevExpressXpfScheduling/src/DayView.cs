@@ -378,8 +378,9 @@ namespace DevExpress.Xpf.Scheduling {
 
 		internal override TimeIntervalCollection CalculateVisibleIntervals(DateTime date)
 		{
-			// Without a scheduler the default WorkDays value of the scheduler control is used.
-			return VisibleIntervalsHelper.CreateWorkWeekIntervals(date, Scheduler.FirstDayOfWeek, Scheduler == null ? (WeekDays)SchedulerControl.WorkDaysProperty.DefaultMetadata.DefaultValue : Scheduler.WorkDays);
+			// Without a scheduler the default FirstDayOfWeek and WorkDays values of the scheduler
+			// control are used.
+			return VisibleIntervalsHelper.CreateWorkWeekIntervals(date, Scheduler == null ? (DayOfWeek)SchedulerControl.FirstDayOfWeekProperty.DefaultMetadata.DefaultValue : Scheduler.FirstDayOfWeek, Scheduler == null ? (WeekDays)SchedulerControl.WorkDaysProperty.DefaultMetadata.DefaultValue : Scheduler.WorkDays);
 		}
 
 		protected override void OnStartChangedCore(DateTime newValue)
