@@ -51,11 +51,11 @@ namespace DevExpress.Xpf.Scheduling.Editors {
 			return new BrushedResourceItem(item);
 		}
 		/// <summary>
-		/// Indexes outside 0 to Count-1 become 0. When the empty entry is shown, 1 is added, so
+		/// Indexes outside 0 to Count become 0. When the empty entry is shown, 1 is added, so
 		/// source index 2 becomes 3.
 		/// </summary>
 		private int CalculateStartingIndex(int p) {
-			int startetIndex = (p >= 0 && p < Count) ? p : 0;
+			int startetIndex = (p >= 0 && p <= Count) ? p : 0;
 			return showEmptyResource ? ++startetIndex : startetIndex;
 		}
 	}
