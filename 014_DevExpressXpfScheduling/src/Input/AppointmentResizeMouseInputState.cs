@@ -45,9 +45,10 @@ namespace DevExpress.Xpf.Scheduling.Input {
 		}
 		public override void OnMouseUp(SchedulerMouseInputHandler handler, MouseEventArgs e) {
 			// The state is set to Cancel before committing so the move handler stops resizing.
-			// This assumes StartCore produced a controller.
+			// The commit is skipped when StartCore produced no controller.
 			DragStateMode = AppointmentDragStateMode.Cancel;
-			controller.CommitResize(handler);
+			if (controller != null)
+				controller.CommitResize(handler);
 			handler.MouseStateController.SwitchToDefaultState(handler);
 			handler.ReleaseMouseCapture();
 		}
