@@ -57,9 +57,8 @@ namespace DevExpress.Xpf.Scheduling.Input {
 			FrameworkElement rowElement = ((DataViewBase)view).GetRowElementByRowHandle(gridHitInfo.RowHandle);
 			if (rowElement == null)
 				return;
-			// The interval comes from the grid's current item, not from the row that was hit, so
-			// the two can differ.
-			ISelectableInterval interval = grid.CurrentItem as ISelectableInterval;
+			// The interval comes from the row that was hit.
+			ISelectableInterval interval = grid.GetRow(gridHitInfo.RowHandle) as ISelectableInterval;
 			if (interval == null)
 				return;
 			hitInfoCollection.Add(new SchedulerHitInfo(hitPoint, SchedulerHitTestType.Appointment, rowElement, interval));
