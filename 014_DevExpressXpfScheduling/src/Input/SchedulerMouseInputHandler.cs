@@ -35,6 +35,7 @@ namespace DevExpress.Xpf.Scheduling.Input {
 		/// cancels the deferred leave work.
 		/// </summary>
 		bool isActualDragLeave;
+		DragDropKeyStates currentDragDropKeyStates;
 		public SchedulerMouseInputHandler(SchedulerControl scheduler) : this(scheduler, new DefaultKeyboardService(), new DefaultMouseButtonStateService(), new SchedulerMouseInputStateController(), new DragAppointmentsController(), new ResizeAppointmentController()) {
 		}
 		protected SchedulerMouseInputHandler(SchedulerControl scheduler, IKeyboardService keyboardService, IMouseButtonStateService mouseService, SchedulerMouseInputStateController mouseStateController, DragAppointmentsController dragController, ResizeAppointmentController resizeController) {
@@ -893,6 +894,7 @@ namespace DevExpress.Xpf.Scheduling.Input {
 			}
 			ScrollController.StopScroll(this);
 			CacheCurrentDragPosition();
+			currentDragDropKeyStates = e.KeyStates;
 			CreateScrollViewersAndHotZones();
 			MouseStateController.OnDragEnter(this, e);
 			CacheCurrentDragEffects();
@@ -987,15 +989,15 @@ namespace DevExpress.Xpf.Scheduling.Input {
 			if (ScrollController.IsEmpty) {
 				ScrollController.StopScroll(this);
 				// When the pointer has not moved and the key states have not changed, the state
-				// machine is skipped and the previous effects are reused. This depends on
-				// CurrentDragOverEventArgs having been set by InitMousePosition earlier in this
-				// over event.
-				if (CurrentMousePosition == CurrentDragDropPosition && e.KeyStates == CurrentDragOverEventArgs.KeyStates) {
+				// machine is skipped and the previous effects are reused. The key states are
+				// compared with those cached together with the drag position.
+				if (CurrentMousePosition == CurrentDragDropPosition && e.KeyStates == currentDragDropKeyStates) {
 					RestoreCurrentDragEffects();
 					return;
 				}
 			}
 			CacheCurrentDragPosition();
+			currentDragDropKeyStates = e.KeyStates;
 			CurrentHitInfos = CreateHitInfos(e);
 			// With no hit infos the state machine is not called, and the cached effects stay as
 			// they were.
