@@ -159,9 +159,9 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			return true;
 		}
 		public static bool IsRecurrenceSupported(SchedulerControl scheduler) {
-			// Recurrence is available whenever the item collection is writable, or, when it is
-			// read-only, if the data source mappings support it.
-			return !scheduler.AppointmentItems.IsReadOnly || scheduler.DataSource.AppointmentMappings.SupportsRecurrence;
+			// Recurrence is available whenever the item collection is unbound, or, when it is
+			// bound, if the data source mappings support it.
+			return !scheduler.AppointmentItems.IsBound || scheduler.DataSource.AppointmentMappings.SupportsRecurrence;
 		}
 		public static IList<AppointmentItem> CalculateConflicts(SchedulerControl scheduler, AppointmentItem sourceItem, AppointmentItem cloneItem, List<AppointmentItem> appointments = null, bool isNew = false) {
 			// Occurrences are filtered through their pattern, so an occurrence is kept or dropped
@@ -296,9 +296,9 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			return !allConflicts.Any(x => x.Any());
 		}
 		public static bool AreConflictsResolved(SchedulerControl scheduler, AppointmentItem sourceItem, AppointmentItem editItem, List<AppointmentItem> additionCheckItems, bool copy) {
-			// The copy argument does not change the result; the pair is checked the same way as an
-			// edit.
-			var allConflicts = CalcConflicts(scheduler, new AppointmentItem[] { sourceItem }, new AppointmentItem[] { editItem }, additionCheckItems);
+			// A copy leaves its original in place, so the original is kept in the checked set;
+			// otherwise the pair is checked the same way as an edit.
+			var allConflicts = CalcConflicts(scheduler, new AppointmentItem[] { sourceItem }, new AppointmentItem[] { editItem }, additionCheckItems, copy);
 			return !allConflicts.Any(x => x.Any());
 		}
 		public static bool AreConflictsResolved(SchedulerControl scheduler, AppointmentItem sourceItem, AppointmentItem cloneItem) {
