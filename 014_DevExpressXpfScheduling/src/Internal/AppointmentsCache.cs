@@ -70,10 +70,10 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		public List<AppointmentItem> GetAppointments(IEnumerable<DateTimeRange> intervals, object resourceId) {
 			var appointments = new HashSet<AppointmentItem>();
 			foreach(var interval in intervals)
-				GetAppointments(interval, resourceId).ForEach(x => appointments.Add(x));
+				GetCache(interval).GetAppointments(resourceId).ForEach(x => appointments.Add(x));
 			var result = new List<AppointmentItem>(appointments.Where(x => x.HasResource(resourceId)));
-			// Temporary items are added after the filter, so one already added by the per-range
-			// query can appear twice.
+			// Temporary items are added after the filter; the per-range cache query does not
+			// include them.
 			foreach(var item in temporaryItems)
 				if(item.HasResource(resourceId) && intervals.Any(x => DateTimeRangeHelper.HasItem(x, item)))
 					result.Add(item);
@@ -83,7 +83,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		public List<AppointmentItem> GetAppointments(IEnumerable<DateTimeRange> intervals, List<object> resourceIds) {
 			var appointments = new HashSet<AppointmentItem>();
 			foreach(var interval in intervals)
-				GetAppointments(interval).ForEach(x => appointments.Add(x));
+				GetCache(interval).GetAppointments().ForEach(x => appointments.Add(x));
 			var result = new List<AppointmentItem>(appointments.Where(x => x.HasAtLeastOneResource(resourceIds, true)));
 			foreach(var item in temporaryItems)
 				if(item.HasAtLeastOneResource(resourceIds, true) && intervals.Any(x => DateTimeRangeHelper.HasItem(x, item)))
@@ -218,9 +218,9 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 					return all.Count > 0;
 				// Any shared item counts for every resource; shared is only filled after the
 				// split, so this check sees it once SortIfNeeded has run.
+				SortIfNeeded();
 				if(shared.Count > 0)
 					return true;
-				SortIfNeeded();
 				return GetCache(resourceId).Count > 0;
 			}
 			private bool IsResourceIdEmpty(object resourceId) {
