@@ -1279,12 +1279,12 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 				else
 					cellController.SetSelection(interval);
 			}
-			int count = DragAppointments.Count;
-			// Changed appointments are read by drag index, so they must be index-aligned with
-			// DragAppointments.
+			int count = ChangedAppointments.Count;
+			// Changed appointments hold only the items actually added, so they are read in their
+			// own order rather than by drag index.
 			for(int i = 1; i < count; i++) {
-				if(ConflictedAppointments[i].Count == 0) {
-					AppointmentItem changedToContinue = ChangedAppointments[i];
+				AppointmentItem changedToContinue = ChangedAppointments[i];
+				if(changedToContinue != null) {
 					appointmentController.ContinueSelectionAppointment(changedToContinue);
 					DateTimeRange continueInterval = changedToContinue.Interval;
 					if(continueInterval != DateTimeRange.Empty)
@@ -1307,9 +1307,9 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			ResourceItem resource = layoutsHitInfoViewModel.Resource;
 			appointments.Add(ChangedAppointments[0]);
 			cellController.SetSelection(interval, resource);
-			int count = DragAppointments.Count;
+			int count = ChangedAppointments.Count;
 			for(int i = 1; i < count; i++) {
-				if(ConflictedAppointments[i].Count == 0) {
+				if(ChangedAppointments[i] != null) {
 					appointments.Add(ChangedAppointments[i]);
 					cellController.ContinueSelection(interval, false);
 				}
