@@ -49,9 +49,10 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		}
 
 		protected internal override IAppointmentLabel GetLabelByIndex(int index) {
-			// Always uses the first label item whatever the index, so LabelItems must not be
-			// empty.
-			return XtraItemConverter.CreateXtraLabel(scheduler.LabelItems[0]);
+			// Uses the label item at the index, falling back to the first one when the index is out
+			// of range, so LabelItems must not be empty.
+			int labelIndex = index >= 0 && index < scheduler.LabelItems.Count ? index : 0;
+			return XtraItemConverter.CreateXtraLabel(scheduler.LabelItems[labelIndex]);
 		}
 
 		protected internal override iCalendarContainer CreateCalendarContainer() {
