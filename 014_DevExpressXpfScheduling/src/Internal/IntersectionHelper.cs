@@ -51,11 +51,11 @@ namespace DevExpress.Xpf.Scheduling.Internal {
             }
             // With 0 or more than 2 hits the list is returned as is, deduplicated. With 1 or 2
             // hits, if the first hit is the edited item itself (or the same occurrence of the same
-            // pattern), the whole list is cleared.
+            // pattern), the hits that are the edited item are removed.
             if (intersectedAppointments.Count > 2 || intersectedAppointments.Count == 0)
                 return intersectedAppointments.Distinct().ToList();
             if (!isNew && AreTheSameAppointments(controller, intersectedAppointments[0], sourceItem))
-                intersectedAppointments.Clear();
+                intersectedAppointments.RemoveAll(a => AreTheSameAppointments(controller, a, sourceItem));
             return intersectedAppointments.Distinct().ToList();
         }
         static DateTimeRange GetAppointmentQueryInterval(AppointmentItem appt) {
@@ -368,8 +368,16 @@ namespace DevExpress.Xpf.Scheduling.Internal {
             if(x.Start.TimeOfDay.Ticks == y.Start.TimeOfDay.Ticks) return true;
             // Only times of day are compared. For example, 9:00-10:00 and 9:30-11:00 give start
             // 9:30 and end 10:00, so end > start and they overlap.
-            long start = Math.Max(x.Start.TimeOfDay.Ticks, y.Start.TimeOfDay.Ticks);
-            long end = Math.Min(x.End.TimeOfDay.Ticks, y.End.TimeOfDay.Ticks);
+            long xStart = x.Start.TimeOfDay.Ticks, xEnd = xStart + x.Duration.Ticks;
+            long yStart = y.Start.TimeOfDay.Ticks, yEnd = yStart + y.Duration.Ticks;
+            long day = TimeSpan.TicksPerDay;
+            return OverlapsByTicks(xStart, xEnd, yStart, yEnd)
+                || OverlapsByTicks(xStart + day, xEnd + day, yStart, yEnd)
+                || OverlapsByTicks(xStart, xEnd, yStart + day, yEnd + day);
+        }
+        static bool OverlapsByTicks(long xStart, long xEnd, long yStart, long yEnd) {
+            long start = Math.Max(xStart, yStart);
+            long end = Math.Min(xEnd, yEnd);
             return end > start;
         }
         abstract class RecPart {
@@ -396,10 +404,9 @@ namespace DevExpress.Xpf.Scheduling.Internal {
                 if(Period == 1 || otherPart.Period == 1)
                     return false;
                 int greatestCommonFactor = GetGreatestCommonFactor(Period, otherPart.Period);
-                // Coprime periods always meet eventually, so this returns true (disjoint) only
-                // under the greatest-common-factor rule as coded.
+                // Coprime periods always meet eventually, so they are never disjoint.
                 if(greatestCommonFactor <= 1)
-                    return true;
+                    return false;
                 // A fractional distance is rounded up before the modulo. For example, 2.5 days
                 // gives 3.
                 double startDistance = Math.Ceiling(Math.Abs(GetStartsDistance(otherPart.Start)));
