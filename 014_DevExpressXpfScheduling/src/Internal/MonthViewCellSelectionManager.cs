@@ -151,7 +151,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
             int weekNumber = daysFromVisibleStart / DaysHelper.DaysInWeek;
             // Integer division rounds toward zero, so -3 days would give week 0. The decrement
             // puts days before the visible start in week -1.
-            if (daysFromVisibleStart < 0)
+            if (daysFromVisibleStart < 0 && daysFromVisibleStart % DaysHelper.DaysInWeek != 0)
                 weekNumber--;
             return weekNumber;
         }
