@@ -23,7 +23,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			DateTime newSelectionEnd;
 			if(!View.HasLimitInterval) {
 				newSelectionEnd = GetValidDate(SelectionEnd.AddDays(diff), diff);
-				if((newSelectionEnd < minDate || maxDate < newSelectionEnd) && !continueSelection) {
+				if((newSelectionEnd < minDate || maxDate <= newSelectionEnd) && !continueSelection) {
 					int newResourceIndex = curResourceIndex + diff;
 					if(newResourceIndex >= 0 && newResourceIndex < visibleResources.Count) {
 						curResourceIndex = newResourceIndex;
@@ -38,7 +38,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 				// invalid.
 				for(;;) {
 					newSelectionEnd = GetValidDate(tempEnd.AddDays(diff), diff);
-					if(newSelectionEnd < minDate || maxDate < newSelectionEnd) {
+					if(newSelectionEnd < minDate || maxDate <= newSelectionEnd) {
 						if(!continueSelection) {
 							int newResourceIndex = curResourceIndex + diff;
 							if(newResourceIndex >= 0 && newResourceIndex < visibleResources.Count) {
