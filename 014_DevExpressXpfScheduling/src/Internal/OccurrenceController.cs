@@ -199,8 +199,11 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			while(true) {
 				isReached = true;
 				OccurrenceInfoBase<T> info = GetOccurrenceCore(number);
-				if(info != null) 
+				if(info != null) {
 					occurrenceStart = info.Start;
+					if(occurrenceStart >= intervalEnd)
+						isReached = false;
+				}
 				else {
 					occurrenceStart = calculator.CalcOccurrenceStartTime(number);
 					// A start too close to DateTime.MaxValue to add the duration is treated as out
