@@ -89,8 +89,8 @@ namespace DevExpress.Xpf.Scheduling.Internal {
             DateTime start = visibleIntervals.First().Start.Date;
             DateTime end = visibleIntervals.Last().End.Date;
             // Page moves that leave the visible weeks are cancelled instead of scrolling. The end
-            // date is compared inclusively.
-            if(selectedDate < start ||selectedDate > end)
+            // date is compared exclusively.
+            if(selectedDate < start ||selectedDate >= end)
                 return null;
             return CreateMovedSelectionCore(selectedDate, Scheduler.SelectedResource);
         }
@@ -139,7 +139,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
             int weekNumber = daysFromVisibleStart / DaysHelper.DaysInWeek;
             // Truncating division puts small negative offsets in week 0. This decrement moves days
             // before the visible start into week -1.
-            if (daysFromVisibleStart < 0)
+            if (daysFromVisibleStart < 0 && daysFromVisibleStart % DaysHelper.DaysInWeek != 0)
                 weekNumber--;
             return weekNumber;
         }
