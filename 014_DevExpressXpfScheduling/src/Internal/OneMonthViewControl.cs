@@ -128,10 +128,10 @@ namespace DevExpress.Xpf.Scheduling.Internal {
             CellHeight = CalculateCellHeight();
         }
         double CalculateCellHeight() {
-            // The height is divided by the interval's whole-day count and then by 7. For example,
-            // 840 over a 28-day interval gives 840 / 28 / 7 ≈ 4.29. The division is done in
+            // The height is divided by the interval's week count (whole-day count over 7). For example,
+            // 840 over a 28-day interval gives 840 / (28 / 7) = 210. The division is done in
             // double, so a zero-day interval yields positive infinity rather than throwing.
-            return ScrollAreaHeight / View.Scheduler.InnerVisibleIntervals.Interval.InnerDuration.Days / 7;
+            return ScrollAreaHeight / (View.Scheduler.InnerVisibleIntervals.Interval.InnerDuration.Days / 7);
         }
     }
 }
