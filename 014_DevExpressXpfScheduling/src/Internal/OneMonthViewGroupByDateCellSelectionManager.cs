@@ -21,7 +21,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			DateTime date;
 			if(!View.HasLimitInterval) {
 				date = GetValidDate(SelectionEnd.AddDays(value), value);
-				if((date < firstRangeStart || lastRangeEnd < date) && !continueSelection) {
+				if((date < firstRangeStart || lastRangeEnd <= date) && !continueSelection) {
 					int nextResourceIndex = selectedResourceIndex + value;
 					if(nextResourceIndex >= 0 && nextResourceIndex < visibleResources.Count) {
 						selectedResourceIndex = nextResourceIndex;
@@ -33,7 +33,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 				DateTime newStartTime = SelectionEnd;
 				while(true) {
 					date = GetValidDate(newStartTime.AddDays(value), value);
-					if(date < firstRangeStart || lastRangeEnd < date) {
+					if(date < firstRangeStart || lastRangeEnd <= date) {
 						if(!continueSelection) {
 							int nextResourceIndex = selectedResourceIndex + value;
 							if(nextResourceIndex >= 0 && nextResourceIndex < visibleResources.Count) {
