@@ -323,6 +323,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 					if(occurrence.Item != null)
 						owner.disposeOccurrence(occurrence.Item);
 				}
+				occurrences = null;
 			}
 			T GetOccurrenceItem(OccurrenceInfoBase<T> occurrence) {
 				if(occurrence == null)
