@@ -161,7 +161,8 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			// Scales are re-chosen only for zoom and initial updates, using the pixel scale the
 			// new viewport will have.
 			var timeScalesVisibilityChanged = scheduleScaleController.NeedToUpdateTimeSpanPerPixel && UpdateTimeScalesVisibility(CalculateNextTimeSpanPerPixel(View.ViewportInterval, newViewportInterval), newViewportInterval, newVisibleInterval);
-			if ((newVisibleInterval != View.VisibleInterval || timeScalesVisibilityChanged) && scheduleScaleController.UpdateIntervalCount(newVisibleInterval)) {
+			var intervalCountChanged = scheduleScaleController.UpdateIntervalCount(newVisibleInterval);
+			if (newVisibleInterval != View.VisibleInterval || timeScalesVisibilityChanged || intervalCountChanged) {
 				var newStart = View.GetBaseTimeScale().Floor(newVisibleInterval.Start);
 				// Setting Start under the lock stops OnStartChanged from moving the viewport
 				// again.
