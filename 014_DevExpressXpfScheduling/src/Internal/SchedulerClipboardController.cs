@@ -189,6 +189,9 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 				new CommandBinding(ApplicationCommands.Cut, OnCut, OnCanCut));
 		}
 		public static void CopyToClipboard(SchedulerControl scheduler) {
+			CopyToClipboardCore(scheduler);
+		}
+		static bool CopyToClipboardCore(SchedulerControl scheduler) {
 			DataObject obj = new DataObject();
 			var list = scheduler.SelectedAppointments.ToList();
 			var e = new SchedulerCopyingToClipboardEventArgs(list);
@@ -206,6 +209,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 				obj.SetText(aptClipboardText);
 				Clipboard.SetDataObject(obj);
 			}
+			return !e.Cancel;
 		}
 		public static void PasteFromClipboard(SchedulerControl scheduler) {
 			List<AppointmentItem> items = new List<AppointmentItem>();
@@ -234,8 +238,8 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		}
 		public static void CutToClipboard(SchedulerControl scheduler) {
 			// The copy must happen before removal, because both steps read the current selection.
-			CopyToClipboard(scheduler);
-			scheduler.RemoveAppointments(scheduler.SelectedAppointments, false);
+			if(CopyToClipboardCore(scheduler))
+				scheduler.RemoveAppointments(scheduler.SelectedAppointments, false);
 		}
 		public static bool CanCopyToClipboard(SchedulerControl scheduler) {
 			return scheduler.SelectedAppointments.Count > 0 && AppointmentItemOperationHelper.CanCopyAppointments(scheduler, scheduler.SelectedAppointments);
