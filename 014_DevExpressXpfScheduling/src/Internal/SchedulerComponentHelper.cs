@@ -7,7 +7,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		/// keeps its source.
 		/// </summary>
 		public static void InitProperty<T>(ISchedulerComponentOwner owner, DependencyProperty property, T value, bool acceptNull) where T : class, ISchedulerComponent, new() {
-			InitProperty(owner, value, acceptNull, x => ((DependencyObject)owner).SetCurrentValue(property, value));
+			InitProperty(owner, value, acceptNull, x => ((DependencyObject)owner).SetCurrentValue(property, x));
 		}
 		/// <summary>
 		/// A null value gets a fresh default when nulls are not accepted. A value already attached
