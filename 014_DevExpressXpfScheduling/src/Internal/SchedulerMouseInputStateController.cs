@@ -332,7 +332,7 @@ namespace DevExpress.Xpf.Scheduling.Internal
                                     if (canEditAppointments)
                                         allowedEffects |= DragDropEffects.Move;
                                     SwitchToInternalAppointmentDragMouseInputState(handler, state.PressedHitPoint, appointment,
-                                        allowedEffects, DragDropKeyStates.LeftMouseButton | DragDropKeyStates.ControlKey, true);
+                                        allowedEffects, DragDropKeyStates.RightMouseButton | DragDropKeyStates.ControlKey, true);
                                 }
                             }
                             else if (canEditAppointments) {
@@ -340,7 +340,7 @@ namespace DevExpress.Xpf.Scheduling.Internal
                                 if (canCopyAppointments)
                                     allowedEffects |= DragDropEffects.Copy;
                                 SwitchToInternalAppointmentDragMouseInputState(handler, state.PressedHitPoint, appointment,
-                                    allowedEffects, DragDropKeyStates.LeftMouseButton, true);
+                                    allowedEffects, DragDropKeyStates.RightMouseButton, true);
                             }
                         }
                         else
