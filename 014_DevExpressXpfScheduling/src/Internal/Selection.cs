@@ -533,8 +533,9 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 				DevExpress.XtraScheduler.Native.Exceptions.ThrowArgumentException("appointment", appointment);
 		}
 		void RemoveAppointmentFromSelection(AppointmentItem appointment) {
-			if (IndexOfSelectedAppointment(appointment) != -1)
-				selectedAppointments.Remove(appointment);
+			int index = IndexOfSelectedAppointment(appointment);
+			if (index != -1)
+				selectedAppointments.RemoveAt(index);
 			if (appointment.Type == AppointmentType.Pattern)
 				RemovePatternOccurrences(appointment);
 		}
