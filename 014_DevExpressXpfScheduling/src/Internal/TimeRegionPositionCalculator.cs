@@ -132,8 +132,10 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			}
 			if(item.ResourceIds.Count > 0) {
 				foreach(object resourceId in item.ResourceIds) {
-					// An unknown resource id returns -1 and is put on row 0, not skipped.
-					double index = Math.Max(0, view.VisibleResources.Select(x => x.Id).IndexOf(x => x.Equals(resourceId)));
+					// An unknown resource id returns -1 and is skipped.
+					double index = view.VisibleResources.Select(x => x.Id).IndexOf(x => x.Equals(resourceId));
+					if(index < 0)
+						continue;
 					retVal.Add(new CellPositionInfo(index, index + 1, startColumnPosition, endColumnPosition, CellPositionFillMode.Row));
 				}
 			}
