@@ -31,7 +31,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 				rangeToSubstructFrom = GetNextTimeRange(scale, start);
 			}
 			if(duration < rangeToSubstructFrom.Duration) {
-				return start.Add(duration);
+				return rangeToSubstructFrom.Start.Add(duration);
 			}
 			var dur = rangeToSubstructFrom.Duration;
 			while(dur < duration) {
