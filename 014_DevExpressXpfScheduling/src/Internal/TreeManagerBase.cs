@@ -148,8 +148,8 @@ namespace DevExpress.Xpf.Scheduling.Internal {
         /// first appear in Items.
         /// </summary>
         void GenerateNewGroupOnNewItem(ITreeItem item, int index) {
-            // A null group id means the item sits at the root, so no group is made for it.
-            if(item.GroupId == null) return;
+            // A null group id, or one equal to RootValue, means the item sits at the root, so no group is made for it.
+            if(item.GroupId == null || object.Equals(item.GroupId, RootValue)) return;
             if(Groups.GetById(item.GroupId) == null) {
                 object prevGroupId = Items.Take(index).Select(x => x.GroupId).Distinct().Where(x => !object.Equals(x, RootValue)).LastOrDefault();
                 ITreeGroup prevGroup = Groups.GetById(prevGroupId);
