@@ -201,9 +201,9 @@ namespace DevExpress.Xpf.Scheduling {
 			return new TimeIntervalCollection();
 		}
 		protected override System.IDisposable CreateVisibleIntervalsBinding(ObservableCollection<DateTimeRange> targetVisibleIntervals) {
-			// The bound intervals are built from the current appointments at the moment the
-			// binding is created.
-			TimeIntervalCollection intervals = VisibleIntervalsHelper.CreateAllAppointmentsIntervals(Scheduler.AppointmentItems);
+			// The binding follows the scheduler's own interval collection, which
+			// UpdateVisibleIntervals keeps in step with the appointments.
+			TimeIntervalCollection intervals = Scheduler.InnerVisibleIntervals;
 			// The one-way binding turns each TimeInterval into a DateTimeRange for the target
 			// collection; disposing the returned object ends the binding.
 			return CollectionBindingHelper.BindOneWay(targetVisibleIntervals, x => DateTimeRangeHelper.ToDateTimeRange(x), intervals);
