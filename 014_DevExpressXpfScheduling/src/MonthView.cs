@@ -404,7 +404,7 @@ namespace DevExpress.Xpf.Scheduling {
 				if(!start.DayOfWeek.IsWorkDay(workDays))
 					start = timeScale.GetNextTimeRange(start, x => x.Start.DayOfWeek.IsWorkDay(workDays)).Start;
 				DateTime end = intersection.End;
-				if(!end.DayOfWeek.IsWorkDay(workDays))
+				if(!end.AddTicks(-1).DayOfWeek.IsWorkDay(workDays))
 					end = timeScale.GetPrevTimeRange(end, x => x.Start.DayOfWeek.IsWorkDay(workDays)).End;
 				// If trimming collapses the intersection, a one-day range starting at the first
 				// work day is returned, so the result is never empty.

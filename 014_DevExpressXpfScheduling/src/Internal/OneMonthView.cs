@@ -387,7 +387,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 					intersectionStart = TimeScaleExtensions.GetNextTimeRange(timeScale, intersectionStart, (range) => DaysHelper.IsWorkDay(range.Start.DayOfWeek, workDays)).Start;
 
 				DateTime intersectionEnd = intersection.End;
-				if (!DaysHelper.IsWorkDay(intersectionEnd.DayOfWeek, workDays))
+				if (!DaysHelper.IsWorkDay(intersectionEnd.AddTicks(-1).DayOfWeek, workDays))
 					intersectionEnd = TimeScaleExtensions.GetPrevTimeRange(timeScale, intersectionEnd, (range) => DaysHelper.IsWorkDay(range.Start.DayOfWeek, workDays)).End;
 				
 				return new DateTimeRange(intersectionStart, intersectionStart < intersectionEnd ? intersectionEnd : TimeScaleExtensions.GetNextTimeRange(timeScale, intersectionStart).Start);
