@@ -359,7 +359,7 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 			childrenToAdd.Clear();
 			SortChildrenCoreCollection(ChildrenCore.OrderBy(x => ItemData.GetItemData(x).SourceIndex).ToList());
 			// A new animator is made on each pass. It only takes children that go from Collapsed
-			// to Visible, so children already shown do not fade again.
+			// or Hidden to Visible, so children already shown do not fade again.
 			var animator = ActualIsOpacityAnimationEnabled ? new OpacityAnimator(this) : null;
 			// Hidden children get z-indexes counting down from int.MaxValue. Arrange gives visible
 			// children indexes counting up from 0, so the two ranges stay apart.
@@ -381,7 +381,7 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 						child.Visibility = Visibility.Visible;
 					}
 					else {
-						if(child.Visibility == Visibility.Collapsed) {
+						if(child.Visibility != Visibility.Visible) {
 							SetOpacity(child, 0);
 							child.Visibility = Visibility.Visible;
 							animator.AddChild(child);
