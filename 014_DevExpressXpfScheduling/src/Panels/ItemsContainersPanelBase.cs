@@ -196,11 +196,11 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 		}
 		protected override Rect AfterArrangeOverride(Rect avRect) {
 			// Runs after arrangement so the reported item size reflects the final layout. It is
-			// computed from the arranged height, the horizontal scroll viewport, the minimum item
+			// computed from the arranged height, the vertical scroll viewport, the minimum item
 			// size and the auto-size flag. The value is then published before the base method
 			// continues. Until the first arrangement the property keeps its default of NaN, so
 			// consumers must treat NaN as "not yet measured".
-			ItemContainerItemActualSize = ItemsScrollPanel<TChild>.GetNormalizedCommonSize(avRect.Height, HScrollInfo.Viewport, ItemContainerItemMinSize, ItemContainerAutoSize);
+			ItemContainerItemActualSize = ItemsScrollPanel<TChild>.GetNormalizedCommonSize(avRect.Height, VScrollInfo.Viewport, ItemContainerItemMinSize, ItemContainerAutoSize);
 			return base.AfterArrangeOverride(avRect);
 		}
 		protected override void InitChildProperties(TChild child) {
