@@ -162,7 +162,7 @@ namespace DevExpress.Xpf.Scheduling.Panels {
                     // heights 30 and 50 with average 40 give q = 10 - 10 = 0.
                     case NotifyCollectionChangedAction.Replace:
                         double q = 0;
-                        for (int i = 0; i < e.OldItems.Count; i++) {
+                        for (int i = 0; i < e.OldItems.Count && e.OldStartingIndex + i < heights.Count; i++) {
                             q += initialAverageItemHeight - heights[e.OldStartingIndex + i];
                             heights[e.OldStartingIndex + i] = initialAverageItemHeight;
                         }
@@ -235,7 +235,7 @@ namespace DevExpress.Xpf.Scheduling.Panels {
                 // items becomes the estimate for every unmeasured item.
                 if (offsets.Count == 0 && heights.Count == 0) {
                     MeasureFromIndexToFillViewport(avSize, 0);
-                    initialAverageItemHeight = TotalDeterminatedHeight / ChildrenCore.Count;
+                    initialAverageItemHeight = TotalDeterminatedHeight / heights.Count;
                 }
                 else
                     MeasureFromIndexToFillViewport(avSize, NormalizeIndex(GetItemIndexFromOffset(ScrollPxOffset)));
@@ -438,11 +438,11 @@ namespace DevExpress.Xpf.Scheduling.Panels {
                         offsets[j] += delta;
                     heights[i] = h;
                     if (delta > 0) { // should resize extent
-                        // Growth above the first visible item also moves the item offset to keep
+                        // Growth above the first visible item also moves the pixel offset to keep
                         // the visible content in place.
                         if (i < FirstVisibleIndex) {
                             vOffsetLocker.DoLockedActionIfNotLocked(() => {
-                                VScrollInfo.Offset += delta;
+                                ScrollPxOffset += delta;
                             });
                         }
                         VScrollInfo.Extent = GetExtent();
@@ -571,7 +571,7 @@ namespace DevExpress.Xpf.Scheduling.Panels {
         private bool MeasureRestChildren(IndexRange rest) {
             bool increased = false;
             for (int i = rest.Start; i <= rest.End; i++) {
-                increased = increased || UpdateItemSizeAndOffset(indexToChild[i], i);
+                increased = UpdateItemSizeAndOffset(indexToChild[i], i) || increased;
             }
             return increased;
         }
