@@ -20,8 +20,8 @@ namespace DevExpress.Xpf.Scheduling.Panels {
                 .Register(x => x.View, out ViewProperty, (ViewBase)null, (d, e) => d.OnViewChanged());
         }
         void OnViewChanged() {
-            // View is dereferenced without a null check, so setting View back to null throws here.
-            CellsCalculator.View = View.TimelineView;
+            // When View is set back to null, the calculator's view is cleared as well.
+            CellsCalculator.View = View != null ? View.TimelineView : null;
         }
         /// <summary>
         /// The calculator must be invalidated after taking the new values, because its Update skips

@@ -46,8 +46,8 @@ namespace DevExpress.Xpf.Scheduling.Panels {
             return new ScheduleViewCellsGridCalculator();
         }
         void OnViewChanged() {
-            // Throws when View is set to null.
-            CellsCalculator.View = View.TimelineView;
+            // When View is set back to null, the calculator's view is cleared as well.
+            CellsCalculator.View = View != null ? View.TimelineView : null;
         }
         internal ScheduleViewCellsGridCalculator CellsCalculator {
             get { return (base.CellsCalculator as ScheduleViewCellsGridCalculator); }
