@@ -213,8 +213,10 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 		/// </summary>
 		protected override Size MeasureOverride(Size availableSize) {
 			var desiredSize = base.MeasureOverride(availableSize);
-			SetHOffset(HOffset, false);
-			SetVOffset(VOffset, false);
+			if(HScrollInfo != null)
+				SetHOffset(HOffset, false);
+			if(VScrollInfo != null)
+				SetVOffset(VOffset, false);
 			InvalidateScrollInfo();
 			return desiredSize;
 		}
