@@ -195,7 +195,7 @@ namespace DevExpress.Xpf.Scheduling.Panels {
             int i = 0;
             // A presenter for which no template applies keeps its slot and is reused by the next
             // region, so i counts only presented regions.
-            foreach(TimeRegionViewModelBase region in GetRegionsSource()) {
+            foreach(TimeRegionViewModelBase region in GetSplittedRegions()) {
                 TimeRegionContentPresenter presenter;
                 if(i < Children.Count) {
                     presenter = (TimeRegionContentPresenter)Children[i];
