@@ -45,10 +45,11 @@ namespace DevExpress.Xpf.Scheduling {
 				CheckPropertiesCompatibility("ByMonth");
 				if ((value > 0) && (value <= 12)) {
 					// The month is moved inside Start, keeping year, day and time. A day that the
-					// new month lacks makes the DateTime constructor throw; for example day 31
-					// with month 4.
+					// new month lacks becomes the last day of that month; for example day 31
+					// with month 4 becomes day 30.
+					int day = Math.Min(Info.Start.Day, DateTime.DaysInMonth(Info.Start.Year, value));
 					Info.Start = new DateTime(Info.Start.Year,
-						value, Info.Start.Day, Info.Start.Hour, Info.Start.Minute, Info.Start.Second, Info.Start.Millisecond);
+						value, day, Info.Start.Hour, Info.Start.Minute, Info.Start.Second, Info.Start.Millisecond);
 					// A periodicity of 12 on a monthly pattern repeats once a year in the chosen
 					// month.
 					Info.Periodicity = 12;
