@@ -154,10 +154,11 @@ namespace DevExpress.Xpf.Scheduling {
 		}
 		void MoveVisibleResource(ResourceItem item) {
 			int moveFromIndex = VisibleResourcesCore.IndexOf(item);
-			// The target is computed while the item is still in the list; an index one past the
-			// item's own slot after removal is tolerated by Move's semantics only when the list
-			// stays consistent.
+			// The target is computed while the item is still in the list, so an index past the
+			// item's own slot is shifted back by one to match the list after removal.
 			int moveToIndex = FindIndexVisibleResource(item);
+			if (moveToIndex > moveFromIndex)
+				moveToIndex--;
 			VisibleResourcesCore.Move(moveFromIndex, moveToIndex);
 		}
 		void ClearVisibleResources() {
