@@ -393,8 +393,10 @@ namespace DevExpress.Xpf.Scheduling {
 			ViewType? viewType = Scheduler.ActiveViewType;
 			if(!viewType.HasValue)
 				return;
-			if(viewType.Value == ViewType.ListView)
+			if(viewType.Value == ViewType.ListView) {
 				Scheduler.WindowsBehavior.ShowGotoDateWindow(Scheduler.Start.Date);
+				return;
+			}
 			// Agenda view takes its start date from its own visible interval and returns here.
 			// This way the hit-info lookup below is never used for it.
 			if(viewType.Value == ViewType.AgendaView) {
