@@ -549,12 +549,13 @@ namespace DevExpress.Xpf.Scheduling {
                 DateTime coercedStart = Internal.LimitIntervalHelper.CoerceStart(this, oldStart);
                 // The assignment happens only when coercion moved the value. This keeps the
                 // re-entrant change notification to at most one.
-                if(oldStart != coercedStart)
+                if(oldStart != coercedStart) {
                     Scheduler.Start = coercedStart;
+                    oldStart = Scheduler.Start;
+                }
             }
-            // oldStart still holds the value from before coercion. When Start was coerced, the
-            // nested call has already run the core update with the coerced value, so this call
-            // repeats it with the pre-coercion value.
+            // oldStart now holds the coerced value. When Start was coerced, the nested call has
+            // already run the core update with it, so this call repeats it with the same value.
             OnStartChangedCore(oldStart);
             AfterStartChangedCore();
             // The unlock runs on every path, including when the lock was never taken here. As a
