@@ -164,6 +164,8 @@ namespace DevExpress.Xpf.Scheduling {
 			base.OnAttached();
 			Scheduler = (SchedulerControl)Owner;
 			Scheduler.DependencyPropertyChanged += OnSchedulerDependencyPropertyChanged;
+			if(IsActive)
+				OnIsActiveChangedCore();
 		}
 		/// <summary>
 		/// Undoes OnAttached in reverse order: it unsubscribes from the scheduler's property
