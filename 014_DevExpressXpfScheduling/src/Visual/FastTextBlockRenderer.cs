@@ -95,10 +95,10 @@ namespace DevExpress.Xpf.Scheduling.Visual {
 				this.wordWrap = wordWrap;
 				this.typeface = string.IsNullOrEmpty(text) ? null : GetGlyphTypeface(fontFamily, fontStyle, fontWeight, fontStretch);
 				this.words = GetWords(this.typeface, fontSize, text, wordWrap);
-				// Empty text or a font with no glyph typeface gives null words and Size.Empty.
+				// Empty text or a font with no glyph typeface gives null words and a zero size.
 				// Measure then returns a zero size.
 				if (this.words == null)
-					return Size.Empty;
+					return new Size();
 				// Single-line size: the words' widths summed, with the tallest word's height.
 				return new Size(this.words.Sum(x => x.Width), this.words.Max(x => x.Height));
 			}
