@@ -21,9 +21,9 @@ namespace DevExpress.Xpf.Scheduling.Visual {
 			this.Direction = direction;
 		}
 		/// <summary>
-		/// Only Up and Right are forward; Down, Left and any other value count as backward.
+		/// Only Down and Right are forward; Up, Left and any other value count as backward.
 		/// </summary>
-		public bool IsForward { get { return Direction == Direction.Up || Direction == Direction.Right; } }
+		public bool IsForward { get { return Direction == Direction.Down || Direction == Direction.Right; } }
 		public Direction Direction { get; private set; }
 	}
 	public class ZoomGestureEventArgs : EventArgs {
