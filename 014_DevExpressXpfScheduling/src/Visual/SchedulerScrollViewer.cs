@@ -201,7 +201,7 @@ namespace DevExpress.Xpf.Scheduling.Visual {
 			return VScrollSnapping && !isZoomStart;
 		}
 		internal bool ShouldHScrollSnapping() {
-			return HScrollSnapping && manipulationState != null;
+			return HScrollSnapping && manipulationState == null;
 		}
 		/// <summary>
 		/// Replays a full press and release so that the edge check and the deferred-scrolling
@@ -551,8 +551,8 @@ namespace DevExpress.Xpf.Scheduling.Visual {
 		/// it waits for the tooltip initial delay.
 		/// </summary>
 		void OnVerticalScrollBarPreviewMouseDown() {
+			oldIsDeferredScrollingEnabled = IsDeferredScrollingEnabled;
 			if(IsDeferredVerticalScrollingEnabled) {
-				oldIsDeferredScrollingEnabled = IsDeferredScrollingEnabled;
 				IsDeferredScrollingEnabled = true;
 			}
 			if(ShowScrollTip) {
