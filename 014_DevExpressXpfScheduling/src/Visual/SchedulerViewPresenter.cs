@@ -190,10 +190,18 @@ namespace DevExpress.Xpf.Scheduling.Visual {
             // The handler is moved from the old scheduler to the new one. This keeps a replaced
             // scheduler from still driving updates on this panel.
             if (e.Property == SchedulerControl.SchedulerProperty) {
-                if (e.OldValue != null)
+                if (e.OldValue != null) {
                     ((SchedulerControl)e.OldValue).DependencyPropertyChanged -= OnSchedulerViewPresenterDependencyPropertyChanged;
-                if (e.NewValue != null)
+                    var oldTimeline = ((SchedulerControl)e.OldValue).ActiveView as TimelineView;
+                    if (oldTimeline != null)
+                        oldTimeline.ViewModeChanged -= TimelineViewModeChanged;
+                }
+                if (e.NewValue != null) {
                     ((SchedulerControl)e.NewValue).DependencyPropertyChanged += OnSchedulerViewPresenterDependencyPropertyChanged;
+                    var newTimeline = ((SchedulerControl)e.NewValue).ActiveView as TimelineView;
+                    if (newTimeline != null)
+                        newTimeline.ViewModeChanged += TimelineViewModeChanged;
+                }
                 Update();
             }
         }
