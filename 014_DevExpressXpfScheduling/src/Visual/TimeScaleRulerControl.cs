@@ -55,9 +55,10 @@ namespace DevExpress.Xpf.Scheduling.Visual {
 		}
 		void OnViewChanged(ViewBase oldView, ViewBase newView) {
 			if(oldView != null) {
-				// The old view's controller is read again from the view here, so it is the
-				// controller the view now returns.
-				GetScaleController(oldView).VisibleTimeScales.CollectionChanged -= OnVisibleTimeScalesCollectionChanged;
+				// The stored controller is the one the collection handler was attached to.
+				if(scaleController != null) {
+					scaleController.VisibleTimeScales.CollectionChanged -= OnVisibleTimeScalesCollectionChanged;
+				}
 				oldView.TimelineView.ViewModeChanged -= TimelineViewModeChanged;
 			}
 			if(newView != null) {
