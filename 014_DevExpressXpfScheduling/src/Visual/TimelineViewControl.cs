@@ -202,11 +202,13 @@ namespace DevExpress.Xpf.Scheduling.Visual {
 		void UpdateAppointmentsViewport() {
 			if(ScrollArea == null || View == null)
 				return;
-			// Rows that fit per resource: panel height, divided by resources per page, divided by
-			// the minimum appointment height, truncated. For example, 600 / 3 / 20 = 10.
+			// Rows that fit per resource: panel height, divided by resources per page (a single row
+			// without grouping), divided by the minimum appointment height, truncated. For example,
+			// 600 / 3 / 20 = 10.
 			// Floating-point division by zero here produces infinity or NaN before the int cast,
 			// and that does not throw.
-			AppointmentsViewport = (int)(ScrollArea.ActualHeight / View.ResourcesPerPage / View.AppointmentMinHeight);
+			double resourceRows = View.Scheduler != null && View.Scheduler.ActualGroupType == SchedulerGroupType.None ? 1d : View.ResourcesPerPage;
+			AppointmentsViewport = (int)(ScrollArea.ActualHeight / resourceRows / View.AppointmentMinHeight);
 		}
 		double CalculateCellHeight() {
 			// With no grouping there is a single row, so it takes the whole scroll area height.
