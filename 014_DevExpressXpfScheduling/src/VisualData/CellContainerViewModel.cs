@@ -198,6 +198,7 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 			InvalidateAppointments();
 		}
 		CellViewModel ICellContainerViewModel.GetSingleSelectedCell() {
+			if(cells == null) return null;
 			IEnumerable<CellViewModel> selectedCells = cells.Where(c => c.IsSelected);
 			// Returns null when no cell or more than one cell is selected.
 			if(!selectedCells.IsSingle()) return null;
