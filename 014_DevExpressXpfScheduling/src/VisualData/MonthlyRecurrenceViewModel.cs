@@ -45,9 +45,9 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 		private bool locked;
 		public RecurrenceControlWithWeekOfMonthViewModel(IRecurrenceInfo recurrenceInfo) {
 			RecurrenceInfo = recurrenceInfo;
-			// For the day groups EveryDay, WorkingDays and WeekendDays the stored week is kept;
+			// When a week of month is stored it is kept;
 			// otherwise it is derived from the recurrence start date.
-			if(recurrenceInfo.WeekDays == WeekDays.EveryDay || recurrenceInfo.WeekDays == WeekDays.WorkingDays || recurrenceInfo.WeekDays == WeekDays.WeekendDays) {
+			if(recurrenceInfo.WeekOfMonth != WeekOfMonth.None) {
 				actualWeekOfMonth = recurrenceInfo.WeekOfMonth;
 			} else {
 				actualWeekOfMonth = DateTimeHelper.GetWeekOfMonth(recurrenceInfo.Start);
