@@ -32,6 +32,7 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 			// When the appointment form is already open, saving and deleting leave the final save
 			// to that form instead of saving here.
 			IsAppointmentFormOpened = isAppointmentFormOpened || appointmentWindowViewModel.Scheduler.WindowsBehavior.OpenAppointmentWindows.Get(appointmentWindowViewModel.Appointment) != null;
+			FirstDayOfWeek = appointmentWindowViewModel.Scheduler.FirstDayOfWeek;
 			InitializeEditPattern();
 			// Works on its own copy of the interval, so edits reach the appointment window model
 			// only through ApplyRecurrence.
@@ -39,7 +40,6 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 			AvailableRecurrenceTypes = new ObservableCollection<RecurrenceType>();
 			foreach (RecurrenceType type in availableRecurrenceTypes)
 				AvailableRecurrenceTypes.Add(type);
-			FirstDayOfWeek = appointmentWindowViewModel.Scheduler.FirstDayOfWeek;
 			SaveCommand = new DelegateCommand<CancelEventArgs>(Save);
 			DeleteCommand = new DelegateCommand(Delete);
 			messageBoxService = appointmentWindowViewModel.Scheduler.MessageBoxService;
@@ -145,6 +145,8 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 		internal bool IsAppointmentFormOpened { get; set; }
 		void Save(CancelEventArgs args) {
 			ApplyRecurrence(args);
+			if (args?.Cancel == true)
+				return;
 			if (!IsAppointmentFormOpened)
 				SaveAppointment();
 		}
