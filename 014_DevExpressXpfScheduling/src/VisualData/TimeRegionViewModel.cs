@@ -22,7 +22,7 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
         protected override TimeRegionViewModelBase CloneCore() {
             return new TimeRegionViewModel(new List<CellPositionInfo>(), TimeRegion, TimeRegionOccurrence, Resource);
         }
-        DateTimeRange ISelectableInterval.Interval { get { return TimeRegion.Interval; } }
+        DateTimeRange ISelectableInterval.Interval { get { return (TimeRegionOccurrence ?? TimeRegion).Interval; } }
         ResourceItem ISelectableInterval.Resource { get { return Resource; } }
 
         /// <summary>
