@@ -81,8 +81,9 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 			return TimeZoneEngineBase.ConvertTime(baseDate + time, View.TimeZone, timeZone);
 		}
 		void OnTimeRulerPropertyChanged(object sender, PropertyChangedEventArgs e) {
-			// The interval list is not checked here, unlike the visible-intervals handler.
-			Calculate(View.InnerActualVisibleIntervals[0].Start, View.ActualVisibleTime, View.TimeScale, TimeRuler.TimeZone);
+			// The interval list is checked here, as in the visible-intervals handler.
+			if(View != null && TimeRuler != null && View.InnerActualVisibleIntervals != null && View.InnerActualVisibleIntervals.Count != 0)
+				Calculate(View.InnerActualVisibleIntervals[0].Start, View.ActualVisibleTime, View.TimeScale, TimeRuler.TimeZone);
 		}
 		void Dispose() {
 			Clear();
