@@ -259,8 +259,8 @@ namespace MELRERO.Engines.Interop.Patch
 				}
 			}
 
-			// WriteAttributeString writes each file test to the same Bulletin element. If more
-			// than one file test exists, the repeated attribute names make the writer throw on the
+			// WriteAttributeString writes the file test to the Bulletin element. Only the first file
+			// test is written, because repeated attribute names would make the writer throw on the
 			// duplicate.
 			if (reportablePatch.PatchDetectionTestResults.SummaryFileTestsResult == CollectiveTestResult.TestFailed)
 			{
@@ -275,6 +275,7 @@ namespace MELRERO.Engines.Interop.Patch
 
 					writer.WriteAttributeString("FiletestMode", XmlConvert.ToString((uint)ftr.FileTestAction));
 					writer.WriteAttributeString("FileDetection", XmlConvert.ToString((uint)ftr.PatchFileError));
+					break;
 				}
 			}
 

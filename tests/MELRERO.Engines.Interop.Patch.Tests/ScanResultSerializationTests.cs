@@ -102,5 +102,33 @@ namespace MELRERO.Engines.Interop.Patch.Tests
                 Assert.Null(bulletins[2].Attribute("PatchUid"));
             }
         }
+
+        // A failed patch with several file tests is written with its first one; the rest of the scan is not lost.
+        [Fact]
+        public void Bulletins_WithTwoFailedFileTests_ReportTheFirst()
+        {
+            using (var handles = new GCHandleHolder())
+            {
+                var fileTests = new[]
+                {
+                    new ST_FileTestResult { PatchFilePath = handles.Alloc(@"C:\app\app.dll"), PatchFileVersionNeeded = NativeVersion.Create(new Version(2, 0, 0, 0)) },
+                    new ST_FileTestResult { PatchFilePath = handles.Alloc(@"C:\app\lib.dll"), PatchFileVersionNeeded = NativeVersion.Create(new Version(3, 0, 0, 0)) },
+                };
+                var missing = new ST_ReportablePatch
+                {
+                    PatchName = handles.Alloc("Fix"),
+                    InstallStateDesc = new MELRERO.Engines.Patch.ST_InstallStateDesc { InstallState = (byte)InstallState.Missing },
+                    PatchDetectionTestResults = new MELRERO.Engines.Patch.ST_PatchDetectionTestResults
+                    {
+                        SummaryFileTestsResult = (byte)CollectiveTestResult.TestFailed,
+                        FileTestResults = NativeArray<ST_FileTestResult>.Create(handles, fileTests),
+                    },
+                };
+
+                var bulletin = SerializeProduct(handles, missing).Element("Bulletin");
+                Assert.Equal(@"C:\app\app.dll", (string)bulletin.Attribute("File"));
+                Assert.Equal("2.0.0.0", (string)bulletin.Attribute("VersionNeeded"));
+            }
+        }
     }
 }
