@@ -257,7 +257,7 @@ namespace MELRERO.Data.DbAccessLayer
                 AttemptOpen(_connection, MaxRetryAttempts);
                 // With auto-enlistment the open joins the ambient transaction, which is recorded
                 // here; it is null if none exists.
-                _tx = Transaction.Current;
+                _tx = connBuilder.Enlist ? Transaction.Current : null;
             }
             else
             {
