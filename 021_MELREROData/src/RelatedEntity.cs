@@ -111,7 +111,7 @@ namespace MELRERO.Data
         /// </summary>
         internal void MarkAdd()
         {
-            if (_actionState == RelationshipStateAction.None)
+            if (_actionState == RelationshipStateAction.None && !_isNew)
             {
                 return;
             }
