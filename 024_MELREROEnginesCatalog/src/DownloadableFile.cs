@@ -323,12 +323,22 @@ namespace MELRERO.Engines.Catalog
             {
                 if (temporaryDestination != null)
                 {
-                    // If this or the next move throws, the moved-aside copy is still deleted in
-                    // the finally block, so a failed replace can leave no file at the destination.
+                    // If the next move throws, the moved-aside copy is moved back to the
+                    // destination instead of being deleted in the finally block.
                     File.Move(destinationPath, temporaryDestination);
                 }
 
-                File.Move(sourcePath, destinationPath);
+                try
+                {
+                    File.Move(sourcePath, destinationPath);
+                }
+                catch when (temporaryDestination != null)
+                {
+                    string movedAside = temporaryDestination;
+                    temporaryDestination = null;
+                    File.Move(movedAside, destinationPath);
+                    throw;
+                }
 
                 // The destination path will inherit the ACL of its parent directory (which is
                 // the temporary path we downloaded to). We need to update the ACLs of the destination
