@@ -111,9 +111,9 @@ namespace MELRERO.Engines.Catalog
                     Directory.CreateDirectory(containerFolder);
                 }
 
-                // OpenWrite does not truncate; an existing longer file keeps its trailing bytes
+                // Create truncates an existing file, so no trailing bytes remain
                 // past the newly written content.
-                using (var outputStream = File.OpenWrite(outputFile))
+                using (var outputStream = File.Create(outputFile))
                 {
                     ExtractContentTo(metadata, outputStream);
                 }
