@@ -336,7 +336,9 @@ namespace MELRERO.Engines.Catalog
                         _status = SingleDownloadStatus.Canceled;
 
                         var error = new InvalidOperationException(string.Format(CultureInfo.CurrentCulture, Resources.InvalidContainerType_1, RemoteLocation.OriginalString));
-                        DownloadFileCompleted?.Invoke(this, new AsyncCompletedEventArgs(error, true, null));
+                        var failedArgs = new AsyncCompletedEventArgs(error, true, null);
+                        package.Fail(this, failedArgs);
+                        DownloadFileCompleted?.Invoke(this, failedArgs);
 
                         return;
                     }
@@ -594,6 +596,7 @@ namespace MELRERO.Engines.Catalog
                         }
 
                         Trace.Verbose("Package failed fallback to individual file '{0}'.", RemoteLocation);
+                        return eventArgs;
                     }
 
                     // Package archives must carry the expected signature before anything is
