@@ -130,7 +130,7 @@ namespace MELRERO.Engines.Catalog
 
 				// Hashes the same case-insensitively as Equals compares, so names differing only
 				// in case still land in one bucket.
-				return Path.GetFileName(obj.DownloadUri.ToString()).GetHashCode();
+				return StringComparer.OrdinalIgnoreCase.GetHashCode(Path.GetFileName(obj.DownloadUri.ToString()));
 			}
 		}
 
