@@ -28,7 +28,16 @@ namespace MELRERO.Engines.Catalog
 
 			var components = relativePathUri.OriginalString.Split(new char[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar }, StringSplitOptions.RemoveEmptyEntries);
 
-			return Path.Combine(new string[] { outputFolder }.Concat(components).ToArray());
+			var localPath = Path.Combine(new string[] { outputFolder }.Concat(components).ToArray());
+
+			// The resulting path must stay inside outputFolder.
+			var root = Path.GetFullPath(Path.Combine(outputFolder, ".")).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
+			if (!(Path.GetFullPath(localPath).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar).StartsWith(root, StringComparison.OrdinalIgnoreCase))
+			{
+				throw new InvalidOperationException(Resources.OnlyRelativeUriPathsSupported);
+			}
+
+			return localPath;
 		}
 	}
 }
