@@ -207,7 +207,7 @@ namespace MELRERO.Engines.Catalog
             }
 
             PackageRelationship relationship = sourcePart.GetRelationship(relationshipName);
-            return relationship.TargetUri;
+            return PackUriHelper.ResolvePartUri(sourcePart.Uri, relationship.TargetUri);
         }
 
 

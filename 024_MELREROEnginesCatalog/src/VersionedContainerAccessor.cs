@@ -242,7 +242,7 @@ namespace MELRERO.Engines.Catalog
 		{
 			// Returns an empty name when the relationship is missing. OpenPart then rejects it in
 			// its argument check instead of returning null.
-			return (sourcePart.RelationshipExists(relationshipId)) ? sourcePart.GetRelationship(relationshipId).TargetUri.OriginalString.TrimStart('/') : string.Empty;
+			return (sourcePart.RelationshipExists(relationshipId)) ? PackUriHelper.ResolvePartUri(sourcePart.Uri, sourcePart.GetRelationship(relationshipId).TargetUri).OriginalString.TrimStart('/') : string.Empty;
 		}
 
 		private PackagePart GetVersionInfoPart()
