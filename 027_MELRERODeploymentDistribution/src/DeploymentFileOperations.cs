@@ -224,9 +224,9 @@ namespace MELRERO.Deployment.Distribution
                 throw new DeploymentException(string.Format(CultureInfo.CurrentCulture, Resources.CopyFilesUnableToRenameOld_1, oldFile), moveFileException);
             }
 
-            // Stored as (backup, original) so rollback moves Item2 back to Item1 and the pair is
+            // Stored as (original, backup) so rollback moves Item2 back to Item1 and the pair is
             // reversed only in the undo step.
-            _fileRenameRollback.Add(new Tuple<string, string>(oldFile, destinationFile));
+            _fileRenameRollback.Add(new Tuple<string, string>(destinationFile, oldFile));
         }
 
         /// <summary>
