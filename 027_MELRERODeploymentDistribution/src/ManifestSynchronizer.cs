@@ -187,9 +187,8 @@ namespace MELRERO.Deployment.Distribution
             _progress = progress;
 
             _allOpsComplete = new TaskCompletionSource<bool>();
-            // Uses the same chain as the bin-and-patch run, so the patch stage still follows the
-            // bin files.
-            StartManifestDownload(FsdManifestDownStartingBinFiles);
+            // Chain for this call: manifest, then bin files, then FsdAllOperationsComplete.
+            StartManifestDownload(FsdManifestDownStartingBinFilesOnly);
             return _allOpsComplete.Task;
         }
 
@@ -365,6 +364,22 @@ namespace MELRERO.Deployment.Distribution
         private void FsdManifestDownStartingBinFiles(object sender, FileSetProgressEventArgs e)
         {
             InterimFsdOperationComplete(e, FsdManifestDownStartingBinFiles, StartBinFilesDownload);
+        }
+
+        /// <summary>
+        /// Occurs when the manifest download completes for a run that downloads only bin files.
+        /// </summary>
+        /// <param name="sender">
+        /// The sender of the event.
+        /// </param>
+        /// <param name="e">
+        /// FileSetProgressEventArgs containing data related to this event.
+        /// </param>
+        [ExcludeFromCodeCoverage]
+        private void FsdManifestDownStartingBinFilesOnly(object sender, FileSetProgressEventArgs e)
+        {
+            InterimFsdOperationComplete(e, FsdManifestDownStartingBinFilesOnly,
+                () => StartDownloadOfSelectedManifestFiles(FsdAllOperationsComplete, MakeBinFilesFileSet));
         }
 
         /// <summary>
