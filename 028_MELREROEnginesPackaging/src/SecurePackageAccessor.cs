@@ -60,6 +60,12 @@ namespace MELRERO.Engines.Packaging
          var (key, isCompressed) = FindSessionDecryptionData(partPath);
          if (key == null)
          {
+            if (_accessDataByPartPath.ContainsKey(partPath))
+            {
+               throw new InvalidOperationException(string.Format(CultureInfo.InvariantCulture,
+                  Properties.Resources.NoPartAccessDefined_1, partPath));
+            }
+
             return base.OpenPart(partPath);
          }
 
