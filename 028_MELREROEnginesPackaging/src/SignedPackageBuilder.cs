@@ -106,9 +106,9 @@ namespace MELRERO.Engines.Packaging
                 // Uses the current UTC time when the source package has no creation date.
                 createdOn = package.PackageProperties.Created ?? DateTime.UtcNow;
                 version = Version.Parse(package.PackageProperties.Version);
-                // Part names come from Uri strings, for example "/a.xml" with a leading slash,
-                // which differ from zip entry names.
-                partTyping = package.GetParts().Select(part => (part.Uri.ToString(), part.ContentType)).ToArray();
+                // Part names come from Uri strings, for example "/a.xml" with a leading slash;
+                // the slash is removed so the names match zip entry names.
+                partTyping = package.GetParts().Select(part => (part.Uri.ToString().TrimStart('/'), part.ContentType)).ToArray();
             }
 
             SignedPackageBuilder builder = null;
