@@ -675,7 +675,12 @@ namespace MELRERO.Core.Cli
         /// </summary>
         protected virtual void ClearScreen()
         {
-            // Unlike the Render methods, this does not check whether output is suppressed.
+            // Like the Render methods, this does nothing when output is suppressed.
+            if (_supressOutput)
+            {
+                return;
+            }
+
             Console.Clear();
         }
 
