@@ -89,7 +89,7 @@ namespace MELRERO.Core.Common
             
             Stream requestStream = httpWebRequest.GetRequestStream();
 
-            requestStream = this.stream;
+            this.stream.CopyTo(requestStream);
             
             requestStream.Close();
 
