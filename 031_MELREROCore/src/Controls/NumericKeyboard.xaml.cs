@@ -179,9 +179,11 @@ namespace MELRERO.Core.Controls
         /// </summary>
         private void OnBackSpace(object o)
         {
-            if (_internalNumber.Length > 0)
+            if (_internalNumber != null && _internalNumber.Length > 0)
             {
                 _internalNumber = _internalNumber.Remove(_internalNumber.Length - 1);
+                this.Text = _internalNumber;
+                Accept.RaiseCanExecuteChanged();
             }
         }
 
