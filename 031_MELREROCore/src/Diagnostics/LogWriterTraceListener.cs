@@ -226,7 +226,8 @@ namespace MELRERO.Core.Diagnostics {
                 // For app.log the pattern is "app.*", which finds the master file and its numbered
                 // siblings.
                 var searchPattern = Path.GetFileNameWithoutExtension(_fileName) + ".*";
-                var files = Directory.GetFiles(Path.GetDirectoryName(_fileName), searchPattern);
+                var directory = Path.GetDirectoryName(_fileName);
+                var files = Directory.GetFiles(string.IsNullOrEmpty(directory) ? "." : directory, searchPattern);
                 var auxTable = new SortedDictionary<int, string>();
                 var originalExtension = Path.GetExtension(_fileName);
                 foreach(var logFile in files) {
@@ -273,10 +274,12 @@ namespace MELRERO.Core.Diagnostics {
             }
             catch (IOException) {
                 _writer.Close();
+                _writer = null;
                 return false;
             }
             catch (UnauthorizedAccessException) {
                 _writer.Close();
+                _writer = null;
                 return false;
             }
         }
