@@ -218,7 +218,7 @@ namespace MELRERO.Core.Diagnostics {
             var tcs = new TaskCompletionSource<object>();
             var state = new WaitState(process, tcs, cancellationToken);
             // RegisterWaitForSingleObject can fire before SetRegistration stores its result.
-            // Unregister blocks on the registration event to cover that case.
+            // Unregister waits for the registration to be stored to cover that case.
             state.SetRegistration(
                 ThreadPool.RegisterWaitForSingleObject(
                     state.ProcessHandle,
@@ -344,15 +344,17 @@ namespace MELRERO.Core.Diagnostics {
             /// touching the registration.
             /// </summary>
             public void Dispose() {
+                CancellationTokenRegistration ctr;
                 lock (_lock) {
                     if (_disposed) {
                         return;
                     }
-                    _ctr.Dispose();
+                    ctr = _ctr;
                     _processHandle.Dispose();
                     _registrationSet.Dispose();
                     _disposed = true;
                 }
+                ctr.Dispose();
             }
 
             #endregion
@@ -366,6 +368,7 @@ namespace MELRERO.Core.Diagnostics {
                 lock (_lock) {
                     _registration = handle;
                     _registrationSet.Set();
+                    Monitor.PulseAll(_lock);
                     _ctr = _ct.Register(delegate {
                         lock (_lock) {
                             Unregister();
@@ -386,7 +389,9 @@ namespace MELRERO.Core.Diagnostics {
                     }
                     // Blocks until SetRegistration has stored the handle, in case the process
                     // exits before registration returns.
-                    _registrationSet.Wait();
+                    while (_registration == null) {
+                        Monitor.Wait(_lock);
+                    }
                     // Passing null means no wait for callbacks that are already running.
                     _registration.Unregister(null);
                 }
