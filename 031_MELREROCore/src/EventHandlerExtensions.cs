@@ -19,27 +19,27 @@ namespace MELRERO.Core
 		public static void RaiseAsync(this EventHandler handler, Object sender, EventArgs e, AsyncCallback callback, Object state)
 		{
 			var copy = handler;
-			copy?.BeginInvoke(sender, e, callback, state);
+			if (copy != null) foreach (EventHandler h in copy.GetInvocationList()) h.BeginInvoke(sender, e, callback, state);
 		}
 
 		public static void RaiseAsync(this EventHandler handler, Object sender, EventArgs e)
 		{
 			var copy = handler;
-			copy?.BeginInvoke(sender, e, null, null);
+			if (copy != null) foreach (EventHandler h in copy.GetInvocationList()) h.BeginInvoke(sender, e, null, null);
 		}
 
 		public static void RaiseAsync<TEventArgs>(this EventHandler<TEventArgs> handler, Object sender, TEventArgs e, AsyncCallback callback, Object state)
 			where TEventArgs : EventArgs
 		{
 			var copy = handler;
-			copy?.BeginInvoke(sender, e, callback, state);
+			if (copy != null) foreach (EventHandler<TEventArgs> h in copy.GetInvocationList()) h.BeginInvoke(sender, e, callback, state);
 		}
 
 		public static void RaiseAsync<TEventArgs>(this EventHandler<TEventArgs> handler, Object sender, TEventArgs e)
 			where TEventArgs : EventArgs
 		{
 			var copy = handler;
-			copy?.BeginInvoke(sender, e, null, null);
+			if (copy != null) foreach (EventHandler<TEventArgs> h in copy.GetInvocationList()) h.BeginInvoke(sender, e, null, null);
 		}
 	}
 }
