@@ -93,7 +93,7 @@ namespace MELRERO.Core.Lib
                 _list.Add(new Language() { Name = "es_MX", Title = "Spanish (MEX)", ImageURI = "Assets\\Flags\\mexico.png", SmallImageURI = "..\\Assets\\Flags\\Round\\mx.png" });
                 _list.Add(new Language() { Name = "es_US", Title = "Spanish (EU)", ImageURI = "Assets\\Flags\\spain.png", SmallImageURI = "..\\Assets\\Flags\\Round\\es.png" });
                 _list.Add(new Language() { Name = "sv_SE", Title = "Swedish", ImageURI = "Assets\\Flags\\sweden.png", SmallImageURI = "..\\Assets\\Flags\\Round\\se.png" });
-                _list.Add(new Language() { Name = "th_TH", Title = "Taiwanese", ImageURI = "Assets\\Flags\\taiwan.png", SmallImageURI = "..\\Assets\\Flags\\Round\\tw.png" });
+                _list.Add(new Language() { Name = "th_TH", Title = "Thai", ImageURI = "", SmallImageURI = "..\\Assets\\Flags\\Round\\th.png" });
                 _list.Add(new Language() { Name = "tr_TR", Title = "Turkish", ImageURI = "Assets\\Flags\\turkey.png", SmallImageURI = "..\\Assets\\Flags\\Round\\tn.png" });
                 _list.Add(new Language() { Name = "uk_UA", Title = "Ukranian", ImageURI = "", SmallImageURI = "..\\Assets\\Flags\\Round\\ua.png" });
                 _list.Add(new Language() { Name = "vi_VN", Title = "Vietnamese", ImageURI = "", SmallImageURI = "..\\Assets\\Flags\\Round\\vn.png" });
