@@ -21,7 +21,7 @@ namespace MELRERO.Core.Lib
                 
                 string pLang = lang;
                 // rate=16000 asks for audio at the sample rate that the WAV header declares below.
-                string url = "http://tts-service.example/api/tts?apikey=YOUR_API_KEY&language=" + pLang + "&text=" + text + "&voice=f&rate=16000";
+                string url = "http://tts-service.example/api/tts?apikey=YOUR_API_KEY&language=" + pLang + "&text=" + Uri.EscapeDataString(text) + "&voice=f&rate=16000";
 
                 string CurrentDir = Directory.GetCurrentDirectory();
 
@@ -64,14 +64,20 @@ namespace MELRERO.Core.Lib
             }
             catch (System.Exception ex)
             {
-                waveFile.Dispose();
-                waveFile.Close();
+                if (waveFile != null)
+                {
+                    waveFile.Dispose();
+                    waveFile.Close();
+                }
                 return false;
             }
             finally
             {
-                waveFile.Dispose();
-                waveFile.Close();
+                if (waveFile != null)
+                {
+                    waveFile.Dispose();
+                    waveFile.Close();
+                }
             }
         }
 
@@ -85,7 +91,7 @@ namespace MELRERO.Core.Lib
             {
 
                 string pLang = lang;
-                string url = "http://tts-service.example/api/tts?apikey=YOUR_API_KEY&language=" + pLang + "&text=" + text + "&voice=f&rate=16000";
+                string url = "http://tts-service.example/api/tts?apikey=YOUR_API_KEY&language=" + pLang + "&text=" + Uri.EscapeDataString(text) + "&voice=f&rate=16000";
 
                 string CurrentDir = Directory.GetCurrentDirectory();
 
@@ -123,14 +129,20 @@ namespace MELRERO.Core.Lib
             }
             catch (System.Exception ex)
             {
-                waveFile.Dispose();
-                waveFile.Close();
+                if (waveFile != null)
+                {
+                    waveFile.Dispose();
+                    waveFile.Close();
+                }
                 return false;
             }
             finally
             {
-                waveFile.Dispose();
-                waveFile.Close();
+                if (waveFile != null)
+                {
+                    waveFile.Dispose();
+                    waveFile.Close();
+                }
             }
         }
     }
