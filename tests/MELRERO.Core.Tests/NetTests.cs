@@ -44,5 +44,17 @@ namespace MELRERO.Core.Tests
             Assert.Equal("pw", ntlm.Password);
             Assert.Equal(@"CORP\bob", credentials.GetCredential(new Uri("http://proxy"), "Basic").UserName);
         }
+
+        [Fact]
+        public void ProxyCredentialsGivenToAProxyDirectlyAnswerWithTheirOwnUser()
+        {
+            var password = new SecureString();
+            foreach (char c in "pw") password.AppendChar(c);
+            ProxyCredentials.InitGlobalProxy(new ProxyCredentials(new Credential(@"CORP\bob", password.ToSecureData())));
+            var proxy = new WebProxy("http://proxy") { UseDefaultCredentials = false, Credentials = new ProxyCredentials(new Credential(@"CORP\ann", password.ToSecureData())) };
+
+            Assert.Equal("ann", proxy.Credentials.GetCredential(new Uri("http://proxy"), "NTLM").UserName);
+            Assert.Equal(@"CORP\ann", proxy.Credentials.GetCredential(new Uri("http://proxy"), "Basic").UserName);
+        }
     }
 }

@@ -42,8 +42,7 @@ namespace MELRERO.Core.Net
 		private static readonly object _defaultProxyCredsLock = new object();
 		private readonly Credential _credential;
 		/// <summary>
-		/// These are static and shared by every instance; the last InitGlobalProxy call decides
-		/// what GetCredential returns from any instance.
+		/// These are static and shared by every instance; the last InitGlobalProxy call sets them.
 		/// </summary>
 		private static NetworkCredential _networkCredentialCracked;
 		private static NetworkCredential _networkCredentialUncracked;
@@ -182,11 +181,10 @@ namespace MELRERO.Core.Net
 				case "NTLM":
 				case "KERBEROS":
 					Trace.Out().Verbose("NEGOTIATE, NTLM, KERBEROS - return cracked credentials.");
-					// These return null until InitGlobalProxy has run with non-empty credentials.
-					return _networkCredentialCracked;
+					return this.ToCrackedCredentials();
 				default:
 					Trace.Out().Verbose("{0} - return un-cracked credentials.", authType);
-					return _networkCredentialUncracked;
+					return this.ToUncrackedCredentials();
 			}
 		}
 		#endregion
@@ -215,8 +213,7 @@ namespace MELRERO.Core.Net
 				else
 				{
 					Trace.Out().Verbose("Using specific credentials.");
-					// Both cached credentials are built before the proxy is given this instance,
-					// so GetCredential never sees them unset after assignment.
+					// Both cached credentials are built before the proxy is given this instance.
 					this.CreateNetworkCredentialUncracked();
 					this.CreateNetworkCredentialCracked();
 					WebRequest.DefaultWebProxy.Credentials = this;
