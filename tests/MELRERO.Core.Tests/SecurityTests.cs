@@ -45,5 +45,17 @@ namespace MELRERO.Core.Tests
                 Assert.False(signer.VerifyData(data, signature, HashAlgorithmName.SHA256));
             }
         }
+
+        [Fact]
+        public void MessageSignedByAnotherCertificateIsRefused()
+        {
+            using (X509Certificate2 signer = Load("signer.pfx"))
+            using (X509Certificate2 other = Load("other.pfx"))
+            {
+                byte[] signed = CmsMessage.SignMessage(Encoding.UTF8.GetBytes("catalog"), other);
+                Assert.False(CmsMessage.TryVerifyMessage(signed, signer, out byte[] content));
+                Assert.Null(content);
+            }
+        }
     }
 }

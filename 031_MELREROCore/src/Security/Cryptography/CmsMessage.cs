@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Security.Cryptography;
 using System.Security.Cryptography.Pkcs;
 using System.Security.Cryptography.X509Certificates;
@@ -85,6 +86,17 @@ namespace MELRERO.Core.Security.Cryptography
             {
                 message = null;
                 return false;
+            }
+
+            // Each signer must have been verified with the supplied certificate, not an embedded one.
+            foreach (SignerInfo signerInfo in cms.SignerInfos)
+            {
+                if (signerInfo.Certificate != null &&
+                    !signerInfo.Certificate.RawData.SequenceEqual(certificate.RawData))
+                {
+                    message = null;
+                    return false;
+                }
             }
 
             // Content is handed out only after the check passes; on failure message stays null.
