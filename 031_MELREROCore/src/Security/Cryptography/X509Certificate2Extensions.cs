@@ -462,7 +462,7 @@ namespace MELRERO.Core.Security.Cryptography
         /// again.
         /// </summary>
         private bool _decoded;
-        private readonly X509ExtensionCollection _extensions = new X509ExtensionCollection();
+        private X509ExtensionCollection _extensions = new X509ExtensionCollection();
 
         /// <summary>
         ///   Initializes a new instance of the <see cref="X509RsaCertExtensionsExtension" /> class.
@@ -545,8 +545,8 @@ namespace MELRERO.Core.Security.Cryptography
         {
             base.CopyFrom(asnEncodedData);
             // The data behind any cached decode has been replaced, so the next read decodes again.
-            // Extensions already decoded remain in the collection, so decoding again adds the new
-            // ones after them.
+            // Extensions already decoded are discarded, so decoding again yields only the new ones.
+            _extensions = new X509ExtensionCollection();
             _decoded = false;
         }
 
