@@ -42,9 +42,9 @@ namespace MELRERO.Core.Security.Cryptography
             Argument.NotNullOrEmpty(filePath, nameof(filePath));
 
             uint flags = 0;
-            // Only a plain ReadOnly with no other flags set maps to read-only open-existing; any
-            // other mode without ReadWrite leaves the flags at zero.
-            if (openMode == OpenFlags.ReadOnly)
+            // ReadOnly, alone or with OpenExistingOnly or IncludeArchived, maps to read-only
+            // open-existing; any other mode without ReadWrite leaves the flags at zero.
+            if ((openMode & ~(OpenFlags.OpenExistingOnly | OpenFlags.IncludeArchived)) == OpenFlags.ReadOnly)
                 flags = ReadOnlyOpenExistingFlags;
 
             // ReadWrite overrides the flags set above; the open-existing bit is added only when
