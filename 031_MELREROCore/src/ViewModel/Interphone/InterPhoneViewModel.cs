@@ -86,6 +86,8 @@ namespace MELRERO.Core.ViewModel.Interphone
             IsEnable = false;
             IsProgress = Visibility.Visible;
             ValidateCallieNumber(_callienumber);
+            IsProgress = Visibility.Collapsed;
+            IsEnable = true;
         }
         public void ValidateCallieNumber(string callienumber)
         {
