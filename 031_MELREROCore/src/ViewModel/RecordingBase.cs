@@ -27,7 +27,7 @@ namespace MELRERO.Core.ViewModel
                 // Awaited so the wave file is opened only after this call completes.
                 await pl.PlayFile(content, lang);
                 string depyPath = System.IO.Directory.GetCurrentDirectory();
-                string wavPath = Path.Combine(depyPath + ("genWav.wav"));
+                string wavPath = Path.Combine(depyPath, "TranslationAudio", "AudioWav.wav");
                  audio = new AudioFileReader(wavPath);
                  Iplayer = new WaveOut(WaveCallbackInfo.FunctionCallback());
                 Iplayer.Init(audio);
