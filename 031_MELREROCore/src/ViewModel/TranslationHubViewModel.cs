@@ -8,7 +8,7 @@ namespace MELRERO.Core.ViewModel
     /// View model for browsing past translation conversations, tracking which list entry is
     /// selected.
     /// </summary>
-    internal class TranslationHubViewModel
+    internal class TranslationHubViewModel : INotifyPropertyChanged
     {
         /// <summary>
         /// Starts out pointing at the shared TranslationHistory.Current.
