@@ -88,7 +88,7 @@ namespace MELRERO.Core.Views.Chat
             }
             catch (Exception)
             {
-                throw;
+                MessageBox.Show("Mail could not be sent, Try again");
             }
         }
         private bool IsValidEmail(string emailAddress)
