@@ -142,7 +142,7 @@ namespace MELRERO.Core.Views.Dictation
         }
 
         /// <summary>
-        /// Runs off the UI thread; save errors are discarded.
+        /// Runs off the UI thread; save errors are reported to the user.
         /// </summary>
         private void Closemethod()
         {
@@ -150,8 +150,9 @@ namespace MELRERO.Core.Views.Dictation
             {
                 Storage.SaveDictationRecords(DictationHistory.Current.Dictations);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show("Your dictations could not be saved: " + ex.Message, "Dictation", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
