@@ -1452,13 +1452,13 @@ namespace MELRERO.Core.Views.Dictation
         {
             try
             {
-                if (speechOneClient != null)
+                if (GlobalSettings.speechOneClient != null)
                 {
-                    if (speechOneClient.remoteMicrophone != null)
+                    if (GlobalSettings.speechOneClient.remoteMicrophone != null)
                     {
-                        speechOneClient.remoteMicrophone.endCall();
+                        GlobalSettings.speechOneClient.remoteMicrophone.endCall();
                     }
-                    speechOneClient.disconnect();
+                    GlobalSettings.speechOneClient.disconnect();
                 }
             }
             catch (Exception)

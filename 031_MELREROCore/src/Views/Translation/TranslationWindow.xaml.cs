@@ -704,6 +704,8 @@ namespace MELRERO.Core.Views.Translation
             }
             catch (Exception)
             {
+                recording = false;
+                playstart = false;
             }
         }
 
@@ -826,6 +828,8 @@ namespace MELRERO.Core.Views.Translation
             }
             catch (Exception)
             {
+                recording = false;
+                playstart = false;
             }
         }
 
@@ -1240,11 +1244,13 @@ namespace MELRERO.Core.Views.Translation
                     System.Diagnostics.Process.Start("https://store.example/app/manageCart/addProduct?productId=35&subscriptionPlanId=72");
                     Close();
                 }
-                else if (!bmic)
+                else if (!recording && !bmic)
                 {
                     int waveInDevices = WaveIn.DeviceCount;
                     if (waveInDevices > 0)
                     {
+                        recording = true;
+                        playstart = true;
                         Txb_PrimaryEntry.Text = "";
                         Txb_SecondaryEntry.Text = "";
                         gridtimer1.Visibility = Visibility.Visible;
@@ -1293,6 +1299,8 @@ namespace MELRERO.Core.Views.Translation
             }
             catch (Exception)
             {
+                recording = false;
+                playstart = false;
             }
         }
         private void m_objTimer_Elapsed2(object sender, ElapsedEventArgs e)
@@ -1641,10 +1649,12 @@ namespace MELRERO.Core.Views.Translation
             {
                 Rcall.EndCall();
             }
+            bmic = false;
             gridtimerRemoteMic.Visibility = Visibility.Hidden;
         }
         private void Cancel_Button_Click(object sender, RoutedEventArgs e)
         {
+            bmic = false;
             Dialpad.Visibility = Visibility.Hidden;
         }
         private void Button_Call_Click(object sender, RoutedEventArgs e)
@@ -1666,7 +1676,12 @@ namespace MELRERO.Core.Views.Translation
                 }
 
                 Dialpad.Visibility = Visibility.Hidden;
-                ProcessRemoteMic(PhoneNumber, langCode);
+                string number = PhoneNumber;
+                Thread thr = new Thread(delegate ()
+                {
+                    ProcessRemoteMic(number, langCode);
+                });
+                thr.Start();
             }
             catch (Exception)
             {
@@ -1678,19 +1693,20 @@ namespace MELRERO.Core.Views.Translation
         private void ButtonPhoneEndCall_Click(object sender, RoutedEventArgs e)
         {
             EndPhoneCall();
+            bmic = false;
             gridtimerRemoteMic.Visibility = Visibility.Hidden;
         }
         public void EndPhoneCall()
         {
             try
             {
-                if (speechOneClient != null)
+                if (GlobalSettings.speechOneClient != null)
                 {
-                    if (speechOneClient.remoteMicrophone != null)
+                    if (GlobalSettings.speechOneClient.remoteMicrophone != null)
                     {
-                        speechOneClient.remoteMicrophone.endCall();
+                        GlobalSettings.speechOneClient.remoteMicrophone.endCall();
                     }
-                    speechOneClient.disconnect();
+                    GlobalSettings.speechOneClient.disconnect();
                 }
             }
             catch (Exception)
@@ -2233,9 +2249,9 @@ namespace MELRERO.Core.Views.Translation
                     System.Windows.MessageBox.Show("Select a language");
                     return;
                 }
-                if (speechOneClient.isOpen())
+                if (GlobalSettings.speechOneClient != null && GlobalSettings.speechOneClient.isOpen())
                 {
-                    speechOneClient.remoteMicrophone.changeLanguage(langCode);
+                    GlobalSettings.speechOneClient.remoteMicrophone.changeLanguage(langCode);
                 }
             }
             catch (Exception)
