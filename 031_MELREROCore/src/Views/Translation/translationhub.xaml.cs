@@ -161,11 +161,12 @@ namespace MELRERO.Core.Views.Translation
         {
             try
             {
-                // Any failure is swallowed and the history is simply not saved.
+                // Any failure leaves the history unsaved and is reported to the user.
                 Lib.Storage.SaveTranslationHistory(viewmodel.History.Conversations);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show("Translation history could not be saved: " + ex.Message);
             }
             
         }
