@@ -138,7 +138,12 @@ namespace MELRERO.Licensing.Common
             var bytes = new byte[entry.Length];
             using (Stream entryStream = entry.Open())
             {
-                entryStream.Read(bytes, 0, bytes.Length);
+                int offset = 0;
+                int read;
+                while (offset < bytes.Length && (read = entryStream.Read(bytes, offset, bytes.Length - offset)) > 0)
+                {
+                    offset += read;
+                }
             }
 
             return bytes;
