@@ -1,9 +1,11 @@
+using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using ILS.Common.DataModels;
 using ILS.Common.Logging;
 using MILATEC.Client.Api;
+using MILATEC.Client.Api.Mappers;
 using MILATEC.Client.Api.NodeLock;
 using MILATEC.Server.Api;
 using RefusingLicenseServer;
@@ -96,6 +98,17 @@ namespace Licensing.Tests
                 Assert.Equal(LEAStatusCode.Unauthorized, response.StatusCode);
                 Assert.Equal(1, server.Requests);
             }
+        }
+
+        [Fact]
+        public void DatesWithANegativeOffsetOfHoursAndMinutesMapToTextAndBack()
+        {
+            var date = new DateTimeOffset(2027, 1, 2, 10, 5, 9, new TimeSpan(-3, -30, 0));
+
+            string text = new DateTimeOffsetToStringConverter().Convert(date, null, null);
+
+            Assert.Equal("01/02/2027 10:05:09 -03:30", text);
+            Assert.Equal(date, new StringToDateTimeOffsetConverter().Convert(text, default(DateTimeOffset), null));
         }
     }
 }
