@@ -141,6 +141,12 @@ namespace SYVIRIO.Activation
 
         private async void BtnApplyClick(object sender, EventArgs e)
         {
+            if (_settingsData == null)
+            {
+                ActivationPresenter.ShowDatabaseNotAvailableMessage(this);
+                return;
+            }
+
             try
             {
                 StartBusyIndicator();

@@ -216,6 +216,12 @@ namespace SYVIRIO.Activation
         {
             ClearStatus();
 
+            if (_settingsData == null)
+            {
+                ActivationPresenter.ShowDatabaseNotAvailableMessage(this);
+                return;
+            }
+
             // The proxy choice comes from the settings loaded when the form was shown.
             await ActivateAsync(_settingsData.UseProxy).ConfigureAwait(true);
 

@@ -170,9 +170,14 @@ namespace SYVIRIO.Activation
         {
             ClearStatus();
 
-            // Reads UseProxy from the settings loaded in OnShownAsync, so this assumes that load
-            // succeeded; continuing on the captured context keeps the following control updates on
-            // the UI thread.
+            if (_settingsData == null)
+            {
+                ActivationPresenter.ShowDatabaseNotAvailableMessage(this);
+                return;
+            }
+
+            // Reads UseProxy from the settings loaded in OnShownAsync; continuing on the captured
+            // context keeps the following control updates on the UI thread.
             await ActivateAsync(_settingsData.UseProxy).ConfigureAwait(
                 continueOnCapturedContext: true
             );

@@ -161,6 +161,23 @@ namespace SYVIRIO.Activation.Tests
             Assert.False(CredentialController.TryLoadCredential(SccmLeaClient.LeaCredentialName, null, out _));
         }
 
+        [Fact]
+        public void WithoutTheDatabaseApplySaysThatActivationNeedsIt()
+        {
+            var databaseMessage = new List<string>();
+            Harness.Run(() =>
+            {
+                // Not shown, so the user's settings were never read, as when the database is not there.
+                using (var form = new LeaActivationForm())
+                using (Harness.AnswerDialog(Resources.ActivationRequiresDatabase, "OK", databaseMessage))
+                {
+                    Harness.Call(form, "BtnApplyClick", form, EventArgs.Empty);
+                    Harness.WaitUntil(() => databaseMessage.Count > 0);
+                }
+            });
+            Assert.NotEmpty(databaseMessage);
+        }
+
         /// <summary>
         /// The start opens the key form for a kept licence, with the user's settings as the console stores them in
         /// the database.
