@@ -246,13 +246,12 @@ namespace SYVIRIO.AutoPublish
       }
 
       IReadOnlyList<PackageInfo> updates = ApplyFilter(packageInfos, filteredPackages, revisedMetadata);
-      // Detectoids that matched are appended even when ApplyFilter already kept them, so a
-      // detectoid can appear twice in the list.
-      filteredPackages.AddRange(updates.Where((update) => update.IsDetectoid));
+      // Detectoids that matched are appended unless ApplyFilter already kept them, so a
+      // detectoid appears only once in the list.
+      filteredPackages.AddRange(updates.Where((update) => update.IsDetectoid && !filteredPackages.Contains(update)).ToList());
 
       // The difference is the number of matches left out of the list. For example, 5 matches with
-      // 3 kept gives 2 updates reported as not applied. Duplicated detectoids lower the
-      // difference, so this count can understate the missed ones.
+      // 3 kept gives 2 updates reported as not applied.
       if (updates.Count - filteredPackages.Count > 0)
       {
         Logging.WriteLog(Resources.RevisionsNotApplied);
