@@ -285,6 +285,10 @@ internal sealed class PrerequisiteUpdates
     }
 
     var sdp = PackageParser.CreateSoftwareDistributionPackage(sdpXml);
+    if (sdp is null)
+    {
+      return;
+    }
 
     foreach (var prerequisiteGroup in sdp.Prerequisites)
     {
