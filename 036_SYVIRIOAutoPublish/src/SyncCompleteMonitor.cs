@@ -166,6 +166,15 @@ namespace SYVIRIO.AutoPublish
                     {
                         break;
                     }
+
+                    if (attemptCount == 10)
+                    {
+                        // Cap the retries at a reasonable level
+                        Logging.WriteLog(Resources.MaxAttemptsReached);
+                        break;
+                    }
+
+                    Thread.Sleep(TimeSpan.FromMinutes(PropertiesController.SyncMonitorCheckIntervalMinutes));
                 }
                 catch (COMException ex)
                 {
