@@ -137,13 +137,12 @@ namespace SYVIRIO.AutoPublish
             var bundleIdsBeingDeleted = updatesToDelete.Where(update => update.IsBundle).Select(bundle => bundle.UniqueId);
             foreach (var updateToDelete in updatesToDelete.Where(update => !update.IsBundle))
             {
-                // For each bundle containing this update, any required update outside the deletion
-                // set keeps this update from being deleted.
+                // For each bundle containing this update, a bundle outside the deletion set keeps
+                // this update from being deleted.
                 var relatedBundles = updateToDelete.Update.GetRelatedUpdates(UpdateRelationship.UpdatesThatBundleThisUpdate).Cast<IUpdate>();
                 foreach (var relatedBundle in relatedBundles)
                 {
-                    var bundles = relatedBundle.GetRelatedUpdates(UpdateRelationship.UpdatesRequiredByThisUpdate).Cast<IUpdate>();
-                    if (bundles.Where(bundle => !bundleIdsBeingDeleted.Contains(bundle.Id.UpdateId)).Any())
+                    if (!bundleIdsBeingDeleted.Contains(relatedBundle.Id.UpdateId))
                     {
                         var details =
                             String.Format(

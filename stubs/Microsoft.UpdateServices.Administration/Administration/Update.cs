@@ -15,7 +15,7 @@ namespace Microsoft.UpdateServices.Administration
 
     public enum UpdateRelationship
     {
-        UpdatesBundledByThisUpdate, UpdatesThatBundleThisUpdate, UpdatesSupersededByThisUpdate, UpdatesThatSupersedeThisUpdate, UpdatesRequiredByThisUpdate,
+        UpdatesBundledByThisUpdate, UpdatesThatBundleThisUpdate, UpdatesSupersededByThisUpdate, UpdatesThatSupersedeThisUpdate,
         UpdatesSupersedingThisUpdate = UpdatesThatSupersedeThisUpdate
     }
 
@@ -188,9 +188,6 @@ namespace Microsoft.UpdateServices.Administration
                         break;
                     case UpdateRelationship.UpdatesSupersededByThisUpdate:
                         related.AddRange(others.Where(u => _package != null && _package.SupersededPackages.Contains(u.Id.UpdateId)));
-                        break;
-                    case UpdateRelationship.UpdatesRequiredByThisUpdate:
-                        // The stand-in's packages hold no prerequisites, so nothing is required.
                         break;
                     default:
                         related.AddRange(others.Where(u => u._package.SupersededPackages.Contains(Id.UpdateId)));
