@@ -214,7 +214,7 @@ namespace SYVIRIO.AutoPublish
 
 			if (newPublicationContent != null)
 			{
-				if ((publicationContent.Manifest?.CustomScriptData.IsDirty ?? false) && _templateLookup.GetAssociatedTemplate(packageId) != null)
+				if ((publicationContent.Manifest?.CustomScriptData?.IsDirty ?? false) && _templateLookup.GetAssociatedTemplate(packageId) != null)
 				{
 					Logging.WriteLog(Properties.Resources.CannotApplyTemplateToEditedUpdate);
 					packagesToSkip.Add(packageId);
