@@ -347,7 +347,8 @@ namespace SYVIRIO.Categories {
                 }
             }
             else {
-                var products = _categories.Where(item => item.CategoryType == CategoryType.Product && item.Company == parentCategory.Company);
+                var products = _categories.Where(item => item.CategoryType == CategoryType.Product && item.Company == parentCategory.Company
+                    && !parentNode.Nodes.Cast<TreeNode>().Any(familyNode => familyNode.Nodes.Cast<TreeNode>().Any(productNode => productNode.Tag == item)));
 
                 foreach (var product in products) {
                     var productNode = CreateTreeNode(product, checkSynchronized);
@@ -380,8 +381,8 @@ namespace SYVIRIO.Categories {
                     foreach (var vendor in vendors) {
                         var vendorNode = CreateTreeNode(vendor, checkSynchronized);
                         rootNode.Nodes.Add(vendorNode);
-                        // Products are added under each family and also directly under the vendor,
-                        // because PopulateProducts on a vendor node selects by Company.
+                        // Products are added under each family, and products of the vendor's Company
+                        // that are not already under a family are added directly under the vendor.
                         PopulateProductFamilies(vendorNode, checkSynchronized);
 
                         PopulateProducts(vendorNode, checkSynchronized);
