@@ -210,7 +210,8 @@ namespace SYVIRIO.ConfigurationChecker
 
         /// <summary>
         /// Returns the names of groups on the WSUS server that match "*WSUS*", and whether the
-        /// lookup worked. A COM error reports this check as Fail. An access-denied error only logs.
+        /// lookup worked. A COM error reports this check as Fail. An access-denied error reports it
+        /// as a Warning.
         /// In both cases the flag is false and the caller stops the group checks.
         /// </summary>
         private (IList<string>, bool) GetGroupsContainingWsus(string description)
@@ -225,6 +226,7 @@ namespace SYVIRIO.ConfigurationChecker
             catch (UnauthorizedAccessException ex)
             {
                 Logging.WriteLog(ex.Message);
+                EndCheck(CheckStatus.Warning, description, Properties.Resources.Warning_CannotReadSecurityDatabase);
             }
             catch (COMException comException)
             {
@@ -730,7 +732,7 @@ namespace SYVIRIO.ConfigurationChecker
         /// <summary>
         /// Passes only when the manifest request succeeds and a single read of the response returns
         /// the full 1000-byte buffer. A shorter first read counts as failure. Only
-        /// HttpRequestException is caught here.
+        /// HttpRequestException and a timed-out request are caught here.
         /// </summary>
         private async Task RunRemoteManifestCheckAsync()
         {
@@ -758,6 +760,11 @@ namespace SYVIRIO.ConfigurationChecker
             {
                 success = false;
                 Logging.WriteExceptionAndInnerExceptions(ex);
+            }
+            catch (TaskCanceledException timeoutException)
+            {
+                success = false;
+                Logging.WriteExceptionAndInnerExceptions(timeoutException);
             }
             if (!success)
             {
