@@ -54,7 +54,7 @@ namespace SYVIRIO.Controllers.Alerts
             Alert alert = await GetAlertByIdAsync(id, cancellationToken).ConfigureAwait(true);
             // Only an enabled alert that is currently active is cleared; in every other case the
             // call has no effect. The change stays in memory until a save.
-            if (alert.IsEnabled && alert.IsActive)
+            if (alert != null && alert.IsEnabled && alert.IsActive)
             {
                 alert.IsActive = false;
             }
@@ -203,6 +203,11 @@ namespace SYVIRIO.Controllers.Alerts
             {
                 // A null details value is stored as an empty string.
                 alert = await GetAlertByIdAsync(id, cancellationToken).ConfigureAwait(false);
+                if (alert == null)
+                {
+                    Logging.WriteLog(Resources.NoSuchAlertExists_1, id);
+                    return;
+                }
                 await alert.AddEventAsync(eventId, triggered, null, details ?? string.Empty, cancellationToken).ConfigureAwait(false);
             }
             catch (Exception error) when (error is DatabaseFrameworkException || error is DataException || error is VersionException || error is OperationCanceledException)
@@ -267,6 +272,11 @@ namespace SYVIRIO.Controllers.Alerts
             try
             {
                 alert = await GetAlertByIdAsync(id, cancellationToken).ConfigureAwait(false);
+                if (alert == null)
+                {
+                    Logging.WriteLog(Resources.NoSuchAlertExists_1, id);
+                    return;
+                }
                 await alert.AddPublicationEventAsync(eventId, triggered, null, alertDescription, taskName, taskType, cveIds, cancellationToken).ConfigureAwait(false);
             }
             catch (Exception error) when (error is DatabaseFrameworkException || error is DataException || error is VersionException || error is OperationCanceledException)
