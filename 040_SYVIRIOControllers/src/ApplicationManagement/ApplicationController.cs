@@ -458,6 +458,7 @@ namespace SYVIRIO.Controllers.ApplicationManagement
                         // Database rows are removed only once the app is in neither system.
                         await repository.DeleteByIdIncludeIntuneAsync(application.ApplicationId, cancellationToken)
                             .ConfigureAwait(false);
+                        requiresSave.RemoveAll(item => ReferenceEquals(item, application));
                     }
                 }
 
