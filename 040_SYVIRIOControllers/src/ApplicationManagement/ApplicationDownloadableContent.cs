@@ -87,7 +87,7 @@ internal sealed class ApplicationDownloadableContent
                var directory = Directory.CreateDirectory( ContentLocation );
                fileStream.Seek( 0, SeekOrigin.Begin );
                var destinationPath = Path.Combine( ContentLocation, Filename );
-               using ( var destinationStream = File.OpenWrite( destinationPath ) )
+               using ( var destinationStream = File.Create( destinationPath ) )
                {
                   await fileStream.CopyToAsync( destinationStream ).ConfigureAwait( false );
                }
@@ -165,7 +165,7 @@ internal sealed class ApplicationDownloadableContent
          }
 
          var destinationPath = Path.Combine( ContentLocation, Filename );
-         using var destinationStream = File.OpenWrite( destinationPath );
+         using var destinationStream = File.Create( destinationPath );
          await httpStream.CopyToAsync( destinationStream ).ConfigureAwait( false );
       }
       catch ( Exception e ) when ( e is HttpRequestException or UnauthorizedAccessException or IOException )
