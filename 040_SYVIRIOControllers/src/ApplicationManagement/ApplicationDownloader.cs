@@ -42,7 +42,7 @@ public sealed class ApplicationDownloader
             // Applications are handled one at a time. Each one moves to Downloading, and the
             // finally block always moves it on to FinishedDownloading or FailedDownloading.
             await ApplicationController.SetStatusAsync(application, ImportStatus.Downloading, cancellationToken).ConfigureAwait(false);
-            var success = true;
+            var success = false;
             try
             {
                 success = await DownloadInstallersAsync(application, runDisconnected, cancellationToken).ConfigureAwait(false);
