@@ -175,7 +175,7 @@ public static class ApplicationParser
          Logging.WriteLog( Resources.CouldNotOpenApplicationsCatalog );
          Logging.WriteLog( e );
       }
-      catch ( Exception e ) when ( e.IsRecoverable() || e is OperationCanceledException )
+      catch ( Exception e ) when ( e.IsRecoverable() && e is not OperationCanceledException )
       {
          Logging.WriteLog( Resources.CouldNotRetrieveImportedInformation );
          Logging.WriteLog( e );
