@@ -180,7 +180,7 @@ namespace Microsoft.Graph
         {
         }
 
-        /// <summary>The first page of the collection.</summary>
+        /// <summary>A page of the collection; where the answer names a next page, the page's NextPageRequest asks for it.</summary>
         public async Task<TPage> GetAsync()
         {
             var page = new TPage();
@@ -188,6 +188,11 @@ namespace Microsoft.Graph
             foreach (var item in answer?.Value ?? new List<T>())
             {
                 page.Add(item);
+            }
+
+            if (page is CollectionPage<T> collectionPage && !string.IsNullOrEmpty(answer?.NextLink))
+            {
+                collectionPage.NextPageRequest = new CollectionRequest<T, CollectionPage<T>>(answer.NextLink, Client);
             }
 
             return page;
@@ -199,6 +204,9 @@ namespace Microsoft.Graph
     internal sealed class CollectionResponse<T>
     {
         public List<T> Value { get; set; }
+
+        [JsonProperty("@odata.nextLink")]
+        public string NextLink { get; set; }
     }
 
     public class EntityRequestBuilder<T> : BaseRequestBuilder
@@ -222,6 +230,8 @@ namespace Microsoft.Graph
 
     public class CollectionPage<T> : List<T>
     {
+        /// <summary>The request for the next page, or null on the last one.</summary>
+        public CollectionRequest<T, CollectionPage<T>> NextPageRequest { get; internal set; }
     }
 
     /// <summary>Reads a mobile app as the kind that its "@odata.type" names.</summary>

@@ -133,8 +133,15 @@ namespace SYVIRIO.Controllers.ApplicationManagement.Intune
         {
             try
             {
-                // Only the first page of results is read here.
-                var mobileApps = await _graphClient.DeviceAppManagement.MobileApps.Request().GetAsync().ConfigureAwait(false);
+                // Every page of results is read here.
+                var mobileAppsPage = await _graphClient.DeviceAppManagement.MobileApps.Request().GetAsync().ConfigureAwait(false);
+                var mobileApps = new List<MobileApp>(mobileAppsPage);
+
+                while (mobileAppsPage.NextPageRequest != null)
+                {
+                    mobileAppsPage = await mobileAppsPage.NextPageRequest.GetAsync().ConfigureAwait(false);
+                    mobileApps.AddRange(mobileAppsPage);
+                }
 
                 // Only Win32 line-of-business apps are returned; this exact ordinal OData type
                 // match filters out every other app type.
@@ -150,9 +157,16 @@ namespace SYVIRIO.Controllers.ApplicationManagement.Intune
         {
             try
             {
-                var groups = await _graphClient.Groups.Request().GetAsync().ConfigureAwait(false);
+                var groupsPage = await _graphClient.Groups.Request().GetAsync().ConfigureAwait(false);
+                var groups = new List<Group>(groupsPage);
 
-                // ToDictionary throws if two groups share a display name. Only the first page that
+                while (groupsPage.NextPageRequest != null)
+                {
+                    groupsPage = await groupsPage.NextPageRequest.GetAsync().ConfigureAwait(false);
+                    groups.AddRange(groupsPage);
+                }
+
+                // ToDictionary throws if two groups share a display name. Every page that
                 // GetAsync returns is read.
                 return groups.ToDictionary(item => item.DisplayName, item => item.Id);
             }
