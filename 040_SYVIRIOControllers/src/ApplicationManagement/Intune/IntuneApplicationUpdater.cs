@@ -41,18 +41,18 @@ namespace SYVIRIO.Controllers.ApplicationManagement.Intune
             }
         }
 
-        private Task CreateNewAsync(ApplicationData applicationData, CancellationToken cancellationToken)
+        private async Task CreateNewAsync(ApplicationData applicationData, CancellationToken cancellationToken)
         {
             var importer = new IntuneApplicationImporter(_connection);
             try
             {
-                return importer.CreateApplicationsAsync(applicationData, cancellationToken);
+                await importer.CreateApplicationsAsync(applicationData, cancellationToken).ConfigureAwait(false);
             }
             catch (ApplicationParsingException exception)
             {
                 Logging.WriteLog(Properties.Resources.FailedToUpdateApplication_1, applicationData.Name);
                 Logging.WriteLog(exception.Message);
-                return Task.CompletedTask;
+                return;
             }
         }
 
