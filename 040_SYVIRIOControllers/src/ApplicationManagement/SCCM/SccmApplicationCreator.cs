@@ -252,7 +252,7 @@ namespace SYVIRIO.Controllers.ApplicationManagement.SCCM
         {
             // An ExitCodes element is mandatory. Entries missing Code or Class are skipped
             // silently, and an empty list is allowed.
-            if (!xml.ReadToFollowing("ExitCodes"))
+            if (!xml.IsOnElement("ExitCodes") && !xml.ReadToFollowing("ExitCodes"))
             {
                 throw new ApplicationParsingException(Resources.ErrorParseExitCodes);
             }
