@@ -10,6 +10,7 @@ using Microsoft.Graph;
 using SYVIRIO.Controllers.ApplicationManagement;
 using SYVIRIO.Controllers.DatabaseSchema;
 using SYVIRIO.Controllers.ApplicationManagement.Intune;
+using SYVIRIO.Tests;
 using Xunit;
 
 namespace SYVIRIO.Controllers.Tests
@@ -92,6 +93,67 @@ namespace SYVIRIO.Controllers.Tests
             var port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
             return port;
+        }
+
+        /// <summary>
+        /// With the database there, the import goes on into the site: a deployment type in the ordinary Normal
+        /// interaction mode, whose exit codes follow the uninstall setting, is created on the site stand-in.
+        /// </summary>
+        [Fact]
+        public async Task ApplicationIsImportedIntoTheSite()
+        {
+            var content = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "apps-" + Guid.NewGuid().ToString("N"))).FullName;
+            var installer = Encoding.ASCII.GetBytes("MZ viewer setup");
+            using (new TestDatabase())
+            using (var server = new HttpListener())
+            {
+                var port = FreePort();
+                server.Prefixes.Add($"http://127.0.0.1:{port}/");
+                server.Start();
+                var serving = Task.Run(async () =>
+                {
+                    while (server.IsListening)
+                    {
+                        var context = await server.GetContextAsync();
+                        context.Response.ContentLength64 = installer.Length;
+                        await context.Response.OutputStream.WriteAsync(installer, 0, installer.Length);
+                        context.Response.Close();
+                    }
+                });
+                try
+                {
+                    string digest;
+                    using (var sha1 = System.Security.Cryptography.SHA1.Create())
+                    {
+                        digest = Convert.ToBase64String(sha1.ComputeHash(installer));
+                    }
+
+                    var xml = $@"<Application Id=""{Guid.NewGuid()}"" Title=""Viewer"" Version=""3.1"" Language=""en-US"" Vendor=""Acme"">
+  <DownloadUrls><DownloadUrl Name=""Viewer x64"" Id=""1"" Filename=""setup.exe"" Digest=""{digest}"" Architectures=""x64"" Url=""http://127.0.0.1:{port}/setup.exe"" /></DownloadUrls>
+  <RequirementReferences />
+  <DeploymentType><Title>Viewer x64</Title><InstallAction><Args><Arg Name=""UserInteractionMode"">Normal</Arg></Args></InstallAction>
+    <DetectionMethod>Script</DetectionMethod><DetectionScript Language=""PowerShell"" RunAs32Bit=""true"">Test-Path C:\Viewer</DetectionScript>
+    <InstallCommandLine>setup.exe /quiet</InstallCommandLine><UninstallCommandLine>setup.exe /uninstall</UninstallCommandLine>
+    <UninstallSetting>SameAsInstall</UninstallSetting><ExitCodes><ExitCode Code=""0"" Class=""Success"" /></ExitCodes></DeploymentType>
+</Application>";
+                    var application = await ApplicationData.ParseApplicationAsync(System.Xml.XmlReader.Create(new StringReader(xml)));
+                    application.ContentFolder = content;
+
+                    using (var controller = new ApplicationController("import.site.local", null))
+                    {
+                        Assert.Equal(ReturnCode.Success,
+                            await controller.ImportApplicationsAsync(new[] { application }, AssignmentOption.None, null, false, CancellationToken.None));
+                    }
+
+                    Assert.Equal(ImportStatus.SuccessConfigManager, application.Status);
+                    Assert.Equal("3.1", application.SccmImportedVersion);
+                }
+                finally
+                {
+                    server.Stop();
+                    Directory.Delete(content, true);
+                }
+            }
         }
 
         [Fact]

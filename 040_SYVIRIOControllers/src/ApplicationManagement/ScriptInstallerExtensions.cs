@@ -315,10 +315,9 @@ namespace SYVIRIO.Controllers.ApplicationManagement
             // Language is read before the content, because reading the content moves the reader
             // off this element's attributes.
             string language = xml.GetAttribute("Language");
-            string source = xml.ReadElementContentAsString().Trim();
-            // RunAs32Bit is read after the content, so it comes from wherever the reader now sits;
-            // an absent value becomes false.
+            // RunAs32Bit is also read before the content; an absent value becomes false.
             bool? runAs32Bit = xml.GetOptionalAttributeAsBoolean("RunAs32Bit");
+            string source = xml.ReadElementContentAsString().Trim();
             return new Script
             {
                 Language = language,
@@ -388,6 +387,8 @@ namespace SYVIRIO.Controllers.ApplicationManagement
                     return UserInteractionMode.Maximized;
                 case "Minimized":
                     return UserInteractionMode.Minimized;
+                case "Normal":
+                    return UserInteractionMode.Normal;
             }
 
             throw new ApplicationParsingException(Properties.Resources.ErrorParseInstall);
