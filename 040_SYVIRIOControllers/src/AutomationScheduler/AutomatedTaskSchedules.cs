@@ -86,9 +86,9 @@ namespace SYVIRIO.Controllers.AutomationScheduler
                     weekDays = (CalendarWeekDays)schedule.DaysOfWeek;
                     break;
                 case IntervalType.DailyOnSpecifiedDays:
-                    // Periodicity stays 0 for the weekly case, unlike the monthly cases, which set
-                    // it to 1.
+                    // Periodicity is 1 for the weekly case, as for the monthly cases.
                     recurrenceType = CalendarRecurrenceType.Weekly;
+                    periodicity = 1;
                     weekDays = (CalendarWeekDays)schedule.DaysOfWeek;
                     break;
             }
