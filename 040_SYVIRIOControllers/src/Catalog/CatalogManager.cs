@@ -185,7 +185,7 @@ namespace SYVIRIO.Controllers.Catalog
                     AddOemPublishingContent(oemPackages, _catalogViewModel.UpdatesCatalog, publishingContent);
                 }
             }
-            catch (InvalidOperationException e)
+            catch (Exception e)
             {
                 // A corrupt SDP makes the whole lookup return null, not a partial dictionary.
                 Logging.WriteLog(Properties.Resources.ErrorRetrievingData_2, e.Message, e.InnerException?.Message ?? string.Empty);
@@ -205,9 +205,8 @@ namespace SYVIRIO.Controllers.Catalog
 
             var cat = new CatalogAccessor(settingsData.CatalogFilePath);
             var publishingContent = GetPublishingContent(packageInfo.CatalogId, packageInfo.PackageId, cat);
-            // Keyed by UniqueId even though the lookup was made by PackageId; a missing key throws
-            // KeyNotFoundException.
-            return publishingContent != null ? PackageParser.CreateSoftwareDistributionPackage(publishingContent[packageInfo.UniqueId].SdpXml) : null;
+            // Keyed by PackageId, matching the id the lookup was made with.
+            return publishingContent != null ? PackageParser.CreateSoftwareDistributionPackage(publishingContent[packageInfo.PackageId].SdpXml) : null;
         }
 
         public static Task<ISet<Guid>> PopulateTemplatesAsync(CancellationToken cancellationToken)
