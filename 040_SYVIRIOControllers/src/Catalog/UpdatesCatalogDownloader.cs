@@ -359,6 +359,14 @@ namespace SYVIRIO.Controllers.Catalog
                         Logging.WriteLog(Properties.Resources.SuccessfullyDownloaded_1, updatesCatalog.OriginUri.OriginalString);
                         return true;
                     }
+                    catch (OperationCanceledException e)
+                    {
+                        eventArgs.ProgressPercentage = 100;
+                        Logging.WriteLog(e.Message);
+                        eventArgs.ErrorDetails += e.Message;
+                        progress?.Report(eventArgs);
+                        return false;
+                    }
                     catch (AggregateException e)
                     {
                         eventArgs.ProgressPercentage = 100;
