@@ -254,10 +254,12 @@ namespace SYVIRIO.Controllers
 
                         ex = ex.InnerException;
                     }
+
+                    return DatabaseState.Error;
                 }
 
-                // Other framework errors are swallowed above and leave the list null, so they are
-                // reported as NoVersions as well.
+                // Other framework errors are reported as Error above; a null or empty list is
+                // reported as NoVersions.
                 if (versionsInDatabase == null || !versionsInDatabase.Any())
                 {
                     throw new VersionNotFoundException();
@@ -313,6 +315,8 @@ namespace SYVIRIO.Controllers
 
                         ex = ex.InnerException;
                     }
+
+                    return DatabaseState.Error;
                 }
 
                 if (versionsInDatabase == null || !versionsInDatabase.Any())
