@@ -92,6 +92,30 @@ namespace SYVIRIO.Controllers.Tests
             }
         }
 
+        /// <summary>
+        /// Automatic deployment rules in the calendar: one every three months on the day after the last Tuesday
+        /// (from 5 January 2026, 22:00, for an hour), and one with no schedule, shown once at its last run.
+        /// </summary>
+        [Fact]
+        public void AutomaticDeploymentsAreShownAtTheirDates()
+        {
+            var connection = Connect("rules.site.local");
+            using (var query = new WqlQuery(connection.ServerName))
+            {
+                Put(query, "SMS_AutoDeployment", ("Name", "Quarterly"), ("Schedule", "02C51E0008333040"), ("AutoDeploymentEnabled", true));
+                Put(query, "SMS_AutoDeployment", ("Name", "Once"), ("Schedule", string.Empty), ("LastRunTime", "20260302093000.000000+000"), ("AutoDeploymentEnabled", true));
+            }
+
+            var appointments = DeploymentSchedules.PopulateScheduledDeployments(_factory, connection);
+
+            var quarterly = appointments.Where(item => item.Subject == "Quarterly").ToArray();
+            Assert.Equal(new[] { new DateTime(2026, 1, 28, 22, 0, 0), new DateTime(2026, 4, 29, 22, 0, 0), new DateTime(2026, 7, 29, 22, 0, 0) },
+                quarterly.Take(3).Select(item => item.Start));
+            Assert.All(quarterly, item => Assert.Equal(TimeSpan.FromHours(1), item.End - item.Start));
+            var once = appointments.Single(item => item.Subject == "Once");
+            Assert.Equal((new DateTime(2026, 3, 2, 9, 30, 0), new DateTime(2026, 3, 2, 9, 30, 0)), (once.Start, once.End));
+        }
+
         private static ISccmConnection Connect(string serverName)
         {
             var connection = new SccmConnectionFactory().GetSccmConnection();

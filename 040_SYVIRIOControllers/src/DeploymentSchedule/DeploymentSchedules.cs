@@ -103,9 +103,10 @@ namespace SYVIRIO.Controllers.DeploymentSchedule
 
         private static AppointmentInfo[] BuildAppointmentDeployment(AppointmentInfo appointment, string? schedule)
         {
-            // The result runs from the parsed schedule date to the parent's Start, and LabelId 2
+            // The result starts and ends at the parsed schedule date, and LabelId 2
             // marks it apart from the parent's label 1.
-            return new[] { new AppointmentInfo(AppointmentInfoType.Normal) { Start = ParseDeploymentStart(schedule), End = appointment.Start, Subject = appointment.Subject, Description = appointment.Description, LabelId = 2 } };
+            var start = ParseDeploymentStart(schedule);
+            return new[] { new AppointmentInfo(AppointmentInfoType.Normal) { Start = start, End = start, Subject = appointment.Subject, Description = appointment.Description, LabelId = 2 } };
         }
 
         private static void BuildAppointmentRecurInterval(AppointmentInfo appointment, string binaryRecurrence)
@@ -354,9 +355,16 @@ namespace SYVIRIO.Controllers.DeploymentSchedule
             if (dayOfWeek > weekDay)
                 diff += 7 - dayOfWeek + weekDay;
 
-            // Week 0, used for the last week, gives -7 here, which moves into the previous month
-            // and then falls back to the last day of that month.
-            diff += 7 * (week - 1);
+            // Week 0, used for the last week, takes the fifth occurrence when it is still in this
+            // month, else the fourth.
+            if (week == 0)
+            {
+                diff += 7 * 4;
+                if (next.AddDays(diff).Month != date.Month)
+                    diff -= 7;
+            }
+            else
+                diff += 7 * (week - 1);
             diff += offset;
 
             next = next.AddDays(diff);
