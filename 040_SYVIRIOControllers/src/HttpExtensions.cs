@@ -56,10 +56,11 @@ namespace SYVIRIO.Controllers
                 {
                     var ftpRequest = (FtpWebRequest)WebRequest.Create(uri);
                     ftpRequest.Method = WebRequestMethods.Ftp.GetDateTimestamp;
-                    // This FTP call blocks, the response is not disposed, and the timestamp is
-                    // assumed to be UTC already.
-                    var ftpResponse = (FtpWebResponse)ftpRequest.GetResponse();
-                    return DateTime.SpecifyKind(ftpResponse.LastModified, DateTimeKind.Utc);
+                    // This FTP call blocks, and the timestamp is assumed to be UTC already.
+                    using (var ftpResponse = (FtpWebResponse)ftpRequest.GetResponse())
+                    {
+                        return DateTime.SpecifyKind(ftpResponse.LastModified, DateTimeKind.Utc);
+                    }
                 }
 
                 Logging.WriteLog(Resources.UnsupportedScheme_1, uri.Scheme);
