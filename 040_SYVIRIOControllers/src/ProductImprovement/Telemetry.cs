@@ -174,7 +174,7 @@ namespace SYVIRIO.Controllers.ProductImprovement
 
 			// The name must match the key that was stored at start exactly (ordinal comparison).
 			// If nothing matches, this does nothing.
-			DefaultClient.StopOperation ( operationName );
+			DefaultClient.StopOperation ( $"action.{operationName}" );
 		} // TraceOperationStop
 		/// <summary>
 		///		Allows to track a page being viewed by the user.
