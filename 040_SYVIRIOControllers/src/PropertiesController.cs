@@ -259,6 +259,7 @@ namespace SYVIRIO.Controllers
 			// SecurityIdentifier throws on a string that is not a valid SID, after _runAsSid has
 			// already been set.
 			_profileStorage = ProfileStorage.Create(new SecurityIdentifier(userSid));
+			_dataFilesLocation = _profileStorage.UserDataFolder;
 
 			Logging.SetLoggingConfiguration(LoggingConfiguration.Create());
 		}
