@@ -30,9 +30,14 @@ namespace SYVIRIO.Controllers.SmartFilter
 
             // The rule value is always passed as a string constant, so SearchMethods needs an
             // overload taking (property type, string).
-            return Expression.Lambda<Func<TData, bool>>(
-                CombineExpression(Expression.Property(paramInstance, propertyInfo), condType,
-                    Expression.Constant(value, typeof(string))), paramInstance).Compile();
+            var body = CombineExpression(Expression.Property(paramInstance, propertyInfo), condType,
+                Expression.Constant(value, typeof(string)));
+            if (body == null)
+            {
+                return null;
+            }
+
+            return Expression.Lambda<Func<TData, bool>>(body, paramInstance).Compile();
         }
 
         private static Expression CombineExpression(Expression left, Filter condType, Expression right)
