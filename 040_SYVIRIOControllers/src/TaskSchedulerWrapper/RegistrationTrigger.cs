@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Xml;
 using TaskSchd.Interop;
 
 namespace SYVIRIO.Controllers.TaskSchedulerWrapper
@@ -24,14 +25,14 @@ namespace SYVIRIO.Controllers.TaskSchedulerWrapper
     {
       get
       {
-        // The stored delay is parsed as a date and time, and parsing throws when no delay is set.
-        return DateTime.Parse(_trigger.Delay, CultureInfo.InvariantCulture.DateTimeFormat);
+        // The stored delay is parsed as a duration and returned as ticks from DateTime.MinValue, and parsing throws when no delay is set.
+        return new DateTime(XmlConvert.ToTimeSpan(_trigger.Delay).Ticks);
       }
 
       set
       {
-        // The setter writes the round-trip date format.
-        _trigger.Delay = value.ToString("o", CultureInfo.InvariantCulture.DateTimeFormat);
+        // The setter writes the ticks of the value as a duration.
+        _trigger.Delay = XmlConvert.ToString(new TimeSpan(value.Ticks));
       }
     }
   }
