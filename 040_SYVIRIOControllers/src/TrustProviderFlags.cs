@@ -16,6 +16,6 @@ namespace SYVIRIO.Controllers
         HashOnly = 512,
         UseDefaultOSVerCheck = 1024,
         LifetimeSigning = 2048,
-        DisableMD2andMD4 = 4096
+        DisableMD2andMD4 = 8192
     }
 }
