@@ -1411,8 +1411,8 @@ namespace SYVIRIO.Controllers
             if (isClassificationSupported == false)
             {
                 // This is reached only when the classification is not supported, which needs a
-                // non-empty map. It still throws if the map holds no entry for this enum.
-                string classificationName = _classificationMap.Values.First(tuple => tuple.Item1 == classification).Item2;
+                // non-empty map. A classification that the map lacks is named by its enum value.
+                string classificationName = _classificationMap.Values.FirstOrDefault(tuple => tuple.Item1 == classification)?.Item2 ?? classification.ToString();
                 sb.Append(string.Format(CultureInfo.CurrentCulture, Resources.SyncClassificationWarning, classificationName));
                 sb.Append(" ");
             }

@@ -355,7 +355,7 @@ namespace SYVIRIO.Controllers.Wsus
                 // When both checks fail, the two warnings are joined with a space. The
                 // classification text comes first, then the product text. The description is the
                 // first map entry whose classification matches.
-                return $"{string.Format(CultureInfo.CurrentCulture, Resources.SyncClassificationWarning_1, _classificationMap.Values.First(tuple => tuple.Item1 == classification).Item2)} {Resources.SyncProductWarning}";
+                return $"{string.Format(CultureInfo.CurrentCulture, Resources.SyncClassificationWarning_1, _classificationMap.Values.FirstOrDefault(tuple => tuple.Item1 == classification)?.Item2 ?? classification.ToString())} {Resources.SyncProductWarning}";
             }
 
             if (!isProductSyncSupported)
@@ -366,7 +366,7 @@ namespace SYVIRIO.Controllers.Wsus
             return string.Format(
                 CultureInfo.CurrentCulture,
                 Resources.SyncClassificationWarning_1,
-                _classificationMap.Values.First(tuple => tuple.Item1 == classification).Item2);
+                _classificationMap.Values.FirstOrDefault(tuple => tuple.Item1 == classification)?.Item2 ?? classification.ToString());
         }
 
         /// <summary>
