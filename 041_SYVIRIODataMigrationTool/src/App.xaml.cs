@@ -67,7 +67,7 @@ namespace SYVIRIO.DataMigrationTool {
 			LogGeneralError();
 
 			if (!IsDebugMode) {
-				Environment.Exit(0);
+				Environment.Exit(1);
 			}
 		}
 
