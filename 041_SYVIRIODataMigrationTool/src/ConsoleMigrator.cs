@@ -166,9 +166,12 @@ namespace SYVIRIO.DataMigrationTool
                 }
             }
 
-            var connectionStringBuilder = DatabaseController.CreateConnectionString(_databaseName, _sqlInstance);
+            if (!string.IsNullOrEmpty(_databaseName) && !string.IsNullOrEmpty(_sqlInstance))
+            {
+                var connectionStringBuilder = DatabaseController.CreateConnectionString(_databaseName, _sqlInstance);
 
-            _connectionSettings.SetConnectionStringSettings(connectionStringBuilder);
+                _connectionSettings.SetConnectionStringSettings(connectionStringBuilder);
+            }
 
             // CancellationToken.None: the console run cannot be cancelled once it starts.
             var controller = new MigrationController(_version, _connectionSettings, _sccmConnection, CancellationToken.None);

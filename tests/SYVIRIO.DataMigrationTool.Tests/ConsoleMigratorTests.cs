@@ -129,6 +129,31 @@ namespace SYVIRIO.DataMigrationTool.Tests
         }
 
         /// <summary>
+        /// An existing database needs no database switches: the console migrates it with the stored connection, which
+        /// it keeps (the version is the one DetermineVersionAsync finds for a database install, which Mono can't run).
+        /// </summary>
+        [Fact]
+        public async Task AnExistingDatabaseKeepsItsConnectionWithoutDatabaseSwitches()
+        {
+            using (var database = new StandInDatabase())
+            using (var migrator = new ConsoleMigrator(new[] { "-SCCMSERVER", "site01" }, new SccmConnection()))
+            {
+                database.Settings.SetConnectionStringSettings(DatabaseController.CreateConnectionString(database.Name, "localhost"));
+                database.Settings.CommitConnectionStringSettings();
+                new DbMigrator(new SharedStorageDbConfiguration()).Update();
+                typeof(ConsoleMigrator).GetField("_version", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(migrator, SupportedVersion.VersionNext);
+                Assert.True(migrator.ProcessCommandLineArguments());
+                Assert.True(migrator.ValidateParameters());
+
+                await migrator.PerformMigrationAsync();
+
+                var stored = new DatabaseConnectionSettings();
+                stored.Load();
+                Assert.Equal((database.Name, "localhost"), (stored.DatabaseName, stored.ServerInstance));
+            }
+        }
+
+        /// <summary>
         /// A database of an earlier build (fewer migrations, an older table version) is scripted up to the last
         /// migration, emptied and seeded in one transaction scope, as the migration updates it; a seed that fails
         /// leaves it as it was.
