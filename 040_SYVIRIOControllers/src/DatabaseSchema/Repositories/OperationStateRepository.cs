@@ -61,7 +61,7 @@ namespace SYVIRIO.Controllers.DatabaseSchema.Repositories
             var result = await GetWhereAsync(item => item.PackageId == id, cancellationToken).ConfigureAwait(false);
             // Returns null when no row has this package id. If several rows match, the first one
             // returned wins.
-            return result.Count == 0 ? null : result[0];
+            return result == null || result.Count == 0 ? null : result[0];
         }
 
         internal Task<bool> HasChangedSinceAsync(DateTime since, CancellationToken cancellationToken)

@@ -60,7 +60,7 @@ namespace SYVIRIO.Controllers.DatabaseSchema.Repositories
             var result = await GetWhereAsync(accessor => accessor.InstanceName == name, cancellationToken).ConfigureAwait(false);
             // Returns null when no task has this name. If duplicates exist, the first row returned
             // is used.
-            return result.Count == 0 ? null : result[0];
+            return result == null || result.Count == 0 ? null : result[0];
         }
 
         internal Task<IReadOnlyList<ScheduledTaskAccessor>> LoadAllAsync(CancellationToken cancellationToken)

@@ -68,7 +68,7 @@ namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34087.Database.Reposit
         public async Task<ScheduledTaskAccessor> GetByNameAsync(string name, CancellationToken ct)
         {
             var result = await GetWhereAsync(accessor => accessor.InstanceName == name, ct).ConfigureAwait(false);
-            return result.Count == 0 ? null : result[0];
+            return result == null || result.Count == 0 ? null : result[0];
         }
 
         /// <summary>
