@@ -436,9 +436,9 @@ namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34047
 
             AddConvertedFilter(converted);
             // Maps the old upper-cased name to the final name. ConvertFilter uses this for later
-            // composite rules and TransformScheduledTasks uses it for job filters. Dictionary.Add
-            // throws if the same old name and usage come through this path twice.
-            _smartFilterMapping.Add((filter.Name.ToUpperInvariant(), converted.Usage), converted.Name);
+            // composite rules and TransformScheduledTasks uses it for job filters. If the same old
+            // name and usage come through this path twice, the later rename replaces the earlier.
+            _smartFilterMapping[(filter.Name.ToUpperInvariant(), converted.Usage)] = converted.Name;
         }
 
         private static string LanguageDisplayOptionToUnlocalizedString(LanguageDisplayOption option)

@@ -292,9 +292,9 @@ namespace SYVIRIO.DataMigrationTool.HistoricVersions.Build34087
             }
 
             AddConvertedFilter(converted);
-            // Dictionary.Add throws if the same old name and usage is renamed twice, for example
-            // when two old filters differ only in letter case.
-            _smartFilterMapping.Add((filter.Name.ToUpperInvariant(), converted.Usage), converted.Name);
+            // If the same old name and usage is renamed twice, for example when two old filters
+            // differ only in letter case, the later rename replaces the earlier mapping.
+            _smartFilterMapping[(filter.Name.ToUpperInvariant(), converted.Usage)] = converted.Name;
         }
 
         /// <summary>
