@@ -129,12 +129,13 @@ namespace SYVIRIO.DataMigrationTool
             catch(Exception ex) when (ex is WqlQueryException || ex is KeyNotFoundException)
             {
                 Logging.WriteLog(Resources.CouldNotConnectToSiteServer);
+                if(!_pages.Contains(_failurePage)) { _pages.Insert(_pages.IndexOf(_siteServerPage) + 1, _failurePage); }
                 return;
             }
 
             // The pages after detection are added only once; returning from the failure page must
             // not add them again or redo detection.
-            if(_pages.Contains(_databasePage)) { return; } // We are going back from the failure page
+            if(_pages.Contains(_databasePage)) { _pages.Remove(_failurePage); return; } // We are going back from the failure page
 
             // Throws when the account name cannot be mapped to a SID.
             var userAccountSid = (SecurityIdentifier)new NTAccount(_userAccount).Translate(typeof(SecurityIdentifier));
@@ -345,9 +346,12 @@ namespace SYVIRIO.DataMigrationTool
                 _taskReschedulePage.Text = string.Format(CultureInfo.CurrentCulture, Resources.FailedToRescheduleScheduledTasks_1, ex.Message);
                 _taskReschedulePage.CanGoBack = true;
                 _taskReschedulePage.CanGoNext = false;
+                _failurePage.Text = _taskReschedulePage.Text;
+                if(!_pages.Contains(_failurePage)) { _pages.Insert(_pages.IndexOf(_taskReschedulePage) + 1, _failurePage); }
                 return;
             }
 
+            _pages.Remove(_failurePage);
             StateEventAggregator.Publish(new TelemetryMessage(TelemetryCategory.ExpectedState, $"dmt.UI.RescheduleTasks.Success"));
             _taskReschedulePage.Text = SYVIRIO.DataMigrationTool.Properties.Resources.SuccessfullyRescheduledTasks;
         }
