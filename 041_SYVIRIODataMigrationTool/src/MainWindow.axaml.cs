@@ -21,6 +21,7 @@ namespace SYVIRIO.DataMigrationTool
             using (var stream = new MemoryStream())
             {
                 Icons.Product.Save(stream);
+                stream.Position = 0;
                 Icon = BitmapFrame.Create(stream, BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.OnLoad);
             }
 
