@@ -81,6 +81,22 @@ namespace SYVIRIO.FileDownloader
                 Logging.WriteLog(exc.Message);
                 return;
             }
+            catch (UpdatesCatalogException exc)
+            {
+                OnProgress(Properties.Resources.ErrorDownloadingFiles);
+                OnProgress(exc.Message);
+                return;
+            }
+            catch (UriFormatException exc)
+            {
+                OnProgress(exc.Message);
+                return;
+            }
+            catch (Exception exc) when (exc is DirectoryNotFoundException || exc is ArgumentException)
+            {
+                OnProgress(string.Format(CultureInfo.CurrentCulture, Properties.Resources.DirectoryNotFound_1, exc.Message));
+                return;
+            }
 
             // Now we download the catalog from the CAB, if the catalog has been found
 

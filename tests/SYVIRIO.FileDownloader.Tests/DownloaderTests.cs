@@ -56,6 +56,19 @@ namespace SYVIRIO.FileDownloader.Tests
             Assert.Single(Directory.GetFiles(output, "setup.exe", SearchOption.AllDirectories));
         }
 
+        [Fact]
+        public async Task Manifest_ARelativeAddressIsReportedInsteadOfEndingTheRun()
+        {
+            const string address = "catalog/manifest.cab";
+            var messages = new List<string>();
+            var downloader = new Downloader(DownloadType.ManifestFiles, address, Path.Combine(_folder, "out"));
+            downloader.ProgressReporter += (sender, e) => messages.Add(e.Message);
+
+            await downloader.StartDownload();
+
+            Assert.Equal(Assert.Throws<UriFormatException>(() => new Uri(address)).Message, messages[messages.Count - 1]);
+        }
+
         private string WriteUpdateList(params string[] fileNames)
         {
             var collection = new DownloadCollection();
