@@ -31,29 +31,12 @@ namespace SYVIRIO.Controllers.Tests
             var backup = File.Exists(database.FilePath) ? File.ReadAllText(database.FilePath) : null;
             using (var server = new HttpListener())
             {
-                var port = FreePort();
-                server.Prefixes.Add($"http://127.0.0.1:{port}/");
-                server.Start();
-                var serving = Task.Run(async () =>
-                {
-                    while (server.IsListening)
-                    {
-                        var context = await server.GetContextAsync();
-                        context.Response.ContentLength64 = installer.Length;
-                        await context.Response.OutputStream.WriteAsync(installer, 0, installer.Length);
-                        context.Response.Close();
-                    }
-                });
+                var port = Serve(server, installer);
                 try
                 {
                     database.SetConnectionStringSettings(new SqlConnectionStringBuilder { DataSource = "127.0.0.1," + FreePort(), InitialCatalog = "Shared", IntegratedSecurity = true, ConnectTimeout = 2 });
                     database.CommitConnectionStringSettings();
-                    string digest;
-                    using (var sha1 = System.Security.Cryptography.SHA1.Create())
-                    {
-                        digest = Convert.ToBase64String(sha1.ComputeHash(installer));
-                    }
-
+                    string digest = Digest(installer);
                     var xml = $@"<Application Id=""{Guid.NewGuid()}"" Title=""Tool"" Version=""2.0"" Language=""en-US"" Vendor=""Acme"">
   <DownloadUrls><DownloadUrl Name=""Tool x64"" Id=""1"" Filename=""setup.exe"" Digest=""{digest}"" Architectures=""x64"" Url=""http://127.0.0.1:{port}/setup.exe"" /></DownloadUrls>
   <RequirementReferences />
@@ -86,6 +69,33 @@ namespace SYVIRIO.Controllers.Tests
             }
         }
 
+        // Serves the installer at a free port of this machine, and returns the port.
+        private static int Serve(HttpListener server, byte[] installer)
+        {
+            var port = FreePort();
+            server.Prefixes.Add($"http://127.0.0.1:{port}/");
+            server.Start();
+            Task.Run(async () =>
+            {
+                while (server.IsListening)
+                {
+                    var context = await server.GetContextAsync();
+                    context.Response.ContentLength64 = installer.Length;
+                    await context.Response.OutputStream.WriteAsync(installer, 0, installer.Length);
+                    context.Response.Close();
+                }
+            });
+            return port;
+        }
+
+        private static string Digest(byte[] installer)
+        {
+            using (var sha1 = System.Security.Cryptography.SHA1.Create())
+            {
+                return Convert.ToBase64String(sha1.ComputeHash(installer));
+            }
+        }
+
         private static int FreePort()
         {
             var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
@@ -107,27 +117,10 @@ namespace SYVIRIO.Controllers.Tests
             using (new TestDatabase())
             using (var server = new HttpListener())
             {
-                var port = FreePort();
-                server.Prefixes.Add($"http://127.0.0.1:{port}/");
-                server.Start();
-                var serving = Task.Run(async () =>
-                {
-                    while (server.IsListening)
-                    {
-                        var context = await server.GetContextAsync();
-                        context.Response.ContentLength64 = installer.Length;
-                        await context.Response.OutputStream.WriteAsync(installer, 0, installer.Length);
-                        context.Response.Close();
-                    }
-                });
+                var port = Serve(server, installer);
                 try
                 {
-                    string digest;
-                    using (var sha1 = System.Security.Cryptography.SHA1.Create())
-                    {
-                        digest = Convert.ToBase64String(sha1.ComputeHash(installer));
-                    }
-
+                    string digest = Digest(installer);
                     var xml = $@"<Application Id=""{Guid.NewGuid()}"" Title=""Viewer"" Version=""3.1"" Language=""en-US"" Vendor=""Acme"">
   <DownloadUrls><DownloadUrl Name=""Viewer x64"" Id=""1"" Filename=""setup.exe"" Digest=""{digest}"" Architectures=""x64"" Url=""http://127.0.0.1:{port}/setup.exe"" /></DownloadUrls>
   <RequirementReferences />
