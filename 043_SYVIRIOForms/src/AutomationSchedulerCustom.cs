@@ -139,7 +139,7 @@ namespace SYVIRIO.Forms
             var returnValue = new ScheduledTask
             {
                 UserDescription = txtName.Text.Trim(),
-                Filter = ((SmartFilterGroup)cmbFilters.SelectedItem).Name,
+                Filter = (cmbFilters.SelectedItem as SmartFilterGroup)?.Name,
                 CatalogDownload = true,
                 Enabled = true,
                 Publish = chkAutoPublish.Checked
@@ -346,6 +346,10 @@ namespace SYVIRIO.Forms
             // refused is never written back to the store.
             if (new AutomationTaskScheduler(_sccmConnection, scheduleConfiguration.RunAsCredentials).TryScheduleTask(task, optionalArguments, TaskType.Automation) == false)
             {
+                if (IsNewTask == false)
+                {
+                    await AutomationTaskScheduler.TrySaveTaskAsync(_originalTask, _cancellationTokenSource.Token).ConfigureAwait(true);
+                }
                 return false;
             }
 
@@ -384,6 +388,12 @@ namespace SYVIRIO.Forms
             if (chkAutoPublish.Checked == false && task.Synchronize == false && task.PublishRevisions == false)
             {
                 errors.AppendLine(Forms.Properties.Resources.ScheduledActionRequired);
+            }
+
+            // The publisher's arguments for this task type need a filter, so none selected is an input error.
+            if (string.IsNullOrEmpty(task.Filter))
+            {
+                errors.AppendLine(Forms.Properties.Resources.FilterRequired);
             }
 
             var scheduleErrors = new StringBuilder();

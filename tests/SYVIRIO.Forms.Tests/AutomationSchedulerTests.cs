@@ -67,6 +67,55 @@ namespace SYVIRIO.Forms.Tests
         }
 
         /// <summary>
+        /// A new task in the custom scheduler with no filter to select (the user has none) is refused with a message when
+        /// Add is pressed.
+        /// </summary>
+        [Fact]
+        public void ANewTaskWithNoFilterSelectedIsRefusedWithAMessage()
+        {
+            using (new TestDatabase())
+            {
+                var filters = new SmartFiltersController(GroupTypes.Package);
+                ISccmConnection site = new SccmConnectionFactory().GetSccmConnection();
+                site.SetSiteAndServer("scheduler-" + Guid.NewGuid().ToString("N") + ".site.local");
+                var messages = new List<string>();
+                Ui.Run(() =>
+                {
+                    StateEventAggregator.InitDefault();
+                    bool added = false;
+                    var watch = System.Diagnostics.Stopwatch.StartNew();
+                    var timer = new Timer { Interval = 200 };
+                    timer.Tick += (s, e) =>
+                    {
+                        Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.GetType().Name == "AutomationSchedulerCustom" && form.Visible);
+                        Form message = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form != dialog && form.Visible);
+                        if (message != null)
+                        {
+                            messages.Add(string.Join(" ", Ui.Descendants(message).Select(control => control.Text)));
+                            Ui.Descendants(message).OfType<Button>().First().PerformClick();
+                            dialog?.Close();
+                        }
+                        else if (watch.Elapsed > TimeSpan.FromMinutes(1))
+                        {
+                            dialog?.Close();
+                        }
+                        else if (!added && dialog != null && ((STForm)dialog).WaitForInputIdle(0))
+                        {
+                            added = true;
+                            ((CheckEdit)CveDialogTests.Find(dialog, "rbLoggedOnUser")).Checked = true;
+                            dialog.BeginInvoke((Action)(() => ((Button)CveDialogTests.Find(dialog, "btnAdd")).PerformClick()));
+                        }
+                    };
+                    timer.Start();
+                    DialogPresenter.ShowPatchByCustomFilter(new SettingsData(), site, filters);
+                    timer.Dispose();
+                });
+
+                Assert.Contains("Choose a smart filter for the task.", Assert.Single(messages));
+            }
+        }
+
+        /// <summary>
         /// A stored task of the current user reopened for editing: Add under another account whose settings are stored
         /// is refused; under the logged-on user, with no password, the change is saved without a question about taking
         /// the task over.
