@@ -152,6 +152,7 @@ namespace SYVIRIO.Forms
             try
             {
                 ToggleUIWhileLoading(false);
+                _applyChangesInProgress = true;
 
                 // Declining ownership returns before validation, and the finally block still
                 // clears the busy state.
@@ -174,6 +175,7 @@ namespace SYVIRIO.Forms
                 {
                     if (ScheduledTaskDialogs.PromptNoChangeMadeLeaveForm(this))
                     {
+                        _applyChangesInProgress = false;
                         Close();
                     }
 
@@ -190,6 +192,7 @@ namespace SYVIRIO.Forms
                         _cancellationTokenSource.Token).ConfigureAwait(true))
                     {
                         // Declining the overwrite closes the dialog without scheduling anything.
+                        _applyChangesInProgress = false;
                         Close();
                         return;
                     }
@@ -207,6 +210,7 @@ namespace SYVIRIO.Forms
             finally
             {
                 ToggleUIWhileLoading(true);
+                _applyChangesInProgress = false;
 
                 // Closing happens after the busy indicator stops, so the form is not left in a
                 // busy state.
@@ -267,7 +271,7 @@ namespace SYVIRIO.Forms
                 Cve = true,
                 CveSourcePath = txtCveSourceFolder.Text,
                 Enabled = true,
-                Filter = _useCustomFilter ? _customFilter.Name : string.Empty,
+                Filter = _useCustomFilter ? _customFilter?.Name ?? string.Empty : string.Empty,
                 UserDescription = txtName.Text.Trim(),
                 UseRecommendedProductsFilter = chkUseRecommendedProducts.Checked
             };

@@ -131,6 +131,7 @@ namespace SYVIRIO.Forms
             try
             {
                 ToggleUIWhileLoading(false);
+                _applyChangesInProgress = true;
 
                 // The ownership prompt comes before any validation, so declining it leaves the
                 // form open and unchanged.
@@ -155,6 +156,7 @@ namespace SYVIRIO.Forms
                 {
                     if (ScheduledTaskDialogs.PromptNoChangeMadeLeaveForm(this))
                     {
+                        _applyChangesInProgress = false;
                         Close();
                     }
 
@@ -169,6 +171,7 @@ namespace SYVIRIO.Forms
                     // Declining the overwrite closes the form without saving anything.
                     if (!await ScheduledTaskDialogs.VerifyOverwriteExistingTaskAsync(this, task, _cancellationTokenSource.Token).ConfigureAwait(true))
                     {
+                        _applyChangesInProgress = false;
                         Close();
                         return;
                     }
@@ -188,6 +191,7 @@ namespace SYVIRIO.Forms
                 // The UI is re-enabled on every path out. The form closes only after both
                 // scheduling and saving succeed.
                 ToggleUIWhileLoading(true);
+                _applyChangesInProgress = false;
 
                 if (scheduleSuccessful)
                 {
@@ -219,7 +223,7 @@ namespace SYVIRIO.Forms
             // the schedule come from the user.
             var task = new ScheduledTask
             {
-                Filter = _useCustomFilter ? _customFilter.Name : string.Empty,
+                Filter = _useCustomFilter ? _customFilter?.Name ?? string.Empty : string.Empty,
                 CatalogDownload = true,
                 Enabled = true,
                 UseRecommendedProductsFilter = true,
