@@ -274,10 +274,10 @@ namespace SYVIRIO.Forms
             }
 
             // A 100% report carries the outcome of the download, which becomes the row's final
-            // status even when ErrorDetails is empty.
+            // status; empty ErrorDetails means the package was downloaded and verified.
             if (e.ProgressPercentage == 100)
             {
-                _finalStatus = e.ErrorDetails;
+                _finalStatus = string.IsNullOrEmpty(e.ErrorDetails) ? Properties.Resources.DownloadedAndVerified : e.ErrorDetails;
             }
         }
 
@@ -470,7 +470,7 @@ namespace SYVIRIO.Forms
 
                 // Prevent the item from being highlighted if this is the last item in the grid.
                 // (ResetItem will trigger the whole row to be highlighted).
-                if (downloadItemBindingSource.Position + 1 >= downloadItemBindingSource.Count || _stopping)
+                if (_currentIndex + 1 >= _downloadItems.Count || _stopping)
                 {
                     break;
                 }
