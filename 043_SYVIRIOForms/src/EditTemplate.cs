@@ -77,6 +77,10 @@ namespace SYVIRIO.Forms
             // before the ordinal comparison.
             var scriptLines = this.txtPostInstallScript.Text.Split ('\n');
 
+            // An empty text box matches an empty stored list.
+            if (this.txtPostInstallScript.Text.Length == 0 && this._template.PostInstallScript.Count == 0)
+                return false;
+
             // A different number of lines means the script was edited, so the per-line loop can
             // index both sequences by the same i without going out of range.
             if (scriptLines.Length != this._template.PostInstallScript.Count)
@@ -96,6 +100,9 @@ namespace SYVIRIO.Forms
         public bool IsPreInstallScriptDirty ()
         {
             var scriptLines = this.txtPreInstallScript.Text.Split ('\n');
+
+            if (this.txtPreInstallScript.Text.Length == 0 && this._template.PreInstallScript.Count == 0)
+                return false;
 
             if (scriptLines.Length != this._template.PreInstallScript.Count)
                 return true;
@@ -155,7 +162,15 @@ namespace SYVIRIO.Forms
 
                 // Every field of the template is written before the await, so the stored object
                 // reflects the whole dialog. The form closes only after the store call returns.
-                await this._lookup.AddOrUpdateTemplateAsync (this._template.TemplateId, this._template, this._cancellationTokenSource.Token);
+                try
+                {
+                    await this._lookup.AddOrUpdateTemplateAsync (this._template.TemplateId, this._template, this._cancellationTokenSource.Token);
+                }
+                catch (OperationCanceledException)
+                {
+                    // The form is already closing, so there is nothing left to do.
+                    return;
+                }
 
                 this.Close ();
             }
