@@ -466,7 +466,7 @@ namespace SYVIRIO.Forms
             get
             {
                 // Yields Guid.Empty when there is no deployment manifest.
-                return this._updateEditorData.DeployManifest?.DeploymentData.OriginalUpdateId ??
+                return this._updateEditorData.DeployManifest?.DeploymentData?.OriginalUpdateId ??
                     Guid.Empty;
             }
         }
