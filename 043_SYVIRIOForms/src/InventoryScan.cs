@@ -203,7 +203,7 @@ namespace SYVIRIO.Forms
 
         private void CheckAllProducts()
         {
-            foreach (RecommendedProduct product in _recommendedProducts)
+            foreach (RecommendedProduct product in _recommendedProducts ?? Enumerable.Empty<RecommendedProduct>())
             {
                 product.Selected = true;
             }
@@ -244,7 +244,7 @@ namespace SYVIRIO.Forms
 
         private void UncheckAllProducts()
         {
-            foreach (RecommendedProduct product in _recommendedProducts)
+            foreach (RecommendedProduct product in _recommendedProducts ?? Enumerable.Empty<RecommendedProduct>())
             {
                 product.Selected = false;
             }
