@@ -168,9 +168,12 @@ namespace SYVIRIO.Forms
                     if (_catalogs != null)
                     {
                         Logging.WriteLog(Resources.UpdatingCatalogGrid_1, _catalogs.Count());
+                        RebindGridAndSelect(Guid.Empty);
                     }
-
-                    RebindGridAndSelect(Guid.Empty);
+                    else
+                    {
+                        StopBusyIndicator();
+                    }
 
                     //select first row if there are any after rebinding (shouldn't need to run in control thread, but some scenarios show errors without it)
                     Send(() =>
