@@ -79,9 +79,11 @@ namespace SYVIRIO.Forms
                 }
 
                 // Finds the new package again by its exact, case-sensitive name to get its
-                // PackageId. First throws if no package with that name comes back.
+                // PackageId, skipping packages that already existed when the dialog loaded.
+                // First throws if no such package with that name comes back.
                 var record = sccmCommands.FindDeploymentPackages()
-                    .First(item => string.Equals(item.Name, txtName.Text, StringComparison.Ordinal));
+                    .First(item => string.Equals(item.Name, txtName.Text, StringComparison.Ordinal)
+                        && _existingPackages.All(existing => !Equals(existing.PackageId, item.PackageId)));
 
                 foreach (var selectedItem in listDistributionPoints.SelectedItems)
                 {
