@@ -235,6 +235,10 @@ namespace SYVIRIO.Forms
                     _cancellationTokenSource.Token).ConfigureAwait(true);
                 return true;
             }
+            catch (OperationCanceledException)
+            {
+                return false;
+            }
             catch (Exception exception)
             {
                 XtraMessageBox.Show(this, exception.Message, Resources.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
