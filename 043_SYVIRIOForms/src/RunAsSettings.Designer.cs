@@ -136,7 +136,7 @@ namespace SYVIRIO.Forms
             this.rbDifferentProxyCredentials.Properties.AutoWidth = true;
             this.rbDifferentProxyCredentials.Properties.Caption = resources.GetString("rbDifferentProxyCredentials.Properties.Caption");
             this.rbDifferentProxyCredentials.Properties.CheckStyle = (DevExpress.XtraEditors.Controls.CheckStyles)(-1);
-            this.rbDifferentProxyCredentials.Properties.RadioGroupIndex = 1;
+            this.rbDifferentProxyCredentials.Properties.RadioGroupIndex = 2;
             this.rbDifferentProxyCredentials.StyleController = this.lcRunAsSettings;
             this.rbDifferentProxyCredentials.TabStop = false;
             // 
@@ -152,7 +152,7 @@ namespace SYVIRIO.Forms
             this.rbUseRunAsForProxy.Properties.AutoWidth = true;
             this.rbUseRunAsForProxy.Properties.Caption = resources.GetString("rbUseRunAsForProxy.Properties.Caption");
             this.rbUseRunAsForProxy.Properties.CheckStyle = (DevExpress.XtraEditors.Controls.CheckStyles)(-1);
-            this.rbUseRunAsForProxy.Properties.RadioGroupIndex = 1;
+            this.rbUseRunAsForProxy.Properties.RadioGroupIndex = 2;
             this.rbUseRunAsForProxy.StyleController = this.lcRunAsSettings;
             this.rbUseRunAsForProxy.TabStop = false;
             // 
