@@ -217,6 +217,11 @@ namespace SYVIRIO.Forms
             }
 
             // verify the login account information
+            if (string.IsNullOrEmpty(txtUserName.Text))
+            {
+                builder.AppendLine("A User Name is required");
+                return false;
+            }
             var account = new NTAccount(txtUserName.Text);
             // The lookup runs on a pool thread so the UI stays responsive. ConfigureAwait(true)
             // brings execution back to the UI thread before the builder and controls are used.
