@@ -46,14 +46,15 @@ namespace SYVIRIO.UserControls
 			// tokens still runs the keyword pass.
 			TokenCollection enumerable = DevExpress.CodeParser.TokenCategoryHelperFactory.CreateHelper(ParserLanguageID.Xml).GetTokens(_syntaxEditor.Text);
 			Token[] allTokens = enumerable?.Cast<Token>().ToArray() ?? Array.Empty<Token>();
-			// SetTokenColor can return null for a token past the last paragraph, so this list may
-			// hold null entries.
-			List<SyntaxHighlightToken> tokens = allTokens.Cast<CategorizedToken>().Select(GetHighlightedToken).ToList();
-			ApplyTokenHighlighting(tokens);
-			// Keywords are applied after the XML pass so their colours overlay the token colours
-			// for the same text.
+			// SetTokenColor can return null for a token past the last paragraph, so null entries
+			// are dropped from this list.
+			List<SyntaxHighlightToken> tokens = allTokens.Cast<CategorizedToken>().Select(GetHighlightedToken).Where((SyntaxHighlightToken token) => token != null).ToList();
+			// Keywords are applied in the same pass as the XML tokens; a keyword's colour replaces
+			// the token colours for the same text.
 			List<SyntaxHighlightToken> list = ParseCustomTokens();
-			ApplyTokenHighlighting(list);
+			tokens.RemoveAll((SyntaxHighlightToken token) => list.Any((SyntaxHighlightToken keyword) => keyword.Start < token.End && token.Start < keyword.End));
+			tokens.AddRange(list);
+			ApplyTokenHighlighting(tokens);
 		}
 
 		public void ForceExecute()
