@@ -68,8 +68,9 @@ namespace SYVIRIO.Forms
             }
             else
             {
-                // A new task that has previous credentials returns here. It skips the recurring
+                // A new task that has previous credentials returns here. It enables the recurring
                 // schedule option, and no original user or proxy names are passed.
+                schedulePicker.SetSchedulerOptions(SchedulerPickerOptions.RunRecurring);
                 return runAsSettings.InitializeAsync(lastCredentials, null, null, schedulePicker);
             }
 
