@@ -115,9 +115,9 @@ namespace SYVIRIO.Forms
 				new[] { saveAnywayButton, dontSaveAnywayButton },
 				TaskDialogIcon.Warning);
 
-			// Any result other than the discard button counts as consent, so closing the dialog
-			// without choosing saves anyway, unlike the ownership prompt.
-			return (pressedButton != dontSaveAnywayButton.Id);
+			// Only an explicit save choice counts as consent; closing the dialog or pressing the
+			// other button returns false, as in the ownership prompt.
+			return (pressedButton == saveAnywayButton.Id);
 		}
 	}
 }
