@@ -158,14 +158,17 @@ namespace SYVIRIO.Forms.Settings
         }
 
         /// <summary>
-        /// Both update rows are hidden first so they only appear when the current check finds
+        /// Both update rows are hidden before the first check so they only appear when that check finds
         /// something; the data version and folder are filled in every time the page loads.
         /// </summary>
         private async Task PopulateAsync()
         {
             // Auto update
-            lcLnkUpdateUrl.SetVisibility(false);
-            lcLblEolMessage.SetVisibility(false);
+            if (!_hasCheckedAutoUpdate)
+            {
+                lcLnkUpdateUrl.SetVisibility(false);
+                lcLblEolMessage.SetVisibility(false);
+            }
 
             // Version data and EOL message
             (Version dataVersion, DateTime releaseDate) versionData =
