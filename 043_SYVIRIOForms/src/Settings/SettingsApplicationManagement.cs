@@ -237,7 +237,7 @@ namespace SYVIRIO.Forms.Settings
 
             // A null result means the command set could not be obtained, and no connection is
             // attempted.
-            var commands = await GraphCommandsUpdater.UpdateCommandsAsync(false).ConfigureAwait(false);
+            var commands = await GraphCommandsUpdater.UpdateCommandsAsync(false).ConfigureAwait(true);
             if (commands == null)
             {
                 return Resources.ErrorGettingGraphCommands;
