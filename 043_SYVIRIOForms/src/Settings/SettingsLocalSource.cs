@@ -178,7 +178,7 @@ namespace SYVIRIO.Forms.Settings
 				using (var cb = new Process())
 				{
 					cb.StartInfo.UseShellExecute = true;
-					cb.StartInfo.FileName = Parent.Text;
+					cb.StartInfo.FileName = Branded.OfflineInstructionsUrl.AbsoluteUri;
 					cb.Start();
 				}
 			}
