@@ -702,6 +702,7 @@ namespace SYVIRIO.Forms
             if (alreadyOpen != null)
             {
                 _duplicateForm = true;
+                _asyncLoad.SetResult(true);
                 return;
             }
 
@@ -1090,6 +1091,7 @@ namespace SYVIRIO.Forms
             }
             catch (KeyNotFoundException e)
             {
+                _sccmConnection = null;
                 Logging.WriteLog(e);
 
                 if (showDialogOnError)

@@ -78,6 +78,34 @@ namespace SYVIRIO.Forms.Tests
         }
 
         /// <summary>
+        /// A second settings dialog, opened while the first is open, closes itself once it is shown.
+        /// </summary>
+        [Fact]
+        public void ASecondSettingsDialogClosesItselfWhileTheFirstIsOpen()
+        {
+            ISccmConnection site = new SccmConnectionFactory().GetSccmConnection();
+            site.SetSiteAndServer(_siteName);
+            SettingsDialog second = null;
+            bool secondClosed = false;
+            List<string> messages = Show(() => DialogPresenter.ShowSettingsDialog("pgGeneral", site), dialog =>
+            {
+                if (second == null)
+                {
+                    second = new SettingsDialog("pgGeneral", site);
+                    second.Show();
+                    return;
+                }
+
+                secondClosed = second.IsDisposed || !second.Visible;
+                dialog.BeginInvoke((Action)dialog.Close);
+            });
+            Ui.Run(() => second?.Dispose());
+
+            Assert.Empty(messages);
+            Assert.True(secondClosed);
+        }
+
+        /// <summary>
         /// Categories, opened by the console with its site connection, read the user's settings and reach their update
         /// server: the grid is filled, with no database or connection error.
         /// </summary>
