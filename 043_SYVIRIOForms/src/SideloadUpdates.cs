@@ -142,8 +142,8 @@ namespace SYVIRIO.Forms
             btnBrowse.Enabled = enabled;
             lblDragInfo.Text = enabled ? string.Empty : Resources.LocalSourceDisabled;
             btnSettingsHelp.Text = enabled ? Resources.HelpLabel : Resources.OpenSettings;
-            // Turning drop off on the grid alone leaves the form's own AllowDrop set, and
-            // OnDragEnter does not check the local source state.
+            // Turning drop off on the grid alone leaves the form's own AllowDrop set, so
+            // OnDragEnter also checks the local source state.
             gridControl.AllowDrop = enabled;
             _localSourceEnabled = enabled;
 
@@ -186,9 +186,9 @@ namespace SYVIRIO.Forms
                     new[] { TaskDialogButtons.Close, TaskDialogButtons.ContinueWorking },
                     icon: TaskDialogIcon.Warning);
 
-                // Close is taken as a request to keep the dialog open and return, while the other
-                // choice falls through and closes the form.
-                if (result is ButtonId.Close)
+                // Any choice other than Close keeps the dialog open and returns, while Close
+                // falls through and closes the form.
+                if (!(result is ButtonId.Close))
                 {
                     return;
                 }
@@ -293,7 +293,8 @@ namespace SYVIRIO.Forms
             // A drop is accepted only while no hashing or copying runs; leaving Effect unset
             // refuses the drag, which keeps a second verify from starting mid-operation.
             if (e.Data.GetDataPresent(DataFormats.FileDrop)
-                && !_operationInProgress)
+                && !_operationInProgress
+                && _localSourceEnabled)
             {
                 e.Effect = DragDropEffects.Copy;
             }
