@@ -100,7 +100,7 @@ namespace SYVIRIO.Forms.SmartFilter
             var result = SaveOption.Save;
             // This prompt appears only when an edit changes the name to one that no listed filter
             // uses; renaming over an existing name went through the overwrite branch above.
-            if (saveAsFilterName && !hasExistingDuplicateName && _mode == FilterBuilderMode.Edit)
+            if (saveAsFilterName && (!hasExistingDuplicateName || ignoreCaseDiffCase) && _mode == FilterBuilderMode.Edit)
             {
                 var originalDuplicateName = GetDuplicateFilterByName(_originalName);
                 // When the original name belongs to a read-only filter, the dialog is told to
