@@ -70,17 +70,19 @@ namespace SYVIRIO.Forms
 			lock (_singleInstanceLock)
 			{
 				_instanceReferenceCount--;
-			}
 
-			// This count is read outside the lock, so a concurrent Acquire can change it between
-			// the decrement and this check.
-			if (_instanceReferenceCount != 0)
-			{
-				return;
+				// This count is checked inside the lock, so a concurrent Acquire cannot change it
+				// between the decrement and this check.
+				if (_instanceReferenceCount != 0)
+				{
+					return;
+				}
+
+				_instance = null;
 			}
 
 			// Only the last release unsubscribes and frees the telemetry object. _instance is
-			// never cleared, so a later Acquire returns this same unsubscribed receiver.
+			// cleared, so a later Acquire creates a new receiver.
 			this.StopListening();
 			if (this._telemetry == null)
 			{
