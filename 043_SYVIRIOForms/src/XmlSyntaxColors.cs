@@ -33,7 +33,7 @@ namespace SYVIRIO.Forms
 
 		internal Color CustomKeywordForeColor
 		{
-			get { return GetCommonColorByName(CommonSkins.SkinButton, Color.Black); }
+			get { return CommonSkins.GetSkin(_lookAndFeel)?.CommonSkin[CommonSkins.SkinButton].Color.ForeColor ?? Color.Black; }
 		}
 
 		internal Color KeywordColor
