@@ -101,8 +101,7 @@ namespace SYVIRIO.UserControls
         public void RemoveItem(TValue item)
         {
             var key = _keyFunc(item);
-            _dict.TryRemove(key, out _);
-            Remove(item);
+            Remove(_dict.TryRemove(key, out var value) ? value : item);
         }
 
         /// <summary>
