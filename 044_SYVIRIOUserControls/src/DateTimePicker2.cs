@@ -79,8 +79,8 @@ namespace SYVIRIO.UserControls
         {
             get
             {
-                // Long format is read as the date only, and every other format as the time only.
-                if (Format == DateTimePickerFormat.Long)
+                // Long and Short formats are read as the date only, and every other format as the time only.
+                if (Format == DateTimePickerFormat.Long || Format == DateTimePickerFormat.Short)
                     return Value.ToShortDateString();
                 return DateTime.ToShortTimeString();
             }
