@@ -29,5 +29,18 @@ namespace SYVIRIO.UserControls.Tests
             });
             Assert.Equal(ButtonId.Publish, result);
         }
+
+        [Fact]
+        public void OkCancelCommandButtonsReturnOkWhenOkIsClicked()
+        {
+            ButtonId result = ButtonId.Cancel;
+            Ui.Run(() =>
+            {
+                Ui.ClickInNextDialog("OK");
+                result = TaskDialog.ShowCommandButtons(null, "Publish", "Publish the update?", string.Empty,
+                    new[] { TaskDialogButtons.Ok, TaskDialogButtons.Cancel }, TaskDialogIcon.Question);
+            });
+            Assert.Equal(ButtonId.Ok, result);
+        }
     }
 }

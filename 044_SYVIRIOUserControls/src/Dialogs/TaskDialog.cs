@@ -294,7 +294,7 @@ namespace SYVIRIO.UserControls.Dialogs
 
         /// <summary>
         /// Shows each button as a command link, except that Cancel becomes the standard Cancel
-        /// button and a pure OK plus Cancel pair becomes the standard OK button.
+        /// button and a pure OK plus Cancel pair becomes the standard OK and Cancel buttons.
         /// </summary>
         private static ButtonId ShowCommandLinkCore(IWin32Window owner, [Localizable(true)] string title, [Localizable(true)] string primaryMessage, [Localizable(true)] string secondaryMessage, TaskDialogButton[] buttons, TaskDialogIcon icon)
         {
@@ -319,15 +319,18 @@ namespace SYVIRIO.UserControls.Dialogs
 
                 dialog.ExpansionMode = TaskDialogExpandedDetailsLocation.Hide;
 
+                bool useStandardOk = false;
+
                 // This branch is taken only for exactly two buttons, OK and Cancel. All custom
-                // buttons are dropped here and Cancel is not added as a standard button.
+                // buttons are dropped here and the standard OK and Cancel buttons are used.
                 if (canUseOkCancel && cancelable && buttons.Length == 2)
                 {
                     // If the button list contains only an Ok and a Cancel button, use the
                     // standard Ok button instead of command links.
 
                     buttons = Array.Empty<TaskDialogButton>();
-                    dialog.StandardButtons = TaskDialogStandardButtons.Ok;
+                    dialog.StandardButtons = TaskDialogStandardButtons.Ok | TaskDialogStandardButtons.Cancel;
+                    useStandardOk = true;
                 }
                 else if (cancelable && buttons.Length > 1)
                 {
@@ -366,7 +369,11 @@ namespace SYVIRIO.UserControls.Dialogs
                     dialog.Controls.Add(button);
                 }
 
-                dialog.Show();
+                TaskDialogResult shownResult = dialog.Show();
+                if (useStandardOk && shownResult == TaskDialogResult.Ok)
+                {
+                    taskDialogResult = TaskDialogButtons.Ok.Id;
+                }
             }
 
             return taskDialogResult;
