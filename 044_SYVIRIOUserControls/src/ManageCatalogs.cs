@@ -169,10 +169,21 @@ namespace SYVIRIO.UserControls
 
                 dgCatalogs.InvokeIfRequired(c => c.Refresh());
 
-                UseWaitCursor = false;
-                _importingCatalog = false;
+                Action restoreUi = () =>
+                {
+                    UseWaitCursor = false;
+                    _importingCatalog = false;
 
-                _parentEnable(true);
+                    _parentEnable(true);
+                };
+                if (InvokeRequired)
+                {
+                    Invoke(restoreUi);
+                }
+                else
+                {
+                    restoreUi();
+                }
             }
 
             return success;
