@@ -161,8 +161,8 @@ namespace SYVIRIO.UserControls.STControls {
             // and y in the high 16 bits.
             if (message.Msg == 522) {
                 IntPtr window = NativeMethods.WindowFromPoint(
-                    new NativeMethods.POINT((short)(message.LParam.ToInt32() & 0xFFFF),
-                    message.LParam.ToInt32() >> 16));
+                    new NativeMethods.POINT((short)(message.LParam.ToInt64() & 0xFFFF),
+                    (short)((message.LParam.ToInt64() >> 16) & 0xFFFF)));
                 // Forwards only to another window that belongs to a control of this process;
                 // returning true stops the original message.
                 if (window != IntPtr.Zero && window != message.HWnd && Control.FromHandle(window) != null) {
