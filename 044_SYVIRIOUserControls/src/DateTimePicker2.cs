@@ -89,8 +89,10 @@ namespace SYVIRIO.UserControls
         public void SetValue(string value)
         {
             // Parse uses the current culture and throws on text it cannot read. In that case
-            // _oldValue is already overwritten while Value is left unchanged.
-            Enabled = true;
+            // _oldValue is already overwritten while Value is left unchanged. Writes are rejected
+            // while disabled, as IsReadOnly reports disabled as read-only.
+            if (!Enabled)
+                throw new ElementNotEnabledException();
             _oldValue = Value;
             Value = System.DateTime.Parse(value, DateTimeFormatInfo.CurrentInfo);
             // Assigning a different Value also fires OnValueChanged, which raises the event as

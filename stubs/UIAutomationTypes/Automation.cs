@@ -97,6 +97,11 @@ namespace System.Windows.Automation
         public static readonly AutomationEvent WindowOpenedEvent = new AutomationEvent(20016, "WindowPatternIdentifiers.WindowOpenedEvent");
     }
 
+    /// <summary>Thrown when a client acts on a control that is not enabled.</summary>
+    public class ElementNotEnabledException : InvalidOperationException
+    {
+    }
+
     public class AutomationEventArgs : EventArgs
     {
         public AutomationEventArgs(AutomationEvent eventId) { EventId = eventId; }

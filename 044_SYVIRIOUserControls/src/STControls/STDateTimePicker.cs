@@ -39,11 +39,11 @@ namespace SYVIRIO.UserControls.STControls {
         }
 
         protected override void OnEditValueChanged() {
-            // Stores the value before the change, not the new one, so the automation event gets
-            // the previous value as old value.
-            _oldValue = DateTime;
+            // Reports the value stored at the previous change as old value, then stores the new
+            // one for the next change.
             base.OnEditValueChanged();
             RaiseAutomationEvents(DateTime);
+            _oldValue = DateTime;
         }
 
         protected override void WndProc(ref Message msg) {
@@ -102,9 +102,11 @@ namespace SYVIRIO.UserControls.STControls {
         }
 
         public void SetValue(string value) {
-            // Automation writes re-enable the control because IsReadOnly reports disabled as
+            // Automation writes are rejected while disabled because IsReadOnly reports disabled as
             // read-only.
-            Enabled = true;
+            if (!Enabled) {
+                throw new ElementNotEnabledException();
+            }
             _oldValue = DateTime;
             // Parsed with the current culture; text that does not parse throws FormatException and
             // leaves the value unchanged.
