@@ -141,8 +141,16 @@ public class STForm : XtraForm, IWindowProvider, ITaskForm, IRawElementProviderS
                 _asyncLoad = new TaskCompletionSource<bool>();
             }
 
-            await OnLoadAsync()
-                .ConfigureAwait(true);
+            try
+            {
+                await OnLoadAsync()
+                    .ConfigureAwait(true);
+            }
+            catch (Exception ex)
+            {
+                _asyncLoad.SetException(ex);
+                throw;
+            }
 
             // Releases OnShown, which may already be waiting on this task.
             _asyncLoad.SetResult(true);
