@@ -76,9 +76,9 @@ namespace SYVIRIO.UserControls.STControls
     /// </summary>
     public void Select<TKey, TData>(TKey key) where TData : class, IKeyedType<TKey>
     {
-      for (int i = 0; i < this.MainGridView.RowCount; i++)
+      for (int i = 0; i < this.MainGridView.DataRowCount; i++)
       {
-        // The cast assumes every row is a TData; a group row or another type throws here.
+        // The cast assumes every row is a TData; another type throws here.
         if (((TData)(object)this.MainGridView.GetRow(i)).UniqueId.Equals(key))
         {
           if (this.MainGridView.IsMultiSelect)
