@@ -92,7 +92,7 @@ namespace SYVIRIO.UserControls.STControls
       {
         using (var cache = new GraphicsCache(g))
         {
-          using (MemoEditViewInfo vi = (MemoEditViewInfo)GetViewInfo())
+          MemoEditViewInfo vi = (MemoEditViewInfo)GetViewInfo();
           {
             BorderPainter borderPainter = vi.BorderPainter;
             var borderArgs = new ObjectInfoArgs()
