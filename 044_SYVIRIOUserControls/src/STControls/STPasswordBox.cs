@@ -295,7 +295,7 @@ namespace SYVIRIO.UserControls.STControls {
             protected override bool IsInputKey(Keys keyData) {
                 // Delete changes the SecureString directly, since the visible text holds only mask
                 // characters.
-                if ((keyData & Keys.Delete) == Keys.Delete) {
+                if ((keyData & Keys.KeyCode) == Keys.Delete) {
                     if (MaskBoxSelectionLength == _password.Length) {
                         _password.Clear();
                         Parent.Text = string.Empty;
@@ -369,7 +369,9 @@ namespace SYVIRIO.UserControls.STControls {
                 _shouldUpdateVisibleMask = false;
                 // Characters are fed last to first, so each character is inserted at the same
                 // position ahead of the ones already inserted.
+                int pasteStart = MaskBoxSelectionStart;
                 for (int c = clipboard.Length - 1; c >= 0; c--) {
+                    MaskBoxSelectionStart = pasteStart;
                     IsInputChar(clipboard[c]);
                 }
                 _shouldUpdateVisibleMask = true;
