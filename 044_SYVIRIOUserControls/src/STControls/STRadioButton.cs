@@ -152,8 +152,8 @@ namespace SYVIRIO.UserControls.STControls
 
 		public void Select()
 		{
-			// Moves focus to the control and leaves Checked unchanged. Without a handle it does
-			// nothing.
+			// Checks the control and moves focus to it. Without a handle focus is not moved.
+			Checked = true;
 			if (IsHandleCreated)
 			{
 				this.InvokeIfRequired(base.Select);
