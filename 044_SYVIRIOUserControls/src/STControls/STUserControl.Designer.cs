@@ -90,8 +90,8 @@ namespace SYVIRIO.UserControls.STControls
 		{
 			if (message.Msg == WM_MOUSEWHEEL)
 			{
-				IntPtr hwnd = NativeMethods.WindowFromPoint(new NativeMethods.POINT(message.LParam.ToInt32() & 0xffff,
-					message.LParam.ToInt32() >> 16));
+				IntPtr hwnd = NativeMethods.WindowFromPoint(new NativeMethods.POINT(unchecked((short)message.LParam.ToInt64()),
+					unchecked((short)(message.LParam.ToInt64() >> 16))));
 
 				if (hwnd != IntPtr.Zero && hwnd != message.HWnd && FromHandle(hwnd) != null)
 				{
