@@ -93,7 +93,10 @@ namespace SYVIRIO.UserControls.STControls
 			ImagesComparer.CryptoServiceProvider = CryptoServiceProvider.Managed;
 
 			WindowsFormsSettings.SetDPIAware();
-			WindowsFormsSettings.ForceDirectXPaint();
+			if (!IsTerminalServerSession)
+			{
+				WindowsFormsSettings.ForceDirectXPaint();
+			}
 
 			BarAndDockingController.Default.PropertiesBar.ScaleEditors = true;
 			BarAndDockingController.Default.PropertiesBar.ScaleIcons = true;
