@@ -371,9 +371,11 @@ namespace SYVIRIO.UserControls
 				// so 90 minutes gives 2.
 				int hours =
 					Convert.ToInt32(schedule.Interval.GetValueOrDefault(TimeSpan.FromHours(1)).TotalHours, CultureInfo.InvariantCulture);
-				// An hour count not in the list, such as 5, gives index -1 and clears the
-				// selection.
-				cmbEveryHours.SelectedIndex = cmbEveryHours.Items.IndexOf(hours);
+				// An hour count not in the list, such as 5, gives index -1 and leaves the
+				// current selection.
+				int index = cmbEveryHours.Items.IndexOf(hours);
+				if (index >= 0)
+					cmbEveryHours.SelectedIndex = index;
 			}
 		}
 

@@ -27,5 +27,18 @@ namespace SYVIRIO.UserControls.Tests
                 }
             });
         }
+
+        [Fact]
+        public void HourlyScheduleWithAnIntervalNotInTheListStillGivesASchedule()
+        {
+            Ui.Run(() =>
+            {
+                using (var picker = new SchedulePicker())
+                {
+                    picker.SetSchedule(ScheduleBuilder.CreateRunHourly(TimeSpan.FromHours(6), 5));
+                    Assert.Equal(IntervalType.FromTimeOfDay, picker.CreateSchedule().IntervalType);
+                }
+            });
+        }
     }
 }
