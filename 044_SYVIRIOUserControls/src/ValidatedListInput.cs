@@ -70,7 +70,7 @@ namespace SYVIRIO.UserControls
 
             // Entries that fail the validator are skipped silently and are not upper-cased.
             // ItemsChanged fires once after the batch, even if nothing was added.
-            foreach ( string item in items.Where(_inputValidator) )
+            foreach ( string item in items.Where(i => _inputValidator == null || _inputValidator(i)) )
             {
                 AddItem(item);
             }
