@@ -110,9 +110,9 @@ namespace SYVIRIO.Views
             int bottomY = yPos + Height;
             Rectangle working = Screen.FromControl(this).WorkingArea;
             // Shifts the form left by however far its right edge would pass the working-area
-            // width. For example, cursor x 1800 and form width 300 on a 1920 area give 1620.
-            int left = working.Width < rightX ? xPos - (rightX - working.Width) : xPos;
-            int top = working.Height < bottomY ? yPos - (bottomY - working.Height) : yPos;
+            // right edge. For example, cursor x 1800 and form width 300 on a 1920 area give 1620.
+            int left = working.Right < rightX ? xPos - (rightX - working.Right) : xPos;
+            int top = working.Bottom < bottomY ? yPos - (bottomY - working.Bottom) : yPos;
             // The 5 px offset puts the cursor just inside the form.
             Location = new Point(left - 5, top - 5);
         }
