@@ -106,8 +106,7 @@ namespace SYVIRIO.Views
 
             var stringBuilder = new StringBuilder();
 
-            // Yields null if the selection is not an IList of T, and the row walk below would then
-            // fail.
+            // Yields null if the selection is not an IList of T, and no rows are then copied.
             var selectedItems = gridControl.SelectedItems as IList<T>; // GridControl.SelectedItems is obsolete as of DevEx v17.2, but the replacement is not implemented on the GridControl
 
             var properColumnOrder = GetProperColumnOrder( gridControl, visibleOnly );
@@ -217,6 +216,9 @@ namespace SYVIRIO.Views
         private static List<List<string>> GetAllRowContentByColumnOrder<T>( IEnumerable<T> selectedItems,
             IReadOnlyCollection<GridColumn> properColumnOrder )
         {
+            if ( selectedItems == null || !selectedItems.Any() )
+                return new List<List<string>>();
+
             // Assume all property names (which match the column field name) are identical for all rows only needing
             //   to determine the property info objects for the first row.
             var propertyInfos = selectedItems
