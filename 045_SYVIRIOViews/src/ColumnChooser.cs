@@ -89,8 +89,8 @@ namespace SYVIRIO.Views
             int rightX = xPos + Width;
             int bottomY = yPos + Height;
             Rectangle working = Screen.FromControl(this).WorkingArea;
-            int left = working.Width < rightX ? xPos - (rightX - working.Width) : xPos;
-            int top = working.Height < bottomY ? yPos - (bottomY - working.Height) : yPos;
+            int left = working.Right < rightX ? xPos - (rightX - working.Right) : xPos;
+            int top = working.Bottom < bottomY ? yPos - (bottomY - working.Bottom) : yPos;
             Location = new Point(left - 5, top - 5);
             _loading = false;
         }
