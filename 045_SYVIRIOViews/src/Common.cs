@@ -216,6 +216,13 @@ namespace SYVIRIO.Views
                 var customScriptData = new BatchFileInstallScript(File.ReadAllText(publishedFiles["setup.bat"]), null);
                 deployManifest = new BatchFileDeployManifest("WsusMachine", 1, customScriptData);
             }
+            // The publisher stays null until RefreshWsusConnection succeeds.
+            if (_publisher == null)
+            {
+                MessageBox.Show(Resources.NoWsusConnection, Resources.ErrorTitle, MessageBoxButton.OK,
+                    MessageBoxImage.Error);
+                return false;
+            }
             var editorData = new UpdateEditorData(wsusUpdate.UniqueId, wsusUpdate.Title, wsusUpdate.Languages,
                 metadataXml, deployManifest, _publisher.Downloader.DownloadPath(wsusUpdate),
                 wsusUpdate.IsMetadataOnly ? UpdateOrigin.CustomMetadataOnly : UpdateOrigin.CustomWithContent,

@@ -351,6 +351,12 @@ namespace SYVIRIO.Views
                         ? wsusUpdate.UniqueId
                         : deployManifest.DeploymentData.OriginalUpdateId);
 
+            if (_publisher == null)
+            {
+                TaskDialog.ShowOkError(Properties.Resources.NoWsusConnection);
+                return false;
+            }
+
             var updateEditorData = new UpdateEditorData(
                 wsusUpdate.UniqueId,
                 wsusUpdate.Title,
