@@ -291,7 +291,27 @@ namespace SYVIRIO.Views
       {
         columnDescriptor.AddValueChanged(column, ColumnWidthPropertyChanged);
       }
+      Unloaded -= DataGridExtUnloaded;
+      Unloaded += DataGridExtUnloaded;
       _initialized = true;
+    }
+
+    private void DataGridExtUnloaded(object sender, RoutedEventArgs e)
+    {
+      var columnDescriptor = DependencyPropertyDescriptor.FromProperty(DataGridColumn.ActualWidthProperty, typeof(DataGridColumn));
+      foreach (DataGridColumn column in Columns)
+      {
+        columnDescriptor.RemoveValueChanged(column, ColumnWidthPropertyChanged);
+      }
+      _initialized = false;
+      Loaded -= DataGridExtLoaded;
+      Loaded += DataGridExtLoaded;
+    }
+
+    private void DataGridExtLoaded(object sender, RoutedEventArgs e)
+    {
+      Loaded -= DataGridExtLoaded;
+      InitializeGridEvents();
     }
 
     private void RestoreSort()
