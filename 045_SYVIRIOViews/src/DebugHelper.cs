@@ -24,9 +24,9 @@ namespace SYVIRIO.Views
             {
                 // PROBLEM: Have to strip the invalid characters from the update name, otherwise we can't create a directory.
                 var subfolderPath = wsusUpdate.Title;
-                // Each invalid path character in the title becomes an underscore so the title can
+                // Each invalid file name character in the title becomes an underscore so the title can
                 // be used as a folder name.
-                subfolderPath = Path.GetInvalidPathChars()
+                subfolderPath = Path.GetInvalidFileNameChars()
                                     .Aggregate( subfolderPath,
                                         ( current, c ) =>
                                             current.Replace(
