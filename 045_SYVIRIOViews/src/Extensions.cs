@@ -37,6 +37,7 @@ namespace SYVIRIO.Views
                 if (presenter == null)
                 {
                     grid.ScrollIntoView(row, grid.Columns[column]);
+                    grid.UpdateLayout();
                     presenter = GetVisualChild<DataGridCellsPresenter>(row);
                 }
                 // The column index is used both for grid.Columns and as the container index.
