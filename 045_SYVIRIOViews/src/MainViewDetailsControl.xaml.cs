@@ -41,6 +41,9 @@ namespace SYVIRIO.Views
         /// <summary>Used to dynamically update the view with expanded bundle information after the initial query is performed.</summary>
         private PackageInfo _packageInfo;
 
+        /// <summary>Incremented on each detail pane population so results from an earlier, slower query are discarded.</summary>
+        private int _populateGeneration;
+
         #endregion *******************************************************
 
 
@@ -122,7 +125,10 @@ namespace SYVIRIO.Views
         /// <param name="info">The selected information on which to base the supersedence information gathering upon.</param>
         private async Task FillSupersedenceGridAsync(PackageInfo info)
         {
+            var generation = _populateGeneration;
             var details = await GetSupersedenceDetailAsync(info).ConfigureAwait(true);
+            if (generation != _populateGeneration)
+                return;
             if (details == null)
             {
                 SupersedenceItems.Clear();
@@ -505,11 +511,16 @@ namespace SYVIRIO.Views
                 return;
 
             XDetailsTitle.TitleText = info.Title;
+            var generation = ++_populateGeneration;
             // Supersedence is filled before the detail rows; the detail list is cleared again
             // after the await because another call may have filled it in the meantime.
             await FillSupersedenceGridAsync(info).ConfigureAwait(true);
+            if (generation != _populateGeneration)
+                return;
             DetailGridItems.Clear();
             var items = await GetItemDetailsAsync(info, expand).ConfigureAwait(true);
+            if (generation != _populateGeneration)
+                return;
             // The second clear drops rows that a concurrent populate added while
             // GetItemDetailsAsync was running, so only this call's rows remain.
             DetailGridItems.Clear();

@@ -36,6 +36,8 @@ namespace SYVIRIO.Views
 {
     internal sealed partial class WSusViewDetailsControl
     {
+        /// <summary>Incremented on each detail pane population so results from an earlier, slower query are discarded.</summary>
+        private int _populateGeneration;
 
         /// <summary>
         /// Code-behind for the side pane that lists the details of one selected update as
@@ -455,11 +457,16 @@ namespace SYVIRIO.Views
         private async Task PopulateDetailPaneAsync(WsusUpdate info, Guid classificationId, string wsusServerName)
         {
             XDetailTitle.TitleText = info.Title;
+            var generation = ++_populateGeneration;
             var arePackagesDisplayed = MainViewController.AreAnyPackagesDisplayed();
 
             var fetchTask = FetchContentLocationsAsync(info, wsusServerName);
 
             var itemDetails = await GetItemDetailsAsync(info, arePackagesDisplayed, classificationId, fetchTask).ConfigureAwait(true);
+            if (generation != _populateGeneration)
+            {
+                return;
+            }
 
             DetailGridItems.Clear();
             DetailGridItems.AddOrUpdate(itemDetails);
