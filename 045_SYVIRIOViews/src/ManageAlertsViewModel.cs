@@ -85,13 +85,13 @@ namespace SYVIRIO.Views
                     }
                     else if (e.PropertyDescriptor?.Name == ci.bgf(67940) && sender is AlertSubscription)
                     {
-                        await SaveAllAlertsAsync().ConfigureAwait(true);
+                        await ExceptionHandler.TryExecuteAsync(SaveAllAlertsAsync).ConfigureAwait(true);
                     }
                     break;
                 }
                 case ListChangedType.ItemDeleted:
                 {
-                    await SaveAllAlertsAsync().ConfigureAwait(true);
+                    await ExceptionHandler.TryExecuteAsync(SaveAllAlertsAsync).ConfigureAwait(true);
                     break;
                 }
             }
