@@ -334,22 +334,30 @@ namespace SYVIRIO.Views
 
 			var cancellationToken = CancellationToken.None;
 
-			// Deletion stops at the first blocking reason: a filter used by a schedule, then one
-			// nested in composites; each check shows its own message. Confirmation is asked only
-			// after both pass.
-			if (await FilterIsScheduledFilterAsync(filter, cancellationToken).ConfigureAwait(true))
+			try
 			{
-				return;
-			}
+				// Deletion stops at the first blocking reason: a filter used by a schedule, then one
+				// nested in composites; each check shows its own message. Confirmation is asked only
+				// after both pass.
+				if (await FilterIsScheduledFilterAsync(filter, cancellationToken).ConfigureAwait(true))
+				{
+					return;
+				}
 
-			if (FilterIsUsedInComposites(filter))
-			{
-				return;
-			}
+				if (FilterIsUsedInComposites(filter))
+				{
+					return;
+				}
 
-			if (ShowMessageDeleteSmartFilter(filter))
+				if (ShowMessageDeleteSmartFilter(filter))
+				{
+					await DeleteSmartFilterAsync(filter, cancellationToken).ConfigureAwait(true);
+				}
+			}
+			catch (Exception ex)
 			{
-				await DeleteSmartFilterAsync(filter, cancellationToken).ConfigureAwait(true);
+				Logging.WriteLog(ex);
+				TaskDialog.ShowOkError(ex.Message);
 			}
 		}
 
