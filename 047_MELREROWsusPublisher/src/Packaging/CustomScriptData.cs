@@ -82,15 +82,15 @@ namespace MELRERO.Wsus.Publisher.Packaging
 		{
 			Argument.NotNull(scriptData, "scriptData");
 
-			// The copy shares the source's collections, so a later edit to either instance's
-			// scripts or files shows in both.
-			_preInstallScript = scriptData.PreInstallScript;
+			// The items are copied into this instance's own collections, so a later edit to either
+			// instance's scripts or files does not show in the other.
+			_preInstallScript.AddRange(scriptData.PreInstallScript.Cast<string>().ToArray());
 			_preInstallDirty = scriptData.PreInstallDirty;
 
-			_postInstallScript = scriptData.PostInstallScript;
+			_postInstallScript.AddRange(scriptData.PostInstallScript.Cast<string>().ToArray());
 			_postInstallDirty = scriptData.PostInstallDirty;
 
-			_userFiles = scriptData.UserFiles;
+			_userFiles.AddRange(scriptData.UserFiles.Cast<string>().ToArray());
 			_userFilesDirty = scriptData.UserFilesDirty;
 		}
 
