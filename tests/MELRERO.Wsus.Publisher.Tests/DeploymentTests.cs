@@ -111,6 +111,21 @@ namespace MELRERO.Wsus.Publisher.Tests
             }
         }
 
+        [Fact]
+        public void DeployManifest_WithTwoInstallables_ReadsBackWhatItWrote()
+        {
+            var manifest = new DeployManifest(TestPackages.NewPackage());
+            manifest.AddInstallable(new InstallableFile(new Uri("http://downloads.example/patch.msp"), 7, false, "patch.msp"));
+            var serializer = new XmlSerializer(typeof(DeployManifest));
+            var written = new StringWriter();
+            serializer.Serialize(written, manifest);
+
+            var again = new StringWriter();
+            serializer.Serialize(again, serializer.Deserialize(new StringReader(written.ToString())));
+
+            Assert.Equal(written.ToString(), again.ToString());
+        }
+
 
         [Fact]
         public void BuildSdkZipFile_ReportsAPackagerFailureWithThePackageTitle()

@@ -277,8 +277,8 @@ namespace MELRERO.Wsus.Publisher.Packaging
 				reader.ReadEndElement();
 			}
 
-			// Only one InstallableFile is read, while WriteXml writes one element per installable.
-			if (reader.IsStartElement("InstallableFile"))
+			// Every InstallableFile is read, matching WriteXml, which writes one element per installable.
+			while (reader.IsStartElement("InstallableFile"))
 			{
 				reader.ReadStartElement("InstallableFile");
 				string uri = reader.ReadElementContentAsString();
