@@ -393,7 +393,7 @@ namespace SYVIRIO.Forms
             // The publisher's arguments for this task type need a filter, so none selected is an input error.
             if (string.IsNullOrEmpty(task.Filter))
             {
-                errors.AppendLine(Forms.Properties.Resources.FilterRequired);
+                errors.AppendLine(string.Format(CultureInfo.CurrentCulture, Forms.Properties.Resources.FieldIsRequired_1, lciCmbFilter.Text));
             }
 
             var scheduleErrors = new StringBuilder();

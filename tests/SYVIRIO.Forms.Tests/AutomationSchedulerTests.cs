@@ -111,7 +111,7 @@ namespace SYVIRIO.Forms.Tests
                     timer.Dispose();
                 });
 
-                Assert.Contains("Choose a smart filter for the task.", Assert.Single(messages));
+                Assert.Contains("Filter is required.", Assert.Single(messages));
             }
         }
 

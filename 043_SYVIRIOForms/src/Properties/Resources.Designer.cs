@@ -366,8 +366,6 @@ namespace SYVIRIO.Forms.Properties
 
 		internal static string FieldIsRequired_1 => ResourceManager.GetString("FieldIsRequired_1", resourceCulture);
 
-		internal static string FilterRequired => ResourceManager.GetString("FilterRequired", resourceCulture);
-
 		internal static string FileAndPasswordRequired => ResourceManager.GetString("FileAndPasswordRequired", resourceCulture);
 
 		internal static string FileCaption => ResourceManager.GetString("FileCaption", resourceCulture);
