@@ -399,13 +399,13 @@ namespace SYVIRIO.Forms
 
 		private void OnCustomDrawCell(object sender, RowCellCustomDrawEventArgs e)
 			{
-			var temp = sender as GridView;
-			if(temp == null)
+			var view = sender as GridView;
+			if(view == null)
 				return;
 
 			if(string.Equals(e.Column.FieldName, "Select", StringComparison.OrdinalIgnoreCase))
 				{
-				var productItem = temp.GetRow(e.RowHandle) as Product ?? (Product)temp.GetRow(e.RowHandle);
+				var productItem = view.GetRow(e.RowHandle) as Product ?? (Product)view.GetRow(e.RowHandle);
 				// Draws the checkbox greyed for new or pending-delete rows. OnShowDetailEditor
 				// prevents editing the same rows.
 				if(productItem.Category.IsNew || productItem.SubscriptionStatus == SubscriptionStatus.OnDelete)
@@ -423,7 +423,7 @@ namespace SYVIRIO.Forms
 				{
 				if(string.Equals(e.Column.FieldName, "SelectAll", StringComparison.OrdinalIgnoreCase))
 					{
-					var vendorItem = temp.GetRow(e.RowHandle) as Vendor ?? (Vendor)temp.GetRow(e.RowHandle);
+					var vendorItem = view.GetRow(e.RowHandle) as Vendor ?? (Vendor)view.GetRow(e.RowHandle);
 					if(vendorItem.Category.IsNew || vendorItem.GetSubscriptionStatus() == SubscriptionStatus.OnDelete)
 						{
 						var viewInfo = ((GridCellInfo)e.Cell).ViewInfo as CheckEditViewInfo;
@@ -464,32 +464,32 @@ namespace SYVIRIO.Forms
 		private void OnMasterRowExpanded(object sender, CustomMasterRowEventArgs e)
 			{
 			// pass the detail view into the grid
-			var temp = masterGrid.GetDetailView(e.RowHandle, 0) as GridView ?? (GridView)masterGrid.GetDetailView(e.RowHandle, 0);
+			var detailView = masterGrid.GetDetailView(e.RowHandle, 0) as GridView ?? (GridView)masterGrid.GetDetailView(e.RowHandle, 0);
 
 			// detail level
-			temp.Columns.ColumnByFieldName("Select").BestFit();
-			temp.Columns.ColumnByFieldName("Select").ColumnEdit = _checkRepository;
-			temp.Columns.ColumnByFieldName("Name").OptionsColumn.ReadOnly = true;
-			temp.Columns.ColumnByFieldName("Status").OptionsColumn.ReadOnly = true;
-			temp.Columns.ColumnByFieldName("Category").OptionsColumn.ReadOnly = true;
-			temp.Columns.ColumnByFieldName("Category").Visible = false;
-			temp.Columns.ColumnByFieldName("Category").OptionsColumn.ShowInCustomizationForm = false;
-			temp.Columns.ColumnByFieldName("SubscriptionStatus").Visible = false;
-			temp.Columns.ColumnByFieldName("SubscriptionStatus").OptionsColumn.ShowInCustomizationForm = false;
+			detailView.Columns.ColumnByFieldName("Select").BestFit();
+			detailView.Columns.ColumnByFieldName("Select").ColumnEdit = _checkRepository;
+			detailView.Columns.ColumnByFieldName("Name").OptionsColumn.ReadOnly = true;
+			detailView.Columns.ColumnByFieldName("Status").OptionsColumn.ReadOnly = true;
+			detailView.Columns.ColumnByFieldName("Category").OptionsColumn.ReadOnly = true;
+			detailView.Columns.ColumnByFieldName("Category").Visible = false;
+			detailView.Columns.ColumnByFieldName("Category").OptionsColumn.ShowInCustomizationForm = false;
+			detailView.Columns.ColumnByFieldName("SubscriptionStatus").Visible = false;
+			detailView.Columns.ColumnByFieldName("SubscriptionStatus").OptionsColumn.ShowInCustomizationForm = false;
 
 			// Handlers are attached each time a row expands. The same detail view may receive them
 			// more than once.
-			temp.CellValueChanged += OnCellValueChanged;
-			temp.ShowingEditor += OnShowDetailEditor;
+			detailView.CellValueChanged += OnCellValueChanged;
+			detailView.ShowingEditor += OnShowDetailEditor;
 
-			temp.CustomDrawCell += OnCustomDrawCell;
+			detailView.CustomDrawCell += OnCustomDrawCell;
 
-			temp.Columns.ColumnByFieldName("Select").VisibleIndex = 0;
-			temp.Columns.ColumnByFieldName("Name").VisibleIndex = 1;
-			temp.Columns.ColumnByFieldName("Status").VisibleIndex = 2;
-			temp.Columns.ColumnByFieldName("Select").Caption = Resources.Select;
-			temp.Columns.ColumnByFieldName("Name").Caption = Resources.Name;
-			temp.Columns.ColumnByFieldName("Status").Caption = Resources.Status;
+			detailView.Columns.ColumnByFieldName("Select").VisibleIndex = 0;
+			detailView.Columns.ColumnByFieldName("Name").VisibleIndex = 1;
+			detailView.Columns.ColumnByFieldName("Status").VisibleIndex = 2;
+			detailView.Columns.ColumnByFieldName("Select").Caption = Resources.Select;
+			detailView.Columns.ColumnByFieldName("Name").Caption = Resources.Name;
+			detailView.Columns.ColumnByFieldName("Status").Caption = Resources.Status;
 			}
 
 		private void OnRowClick(object sender, RowClickEventArgs e)
@@ -504,11 +504,11 @@ namespace SYVIRIO.Forms
 		private void OnShowDetailEditor(object sender, CancelEventArgs e)
 			{
 			var grid = sender as GridView;
-			var view = grid?.GetFocusedRow() as Product;
+			var productItem = grid?.GetFocusedRow() as Product;
 
 			// Editing is cancelled when the focused row is not a Product, and also for new
 			// categories or rows pending deletion.
-			if(view == null || view.Category.IsNew || view.SubscriptionStatus == SubscriptionStatus.OnDelete)
+			if(productItem == null || productItem.Category.IsNew || productItem.SubscriptionStatus == SubscriptionStatus.OnDelete)
 				{
 				e.Cancel = true;
 				}
@@ -517,9 +517,9 @@ namespace SYVIRIO.Forms
 		private void OnShowMasterEditor(object sender, CancelEventArgs e)
 			{
 			var grid = sender as GridView;
-			var view = grid?.GetFocusedRow() as Vendor;
+			var vendorItem = grid?.GetFocusedRow() as Vendor;
 
-			if(view == null || view.Category.IsNew || view.GetSubscriptionStatus() == SubscriptionStatus.OnDelete)
+			if(vendorItem == null || vendorItem.Category.IsNew || vendorItem.GetSubscriptionStatus() == SubscriptionStatus.OnDelete)
 				{
 				e.Cancel = true;
 				}
