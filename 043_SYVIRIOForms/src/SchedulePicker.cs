@@ -125,7 +125,7 @@ namespace SYVIRIO.Forms
                     LoadNoRecurrence(schedule);
                     // A schedule with no interval is either run-now or run-once. LoadNoRecurrence has
                     // already checked one of the two buttons, and the matching one is passed on.
-                    RbRunTimeCheckedChanged(rbRunNow.Checked ? rbRunNow : (object)rbRunOnce, null);
+                    RbRunTimeCheckedChanged(rbRunNow.Checked ? rbRunNow : rbRunOnce, null);
                     break;
                 case IntervalType.OnNextReboot:
                     LoadNextReboot();
