@@ -222,8 +222,7 @@ namespace SYVIRIO.Forms
             {
                 try
                 {
-                    var value = await operation().ConfigureAwait(true);
-                    return value;
+                    return await operation().ConfigureAwait(true);
                 }
                 catch (Exception ex) when (ex.GetType() == originalException.GetType())
                 {

@@ -168,8 +168,7 @@ namespace SYVIRIO.Forms
             var manualDownloadIndicator = (_downloadMethod != DownloadMethod.Express) && !_isDownloaded ? Properties.Resources.ManualDownloadIndicator : string.Empty;
             // Empty parts still keep their separating spaces, so column positions stay stable. The
             // id ends the line in braced "B" form after two spaces.
-            var item = string.Format(CultureInfo.CurrentCulture, "{0} {1} {2} {3} {4}  {5:B}", _title, language, downloadedIndicator, manualDownloadIndicator, fullContentIndicator, _id);
-            return item;
+            return string.Format(CultureInfo.CurrentCulture, "{0} {1} {2} {3} {4}  {5:B}", _title, language, downloadedIndicator, manualDownloadIndicator, fullContentIndicator, _id);
         }
     }
 }

@@ -154,8 +154,7 @@ namespace SYVIRIO.Forms
             {
                 // Runs under a wait cursor on the parent because the create call blocks the UI
                 // thread until the server answers.
-                var group = commands.CreateSoftwareUpdateGroup(groupName, groupDescription, null);
-                return group;
+                return commands.CreateSoftwareUpdateGroup(groupName, groupDescription, null);
             }
         }
 

@@ -938,10 +938,9 @@ namespace SYVIRIO.Forms.Settings
                 return false;
             }
 
-            const UriKind uriKind = UriKind.Absolute;
             // Surrounding spaces are trimmed. A bare host name without a scheme is not an absolute
             // URI and fails.
-            return Uri.TryCreate(candidate.Trim(), uriKind, out validatedUri);
+            return Uri.TryCreate(candidate.Trim(), UriKind.Absolute, out validatedUri);
         }
 
         private void TxtTimestampServerTextChanged(object sender, EventArgs e)
