@@ -504,12 +504,12 @@ namespace SYVIRIO.Forms
                 else
                 {
                     index = startIndex;
-                    int num;
+                    int count;
                     // The count comes from the text between the last '<' and '>'; if that text is
                     // not an integer, numbering starts again at 2.
-                    if (int.TryParse(_package.Title.Substring(startIndex + 1, endIndex - startIndex - 1), out num))
+                    if (int.TryParse(_package.Title.Substring(startIndex + 1, endIndex - startIndex - 1), out count))
                     {
-                        indicator = string.Format(CultureInfo.CurrentCulture, "<{0}>{1}", num + 1, indicator);
+                        indicator = string.Format(CultureInfo.CurrentCulture, "<{0}>{1}", count + 1, indicator);
                     }
                     else
                     {

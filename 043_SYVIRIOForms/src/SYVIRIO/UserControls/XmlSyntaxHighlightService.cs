@@ -183,15 +183,15 @@ namespace SYVIRIO.UserControls
 				return null;
 			}
 			int paragraphStart = DocumentHelper.GetParagraphStart(_syntaxEditor.Document.Paragraphs[token.Range.Start.Line - 1]);
-			int num = paragraphStart + token.Range.Start.Offset - 1;
+			int start = paragraphStart + token.Range.Start.Offset - 1;
 			// For a multi-line token the end offset is counted from the start of the end line's
 			// paragraph, not the start line's.
 			if (token.Range.End.Line != token.Range.Start.Line)
 			{
 				paragraphStart = DocumentHelper.GetParagraphStart(_syntaxEditor.Document.Paragraphs[token.Range.End.Line - 1]);
 			}
-			int num2 = paragraphStart + token.Range.End.Offset - 1;
-			return new SyntaxHighlightToken(num, num2 - num, foreColor);
+			int end = paragraphStart + token.Range.End.Offset - 1;
+			return new SyntaxHighlightToken(start, end - start, foreColor);
 		}
 	}
 }
