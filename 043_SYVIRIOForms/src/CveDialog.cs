@@ -175,7 +175,7 @@ namespace SYVIRIO.Forms {
 
         private void OnFormShown(object sender, EventArgs e) {
             // View options are set on Shown, after the designer has created the views.
-            var gridUpdatesView = (UserControls.STControls.STGridView)gridUpdates.MainGridView;
+            var gridUpdatesView = gridUpdates.MainGridView;
             gridUpdatesView.OptionsBehavior.Editable = false;
             gridUpdatesView.OptionsSelection.EnableAppearanceFocusedCell = false;
             gridUpdatesView.OptionsView.ShowIndicator = false;
@@ -183,7 +183,7 @@ namespace SYVIRIO.Forms {
             // Don't try to automatically resize column widths; it makes the scrollbars wiggle too much
             gridUpdatesView.OptionsView.ColumnAutoWidth = false;
 
-            var gridNoUpdatesView = (UserControls.STControls.STGridView)gridNoUpdates.MainGridView;
+            var gridNoUpdatesView = gridNoUpdates.MainGridView;
             gridNoUpdatesView.OptionsBehavior.Editable = false;
             gridNoUpdatesView.OptionsSelection.EnableAppearanceFocusedCell = false;
             gridNoUpdatesView.OptionsView.ShowIndicator = false;
@@ -208,7 +208,7 @@ namespace SYVIRIO.Forms {
                 return;
             }
 
-            var gridView = (UserControls.STControls.STGridView)gridNoUpdates.MainGridView;
+            var gridView = gridNoUpdates.MainGridView;
             gridView.BestFitColumns();
             var view = gridView.GetViewInfo() as GridViewInfo;
             // Stretching is skipped when a horizontal scrollbar is showing. Best-fit already left
@@ -328,7 +328,7 @@ namespace SYVIRIO.Forms {
             gridUpdates.DataSource = updates;
             if (updates != null) {
                 ColumnView gridUpdatesColumnView = (ColumnView)gridUpdates.MainView;
-                var gridUpdatesView = (UserControls.STControls.STGridView)gridUpdates.MainGridView;
+                var gridUpdatesView = gridUpdates.MainGridView;
                 // Grouping by the first column puts each update under its CVE. A package linked to
                 // several CVEs appears once under each.
                 gridUpdatesColumnView.Columns[0].GroupIndex = 0;
@@ -347,7 +347,7 @@ namespace SYVIRIO.Forms {
                 // Grids were reset, so reset their behaviors
 
                 ColumnView gridNoUpdatesColumnView = (ColumnView)gridNoUpdates.MainView;
-                var gridNoUpdatesView = (UserControls.STControls.STGridView)gridNoUpdates.MainGridView;
+                var gridNoUpdatesView = gridNoUpdates.MainGridView;
                 gridNoUpdatesColumnView.OptionsBehavior.FocusLeaveOnTab = true;
                 gridNoUpdatesView.OptionsNavigation.UseTabKey = false;
             }

@@ -1007,7 +1007,7 @@ namespace SYVIRIO.Forms
                 btnBack.Enabled = settingsTabControl.SelectedTabPageIndex > 0;
                 btnNext.Enabled = settingsTabControl.SelectedTabPageIndex < settingsTabControl.TabPages.Count - 1;
 
-                ((btnBack.Enabled && _wizardBackward ? (Control)btnBack : btnNext)).Select();
+                ((btnBack.Enabled && _wizardBackward ? btnBack : btnNext)).Select();
 
                 if (settingsTabControl.SelectedTabPageIndex == settingsTabControl.TabPages.Count - 1)
                 {
