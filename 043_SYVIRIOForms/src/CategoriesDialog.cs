@@ -377,7 +377,7 @@ namespace SYVIRIO.Forms
 #pragma warning disable RECS0019 // The same expression on both sides of an operator
 			if(string.Equals(e.Column.FieldName, "SelectAll", StringComparison.OrdinalIgnoreCase))
 				{
-				UpdateCheckboxes(masterGrid.GetRow(e.RowHandle) as Vendor ?? (Vendor)masterGrid.GetRow(e.RowHandle));
+				UpdateCheckboxes((Vendor)masterGrid.GetRow(e.RowHandle));
 
 				UpdateCheckedCount();
 				}
@@ -405,7 +405,7 @@ namespace SYVIRIO.Forms
 
 			if(string.Equals(e.Column.FieldName, "Select", StringComparison.OrdinalIgnoreCase))
 				{
-				var productItem = view.GetRow(e.RowHandle) as Product ?? (Product)view.GetRow(e.RowHandle);
+				var productItem = (Product)view.GetRow(e.RowHandle);
 				// Draws the checkbox greyed for new or pending-delete rows. OnShowDetailEditor
 				// prevents editing the same rows.
 				if(productItem.Category.IsNew || productItem.SubscriptionStatus == SubscriptionStatus.OnDelete)
@@ -423,7 +423,7 @@ namespace SYVIRIO.Forms
 				{
 				if(string.Equals(e.Column.FieldName, "SelectAll", StringComparison.OrdinalIgnoreCase))
 					{
-					var vendorItem = view.GetRow(e.RowHandle) as Vendor ?? (Vendor)view.GetRow(e.RowHandle);
+					var vendorItem = (Vendor)view.GetRow(e.RowHandle);
 					if(vendorItem.Category.IsNew || vendorItem.GetSubscriptionStatus() == SubscriptionStatus.OnDelete)
 						{
 						var viewInfo = ((GridCellInfo)e.Cell).ViewInfo as CheckEditViewInfo;
@@ -464,7 +464,7 @@ namespace SYVIRIO.Forms
 		private void OnMasterRowExpanded(object sender, CustomMasterRowEventArgs e)
 			{
 			// pass the detail view into the grid
-			var detailView = masterGrid.GetDetailView(e.RowHandle, 0) as GridView ?? (GridView)masterGrid.GetDetailView(e.RowHandle, 0);
+			var detailView = (GridView)masterGrid.GetDetailView(e.RowHandle, 0);
 
 			// detail level
 			detailView.Columns.ColumnByFieldName("Select").BestFit();
