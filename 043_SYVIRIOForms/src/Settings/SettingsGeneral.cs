@@ -246,7 +246,7 @@ namespace SYVIRIO.Forms.Settings
 
             // Only the standard HTTP and HTTPS ports and their secure counterparts are offered. A
             // saved port outside this list is still shown through Text.
-            cmbServerPort.AddRange(new object[] { 80, 443, 8530, 8531 });
+            cmbServerPort.AddRange(new object[] { WsusPort.DefaultServer, WsusPort.DefaultServerSsl, WsusPort.WsusServer, WsusPort.WsusServerSsl });
             cmbServerPort.Text = WsusServerPort.ToString(CultureInfo.InvariantCulture);
             chkIsSecure.Checked = WsusIsSecureConnection;
             lcSslRecommendation.SetVisibility(!chkIsSecure.Checked);
@@ -671,14 +671,14 @@ namespace SYVIRIO.Forms.Settings
                 lcSslRecommendation.SetVisibility(false);
                 switch (portNumber)
                 {
-                    case 80:
+                    case WsusPort.DefaultServer:
                         // Changing SelectedItem raises OnServerPortSelectedValueChanged, which
                         // sets the checkbox to the state it already has, so the two handlers
                         // settle without looping.
-                        cmbServerPort.SelectedItem = 443;
+                        cmbServerPort.SelectedItem = WsusPort.DefaultServerSsl;
                         break;
-                    case 8530:
-                        cmbServerPort.SelectedItem = 8531;
+                    case WsusPort.WsusServer:
+                        cmbServerPort.SelectedItem = WsusPort.WsusServerSsl;
                         break;
                 }
             }
@@ -687,11 +687,11 @@ namespace SYVIRIO.Forms.Settings
                 lcSslRecommendation.SetVisibility(true);
                 switch (portNumber)
                 {
-                    case 443:
-                        cmbServerPort.SelectedItem = 80;
+                    case WsusPort.DefaultServerSsl:
+                        cmbServerPort.SelectedItem = WsusPort.DefaultServer;
                         break;
-                    case 8531:
-                        cmbServerPort.SelectedItem = 8530;
+                    case WsusPort.WsusServerSsl:
+                        cmbServerPort.SelectedItem = WsusPort.WsusServer;
                         break;
                 }
             }
@@ -708,12 +708,12 @@ namespace SYVIRIO.Forms.Settings
 
             switch (portNumber)
             {
-                case 80:
-                case 8530:
+                case WsusPort.DefaultServer:
+                case WsusPort.WsusServer:
                     chkIsSecure.Checked = false;
                     break;
-                case 443:
-                case 8531:
+                case WsusPort.DefaultServerSsl:
+                case WsusPort.WsusServerSsl:
                     chkIsSecure.Checked = true;
                     break;
             }
