@@ -129,9 +129,9 @@ namespace SYVIRIO.Forms
 
             // Index 2 is the hide option, which is about to be removed. Moving the selection to
             // index 1 first keeps it on an item that still exists.
-            if (cmbNotifications.SelectedIndex == 2)
+            if (cmbNotifications.SelectedIndex == DeploymentProfile.NotificationsHide)
             {
-                cmbNotifications.SelectedIndex = 1;
+                cmbNotifications.SelectedIndex = DeploymentProfile.NotificationsShowReboot;
             }
             cmbNotifications.Items.Remove(Resources.NotificationsHide);
 
@@ -346,7 +346,7 @@ namespace SYVIRIO.Forms
 
             cmbDeploymentType.Add(Resources.Required);
             cmbDeploymentType.Add(Resources.Available);
-            cmbDeploymentType.SelectedIndex = 0;
+            cmbDeploymentType.SelectedIndex = DeploymentProfile.DeploymentTypeRequired;
 
             cmbDetailLevel.Add(Resources.All);
             cmbDetailLevel.Add(Resources.OnlySuccessAndError);
@@ -361,7 +361,7 @@ namespace SYVIRIO.Forms
             cmbNotifications.Add(Resources.NotificationsShow);
             cmbNotifications.Add(Resources.NotificationsShowRestarts);
             cmbNotifications.Add(Resources.NotificationsHide);
-            cmbNotifications.SelectedIndex = 0;
+            cmbNotifications.SelectedIndex = DeploymentProfile.NotificationsShowAll;
 
             // The alert inputs start disabled to match the unchecked alert checkbox.
             // ChkGenerateCMAlertCheckedChanged and UpdateAlertsTab enable them together with it.
