@@ -44,16 +44,16 @@ namespace SYVIRIO.UserControls
 		{
 			// A null token collection from the parser is treated as empty, so an editor with no
 			// tokens still runs the keyword pass.
-			TokenCollection enumerable = DevExpress.CodeParser.TokenCategoryHelperFactory.CreateHelper(ParserLanguageID.Xml).GetTokens(_syntaxEditor.Text);
-			Token[] allTokens = enumerable?.Cast<Token>().ToArray() ?? Array.Empty<Token>();
+			TokenCollection tokenCollection = DevExpress.CodeParser.TokenCategoryHelperFactory.CreateHelper(ParserLanguageID.Xml).GetTokens(_syntaxEditor.Text);
+			Token[] allTokens = tokenCollection?.Cast<Token>().ToArray() ?? Array.Empty<Token>();
 			// SetTokenColor can return null for a token past the last paragraph, so null entries
 			// are dropped from this list.
 			List<SyntaxHighlightToken> tokens = allTokens.Cast<CategorizedToken>().Select(GetHighlightedToken).Where((SyntaxHighlightToken token) => token != null).ToList();
 			// Keywords are applied in the same pass as the XML tokens; a keyword's colour replaces
 			// the token colours for the same text.
-			List<SyntaxHighlightToken> list = ParseCustomTokens();
-			tokens.RemoveAll((SyntaxHighlightToken token) => list.Any((SyntaxHighlightToken keyword) => keyword.Start < token.End && token.Start < keyword.End));
-			tokens.AddRange(list);
+			List<SyntaxHighlightToken> keywordTokens = ParseCustomTokens();
+			tokens.RemoveAll((SyntaxHighlightToken token) => keywordTokens.Any((SyntaxHighlightToken keyword) => keyword.Start < token.End && token.Start < keyword.End));
+			tokens.AddRange(keywordTokens);
 			ApplyTokenHighlighting(tokens);
 		}
 
@@ -110,7 +110,7 @@ namespace SYVIRIO.UserControls
 		private List<SyntaxHighlightToken> ParseCustomTokens()
 		{
 			Document document = _syntaxEditor.Document;
-			List<SyntaxHighlightToken> list = new List<SyntaxHighlightToken>();
+			List<SyntaxHighlightToken> keywordTokens = new List<SyntaxHighlightToken>();
 			// Searches are case-sensitive and whole-word, so a keyword inside a longer word is not
 			// highlighted. Each keyword's matches are checked against those already kept, so the
 			// first keyword listed wins a shared range.
@@ -119,14 +119,14 @@ namespace SYVIRIO.UserControls
 				while (enumerator.MoveNext())
 				{
 					DocumentRange current = enumerator.Current;
-					if (!IsRangeInTokens(current, list))
+					if (!IsRangeInTokens(current, keywordTokens))
 					{
-						list.Add(new SyntaxHighlightToken(current.Start.ToInt(), current.Length, _customProperties));
+						keywordTokens.Add(new SyntaxHighlightToken(current.Start.ToInt(), current.Length, _customProperties));
 					}
 				}
 			}
-			list.Sort(new SyntaxHighlightTokenComparer());
-			return list;
+			keywordTokens.Sort(new SyntaxHighlightTokenComparer());
+			return keywordTokens;
 		}
 
 		private void SetSyntaxColors()
