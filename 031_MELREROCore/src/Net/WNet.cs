@@ -87,7 +87,7 @@ namespace MELRERO.Core.Net
 						IntPtr pointer = buffer.DangerousGetHandle();
 						long nextResource = pointer.ToInt64();
 
-						for (int i = 0; i < (long)entriesCount; i++)
+						for (int i = 0; i < entriesCount; i++)
 						{
 							// The structure's string fields point into this buffer, so they have
 							// to be read before it is freed.

@@ -667,7 +667,7 @@ namespace MELRERO.Core.Security.Cryptography
                 var success = NativeMethods.CryptoApi.CryptEncodeObjectEx(
                     AsnEncoding,
                     NativeMethods.CryptoConstants.OID_RSA_CERT_EXTENSIONS,
-                    new IntPtr((void*)&parameter),
+                    new IntPtr(&parameter),
                     NativeMethods.CRYPT_ENCODE_ALLOC_FLAG | EncodeEnablePunycodeFlag,
                     IntPtr.Zero,
                     out encoded,

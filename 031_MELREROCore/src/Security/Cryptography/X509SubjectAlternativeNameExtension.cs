@@ -146,7 +146,7 @@ namespace MELRERO.Core.Security.Cryptography
 
 				// Entries are laid out back to back from rgAltEntry, so entry i sits at i times
 				// the entry size past the array start.
-				for (int i = 0; i < (long)info.cAltEntry; ++i)
+				for (int i = 0; i < info.cAltEntry; ++i)
 				{
 					NativeMethods.CryptoApi.CERT_ALT_NAME_ENTRY entry = (NativeMethods.CryptoApi.CERT_ALT_NAME_ENTRY)Marshal.PtrToStructure(
 						new IntPtr(info.rgAltEntry.ToInt64() + (i * Marshal.SizeOf(typeof(NativeMethods.CryptoApi.CERT_ALT_NAME_ENTRY)))),
