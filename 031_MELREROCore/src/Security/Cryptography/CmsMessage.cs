@@ -24,7 +24,7 @@ namespace MELRERO.Core.Security.Cryptography
             Argument.NotNull(signingCertificate, nameof(signingCertificate));
 
             // Defaults the digest to SHA-256 by its OID.
-            return SignMessage(message, signingCertificate, new Oid("2.16.840.1.101.3.4.2.1"));
+            return SignMessage(message, signingCertificate, new Oid(OidConstants.NistSha256));
         }
 
         /// <summary>

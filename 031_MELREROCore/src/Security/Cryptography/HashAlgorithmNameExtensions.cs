@@ -14,13 +14,13 @@ namespace MELRERO.Core.Security.Cryptography
             // default case and returns null rather than throwing.
             switch (oid)
             {
-                case "1.2.840.113549.1.1.5":
+                case OidConstants.RsaSha1Rsa:
                     return HashAlgorithmName.SHA1;
                 // Three OIDs map to SHA256 here, so a round trip through this method and back
                 // cannot recover the original digest size of the last two.
-                case "1.2.840.113549.1.1.11":
-                case "1.2.840.113549.1.1.12":
-                case "1.2.840.113549.1.1.13":
+                case OidConstants.RsaSha256Rsa:
+                case OidConstants.RsaSha384Rsa:
+                case OidConstants.RsaSha512Rsa:
                     return HashAlgorithmName.SHA256;
                 default:
                     return null;

@@ -287,7 +287,7 @@ namespace MELRERO.Core.Security.Cryptography
 
             foreach (X509Extension extension in extensions)
             {
-                if (extension.Oid.Value == "2.5.29.35")
+                if (extension.Oid.Value == OidConstants.AuthorityKeyIdentifier2Extension)
                 {
                     authorityKeyIdentifierExtensionPresent = true;
                     // A critical extension is rebuilt from its own encoded bytes with the critical
@@ -586,7 +586,7 @@ namespace MELRERO.Core.Security.Cryptography
                     // them; anything else stays a plain X509Extension.
                     switch (oid.Value)
                     {
-                        case "2.5.29.35":
+                        case OidConstants.AuthorityKeyIdentifier2Extension:
                             _extensions.Add(new X509AuthorityKeyIdentifierExtension(encoded, ext.fCritical));
                             break;
                         case NativeMethods.CryptoConstants.OID_SUBJECT_KEY_IDENTIFIER:
@@ -595,13 +595,13 @@ namespace MELRERO.Core.Security.Cryptography
                         case NativeMethods.CryptoConstants.OID_KEY_USAGE:
                             _extensions.Add(new X509KeyUsageExtension(encoded, ext.fCritical));
                             break;
-                        case "2.5.29.19":
+                        case OidConstants.BasicConstraintsExtension:
                             _extensions.Add(new X509BasicConstraintsExtension(encoded, ext.fCritical));
                             break;
                         case NativeMethods.CryptoConstants.OID_ENHANCED_KEY_USAGE:
                             _extensions.Add(new X509EnhancedKeyUsageExtension(encoded, ext.fCritical));
                             break;
-                        case "2.5.29.17":
+                        case OidConstants.SubjectAlternativeName2Extension:
                             _extensions.Add(new X509SubjectAlternativeNameExtension(encoded, ext.fCritical));
                             break;
                         case NativeMethods.CryptoConstants.OID_CA_PREVIOUS_CERT_HASH:
