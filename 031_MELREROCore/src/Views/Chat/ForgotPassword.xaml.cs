@@ -149,8 +149,7 @@ namespace MELRERO.Core.Views.Chat
             }
 
             // When nothing matched, both parts are empty and the result is just "$".
-            string values = pwd + '$' + groupId;
-            return values;
+            return pwd + '$' + groupId;
         }
             
         #endregion

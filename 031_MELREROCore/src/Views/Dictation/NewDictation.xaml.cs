@@ -1531,8 +1531,7 @@ namespace MELRERO.Core.Views.Dictation
                 var results = reader.ReadToEnd();
 
                 var items = ka.Deserialize<dynamic>(results);
-                string utype = items[0]["email"];
-                return utype;
+                return items[0]["email"];
             }
             catch (Exception)
             {

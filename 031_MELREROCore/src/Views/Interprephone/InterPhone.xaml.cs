@@ -313,8 +313,7 @@ namespace MELRERO.Core.Views.Interprephone
                 StreamReader httpResponseStream = new StreamReader(httpResponse.GetResponseStream());
                 String response = httpResponseStream.ReadToEnd();
                 dynamic obj = js.Deserialize<dynamic>(response);
-                var email = obj[0]["email"];
-                return email;
+                return obj[0]["email"];
 
             }
             catch (Exception ex)
@@ -337,8 +336,7 @@ namespace MELRERO.Core.Views.Interprephone
                 StreamReader httpResponseStream = new StreamReader(httpResponse.GetResponseStream());
                 String response = httpResponseStream.ReadToEnd();
                 dynamic obj = js.Deserialize<dynamic>(response);
-                var unikey = obj[0]["unikey"];
-                return unikey;
+                return obj[0]["unikey"];
             }
             catch (Exception ex)
             {

@@ -1578,8 +1578,7 @@ namespace MELRERO.Core.Views.Translation
                 var json = reader.ReadToEnd();
 
                 dynamic mailId = jsonSerialiser.Deserialize<Object>(json);
-                string x = mailId[0]["email"];
-                return x;
+                return mailId[0]["email"];
             }
             catch (Exception)
             {
