@@ -411,7 +411,7 @@ namespace MELRERO.Core.Views.Translation
                         // The file is written in blocks of 8 × 1040 = 8320 bytes plus a remainder.
                         // For example, a 20000-byte file gives two full blocks (16640 bytes) and a
                         // final write of 3360.
-                        var num = Convert.ToInt32(fileStream.Length) / (8 * 1040);
+                        var blockCount = Convert.ToInt32(fileStream.Length) / (8 * 1040);
                         var numBytes = Convert.ToInt32(fileStream.Length) % (8 * 1040);
                         int x = 0;
                         // The gzip stream leaves requestStream open and is disposed first, which
@@ -419,7 +419,7 @@ namespace MELRERO.Core.Views.Translation
                         using (Stream requestStream = request.GetRequestStream())
                         using (GZipStream gzip = new GZipStream(requestStream, CompressionMode.Compress, true))
                         {
-                            for (int i = 0; i < num; i++)
+                            for (int i = 0; i < blockCount; i++)
                             {
                                 gzip.Write(data, x, 8 * 1040);
                                 x = x + (8 * 1040);
