@@ -19,9 +19,8 @@ namespace MELRERO.Core.Lib
             try
             {
                 
-                string pLang = lang;
                 // rate=16000 asks for audio at the sample rate that the WAV header declares below.
-                string url = "http://tts-service.example/api/tts?apikey=YOUR_API_KEY&language=" + pLang + "&text=" + Uri.EscapeDataString(text) + "&voice=f&rate=16000";
+                string url = "http://tts-service.example/api/tts?apikey=YOUR_API_KEY&language=" + lang + "&text=" + Uri.EscapeDataString(text) + "&voice=f&rate=16000";
 
                 string CurrentDir = Directory.GetCurrentDirectory();
 
@@ -90,8 +89,7 @@ namespace MELRERO.Core.Lib
             try
             {
 
-                string pLang = lang;
-                string url = "http://tts-service.example/api/tts?apikey=YOUR_API_KEY&language=" + pLang + "&text=" + Uri.EscapeDataString(text) + "&voice=f&rate=16000";
+                string url = "http://tts-service.example/api/tts?apikey=YOUR_API_KEY&language=" + lang + "&text=" + Uri.EscapeDataString(text) + "&voice=f&rate=16000";
 
                 string CurrentDir = Directory.GetCurrentDirectory();
 

@@ -280,8 +280,7 @@ namespace MELRERO.Core.Services
                 // only after its e-mail request finishes. Request exceptions reach the caller.
                 if (c.IsOnline && !string.IsNullOrWhiteSpace(c.Jid))
                 {
-                    var temp_c = c;
-                    temp_c.EmailAddress = await GetEmail(c.Jid);
+                    c.EmailAddress = await GetEmail(c.Jid);
                     if (c.ContactType == MELRERO.Common.Models.Chat.ContactType.Xmpp)
                     {
                         c.ImageUri = GetAvatar(c.EmailAddress, c.Jid);

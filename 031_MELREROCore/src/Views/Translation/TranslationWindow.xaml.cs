@@ -759,8 +759,7 @@ namespace MELRERO.Core.Views.Translation
                             iCount = 0;
                             MELRERO.Common.Lib.TranslationService obj = new MELRERO.Common.Lib.TranslationService();
                             string url = await obj.Translate(highlightedText, "", language, true);
-                            string objfile = url;
-                            bool result = await player.PlayFile(objfile, language);
+                            bool result = await player.PlayFile(url, language);
                             if (!result)
                             {
                                 play = true;
@@ -1867,8 +1866,7 @@ namespace MELRERO.Core.Views.Translation
             // lines.
             char[] decoded = DecodeUtf8(converted);
             converted = new string(decoded);
-            string str1 = converted;
-            string str = str1.Trim('\0');
+            string str = converted.Trim('\0');
             string str3 = str;
             // Newlines are removed only for the Tab check. The text that is translated is str,
             // which keeps them.
@@ -2072,8 +2070,7 @@ namespace MELRERO.Core.Views.Translation
                 ObservableCollection<MELRERO.Common.Models.Translation> list = await Conversation.TranslatePrimarySource(content, PrimaryLanguage,SecondaryLanguage,iIndex,jIndex);
                 System.Windows.Clipboard.Clear();
                 System.Windows.Clipboard.SetDataObject(list[0].TargetContent);
-                TranslationConversation response = TransConversation;
-                response.Translations.Add(list[0]);
+                TransConversation.Translations.Add(list[0]);
                 ConversationHolder.DataContext = TransConversation;
                 ConversationHolder.ScrollToBottom();
                 if (autosettings.AutoPlay)
@@ -2096,8 +2093,7 @@ namespace MELRERO.Core.Views.Translation
                 ObservableCollection<MELRERO.Common.Models.Translation> list = await Conversation.TranslateSecondarySource(content, PrimaryLanguage, SecondaryLanguage,iIndex,jIndex);
                 System.Windows.Clipboard.Clear();
                 System.Windows.Clipboard.SetDataObject(list[0].TargetContent);
-                TranslationConversation response = TransConversation;
-                response.Translations.Add(list[0]);
+                TransConversation.Translations.Add(list[0]);
                 ConversationHolder.DataContext = TransConversation;
                 ConversationHolder.ScrollToBottom();
                 if (autosettings.AutoPlay)
