@@ -56,7 +56,7 @@ namespace MELRERO.Core.Net
                 wNetError = NativeMethods.WNet.WNetAddConnection3(IntPtr.Zero, ref netResource, SafeZeroBstrHandle.InvalidHandle, null, 0);
             }
 
-            if (wNetError != 0)
+            if (wNetError != NativeMethods.WNet.NO_ERROR)
             {
                 throw NativeMethods.WNet.GetExceptionForError(wNetError);
             }
@@ -66,7 +66,7 @@ namespace MELRERO.Core.Net
         public static void CancelConnection(string resourceName)
         {
             uint wNetError = NativeMethods.WNet.WNetCancelConnection2(resourceName, 0, true);
-            if (wNetError != 0)
+            if (wNetError != NativeMethods.WNet.NO_ERROR)
             {
                 throw NativeMethods.WNet.GetExceptionForError(wNetError);
             }
@@ -80,7 +80,7 @@ namespace MELRERO.Core.Net
                 uint error = NativeMethods.WNet.WNetCancelConnection2(this._resourceName, 0, true);
                 // Finalization is suppressed only when the connection is gone; a failed cancel
                 // leaves the finalizer to retry.
-                if ((error == 0) || (error == NativeMethods.WNet.ERROR_NOT_CONNECTED))
+                if ((error == NativeMethods.WNet.NO_ERROR) || (error == NativeMethods.WNet.ERROR_NOT_CONNECTED))
                 {
                     GC.SuppressFinalize(this);
                 }
