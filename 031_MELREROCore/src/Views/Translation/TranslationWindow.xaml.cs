@@ -411,7 +411,7 @@ namespace MELRERO.Core.Views.Translation
                         // The file is written in blocks of 8 × 1040 = 8320 bytes plus a remainder.
                         // For example, a 20000-byte file gives two full blocks (16640 bytes) and a
                         // final write of 3360.
-                        var num = Convert.ToInt32(fileStream.Length) / (8 * 1040);
+                        var blockCount = Convert.ToInt32(fileStream.Length) / (8 * 1040);
                         var numBytes = Convert.ToInt32(fileStream.Length) % (8 * 1040);
                         int x = 0;
                         // The gzip stream leaves requestStream open and is disposed first, which
@@ -419,7 +419,7 @@ namespace MELRERO.Core.Views.Translation
                         using (Stream requestStream = request.GetRequestStream())
                         using (GZipStream gzip = new GZipStream(requestStream, CompressionMode.Compress, true))
                         {
-                            for (int i = 0; i < num; i++)
+                            for (int i = 0; i < blockCount; i++)
                             {
                                 gzip.Write(data, x, 8 * 1040);
                                 x = x + (8 * 1040);
@@ -759,8 +759,7 @@ namespace MELRERO.Core.Views.Translation
                             iCount = 0;
                             MELRERO.Common.Lib.TranslationService obj = new MELRERO.Common.Lib.TranslationService();
                             string url = await obj.Translate(highlightedText, "", language, true);
-                            string objfile = url;
-                            bool result = await player.PlayFile(objfile, language);
+                            bool result = await player.PlayFile(url, language);
                             if (!result)
                             {
                                 play = true;
@@ -1578,8 +1577,7 @@ namespace MELRERO.Core.Views.Translation
                 var json = reader.ReadToEnd();
 
                 dynamic mailId = jsonSerialiser.Deserialize<Object>(json);
-                string x = mailId[0]["email"];
-                return x;
+                return mailId[0]["email"];
             }
             catch (Exception)
             {
@@ -1868,8 +1866,7 @@ namespace MELRERO.Core.Views.Translation
             // lines.
             char[] decoded = DecodeUtf8(converted);
             converted = new string(decoded);
-            string str1 = converted;
-            string str = str1.Trim('\0');
+            string str = converted.Trim('\0');
             string str3 = str;
             // Newlines are removed only for the Tab check. The text that is translated is str,
             // which keeps them.
@@ -2073,8 +2070,7 @@ namespace MELRERO.Core.Views.Translation
                 ObservableCollection<MELRERO.Common.Models.Translation> list = await Conversation.TranslatePrimarySource(content, PrimaryLanguage,SecondaryLanguage,iIndex,jIndex);
                 System.Windows.Clipboard.Clear();
                 System.Windows.Clipboard.SetDataObject(list[0].TargetContent);
-                TranslationConversation response = TransConversation;
-                response.Translations.Add(list[0]);
+                TransConversation.Translations.Add(list[0]);
                 ConversationHolder.DataContext = TransConversation;
                 ConversationHolder.ScrollToBottom();
                 if (autosettings.AutoPlay)
@@ -2097,8 +2093,7 @@ namespace MELRERO.Core.Views.Translation
                 ObservableCollection<MELRERO.Common.Models.Translation> list = await Conversation.TranslateSecondarySource(content, PrimaryLanguage, SecondaryLanguage,iIndex,jIndex);
                 System.Windows.Clipboard.Clear();
                 System.Windows.Clipboard.SetDataObject(list[0].TargetContent);
-                TranslationConversation response = TransConversation;
-                response.Translations.Add(list[0]);
+                TransConversation.Translations.Add(list[0]);
                 ConversationHolder.DataContext = TransConversation;
                 ConversationHolder.ScrollToBottom();
                 if (autosettings.AutoPlay)
