@@ -22,7 +22,7 @@ namespace SYVIRIO.UserControls
         private Button btnTestProxy;
         private CheckBox chkUseProxy;
         private Label labelProxyCredentials;
-        private VelteVanextBox txtProxyPassword;
+        private SecureTextBox txtProxyPassword;
         private Label labelProxyPassword;
         private TextBox txtProxyUserName;
         private Label labelProxyUserName;
@@ -195,7 +195,7 @@ namespace SYVIRIO.UserControls
             this.btnTestProxy = new Button();
             this.chkUseProxy = new CheckBox();
             this.labelProxyCredentials = new Label();
-            this.txtProxyPassword = new VelteVanextBox();
+            this.txtProxyPassword = new SecureTextBox();
             this.labelProxyPassword = new Label();
             this.txtProxyUserName = new TextBox();
             this.labelProxyUserName = new Label();

@@ -41,9 +41,9 @@ namespace SYVIRIO.UserControls
         private RadioButton rbLoggedOnUser;
         private RadioButton rbDifferentProxyCredentials;
         private RadioButton rbUseRunAsForProxy;
-        private VelteVanextBox txtPassword;
-        private VelteVanextBox txtVerifyProxyPassword;
-        private VelteVanextBox txtProxyPassword;
+        private SecureTextBox txtPassword;
+        private SecureTextBox txtVerifyProxyPassword;
+        private SecureTextBox txtProxyPassword;
         private FlowLayoutPanel flowLayoutPanel9;
         private FlowLayoutPanel flowLayoutPanel1;
         private FlowLayoutPanel flowLayoutPanel2;
@@ -321,9 +321,9 @@ namespace SYVIRIO.UserControls
             this.flowLayoutPanel9 = new System.Windows.Forms.FlowLayoutPanel();
             this.lblUseProxyTabCredentials = new System.Windows.Forms.Label();
             this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
-            this.txtPassword = new VelteVanextBox();
-            this.txtVerifyProxyPassword = new VelteVanextBox();
-            this.txtProxyPassword = new VelteVanextBox();
+            this.txtPassword = new SecureTextBox();
+            this.txtVerifyProxyPassword = new SecureTextBox();
+            this.txtProxyPassword = new SecureTextBox();
             this.grpRunAs.SuspendLayout();
             this.flowLayoutPanel1.SuspendLayout();
             this.flowLayoutPanel2.SuspendLayout();

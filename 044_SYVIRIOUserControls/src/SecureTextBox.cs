@@ -13,7 +13,7 @@ namespace SYVIRIO.UserControls
 	/// Masked text box whose real entry lives only in a SecureString; the visible Text holds
 	/// nothing but mask characters, so reading Text never yields the secret.
 	/// </summary>
-	public class VelteVanextBox : TextBox
+	public class SecureTextBox : TextBox
 	{
 		readonly string _placeholder;
 
@@ -21,7 +21,7 @@ namespace SYVIRIO.UserControls
 		IContainer components;
 		bool _firstEdit = true;
 
-		public VelteVanextBox()
+		public SecureTextBox()
 		{
 			InitializeComponent();
 			this.UseSystemPasswordChar = true;
@@ -61,7 +61,7 @@ namespace SYVIRIO.UserControls
 		}
 
 		/// <summary>
-		/// Clears out the contents of this VelteVanextBox
+		/// Clears out the contents of this SecureTextBox
 		/// </summary>
 		public void Clear()
 		{
@@ -76,9 +76,9 @@ namespace SYVIRIO.UserControls
 		/// <summary>
 		/// Gets an indication if the secure text in this textbox matches the specified secure text
 		/// </summary>
-		/// <param name="other">Another VelteVanextBox to compare with</param>
+		/// <param name="other">Another SecureTextBox to compare with</param>
 		/// <returns>True if the entry in the two textboxes match</returns>
-		internal bool Matches(VelteVanextBox other)
+		internal bool Matches(SecureTextBox other)
 		{
 			Argument.NotNull(other, "other");
 
