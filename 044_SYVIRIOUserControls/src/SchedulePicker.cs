@@ -132,7 +132,7 @@ namespace SYVIRIO.UserControls
 					// is given whichever one is now checked.
 					RbRunTimeCheckedChanged(
 						rbRunNow.Checked
-							? ((object) rbRunNow)
+							? rbRunNow
 							: rbRunOnce,
 						null);
 					break;

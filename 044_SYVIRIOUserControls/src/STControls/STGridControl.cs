@@ -61,7 +61,7 @@ namespace SYVIRIO.UserControls.STControls
     public T GetItem<T>(int rowHandle)
     {
       Argument.Nonnegative(rowHandle, nameof(rowHandle));
-      return (T)(object)MainGridView.GetRow(rowHandle);
+      return (T)MainGridView.GetRow(rowHandle);
     }
 
     [SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "System.Type.GetConstructor")]
@@ -79,7 +79,7 @@ namespace SYVIRIO.UserControls.STControls
       for (int i = 0; i < this.MainGridView.DataRowCount; i++)
       {
         // The cast assumes every row is a TData; another type throws here.
-        if (((TData)(object)this.MainGridView.GetRow(i)).UniqueId.Equals(key))
+        if (((TData)this.MainGridView.GetRow(i)).UniqueId.Equals(key))
         {
           if (this.MainGridView.IsMultiSelect)
           {

@@ -142,7 +142,7 @@ namespace SYVIRIO.UserControls.STControls
     public T GetItem<T>(RowCellCustomDrawEventArgs item)
     {
       Argument.NotNull(item, nameof(item));
-      return (T)(object)GetRow(item.RowHandle);
+      return (T)GetRow(item.RowHandle);
     }
 
     protected override GridColumnCollection CreateColumnCollection()
