@@ -84,8 +84,7 @@ namespace SYVIRIO.UserControls.STControls {
                     return AutomationInteropProvider.HostProviderFromHandle(Handle);
                 }
 
-                IRawElementProviderSimple me = this;
-                return me;
+                return this;
             }
         }
 
