@@ -103,7 +103,7 @@ namespace SYVIRIO.Categories {
         /// Counting starts below the root, so the "All categories" node is never counted. This
         /// requires the tree to hold its root node.
         /// </summary>
-        private int GetSelectedNodeCount(TreeView treeView) => GetSelectedNodeCount((IEnumerable)treeView.Nodes[0].Nodes);
+        private int GetSelectedNodeCount(TreeView treeView) => GetSelectedNodeCount(treeView.Nodes[0].Nodes);
 
         private int GetSelectedNodeCount(IEnumerable nodes) {
             var count = 0;
