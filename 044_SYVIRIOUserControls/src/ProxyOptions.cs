@@ -123,9 +123,9 @@ namespace SYVIRIO.UserControls
             }
             else if (ProxyCredentialController.ConnectedToInternet(new ProxyCredentials(proxyCredential)))
             {
-                string title = string.Format(CultureInfo.CurrentCulture, Properties.Resources.CanConnectToInternet, Branded.ShortProductName);
+                string message = string.Format(CultureInfo.CurrentCulture, Properties.Resources.CanConnectToInternet, Branded.ShortProductName);
                 if (MessageBox.Show(this,
-                                    title,
+                                    message,
                                     Properties.Resources.Proxy,
                                     MessageBoxButtons.YesNo,
                                     MessageBoxIcon.Question,
