@@ -22,7 +22,7 @@ namespace SYVIRIO.UserControls
         private Button btnTestProxy;
         private CheckBox chkUseProxy;
         private Label labelProxyCredentials;
-        private VelteVanextBox txtProxyPassword;
+        private SecureTextBox txtProxyPassword;
         private Label labelProxyPassword;
         private TextBox txtProxyUserName;
         private Label labelProxyUserName;
@@ -123,9 +123,9 @@ namespace SYVIRIO.UserControls
             }
             else if (ProxyCredentialController.ConnectedToInternet(new ProxyCredentials(proxyCredential)))
             {
-                string title = string.Format(CultureInfo.CurrentCulture, Properties.Resources.CanConnectToInternet, Branded.ShortProductName);
+                string message = string.Format(CultureInfo.CurrentCulture, Properties.Resources.CanConnectToInternet, Branded.ShortProductName);
                 if (MessageBox.Show(this,
-                                    title,
+                                    message,
                                     Properties.Resources.Proxy,
                                     MessageBoxButtons.YesNo,
                                     MessageBoxIcon.Question,
@@ -195,7 +195,7 @@ namespace SYVIRIO.UserControls
             this.btnTestProxy = new Button();
             this.chkUseProxy = new CheckBox();
             this.labelProxyCredentials = new Label();
-            this.txtProxyPassword = new VelteVanextBox();
+            this.txtProxyPassword = new SecureTextBox();
             this.labelProxyPassword = new Label();
             this.txtProxyUserName = new TextBox();
             this.labelProxyUserName = new Label();
