@@ -42,7 +42,7 @@ namespace DevExpress.Xpf.Scheduling {
 		}
 		[Description("Gets or sets a collection of objects containing appointment information. This is a dependency property."), Category("Data")]
 		public object AppointmentsSource {
-			get { return (object)GetValue(AppointmentsSourceProperty); }
+			get { return GetValue(AppointmentsSourceProperty); }
 			set { SetValue(AppointmentsSourceProperty, value); }
 		}
 		[Description("Gets an object that specifies how appointment properties map to the data source fields."), Category("Data")]
@@ -53,7 +53,7 @@ namespace DevExpress.Xpf.Scheduling {
 		}
 		[Description("Gets or sets a collection of objects containing appointment label (category) information. This is a dependency property."), Category("Data")]
 		public object AppointmentLabelsSource {
-			get { return (object)GetValue(AppointmentLabelsSourceProperty); }
+			get { return GetValue(AppointmentLabelsSourceProperty); }
 			set { SetValue(AppointmentLabelsSourceProperty, value); }
 		}
 		[Description("Gets an object that specifies how appointment label properties map to the data source fields."), Category("Data")]
@@ -64,7 +64,7 @@ namespace DevExpress.Xpf.Scheduling {
 		}
 		[Description("Gets or sets a collection of objects containing appointment status information. This is a dependency property."), Category("Data")]
 		public object AppointmentStatusesSource {
-			get { return (object)GetValue(AppointmentStatusesSourceProperty); }
+			get { return GetValue(AppointmentStatusesSourceProperty); }
 			set { SetValue(AppointmentStatusesSourceProperty, value); }
 		}
 		[Description("Gets an object that specifies how appointment status properties map to the data source fields."), Category("Data")]
@@ -75,7 +75,7 @@ namespace DevExpress.Xpf.Scheduling {
 		}
 		[Description("Gets or sets a collection of objects containing resource information. This is a dependency property."), Category("Data")]
 		public object ResourcesSource {
-			get { return (object)GetValue(ResourcesSourceProperty); }
+			get { return GetValue(ResourcesSourceProperty); }
 			set { SetValue(ResourcesSourceProperty, value); }
 		}
 		[Description("Gets an object that specifies how resource properties map to the data source fields. This is a dependency property."), Category("Data")]
@@ -86,7 +86,7 @@ namespace DevExpress.Xpf.Scheduling {
 		}
 		[Description("Gets or sets a collection of objects containing time region information. This is a dependency property."), Category("Data")]
 		public object TimeRegionsSource {
-			get { return (object)GetValue(TimeRegionsSourceProperty); }
+			get { return GetValue(TimeRegionsSourceProperty); }
 			set { SetValue(TimeRegionsSourceProperty, value); }
 		}
 		[Description("Gets an object that specifies how time region properties map to the data source fields. This is a dependency property."), Category("Data")]

@@ -205,7 +205,7 @@ namespace DevExpress.Xpf.Scheduling {
 			}
 			// The scroll offset is turned into whole weeks. A 10-day offset gives 1 week, and the
 			// rest is dropped by integer division.
-			ShiftStartAndCellSelectionWithLimitInterval((int)(start - visibleStart).Days / 7);
+			ShiftStartAndCellSelectionWithLimitInterval((start - visibleStart).Days / 7);
 		}
 		/// <summary>
 		/// The target date is coerced into the limit interval, if there is one. The selection

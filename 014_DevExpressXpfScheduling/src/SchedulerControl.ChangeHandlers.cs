@@ -326,8 +326,8 @@ namespace DevExpress.Xpf.Scheduling {
 		#endregion
 		void OnDataSourceChanged(DataSource oldValue, DataSource newValue) {
 			if (!IsInitialized) return;
-			DataSource dataSourceNew = newValue as DataSource;
-			DataSource dataSourceOld = oldValue as DataSource;
+			DataSource dataSourceNew = newValue;
+			DataSource dataSourceOld = oldValue;
 			if (dataSourceOld != null) {
 				RemoveLogicalChildCore(dataSourceOld);
 				dataSourceOld.Scheduler = null;

@@ -16,12 +16,12 @@ namespace DevExpress.Xpf.Scheduling.Common {
             // own property changes, so the colours follow when the day becomes or stops being
             // today.
             if(AssociatedObject is DateHeaderControl)
-                ((DateHeaderControl)(object)AssociatedObject).DependencyPropertyChanged += OnDependencyPropertyChanged;
+                ((DateHeaderControl)AssociatedObject).DependencyPropertyChanged += OnDependencyPropertyChanged;
         }
         protected override void OnDetaching() {
             base.OnDetaching();
             if(AssociatedObject is DateHeaderControl)
-                ((DateHeaderControl)(object)AssociatedObject).DependencyPropertyChanged -= OnDependencyPropertyChanged;
+                ((DateHeaderControl)AssociatedObject).DependencyPropertyChanged -= OnDependencyPropertyChanged;
         }
 
         protected override void Update() {

@@ -14,14 +14,14 @@ namespace DevExpress.Xpf.Scheduling.Editors {
 			set { SetValue(CaptionProperty, value); }
 		}
 		public object Id {
-			get { return (object)GetValue(IdProperty); }
+			get { return GetValue(IdProperty); }
 			set { SetValue(IdProperty, value); }
 		}
 		/// <summary>
 		/// This is the class's own dependency property. It is not inherited from any visual tree.
 		/// </summary>
 		public object DataContext {
-			get { return (object)GetValue(DataContextProperty); }
+			get { return GetValue(DataContextProperty); }
 			set { SetValue(DataContextProperty, value); }
 		}
 		public NamedElement() { }

@@ -23,7 +23,7 @@ namespace DevExpress.Xpf.Scheduling.Input {
 		IList<ISelectableInterval> GetViewModels(FrameworkElement hitElement, Point hitPoint, SchedulerControl scheduler) {
 			// hitPoint is in scheduler coordinates, while the decoration panel expects a point
 			// relative to itself.
-			Point ofDecorationPanel = scheduler.TranslatePoint(hitPoint, (UIElement)hitElement);
+			Point ofDecorationPanel = scheduler.TranslatePoint(hitPoint, hitElement);
 			// The cast throws unless the element tagged as TimeRegion is a
 			// TimeRegionDecorationPanelBase.
 			return ((TimeRegionDecorationPanelBase)hitElement).GetHitViewModels(ofDecorationPanel);

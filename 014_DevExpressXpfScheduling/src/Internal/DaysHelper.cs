@@ -152,7 +152,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			var oldStart = oldDays.First();
 			if(oldStart == newStart)
 				return new ObservableCollection<DateTime>(oldDays);
-			var distance = (int)(newStart - oldStart).Days;
+			var distance = (newStart - oldStart).Days;
 			var duration = GetDaysDuration(oldDays);
 			var count = oldDays.Count();
 			// When the move is at least the whole span, no old day can be kept, so a fresh
@@ -201,7 +201,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		internal static DateTimeRange CreateWeekRange(DateTimeRange range, DayOfWeek firstDayOfWeek) {
 			var weekStart = CreateWeekStart(range.Start, firstDayOfWeek);
 			var weekEnd = CreateDayRoundedEnd(range.End);
-			return CreateWeekRange(weekStart, (int)(weekEnd - weekStart).Days);
+			return CreateWeekRange(weekStart, (weekEnd - weekStart).Days);
 		}
 		internal static DateTime CreateWeekStart(this DateTime date, DayOfWeek firstDayOfWeek) {
 			if(date.DayOfWeek != firstDayOfWeek)
@@ -358,7 +358,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 				target.Add(day);
 		}
 		static int GetDaysDuration(IEnumerable<DateTime> days) {
-			return (int)(days.Last() - days.First()).Days + 1;
+			return (days.Last() - days.First()).Days + 1;
 		}
 		static IEnumerable<DateTime> CreateShiftedDays(DateTime start, int days) {
 			return start.AddDays(days).Yield();

@@ -76,7 +76,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			return new PatternExceptionBinder(this);
 		}
 		protected internal override void ImportDeletedOccurrenceCore(Appointment exception) {
-			var target = (AppointmentItem)FindAppointmentItem(exception);
+			var target = FindAppointmentItem(exception);
 			if(target != null) {
 				RegisterAppointment(target);
 			}

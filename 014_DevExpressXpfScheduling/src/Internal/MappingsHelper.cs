@@ -233,7 +233,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		}
 		public static void BindBoolean<T>(T o, IDataBinder<T> binder, string prop, Func<T, Mapping> getM, Func<T, bool> getProp, Action<T, bool> setProp) where T : SourceObjectContainer {
 			Mapping m = getM(o);
-			binder.BindTwoWay(prop, m.FieldNamePath, (x, t) => ConvertBackCore(x, getProp(x), m, vv => (object)vv),
+			binder.BindTwoWay(prop, m.FieldNamePath, (x, t) => ConvertBackCore(x, getProp(x), m, vv => vv),
 				(x, v) => setProp(x, ConvertCore(x, v, m, ToBoolean)), null);
 		}
 		public static void BindString<T>(T o, IDataBinder<T> binder, string prop, Func<T, Mapping> getM, Func<T, string> getProp, Action<T, string> setProp) where T : SourceObjectContainer {

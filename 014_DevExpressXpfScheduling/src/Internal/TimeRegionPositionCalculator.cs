@@ -103,7 +103,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 				result = cell.Column;
 			}
 			else
-				result = cell.Column + (double)(position - cell.Interval.Start).Ticks / (double)cell.Interval.Duration.Ticks;
+				result = cell.Column + (double)(position - cell.Interval.Start).Ticks / cell.Interval.Duration.Ticks;
 			return result;
 		}
 		static double CalculateEndColumnPosition(DateTime position, IList<CellInfo> cellInfo) {
@@ -116,7 +116,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 				result = cell.Column + 1;
 			}
 			else
-				result = cell.Column + (double)(position - cell.Interval.Start).Ticks / (double)cell.Interval.Duration.Ticks;
+				result = cell.Column + (double)(position - cell.Interval.Start).Ticks / cell.Interval.Duration.Ticks;
 			return result;
 		}
 		#endregion

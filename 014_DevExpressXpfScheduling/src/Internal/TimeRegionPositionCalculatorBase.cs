@@ -30,7 +30,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 				pennedPosition = getCellValue(cell);
 			} else {
 				// Cell value plus the elapsed fraction; halfway through cell 3 gives 3.5.
-				pennedPosition = getCellValue(cell) + ((double)((position - cell.Interval.Start).Ticks) / (double)cell.Interval.Duration.Ticks);
+				pennedPosition = getCellValue(cell) + ((double)((position - cell.Interval.Start).Ticks) / cell.Interval.Duration.Ticks);
 			}
 			return new Point(pennedPosition, cell.Column);
 		}
@@ -45,7 +45,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 				cell = cellInfo.Last(x => x.Interval.End <= position);
 				pennedPosition = getCellValue(cell) + 1;
 			} else {
-				pennedPosition = getCellValue(cell) + ((double)((position - cell.Interval.Start).Ticks) / (double)cell.Interval.Duration.Ticks);
+				pennedPosition = getCellValue(cell) + ((double)((position - cell.Interval.Start).Ticks) / cell.Interval.Duration.Ticks);
 			}
 			return new Point(pennedPosition, cell.Column + 1);
 		}

@@ -38,7 +38,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			// The reference check spots a new enumerable coming from the scale source. Because
 			// ActualScales builds a fresh sorted query on each get, this comparison is probably
 			// never true, so the early return is rarely reached.
-			if((object)ActualScales == (object)scales)
+			if(ActualScales == scales)
 				if(start == this.start || Start == start)
 					if(intervalCount == IntervalCount && !force)
 						return;

@@ -167,11 +167,11 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 			return new ItemData();
 		}
 		protected virtual void ClearChild(TChild child) {
-			var itemData = ItemData.GetItemData((FrameworkElement)child);
+			var itemData = ItemData.GetItemData(child);
 			itemData.Clear();
 		}
 		protected virtual ItemDataBinder CreateItemDataBinder(TChild child, IItemData data) {
-			return new ItemDataBinder((FrameworkElement)child, data, true);
+			return new ItemDataBinder(child, data, true);
 		}
 		protected void UpdateChildProperties(Action<TChild> updateChild) {
 			foreach (TChild child in ChildrenCore) {

@@ -101,7 +101,7 @@ namespace DevExpress.Xpf.Scheduling.Visual {
 			foreach(FrameworkElement child in Children) {
 				var item = child as FastTextBlock;
 				if(item != null)
-					((FastTextBlock)item).InvalidateBeforeMeasure();
+					item.InvalidateBeforeMeasure();
 			}
 		}
 		/// <summary>

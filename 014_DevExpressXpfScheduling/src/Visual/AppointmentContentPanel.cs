@@ -140,19 +140,19 @@ namespace DevExpress.Xpf.Scheduling.Visual {
 				if(showLeftArrow && showRightArrow) {
 					// Each arrow gets a third of the width, but never less than its MinWidth plus
 					// its margins.
-					maxWidth = avSize.Width / (double)3.0;
+					maxWidth = avSize.Width / 3.0;
 					SafeMeasure(LeftArrow, Math.Max(LeftArrow.MinWidth + LeftArrow.Margin.Left + LeftArrow.Margin.Right, maxWidth), avSize.Height);
 					SafeMeasure(RightArrow, Math.Max(RightArrow.MinWidth + RightArrow.Margin.Left + RightArrow.Margin.Right, maxWidth), avSize.Height);
 					leftArrowDSize = LeftArrow.DesiredSize;
 					rightArrowDSize = RightArrow.DesiredSize;
 				}
 				else if(showLeftArrow) {
-					maxWidth = avSize.Width / (double)3.0;
+					maxWidth = avSize.Width / 3.0;
 					SafeMeasure(LeftArrow, Math.Max(LeftArrow.MinWidth + LeftArrow.Margin.Left + LeftArrow.Margin.Right, maxWidth), avSize.Height);
 					leftArrowDSize = LeftArrow.DesiredSize;
 				}
 				else {
-					maxWidth = avSize.Width / (double)3.0;
+					maxWidth = avSize.Width / 3.0;
 					SafeMeasure(RightArrow, Math.Max(RightArrow.MinWidth + RightArrow.Margin.Left + RightArrow.Margin.Right, maxWidth), avSize.Height);
 					rightArrowDSize = RightArrow.DesiredSize;
 				}
@@ -283,14 +283,14 @@ namespace DevExpress.Xpf.Scheduling.Visual {
 			if(showLeftArrow) {
 				// Arrows are centred vertically on the first line. Floor keeps them on whole
 				// pixels.
-				double ptY = Math.Floor((firstLineDHeight - leftArrowDSize.Height) / (double)2.0);
+				double ptY = Math.Floor((firstLineDHeight - leftArrowDSize.Height) / 2.0);
 				SafeArrange(LeftArrow, new Point(0, ptY), leftArrowDSize.Width, leftArrowDSize.Height);
 			}
 			else if(LeftArrow != null && LeftArrow.Visibility == Visibility.Visible) {
 				SafeArrange(LeftArrow, new Point(), 0.0, 0.0);
 			}
 			if(showRightArrow) {
-				double ptY = Math.Floor((firstLineDHeight - rightArrowDSize.Height) / (double)2.0);
+				double ptY = Math.Floor((firstLineDHeight - rightArrowDSize.Height) / 2.0);
 				SafeArrange(RightArrow, new Point(avSize.Width - rightArrowDSize.Width, ptY), rightArrowDSize.Width, rightArrowDSize.Height);
 			}
 			else if(RightArrow != null && RightArrow.Visibility == Visibility.Visible) {
@@ -302,14 +302,14 @@ namespace DevExpress.Xpf.Scheduling.Visual {
 			// 200 px of space holding 120 px of content gives a left offset of 40.
 			if(showLeftArrow || showRightArrow) {
 				if(showLocation && !locationOnSecondLine)
-					arrangedPtX = leftArrowDSize.Width + Math.Max(0.0, Math.Floor((horzArrangeSpace - imagesInSubjectLineDSize.Width - intervalSubjectDSize.Width - locationDSize.Width) / (double)2.0));
+					arrangedPtX = leftArrowDSize.Width + Math.Max(0.0, Math.Floor((horzArrangeSpace - imagesInSubjectLineDSize.Width - intervalSubjectDSize.Width - locationDSize.Width) / 2.0));
 				else
-					arrangedPtX = leftArrowDSize.Width + Math.Max(0.0, Math.Floor((horzArrangeSpace - imagesInSubjectLineDSize.Width - intervalSubjectDSize.Width) / (double)2.0));
+					arrangedPtX = leftArrowDSize.Width + Math.Max(0.0, Math.Floor((horzArrangeSpace - imagesInSubjectLineDSize.Width - intervalSubjectDSize.Width) / 2.0));
 			}
 			double ptX = arrangedPtX;
 			if(showImages) {
 				if(imagesInSubjectLineDSize.Width > 0.0) {
-					double ptY = Math.Floor((firstLineDHeight - imagesInSubjectLineDSize.Height) / (double)2.0);
+					double ptY = Math.Floor((firstLineDHeight - imagesInSubjectLineDSize.Height) / 2.0);
 					SafeArrange(Images, new Point(ptX, ptY), Images.DesiredSize.Width, Images.DesiredSize.Height);
 					ptX += Images.DesiredSize.Width;
 				}
@@ -321,7 +321,7 @@ namespace DevExpress.Xpf.Scheduling.Visual {
 				SafeArrange(Images, new Point(), 0.0, 0.0);
 			}
 			if(showIntervalSubject) {
-				double ptY = Math.Floor((firstLineDHeight - intervalSubjectDSize.Height) / (double)2.0);
+				double ptY = Math.Floor((firstLineDHeight - intervalSubjectDSize.Height) / 2.0);
 				SafeArrange(IntervalSubject, new Point(ptX, ptY), intervalSubjectDSize.Width, intervalSubjectDSize.Height);
 				ptX += intervalSubjectDSize.Width;
 			}
@@ -332,7 +332,7 @@ namespace DevExpress.Xpf.Scheduling.Visual {
 				if(!locationOnSecondLine) {
 					// This centres by the subject height rather than its own height, so the
 					// location shares the subject's baseline.
-					double ptY = Math.Floor((firstLineDHeight - intervalSubjectDSize.Height) / (double)2.0);
+					double ptY = Math.Floor((firstLineDHeight - intervalSubjectDSize.Height) / 2.0);
 					SafeArrange(Location, new Point(ptX, ptY), locationDSize.Width, locationDSize.Height);
 					ptX += locationDSize.Width;
 				}

@@ -17,7 +17,7 @@ namespace DevExpress.Xpf.Scheduling.Visual {
 		protected override double CalculateCellHeight() {
 			double res = ScrollAreaHeight;
 			res -= (View.ResourcesPerPage - 1) * View.GroupSeparatorSize;
-			return res / (double)View.ResourcesPerPage / (double)View.WeekCount;
+			return res / View.ResourcesPerPage / View.WeekCount;
 		}
 	}
 }

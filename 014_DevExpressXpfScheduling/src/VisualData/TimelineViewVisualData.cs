@@ -64,7 +64,7 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 					HorizontalScrollExtent = extent;
 					// Starting at the middle leaves room to scroll both ways before the thumb
 					// reaches an end.
-					HorizontalScrollOffset = (double)ScrollValueMax / 2d;
+					HorizontalScrollOffset = ScrollValueMax / 2d;
 				});
 		}
 		void ExtendScroll() {
@@ -75,9 +75,9 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 			// When the thumb hits an end and the dates can go further, it is pulled back a quarter
 			// of the maximum without moving the dates, so scrolling can go on past the end.
 			if (horzScrollOffsetCore == ScrollValueMax && CanNavigateRight())
-				ScrollValueCoreChangedLocker.DoLockedAction(()=> HorizontalScrollOffset = HorizontalScrollOffset - ((double)ScrollValueMax / 4));
+				ScrollValueCoreChangedLocker.DoLockedAction(()=> HorizontalScrollOffset = HorizontalScrollOffset - (ScrollValueMax / 4));
 			else if(horzScrollOffsetCore == 0 && CanNavigateLeft())
-				ScrollValueCoreChangedLocker.DoLockedAction(() => HorizontalScrollOffset = HorizontalScrollOffset + ((double)ScrollValueMax / 4));
+				ScrollValueCoreChangedLocker.DoLockedAction(() => HorizontalScrollOffset = HorizontalScrollOffset + (ScrollValueMax / 4));
 		}
 		bool CanNavigateLeft() {
 			// Looks one tick before the first visible interval, which is the previous day only

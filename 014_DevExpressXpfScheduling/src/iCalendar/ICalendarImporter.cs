@@ -124,9 +124,9 @@ namespace DevExpress.Xpf.Scheduling.iCalendar {
 			e.Handled = args.Handled;
 		}
 		void OnInnerImporterCalendarStructureCreated(object sender, iCalendarStructureCreatedEventArgs e) {
-			// The double cast goes through object, so a type mismatch surfaces here as an
+			// A calendars object that is not an ICalendarContainer surfaces here as an
 			// InvalidCastException at run time.
-			RaiseOnCalendarStructureCreated(new ICalendarStructureCreatedEventArgs((ICalendarContainer)(object)e.Calendars));
+			RaiseOnCalendarStructureCreated(new ICalendarStructureCreatedEventArgs((ICalendarContainer)e.Calendars));
 		}
 		void OnAppointmentImporting(object sender, AppointmentImportingEventArgs e) {
 			// Unlike the other handlers, this one creates the item when it is missing, because
