@@ -189,18 +189,18 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 			var current = scales.First();
 			ScaleInfos.Add(new TimeScaleInfo(current, intervals.Select(x => new TimeScaleIntervalInfo(x, current.GetDisplayTexts(x)))));
 			foreach(var scale in scales.Skip(1)) {
-				DateTimeRange current2 = DateTimeRange.Empty;
+				DateTimeRange currentRange = DateTimeRange.Empty;
 				List<DateTimeRange> curIntervals = new List<DateTimeRange>();
 				foreach(var interval in MainScaleInfo.IntervalInfos) {
 					var intv = scale.GetTimeRange(interval.Start);
-					if(current2 == DateTimeRange.Empty) {
-						current2 = intv;
-						curIntervals.Add(current2);
+					if(currentRange == DateTimeRange.Empty) {
+						currentRange = intv;
+						curIntervals.Add(currentRange);
 					}
 					else {
-						if(intv == current2) continue;
-						current2 = intv;
-						curIntervals.Add(current2);
+						if(intv == currentRange) continue;
+						currentRange = intv;
+						curIntervals.Add(currentRange);
 					}
 				}
 				// The main scale may end partway through a coarser interval that none of the main

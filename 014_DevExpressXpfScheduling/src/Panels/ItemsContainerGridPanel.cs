@@ -399,13 +399,13 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 				animator.Start();
 			// The desired height is the total rows times the row height, capped at the available
 			// height. A NaN product also falls back to the available height.
-			double height2 = GetItemMinSize() * ActualRowsCount;
-			if(double.IsNaN(height2) || height2 > avSize.Height)
-				height2 = avSize.Height;
-			double width2 = avSize.Width;
+			double desiredHeight = GetItemMinSize() * ActualRowsCount;
+			if(double.IsNaN(desiredHeight) || desiredHeight > avSize.Height)
+				desiredHeight = avSize.Height;
+			double desiredWidth = avSize.Width;
 			// With unbounded width, each child is scaled up to the full column count. For example,
 			// a child 50 wide spanning 1 of 7 columns asks for 350. The widest result wins.
-			if(double.IsPositiveInfinity(width2)) {
+			if(double.IsPositiveInfinity(desiredWidth)) {
 				double maxWidth = 0;
 				foreach(TChild child in ChildrenCore) {
 					ChildInfo info = GetInfo(child);
@@ -414,9 +414,9 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 					double columnsCount = (!double.IsNaN(ColumnsCount) ? ColumnsCount : info.pos.ColumnsCount);
 					maxWidth = Math.Max(maxWidth, childWidth * columnsCount / info.pos.ColumnSpan);
 				}
-				width2 = maxWidth;
+				desiredWidth = maxWidth;
 			}
-			return new Size(width2, height2);
+			return new Size(desiredWidth, desiredHeight);
 		}
 		internal virtual Rect GetItemArrangeRect(ChildInfo info, Rect avRect, double logicalColumnsCount, double logicalRowsCount, double hPxOffset, double vPxOffset) {
 			double x = GetChildNormalizedWidth(avRect.Width, 0, info.pos.Column, logicalColumnsCount);

@@ -73,12 +73,12 @@ namespace DevExpress.Xpf.Scheduling.Reporting {
 		public void AssignToReport(XtraScheduler.Reporting.ISchedulerReport report) {
 			// Each call creates a new inner adapter with its own event subscriptions, so assigning
 			// to several reports gives each report an independent adapter.
-			InnerSchedulerPrintAdapter serporter = new InnerSchedulerPrintAdapter(scheduler, this);
-			SubscribeSchedulerAdapterEvents(serporter);
+			InnerSchedulerPrintAdapter innerAdapter = new InnerSchedulerPrintAdapter(scheduler, this);
+			SubscribeSchedulerAdapterEvents(innerAdapter);
 			// A weak handler lets the inner adapter's Disposed event unsubscribe this adapter's
 			// handlers without the inner adapter keeping this element alive.
-			serporter.Disposed += new WeakEventHandler<SchedulerPrintAdapter, EventArgs, EventHandler>(this, (owner, sender, args) => owner.UnsubscribeSchedulerAdapterEvents((InnerSchedulerPrintAdapter)sender), (wh, o) => ((InnerSchedulerPrintAdapter)o).Disposed -= wh.Handler, a => new EventHandler(a.OnEvent)).Handler;
-			report.SchedulerAdapter = serporter;
+			innerAdapter.Disposed += new WeakEventHandler<SchedulerPrintAdapter, EventArgs, EventHandler>(this, (owner, sender, args) => owner.UnsubscribeSchedulerAdapterEvents((InnerSchedulerPrintAdapter)sender), (wh, o) => ((InnerSchedulerPrintAdapter)o).Disposed -= wh.Handler, a => new EventHandler(a.OnEvent)).Handler;
+			report.SchedulerAdapter = innerAdapter;
 		}
 		void SubscribeSchedulerAdapterEvents(InnerSchedulerPrintAdapter adapter) {
 			adapter.ValidateTimeIntervals += new TimeIntervalsValidationEventHandler(OnAdapterValidateTimeIntervals);

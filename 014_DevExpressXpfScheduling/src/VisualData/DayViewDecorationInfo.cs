@@ -58,7 +58,7 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
         protected override void FillBackgroundRegions(ViewDecorationInfo.TimeRegionsPositionSaver positionsSaver) {
             bool isGroupByResource = VisualData.GroupByDate != null;
             // Index of the last row; reaching it closes the run of the current column.
-            int r2 = Rows - 1;
+            int lastRow = Rows - 1;
             bool lastCellIsWorkTime = false;
             CellInfo outerCell = null;
             // ActualCells is ordered column by column, with rows ascending inside each column, so
@@ -75,7 +75,7 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
                     lastCellIsWorkTime = cell.IsWorkTime;
                     outerCell = cell;
                 }
-                if (cell.Row == r2) {
+                if (cell.Row == lastRow) {
                     // The end row is exclusive, hence the plus one. For example, a run starting at
                     // row 30 in a 48-row column covers rows 30 to 47.
                     positionsSaver.AddBackgroundPosition(lastCellIsWorkTime, CreatePosition(outerCell.Row, cell.Row + 1, outerCell.Column, outerCell.Column + 1));

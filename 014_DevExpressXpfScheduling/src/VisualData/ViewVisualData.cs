@@ -190,12 +190,12 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 		/// scales from 0.9 to 1.1 are ignored as jitter.
 		/// </summary>
 		private void OnZoomGesture(ZoomGestureEventArgs ea) {
-			var temp = ea.Scale;
-			if(temp < 0.9) {
+			var scale = ea.Scale;
+			if(scale < 0.9) {
 				View.Scheduler.SwitchToNextView();
 				return;
 			}
-			if(temp > 1.1) {
+			if(scale > 1.1) {
 				View.Scheduler.SwitchToPrevView();
 			}
 		}
