@@ -248,8 +248,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 					shared.Add(item);
 					return;
 				}
-				Collection<object> array = item.ResourceIds;
-				foreach(var resourceId in array)
+				foreach(var resourceId in item.ResourceIds)
 					GetCache(resourceId).Add(item);
 			}
 			/// <summary>

@@ -43,8 +43,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
                         }
                     } else {
                         DateTimeRange interval = appt.Interval;
-                        bool flag = AreIntersectsWith(interval, appointmentInterval);
-                        if (flag && intersectsByResources)
+                        if (AreIntersectsWith(interval, appointmentInterval) && intersectsByResources)
                             intersectedAppointments.Add(appt);
                     }
                 }

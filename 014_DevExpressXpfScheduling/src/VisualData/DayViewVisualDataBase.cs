@@ -311,8 +311,7 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 			// The scroll offset is the elapsed share of the visible time, multiplied by the cell
 			// count. For example, a top row at 10:00 in 8:00 to 18:00 with 20 cells gives 2/10 *
 			// 20 = 4.
-			var headerscrolloffset = (double)(topRowTime - timeOfDayDateStart).Ticks / timeSpanRange.Duration.Ticks * container.Cells.Count;
-			VerticalScrollOffset = headerscrolloffset;
+			VerticalScrollOffset = (double)(topRowTime - timeOfDayDateStart).Ticks / timeSpanRange.Duration.Ticks * container.Cells.Count;
 			view.TopRowTime = topRowTime;
 		}
 		internal TimeSpan CalcBottomRowTime() {
