@@ -210,10 +210,10 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		}
 		internal static DateTime? FindNearestWorkDay(DateTime date, DayOfWeek firstDayOfWeek, WeekDays workDays) {
 			var weekStart = CreateWeekStart(date, firstDayOfWeek);
-			var nextWeekStart = weekStart.AddDays(7);
+			var nextWeekStart = weekStart.AddDays(DaysInWeek);
 			// Looks outward from date one day at a time, trying later days before earlier ones at
 			// each distance, and stays inside date's own week.
-			for(int i = 0; i < 7; i++) {
+			for(int i = 0; i < DaysInWeek; i++) {
 				var nextDay = date.AddDays(i);
 				if(nextDay < nextWeekStart && IsWorkDay(nextDay.DayOfWeek, workDays))
 					return nextDay;
@@ -225,18 +225,18 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		}
 		internal static bool IsWholeWeekDays(IEnumerable<DateTime> days, DayOfWeek firstDayOfWeek) {
 			var count = days.Count();
-			if(count == 0 || count % 7 != 0)
+			if(count == 0 || count % DaysInWeek != 0)
 				return false;
-			var weeksCount = count / 7;
+			var weeksCount = count / DaysInWeek;
 			var weekSpan = TimeSpan.FromDays(6);
 			for(int i = 0; i < weeksCount; i++) {
-				var firstWeekDays = days.Take(7);
+				var firstWeekDays = days.Take(DaysInWeek);
 				var weekStart = firstWeekDays.First();
 				// Each block of seven must begin on firstDayOfWeek and span exactly six days from
 				// first to last.
 				if(weekStart.DayOfWeek != firstDayOfWeek || firstWeekDays.Last() - weekStart != weekSpan)
 					return false;
-				days = days.Skip(7);
+				days = days.Skip(DaysInWeek);
 			}
 			return true;
 		}
@@ -388,12 +388,12 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		static TimeSpan CreateWeekOffset(DateTime date, DayOfWeek firstDayOfWeek) {
 			// Days back from date to the previous firstDayOfWeek, kept in 0..6 by adding 7 before
 			// the modulo. Example: Wednesday (3) with Monday (1) as first day gives 2.
-			var days = ((int)date.DayOfWeek + 7 - (int)firstDayOfWeek) % 7;
+			var days = ((int)date.DayOfWeek + DaysInWeek - (int)firstDayOfWeek) % DaysInWeek;
 			var offset = TimeSpan.FromDays(days);
 			// Near DateTime.MinValue the backward offset would underflow, so it becomes a forward
 			// offset of days - 7 instead, moving to the following week start.
 			if(date.Ticks < offset.Ticks)
-				offset = TimeSpan.FromDays(days - 7);
+				offset = TimeSpan.FromDays(days - DaysInWeek);
 			return offset;
 		}
 		static DateTimeRange CreateWeekRange(DateTime startOfWeek, int daysCount) {

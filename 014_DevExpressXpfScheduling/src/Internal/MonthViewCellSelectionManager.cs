@@ -54,9 +54,9 @@ namespace DevExpress.Xpf.Scheduling.Internal {
         /// </summary>
         protected DateTime CreateStart(DateTime visibleStart, DateTime visibleEnd, DateTime selectedDate) {
             if (selectedDate >= visibleEnd)
-                return visibleStart.AddDays(7);
+                return visibleStart.AddDays(DaysHelper.DaysInWeek);
             if (selectedDate < visibleStart)
-                return visibleStart.AddDays(-7);
+                return visibleStart.AddDays(-DaysHelper.DaysInWeek);
             return visibleStart;
         }
         protected bool CheckValidDate(DateTime date) {
