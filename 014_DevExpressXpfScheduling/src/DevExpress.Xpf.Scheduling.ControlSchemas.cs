@@ -120,7 +120,7 @@ namespace DevExpress.Xpf.Scheduling {
 		/// <summary>
 		/// Created on first access and shared afterwards, with a white base colour.
 		/// </summary>
-		public static ResourceBrushSchema Empty { get { return empty ?? (empty = new ResourceBrushSchema((Color)Colors.White)); } }
+		public static ResourceBrushSchema Empty { get { return empty ?? (empty = new ResourceBrushSchema(Colors.White)); } }
 
 		public static readonly DependencyProperty BaseColorProperty;
 		public static readonly DependencyProperty LightCellProperty;

@@ -364,7 +364,7 @@ namespace DevExpress.Xpf.Scheduling.Visual {
 			return FastTextBlock.RenderMode == FastTextBlockRenderMode.FormattedText || flowDirection == FlowDirection.RightToLeft || !CheckText(text) ? FastTextBlockRenderMode.FormattedText : FastTextBlockRenderMode.GlyphRun;
 		}
 		IStrategy CreateStrategy() {
-			return this.actualMode == FastTextBlockRenderMode.FormattedText ? (IStrategy)new FormattedTextStrategy() : (IStrategy)new GlyphRunStrategy();
+			return this.actualMode == FastTextBlockRenderMode.FormattedText ? (IStrategy)new FormattedTextStrategy() : new GlyphRunStrategy();
 		}
 		IStrategy strategy;
 		FlowDirection flowDirection;
