@@ -182,8 +182,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
             return destination;
         }
         static AppointmentItem CreateAppointment() {
-            AppointmentItem appointment = new AppointmentItem();
-            return appointment;
+            return new AppointmentItem();
         }
         static IEnumerable<AppointmentItem> GetIntersectedAppointmentsByIntervals(IEnumerable<AppointmentItem> appointments, PatternController<AppointmentItem> patternController, AppointmentItem dragAppointment) {
             DateTimeRange dragInterval = dragAppointment.Interval;

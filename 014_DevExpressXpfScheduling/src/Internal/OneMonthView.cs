@@ -195,8 +195,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 				// A single DateHeaderStringFormat, when set, overrides the whole format list.
 				if (DateHeaderStringFormat == null)
 					return DateHeaderStringFormats;
-				IEnumerable<string> formats = new string[1] { DateHeaderStringFormat };
-				return formats;
+				return new string[1] { DateHeaderStringFormat };
 			}
 		}
 		#endregion

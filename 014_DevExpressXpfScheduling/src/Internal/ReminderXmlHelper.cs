@@ -101,8 +101,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 				this.appointmentTimeZoneId = appointmentTimeZoneId;
 			}
 			public override ObjectXmlLoader CreateObjectXmlLoader(XmlNode root) {
-				var loader = new ReminderXmlLoader(root, reminder, timeZoneEngine, appointmentTimeZoneId);
-				return loader;
+				return new ReminderXmlLoader(root, reminder, timeZoneEngine, appointmentTimeZoneId);
 			}
 			/// <summary>
 			/// Writes AlertTime in the appointment's zone rather than operation time; ObjectFromXml

@@ -322,8 +322,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		public IEnumerable<ITimeScaleIntervalInfo> GetMainScaleIntervalInfos() {
 			if(MainScaleInfo != null)
 				return MainScaleInfo.IntervalInfos.AsEnumerable();
-			List<TimeScaleIntervalInfo> list = new List<TimeScaleIntervalInfo>();
-			return list;
+			return new List<TimeScaleIntervalInfo>();
 		}
 	}
 	internal class TimeScaleInfo {

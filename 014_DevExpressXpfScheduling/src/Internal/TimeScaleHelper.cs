@@ -49,8 +49,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		}
 		public static IEnumerable<XtraScheduler.TimeScale> ConvertToXtraTimeScales(this IEnumerable<ITimeScale> scales) {
 			// Unknown scale types are dropped rather than passed on as nulls.
-			var xtraScales = scales.Select(x => ConvertToXtraTimeScale(x)).Where(x => x != null).ToList();
-			return xtraScales;
+			return scales.Select(x => ConvertToXtraTimeScale(x)).Where(x => x != null).ToList();
 		}
 	}
 }

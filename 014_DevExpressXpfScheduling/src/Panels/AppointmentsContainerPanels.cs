@@ -40,8 +40,7 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 	public class DayAppointmentsContainersPanel : AppointmentsContainersPanelBase<DayAppointmentsContainerPanel, DayAppointmentControl> {
 		public DayAppointmentsContainersPanel() : base(GetAppointmentsInitializer()) { }
 		protected override DayAppointmentsContainerPanel CreateChildCore(ItemsContainerGridPanelData.IItemsSourceManager itemsSourceManager) {
-			var result = new DayAppointmentsContainerPanel(itemsSourceManager);
-			return result;
+			return new DayAppointmentsContainerPanel(itemsSourceManager);
 		}
 	}
 	public class AllDayAppointmentsContainersPanel : AppointmentsContainersPanelBase<AllDayAppointmentsContainerPanel, AllDayAppointmentControl> {
@@ -83,8 +82,7 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 		}
 		public TimelineAppointmentsContainersPanel() : base(GetAppointmentsInitializer()) { }
 		protected override TimelineAppointmentsContainerPanel CreateChildCore(ItemsContainerGridPanelData.IItemsSourceManager itemsSourceManager) {
-			var result = new TimelineAppointmentsContainerPanel(itemsSourceManager);
-			return result;
+			return new TimelineAppointmentsContainerPanel(itemsSourceManager);
 		}
 		protected override ScrollPanelAggregatorManager CreateScrollPanelAggregatorManager() {
 			return new ScrollPanelAggregatorManager(true);
@@ -93,8 +91,7 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 	public class DayDragAppointmentsContainersPanel : AppointmentsContainersPanelBase<DayDragAppointmentsContainerPanel, DayAppointmentDragControl> {
 		public DayDragAppointmentsContainersPanel() : base(GetDragAppointmentsInitializer()) { }
 		protected override DayDragAppointmentsContainerPanel CreateChildCore(ItemsContainerGridPanelData.IItemsSourceManager itemsSourceManager) {
-			var result = new DayDragAppointmentsContainerPanel(itemsSourceManager);
-			return result;
+			return new DayDragAppointmentsContainerPanel(itemsSourceManager);
 		}
 	}
 	public class AllDayDragAppointmentsContainersPanel : AppointmentsContainersPanelBase<AllDayDragAppointmentsContainerPanel, AllDayAppointmentDragControl> {
@@ -104,8 +101,7 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 		}
 		public AllDayDragAppointmentsContainersPanel() : base(GetDragAppointmentsInitializer()) { }
 		protected override AllDayDragAppointmentsContainerPanel CreateChildCore(ItemsContainerGridPanelData.IItemsSourceManager itemsSourceManager) {
-			var result = new AllDayDragAppointmentsContainerPanel(itemsSourceManager);
-			return result;
+			return new AllDayDragAppointmentsContainerPanel(itemsSourceManager);
 		}
 		protected override ScrollPanelAggregatorManager CreateScrollPanelAggregatorManager() {
 			return new ScrollPanelAggregatorManager(true);
@@ -118,8 +114,7 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 		}
 		public MonthDragAppointmentsContainersPanel() : base(GetDragAppointmentsInitializer()) { }
 		protected override MonthDragAppointmentsContainerPanel CreateChildCore(ItemsContainerGridPanelData.IItemsSourceManager itemsSourceManager) {
-			var result = new MonthDragAppointmentsContainerPanel(itemsSourceManager);
-			return result;
+			return new MonthDragAppointmentsContainerPanel(itemsSourceManager);
 		}
 		protected override ScrollPanelAggregatorManager CreateScrollPanelAggregatorManager() {
 			return new ScrollPanelAggregatorManager(true);
@@ -132,8 +127,7 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 		}
 		public TimelineDragAppointmentsContainersPanel() : base(GetDragAppointmentsInitializer()) { }
 		protected override TimelineDragAppointmentsContainerPanel CreateChildCore(ItemsContainerGridPanelData.IItemsSourceManager itemsSourceManager) {
-			var result = new TimelineDragAppointmentsContainerPanel(itemsSourceManager);
-			return result;
+			return new TimelineDragAppointmentsContainerPanel(itemsSourceManager);
 		}
 		protected override ScrollPanelAggregatorManager CreateScrollPanelAggregatorManager() {
 			return new ScrollPanelAggregatorManager(true);
@@ -227,14 +221,12 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 	}
 	public class DayCellsContainerPanel : CellsContainerPanelBase<DayCellControl> {
 		protected override DayCellControl CreateChildCore() {
-			var result = new DayCellControl();
-			return result;
+			return new DayCellControl();
 		}
 	}
 	public class AllDayCellsContainerPanel : CellsContainerPanelBase<AllDayCellControl> {
 		protected override AllDayCellControl CreateChildCore() {
-			var result = new AllDayCellControl();
-			return result;
+			return new AllDayCellControl();
 		}
 		protected override void InitChildProperties(AllDayCellControl child) {
 			base.InitChildProperties(child);
@@ -242,8 +234,7 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 	}
 	public class MonthCellsContainerPanel : CellsContainerPanelBase<MonthCellControl> {
 		protected override MonthCellControl CreateChildCore() {
-			var result = new MonthCellControl();
-			return result;
+			return new MonthCellControl();
 		}
 	}
 	public class TimelineCellsContainerPanel : CellsContainerPanelBase<TimelineCellControl> {
@@ -294,22 +285,19 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 		/// </summary>
 		public DayCellsContainersPanel() : base(x => ((DayCellContainerViewModel)x).Cells, x => ((DayCellContainerViewModel)x).Cells) { }
 		protected override DayCellsContainerPanel CreateChildCore() {
-			var result = new DayCellsContainerPanel();
-			return result;
+			return new DayCellsContainerPanel();
 		}
 	}
 	public class AllDayCellsContainersPanel : CellItemsContainerPanel<AllDayCellsContainerPanel> {
 		public AllDayCellsContainersPanel() : base(x => ((AllDayCellContainerViewModel)x).Cells, x => ((AllDayCellContainerViewModel)x).Cells) { }
 		protected override AllDayCellsContainerPanel CreateChildCore() {
-			var result = new AllDayCellsContainerPanel();
-			return result;
+			return new AllDayCellsContainerPanel();
 		}
 	}
 	public class MonthCellsContainersPanel : CellItemsContainerPanel<MonthCellsContainerPanel> {
 		public MonthCellsContainersPanel() : base(x => ((MonthCellContainerViewModel)x).Cells, x => ((MonthCellContainerViewModel)x).Cells) { }
 		protected override MonthCellsContainerPanel CreateChildCore() {
-			var result = new MonthCellsContainerPanel();
-			return result;
+			return new MonthCellsContainerPanel();
 		}
 	}
 	public class TimelineCellsContainersPanel : CellItemsContainerPanel<TimelineCellsContainerPanel> {
@@ -318,8 +306,7 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 		/// </summary>
 		public TimelineCellsContainersPanel() : base(x => ((TimelineCellContainerViewModelBase)x).Cells, x => ((TimelineCellContainerViewModelBase)x).Cells) { }
 		protected override TimelineCellsContainerPanel CreateChildCore() {
-			var result = new TimelineCellsContainerPanel();
-			return result;
+			return new TimelineCellsContainerPanel();
 		}
 	}
 	public abstract class HeadersContainerPanelBase<TChild> : ItemsContainerPanel<TChild> where TChild : HeaderControl {
@@ -367,14 +354,12 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 	}
 	public class DateHeadersContainerPanel : HeadersContainerPanelBase<DateHeaderControl> {
 		protected override DateHeaderControl CreateChildCore() {
-			var result = new DateHeaderControl();
-			return result;
+			return new DateHeaderControl();
 		}
 	}
 	public class ResourceHeadersContainerPanel : HeadersContainerPanelBase<ResourceHeaderControl> {
 		protected override ResourceHeaderControl CreateChildCore() {
-			var result = new ResourceHeaderControl();
-			return result;
+			return new ResourceHeaderControl();
 		}
 		protected override Size MeasureOverride(Size avSize) {
 			return base.MeasureOverride(avSize);

@@ -78,8 +78,7 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 			: base(x => (IList)((DayGroupViewModel)x).DateHeaders, x => (IList)((DayGroupViewModel)x).DateHeaders) {
 		}
 		protected override DateHeadersContainerPanel CreateChildCore() {
-			var child = new DateHeadersContainerPanel();
-			return child;
+			return new DateHeadersContainerPanel();
 		}
 	}
 	public class ResourceHeadersContainersPanel : HeadersContainersPanelBase<ResourceHeadersContainerPanel, ResourceHeaderControl> {
@@ -87,8 +86,7 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 			: base(x => (IList)((DayGroupViewModel)x).ResourceHeaders, x => (IList)((DayGroupViewModel)x).ResourceHeaders) {
 		}
 		protected override ResourceHeadersContainerPanel CreateChildCore() {
-			var child = new ResourceHeadersContainerPanel();
-			return child;
+			return new ResourceHeadersContainerPanel();
 		}
 	}
 	/// <summary>
@@ -119,8 +117,7 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 			set { SetValue(FirstRowItemShowTopBorderProperty, value); }
 		}
 		protected override DateHeaderControl CreateChildCore() {
-			var child = new DateHeaderControl();
-			return child;
+			return new DateHeaderControl();
 		}
 		/// <summary>
 		/// Left empty so header opacity is never changed by the panel.

@@ -7,8 +7,7 @@ namespace DevExpress.Xpf.Scheduling.Panels {
     /// </summary>
     public class DayMoreButtonsPanel : ItemsContainerPanel<Visual.MoreButtonsControl> {
         protected override Visual.MoreButtonsControl CreateChildCore() {
-            Visual.MoreButtonsControl result = new Visual.MoreButtonsControl();
-            return result;
+            return new Visual.MoreButtonsControl();
         }
         protected override ItemDataBinder CreateItemDataBinder(Visual.MoreButtonsControl child, IItemData data) {
             return new MoreButtonsBinderBase<DayCellContainerViewModel>(child, data,
@@ -32,8 +31,7 @@ namespace DevExpress.Xpf.Scheduling.Panels {
     /// </summary>
     public class MonthMoreButtonsContainerPanel : ItemsContainerPanel<Visual.MoreButtonsControl> {
         protected override Visual.MoreButtonsControl CreateChildCore() {
-            Visual.MoreButtonsControl result = new Visual.MoreButtonsControl();
-            return result;
+            return new Visual.MoreButtonsControl();
         }
         protected override ItemDataBinder CreateItemDataBinder(Visual.MoreButtonsControl child, IItemData data) {
             return new MoreButtonsBinderBase<MonthCellViewModel>(child, data,
@@ -59,8 +57,7 @@ namespace DevExpress.Xpf.Scheduling.Panels {
             : base(x => ((MonthCellContainerViewModel)x).Cells,
                 x => ((MonthCellContainerViewModel)x).Cells) { }
         protected override MonthMoreButtonsContainerPanel CreateChildCore() {
-            MonthMoreButtonsContainerPanel result = new MonthMoreButtonsContainerPanel();
-            return result;
+            return new MonthMoreButtonsContainerPanel();
         }
     }
     /// <summary>
@@ -69,8 +66,7 @@ namespace DevExpress.Xpf.Scheduling.Panels {
     /// </summary>
     public class TimelineMoreButtonsContainerPanel : ItemsContainerPanel<Visual.MoreButtonsControl> {
         protected override Visual.MoreButtonsControl CreateChildCore() {
-            Visual.MoreButtonsControl result = new Visual.MoreButtonsControl();
-            return result;
+            return new Visual.MoreButtonsControl();
         }
         protected override ItemDataBinder CreateItemDataBinder(Visual.MoreButtonsControl child, IItemData data) {
             return new MoreButtonsBinderBase<TimelineCellViewModel>(child, data,
@@ -96,8 +92,7 @@ namespace DevExpress.Xpf.Scheduling.Panels {
             : base(x => ((TimelineCellContainerViewModelBase)x).Cells,
                 x => ((TimelineCellContainerViewModelBase)x).Cells) { }
         protected override TimelineMoreButtonsContainerPanel CreateChildCore() {
-            TimelineMoreButtonsContainerPanel result = new TimelineMoreButtonsContainerPanel();
-            return result;
+            return new TimelineMoreButtonsContainerPanel();
         }
     }
 }

@@ -47,8 +47,7 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 		public TimeIndicatorContainersPanel()
 			: base(x => ((DayCellContainerViewModel)x).Cells, x => ((DayCellContainerViewModel)x).Cells) { }
 		protected override TimeIndicatorContainerPanel CreateChildCore() {
-			var result = new TimeIndicatorContainerPanel();
-			return result;
+			return new TimeIndicatorContainerPanel();
 		}
 	}
 	public class TimelineIndicatorContainerPanel : SingleItemContainerPanel<TimeIndicatorControl> {
@@ -101,8 +100,7 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 		public TimelineTimeIndicatorContainersPanel()
 			: base(x => ((TimelineCellContainerViewModelBase)x).Cells, x => ((TimelineCellContainerViewModelBase)x).Cells) { }
 		protected override TimelineIndicatorContainerPanel CreateChildCore() {
-			var result = new TimelineIndicatorContainerPanel();
-			return result;
+			return new TimelineIndicatorContainerPanel();
 		}
 	}
 	public class TimeMarkerContainerPanel : SingleItemContainerPanel<TimeMarkerControl> {
@@ -112,14 +110,12 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 	}
 	public class TimeRulerHeadersPanel : ItemsContainerPanel<TimeRulerHeaderControl> {
 		protected override TimeRulerHeaderControl CreateChildCore() {
-			var result = new TimeRulerHeaderControl();
-			return result;
+			return new TimeRulerHeaderControl();
 		}
 	}
 	public class TimeRulersContainerPanel : ItemsContainerPanel<TimeRulerCellControl> {
 		protected override TimeRulerCellControl CreateChildCore() {
-			var result = new TimeRulerCellControl();
-			return result;
+			return new TimeRulerCellControl();
 		}
 	}
 	public class TimeRulersContainersPanel : ItemsContainersPanel<TimeRulersContainerPanel> {
@@ -127,8 +123,7 @@ namespace DevExpress.Xpf.Scheduling.Panels {
 			: base(x => (System.Collections.IList)((TimeRulerViewModel)x).Items, x => (System.Collections.IList)((TimeRulerViewModel)x).Items) {
 		}
 		protected override TimeRulersContainerPanel CreateChildCore() {
-			var result = new TimeRulersContainerPanel();
-			return result;
+			return new TimeRulersContainerPanel();
 		}
 	}
 	public abstract class AppointmentsContainerPanelBase<TChild> : ItemsContainerGridScalablePanel<TChild>

@@ -135,8 +135,7 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
         protected override IList<ICellContainerViewModel> GetActualCellContainers(IList<ICellContainerViewModel> cellContainers, Tuple<int, int> visibleIndicies) {
             bool isGroupByResource = VisualData.GroupByDate != null;
             if (isGroupByResource == false) {
-                var res = cellContainers.ToList();
-                return res;
+                return cellContainers.ToList();
             }
             return base.GetActualCellContainers(cellContainers, visibleIndicies);
         }

@@ -70,8 +70,7 @@ namespace DevExpress.Xpf.Scheduling.VisualData {
 		protected override DependencyObject GetParentElement() {
 			if (Scheduler == null)
 				return null;
-			var result = LayoutHelper.FindElementByType<ListViewControl>(Scheduler);
-			return result;
+			return LayoutHelper.FindElementByType<ListViewControl>(Scheduler);
 		}
 		AppointmentItem GetGridAppointment(GridControl gridControl) {
 			if (gridControl == null)

@@ -65,8 +65,7 @@ namespace DevExpress.Xpf.Scheduling.VisualData
 
         static bool IsValidPosition(CellsGridInfo cellsInfo, CellPositionInfo pos)
         {
-            bool result = cellsInfo.IsPositionValid(pos);
-            return result;
+            return cellsInfo.IsPositionValid(pos);
         }
         /// <summary>
         /// Rows and columns are grid counts; a by-row span from column 0 to the last column fills
