@@ -30,8 +30,7 @@ namespace DevExpress.Xpf.Scheduling {
 		public bool AllDay {
 			get { return TimeInterval.AllDay; }
 			set {
-				bool newAllDay = value;
-				TimeInterval.AllDay = newAllDay;
+				TimeInterval.AllDay = value;
 				UpdateTitle();
 				UpdateStatus();
 				if (RecurrenceInfo != null)
