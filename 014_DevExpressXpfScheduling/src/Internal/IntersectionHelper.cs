@@ -43,8 +43,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
                         }
                     } else {
                         DateTimeRange interval = appt.Interval;
-                        bool flag = AreIntersectsWith(interval, appointmentInterval);
-                        if (flag && intersectsByResources)
+                        if (AreIntersectsWith(interval, appointmentInterval) && intersectsByResources)
                             intersectedAppointments.Add(appt);
                     }
                 }
@@ -183,8 +182,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
             return destination;
         }
         static AppointmentItem CreateAppointment() {
-            AppointmentItem appointment = new AppointmentItem();
-            return appointment;
+            return new AppointmentItem();
         }
         static IEnumerable<AppointmentItem> GetIntersectedAppointmentsByIntervals(IEnumerable<AppointmentItem> appointments, PatternController<AppointmentItem> patternController, AppointmentItem dragAppointment) {
             DateTimeRange dragInterval = dragAppointment.Interval;
