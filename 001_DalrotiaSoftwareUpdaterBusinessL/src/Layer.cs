@@ -1124,8 +1124,7 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayer
             {
                 return false;
             }
-            var res = ExecuterService.ActivateOtc(otc);
-            return res;
+            return ExecuterService.ActivateOtc(otc);
         }
 
         public string GetRegisteredUser()

@@ -389,8 +389,7 @@ namespace Dalrotia.SoftwareUpdater.Core.Utils
 
         public static Image ShrinkIcon(object icon)
         {
-            var icon2 = new ImageConverter();
-            return ResizeImage((Image)icon2.ConvertFrom(icon), 16, 16);
+            return ResizeImage((Image)new ImageConverter().ConvertFrom(icon), 16, 16);
         }
 
         /// <summary>

@@ -423,8 +423,7 @@ namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
 					}
 					
 					Infoex = new LastScanInfoEx(lastScanInfo);
-					String json = ScriptSerializer.Serialize(Infoex);
-					return json;
+					return ScriptSerializer.Serialize(Infoex);
 				}
 			}
 			catch (Exception ex)
@@ -472,8 +471,7 @@ namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
                     }
 
                     Infoex = new LastScanInfoEx(lastScanInfo);
-                    string json = ScriptSerializer.Serialize(Infoex);
-                    return json;
+                    return ScriptSerializer.Serialize(Infoex);
                 }
             }
             catch (Exception ex)
@@ -1142,8 +1140,7 @@ namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
 
 		public void SetGlobalProperty(string name, object value)
 		{
-			var tmp = new NameValue { Name = name, Value = value };
-			String jsonized = ScriptSerializer.Serialize(tmp);
+			String jsonized = ScriptSerializer.Serialize(new NameValue { Name = name, Value = value });
 			Browser.ExecuteScript("setGlobalProperty", jsonized, true);
 		}
 
@@ -1984,8 +1981,7 @@ namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
 					using (var ms = new MemoryStream())
 					{
 						image.Save(ms, ImageFormat.Png);
-						var tmp = Convert.ToBase64String(ms.ToArray());
-						return "data:image/png;base64," + tmp;
+						return "data:image/png;base64," + Convert.ToBase64String(ms.ToArray());
 					}
 				}
 			}

@@ -432,8 +432,7 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Patcher
         public override Product GetProduct(string uniqueId)
         {
             // Only managed products can be found by unique id.
-            var found = this.ManagedProducts.Find(app => app.UniqueId == uniqueId);
-            return found;
+            return this.ManagedProducts.Find(app => app.UniqueId == uniqueId);
         }
 
         internal void UpdateDiary()

@@ -103,8 +103,7 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Registry
         /// </summary>
         public List<InstalledApplication> GetInstalledPrograms(bool includeUpdates)
         {
-            List<InstalledApplication> programList = this.CollectEntriesFromRegistry(includeUpdates);
-            return programList;
+            return this.CollectEntriesFromRegistry(includeUpdates);
         }
 
         public List<InstalledApplication> GetProgramsFromUninstallHive(RegistryKey uninstallKey, RegistryKey classesKey, List<InstalledApplication> existingProgramList, bool includeUpdates)

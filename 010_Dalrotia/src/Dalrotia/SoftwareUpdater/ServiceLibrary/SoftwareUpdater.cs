@@ -702,8 +702,7 @@ namespace Dalrotia.SoftwareUpdater.ServiceLibrary
                         return null;
                     }
 
-                    var partialRes = serRes.Substring(index * maxChars, Math.Min(maxChars, serRes.Length - index * maxChars));
-                    return partialRes;
+                    return serRes.Substring(index * maxChars, Math.Min(maxChars, serRes.Length - index * maxChars));
                 }
             }
             catch (Exception ex)
@@ -1309,8 +1308,7 @@ namespace Dalrotia.SoftwareUpdater.ServiceLibrary
                     if (_isToastNotificationsSupported && RunToastNotificationsBridge())
                     {
                         Logger.Info("Trying to send message to ToastNotificationBridge: " + message);
-                        var ret = ShowToastNotification(message);
-                        if (!ret)
+                        if (!ShowToastNotification(message))
                         {
                             Logger.Error("Failed to send message to ToastNotificationBridge. Fall back to launcher");
                             TryToSendNotificationToLauncher(message);
