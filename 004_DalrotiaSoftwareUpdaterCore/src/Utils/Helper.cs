@@ -472,7 +472,7 @@ namespace Dalrotia.SoftwareUpdater.Core.Utils
                 // bytes, so this is not the UTF-8 that SerializeObject produces.
                 using (var ms = new MemoryStream(Encoding.Unicode.GetBytes(obj)))
                 {
-                    return ((object)((TE)objDataContractJsonSerialiser.ReadObject(ms)));
+                    return (TE)objDataContractJsonSerialiser.ReadObject(ms);
                 }
             }
             catch (Exception ex)
