@@ -68,7 +68,7 @@ namespace Dalrotia.SoftwareUpdater.ServiceLibrary
         /// </summary>
         private bool initalScanAfterStartup = true;
 
-        private ActionScheduler scheduler = new ActionScheduler(4 * 60);
+        private ActionScheduler scheduler = new ActionScheduler(ProductInfo.RegularIntervalForUpdateChecksInMinutes);
 
         // Scheduler using time interval of 4 hours for periodic activities
 
@@ -89,7 +89,7 @@ namespace Dalrotia.SoftwareUpdater.ServiceLibrary
             var delayStartTimeInMethos = Dalrotia.SoftwareUpdater.Core.Utils.Helper.GetServiceSchedulerStartDelayTime();
             if (delayStartTimeInMethos < 1 || delayStartTimeInMethos > 60)
             {
-                delayStartTimeInMethos = 20;
+                delayStartTimeInMethos = ProductInfo.FirstIntervalForUpdateCheckInMinutes;
             }
 
             Logger.Debug(string.Format("Set service scheduler start time to: {0} min", delayStartTimeInMethos));
