@@ -135,18 +135,17 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Registry
             {
                 notification.DoProgressValue(progressPerCurrentKey);
 
-                string name1 = name;
                 try
                 {
                     // programKey is null when the subkey can't be opened, e.g. if it was removed
                     // after enumeration. systemComponent then stays 0, the WindowsInstaller read
                     // below throws, and the catch logs it.
-                    CheckSystemComponent(uninstallKey, name1, out RegistryKey programKey, out int systemComponent);
+                    CheckSystemComponent(uninstallKey, name, out RegistryKey programKey, out int systemComponent);
                     // System components are routed first, so their WindowsInstaller flag is never
                     // consulted and no update filtering applies to them.
                     if (systemComponent == 1)
                     {
-                        CollectSystemComponentEntries(existingProgramList, programKey, systemComponent, name1, programList);
+                        CollectSystemComponentEntries(existingProgramList, programKey, systemComponent, name, programList);
                         continue;
                     }
 
@@ -156,11 +155,11 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Registry
                     // from the Windows Installer product keys.
                     if (Convert.ToInt32(programKey.GetValue("WindowsInstaller", 0)) != 1)
                     {
-                        CollectInstallerEntries(existingProgramList, includeUpdates, programKey, name1, systemComponent, programList);
+                        CollectInstallerEntries(existingProgramList, includeUpdates, programKey, name, systemComponent, programList);
                         continue;
                     }
                     // Target programs that are WindowsInstaller
-                    CollectWindowsInstallerEntries(classesKey, programKey, name1, systemComponent, programList);
+                    CollectWindowsInstallerEntries(classesKey, programKey, name, systemComponent, programList);
                 }
                 catch (Exception exception)
                 {
