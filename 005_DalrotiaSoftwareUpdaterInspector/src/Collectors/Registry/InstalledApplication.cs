@@ -20,7 +20,7 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Registry
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
         #region Constructor
         /// <summary>
-        /// Name-only instance. DisplayVersion is String.Empty, which Equals1 does not treat as
+        /// Name-only instance. DisplayVersion is String.Empty, which EqualsByNameAndVersion does not treat as
         /// equal to null.
         /// </summary>
         public InstalledApplication(string programDisplayName)
@@ -94,7 +94,7 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Registry
         /// </summary>
         bool IEquatable<InstalledApplication>.Equals(InstalledApplication other)
         {
-            return Equals1(other);
+            return EqualsByNameAndVersion(other);
         }
 
         /// <summary>
@@ -185,7 +185,7 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Registry
         /// </summary>
         /// <param name="other">An installed program to compare with this instance</param>
         /// <returns>True if the class member variables are equal, otherwise false</returns>
-        public bool Equals1(InstalledApplication other)
+        public bool EqualsByNameAndVersion(InstalledApplication other)
         {
             return DisplayName == other.DisplayName && DisplayVersion == other.DisplayVersion;
         }
