@@ -694,7 +694,7 @@ namespace Dalrotia.SoftwareUpdater.CommunicationManager.BackendCommunication
                                 InstallParameter = packagingResult.DownloadInformation.LanguageCalvavexFilename,
                                 Language = mp.Region.ToString(),
                                 Url = packagingResult.DownloadInformation.VendorUri,
-                                DownloadSize = (long)packagingResult.DownloadInformation.FileSize,
+                                DownloadSize = packagingResult.DownloadInformation.FileSize,
                                 DownloadMethod = (DownloadMethod)packagingResult.DownloadInformation.DownloadMethod
                             });
                     }
@@ -768,7 +768,7 @@ namespace Dalrotia.SoftwareUpdater.CommunicationManager.BackendCommunication
                                 InstallParameter = packagingResult.DownloadInformation.LanguageCalvavexFilename,
                                 Language = mp.Region.ToString(),
                                 Url = packagingResult.DownloadInformation.VendorUri,
-                                DownloadSize = (long)packagingResult.DownloadInformation.FileSize,
+                                DownloadSize = packagingResult.DownloadInformation.FileSize,
                                 DownloadMethod = (DownloadMethod)packagingResult.DownloadInformation.DownloadMethod
                             });
                     }

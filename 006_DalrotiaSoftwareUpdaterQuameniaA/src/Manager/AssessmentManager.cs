@@ -85,7 +85,7 @@ namespace Dalrotia.SoftwareUpdater.QuameniaAdapter.Manager
                                     Id = productResult.Id,
                                     ProductName = productResult.ProductName,
                                     InstanceName = productResult.InstanceName,
-                                    ProductRegion = (int)productResult.ProductRegion,
+                                    ProductRegion = productResult.ProductRegion,
                                     CategoryId = productResult.CategoryId,
                                     MissingPatches = new MissingPatch[] { }
                                 };
