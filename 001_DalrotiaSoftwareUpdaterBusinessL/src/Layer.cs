@@ -761,8 +761,7 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayer
                     IJobProgress progress = new Base.JobProgress(jobProgress.Id);
                     Helper.CopySameProperties(jobProgress, progress);
                     // get result
-                    var result = GetResultOfJob(new JobInfo(jobProgress.Id, jobProgress.FromService));
-                    endJob.Complete(progress, result);
+                    endJob.Complete(progress, GetResultOfJob(new JobInfo(jobProgress.Id, jobProgress.FromService)));
                 }
             }
             else
@@ -805,8 +804,7 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayer
                     {
                         var jobInfo = new JobInfo(prog.Id, prog.FromService);
                         // get result
-                        var result = GetResultOfJob(jobInfo);
-                        endJob.Complete(prog, result);
+                        endJob.Complete(prog, GetResultOfJob(jobInfo));
                         completedJobIds.Add(jobInfo.Id);
                     }
                 }

@@ -1859,8 +1859,7 @@ namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
 			{
 				// "Launcher" and 23 fill {0} and {1} if the translation uses them. string.Format
 				// ignores unused arguments.
-				string result = GetCurrentGlobalStringTranslation(strId, "Launcher" , 23);
-				DisplayTimedNotification(notification.Type, result, null, null, 4000);
+				DisplayTimedNotification(notification.Type, GetCurrentGlobalStringTranslation(strId, "Launcher" , 23), null, null, 4000);
 			}
 		}
 

@@ -293,8 +293,7 @@ namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
             {
                 lock (SelfUpdateLocker)
                 {
-                    var result = ApplicationController.Layer.TriggerSelfUpdate(waitForClose);
-                    Browser.ExecuteCallback(callback, result);
+                    Browser.ExecuteCallback(callback, ApplicationController.Layer.TriggerSelfUpdate(waitForClose));
                 }
             });
         }
@@ -430,8 +429,7 @@ namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
                     var rawEntry = Core.Utils.Helper.DeserializeObject<DiaryEntryRaw>(generalMessage.MessageObject.ToString()) as DiaryEntryRaw;
                     var diaryEntries = new List<DiaryEntry>();
                     diaryEntries.Add(new DiaryEntry(rawEntry));
-                    string list = PrepareAndSerializeListForClient(diaryEntries.ToList());
-                    CallJavascriptMethod("ExternalAddNewDiaryEntry", list);
+                    CallJavascriptMethod("ExternalAddNewDiaryEntry", PrepareAndSerializeListForClient(diaryEntries.ToList()));
                 }
                 else
                 { 
@@ -489,8 +487,7 @@ namespace Dalrotia.SoftwareUpdater.WebUI.ScriptApis
                 jobContext.Completed += (sender, e) =>
                 {
                     diaryEntries = (IEnumerable<DiaryEntry>)e.Result;
-                    string result = PrepareAndSerializeListForClient(diaryEntries.ToList());
-                    CallJavascriptMethod("ExternalShowDiary", result);
+                    CallJavascriptMethod("ExternalShowDiary", PrepareAndSerializeListForClient(diaryEntries.ToList()));
                 };
                 return true;
             }
