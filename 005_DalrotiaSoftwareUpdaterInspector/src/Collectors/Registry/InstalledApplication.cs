@@ -20,7 +20,7 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Registry
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
         #region Constructor
         /// <summary>
-        /// Name-only instance. DisplayVersion is String.Empty, which Equals1 does not treat as
+        /// Name-only instance. DisplayVersion is String.Empty, which EqualsByNameAndVersion does not treat as
         /// equal to null.
         /// </summary>
         public InstalledApplication(string programDisplayName)
@@ -94,7 +94,7 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Registry
         /// </summary>
         bool IEquatable<InstalledApplication>.Equals(InstalledApplication other)
         {
-            return Equals1(other);
+            return EqualsByNameAndVersion(other);
         }
 
         /// <summary>
@@ -103,8 +103,7 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Registry
         /// </summary>
         public List<InstalledApplication> GetInstalledPrograms(bool includeUpdates)
         {
-            List<InstalledApplication> programList = this.CollectEntriesFromRegistry(includeUpdates);
-            return programList;
+            return this.CollectEntriesFromRegistry(includeUpdates);
         }
 
         public List<InstalledApplication> GetProgramsFromUninstallHive(RegistryKey uninstallKey, RegistryKey classesKey, List<InstalledApplication> existingProgramList, bool includeUpdates)
@@ -136,18 +135,17 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Registry
             {
                 notification.DoProgressValue(progressPerCurrentKey);
 
-                string name1 = name;
                 try
                 {
                     // programKey is null when the subkey can't be opened, e.g. if it was removed
                     // after enumeration. systemComponent then stays 0, the WindowsInstaller read
                     // below throws, and the catch logs it.
-                    CheckSystemComponent(uninstallKey, name1, out RegistryKey programKey, out int systemComponent);
+                    CheckSystemComponent(uninstallKey, name, out RegistryKey programKey, out int systemComponent);
                     // System components are routed first, so their WindowsInstaller flag is never
                     // consulted and no update filtering applies to them.
                     if (systemComponent == 1)
                     {
-                        CollectSystemComponentEntries(existingProgramList, programKey, systemComponent, name1, programList);
+                        CollectSystemComponentEntries(existingProgramList, programKey, systemComponent, name, programList);
                         continue;
                     }
 
@@ -157,11 +155,11 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Registry
                     // from the Windows Installer product keys.
                     if (Convert.ToInt32(programKey.GetValue("WindowsInstaller", 0)) != 1)
                     {
-                        CollectInstallerEntries(existingProgramList, includeUpdates, programKey, name1, systemComponent, programList);
+                        CollectInstallerEntries(existingProgramList, includeUpdates, programKey, name, systemComponent, programList);
                         continue;
                     }
                     // Target programs that are WindowsInstaller
-                    CollectWindowsInstallerEntries(classesKey, programKey, name1, systemComponent, programList);
+                    CollectWindowsInstallerEntries(classesKey, programKey, name, systemComponent, programList);
                 }
                 catch (Exception exception)
                 {
@@ -187,7 +185,7 @@ namespace Dalrotia.SoftwareUpdater.Inspector.Collectors.Registry
         /// </summary>
         /// <param name="other">An installed program to compare with this instance</param>
         /// <returns>True if the class member variables are equal, otherwise false</returns>
-        public bool Equals1(InstalledApplication other)
+        public bool EqualsByNameAndVersion(InstalledApplication other)
         {
             return DisplayName == other.DisplayName && DisplayVersion == other.DisplayVersion;
         }
