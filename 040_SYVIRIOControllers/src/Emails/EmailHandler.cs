@@ -36,7 +36,7 @@ namespace SYVIRIO.Controllers.Emails
 
 				// Every failure path returns (null, null) instead of throwing, so callers must
 				// check the client for null.
-				return ( null, (string) null );
+				return ( null, null );
 			} // if
 
 			if ( !settings.EnableSmtpSetting || !settings.Enabled )
@@ -44,7 +44,7 @@ namespace SYVIRIO.Controllers.Emails
 				if ( verbose )
 					Logging.WriteLog ( Resources.EmailNotificationsDisabled_1, settings.Name );
 
-				return ( null, (string) null );
+				return ( null, null );
 			} // if
 
 			var server = settings.ServerFqdn;

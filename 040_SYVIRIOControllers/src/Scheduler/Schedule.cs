@@ -124,6 +124,6 @@ namespace SYVIRIO.Controllers.Scheduler
 
         private static string ToXml(TimeSpan? value) => value.HasValue ? XmlConvert.ToString(value.Value) : null;
 
-        private static TimeSpan? FromXml(string value) => string.IsNullOrEmpty(value) ? (TimeSpan?)null : XmlConvert.ToTimeSpan(value);
+        private static TimeSpan? FromXml(string value) => string.IsNullOrEmpty(value) ? null : XmlConvert.ToTimeSpan(value);
     }
 }

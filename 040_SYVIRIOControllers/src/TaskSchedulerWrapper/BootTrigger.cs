@@ -36,7 +36,7 @@ namespace SYVIRIO.Controllers.TaskSchedulerWrapper
       get
       {
         // The delay is stored as an XML duration, so 30 seconds reads back from "PT30S".
-        return _trigger.Delay != null ? XmlConvert.ToTimeSpan(_trigger.Delay) : (TimeSpan?)null;
+        return _trigger.Delay != null ? XmlConvert.ToTimeSpan(_trigger.Delay) : null;
       }
 
       set

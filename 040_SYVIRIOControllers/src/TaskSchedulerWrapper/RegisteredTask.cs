@@ -49,7 +49,7 @@ namespace SYVIRIO.Controllers.TaskSchedulerWrapper
       {
         // The COM side reports "never ran" as the OLE date zero (30 December 1899), which is
         // mapped to null; other times are marked local.
-        return _registeredTask.LastRunTime != DateTime.FromOADate(0) ? DateTime.SpecifyKind(_registeredTask.LastRunTime, DateTimeKind.Local) : (DateTime?)null;
+        return _registeredTask.LastRunTime != DateTime.FromOADate(0) ? DateTime.SpecifyKind(_registeredTask.LastRunTime, DateTimeKind.Local) : null;
       }
     }
 
@@ -72,7 +72,7 @@ namespace SYVIRIO.Controllers.TaskSchedulerWrapper
       get
       {
         // The same zero-date rule means "no next run".
-        return _registeredTask.NextRunTime != DateTime.FromOADate(0) ? DateTime.SpecifyKind(_registeredTask.NextRunTime, DateTimeKind.Local) : (DateTime?)null;
+        return _registeredTask.NextRunTime != DateTime.FromOADate(0) ? DateTime.SpecifyKind(_registeredTask.NextRunTime, DateTimeKind.Local) : null;
       }
     }
 

@@ -42,7 +42,7 @@ namespace SYVIRIO.Controllers.TaskSchedulerWrapper
       {
         // A null date gives null; the text is parsed with invariant rules, so a round-trip value
         // such as 2020-01-01T00:00:00 reads back.
-        return _registrationInfo.Date != null ? DateTime.Parse(_registrationInfo.Date, CultureInfo.InvariantCulture.DateTimeFormat) : (DateTime?)null;
+        return _registrationInfo.Date != null ? DateTime.Parse(_registrationInfo.Date, CultureInfo.InvariantCulture.DateTimeFormat) : null;
       }
 
       set

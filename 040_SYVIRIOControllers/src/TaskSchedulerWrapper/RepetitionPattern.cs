@@ -25,7 +25,7 @@ namespace SYVIRIO.Controllers.TaskSchedulerWrapper
       {
         // The interval is an XML duration, for example PT1H for one hour; null means no
         // repetition.
-        return _repetitionPattern.Interval != null ? XmlConvert.ToTimeSpan(_repetitionPattern.Interval) : (TimeSpan?)null;
+        return _repetitionPattern.Interval != null ? XmlConvert.ToTimeSpan(_repetitionPattern.Interval) : null;
       }
 
       set

@@ -21,7 +21,7 @@ namespace SYVIRIO.Controllers.TaskSchedulerWrapper
     /// </summary>
     public TimeSpan? DeleteExpiredTaskAfter
     {
-      get => string.IsNullOrEmpty(_settings.DeleteExpiredTaskAfter) ? (TimeSpan?)null : XmlConvert.ToTimeSpan(_settings.DeleteExpiredTaskAfter);
+      get => string.IsNullOrEmpty(_settings.DeleteExpiredTaskAfter) ? null : XmlConvert.ToTimeSpan(_settings.DeleteExpiredTaskAfter);
       set => _settings.DeleteExpiredTaskAfter = value == null ? null : XmlConvert.ToString(value.Value);
     }
 

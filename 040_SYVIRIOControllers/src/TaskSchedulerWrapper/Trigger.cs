@@ -40,7 +40,7 @@ namespace SYVIRIO.Controllers.TaskSchedulerWrapper
         {
             // RoundtripKind keeps the kind the text encodes: a "Z" suffix gives Utc, an offset
             // gives Local, and no suffix gives Unspecified. A null string means no end boundary.
-            get => _trigger.EndBoundary != null ? DateTime.Parse(_trigger.EndBoundary, DateTimeFormatInfo.InvariantInfo, DateTimeStyles.RoundtripKind) : (DateTime?)null;
+            get => _trigger.EndBoundary != null ? DateTime.Parse(_trigger.EndBoundary, DateTimeFormatInfo.InvariantInfo, DateTimeStyles.RoundtripKind) : null;
             set => _trigger.EndBoundary = value == null ? null : MakeTaskSchedulerCompatibleDateTime(value.Value).ToString("o", DateTimeFormatInfo.InvariantInfo);
         }
 
@@ -49,7 +49,7 @@ namespace SYVIRIO.Controllers.TaskSchedulerWrapper
         /// </summary>
         public TimeSpan? ExecutionTimeLimit
         {
-            get => _trigger.ExecutionTimeLimit != null ? XmlConvert.ToTimeSpan(_trigger.ExecutionTimeLimit) : (TimeSpan?)null;
+            get => _trigger.ExecutionTimeLimit != null ? XmlConvert.ToTimeSpan(_trigger.ExecutionTimeLimit) : null;
             // The limit is stored as an XML duration, so 1 hour 30 minutes becomes "PT1H30M". Null
             // clears the limit.
             set => _trigger.ExecutionTimeLimit = value == null ? null : XmlConvert.ToString(value.Value);

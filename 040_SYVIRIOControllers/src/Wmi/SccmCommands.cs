@@ -91,7 +91,7 @@ namespace SYVIRIO.Controllers.Wmi
         public long? FindAccountId(string account)
         {
             var admin = Query($"select AdminID from SMS_Admin where LogonName = '{Escape(account)}'").FirstOrDefault();
-            return admin == null ? (long?)null : Convert.ToInt64(admin.GetPropertyValue("AdminID"), CultureInfo.InvariantCulture);
+            return admin == null ? null : Convert.ToInt64(admin.GetPropertyValue("AdminID"), CultureInfo.InvariantCulture);
         }
 
         public string FindCulturedFullAdministratorRole() =>
@@ -580,7 +580,7 @@ namespace SYVIRIO.Controllers.Wmi
         private static IReadOnlyList<uint> UInts(object value) =>
             value is System.Collections.IEnumerable items && !(value is string)
                 ? items.Cast<object>().Select(item => Convert.ToUInt32(item, CultureInfo.InvariantCulture)).ToList()
-                : (IReadOnlyList<uint>)Array.Empty<uint>();
+                : Array.Empty<uint>();
 
         private IReadOnlyList<string> AdminValues(long adminId, string propertyName) =>
             Query($"select * from SMS_Admin where AdminID = {adminId}")

@@ -298,7 +298,7 @@ namespace SYVIRIO.Controllers.ApplicationManagement.Intune
 
             try
             {
-                var chunkSizeInBytes = (long)PropertiesController.AzureStorageUploadChunkSizeInMegabytes * 1024L * 1024L;
+                var chunkSizeInBytes = PropertiesController.AzureStorageUploadChunkSizeInMegabytes * 1024L * 1024L;
                 // The chunk count is rounded up, so a partial last chunk still gets its own
                 // upload. For example, a 25 MB file with 10 MB chunks gives 3 chunks, and a size
                 // of 0 gives 0 chunks. With 0 chunks nothing is uploaded, and the finalize call
