@@ -297,8 +297,7 @@ namespace SYVIRIO.Controllers.ApplicationManagement
             // it.
             string enhancedDetectionMethodXMLText = xml.ReadOuterXml();
 
-            EnhancedDetectionMethod enhancedDetectionMethod = new EnhancedDetectionMethod() { Xml = enhancedDetectionMethodXMLText };
-            return enhancedDetectionMethod;
+            return new EnhancedDetectionMethod() { Xml = enhancedDetectionMethodXMLText };
         }
 
         /// <summary>

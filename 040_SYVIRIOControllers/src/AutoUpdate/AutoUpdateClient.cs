@@ -142,8 +142,7 @@ namespace SYVIRIO.Controllers.AutoUpdate
 				using (JsonTextReader jsonReader = new JsonTextReader(stringReader))
 				{
 					AutoUpdateClient.UpdateManifest update = new JsonSerializer().Deserialize<AutoUpdateClient.UpdateManifest>(jsonReader);
-					AutoUpdateResult result = AutoUpdateClient.CheckForUpdate(update, currentVersion);
-					return result;
+					return AutoUpdateClient.CheckForUpdate(update, currentVersion);
 				}
 			}
 		}
@@ -201,8 +200,7 @@ namespace SYVIRIO.Controllers.AutoUpdate
 			}
 			// A manifest with no matching end-of-life entry still gives a result, with Eol set to
 			// null.
-			AutoUpdateResult result = new AutoUpdateResult(currentVersion, updateManifest.LatestVersion, updateManifest.Description, updateManifest.DownloadUrl, endOfLife);
-			return result;
+			return new AutoUpdateResult(currentVersion, updateManifest.LatestVersion, updateManifest.Description, updateManifest.DownloadUrl, endOfLife);
 		}
 	}
 

@@ -303,8 +303,7 @@ namespace SYVIRIO.Controllers.Catalog
 				}
 				if (this._catalogStatus == CatalogStatus.Importing)
 				{
-					CatalogStatus result = this._catalogStatus;
-					return result;
+					return this._catalogStatus;
 				}
 				if (!this.IsImported)
 				{
