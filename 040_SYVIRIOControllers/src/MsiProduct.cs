@@ -64,7 +64,7 @@ namespace SYVIRIO.Controllers
             // code, the rest are ignored. Any nonzero status, including no product found, is
             // treated as absent.
             if (NativeMethods.MsiEnumRelatedProducts(
-                upgradeCode.ToString("B", CultureInfo.InvariantCulture), 0, 0, productCodeBuffer) != 0u)
+                upgradeCode.ToString("B", CultureInfo.InvariantCulture), 0, 0, productCodeBuffer) != NativeMethods.ERROR_SUCCESS)
             {
                 // Product not found.
                 Logging.WriteLog("Failed to enumerate related products for upgrade code '{0}'.", upgradeCode);
@@ -92,7 +92,7 @@ namespace SYVIRIO.Controllers
             var productProperty = new char[maxSize + 1];
             var status = NativeMethods.MsiGetProductInfo(productCode, property, productProperty, ref valueSize);
 
-            if (status != 0u)
+            if (status != NativeMethods.ERROR_SUCCESS)
             {
                 Logging.WriteLog("Failed to get property '{0}' for product {1}: {2}.", property, productCode, status);
                 return string.Empty;

@@ -163,7 +163,7 @@ namespace SYVIRIO.Controllers
 
         // 443 (standard SSL port) has to be used for version 3.x,
         // 8531 (WSUS SSL port) has to be used for later versions
-        int port = WsusConnectionFactory.WsusClientVersion.Major == 3 ? 443 : 8531;
+        int port = WsusConnectionFactory.WsusClientVersion.Major == 3 ? WsusPort.DefaultServerSsl : WsusPort.WsusServerSsl;
         // When the site is set to use a parent WSUS, the parent name wins over the default server;
         // SSL is always requested in both cases.
         if (wsusDefaultUseParentWsus)
