@@ -224,13 +224,13 @@ namespace SYVIRIO.Controllers.Categories
 
 		private static uint FindCompany(string companyName, IEnumerable<WqlQueryResult> list)
 		{
-			var obj = list.FirstOrDefault(o => (string)o.GetPropertyValue("LocalizedCategoryInstanceName") == companyName && (string)o.GetPropertyValue("CategoryTypeName") == "Company");
-			if (obj == null)
+			var company = list.FirstOrDefault(o => (string)o.GetPropertyValue("LocalizedCategoryInstanceName") == companyName && (string)o.GetPropertyValue("CategoryTypeName") == "Company");
+			if (company == null)
 			{
 				Logging.WriteLog(Resources.CouldNotFindVendor_1, companyName);
 				return 0;
 			}
-			return CategoryId(obj);
+			return CategoryId(company);
 		}
 
 		private static uint[] FindProductFamilies(uint companyId, IEnumerable<WqlQueryResult> list)
