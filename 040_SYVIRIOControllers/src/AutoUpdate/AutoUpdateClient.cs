@@ -183,11 +183,10 @@ namespace SYVIRIO.Controllers.AutoUpdate
 				}
 				else
 				{
-					System.Collections.Generic.IEnumerable<EndOfLifeMessage> eolMessage = messages.Select(delegate(AutoUpdateClient.EolMessage msg)
+					eolMessages = messages.Select(delegate(AutoUpdateClient.EolMessage msg)
 					{
 						return new EndOfLifeMessage(msg.Id, msg.Type, msg.AllowDisable, msg.StartDate);
-					});
-					eolMessages = eolMessage.ToArray<EndOfLifeMessage>();
+					}).ToArray<EndOfLifeMessage>();
 				}
 				// A missing message list becomes empty, so FindCurrentMessage can always enumerate
 				// it.

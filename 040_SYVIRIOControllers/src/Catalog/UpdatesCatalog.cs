@@ -441,8 +441,7 @@ namespace SYVIRIO.Controllers.Catalog
 			writer.WriteAttributeString("optional", "true");
 			writer.WriteAttributeString("key", this.Id.ToString("D", CultureInfo.InvariantCulture));
 			writer.WriteAttributeString("name", this.FileName);
-			string value = Enum.GetName(typeof(CatalogType), this.CatalogType) ?? "Unknown";
-			writer.WriteAttributeString("type", value);
+			writer.WriteAttributeString("type", Enum.GetName(typeof(CatalogType), this.CatalogType) ?? "Unknown");
 			// Name and description share one attribute, joined by "~", e.g. "Vendor Apps~Weekly
 			// feed".
 			writer.WriteAttributeString("description", this.Name + "~" + this.Description);

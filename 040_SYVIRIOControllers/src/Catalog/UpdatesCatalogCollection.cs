@@ -46,14 +46,13 @@ namespace SYVIRIO.Controllers.Catalog
 			// makes Serialize throw partway through.
 			UpdatesCatalogCollectionBuilder.ExecuteInSynchronizationLock(delegate
 			{
-				string filePath = this._filePath;
 				XmlWriterSettings settings = new XmlWriterSettings
 				{
 					OmitXmlDeclaration = true,
 					Indent = true,
 					IndentChars = "\t"
 				};
-				using (System.Xml.XmlWriter writer = System.Xml.XmlWriter.Create(filePath, settings))
+				using (System.Xml.XmlWriter writer = System.Xml.XmlWriter.Create(this._filePath, settings))
 				{
 					writer.WriteStartElement("files");
 					foreach (UpdatesCatalog catalog in this._updatesCatalogCollection.Values)
@@ -123,8 +122,6 @@ namespace SYVIRIO.Controllers.Catalog
 			{
 				return UpdatesCatalogFile.GetSdpXml(catalogId.Value, updateId);
 			}
-			CultureInfo currentCulture = CultureInfo.CurrentCulture;
-			string format = SYVIRIO.Controllers.Properties.Resources.ImportedCatalogNotFound_1;
 			string catalogIdText;
 			if (!catalogId.HasValue)
 			{
@@ -134,7 +131,7 @@ namespace SYVIRIO.Controllers.Catalog
 			{
 				catalogIdText = catalogId.GetValueOrDefault().ToString("D", CultureInfo.InvariantCulture);
 			}
-			Logging.WriteLog(string.Format(currentCulture, format, catalogIdText ?? "null"));
+			Logging.WriteLog(string.Format(CultureInfo.CurrentCulture, SYVIRIO.Controllers.Properties.Resources.ImportedCatalogNotFound_1, catalogIdText ?? "null"));
 			return string.Empty;
 		}
 
