@@ -142,8 +142,7 @@ namespace SYVIRIO.Controllers.AutoUpdate
 				using (JsonTextReader jsonReader = new JsonTextReader(stringReader))
 				{
 					AutoUpdateClient.UpdateManifest update = new JsonSerializer().Deserialize<AutoUpdateClient.UpdateManifest>(jsonReader);
-					AutoUpdateResult result = AutoUpdateClient.CheckForUpdate(update, currentVersion);
-					return result;
+					return AutoUpdateClient.CheckForUpdate(update, currentVersion);
 				}
 			}
 		}
@@ -184,11 +183,10 @@ namespace SYVIRIO.Controllers.AutoUpdate
 				}
 				else
 				{
-					System.Collections.Generic.IEnumerable<EndOfLifeMessage> eolMessage = messages.Select(delegate(AutoUpdateClient.EolMessage msg)
+					eolMessages = messages.Select(delegate(AutoUpdateClient.EolMessage msg)
 					{
 						return new EndOfLifeMessage(msg.Id, msg.Type, msg.AllowDisable, msg.StartDate);
-					});
-					eolMessages = eolMessage.ToArray<EndOfLifeMessage>();
+					}).ToArray<EndOfLifeMessage>();
 				}
 				// A missing message list becomes empty, so FindCurrentMessage can always enumerate
 				// it.
@@ -201,8 +199,7 @@ namespace SYVIRIO.Controllers.AutoUpdate
 			}
 			// A manifest with no matching end-of-life entry still gives a result, with Eol set to
 			// null.
-			AutoUpdateResult result = new AutoUpdateResult(currentVersion, updateManifest.LatestVersion, updateManifest.Description, updateManifest.DownloadUrl, endOfLife);
-			return result;
+			return new AutoUpdateResult(currentVersion, updateManifest.LatestVersion, updateManifest.Description, updateManifest.DownloadUrl, endOfLife);
 		}
 	}
 
