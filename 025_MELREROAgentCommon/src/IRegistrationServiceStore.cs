@@ -51,7 +51,7 @@ namespace MELRERO.Agent.Common {
 		/// <summary>
 		///     The URI for the secure token service.
 		/// </summary>
-		Uri VelteVanokenServiceUri {
+		Uri SecureTokenServiceUri {
 			// This is read-only like the other endpoints. The contract does not say whether the
 			// value can be null, so callers should not assume a token service endpoint is always
 			// configured.
