@@ -449,7 +449,7 @@ namespace MELRERO.Wsus.Publisher {
 
 		private static string GetSusXml(string tempFileName)
 		{
-			string text;
+			string susXml;
 			try
 			{
 				var xslCompiledTransform = new XslCompiledTransform();
@@ -472,13 +472,13 @@ namespace MELRERO.Wsus.Publisher {
 					xslCompiledTransform.Transform(xPathDocument, null, xmlWriter);
 					xmlWriter.Flush();
 				}
-				text = stringBuilder.ToString();
+				susXml = stringBuilder.ToString();
 			}
 			finally
 			{
 				File.Delete(tempFileName);
 			}
-			return text;
+			return susXml;
 		}
 
 		private static string GetUpdateXml(string susXml, string uspFullPath, out string uspXml)
@@ -491,33 +491,33 @@ namespace MELRERO.Wsus.Publisher {
 			// schemas need. This relies on the transform output having no XML declaration, since
 			// GetSusXml omits it.
 			stringBuilder.Append(susXml.Substring(susXml.IndexOf('>') + 1));
-			var text = stringBuilder.ToString();
+			var updateXml = stringBuilder.ToString();
 			// Schema checking is opt-in. It runs only when the DoXmlValidation app setting is "1".
 			// If SUSSchemaBasePath is missing it only logs a warning and the unvalidated XML goes
 			// on to import.
 			if (string.Equals(ConfigurationManager.AppSettings["DoXmlValidation"], "1",
 				StringComparison.OrdinalIgnoreCase))
 			{
-				var text2 = ConfigurationManager.AppSettings["SUSSchemaBasePath"];
-				if (text2 != null)
+				var schemaBasePath = ConfigurationManager.AppSettings["SUSSchemaBasePath"];
+				if (schemaBasePath != null)
 				{
 					var xmlSchemaValidation = new XmlSchemaValidation();
-					xmlSchemaValidation.AddSchema(Path.Combine(text2, "Update.xsd"));
-					xmlSchemaValidation.AddSchema(Path.Combine(text2, "BaseTypes.xsd"));
-					xmlSchemaValidation.AddSchema(Path.Combine(text2, "LogicalApplicabilityRules.xsd"));
-					xmlSchemaValidation.AddSchema(Path.Combine(text2, "BaseApplicabilityRules.xsd"));
-					xmlSchemaValidation.AddSchema(Path.Combine(text2, "MsiApplicabilityRules.xsd"));
-					xmlSchemaValidation.AddSchema(Path.Combine(text2, "WindowsInstaller.xsd"));
-					xmlSchemaValidation.AddSchema(Path.Combine(text2, "patch_applicability.xsd"));
-					xmlSchemaValidation.AddSchema(Path.Combine(text2, "WindowsPatch.xsd"));
-					xmlSchemaValidation.AddSchema(Path.Combine(text2, "CommandLineInstallation.xsd"));
-					xmlSchemaValidation.AddSchema(Path.Combine(text2, "WindowsDriver.xsd"));
-					using (var textReader = new StringReader(text))
+					xmlSchemaValidation.AddSchema(Path.Combine(schemaBasePath, "Update.xsd"));
+					xmlSchemaValidation.AddSchema(Path.Combine(schemaBasePath, "BaseTypes.xsd"));
+					xmlSchemaValidation.AddSchema(Path.Combine(schemaBasePath, "LogicalApplicabilityRules.xsd"));
+					xmlSchemaValidation.AddSchema(Path.Combine(schemaBasePath, "BaseApplicabilityRules.xsd"));
+					xmlSchemaValidation.AddSchema(Path.Combine(schemaBasePath, "MsiApplicabilityRules.xsd"));
+					xmlSchemaValidation.AddSchema(Path.Combine(schemaBasePath, "WindowsInstaller.xsd"));
+					xmlSchemaValidation.AddSchema(Path.Combine(schemaBasePath, "patch_applicability.xsd"));
+					xmlSchemaValidation.AddSchema(Path.Combine(schemaBasePath, "WindowsPatch.xsd"));
+					xmlSchemaValidation.AddSchema(Path.Combine(schemaBasePath, "CommandLineInstallation.xsd"));
+					xmlSchemaValidation.AddSchema(Path.Combine(schemaBasePath, "WindowsDriver.xsd"));
+					using (var textReader = new StringReader(updateXml))
 					{
-						IList<XmlValidationError> list;
-						if (!xmlSchemaValidation.ValidateSchema(textReader, out list))
+						IList<XmlValidationError> validationErrors;
+						if (!xmlSchemaValidation.ValidateSchema(textReader, out validationErrors))
 						{
-							foreach (var xmlValidationError in list)
+							foreach (var xmlValidationError in validationErrors)
 							{
 								var exception = xmlValidationError.Exception;
 								Trace.Out().Error("SUSXmlValidationFailure - Line[{0}], Position[{1}], Message '{2}'",
@@ -537,7 +537,7 @@ namespace MELRERO.Wsus.Publisher {
 			{
 				uspXml = streamReader.ReadToEnd();
 			}
-			return text;
+			return updateXml;
 		}
 
 		private static void ProcessMissingBundledPackageGuids(IReadOnlyList<Guid> missingBundledPackageGuids)
@@ -616,54 +616,54 @@ namespace MELRERO.Wsus.Publisher {
 			var xPathNavigator = ((IXPathNavigable)xmlDocument).CreateNavigator();
 			var xmlNamespaceManager = new XmlNamespaceManager(xPathNavigator.NameTable);
 			xmlNamespaceManager.AddNamespace("upd", "http://schemas.microsoft.com/msus/2002/12/Update");
-			var xpathNodeIterator =
+			var updateIdNodes =
 				xPathNavigator.Select("//upd:Update//upd:UpdateIdentity//@UpdateID", xmlNamespaceManager);
-			if (xpathNodeIterator.Count == 0)
+			if (updateIdNodes.Count == 0)
 			{
 				throw new InvalidDataException(Resources.CategoryXmlUpdateId);
 			}
-			xpathNodeIterator.MoveNext();
-			xpathNodeIterator.Current.SetValue(updateId.ToString());
-			var xpathNodeIterator2 =
+			updateIdNodes.MoveNext();
+			updateIdNodes.Current.SetValue(updateId.ToString());
+			var creationDateNodes =
 				xPathNavigator.Select("//upd:Update//upd:Properties//@CreationDate", xmlNamespaceManager);
-			if (xpathNodeIterator2.Count == 0)
+			if (creationDateNodes.Count == 0)
 			{
 				throw new InvalidDataException(Resources.CategoryXmlCreationDate);
 			}
-			xpathNodeIterator2.MoveNext();
-			var current = xpathNodeIterator2.Current;
+			creationDateNodes.MoveNext();
+			var current = creationDateNodes.Current;
 			var utcNow = DateTime.UtcNow;
 			current.SetValue(utcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture));
-			var xpathNodeIterator3 =
+			var publisherIdNodes =
 				xPathNavigator.Select("//upd:Update//upd:Properties//@PublisherID", xmlNamespaceManager);
-			if (xpathNodeIterator3.Count == 0)
+			if (publisherIdNodes.Count == 0)
 			{
 				throw new InvalidDataException(Resources.CategoryXmlPublisherId);
 			}
-			xpathNodeIterator3.MoveNext();
+			publisherIdNodes.MoveNext();
 			// Reads _usp.PublisherId, which VerifyAndPublishPackage sets to the server id before
 			// categories are built.
-			xpathNodeIterator3.Current.SetValue(_usp.PublisherId.ToString());
-			var xpathNodeIterator4 = xPathNavigator.Select(
+			publisherIdNodes.Current.SetValue(_usp.PublisherId.ToString());
+			var titleNodes = xPathNavigator.Select(
 				"//upd:Update//upd:LocalizedPropertiesCollection//upd:LocalizedProperties//upd:Title",
 				xmlNamespaceManager);
-			if (xpathNodeIterator4.Count == 0)
+			if (titleNodes.Count == 0)
 			{
 				throw new InvalidDataException(Resources.CategoryXmlTitle);
 			}
-			xpathNodeIterator4.MoveNext();
-			xpathNodeIterator4.Current.SetValue(title);
+			titleNodes.MoveNext();
+			titleNodes.Current.SetValue(title);
 			if (parentCategoryUpdateId != Guid.Empty)
 			{
-				var xpathNodeIterator5 =
+				var parentUpdateIdNodes =
 					xPathNavigator.Select("//upd:Update//upd:Relationships//upd:AtLeastOne//upd:UpdateIdentity//@UpdateID",
 						xmlNamespaceManager);
-				if (xpathNodeIterator5.Count == 0)
+				if (parentUpdateIdNodes.Count == 0)
 				{
 					throw new InvalidDataException(Resources.CategoryXmlRelationshipsUpdateId);
 				}
-				xpathNodeIterator5.MoveNext();
-				xpathNodeIterator5.Current.SetValue(parentCategoryUpdateId.ToString());
+				parentUpdateIdNodes.MoveNext();
+				parentUpdateIdNodes.Current.SetValue(parentCategoryUpdateId.ToString());
 			}
 			return xmlDocument.InnerXml;
 		}
@@ -687,10 +687,10 @@ namespace MELRERO.Wsus.Publisher {
 			// Leading backslashes are removed so that Path.Combine treats the path as relative
 			// rather than rooted.
 			relativePath = relativePath.TrimStart('\\');
-			var text = Path.Combine(sourceRoot, relativePath);
-			var text2 = Path.Combine(destinationRoot, relativePath);
-			_fileSystemHelper.CreateDirectory(text2);
-			var directoryInfo = new DirectoryInfo(text);
+			var sourcePath = Path.Combine(sourceRoot, relativePath);
+			var destinationPath = Path.Combine(destinationRoot, relativePath);
+			_fileSystemHelper.CreateDirectory(destinationPath);
+			var directoryInfo = new DirectoryInfo(sourcePath);
 			var files = directoryInfo.GetFiles();
 			foreach (var fileInfo in files)
 			{
@@ -700,7 +700,7 @@ namespace MELRERO.Wsus.Publisher {
 				{
 					throw new PackagePublisherOperationCanceledException("CopyPackageFiles");
 				}
-				_fileSystemHelper.CopyFile(fileInfo.FullName, Path.Combine(text2, fileInfo.Name), true);
+				_fileSystemHelper.CopyFile(fileInfo.FullName, Path.Combine(destinationPath, fileInfo.Name), true);
 				_filesProcessed++;
 				var name = fileInfo.Name;
 				var filesProcessed = _filesProcessed;
@@ -710,13 +710,13 @@ namespace MELRERO.Wsus.Publisher {
 					totalFileCount);
 			}
 			var directories = directoryInfo.GetDirectories();
-			foreach (var directoryInfo2 in directories)
+			foreach (var subdirectory in directories)
 			{
 				if (_cancelRequestedEvent.WaitOne(0, false))
 				{
 					throw new PackagePublisherOperationCanceledException("CopyPackageFiles");
 				}
-				CopyFilesWithProgress(text, text2, directoryInfo2.Name);
+				CopyFilesWithProgress(sourcePath, destinationPath, subdirectory.Name);
 			}
 		}
 
@@ -726,7 +726,7 @@ namespace MELRERO.Wsus.Publisher {
 			{
 				return;
 			}
-			var text = Path.Combine(GetContentServerUncPath(), "WSUSContent");
+			var contentRoot = Path.Combine(GetContentServerUncPath(), "WSUSContent");
 			foreach (var installableItem in _installableItemList)
 			{
 				var files = new InstallableItemWithServerInformation(installableItem).ServerSpecificFilesInformation;
@@ -737,19 +737,19 @@ namespace MELRERO.Wsus.Publisher {
 					// given in CreatePackageCab and ExpandPackageCabFile.
 					var fileName = $"{id}_{i + 1}.cab";
 					var sourceFileName = Path.Combine(_fullPackagePath, fileName);
-					var value = ConvertBase64StringToFileDigest(files[i].Digest);
+					var fileDigest = ConvertBase64StringToFileDigest(files[i].Digest);
 					// The content store is split into subfolders named by the two characters at
 					// index 38 of the digest string. A file whose target already exists is not
 					// copied again, so identical content is stored once.
-					var text2 = Path.Combine(text, value.Substring(38, 2));
-					if (!Directory.Exists(text2))
+					var digestFolder = Path.Combine(contentRoot, fileDigest.Substring(38, 2));
+					if (!Directory.Exists(digestFolder))
 					{
-						_fileSystemHelper.CreateDirectory(text2);
+						_fileSystemHelper.CreateDirectory(digestFolder);
 					}
-					var text3 = Path.Combine(text2, value + ".cab");
-					if (!File.Exists(text3))
+					var contentFile = Path.Combine(digestFolder, fileDigest + ".cab");
+					if (!File.Exists(contentFile))
 					{
-						_fileSystemHelper.CopyFile(sourceFileName, text3, true);
+						_fileSystemHelper.CopyFile(sourceFileName, contentFile, true);
 					}
 				}
 			}
@@ -805,10 +805,10 @@ namespace MELRERO.Wsus.Publisher {
 				{
 					throw new PackagePublisherOperationCanceledException("CreatePackageCab");
 				}
-				var text = sourceInstallableItem.Id.ToString();
-				var text2 = string.Format(CultureInfo.InvariantCulture, "{0}.cab", text);
-				var cabFileName = Path.Combine(_fullPackagePath, text2);
-				var sourceDirectory = Path.Combine(_fullPackagePath, text);
+				var itemId = sourceInstallableItem.Id.ToString();
+				var cabName = string.Format(CultureInfo.InvariantCulture, "{0}.cab", itemId);
+				var cabFileName = Path.Combine(_fullPackagePath, cabName);
+				var sourceDirectory = Path.Combine(_fullPackagePath, itemId);
 				var result = _fileSystemHelper.CreateCabFromDirectory(cabFileName, sourceDirectory,
 					PublishingCabCallback, maxCabinetSize, ref numberOfCabinets);
 				// Nonzero is the helper's error code. Zero cabinets is also treated as failure,
@@ -830,7 +830,7 @@ namespace MELRERO.Wsus.Publisher {
 				{
 					var fileForInstallableItem = new FileForInstallableItem
 					{
-						FileName = string.Format(CultureInfo.InvariantCulture, "{0}_{1}.cab", text, i + 1)
+						FileName = string.Format(CultureInfo.InvariantCulture, "{0}_{1}.cab", itemId, i + 1)
 					};
 					installableItemWithServerInformation.ServerSpecificFilesInformation.Add(fileForInstallableItem);
 				}
@@ -862,11 +862,11 @@ namespace MELRERO.Wsus.Publisher {
 			FileSystemUtilities.CreateDirectory(_fullPackagePath);
 			foreach (var installableItem in _installableItemList)
 			{
-				var text = installableItem.Id.ToString();
-				var directoryToCreate = Path.Combine(_fullPackagePath, text);
+				var itemId = installableItem.Id.ToString();
+				var directoryToCreate = Path.Combine(_fullPackagePath, itemId);
 				FileSystemUtilities.CreateDirectory(directoryToCreate);
 				new InstallableItemWithServerInformation(installableItem).InstallationPointDirectory =
-					Path.Combine(_tmpInstallableItemDir, text);
+					Path.Combine(_tmpInstallableItemDir, itemId);
 			}
 			Trace.Out().Verbose("Completed Creating of Directory '{0}'", tmpInstallableItemDir);
 			OnProgressChanged(PublishingProcessProgressStep.CreatingPublishingDirectoryProgressStep, _tmpInstallableItemDir, 1, 1);
@@ -947,17 +947,17 @@ namespace MELRERO.Wsus.Publisher {
 				throw new InvalidOperationException("Verification of file signature failed for file: " + sourceCabFile);
 			}
 			var id = _installableItemList[0].Id;
-			var text = string.Format(CultureInfo.InvariantCulture, "{0}_{1}.cab", id, "1");
-			var text2 = Path.Combine(_fullPackagePath, text);
+			var cabName = string.Format(CultureInfo.InvariantCulture, "{0}_{1}.cab", id, "1");
+			var targetPath = Path.Combine(_fullPackagePath, cabName);
 			Trace.Out().Information("Beginning Copy of Cab '{0}'", sourceCabFile);
 			OnProgressChanged(PublishingProcessProgressStep.PublishingFilesCopyProgressStep, sourceCabFile, 0, 1);
 			if (_cancelRequestedEvent.WaitOne(0, false))
 			{
 				throw new PackagePublisherOperationCanceledException("ExpandPackageCabFile");
 			}
-			if (!File.Exists(text2))
+			if (!File.Exists(targetPath))
 			{
-				_fileSystemHelper.CopyFile(sourceCabFile, text2, true);
+				_fileSystemHelper.CopyFile(sourceCabFile, targetPath, true);
 			}
 			Trace.Out().Information("ExpandPackageCabFile(): Completed Copy of Cab '{0}'", sourceCabFile);
 			OnProgressChanged(PublishingProcessProgressStep.PublishingFilesCopyProgressStep, sourceCabFile, 1, 1);
@@ -966,16 +966,16 @@ namespace MELRERO.Wsus.Publisher {
 				throw new PackagePublisherOperationCanceledException("ExpandPackageCabFile");
 			}
 			var id2 = _installableItemList[0].Id;
-			text2 = Path.Combine(_fullPackagePath, id2.ToString());
+			targetPath = Path.Combine(_fullPackagePath, id2.ToString());
 			Trace.Out().Information("Expanding the cab");
 			_progressStep = PublishingProcessProgressStep.ExpandingCabToTargetDirectory;
-			_fileSystemHelper.ExpandCabinetToDirectory(sourceCabFile, text2, PublishingCabCallback, false);
+			_fileSystemHelper.ExpandCabinetToDirectory(sourceCabFile, targetPath, PublishingCabCallback, false);
 			if (_cancelRequestedEvent.WaitOne(0, false))
 			{
 				throw new PackagePublisherOperationCanceledException("ExpandPackageCabFile");
 			}
 			var serverInformation = new InstallableItemWithServerInformation(_installableItemList[0]);
-			var fileForInstallableItem = new FileForInstallableItem {FileName = text};
+			var fileForInstallableItem = new FileForInstallableItem {FileName = cabName};
 			serverInformation.ServerSpecificFilesInformation.Add(fileForInstallableItem);
 		}
 
@@ -993,12 +993,12 @@ namespace MELRERO.Wsus.Publisher {
 
 		private ServerSyncUrlData[] GetServerSyncUrlData(bool hadPreviousRevision, ref long size, bool isRevision)
 		{
-			ServerSyncUrlData[] array = null;
+			ServerSyncUrlData[] serverSyncUrls = null;
 			if (_hasInstallableItem)
 			{
 				if (MetadataOnly)
 				{
-					array = new ServerSyncUrlData[_installableItemList.Count];
+					serverSyncUrls = new ServerSyncUrlData[_installableItemList.Count];
 					for (var i = 0; i < _installableItemList.Count; i++)
 					{
 						var originalSourceFile = _installableItemList[i].OriginalSourceFile;
@@ -1017,7 +1017,7 @@ namespace MELRERO.Wsus.Publisher {
 							FileDigest = Convert.FromBase64String(originalSourceFile.Digest),
 							MUUrl = originalSourceFile.OriginUri.ToString()
 						};
-						array[i] = serverSyncUrlData;
+						serverSyncUrls[i] = serverSyncUrlData;
 						size += fileForInstallableItem.Size;
 						if (!hadPreviousRevision)
 						{
@@ -1031,12 +1031,12 @@ namespace MELRERO.Wsus.Publisher {
 					size = GetTotalSizeOfAllInstallableItem(isRevision);
 				}
 			}
-			return array;
+			return serverSyncUrls;
 		}
 
 		private long GetTotalSizeOfAllInstallableItem(bool isRevision)
 		{
-			long num = 0;
+			long totalSize = 0;
 			foreach (var installableItem in _installableItemList)
 			{
 				var files = new InstallableItemWithServerInformation(installableItem).ServerSpecificFilesInformation;
@@ -1057,7 +1057,7 @@ namespace MELRERO.Wsus.Publisher {
 					var fileInfo = _fileSystemHelper.GetFileInfo(filePath);
 					var fileForInstallableItem = files[i];
 					fileForInstallableItem.Size = fileInfo.Length;
-					num += fileForInstallableItem.Size;
+					totalSize += fileForInstallableItem.Size;
 					fileForInstallableItem.Modified = fileInfo.LastWriteTime.ToUniversalTime();
 					// Only the first cabinet of a Windows Installer patch item is renamed after
 					// the patch file: the MSP name, or else the origin file name, with .cab in
@@ -1067,8 +1067,8 @@ namespace MELRERO.Wsus.Publisher {
 						var windowsInstallerPatchItem = installableItem as WindowsInstallerPatchItem;
 						if (windowsInstallerPatchItem != null)
 						{
-							var text = windowsInstallerPatchItem.WindowsInstallerPatchFileName;
-							if (string.IsNullOrWhiteSpace(text))
+							var patchFileName = windowsInstallerPatchItem.WindowsInstallerPatchFileName;
+							if (string.IsNullOrWhiteSpace(patchFileName))
 							{
 								var originalSourceFile = installableItem.OriginalSourceFile;
 								if (string.IsNullOrWhiteSpace(originalSourceFile.FileName))
@@ -1078,10 +1078,10 @@ namespace MELRERO.Wsus.Publisher {
 											"Invalid SDP, WindowsInstallerPatchItem must specify MspFileName or SDP must specify OriginFile");
 									throw new InvalidOperationException(Resources.InvalidSdpXml);
 								}
-								text = originalSourceFile.FileName;
+								patchFileName = originalSourceFile.FileName;
 							}
 							fileForInstallableItem.FileName = string.Format(CultureInfo.InvariantCulture, "{0}.cab",
-								Path.GetFileNameWithoutExtension(text));
+								Path.GetFileNameWithoutExtension(patchFileName));
 						}
 					}
 					fileForInstallableItem.Digest = ComputeCrcHashAsBase64String(filePath);
@@ -1092,7 +1092,7 @@ namespace MELRERO.Wsus.Publisher {
 						fileForInstallableItem, ComputeSha256CrcHashAsBase64String(filePath));
 				}
 			}
-			return num;
+			return totalSize;
 		}
 
 		private UpdateServicesPackageWithServerInformation GetUpdateServicesPackageWithServerInformation(
@@ -1336,13 +1336,13 @@ namespace MELRERO.Wsus.Publisher {
 				// only in case or outer spaces map to the same company category. Each product id
 				// hashes vendor plus trimmed product name, lower-cased, so the same product name
 				// under two vendors gives two different categories.
-				var text = _usp.VendorName.Trim().ToLowerInvariant();
-				ValidateUpdateContainerTitleString("VendorName", text);
-				_companyCategoryUpdateId = HashStringToGuid(text);
-				foreach (var text2 in _usp.ProductNames)
+				var vendorName = _usp.VendorName.Trim().ToLowerInvariant();
+				ValidateUpdateContainerTitleString("VendorName", vendorName);
+				_companyCategoryUpdateId = HashStringToGuid(vendorName);
+				foreach (var productName in _usp.ProductNames)
 				{
-					ValidateUpdateContainerTitleString("ProductName", text2);
-					var guid = HashStringToGuid((text + text2.Trim()).ToLowerInvariant());
+					ValidateUpdateContainerTitleString("ProductName", productName);
+					var guid = HashStringToGuid((vendorName + productName.Trim()).ToLowerInvariant());
 					_usp.ProductCategoryUpdateIds.Add(guid);
 				}
 			}
@@ -1437,10 +1437,10 @@ namespace MELRERO.Wsus.Publisher {
 				Trace.Out().Information("Beginning Signing of Cab '{0}'", cabFilename);
 				OnProgressChanged(PublishingProcessProgressStep.SigningCabFilesProgressStep, cabFilename,
 					_filesProcessed, _totalFileCount);
-				var num = SignCabFile(tempLocation, httpTimeStamp);
+				var signResult = SignCabFile(tempLocation, httpTimeStamp);
 				// A nonzero result is a signing failure. The copy at tempLocation is removed when
 				// the cache is remote, and the operation fails.
-				if (num != 0u)
+				if (signResult != 0u)
 				{
 					if (cacheIsNetworkLocation)
 					{
@@ -1458,9 +1458,9 @@ namespace MELRERO.Wsus.Publisher {
 								tempLocation, ex);
 						}
 					}
-					Trace.Out().Error("Error signing cab file '{0}', result: '{1}'", tempLocation, num);
+					Trace.Out().Error("Error signing cab file '{0}', result: '{1}'", tempLocation, signResult);
 					throw new InvalidOperationException("Failed to sign package; error was: " +
-					                                    num.ToString(CultureInfo.InvariantCulture));
+					                                    signResult.ToString(CultureInfo.InvariantCulture));
 				}
 				if (cacheIsNetworkLocation)
 				{
@@ -1538,17 +1538,17 @@ namespace MELRERO.Wsus.Publisher {
 
 		private void ValidateBundledPackages()
 		{
-			var list = new List<Guid>();
-			var flag = false;
+			var missingBundledPackageGuids = new List<Guid>();
+			var supportsAllLanguages = false;
 			foreach (var bundledPackageId in _usp.BundledPackages)
 			{
-				ValidateBundlePackage(bundledPackageId, ref flag, list);
+				ValidateBundlePackage(bundledPackageId, ref supportsAllLanguages, missingBundledPackageGuids);
 			}
-			if (list.Count <= 0)
+			if (missingBundledPackageGuids.Count <= 0)
 			{
 				return;
 			}
-			ProcessMissingBundledPackageGuids(list);
+			ProcessMissingBundledPackageGuids(missingBundledPackageGuids);
 		}
 
 		private void ValidateBundlePackage(Guid bundledPackageId, ref bool supportsAllLanguages,
@@ -1563,13 +1563,13 @@ namespace MELRERO.Wsus.Publisher {
 				// flag is shared by reference.
 				if (!supportsAllLanguages)
 				{
-					foreach (var text in update.GetSupportedUpdateLanguages())
+					foreach (var language in update.GetSupportedUpdateLanguages())
 					{
-						if (text != "all")
+						if (language != "all")
 						{
-							if (!_usp.BundleLanguages.Contains(text))
+							if (!_usp.BundleLanguages.Contains(language))
 							{
-								_usp.BundleLanguages.Add(text);
+								_usp.BundleLanguages.Add(language);
 							}
 						}
 						else
@@ -1600,7 +1600,7 @@ namespace MELRERO.Wsus.Publisher {
 
 		private void ValidatePrerequisites()
 		{
-			var list = new List<Guid>();
+			var missingPrerequisiteIds = new List<Guid>();
 			foreach (var prerequisiteGroup in _usp.Prerequisites)
 			{
 				foreach (var guid in prerequisiteGroup.Ids)
@@ -1609,19 +1609,19 @@ namespace MELRERO.Wsus.Publisher {
 					// missing ids are gathered before failing.
 					if (_adminDataAccess.ExecuteSPGetLatestRevisionNumberForUpdate(guid) == 0)
 					{
-						list.Add(guid);
+						missingPrerequisiteIds.Add(guid);
 					}
 				}
 			}
-			if (list.Count <= 0)
+			if (missingPrerequisiteIds.Count <= 0)
 			{
 				return;
 			}
 			var stringBuilder = new StringBuilder();
-			for (var i = 0; i < list.Count; i++)
+			for (var i = 0; i < missingPrerequisiteIds.Count; i++)
 			{
-				stringBuilder.Append(list[i]);
-				if (i < list.Count - 1)
+				stringBuilder.Append(missingPrerequisiteIds[i]);
+				if (i < missingPrerequisiteIds.Count - 1)
 				{
 					stringBuilder.Append(", ");
 				}
