@@ -454,10 +454,9 @@ namespace MELRERO.Wsus.Publisher {
 			{
 				var xslCompiledTransform = new XslCompiledTransform();
 				xslCompiledTransform.Load(Environment.ExpandEnvironmentVariables(Constants.SdpToSusXmlTransformFileName));
-				var path = tempFileName;
 				var xmlReaderSettings = new XmlReaderSettings {XmlResolver = null};
 				XPathDocument xPathDocument;
-				using (var xmlReader = XmlReader.Create(path, xmlReaderSettings))
+				using (var xmlReader = XmlReader.Create(tempFileName, xmlReaderSettings))
 				{
 					xPathDocument = new XPathDocument(xmlReader);
 				}
@@ -631,9 +630,7 @@ namespace MELRERO.Wsus.Publisher {
 				throw new InvalidDataException(Resources.CategoryXmlCreationDate);
 			}
 			creationDateNodes.MoveNext();
-			var current = creationDateNodes.Current;
-			var utcNow = DateTime.UtcNow;
-			current.SetValue(utcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture));
+			creationDateNodes.Current.SetValue(DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture));
 			var publisherIdNodes =
 				xPathNavigator.Select("//upd:Update//upd:Properties//@PublisherID", xmlNamespaceManager);
 			if (publisherIdNodes.Count == 0)
@@ -770,8 +767,7 @@ namespace MELRERO.Wsus.Publisher {
 			// Copy progress restarts at zero. Both source trees share one count, matching totals
 			// gathered from both paths.
 			_filesProcessed = 0;
-			var id = _installableItemList[0].Id;
-			var path = Path.Combine(_fullPackagePath, id.ToString());
+			var path = Path.Combine(_fullPackagePath, _installableItemList[0].Id.ToString());
 			CopyFilesWithProgress(sourcePath, path, null);
 			if (!string.IsNullOrWhiteSpace(additionalSourcePath))
 			{
@@ -965,8 +961,7 @@ namespace MELRERO.Wsus.Publisher {
 			{
 				throw new PackagePublisherOperationCanceledException("ExpandPackageCabFile");
 			}
-			var id2 = _installableItemList[0].Id;
-			targetPath = Path.Combine(_fullPackagePath, id2.ToString());
+			targetPath = Path.Combine(_fullPackagePath, _installableItemList[0].Id.ToString());
 			Trace.Out().Information("Expanding the cab");
 			_progressStep = PublishingProcessProgressStep.ExpandingCabToTargetDirectory;
 			_fileSystemHelper.ExpandCabinetToDirectory(sourceCabFile, targetPath, PublishingCabCallback, false);
@@ -1187,8 +1182,7 @@ namespace MELRERO.Wsus.Publisher {
 			_totalFileCount += files.Length;
 			for (var i = 0; i < files.Length; i++)
 			{
-				var fileInfo = files[i];
-				_totalSizeForFiles += fileInfo.Length;
+				_totalSizeForFiles += files[i].Length;
 			}
 			var directories = directory.GetDirectories();
 			foreach (var directoryInfo in directories)
@@ -1206,8 +1200,7 @@ namespace MELRERO.Wsus.Publisher {
 			_progressStep = PublishingProcessProgressStep.ExpandingCabToGetTotalSizeProgressStep;
 			Trace.Out().Verbose("Beginning Initalizing of Cab '{0}'", sourceCabFile);
 			OnProgressChanged(PublishingProcessProgressStep.ExpandingCabToGetTotalSizeProgressStep, sourceCabFile, 0, 1);
-			var path = Path.GetTempPath();
-			_fileSystemHelper.ExpandCabinetToDirectory(sourceCabFile, path, PublishingCabCallback, true);
+			_fileSystemHelper.ExpandCabinetToDirectory(sourceCabFile, Path.GetTempPath(), PublishingCabCallback, true);
 			Trace.Out().Verbose("InitializeSizeInformationFromPackageCab(): Completed Initalizing of Cab '{0}'", sourceCabFile);
 			OnProgressChanged(PublishingProcessProgressStep.ExpandingCabToGetTotalSizeProgressStep, sourceCabFile, 1, 1);
 			if (_cancelRequestedEvent.WaitOne(0, false))
