@@ -58,9 +58,7 @@ namespace MELRERO.Engines.Packaging
          Argument.NotNullOrEmpty( key, nameof(key));
          ValidKeyLength(key);
 
-         var accessKey = new AccessKey(EncodeIdentity(identity), key);
-
-         return accessKey;
+         return new AccessKey(EncodeIdentity(identity), key);
       }
 
       /// <summary>

@@ -90,9 +90,7 @@ namespace SYVIRIO.DataMigrationTool
             var profileFolder = string.IsNullOrEmpty(onBehalfOfSid)
               ? Environment.GetFolderPath(Environment.SpecialFolder.UserProfile)
               : AccountSetup.GetProfileFolder(onBehalfOfSid);
-            var result = Path.Combine(profileFolder, Branded.CompanyFolderName, Branded.ProductFolderName);
-
-            return result;
+            return Path.Combine(profileFolder, Branded.CompanyFolderName, Branded.ProductFolderName);
         }
 
         /// <summary>
@@ -149,8 +147,7 @@ namespace SYVIRIO.DataMigrationTool
             var now = DateTime.UtcNow;
             // Example: 2024-03-05 14:07:09.123 UTC gives "L20240305140709123"; calls within the
             // same millisecond give the same name.
-            var result = $"L{now.ToString("yyyyMMddHHmmssfff", CultureInfo.InvariantCulture)}";
-            return result;
+            return $"L{now.ToString("yyyyMMddHHmmssfff", CultureInfo.InvariantCulture)}";
         }
 
         /// <summary>
