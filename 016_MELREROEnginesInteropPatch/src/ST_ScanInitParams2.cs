@@ -38,7 +38,7 @@ namespace MELRERO.Engines.Interop.Patch
             else
             {
                 ST_License nativeLicense = ST_License.Create(handles, managedInitParameters.License);
-                license = (ST_License*)(void*)handles.Alloc(nativeLicense);
+                license = (ST_License*)handles.Alloc(nativeLicense);
             }
 
             // Tracing off passes SourceLevels.Off and no timestamp option; the trace size limit is

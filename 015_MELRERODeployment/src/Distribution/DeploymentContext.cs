@@ -20,7 +20,7 @@ namespace MELRERO.Deployment.Distribution
         {
             Argument.NotNullOrEmpty(infrastructureFilesDirectory, nameof (infrastructureFilesDirectory));
             this._infrastructureFilesDirectory = infrastructureFilesDirectory;
-            this._statusSequenceNumber = (long) statusSequenceNumberStart;
+            this._statusSequenceNumber = statusSequenceNumberStart;
             this._contextId = contextId;
             // A null bag is replaced with an empty one, so ApplicationData is never null.
             this._applicationData = applicationData ?? new PropertyBag();

@@ -21,7 +21,7 @@ namespace MELRERO.Deployment.Distribution
         /// require it to be non-null.
         /// </summary>
         public DeploymentStatus(TargetMachine target, DeploymentContext deploymentContext, Exception error)
-            : this(target, deploymentContext, error, (string) null)
+            : this(target, deploymentContext, error, null)
         {
         }
 
@@ -49,7 +49,7 @@ namespace MELRERO.Deployment.Distribution
 
         public DeploymentStatus(TargetMachine target, DeploymentContext deploymentContext, Exception error,
             DeploymentStatusId eventId)
-            : this(target, deploymentContext, error, (string) null)
+            : this(target, deploymentContext, error, null)
         {
             this._eventId = eventId;
         }

@@ -41,7 +41,7 @@ public sealed class ScheduleActionOptions
         // Only Unspecified times are accepted, so the time is not tied to a time zone on the
         // machine that creates it.
         if (dateTime.Kind != DateTimeKind.Unspecified)
-            throw new ArgumentOutOfRangeException(nameof (dateTime), (object) dateTime.Kind,
+            throw new ArgumentOutOfRangeException(nameof (dateTime), dateTime.Kind,
                 Resources.TargetActionsMustBeScheduledInUnspecifiedTimeZone);
         this._isDateTime = true;
         this._ticks = dateTime.Ticks;

@@ -8,7 +8,7 @@ namespace MELRERO.Data.Configuration
 		#region Fields
 
 		private static readonly ConfigurationProperty _propCommandTimeout
-			= new ConfigurationProperty("commandTimeout", typeof(Int32), (Int32)60, null,
+			= new ConfigurationProperty("commandTimeout", typeof(Int32), 60, null,
 			new IntegerValidator(0, int.MaxValue), ConfigurationPropertyOptions.None);
 
 		private static readonly ConfigurationProperty _propServiceConnection
