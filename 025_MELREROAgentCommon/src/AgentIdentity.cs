@@ -76,7 +76,7 @@ namespace MELRERO.Agent.Common
         {
             // Rebuilds the digest by reversing the constructor's layout: offsets 0, 8 and 16, for
             // a total of 20 bytes.
-            var digest = new byte[ 20 ];
+            var digest = new byte[ HashSize ];
 
             Buffer.BlockCopy( BitConverter.GetBytes( _data1 ), 0, digest, 0, 8 );
             Buffer.BlockCopy( BitConverter.GetBytes( _data2 ), 0, digest, 8, 8 );

@@ -175,33 +175,33 @@ namespace MELRERO.Data.Sql
                 // the allocated handle lives on in henv.
                 using (var preHenv = new SafeSqlHandle())
                 {
-                    retVal = NativeMethods.SQLAllocHandle(1, preHenv, out henv);
+                    retVal = NativeMethods.SQLAllocHandle(NativeMethods.SQL_HANDLE_ENV, preHenv, out henv);
                 }
 
                 // Return codes 0 and 1 both count as success here; any other stops discovery with
                 // an empty result.
-                if (retVal != 0 && retVal != 1)
+                if (retVal != NativeMethods.SQL_SUCCESS && retVal != NativeMethods.SQL_SUCCESS_WITH_INFO)
                 {
                     return Array.Empty<string>();
                 }
 
                 // Set only after a successful allocation, so release passes the matching handle
                 // type.
-                henv._handleType = 1;
+                henv._handleType = NativeMethods.SQL_HANDLE_ENV;
 
-                retVal = NativeMethods.SQLSetEnvAttr(henv, 200, (IntPtr)3, 0);
-                if (retVal != 0 && retVal != 1)
+                retVal = NativeMethods.SQLSetEnvAttr(henv, NativeMethods.SQL_ATTR_ODBC_VERSION, (IntPtr)NativeMethods.SQL_OV_ODBC3, 0);
+                if (retVal != NativeMethods.SQL_SUCCESS && retVal != NativeMethods.SQL_SUCCESS_WITH_INFO)
                 {
                     return Array.Empty<string>();
                 }
 
-                retVal = NativeMethods.SQLAllocHandle(2, henv, out hdbc);
-                if (retVal != 0 && retVal != 1)
+                retVal = NativeMethods.SQLAllocHandle(NativeMethods.SQL_HANDLE_DBC, henv, out hdbc);
+                if (retVal != NativeMethods.SQL_SUCCESS && retVal != NativeMethods.SQL_SUCCESS_WITH_INFO)
                 {
                     return Array.Empty<string>();
                 }
 
-                hdbc._handleType = 2;
+                hdbc._handleType = NativeMethods.SQL_HANDLE_DBC;
 
                 short inputConnectionStringLength = (short)inputConnectionString.Length;
                 short outputConnectionStringLength = 1024;
@@ -214,7 +214,7 @@ namespace MELRERO.Data.Sql
                     retVal = NativeMethods.SQLBrowseConnect(
                         hdbc, inputConnectionString, inputConnectionStringLength, outputConnectionString,
                         outputConnectionStringLength, out actualConnectionStringLength);
-                    if (retVal != 0 && retVal != 1 && retVal != 99)
+                    if (retVal != NativeMethods.SQL_SUCCESS && retVal != NativeMethods.SQL_SUCCESS_WITH_INFO && retVal != NativeMethods.SQL_NEED_DATA)
                     {
                         Trace.Out().Error("SQLBrowseConnect failed with error code 0x{0:x}.", retVal);
                         return Array.Empty<string>();
@@ -222,7 +222,7 @@ namespace MELRERO.Data.Sql
 
                     // Stops when the call did not return 99 or when the output fits; the loop
                     // otherwise retries with a larger buffer.
-                    if (retVal != 99 || actualConnectionStringLength < outputConnectionStringLength)
+                    if (retVal != NativeMethods.SQL_NEED_DATA || actualConnectionStringLength < outputConnectionStringLength)
                     {
                         break;
                     }

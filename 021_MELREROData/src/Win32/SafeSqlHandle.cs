@@ -21,7 +21,7 @@ namespace MELRERO.Data.Win32
         protected override bool ReleaseHandle()
         {
             // A return of zero counts as success; anything else reports a failed release.
-            return NativeMethods.SQLFreeHandle(_handleType, handle) == 0;
+            return NativeMethods.SQLFreeHandle(_handleType, handle) == NativeMethods.SQL_SUCCESS;
         }
     }
 }
