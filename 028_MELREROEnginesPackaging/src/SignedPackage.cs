@@ -41,8 +41,8 @@ namespace MELRERO.Engines.Packaging
 
             var contentTypesByPartName = new Dictionary<string, string>();
 
-            using (Stream input4 = entry.Open())
-            using (var xmlReader = XmlReaderExtensions.CreateContentOnly(input4))
+            using (Stream input = entry.Open())
+            using (var xmlReader = XmlReaderExtensions.CreateContentOnly(input))
             {
                 xmlReader.ReadToDescendant("contentTypes");
                 xmlReader.ReadToDescendant("entry");

@@ -195,11 +195,11 @@ namespace MELRERO.Engines.Packaging
 
                 byte[] signature;
 
-                using (Stream input2 = SerializeSignatureManifest(certificateChain, entriesToSign, hashAlgorithm).Open())
+                using (Stream input = SerializeSignatureManifest(certificateChain, entriesToSign, hashAlgorithm).Open())
                 {
                     // The leaf certificate must have a private key; it signs the manifest bytes
                     // exactly as stored.
-                    signature = certificateChain[0].SignData(input2, hashAlgorithm);
+                    signature = certificateChain[0].SignData(input, hashAlgorithm);
                 }
 
                 using (Stream output = _archive.CreateEntry(SignaturePath).Open())
@@ -321,8 +321,8 @@ namespace MELRERO.Engines.Packaging
 
             ZipArchiveEntry manifest = _archive.CreateEntry(SignatureManifestEntryName);
 
-            using (Stream input4 = manifest.Open())
-            using (XmlWriter xmlWriter = XmlWriter.Create(input4))
+            using (Stream output = manifest.Open())
+            using (XmlWriter xmlWriter = XmlWriter.Create(output))
             {
                 xmlWriter.WriteStartElement("signatureManifest", "http://schemas.vendor.example/2018/07/SignatureManifest");
                 xmlWriter.WriteAttributeString("schemaVersion", "1.0");

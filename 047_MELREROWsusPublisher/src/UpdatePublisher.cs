@@ -1215,16 +1215,16 @@ namespace MELRERO.Wsus.Publisher {
 			{
 				// Copies the server's installation folder and file entries onto the local items by
 				// index. This assumes the same item order as on the server.
-				var installableItemWithServerInformation = new InstallableItemWithServerInformation(tmpUsp.InstallableItems[i]);
-				var installableItemWithServerInformation2 =
+				var serverItem = new InstallableItemWithServerInformation(tmpUsp.InstallableItems[i]);
+				var localItem =
 					new InstallableItemWithServerInformation(_installableItemList[i])
 					{
-						InstallationPointDirectory = installableItemWithServerInformation.InstallationPointDirectory
+						InstallationPointDirectory = serverItem.InstallationPointDirectory
 					};
-				var serverSpecificFilesInformation = installableItemWithServerInformation.ServerSpecificFilesInformation;
+				var serverSpecificFilesInformation = serverItem.ServerSpecificFilesInformation;
 				foreach (var fileForInstallableItem in serverSpecificFilesInformation)
 				{
-					installableItemWithServerInformation2.ServerSpecificFilesInformation.Add(fileForInstallableItem);
+					localItem.ServerSpecificFilesInformation.Add(fileForInstallableItem);
 				}
 			}
 		}
@@ -1640,11 +1640,11 @@ namespace MELRERO.Wsus.Publisher {
 			{
 				if (_adminDataAccess.ExecuteSPGetLatestRevisionNumberForUpdate(companyCategoryUpdateId) == 0)
 				{
-					var xml = ConstructCategoryXml(companyCategoryUpdateId, _usp.VendorName, Guid.Empty);
-					_adminDataAccess.ImportUpdateForPublishing(xml, null, null, false);
+					var companyCategoryXml = ConstructCategoryXml(companyCategoryUpdateId, _usp.VendorName, Guid.Empty);
+					_adminDataAccess.ImportUpdateForPublishing(companyCategoryXml, null, null, false);
 				}
-				var xml2 = ConstructCategoryXml(productCategoryUpdateId, productName, companyCategoryUpdateId);
-				_adminDataAccess.ImportUpdateForPublishing(xml2, null, null, false);
+				var productCategoryXml = ConstructCategoryXml(productCategoryUpdateId, productName, companyCategoryUpdateId);
+				_adminDataAccess.ImportUpdateForPublishing(productCategoryXml, null, null, false);
 			}
 			catch (SqlException ex)
 			{
