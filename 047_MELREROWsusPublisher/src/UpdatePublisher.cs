@@ -1221,8 +1221,7 @@ namespace MELRERO.Wsus.Publisher {
 					{
 						InstallationPointDirectory = serverItem.InstallationPointDirectory
 					};
-				var serverSpecificFilesInformation = serverItem.ServerSpecificFilesInformation;
-				foreach (var fileForInstallableItem in serverSpecificFilesInformation)
+				foreach (var fileForInstallableItem in serverItem.ServerSpecificFilesInformation)
 				{
 					localItem.ServerSpecificFilesInformation.Add(fileForInstallableItem);
 				}
