@@ -201,7 +201,7 @@ namespace SYVIRIO.DataMigrationTool
                     }
                 }
                 // Accessors tables before migration support
-                catch (SqlException sqlException) when (sqlException.Number == 208)
+                catch (SqlException sqlException) when (sqlException.Number == ErrorCodes.InvalidObjectName)
                 {
                     Logging.WriteLog(sqlException);
                     return string.Empty;
