@@ -321,10 +321,8 @@ namespace MELRERO.Wsus.Publisher {
 			}
 			catch (XmlSchemaValidationException ex)
 			{
-				var args = new object[1];
-				args[0] = ex.Message;
 				Trace.Out().Error("Failed to save temporary USP during Publishing, Schema Validation Failed: {0}",
-					args);
+					ex.Message);
 				throw;
 			}
 			try
@@ -729,10 +727,9 @@ namespace MELRERO.Wsus.Publisher {
 				var files = new InstallableItemWithServerInformation(installableItem).ServerSpecificFilesInformation;
 				for (var i = 0; i < files.Count; i++)
 				{
-					var id = installableItem.Id;
 					// Cab names follow itemId_N.cab with N counted from 1, matching the names
 					// given in CreatePackageCab and ExpandPackageCabFile.
-					var fileName = $"{id}_{i + 1}.cab";
+					var fileName = $"{installableItem.Id}_{i + 1}.cab";
 					var sourceFileName = Path.Combine(_fullPackagePath, fileName);
 					var fileDigest = ConvertBase64StringToFileDigest(files[i].Digest);
 					// The content store is split into subfolders named by the two characters at
@@ -883,9 +880,7 @@ namespace MELRERO.Wsus.Publisher {
 				}
 				catch (XmlSchemaValidationException ex)
 				{
-					var args = new object[1];
-					args[0] = ex.Message;
-					Trace.Out().Error("Failed to load SDP, Schema Validation Failed: {0}", args);
+					Trace.Out().Error("Failed to load SDP, Schema Validation Failed: {0}", ex.Message);
 					throw;
 				}
 			}
@@ -942,8 +937,7 @@ namespace MELRERO.Wsus.Publisher {
 				Trace.Out().Error("Failed to Verify Signature for file: {0}", sourceCabFile);
 				throw new InvalidOperationException("Verification of file signature failed for file: " + sourceCabFile);
 			}
-			var id = _installableItemList[0].Id;
-			var cabName = string.Format(CultureInfo.InvariantCulture, "{0}_{1}.cab", id, "1");
+			var cabName = string.Format(CultureInfo.InvariantCulture, "{0}_{1}.cab", _installableItemList[0].Id, "1");
 			var targetPath = Path.Combine(_fullPackagePath, cabName);
 			Trace.Out().Information("Beginning Copy of Cab '{0}'", sourceCabFile);
 			OnProgressChanged(PublishingProcessProgressStep.PublishingFilesCopyProgressStep, sourceCabFile, 0, 1);
@@ -1037,8 +1031,7 @@ namespace MELRERO.Wsus.Publisher {
 				var files = new InstallableItemWithServerInformation(installableItem).ServerSpecificFilesInformation;
 				for (var i = 0; i < files.Count; i++)
 				{
-					var id = installableItem.Id;
-					var filename = string.Format(CultureInfo.InvariantCulture, "{0}_{1}.cab", id, i + 1);
+					var filename = string.Format(CultureInfo.InvariantCulture, "{0}_{1}.cab", installableItem.Id, i + 1);
 					var filePath = Path.Combine(_fullPackagePath, filename);
 					// Revisions skip the signature check because the cabs are already in place
 					// from an earlier publish. First publishes check every cab before it is sized
@@ -1100,10 +1093,8 @@ namespace MELRERO.Wsus.Publisher {
 			}
 			catch (XmlSchemaValidationException ex)
 			{
-				var args = new object[1];
-				args[0] = ex.Message;
 				Trace.Out().Error("Failed to load temporary USP during Publishing (perItem), Schema Validation Failed: {0}",
-					args);
+					ex.Message);
 				throw;
 			}
 			if (_hasInstallableItem)
@@ -1292,9 +1283,7 @@ namespace MELRERO.Wsus.Publisher {
 			}
 			catch (XmlSchemaValidationException ex2)
 			{
-				var args = new object[1];
-				args[0] = ex2.Message;
-				Trace.Out().Error("Failed to load SDP, Schema Validation Failed: {0}", args);
+				Trace.Out().Error("Failed to load SDP, Schema Validation Failed: {0}", ex2.Message);
 				throw;
 			}
 			finally
