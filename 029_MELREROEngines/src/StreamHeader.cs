@@ -184,14 +184,14 @@ namespace MELRERO.Engines
                         "extended size"));
             }
 
-            ushort extendedSize2 = BitConverter.ToUInt16(extendedSize, 0);
+            ushort extendedDataLength = BitConverter.ToUInt16(extendedSize, 0);
             // A size of zero reads no further bytes and yields null extended data.
-            if (extendedSize2 > 0)
+            if (extendedDataLength > 0)
             {
-                byte[] extendedData = new byte[extendedSize2];
+                byte[] extendedData = new byte[extendedDataLength];
                 // A short read means the stream ended before the declared number of bytes. For
                 // example, a size of 10 with only 6 bytes left is rejected.
-                if (stream.GreedyRead(extendedData, 0, extendedSize2) < extendedSize2)
+                if (stream.GreedyRead(extendedData, 0, extendedDataLength) < extendedDataLength)
                 {
                     throw new InvalidDataException(
                         string.Format(
