@@ -8,7 +8,6 @@ namespace SYVIRIO.UserControls
     using SYVIRIO.Controllers.Licensing;
     using SYVIRIO.Controllers.Settings;
     using SYVIRIO.UserControls.Dialogs;
-    using SYVIRIO.UserControls.Extensions;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
@@ -121,7 +120,7 @@ namespace SYVIRIO.UserControls
             }
             else
             {
-                if (msg.Msg == Constants.WM_KEYDOWN || msg.Msg == Constants.WM_SYSKEYDOWN)
+                if (msg.Msg == 0x100 || msg.Msg == 0x104)
                 {
                     // Ctrl+A selects every key and still falls through to the base handler.
                     if (keyData == (Keys.A | Keys.Control))
