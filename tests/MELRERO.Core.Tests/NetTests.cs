@@ -1,6 +1,9 @@
 using System;
+using System.IO;
 using System.Net;
+using System.Net.Security;
 using System.Security;
+using System.Security.Cryptography.X509Certificates;
 using MELRERO.Core.Net;
 using MELRERO.Core.Security;
 using Xunit;
@@ -55,6 +58,28 @@ namespace MELRERO.Core.Tests
 
             Assert.Equal("ann", proxy.Credentials.GetCredential(new Uri("http://proxy"), "NTLM").UserName);
             Assert.Equal(@"CORP\ann", proxy.Credentials.GetCredential(new Uri("http://proxy"), "Basic").UserName);
+        }
+
+        [Fact]
+        public void CertificateWithChainErrorsPassesOnlyForItsRegisteredIssuer()
+        {
+            var exact = new Uri("https://updates.example/exact");
+            var partial = new Uri("https://updates.example/partial");
+            CertificateValidationManager.RegisterValidateIssuer(exact, "CN=Publisher a");
+            CertificateValidationManager.RegisterValidateIssuer(partial, "CN=Publisher");
+            try
+            {
+                // Data/signer.pfx is self-signed with the issuer "CN=Publisher a".
+                var certificate = new X509Certificate2(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "signer.pfx"), string.Empty);
+                RemoteCertificateValidationCallback validate = ServicePointManager.ServerCertificateValidationCallback;
+                Assert.True(validate(WebRequest.Create(exact), certificate, null, SslPolicyErrors.RemoteCertificateChainErrors));
+                Assert.False(validate(WebRequest.Create(partial), certificate, null, SslPolicyErrors.RemoteCertificateChainErrors));
+            }
+            finally
+            {
+                CertificateValidationManager.Unregister(exact);
+                CertificateValidationManager.Unregister(partial);
+            }
         }
     }
 }

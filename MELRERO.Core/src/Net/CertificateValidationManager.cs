@@ -139,7 +139,7 @@ namespace MELRERO.Core.Net
 
 		private static bool ValidateIssuer(X509Certificate certificate, string issuerName)
 		{
-			if(!certificate.Issuer.Contains(issuerName))
+			if(certificate.Issuer != issuerName)
 			{
 				Trace.Out().Warning("Unable to validate certificate with issuer '{0}' against '{1}'.", certificate.Issuer, issuerName);
 				return false;
