@@ -27,7 +27,7 @@ namespace MELRERO.Core.ViewModel.Interphone
         private Visibility _isPopupvisible = Visibility.Collapsed;
         private string _text;
         private string _callerno;
-        private InterPrephone interphone;
+        private InterPrephone interphone = new InterPrephone();
         #endregion
 
         /// <summary>
