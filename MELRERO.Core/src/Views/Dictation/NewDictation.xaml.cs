@@ -1990,7 +1990,7 @@ namespace MELRERO.Core.Views.Dictation
                 }
                 else if (192 <= c && c <= 223)
                 {
-                    long c2 = msg.ElementAt(++n); if (128 <= c2 && c2 <= 191)
+                    long c2 = msg.ElementAtOrDefault(++n); if (128 <= c2 && c2 <= 191)
                     {
                         long c3 = ((c & 31) << 6) + (c2 & 63);
                         char c4 = (char)c3;
@@ -2003,8 +2003,8 @@ namespace MELRERO.Core.Views.Dictation
                 }
                 else if (224 <= c && c <= 239)
                 {
-                    long c2 = msg.ElementAt(++n);
-                    long c3 = msg.ElementAt(++n);
+                    long c2 = msg.ElementAtOrDefault(++n);
+                    long c3 = msg.ElementAtOrDefault(++n);
                     if (128 <= c2 && c2 <= 191 && 128 <= c3 && c3 <= 191)
                     {
                         long c4 = ((c & 15) << 12) + ((c2 & 63) << 6) + (c3 & 63);

@@ -1936,7 +1936,7 @@ namespace MELRERO.Core.Views.Translation
                 else if (0xC0 <= temp && temp <= 0xDF)
                 {
                     // skip to the next char because we stop at the last byte
-                    long second_byte = msg.ElementAt(++src_pos);
+                    long second_byte = msg.ElementAtOrDefault(++src_pos);
 
                     if ((0x80 <= second_byte && second_byte <= 0xBF))
                     {
@@ -1959,8 +1959,8 @@ namespace MELRERO.Core.Views.Translation
                 else if (0xE0 <= temp && temp <= 0xEF)
                 {
                     // skip to the next char because we stop at the last byte
-                    long second_byte = msg.ElementAt(++src_pos);
-                    long third_byte = msg.ElementAt(++src_pos);
+                    long second_byte = msg.ElementAtOrDefault(++src_pos);
+                    long third_byte = msg.ElementAtOrDefault(++src_pos);
 
                     if ((0x80 <= second_byte && second_byte <= 0xBF)
                         && (0x80 <= third_byte && third_byte <= 0xBF))
