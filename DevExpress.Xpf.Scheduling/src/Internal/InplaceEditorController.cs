@@ -31,8 +31,8 @@ namespace DevExpress.Xpf.Scheduling.Internal
 			CancelIfOpen();
 			if (!AppointmentItemOperationHelper.CanCreateAppointment(Scheduler, false, false)) return;
 			AppointmentItem appointment = Scheduler.WindowsBehavior.CreateNewAppointmentItem(false, false);
-			if (!CanShow(appointment) || !IsConflictResolved(appointment)) return;
 			appointment.ResourceId = cellViewModel.Resource.Id;
+			if (!CanShow(appointment) || !IsConflictResolved(appointment)) return;
 			InplaceEditorViewModel = CreateEditorViewModel(appointment);
 			cellViewModel.EditorViewModel = InplaceEditorViewModel;
 		}
