@@ -428,7 +428,9 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		}
 		#endregion
 		OneMonthViewCellSelectionManager CreateCellSelectionManager() {
-			// Always the by-resource manager, whatever the group type.
+			// Date grouping uses its own manager; every other grouping uses the resource manager.
+			if (Scheduler.ActualGroupType == SchedulerGroupType.Date)
+				return new OneMonthViewGroupByDateCellSelectionManager(Scheduler, this);
 			return new OneMonthViewGroupByResourceSelectionManager(Scheduler, this);
 		}
 		void OnMonthCountChanged(int oldValue, int newValue) {
