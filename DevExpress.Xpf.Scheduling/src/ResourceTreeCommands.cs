@@ -160,10 +160,10 @@ namespace DevExpress.Xpf.Scheduling {
 			}
 			item.Caption = Owner.NewResourceText;
 			item.Visible = true;
-			// Handlers of InitNewResource see the default caption and visibility but not the
-			// group, because Group is assigned afterwards and overrides any group a handler sets.
-			Owner.RaiseInitNewResource(new ResourceItemEventArgs(item));
 			item.Group = groupId;
+			// Handlers of InitNewResource see the default caption, visibility and group, and may
+			// change them.
+			Owner.RaiseInitNewResource(new ResourceItemEventArgs(item));
 			return item;
 		}
 		TreeGroup CreateGroupNode() {
