@@ -81,7 +81,7 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		protected virtual void OnCollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e) {
 			// Old items are detached before new items are attached, so a Replace moves the owner
 			// cleanly.
-			if(e.OldItems != null)
+			if(Owner != null && e.OldItems != null)
 				foreach(ISchedulerComponent item in e.OldItems)
 					item.Detach();
 			if(Owner != null && e.NewItems != null)
@@ -107,6 +107,15 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 		protected virtual void OnAttached() {
 		}
 		protected virtual void OnDetaching() {
+		}
+		/// <summary>
+		/// Clear reports no old items, so they are detached here while still in the collection.
+		/// </summary>
+		public new void Clear() {
+			if(Owner != null)
+				foreach(ISchedulerComponent item in this)
+					item.Detach();
+			base.Clear();
 		}
 		protected sealed override bool FreezeCore(bool isChecking) {
 			return false;
@@ -226,13 +235,22 @@ namespace DevExpress.Xpf.Scheduling.Internal {
 	public abstract class SchedulerFrameworkComponentCollection<T> : DevExpress.Mvvm.Native.DXObservableCollection<T>, ISchedulerComponent where T : SchedulerFrameworkComponent {
 		protected SchedulerFrameworkComponentCollection() {
 			((System.Collections.Specialized.INotifyCollectionChanged)this).CollectionChanged += new System.Collections.Specialized.NotifyCollectionChangedEventHandler(OnCollectionChanged);
+			BeforeClear += OnBeforeClear;
 		}
 		protected bool IsAttached {
 			get { return Owner != null; }
 		}
 		protected ISchedulerComponentOwner Owner { get; private set; }
+		/// <summary>
+		/// Clear reports no old items, so they are detached here while still in the collection.
+		/// </summary>
+		void OnBeforeClear(object sender, EventArgs e) {
+			if(Owner != null)
+				foreach(ISchedulerComponent item in this)
+					item.Detach();
+		}
 		protected virtual void OnCollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e) {
-			if(e.OldItems != null)
+			if(Owner != null && e.OldItems != null)
 				foreach(ISchedulerComponent item in e.OldItems)
 					item.Detach();
 			if(Owner != null && e.NewItems != null)
