@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Data.SqlClient;
 using System.Net;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -175,6 +176,35 @@ namespace SYVIRIO.Controllers.Tests
             {
                 PropertiesController.DataFilesLocation = previous;
                 System.IO.Directory.Delete(dataFiles, true);
+            }
+        }
+
+        /// <summary>
+        /// A tenant's groups, served on this machine (the sign-in is refused here, so the connection is made without it):
+        /// two groups that share a name and one without a name still give the lookup of the others.
+        /// </summary>
+        [Fact]
+        public async Task IntuneGroupsWithASharedOrNoNameAreLookedUp()
+        {
+            var groups = Encoding.UTF8.GetBytes("{\"value\":[{\"id\":\"1\",\"displayName\":\"Sales\"},{\"id\":\"2\",\"displayName\":\"Sales\"},{\"id\":\"3\"},{\"id\":\"4\",\"displayName\":\"IT\"}]}");
+            using (var server = new HttpListener())
+            {
+                var port = Serve(server, groups);
+                try
+                {
+                    var connection = (AzureConnection)Activator.CreateInstance(typeof(AzureConnection), BindingFlags.NonPublic | BindingFlags.Instance, null,
+                        new object[] { new GraphServiceClient($"http://127.0.0.1:{port}", null), null }, null);
+
+                    var byName = await connection.GetGroupsAsync();
+
+                    Assert.Equal("1", byName["Sales"]);
+                    Assert.Equal("4", byName["IT"]);
+                    Assert.Equal(2, byName.Count);
+                }
+                finally
+                {
+                    server.Stop();
+                }
             }
         }
     }

@@ -166,9 +166,10 @@ namespace SYVIRIO.Controllers.ApplicationManagement.Intune
                     groups.AddRange(groupsPage);
                 }
 
-                // ToDictionary throws if two groups share a display name. Every page that
-                // GetAsync returns is read.
-                return groups.ToDictionary(item => item.DisplayName, item => item.Id);
+                // A group without a display name can't be chosen by name and is left out; of groups
+                // that share one, the first is kept, as the callers' name match takes the first.
+                // Every page that GetAsync returns is read.
+                return groups.Where(item => item.DisplayName != null).GroupBy(item => item.DisplayName).ToDictionary(group => group.Key, group => group.First().Id);
             }
             catch (ServiceException exception)
             {
