@@ -183,9 +183,6 @@ namespace SYVIRIO.DataMigrationTool
                                 }
                             }
                         }
-                        // Only the first provider path is searched; a miss there ends the search
-                        // with null.
-                        return null;
                     }
                 }
             }
