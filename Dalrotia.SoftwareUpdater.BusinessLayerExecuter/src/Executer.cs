@@ -362,7 +362,7 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayerExecuter {
                         //count of automatic download patch for this product
                         var countAutomaticUpdates = product.InstallInfos.Count(info => info.DownloadMethod == DownloadMethod.Automatic);
                         //Download
-                        var downloadId = DownloadProductAsync(id, downloadProgramJob => {
+                        var downloadId = DownloadProductAsync(null, downloadProgramJob => {
                             var jobObject = (IJobObject)downloadProgramJob;
                             // The parent's cancel token is checked first. The child is cancelled
                             // and the parent ended only once, while the parent has not already
@@ -379,7 +379,7 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayerExecuter {
                                 job.StartNewJobType(EJobType.InstallApplication);
                                 Logger.Debug("DownloadProductAndInstallAsync: download ready, now install");
                                 //Install
-                                var installId = InstallProductAsync(id, installProgramJob => {
+                                var installId = InstallProductAsync(null, installProgramJob => {
                                     if (installProgramJob.SuccessfullEnd()) {
                                         //install completed sucessfull
                                         job.HasSuccessorJob = false; //clear add flag

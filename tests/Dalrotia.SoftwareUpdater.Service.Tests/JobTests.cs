@@ -160,6 +160,17 @@ namespace Dalrotia.SoftwareUpdater.Service.Tests
             Assert.True(File.Exists(Path.Combine(ProductInfo.CalvavexPatchesPath, product.InstallInfos[0].InstallParameter) + ".ran"), "the downloaded installer did not run");
         }
 
+        // Under the caller's own id the update's download and install children run under ids of their own.
+        [Fact]
+        public void UpdateUnderTheCallersIdDownloadsThenInstalls()
+        {
+            var product = NewProduct();
+            var end = UpdaterHost.End(host.Layer.DownloadProductAndInstallAsync("update-" + product.DisplayName, false, product, null, false));
+
+            Assert.Equal((int)EJobState.Finished, end.State.StateValue);
+            Assert.True(File.Exists(Path.Combine(ProductInfo.CalvavexPatchesPath, product.InstallInfos[0].InstallParameter) + ".ran"), "the downloaded installer did not run");
+        }
+
         [Fact]
         public void RemovalRunsTheUninstallCommand()
         {
