@@ -199,7 +199,7 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayerExecuter {
             try {
                 Task.Run(() => {
                     foreach (var product in products) {
-                        var innerId = DownloadProductAndInstallAsync(id, callback,
+                        var innerId = DownloadProductAndInstallAsync(id == null ? null : $"{id}-{product.UniqueId}", callback,
                             product, null, true, true, timeoutInSecond);
                         // StartJob releases the WaitForJobStart of the job just created.
                         StartJob(innerId);

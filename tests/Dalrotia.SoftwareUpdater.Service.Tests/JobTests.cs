@@ -171,6 +171,18 @@ namespace Dalrotia.SoftwareUpdater.Service.Tests
             Assert.True(File.Exists(Path.Combine(ProductInfo.CalvavexPatchesPath, product.InstallInfos[0].InstallParameter) + ".ran"), "the downloaded installer did not run");
         }
 
+        // The service's automatic update of several products under one caller id updates each of them.
+        [Fact]
+        public void AutomaticUpdateUnderOneIdUpdatesEachProduct()
+        {
+            var products = new List<Product> { NewProduct(), NewProduct() };
+
+            Executer.Instance.BeginUpdateApplicationsAsync("auto-update-" + Guid.NewGuid().ToString("N"), null, products, true, true, -1);
+
+            Assert.True(SpinWait.SpinUntil(() => products.All(p => File.Exists(Path.Combine(ProductInfo.CalvavexPatchesPath, p.InstallInfos[0].InstallParameter) + ".ran")), 60000),
+                "a product's installer did not run");
+        }
+
         [Fact]
         public void RemovalRunsTheUninstallCommand()
         {
