@@ -522,9 +522,10 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayerExecuter {
                                 rejectedDownloads++;
                                 Logger.Debug("The pacth {0} must be downloaded manually", info.Url);
                             } else {
-                                var downloadDone = backendTask.ValidateProductinstallInfo(info);
+                                var downloadDone = info.DownloadExists = backendTask.ValidateProductinstallInfo(info);
                                 if (downloadDone) {
                                     completedCalls++;
+                                    bytesReceived += info.DownloadSize;
                                     Logger.Debug("The pacth {0} was already downloaded", info.Url);
                                 }
                                 totalBytesToReceive += info.DownloadSize;
@@ -626,10 +627,10 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayerExecuter {
                             }
                         };
 
-                        //Go through the installInfo and start the download of each automatic patch
+                        //Go through the installInfo and start the download of each automatic patch not yet on disk
                         foreach (var installInfo in product.InstallInfos) {
                             //Start the async download, wait for the async download to complete and then move to the next file
-                            if (installInfo.DownloadMethod == DownloadMethod.Automatic) {
+                            if (installInfo.DownloadMethod == DownloadMethod.Automatic && !installInfo.DownloadExists) {
                                 // InstallParameter is used as the file name inside the patches
                                 // folder. LocalPath is stored so the install can find the file.
                                 var destinationFile = installInfo.InstallParameter;
