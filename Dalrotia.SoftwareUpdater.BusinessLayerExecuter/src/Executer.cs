@@ -199,7 +199,7 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayerExecuter {
             try {
                 Task.Run(() => {
                     foreach (var product in products) {
-                        var innerId = DownloadProductAndInstallAsync(id, callback,
+                        var innerId = DownloadProductAndInstallAsync(id == null ? null : $"{id}-{product.UniqueId}", callback,
                             product, null, true, true, timeoutInSecond);
                         // StartJob releases the WaitForJobStart of the job just created.
                         StartJob(innerId);
@@ -362,7 +362,7 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayerExecuter {
                         //count of automatic download patch for this product
                         var countAutomaticUpdates = product.InstallInfos.Count(info => info.DownloadMethod == DownloadMethod.Automatic);
                         //Download
-                        var downloadId = DownloadProductAsync(id, downloadProgramJob => {
+                        var downloadId = DownloadProductAsync(null, downloadProgramJob => {
                             var jobObject = (IJobObject)downloadProgramJob;
                             // The parent's cancel token is checked first. The child is cancelled
                             // and the parent ended only once, while the parent has not already
@@ -379,7 +379,7 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayerExecuter {
                                 job.StartNewJobType(EJobType.InstallApplication);
                                 Logger.Debug("DownloadProductAndInstallAsync: download ready, now install");
                                 //Install
-                                var installId = InstallProductAsync(id, installProgramJob => {
+                                var installId = InstallProductAsync(null, installProgramJob => {
                                     if (installProgramJob.SuccessfullEnd()) {
                                         //install completed sucessfull
                                         job.HasSuccessorJob = false; //clear add flag
@@ -522,9 +522,10 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayerExecuter {
                                 rejectedDownloads++;
                                 Logger.Debug("The pacth {0} must be downloaded manually", info.Url);
                             } else {
-                                var downloadDone = backendTask.ValidateProductinstallInfo(info);
+                                var downloadDone = info.DownloadExists = backendTask.ValidateProductinstallInfo(info);
                                 if (downloadDone) {
                                     completedCalls++;
+                                    bytesReceived += info.DownloadSize;
                                     Logger.Debug("The pacth {0} was already downloaded", info.Url);
                                 }
                                 totalBytesToReceive += info.DownloadSize;
@@ -626,10 +627,10 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayerExecuter {
                             }
                         };
 
-                        //Go through the installInfo and start the download of each automatic patch
+                        //Go through the installInfo and start the download of each automatic patch not yet on disk
                         foreach (var installInfo in product.InstallInfos) {
                             //Start the async download, wait for the async download to complete and then move to the next file
-                            if (installInfo.DownloadMethod == DownloadMethod.Automatic) {
+                            if (installInfo.DownloadMethod == DownloadMethod.Automatic && !installInfo.DownloadExists) {
                                 // InstallParameter is used as the file name inside the patches
                                 // folder. LocalPath is stored so the install can find the file.
                                 var destinationFile = installInfo.InstallParameter;
