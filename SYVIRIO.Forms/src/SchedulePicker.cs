@@ -424,10 +424,12 @@ namespace SYVIRIO.Forms
                 dtpRunHourly.Time = System.DateTime.Now.Date + schedule.TimeOfDay.Value;
                 // The stored interval is rounded to whole hours. For example, 6 hours gives 6,
                 // which selects index 4. A missing interval is treated as 1 hour. A value not in
-                // the list gives IndexOf -1, which leaves no item selected.
+                // the list gives IndexOf -1, which leaves the current selection.
                 int interval = Convert.ToInt32(schedule.Interval.GetValueOrDefault(TimeSpan.FromHours(1)).TotalHours,
                     System.Globalization.CultureInfo.InvariantCulture);
-                cmbEveryHours.SelectedIndex = cmbEveryHours.Items.IndexOf(interval);
+                int index = cmbEveryHours.Items.IndexOf(interval);
+                if (index >= 0)
+                    cmbEveryHours.SelectedIndex = index;
             }
         }
 

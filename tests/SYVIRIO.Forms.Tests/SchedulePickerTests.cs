@@ -37,5 +37,18 @@ namespace SYVIRIO.Forms.Tests
                 }
             });
         }
+
+        [Fact]
+        public void HourlyScheduleWithAnIntervalNotInTheListStillGivesASchedule()
+        {
+            Ui.Run(() =>
+            {
+                using (var picker = new SchedulePicker())
+                {
+                    picker.SetSchedule(ScheduleBuilder.CreateRunHourly(TimeSpan.FromHours(6), 5));
+                    Assert.Equal(IntervalType.FromTimeOfDay, picker.CreateSchedule().IntervalType);
+                }
+            });
+        }
     }
 }
