@@ -136,7 +136,6 @@ namespace SYVIRIO.Forms
             txtPassword.TextChanged += OnRunAsPasswordChanged;
             txtProxyUserName.TextChanged += OnProxyUserNameChanged;
             txtProxyPassword.TextChanged += OnProxyPasswordChanged;
-            rbDifferentUser.CheckedChanged += OnRunAsUserCheckedChanged;
             // The change handlers are attached only after the fields are filled from stored or
             // passed-in values. Populating the boxes first means the initial text does not set any
             // of the change flags. Only later edits count toward SettingsChanged.
@@ -152,6 +151,7 @@ namespace SYVIRIO.Forms
             {
                 rbDifferentUser.Checked = true;
             }
+            rbDifferentUser.CheckedChanged += OnRunAsUserCheckedChanged;
             OnRunAsUserCheckedChanged(null, null);
 
             // decorate the proxy settings appropriately

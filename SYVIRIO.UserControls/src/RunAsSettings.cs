@@ -179,7 +179,6 @@ namespace SYVIRIO.UserControls
             this.txtProxyUserName.TextChanged += this.OnProxyUserNameChanged;
             this.txtProxyPassword.TextChanged += this.OnProxyPasswordChanged;
             
-            this.rbDifferentUser.CheckedChanged +=this.OnRunAsUserCheckedChanged;
             this.rbDifferentProxyCredentials.CheckedChanged += this.OnUseRunAsCredentialsForProxyChanged;
 
             if (string.Compare(this.txtUserName.Text, WindowsIdentity.GetCurrent().Name, StringComparison.OrdinalIgnoreCase) == 0)
@@ -190,9 +189,10 @@ namespace SYVIRIO.UserControls
             {
                 this.rbDifferentUser.Checked = true;
             }
+            this.rbDifferentUser.CheckedChanged +=this.OnRunAsUserCheckedChanged;
 
-            // A null sender applies visibility and enabling without clearing the password. This
-            // also covers the case where setting the radio above raised no event.
+            // A null sender applies visibility and enabling without clearing the password. The
+            // handler is wired only after the radio is set, so loading does not clear it.
             this.OnRunAsUserCheckedChanged(null, null);
             this.OnUseProxyCheckChanged(null, null);
             // The forced call above sets this flag, so it is cleared to keep SettingsChanged false
