@@ -29,10 +29,10 @@ namespace SYVIRIO.UserControls.STControls
 
 		protected override void OnEditValueChanged()
 		{
-			_oldValue = EditValue == null ? DateTime.MinValue : Time;
 			base.OnEditValueChanged();
 			// A null value is reported as DateTime.MinValue.
 			RaiseAutomationEvents(EditValue == null ? DateTime.MinValue : Time);
+			_oldValue = EditValue == null ? DateTime.MinValue : Time;
 		}
 
 		protected override void WndProc(ref Message msg)
