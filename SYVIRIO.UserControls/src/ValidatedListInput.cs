@@ -315,6 +315,7 @@ namespace SYVIRIO.UserControls
             this.lbItems.Location = new System.Drawing.Point(3, 41);
             this.lbItems.Name = "lbItems";
             this.tableLayoutPanel2.SetRowSpan(this.lbItems, 3);
+            this.lbItems.SelectionMode = System.Windows.Forms.SelectionMode.MultiExtended;
             this.lbItems.Size = new System.Drawing.Size(193, 147);
             this.lbItems.TabIndex = 2;
             this.lbItems.SelectedIndexChanged += new System.EventHandler(this.LbItemsSelectedIndexChanged);
