@@ -554,6 +554,7 @@ namespace MELRERO.Core.Views.Dictation
         {
             try
             {
+                dataStream.Close();
                 WebResponse response = request.GetResponse();
                 dataStream = response.GetResponseStream();
                 StreamReader reader = new StreamReader(dataStream);

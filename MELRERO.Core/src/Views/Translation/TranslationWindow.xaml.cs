@@ -900,6 +900,7 @@ namespace MELRERO.Core.Views.Translation
         {
             try
             {
+                dataStream.Close();
                 WebResponse response = request.GetResponse();
                 dataStream = response.GetResponseStream();
                 StreamReader reader = new StreamReader(dataStream);
@@ -921,9 +922,10 @@ namespace MELRERO.Core.Views.Translation
         {
             try
             {
-                // GetResponse ends the chunked upload that started with the recording and blocks
-                // until the speech service answers. That is why this runs on its own thread. Only
-                // the first line of the reply is used.
+                // Closing the request stream ends the chunked upload that started with the
+                // recording. GetResponse then blocks until the speech service answers. That is why
+                // this runs on its own thread. Only the first line of the reply is used.
+                dataStream.Close();
                 WebResponse response = request.GetResponse();
                 dataStream = response.GetResponseStream();
                 StreamReader reader = new StreamReader(dataStream);
