@@ -138,6 +138,19 @@ namespace ST.Core.Tests
         }
 
         [Fact]
+        public async Task Chat_presence_takes_a_contact_that_goes_offline_out_of_the_online_list()
+        {
+            var contacts = XmppSession.Session.Contacts;
+            await contacts.ProcessContact(new Contact { Jid = "dan@chat.example", Name = "Dan" }, XmppContactService.ProcessType.Roster);
+            var dan = contacts.AllContacts.Single(c => c.Jid == "dan@chat.example");
+            contacts.OnlineContacts.Add(dan);
+
+            await contacts.ProcessContact(new Contact { Jid = "dan@chat.example", Status = "offline" }, XmppContactService.ProcessType.Presence);
+
+            Assert.DoesNotContain(dan, contacts.OnlineContacts);
+        }
+
+        [Fact]
         public void Chat_conversation_is_found_by_the_remote_contact()
         {
             var bob = new Contact { Jid = "bob@chat.example", Name = "Bob" };

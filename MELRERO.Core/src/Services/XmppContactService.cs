@@ -261,6 +261,10 @@ namespace MELRERO.Core.Services
                     case ProcessType.Presence:
                         existingContact.IsOnline = c.IsOnline;
                         existingContact.Status = c.Status;
+                        if (!existingContact.IsOnline)
+                            OnlineContacts.Remove(existingContact);
+                        else if (!OnlineContacts.Contains(existingContact))
+                            OnlineContacts.Add(existingContact);
                         NotifyPropertyChanged("OnlineContacts");
                         if (existingContact.IsOnline && !string.IsNullOrWhiteSpace(c.Jid))
                         {
@@ -291,6 +295,7 @@ namespace MELRERO.Core.Services
                 // Offline contacts do not change the online view, so no notice is raised for them.
                 if (c.IsOnline)
                 {
+                    OnlineContacts.Add(c);
                     NotifyPropertyChanged("OnlineContacts");
                 }
             }
@@ -384,6 +389,8 @@ namespace MELRERO.Core.Services
                     ContactType = randomType,
                 };
                 AllContacts.Add(c);
+                if (c.IsOnline)
+                    OnlineContacts.Add(c);
             }
             NotifyPropertyChanged("OnlineContacts");
 
