@@ -1403,8 +1403,9 @@ namespace MELRERO.Core.Views.Dictation
                 SaveAzure();
                 MELRERO.Core.Lib.Storage.SaveDictationRecords(MELRERO.Common.Models.DictationHistory.Current.Dictations);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show("Your dictations could not be saved: " + ex.Message, "Dictation", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
         private void Cancel_Button_Click(object sender, RoutedEventArgs e)
@@ -1897,8 +1898,9 @@ namespace MELRERO.Core.Views.Dictation
                 File.Delete(filePath);
                 File.Delete(folder);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show("Your dictation audio could not be saved: " + ex.Message, "Dictation", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
         private void SaveAutoSettings()
