@@ -1054,10 +1054,13 @@ namespace MELRERO.Core.Views.Dictation
                 if (!string.IsNullOrEmpty(highlightedText))
                 {
                     bhighlight = true;
+                    playstart = true;
+                    recording = true;
+                    iCount = 0;
                     await PlayAudio();
+                    highlightedText = string.Empty;
                 }
-
-                if (!playstart)
+                else if (!playstart)
                 {
                     SelLanguage = LanguageCode.TTSCode[iIndex];
                     playstart = true;
@@ -1065,8 +1068,7 @@ namespace MELRERO.Core.Views.Dictation
                     iCount = 0;
                     await PlayAudio();
                 }
-
-                if (remotemic)
+                else if (remotemic)
                 {
                     await PlayAudio();
                 }
