@@ -554,6 +554,7 @@ namespace MELRERO.Core.Views.Dictation
         {
             try
             {
+                dataStream.Close();
                 WebResponse response = request.GetResponse();
                 dataStream = response.GetResponseStream();
                 StreamReader reader = new StreamReader(dataStream);
@@ -1053,10 +1054,13 @@ namespace MELRERO.Core.Views.Dictation
                 if (!string.IsNullOrEmpty(highlightedText))
                 {
                     bhighlight = true;
+                    playstart = true;
+                    recording = true;
+                    iCount = 0;
                     await PlayAudio();
+                    highlightedText = string.Empty;
                 }
-
-                if (!playstart)
+                else if (!playstart)
                 {
                     SelLanguage = LanguageCode.TTSCode[iIndex];
                     playstart = true;
@@ -1064,8 +1068,7 @@ namespace MELRERO.Core.Views.Dictation
                     iCount = 0;
                     await PlayAudio();
                 }
-
-                if (remotemic)
+                else if (remotemic)
                 {
                     await PlayAudio();
                 }
@@ -1402,8 +1405,9 @@ namespace MELRERO.Core.Views.Dictation
                 SaveAzure();
                 MELRERO.Core.Lib.Storage.SaveDictationRecords(MELRERO.Common.Models.DictationHistory.Current.Dictations);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show("Your dictations could not be saved: " + ex.Message, "Dictation", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
         private void Cancel_Button_Click(object sender, RoutedEventArgs e)
@@ -1896,8 +1900,9 @@ namespace MELRERO.Core.Views.Dictation
                 File.Delete(filePath);
                 File.Delete(folder);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show("Your dictation audio could not be saved: " + ex.Message, "Dictation", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
         private void SaveAutoSettings()
