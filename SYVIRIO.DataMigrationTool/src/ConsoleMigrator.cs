@@ -104,7 +104,7 @@ namespace SYVIRIO.DataMigrationTool
         #endregion
 
         /// <summary>
-        /// Sets _version, which the migration and the database checks depend on.
+        /// Sets _version, which the migration depends on.
         /// </summary>
         internal async Task DetermineVersionAsync(CancellationToken cancellationToken)
         {
@@ -446,9 +446,9 @@ namespace SYVIRIO.DataMigrationTool
             _connectionSettings = new DatabaseConnectionSettings();
             _connectionSettings.Load();
 
-            // This reads _version, so the result depends on whether DetermineVersionAsync has
-            // already run. An existing database configuration needs no database switches.
-            if (_version.IsDatabaseVersion() && !_connectionSettings.IsNewInstall)
+            // DetermineVersionAsync runs after this, so the stored settings are checked as its
+            // detection does first. An existing database configuration needs no database switches.
+            if (!_connectionSettings.IsNewInstall && DatabaseValidation.DoesDatabaseExist(_connectionSettings))
             {
                 StateEventAggregator.Publish(new TelemetryMessage(TelemetryCategory.Information, "dmt.Console.ValidateDatabaseParameters.DatabaseExists: Yes"));
                 return true;

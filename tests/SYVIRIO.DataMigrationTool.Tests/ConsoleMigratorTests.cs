@@ -130,7 +130,8 @@ namespace SYVIRIO.DataMigrationTool.Tests
 
         /// <summary>
         /// An existing database needs no database switches: the console migrates it with the stored connection, which
-        /// it keeps (the version is the one DetermineVersionAsync finds for a database install, which Mono can't run).
+        /// it keeps (the version, set after validation as App.Main runs it, is the one DetermineVersionAsync finds for a database
+        /// install, which Mono can't run).
         /// </summary>
         [Fact]
         public async Task AnExistingDatabaseKeepsItsConnectionWithoutDatabaseSwitches()
@@ -141,9 +142,9 @@ namespace SYVIRIO.DataMigrationTool.Tests
                 database.Settings.SetConnectionStringSettings(DatabaseController.CreateConnectionString(database.Name, "localhost"));
                 database.Settings.CommitConnectionStringSettings();
                 new DbMigrator(new SharedStorageDbConfiguration()).Update();
-                typeof(ConsoleMigrator).GetField("_version", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(migrator, SupportedVersion.VersionNext);
                 Assert.True(migrator.ProcessCommandLineArguments());
                 Assert.True(migrator.ValidateParameters());
+                typeof(ConsoleMigrator).GetField("_version", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(migrator, SupportedVersion.VersionNext);
 
                 await migrator.PerformMigrationAsync();
 
