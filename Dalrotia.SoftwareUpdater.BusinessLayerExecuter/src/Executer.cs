@@ -935,7 +935,9 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayerExecuter {
                 var lockTaken = false;
                 try {
                     Monitor.TryEnter(LockObject, 1000, ref lockTaken);
-                    job = (IJobObjectResult<IEnumerable<Product>>)GetRunningJob(id) ?? InitNewJobResult<IEnumerable<Product>>(id, callbackProgress,
+                    job = (IJobObjectResult<IEnumerable<Product>>)GetRunningJob(id);
+                    if (job != null) return job.Id;
+                    job = InitNewJobResult<IEnumerable<Product>>(id, callbackProgress,
                   fromService, EJobType.ListOfInstalledApplications, $"{EJobType.ListOfInstalledApplications.ToString()}_{applicationTypes.ToString()}",
                         string.Empty, timeout);
                     job.Start = false;
@@ -990,7 +992,9 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayerExecuter {
                 var lockTaken = false;
                 try {
                     Monitor.TryEnter(LockObject, 1000, ref lockTaken);
-                    job = (IJobObjectResult<IEnumerable<Product>>)GetRunningJob(id) ?? InitNewJobResult<IEnumerable<Product>>(id, callbackProgress, fromService,
+                    job = (IJobObjectResult<IEnumerable<Product>>)GetRunningJob(id);
+                    if (job != null) return job.Id;
+                    job = InitNewJobResult<IEnumerable<Product>>(id, callbackProgress, fromService,
                     EJobType.ListOfInstalledApplications,$"{EJobType.ListOfInstalledApplications.ToString()}_{applicationTypes}",
                         string.Empty, timeout);
                     job.Start = false;
@@ -1251,8 +1255,9 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayerExecuter {
                 var lockTaken = false;
                 try {
                     Monitor.TryEnter(LockObject, 1000, ref lockTaken);
-                    job = (IJobObjectResult<IEnumerable<DiaryEntry>>)GetRunningJob(id) ??
-                          InitNewJobResult<IEnumerable<DiaryEntry>>(id, callbackProgress, fromService,
+                    job = (IJobObjectResult<IEnumerable<DiaryEntry>>)GetRunningJob(id);
+                    if (job != null) return job.Id;
+                    job = InitNewJobResult<IEnumerable<DiaryEntry>>(id, callbackProgress, fromService,
                               EJobType.ListOfDiaryEntries, $"Get list of diary entries",
                              "No description", timeout);
                     job.Start = false;

@@ -53,6 +53,20 @@ namespace Dalrotia.SoftwareUpdater.Service.Tests
             return job;
         }
 
+        /// <summary>Asks twice for a job under one id before its start: the second gets the waiting job, which runs once.</summary>
+        private void SecondRequestRunsTheJobOnce(Func<string, string> request)
+        {
+            var id = "again-" + Guid.NewGuid().ToString("N");
+            var ends = 0;
+            Assert.Equal(id, request(id));
+            Executer.Instance.GetJob(id).Completed += j => Interlocked.Increment(ref ends);
+            Assert.Equal(id, request(id));
+            Assert.True(Executer.Instance.StartJob(id));
+
+            Assert.True(SpinWait.SpinUntil(() => ends > 0, 60000), "the job did not end");
+            Assert.False(SpinWait.SpinUntil(() => ends > 1, 2000), "the job ran twice");
+        }
+
         [Fact]
         public void ApplicationsFoundByTheScanAreListed()
         {
@@ -93,6 +107,12 @@ namespace Dalrotia.SoftwareUpdater.Service.Tests
             foreach (var view in new[] { RegistryView.Registry64, RegistryView.Registry32 })
                 RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, view).DeleteSubKey(path, false);
             Assert.Single(listed, p => p.DisplayName == name);
+        }
+
+        [Fact]
+        public void SecondListingUnderAWaitingJobsIdRunsItOnce()
+        {
+            SecondRequestRunsTheJobOnce(id => Executer.Instance.ListOfInstalledApplicationsAsync(id, null, EApplicationTypes.Installed, true, -1));
         }
 
         [Fact]
