@@ -1048,8 +1048,9 @@ namespace Dalrotia.SoftwareUpdater.BusinessLayerExecuter {
                 var lockTaken = false;
                 try {
                     Monitor.TryEnter(LockObject, 1000, ref lockTaken);
-                    job = (IJobObjectResult<IEnumerable<Product>>)GetRunningJob(id) ??
-                          InitNewJobResult<IEnumerable<Product>>(id, callbackProgress, fromService,
+                    job = (IJobObjectResult<IEnumerable<Product>>)GetRunningJob(id);
+                    if (job != null) return job.Id;
+                    job = InitNewJobResult<IEnumerable<Product>>(id, callbackProgress, fromService,
                               EJobType.ScanDrivers,
                               $"Get list of installed driver entries",
                              "No description", timeout);

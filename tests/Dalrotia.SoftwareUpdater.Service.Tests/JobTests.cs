@@ -144,6 +144,12 @@ namespace Dalrotia.SoftwareUpdater.Service.Tests
         }
 
         [Fact]
+        public void SecondDriverScanUnderAWaitingJobsIdRunsItOnce()
+        {
+            SecondRequestRunsTheJobOnce(id => Executer.Instance.ScanInstalledDriversAsync(id, null, true, -1, null));
+        }
+
+        [Fact]
         public void ProductIsDownloadedIntoThePatchFolder()
         {
             var end = UpdaterHost.End(host.Layer.DownloadProductAsync(null, false, NewProduct(), null, false));
