@@ -53,6 +53,20 @@ namespace Dalrotia.SoftwareUpdater.Service.Tests
             return job;
         }
 
+        /// <summary>Asks twice for a job under one id before its start: the second gets the waiting job, which runs once.</summary>
+        private void SecondRequestRunsTheJobOnce(Func<string, string> request)
+        {
+            var id = "again-" + Guid.NewGuid().ToString("N");
+            var ends = 0;
+            Assert.Equal(id, request(id));
+            Executer.Instance.GetJob(id).Completed += j => Interlocked.Increment(ref ends);
+            Assert.Equal(id, request(id));
+            Assert.True(Executer.Instance.StartJob(id));
+
+            Assert.True(SpinWait.SpinUntil(() => ends > 0, 60000), "the job did not end");
+            Assert.False(SpinWait.SpinUntil(() => ends > 1, 2000), "the job ran twice");
+        }
+
         [Fact]
         public void ApplicationsFoundByTheScanAreListed()
         {
@@ -96,6 +110,12 @@ namespace Dalrotia.SoftwareUpdater.Service.Tests
         }
 
         [Fact]
+        public void SecondListingUnderAWaitingJobsIdRunsItOnce()
+        {
+            SecondRequestRunsTheJobOnce(id => Executer.Instance.ListOfInstalledApplicationsAsync(id, null, EApplicationTypes.Installed, true, -1));
+        }
+
+        [Fact]
         public void InstalledDriversAreListed()
         {
             var job = EndOfServiceJob(host.Service.ListOfInstalledDriversAsync(null, EApplicationTypes.Installed, -1));
@@ -121,6 +141,12 @@ namespace Dalrotia.SoftwareUpdater.Service.Tests
 
             Assert.Equal(EJobState.Finished, job.State);
             Assert.All(Executer.Instance.ListOfInstalledDrivers(EApplicationTypes.Installed), p => Assert.False(p.IsOutDated));
+        }
+
+        [Fact]
+        public void SecondDriverScanUnderAWaitingJobsIdRunsItOnce()
+        {
+            SecondRequestRunsTheJobOnce(id => Executer.Instance.ScanInstalledDriversAsync(id, null, true, -1, null));
         }
 
         [Fact]
